@@ -1,0 +1,13 @@
+using System;
+using BRIRETO.ProtoSharp.Tags;
+using BRIRETO.Common;
+
+namespace BRIRETO.Api.Msgs.Price.Received.Connection
+{
+    [TopMsgTypeTag(PriceMsgIDs.PingMsg)]
+    public class PingMsg : IPriceResponseMsg
+    {
+        [Tag(1)]
+        public DateTime ServerUtcNow;
+    }
+}

@@ -1,0 +1,16 @@
+using BRIRETO.ProtoSharp.Tags;
+using BRIRETO.Common;
+using System.Collections.Generic;
+
+namespace BRIRETO.Api.Msgs.Price.Sent.Subscriptions
+{
+    [TopMsgTypeTag(PriceMsgIDs.HeatmapRequestMsg)]
+    public class HeatmapRequestMsg : IPriceRequestMsg
+    {
+        [Tag(1)]
+        public bool IsSubscribe;
+
+        [Tag(2)]
+        public List<int> ContractIDs;
+    }
+}

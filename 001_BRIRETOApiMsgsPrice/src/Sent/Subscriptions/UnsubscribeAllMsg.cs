@@ -1,0 +1,9 @@
+using BRIRETO.ProtoSharp.Tags;
+
+namespace BRIRETO.Api.Msgs.Price.Sent.Subscriptions
+{
+    [TopMsgTypeTag(PriceMsgIDs.UnsubscribeAllMsg)]
+    public class UnsubscribeAllMsg : IPriceRequestMsg
+    {
+    }
+}

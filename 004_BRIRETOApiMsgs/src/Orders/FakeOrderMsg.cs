@@ -1,0 +1,11 @@
+using BRIRETO.Api.Values.Orders;
+using BRIRETO.ProtoSharp.Tags;
+
+namespace BRIRETO.Api.Msgs.Orders
+{
+	public class FakeOrderMsg
+	{
+		[BRIRETO.ProtoSharp.Tags.Tag(1)] public int ID;
+		[BRIRETO.ProtoSharp.Tags.Tag(2)] public OSOGroupingMethod GroupingMethod;
+	}
+}

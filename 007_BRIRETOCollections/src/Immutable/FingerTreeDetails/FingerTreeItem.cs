@@ -1,0 +1,7 @@
+namespace BRIRETO.Collections.Immutable.FingerTreeDetails
+{
+	interface FingerTreeItem
+	{
+		int Size { get; }
+	}
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace BRIRETO
+{
+    [AttributeUsage(AttributeTargets.Field, AllowMultiple = false)]
+    public class SensitiveAttribute : Attribute
+    {
+    }
+}

@@ -1,0 +1,26 @@
+using System;
+
+namespace BRIRETO
+{
+    public delegate T CreatorDelegate<out T>();
+
+    public delegate void SetterDelegate<in T>(T obj, object value);
+
+    public delegate object GetterDelegate<in T>(T obj);
+}
+
+namespace BRIRETO.Time
+{
+    public class StaticTimeProvider : IDateTimeProvider
+    {
+        private readonly DateTime _reference;
+
+        public DateTime Now => _reference.ToLocalTime();
+        public DateTime UtcNow => _reference.ToUniversalTime();
+
+        public StaticTimeProvider(DateTime reference)
+        {
+            _reference = reference;
+        }
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace BRIRETO.Time
+{
+    public interface IDateTimeProvider
+    {
+        DateTime Now { get; }
+        DateTime UtcNow { get; }
+    }
+}

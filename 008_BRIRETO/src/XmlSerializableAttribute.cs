@@ -1,0 +1,8 @@
+using System;
+
+namespace BRIRETO
+{
+    public class XmlSerializableAttribute : Attribute
+    {
+    }
+}

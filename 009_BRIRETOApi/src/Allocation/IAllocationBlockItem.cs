@@ -1,0 +1,10 @@
+using BRIRETO.Api.Accounts;
+
+namespace BRIRETO.Api.Allocation
+{
+    public interface IAllocationBlockItem
+    {
+        IAccount Account { get; }
+        int Lots { get; }
+    }
+}

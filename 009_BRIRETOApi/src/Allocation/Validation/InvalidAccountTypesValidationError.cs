@@ -1,0 +1,7 @@
+namespace BRIRETO.Api.Allocation.Validation
+{
+    public sealed class InvalidAccountTypesValidationError : AllocationBlockValidationError
+    {
+        public override string Message => "Accounts contain invalid AccountType";
+    }
+}

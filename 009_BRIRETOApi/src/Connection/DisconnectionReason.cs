@@ -1,0 +1,11 @@
+namespace BRIRETO.Api.Connection
+{
+    public enum DisconnectionReason
+    {
+        SocketError,
+        LoginFailure,
+        ByAdmin,
+        ByUser,
+        ByAggregate
+    }
+}

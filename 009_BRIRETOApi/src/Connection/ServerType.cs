@@ -1,0 +1,8 @@
+namespace BRIRETO.Api.Connection
+{
+    public enum ServerType
+    {
+        Order,
+        Price
+    }
+}

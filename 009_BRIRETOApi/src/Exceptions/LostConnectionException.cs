@@ -1,0 +1,7 @@
+namespace BRIRETO.Api.Exceptions
+{
+    public class LostConnectionException : GFException
+    {
+        public LostConnectionException(string message) : base(message) { }
+    }
+}

@@ -1,0 +1,8 @@
+namespace BRIRETO.Api.Subscriptions
+{
+    public enum Continuity
+    {
+        OneTime,
+        Continuous
+    }
+}

@@ -1,0 +1,7 @@
+namespace BRIRETO.Api.Impl.Config
+{
+    internal interface IGetBrandID
+    {
+        int Get();
+    }
+}

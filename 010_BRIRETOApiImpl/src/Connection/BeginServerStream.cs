@@ -1,0 +1,39 @@
+using System;
+using System.Threading;
+using BRIRETO.Net;
+
+namespace BRIRETO.Api.Impl.Connection
+{
+	public static class BeginServerStream
+	{
+		public static ISocket Connect(string host, int port)
+		{
+			Exception error = null;
+			var gate = new ManualResetEventSlim();
+			var tcl = new GFTcpClient();
+
+			tcl.BeginConnect(host, port, ar =>
+			{
+				try
+				{
+					tcl.EndConnect(ar);
+				}
+				catch (Exception ex)
+				{
+					error = ex;
+				}
+
+				gate.Set();
+			}, null);
+
+			gate.Wait();
+
+			if (error != null)
+			{
+				throw error;
+			}
+
+			return tcl.Client;
+		}
+	}
+}

@@ -1,0 +1,7 @@
+namespace BRIRETO.Api.Impl.Connection
+{
+    internal interface IGetMachineID
+    {
+        string Get();
+    }
+}

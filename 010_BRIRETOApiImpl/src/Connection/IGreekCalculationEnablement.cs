@@ -1,0 +1,8 @@
+namespace BRIRETO.Api.Impl.Connection
+{
+    internal interface IGreekCalculationEnablement
+    {
+        void Set(bool isEnabled);
+        bool Get();
+    }
+}

@@ -1,0 +1,16 @@
+using BRIRETO.Api.Msgs;
+using BRIRETO.Api.Msgs.Order.Received.Market;
+using BRIRETO.Api.Msgs.Price.Received.Market;
+using System;
+
+namespace BRIRETO.Api.Impl.Connection
+{
+    internal interface IHandleGFApiError
+    {
+        void Handle(Exception exception);
+        void Handle(IMsg msg, Exception ex);
+        void Handle(string error);
+
+        void Handle(string message, Exception ex);
+    }
+}

@@ -1,0 +1,9 @@
+namespace BRIRETO.Api.Impl.Connection.Machine
+{
+    internal class AdminDisconnectionContext : DisconnectionContext
+    {
+        public AdminDisconnectionContext() : base()
+        {
+        }
+    }
+}

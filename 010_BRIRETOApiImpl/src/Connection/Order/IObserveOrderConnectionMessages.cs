@@ -1,0 +1,7 @@
+namespace BRIRETO.Api.Impl.Connection.Order
+{
+    internal interface IObserveOrderConnectionMessages
+    {
+        void Observe(IOrderConnection connection);
+    }
+}

@@ -1,0 +1,7 @@
+namespace BRIRETO.Api.Impl.Connection.Price
+{
+    internal interface IPriceConnectionMessages
+    {
+        void Observe(IPriceConnection connection);
+    }
+}

@@ -1,0 +1,7 @@
+namespace BRIRETO.Api.Impl.Contracts.Volatilities
+{
+    internal interface IUnsubscribeVolatility
+    {
+        void Unsubscribe();
+    }
+}

@@ -1,0 +1,10 @@
+using BRIRETO.Api.Internal.Monitoring.Rules;
+using BRIRETO.Api.Utils;
+
+namespace BRIRETO.Api.Impl.Events
+{
+    internal interface IMonitoringRuleAddedEvent
+    {
+        event GFApiEventHandler<MonitoringRuleEventArgs> MonitoringRuleAdded;
+    }
+}

@@ -1,0 +1,7 @@
+namespace BRIRETO.Api.Impl.Events
+{
+    internal interface IRaiseApiErrorEvent
+    {
+        void Raise(Exceptions.GFException exception);
+    }
+}

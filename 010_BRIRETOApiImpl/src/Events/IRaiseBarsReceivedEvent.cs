@@ -1,0 +1,11 @@
+using BRIRETO.Api.Impl.Subscriptions.Bars;
+using BRIRETO.Api.Subscriptions.Bars;
+using System.Collections.Generic;
+
+namespace BRIRETO.Api.Impl.Events
+{
+    internal interface IRaiseBarsReceivedEvent
+    {
+        void Raise(IBarSubscription subscription, IReadOnlyList<Bar> bars);
+    }
+}

@@ -1,0 +1,9 @@
+using BRIRETO.Api.Strategies;
+
+namespace BRIRETO.Api.Impl.Events
+{
+    internal interface IRaiseStrategyChangedEvent
+    {
+        void Raise(Strategy strategy);
+    }
+}

@@ -1,0 +1,10 @@
+using BRIRETO.Api.Internal.Monitoring.Signals;
+using BRIRETO.Api.Utils;
+
+namespace BRIRETO.Api.Impl.Events
+{
+    internal interface ISignalChangedEvent
+    {
+        event GFApiEventHandler<SignalEventArgs> SignalChanged;
+    }
+}

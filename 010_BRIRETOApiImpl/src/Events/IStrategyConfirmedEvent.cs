@@ -1,0 +1,10 @@
+using BRIRETO.Api.Strategies;
+using BRIRETO.Api.Utils;
+
+namespace BRIRETO.Api.Impl.Events
+{
+    internal interface IStrategyConfirmedEvent
+    {
+        event GFApiEventHandler<StrategyConfirmedEventArgs> ServerStrategyConfirmed;
+    }
+}

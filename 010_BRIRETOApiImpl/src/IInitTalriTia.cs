@@ -1,0 +1,7 @@
+namespace BRIRETO.Api.Impl
+{
+    internal interface IInitTalriTia
+    {
+        void Init(ITalriTia client);
+    }
+}

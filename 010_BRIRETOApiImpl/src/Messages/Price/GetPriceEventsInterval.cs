@@ -1,0 +1,12 @@
+using System;
+
+namespace BRIRETO.Api.Impl.Messages.Price
+{
+    internal class GetPriceEventsInterval : IGetPriceEventsInterval
+    {
+        public TimeSpan Get()
+        {
+            return TimeSpan.FromMilliseconds(50);
+        }
+    }
+}

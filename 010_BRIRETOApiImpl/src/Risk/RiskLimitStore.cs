@@ -1,0 +1,50 @@
+using System.Collections.Generic;
+using BRIRETO.Api.Internal.Risk;
+using BRIRETO.Api.Msgs.Risk;
+
+namespace BRIRETO.Api.Impl.Risk
+{
+    internal class RiskLimitStore : IRiskLimits
+    {
+        #region fields
+
+        RiskLimitDataList _riskLimits = new RiskLimitDataList();
+
+        #endregion
+
+        #region Methods
+
+        public IEnumerable<IRiskLimitData> GetAll() => _riskLimits.Values;
+
+        public IRiskLimitData Update(RiskLimitMsg msg)
+        {
+            var newKey = RiskLimitDataFuncs.CreateRiskLimitEntity(msg);
+
+            var rlD = _riskLimits.Lookup(newKey).Match(
+                 limitData => RiskLimitDataFuncs.ModifyRiskLimitData(msg, limitData),
+                 () => RiskLimitDataFuncs.CreateRiskLimitData(msg)
+            );
+
+            //see if need to delete it or update it
+            if (rlD.Limit.OrElse(() => rlD.NewLimit).OrElse(() => rlD.ApproveLimit).IsNone)
+            {
+                //delete
+                _riskLimits.Remove(newKey);
+            }
+            else
+            {
+                //update
+                _riskLimits.Update(newKey, rlD);
+            }
+
+            return rlD;
+        }
+
+        public void Set(IReadOnlyList<RiskLimitMsg> details)
+        {
+            _riskLimits = RiskLimitDataFuncs.CreateRiskLimitDataList(details);
+        }
+
+        #endregion  
+    }
+}

@@ -1,0 +1,23 @@
+namespace BRIRETO.Api.Impl.Subscriptions.Bars {
+using System;
+using Api.Subscriptions;
+using Api.Subscriptions.Bars;
+
+internal class BarDurationFactory : IBarDurationFactory {
+  public Duration Create(DateTime start) => new Duration(start, null, null, Continuity.Point);
+
+  public Duration Create(DateTime  start,
+                         DateTime  end,
+                         Continuity continuity = Continuity.Session) =>
+      new Duration(start, end, null, continuity);
+
+  public Duration Create(int       amount,
+                         Continuity continuity = Continuity.Point) =>
+      new Duration(null, null, amount, continuity);
+
+  public Duration Create(int       amount,
+                         DateTime  end,
+                         Continuity continuity = Continuity.Session) =>
+      new Duration(null, end, amount, continuity);
+}
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace BRIRETO.Api.Impl.Utils
+{
+	internal class Consts
+	{
+		internal const String TORLAFENClientUsdName = "USD";
+	}
+}

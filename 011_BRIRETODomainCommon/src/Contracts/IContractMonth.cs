@@ -1,0 +1,11 @@
+using System;
+
+namespace BRIRETO.Domain.Common.Contracts
+{
+    public interface IContractMonth
+    {
+        int ContractID { get; }
+        DateTime ExpirationDate { get; }
+        int ExpirationMonth { get; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace BRIRETO.Domain.Common.Encryption
+{
+    public enum AlgorithmType
+    {
+        RC2,
+        AES
+    }
+}

@@ -1,0 +1,38 @@
+using System;
+using BRIRETO.Domain.Common.Structures;
+
+namespace BRIRETO.Domain.Common.Extensions
+{
+	public static class DateTimeExtensions
+	{
+		public static DateTime AddBusinessDay(this DateTime date, int days)
+		{
+			if (days == 0) return date;
+
+			int sign = Math.Sign(days);
+
+			var result = date.AddDays(days);
+			while (result.DayOfWeek == DayOfWeek.Sunday || result.DayOfWeek == DayOfWeek.Saturday)
+			{
+				result = result.AddDays(sign);
+			}
+
+			return result;
+		}
+
+		public static bool CanAddTimeSpan(this DateTime dateTime, TimeSpan timeSpan)
+		{
+			try
+			{
+				var ticks = dateTime.Ticks + timeSpan.Ticks;
+				return ticks <= DateTime.MaxValue.Ticks && ticks >= DateTime.MinValue.Ticks;
+			}
+			catch
+			{
+				return false;
+			}
+		}
+
+		public static bool CanSubtractTimeSpan(this DateTime dateTime, TimeSpan timeSpan) => CanAddTimeSpan(dateTime, -timeSpan);
+	}
+}

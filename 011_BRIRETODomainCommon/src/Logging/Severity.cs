@@ -1,0 +1,13 @@
+namespace BRIRETO.Domain.Common.Logging
+{
+    public enum Severity
+    {
+        N_A = 0,
+        Prf,
+        Dbg,
+        Inf,
+        Wrn,
+        Err,
+        Crt,
+    }
+}

@@ -1,0 +1,9 @@
+namespace BRIRETO.Domain.Common.Restraints
+{
+    public enum RestraintType
+    {
+        Days,
+        Amount,
+        BackprocessItems
+    }
+}

@@ -1,0 +1,8 @@
+namespace BRIRETO.Domain.Common.Splicing
+{
+    public enum SplicingRuleType
+    {
+        SpotMonth,
+        Schedule,
+    }
+}

@@ -1,0 +1,46 @@
+using System;
+using System.Collections.Generic;
+
+namespace BRIRETO.Domain.Common.Structures
+{
+	public class Pair<T, U> : IEquatable<Pair<T, U>>, IComparable<Pair<T, U>>
+	{
+		public readonly T Left;
+		public readonly U Right;
+
+		public Pair(T left, U right)
+		{
+			Left = left;
+			Right = right;
+		}
+
+		public int CompareTo(Pair<T, U> other)
+		{
+			int cmp = Comparer<T>.Default.Compare(Left, other.Left);
+			if (cmp == 0)
+				cmp = Comparer<U>.Default.Compare(Right, other.Right);
+
+			return cmp;
+		}
+
+		public bool Equals(Pair<T, U> other)
+		{
+			return this.CompareTo(other) == 0;
+		}
+
+		public override int GetHashCode()
+		{
+			return Left.GetHashCode() ^ Right.GetHashCode();
+		}
+
+		public override bool Equals(object obj)
+		{
+			return this.Equals((Pair<T, U>) obj);
+		}
+
+		public override string ToString()
+		{
+			return $"<{Left},{Right}>";
+		}
+	}
+}

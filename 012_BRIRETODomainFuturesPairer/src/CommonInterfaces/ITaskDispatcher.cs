@@ -1,0 +1,9 @@
+using System;
+
+namespace BRIRETO.Domain.FuturesPairer.CommonInterfaces
+{
+    public interface ITaskDispatcher
+    {
+        void Dispatch(Action processor);
+    }
+}

@@ -1,0 +1,57 @@
+using System.Collections.Generic;
+using BRIRETO.Api.Accounts;
+using BRIRETO.Api.Impl.Risk;
+using BRIRETO.Api.Msgs.Risk;
+using System.Linq;
+using BRIRETO.Api.Utils;
+using BRIRETO.Api.Values.Accounts;
+using BRIRETO.Api.Values.Contracts;
+
+namespace BRIRETO.Api.Internal.Impl
+{
+    class AccountLockingApi : IAccountLockingApi
+    {
+        private readonly ISubmitRiskAdminRequest _submitRiskAdminRequest;
+
+        public AccountLockingApi(ISubmitRiskAdminRequest submitRiskAdminRequest)
+        {
+            _submitRiskAdminRequest = submitRiskAdminRequest;
+        }
+
+        public void Lock(IEnumerable<AccountID> accounts, bool isFinalLock, bool compliance, string comment) =>
+            _submitRiskAdminRequest.Submit(
+                accounts.Select(a => new RiskLimitOwner(0, null, null, null, null, null, a.Value, null, null, false)).ToList(), 
+                approve: false, 
+                isLock: true, 
+                compliance: compliance, 
+                isFinalLock: isFinalLock, 
+                comment: comment);
+
+        public void Unlock(IEnumerable<AccountID> accounts, bool compliance, string comment) =>
+            _submitRiskAdminRequest.Submit(
+                accounts.Select(a => new RiskLimitOwner(0, null, null, null, null, null, a.Value, null, null, false)).ToList(), 
+                approve: false, 
+                isLock: false, 
+                compliance: compliance, 
+                isFinalLock: false, 
+                comment: comment);
+
+        public void SetLiquidationOnly(IEnumerable<AccountID> accounts, bool compliance, string comment) =>
+            _submitRiskAdminRequest.Submit(
+                accounts.Select(a => new RiskLimitOwner(0, null, null, null, null, null, a.Value, null, null, false)).ToList(), 
+                approve: true, 
+                isLock: true, 
+                compliance: compliance, 
+                isFinalLock: false, 
+                comment: comment);
+
+        public void ClearLiquidationOnly(IEnumerable<AccountID> accounts, bool compliance, string comment) =>
+            _submitRiskAdminRequest.Submit(
+                accounts.Select(a => new RiskLimitOwner(0, null, null, null, null, null, a.Value, null, null, false)).ToList(), 
+                approve: true, 
+                isLock: false, 
+                compliance: compliance, 
+                isFinalLock: false, 
+                comment: comment);
+    }
+}

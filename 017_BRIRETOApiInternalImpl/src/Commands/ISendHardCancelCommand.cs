@@ -1,0 +1,9 @@
+using BRIRETO.Api.Orders;
+
+namespace BRIRETO.Api.Internal.Impl.Commands
+{
+    internal interface ISendHardCancelCommand
+    {
+        void HardCancel(OrderID orderID);
+    }
+}

@@ -1,0 +1,13 @@
+namespace BRIRETO.Api.Internal.Impl
+{
+    public static class GFAdminApi
+    {
+        public static IGFAdminClient CreateAdminClient()
+        {
+            var container = AdminApiCompositionRoot.Compose();
+            container.Verify();
+            var client = container.GetInstance<IGFAdminClient>();
+            return client;
+        }
+    }
+}

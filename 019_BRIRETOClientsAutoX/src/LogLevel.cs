@@ -1,0 +1,9 @@
+namespace BRIRETO.Clients.AutoX
+{
+    public enum LogLevel
+    {
+        Debug,
+        Info,
+        Error
+    }
+}

@@ -1,0 +1,43 @@
+using BRIRETO.Api.Orders;
+using BRIRETO.Filtering.Complex;
+using BRIRETO.WinForms.ExtList.Filters;
+using BRIRETO.WinForms.ExtList.Views;
+using BRIRETO.Filtering.Fields;
+
+namespace BRIRETO.Clients.AutoX.Panels.Log
+{
+    public class LogExtView: ExtView<AutoX.Log>
+    {
+        private class OrderIDColumn : Column<OrderID>
+        {
+            public OrderIDColumn()
+                : base("Order #", log => log.Order?.ID)
+            {
+            }
+
+            public override string GetString(AutoX.Log item)
+            {
+                return item.Order?.ID.ToString() ?? string.Empty;
+            }
+        }
+
+
+        private class ReportColumn : Column<TS.ReportType>
+        {
+            public ReportColumn()
+               : base("Report", l => l.ReportType)
+            {
+            }
+
+            public override string GetString(AutoX.Log item)
+            {
+
+                if (item.ReportType != TS.ReportType.None)
+                {
+                    return base.GetString(item);
+                }
+                return string.Empty;
+            }
+        }
+    }
+}

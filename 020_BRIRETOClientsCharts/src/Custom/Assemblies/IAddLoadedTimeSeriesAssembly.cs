@@ -1,0 +1,9 @@
+using System.Reflection;
+
+namespace BRIRETO.Clients.Charts.Custom.Assemblies
+{
+    internal interface IAddLoadedTimeSeriesAssembly
+    {
+        void Add(Assembly assembly);
+    }
+}

@@ -1,0 +1,9 @@
+namespace BRIRETO.Clients.Charts.Custom.CIPackages
+{
+    public enum SubscriptionTerm
+    {
+        Day,
+        Week,
+        Month
+    }
+}

@@ -1,0 +1,9 @@
+/*
+ * Declares one parameterless call that compiles everything and returns nothing.
+ */
+namespace BRIRETO.Clients.Charts.Custom.Compilation;
+
+internal interface ICompileAll
+{
+	void Compile();
+}

@@ -1,0 +1,9 @@
+/*
+ * Registers one indicator instance; the call returns nothing.
+ */
+namespace BRIRETO.Clients.Charts.Custom.Compilation;
+
+internal interface IRegisterIndicator
+{
+	void Register(CustomIndicatorInternal indicator);
+}

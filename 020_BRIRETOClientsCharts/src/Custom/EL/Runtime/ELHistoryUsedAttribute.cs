@@ -1,0 +1,12 @@
+namespace BRIRETO.Clients.Charts.Custom.EL.Runtime
+{
+    using System;
+
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed class ELHistoryUsedAttribute : Attribute
+    {
+        public ELHistoryUsedAttribute()
+        {
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace BRIRETO.Clients.Charts.Custom
+{
+    interface IDeleteTimeSeriesBinFilesWithoutCiRef
+    {
+        void Delete();
+    }
+}

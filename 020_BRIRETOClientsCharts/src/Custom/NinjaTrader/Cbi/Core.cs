@@ -1,0 +1,11 @@
+using BRIRETO.Clients.Charts.Custom.NinjaTrader.Dll;
+
+namespace BRIRETO.Clients.Charts.Custom.NinjaTrader.Cbi
+{
+	/// <summary>
+	/// Core
+	/// </summary>
+	public class Core
+	{
+	}
+}

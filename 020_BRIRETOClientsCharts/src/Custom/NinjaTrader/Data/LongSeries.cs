@@ -1,0 +1,29 @@
+using BRIRETO.Clients.Charts.Custom.NinjaTrader.Cbi;
+using BRIRETO.Clients.Charts.Custom.NinjaTrader.MarketAnalyzer;
+using BRIRETO.Clients.Charts.Custom.NinjaTrader.Indicator;
+using BRIRETO.Clients.Charts.Custom.NinjaTrader.Strategy;
+using BRIRETO.Clients.Charts.Custom.NinjaTrader.Data;
+using BRIRETO.Clients.Charts.Custom.NinjaTrader.ChartingAlert;
+using BRIRETO.Clients.Charts.Custom.NinjaTrader.Gui.Chart
+    .GF;
+
+namespace BRIRETO.Clients.Charts.Custom.NinjaTrader.Data
+{
+    #region LongSeries
+		
+	public class LongSeries
+	{
+		#region Properties
+		public int Count
+		{
+			get; private set;
+		}
+
+		public GF.Clients.Charts.Custom.NinjaTrader.Indicator.IndicatorBase Indicator
+		{
+			get; private set;
+		}
+		#endregion
+	}
+	#endregion
+}

@@ -1,0 +1,6 @@
+namespace BRIRETO.Clients.Charts.Custom.NinjaTrader.Data
+{
+	public class SessionOfDay
+	{
+	}
+}

@@ -1,0 +1,30 @@
+using System;
+using BRIRETO.Clients.Charts.Custom.NinjaTrader.Indicator;
+using BRIRETO.Clients.Charts.Custom.NinjaTrader.MarketAnalyzer;
+using BRIRETO.Clients.Charts.Custom.NinjaTrader.Strategy;
+
+namespace BRIRETO.Clients.Charts.Custom.NinjaTrader.Data
+{
+        public class StringSeries : IDisposable
+        {
+                #region Properties
+                public int Count
+                {
+                        get;
+                        private set;
+                }
+
+                public IndicatorBase Indicator
+                {
+                        get;
+                        private set;
+                }
+                #endregion
+
+                #region Methods
+                public void Dispose()
+                {
+                }
+                #endregion
+        }
+}

@@ -1,0 +1,17 @@
+namespace BRIRETO.Clients.Charts.Custom.NinjaTrader.Data
+{
+	public class VolumeSeries : IDataSeries
+	{
+		public Bars Bars
+		{
+			get;
+			private set;
+		}
+
+		public int Count
+		{
+			get;
+			private set;
+		}
+	}
+}

@@ -1,0 +1,6 @@
+using BRIRETO.WinForms.ExtList;
+
+namespace BRIRETO.Clients.Charts.Custom.Panels
+{
+    public class IndicatorPropertyInfoExtList : ExtList<IndicatorMemberInfo> { }
+}

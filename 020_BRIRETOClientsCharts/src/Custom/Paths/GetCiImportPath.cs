@@ -1,0 +1,11 @@
+namespace BRIRETO.Clients.Charts.Custom.Paths
+{
+    public class GetCiImportPath : IGetCiImportPath
+    {
+        private readonly IGetLibraryPath _getLibraryPath;
+
+        public GetCiImportPath(IGetLibraryPath getLibraryPath) => _getLibraryPath = getLibraryPath;
+
+        public string Get() => $"{_getLibraryPath.Get()}import\\";
+    }
+}

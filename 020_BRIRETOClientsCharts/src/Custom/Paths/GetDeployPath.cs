@@ -1,0 +1,12 @@
+namespace BRIRETO.Clients.Charts.Custom.Paths
+{
+    internal class GetDeployPath : IGetDeployPath
+    {
+        private readonly IGetLibraryPath _getLibraryPath;
+
+        public GetDeployPath(IGetLibraryPath getLibraryPath) =>
+            _getLibraryPath = getLibraryPath;
+
+        public string Get() => $"{_getLibraryPath.Get()}deploy\\";
+    }
+}

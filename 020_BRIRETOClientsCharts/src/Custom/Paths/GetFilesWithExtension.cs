@@ -1,0 +1,12 @@
+using System;
+
+namespace BRIRETO.Clients.Charts.Custom.Paths {
+    internal class GetFilesWithExtension : IGetFilesWithExtension {
+        private readonly IGetFiles _getFiles;
+
+        public GetFilesWithExtension(IGetFiles getFiles)
+            => _getFiles = getFiles ?? throw new ArgumentNullException(nameof(getFiles));
+
+        public string[] Get(string path, string extension) => _getFiles.Get(path, $"*{extension}");
+    }
+}

@@ -1,0 +1,10 @@
+using System.IO;
+using System.Reflection;
+
+namespace BRIRETO.Clients.Charts.Custom.Paths
+{
+    internal class GetRootPath : IGetRootPath
+    {
+        public string Get() => $"{Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location)}\\";
+    }
+}

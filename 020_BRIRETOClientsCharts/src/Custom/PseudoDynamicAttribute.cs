@@ -1,0 +1,11 @@
+using System;
+
+namespace BRIRETO.Clients.Charts.Custom
+{
+	public class PseudoDynamicAttribute : Attribute
+	{
+		public PseudoDynamicAttribute()
+		{
+		}
+	}
+}

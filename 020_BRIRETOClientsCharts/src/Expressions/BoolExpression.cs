@@ -1,0 +1,6 @@
+namespace BRIRETO.Clients.Charts.Expressions
+{
+    public class BoolExpression : TypedExpression<bool> 
+    {
+    }
+}

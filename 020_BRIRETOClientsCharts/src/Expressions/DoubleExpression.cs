@@ -1,0 +1,6 @@
+namespace BRIRETO.Clients.Charts.Expressions
+{
+    public class DoubleExpression : TypedExpression<double>
+    {
+    }
+}

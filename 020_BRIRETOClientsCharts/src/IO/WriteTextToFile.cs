@@ -1,0 +1,14 @@
+using System.IO;
+
+namespace BRIRETO.Clients.Charts.IO
+{
+    internal class WriteTextToFile : IWriteTextToFile
+    {
+        public void Write(string filePath, string text)
+        {
+            DirectoryFuncs.EnsureFileDirectoryExists(filePath);
+            
+            File.WriteAllText(filePath, text);
+        }
+    }
+}

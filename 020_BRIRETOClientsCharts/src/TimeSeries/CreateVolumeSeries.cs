@@ -1,0 +1,19 @@
+using LanguageExt.UnsafeValueAccess;
+
+namespace BRIRETO.Clients.Charts.TimeSeries
+{
+    class CreateVolumeSeries : ICreateVolumeSeries
+    {
+        private readonly ICreateTimeSeriesBase _createTimeSeriesBase;
+
+        public CreateVolumeSeries(ICreateTimeSeriesBase createTimeSeriesBase)
+        {
+            _createTimeSeriesBase = createTimeSeriesBase;
+        }
+
+        public VolumeSeries Create()
+        {
+            return _createTimeSeriesBase.Create<VolumeSeries>().ValueUnsafe();
+        }
+    }
+}

@@ -1,0 +1,20 @@
+using System;
+using LanguageExt;
+
+namespace BRIRETO.Clients.Charts.TimeSeries
+{
+    class GetTimeSeriesContext : IGetTimeSeriesContext
+    {
+        private readonly IGetTimeSeriesContexts _getTimeSeriesContexts;
+
+        public GetTimeSeriesContext(IGetTimeSeriesContexts getTimeSeriesContexts)
+        {
+            _getTimeSeriesContexts = getTimeSeriesContexts;
+        }
+
+        public Option<TimeSeriesContext> Get(Type type)
+        {
+            return _getTimeSeriesContexts.Get().Find(context => context.TypeFullName == type.FullName);
+        }
+    }
+}

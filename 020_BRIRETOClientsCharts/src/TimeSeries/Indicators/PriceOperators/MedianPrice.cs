@@ -1,0 +1,17 @@
+namespace BRIRETO.Clients.Charts.TimeSeries.Indicators.PriceOperators
+{
+    [TimeSeries("Median Price", "Median", "Prices", Profiles.AreaScale.Price, SourceScale = Profiles.AreaScale.Stock)]
+    public class MedianPrice : PriceOperator
+    {
+        protected override double Operation(Simple.StockArray inputArray, int indx)
+        {
+            return Calculate(inputArray, indx);
+        }
+
+        public static double Calculate(Simple.StockArray InputArray, int indx)
+        {
+            return (InputArray.High[indx, SeriesOrder.Direct] +
+                InputArray.Low[indx, SeriesOrder.Direct]) / 2;
+        }
+    }
+}

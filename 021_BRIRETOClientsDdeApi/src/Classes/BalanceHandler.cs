@@ -1,0 +1,14 @@
+/*
+ * Declares a balance handler that adds no fields of its own and always reports valid.
+ */
+using BRIRETO.Api.Account;
+
+namespace BRIRETO.Clients.DdeApi.Classes
+{
+    [Constant(false)]
+    public class BalanceHandler : DdeHandler
+    {
+        internal BalanceHandler(AdvisedValue value, Definition def) : base(value, def) { }
+        public override bool Valid => true;
+    }
+}

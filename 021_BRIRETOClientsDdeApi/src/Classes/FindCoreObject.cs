@@ -1,0 +1,4 @@
+namespace BRIRETO.Clients.DdeApi.Classes
+{
+    public delegate object FindCoreObject(string id, string declaration);
+}

@@ -1,0 +1,6 @@
+using System;
+
+namespace BRIRETO.Clients.DdeApi
+{
+    public delegate void ErrorEventHandler(object sender, string Topic, string Item, String Data);
+}

@@ -1,0 +1,8 @@
+using BRIRETO.Api.Accounts;
+
+namespace BRIRETO.Clients.DdeApi.Views
+{
+    public class BaseAccountList : BaseExtList<IAccount>
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using BRIRETO.Api;
+
+namespace BRIRETO.Clients.MarketReplay
+{
+    internal static class Global
+    {
+        public static ITalriTia Client { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace BRIRETO.Clients.WinForms.Classes.Autochartist
+{
+	public enum ResponseContentType
+	{
+		Unknown,
+		TradeIdeasResult,
+		ChartPatternResult,
+		PowerstatsResult
+	}
+}

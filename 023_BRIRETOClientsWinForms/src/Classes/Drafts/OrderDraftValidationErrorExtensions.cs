@@ -1,0 +1,15 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using BRIRETO.Api.Orders.Drafts.Validation;
+
+namespace BRIRETO.Clients.WinForms.Classes.Drafts
+{
+    public static class OrderDraftValidationErrorExtensions
+    {
+        public static string ToLines(this IReadOnlyList<OrderDraftValidationError> errors)
+        {
+            return errors.Select(e => e.ToString()).Aggregate(Environment.NewLine, (a, b) => a + Environment.NewLine + b);
+        }
+    }
+}

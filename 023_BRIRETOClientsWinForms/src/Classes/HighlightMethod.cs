@@ -1,0 +1,9 @@
+namespace BRIRETO.Clients.WinForms.Classes
+{
+	public enum HighlightMethod
+	{
+		Outlining,
+		Cell,
+		None
+	}
+}

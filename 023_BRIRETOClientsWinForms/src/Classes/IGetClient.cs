@@ -1,0 +1,9 @@
+using BRIRETO.Api.Internal;
+
+namespace BRIRETO.Clients.WinForms.Classes
+{
+	public interface IGetClient
+	{
+		IGFAdminClient Get();
+	}
+}

@@ -1,0 +1,8 @@
+namespace BRIRETO.Clients.WinForms.Classes.MultiBracketStrategies
+{
+	public enum LimitType
+	{
+		LMT = 1,
+		MIT = 4,
+	}
+}

@@ -1,0 +1,9 @@
+using BRIRETO.Api.Messages;
+
+namespace BRIRETO.Clients.WinForms.Classes.TimeZone
+{
+    public class TimeZoneProvider: ITimeZoneProvider
+    {
+        public TimeZone TimeZone { get; set; }
+    }
+}

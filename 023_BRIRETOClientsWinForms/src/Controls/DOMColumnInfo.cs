@@ -1,0 +1,9 @@
+namespace BRIRETO.Clients.WinForms.Controls
+{
+	public class DOMColumnInfo
+	{
+		public DOMColumn Column;
+		public int X;
+		public int Width;
+	}
+}

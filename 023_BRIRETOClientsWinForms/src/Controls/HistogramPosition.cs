@@ -1,0 +1,10 @@
+namespace BRIRETO.Clients.WinForms.Controls
+{
+	public enum HistogramPosition
+	{
+		Left,
+		LeftCenter,
+		RightCenter,
+		Right
+	}
+}

@@ -1,0 +1,7 @@
+namespace BRIRETO.Clients.WinForms.Controls
+{
+	public interface ITrackHandler
+	{
+		void OnValueChanged(double oldValue, double newValue);
+	}
+}

@@ -1,0 +1,9 @@
+namespace BRIRETO.Clients.WinForms.Controls.OptionsChain
+{
+		public enum OptionChainColumnType
+		{
+			Put,
+			Call,
+			Center
+		}
+}

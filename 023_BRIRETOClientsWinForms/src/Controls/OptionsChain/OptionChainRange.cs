@@ -1,0 +1,14 @@
+using System.ComponentModel;
+
+namespace BRIRETO.Clients.WinForms.Controls.OptionsChain
+{
+		public enum OptionChainRange
+		{
+			[Description("In the money")]
+			InMoney,
+			[Description("Out of the money")]
+			OutMoney,
+			Near,
+			All
+		}
+}

@@ -1,0 +1,59 @@
+using System;
+using System.Collections.Generic;
+using BRIRETO.Api.Values;
+using BRIRETO.Common;
+using BRIRETO.Common.Extensions;
+using BRIRETO.Common.Extensions.LanguageExtPrelude;
+
+namespace BRIRETO.Clients.WinForms.Controls.OrderTicket
+{
+	public class QtyEditorsManager
+	{
+		private readonly List<ContractLookup> _contracts;
+
+		public QtyEditorsManager(QuantityEditor comboEditor, params ContractLookup[] contracts)
+		{
+			СomboEditor = comboEditor;
+			KiloEditor = new KiloNumberEditor
+			{
+				Visible = false,
+				Minimum = 100000L,
+				Increment = 100000L,
+				Size = comboEditor.Size,
+				Location = comboEditor.Location
+			};
+
+			_contracts = new List<ContractLookup>(contracts);
+			_contracts.ForEach(contract => contract.EnabledChanged += contract_EnabledChanged);
+		}
+
+		public KiloNumberEditor KiloEditor { get; }
+
+		public QuantityEditor СomboEditor { get; }
+
+		public void ResetEditors()
+		{
+			СomboEditor.Value = 1;
+			KiloEditor.Value = KiloEditor.Minimum;
+		}
+
+		public int Quantity
+		{
+			get => СomboEditor.Visible ? СomboEditor.Value : (int) KiloEditor.Value;
+
+			set
+			{
+				if (СomboEditor.Visible)
+					СomboEditor.Value = value;
+				else
+					KiloEditor.Value = value;
+			}
+		}
+
+		void contract_EnabledChanged(object sender, EventArgs e)
+		{
+			СomboEditor.Visible = true;
+			KiloEditor.Visible = false;
+		}
+	}
+}

@@ -1,0 +1,9 @@
+namespace BRIRETO.Clients.WinForms.Controls
+{
+	public enum PriceType
+	{
+		Ticks,
+		Points,
+		Currency
+	}
+}

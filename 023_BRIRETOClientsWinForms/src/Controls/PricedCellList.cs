@@ -1,0 +1,8 @@
+using System.Collections.Generic;
+
+namespace BRIRETO.Clients.WinForms.Controls
+{
+	public class PricedCellList : SortedList<int, object>
+	{
+	}
+}

@@ -1,0 +1,50 @@
+using System.ComponentModel;
+using System.Drawing.Drawing2D;
+using System.Drawing.Imaging;
+using System.Linq.Expressions;
+using BRIRETO.Api.Messages.Entities;
+using BRIRETO.Api.Utils;
+using BRIRETO.Api.Utils.Threading;
+using BRIRETO.Api.Values;
+using BRIRETO.Api.Values.Orders;
+using BRIRETO.Clients.WinForms.Controls.OEM;
+using BRIRETO.Clients.WinForms.Resources;
+using BRIRETO.Domain.Trading.Orders;
+using BRIRETO.Filtering.Conditions;
+using BRIRETO.Filtering.Fields;
+using BRIRETO.Filtering.FilterDescriptions;
+using BRIRETO.Filtering.LogicalGroups;
+using BRIRETO.Regex.LexicalAnalyzers;
+using BRIRETO.WinForms.ExtList.Colors;
+using BRIRETO.WinForms.ExtList.Columns;
+using BRIRETO.WinForms.ExtList.Formats;
+using BRIRETO.WinForms.ExtList.Styles;
+using BRIRETO.WinForms.ExtList.Views;
+
+#region Types
+
+// ReSharper disable DoNotCallOverridableMethodsInConstructor
+// ReSharper disable MemberCanBeProtected.Global
+// ReSharper disable MemberCanBePrivate.Global
+// ReSharper disable ArrangeThisQualifier
+// ReSharper disable UnusedParameter.Local
+
+namespace BRIRETO.Clients.WinForms.Dialogs.PostAllocation
+{ 
+	public enum InstructionStatus
+	{
+		/// <summary>
+		/// Это ещё новый, не проведённый инструктаж
+		/// </summary>
+		New = 0,
+
+		/// <summary>
+		/// Это уже инструктаж, успешно проведённый
+		/// </summary>
+		Posted,
+
+		ReadOnly,
+	}
+}
+
+#endregion

@@ -1,0 +1,5 @@
+namespace BRIRETO.Clients.WinForms.Dialogs.Rollbacks {
+  public interface ICreateRollbackDialog {
+    RollBackDialog Create();
+  }
+}

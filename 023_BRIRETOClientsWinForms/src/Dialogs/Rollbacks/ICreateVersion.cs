@@ -1,0 +1,7 @@
+using System;
+
+namespace BRIRETO.Clients.WinForms.Dialogs.Rollbacks {
+  public interface ICreateVersion {
+    Version Create(string stringVersion);
+  }
+}

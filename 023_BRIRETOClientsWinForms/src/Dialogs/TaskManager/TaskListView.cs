@@ -1,0 +1,8 @@
+using BRIRETO.WinForms.ExtListView;
+
+namespace BRIRETO.Clients.WinForms.Dialogs.TaskManager
+{
+    public class TaskListView : ExtListView<Task, TaskList, TaskView>
+    {
+    }
+}

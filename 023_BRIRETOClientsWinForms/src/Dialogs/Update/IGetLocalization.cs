@@ -1,0 +1,5 @@
+namespace BRIRETO.Clients.WinForms.Dialogs.Update {
+  public interface IGetLocalization {
+    string Get(string englishText, params object[] args);
+  }
+}

@@ -1,0 +1,20 @@
+using BRIRETO.Collections.Extensions;
+using BRIRETO.SimpleInjector.Interfaces;
+using System.Collections.Generic;
+using BRIRETO.Utils.Extensions.System;
+using BRIRETO.Api.Contracts;
+using static BRIRETO.Utils.Prelude;
+
+namespace BRIRETO.Clients.WinForms.News {
+  public interface INewsProvider {
+    string Name { get; }
+    string LongName { get; }
+    IEnumerable<NewsItem> Search(string security, string symbol);
+
+    bool Entitled { get; }
+  }
+
+  public interface ITopNewsProvider : INewsProvider {
+    IEnumerable<NewsItem> Search();
+  }
+}

@@ -1,0 +1,17 @@
+using BRIRETO.Clients.WinForms.Views.Views;
+using BRIRETO.WinForms.ExtList;
+using BRIRETO.WinForms.ExtList.Columns;
+using BRIRETO.WinForms.ExtListView;
+using BRIRETO.Domain.Common.Core;
+using BRIRETO.WinForms.ExtList.Views;
+
+namespace BRIRETO.Clients.WinForms.Panels.AccountSummary.ListView
+{
+    public class AccountSummaryFuturesView : AccountSummaryView
+    {
+        public AccountSummaryFuturesView()
+        {
+            DefaultColumn = new AccountSummaryHeaderColumn<IBalance>();
+        }
+    }
+}

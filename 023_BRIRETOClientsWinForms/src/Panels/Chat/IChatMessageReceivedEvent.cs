@@ -1,0 +1,7 @@
+using BRIRETO.Api.Internal.Commands.Chat;
+
+namespace BRIRETO.Clients.WinForms.Panels.Chat {
+  public interface IChatMessageReceivedEvent {
+    event System.Action ChatMessageReceived;
+  }
+}

@@ -1,0 +1,18 @@
+using BRIRETO.WinForms.Classes;
+using BRIRETO.Api.Internal;
+using BRIRETO.Clients.WinForms.References;
+using BRIRETO.SimpleInjector.Interfaces;
+using BRIRETO.Api.Messaging.Chat;
+using BRIRETO.Api.Internal.Messaging;
+using BRIRETO.WinForms.Langs;
+using BRIRETO.Api;
+
+namespace BRIRETO.Clients.WinForms.Panels.Chat {
+  public interface IChatPanelView : IView<ChatPanelPresenter> {
+    void ClearMessages();
+    void AddIncomingMessage(ChatMessage message);
+    void AddOutgoingMessage(ChatMessage message);
+    void RefreshDests();
+    void SetHot();
+  }
+}

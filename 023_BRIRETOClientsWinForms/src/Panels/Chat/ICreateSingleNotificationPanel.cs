@@ -1,0 +1,5 @@
+namespace BRIRETO.Clients.WinForms.Panels.Chat {
+  public interface ICreateSingleNotificationPanel {
+    SingleNotificationPanel Create(string receiver);
+  }
+}

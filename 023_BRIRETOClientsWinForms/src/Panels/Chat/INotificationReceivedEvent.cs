@@ -1,0 +1,7 @@
+using BRIRETO.Api.Internal.Commands.Messaging;
+
+namespace BRIRETO.Clients.WinForms.Panels.Chat {
+  public interface INotificationReceivedEvent {
+    event System.Action NotificationReceived;
+  }
+}

@@ -1,0 +1,17 @@
+using BRIRETO.WinForms.Classes;
+using BRIRETO.Api.Internal;
+using BRIRETO.Clients.WinForms.References;
+using BRIRETO.SimpleInjector.Interfaces;
+using BRIRETO.Api.Messaging.Notifications;
+using BRIRETO.Api.Internal.Messaging;
+using BRIRETO.Api;
+using BRIRETO.WinForms.Langs;
+
+namespace BRIRETO.Clients.WinForms.Panels.Chat {
+  public interface ISingleNotificationPanelView : IView<SingleNotificationPanelPresenter> {
+    string ReceiverName { get; }
+    void ClearMessages();
+    void RefreshStatus();
+    void AddMessage(NotificationMessage notification);
+  }
+}

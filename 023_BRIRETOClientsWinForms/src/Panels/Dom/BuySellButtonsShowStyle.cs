@@ -1,0 +1,5 @@
+namespace BRIRETO.Clients.WinForms.Panels.Dom {
+  public enum BuySellButtonsShowStyle {
+    Mkt, BidAsk, Both, None
+  }
+}

@@ -1,0 +1,11 @@
+using BRIRETO.Api.Subscriptions.Bars;
+using BRIRETO.Clients.WinForms.Annotations;
+using BRIRETO.WinForms.ExtListView;
+
+namespace BRIRETO.Clients.WinForms.Panels
+{
+    [UsedImplicitly]
+    public class HistoricalPricesListView : ExtListView<Bar, BarsList, BarsView>
+    {
+    }
+}

@@ -1,0 +1,10 @@
+using BRIRETO.Clients.WinForms.Classes;
+using BRIRETO.WinForms.ExtCombo;
+
+namespace BRIRETO.Clients.WinForms.Panels.OrderTicket
+{
+    public class AssetClassCombo : EnumExtCombo<AssetPolicyType>
+    {
+        public AssetClassCombo() : base(new[] { AssetPolicyType._none }, new UIAssetClassFormatter()) { }
+    }
+}

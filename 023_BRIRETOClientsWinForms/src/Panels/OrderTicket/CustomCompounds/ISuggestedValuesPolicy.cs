@@ -1,0 +1,5 @@
+namespace BRIRETO.Clients.WinForms.Panels.OrderTicket.CustomCompounds {
+  internal interface ISuggestedValuesPolicy {
+    void UpdateSuggestedValues<T>(T leg) where T : ISuggestedCompoundLeg;
+  }
+}

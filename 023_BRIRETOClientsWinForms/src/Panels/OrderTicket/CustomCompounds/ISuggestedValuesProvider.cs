@@ -1,0 +1,5 @@
+namespace BRIRETO.Clients.WinForms.Panels.OrderTicket.CustomCompounds {
+  internal interface ISuggestedValuesProvider {
+    void UpdateSuggestedValues<T>(T[] legs, int index, int referenceIndex) where T : ISuggestedCompoundLeg;
+  }
+}

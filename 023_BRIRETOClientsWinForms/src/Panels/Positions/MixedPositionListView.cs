@@ -1,0 +1,44 @@
+using System.Collections.Generic;
+using BRIRETO.Api.Accounts;
+using BRIRETO.Api.Orders;
+using BRIRETO.Api.Positions;
+using BRIRETO.Clients.WinForms.Classes;
+using BRIRETO.Clients.WinForms.Classes.AccountOrBlocks;
+using BRIRETO.Clients.WinForms.Classes.AllocationBlocks;
+using BRIRETO.Clients.WinForms.Classes.PositionWrappers;
+using BRIRETO.Clients.WinForms.Classes.Strategies;
+using BRIRETO.Clients.WinForms.Controls;
+using BRIRETO.Clients.WinForms.Controls.Items;
+using BRIRETO.Clients.WinForms.Controls.Items.Menu;
+using BRIRETO.Clients.WinForms.Controls.Items.Menu.Builders;
+using BRIRETO.Clients.WinForms.Controls.SubPanels.Filter;
+using BRIRETO.Clients.WinForms.Controls.SubPanels.Positions;
+using BRIRETO.Clients.WinForms.Panels.Allocation;
+using BRIRETO.Clients.WinForms.Panels.Orders;
+using BRIRETO.Clients.WinForms.Views.Views;
+using BRIRETO.WinForms.DataGridViewExtensions;
+using BRIRETO.WinForms.DataGridViewUtils;
+using BRIRETO.WinForms.ExtList;
+using BRIRETO.WinForms.ExtListView;
+using BRIRETO.Filtering.Filters;
+using BRIRETO.WinForms.Utils;
+using LanguageExt;
+using Brush = System.Drawing.Brush;
+using Utils = BRIRETO.WinForms.Utils.Utils;
+
+namespace BRIRETO.Clients.WinForms.Panels.Positions
+{
+    /// <summary>
+    /// List view displaying both average and detailed positions.
+    /// Should be used only with TreeList that heteregenous collection 
+    /// of items.
+    /// </summary>
+    public class MixedPositionListView : TreeListView<IPositionWrapper, MixedPositionList, AvgPositionView>
+    {
+        public MixedPositionListView()
+        {
+
+            _CustomColor = CustomColor.ForeColor;
+        }
+    }
+}

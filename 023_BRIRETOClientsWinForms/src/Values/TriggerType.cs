@@ -1,0 +1,9 @@
+namespace BRIRETO.Clients.WinForms.Values
+{
+    public enum TriggerType
+    {
+        Last,
+        Bid,
+        Ask,
+    }
+}

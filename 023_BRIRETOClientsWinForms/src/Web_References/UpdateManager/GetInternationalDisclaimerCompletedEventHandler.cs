@@ -1,0 +1,5 @@
+namespace BRIRETO.Clients.WinForms.Web_References.UpdateManager {
+  /// <remarks/>
+  [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "4.7.2556.0")]
+  public delegate void GetInternationalDisclaimerCompletedEventHandler(object sender, GetInternationalDisclaimerCompletedEventArgs e);
+}

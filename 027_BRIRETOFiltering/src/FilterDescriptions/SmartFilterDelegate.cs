@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+using BRIRETO.Common.Validation;
+using JetBrains.Annotations;
+
+namespace BRIRETO.Filtering.FilterDescriptions
+{
+    public delegate IEnumerable<string> SmartFilterDelegate([NotNull] string expression);
+
+    public delegate string SmartFilterPostProcessDelegate([NotNull] string filterColumn, [NotNull] string expression);
+}

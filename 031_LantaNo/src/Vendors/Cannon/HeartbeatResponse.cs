@@ -1,0 +1,9 @@
+namespace LantaNo.Vendors.Cannon
+{
+    public class HeartbeatResponse
+    {
+        public long MID { get; set; }
+        public string MESSAGE { get; set; }
+        public bool TO_BE_CONTINUED { get; set; }
+    }
+}

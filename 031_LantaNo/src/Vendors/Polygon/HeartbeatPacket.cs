@@ -1,0 +1,9 @@
+namespace LantaNo.Vendors.Polygon
+{
+    public class HeartbeatPacket
+    {
+        public string ev { get; set; } = "H";
+        public string status { get; set; }
+        public string server { get; set; }
+    }
+}

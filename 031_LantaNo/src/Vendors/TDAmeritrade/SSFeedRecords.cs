@@ -1,0 +1,7 @@
+/*
+ * Declares an internal class with no fields, properties or methods.
+ */
+namespace LantaNo.Vendors.TDAmeritrade {
+    class SSFeedRecords {
+    }
+}

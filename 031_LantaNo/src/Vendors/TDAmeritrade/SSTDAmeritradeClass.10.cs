@@ -1,0 +1,8 @@
+using System;
+
+namespace LantaNo.Vendors.TDAmeritrade
+{
+    public partial class SSTDAmeritradeClass : IVendorInterface, IDisposable
+    {
+    }
+}

@@ -1,0 +1,46 @@
+using Microsoft.Toolkit.Forms.UI.Controls;
+using Newtonsoft.Json;
+using System;
+using System.Data.SqlClient;
+using System.Net.Http;
+using System.Net.Http.Headers;
+using System.Windows.Forms;
+using WebSocketSharp;
+
+namespace LantaNo.Vendors.TDAmeritrade
+{
+    public partial class SSTDAmeritradeClass : IVendorInterface, IDisposable
+    {
+        private void ProcessFuture(dynamic AJson,ref SSDataClass APacket)
+        {
+            try
+            {
+                APacket.Symbol = AJson.symbol;
+                APacket.Description = AJson.description;
+                APacket.Low = AJson.lowPriceInDouble;
+                APacket.Last = AJson.lastPriceInDouble;
+                APacket.Open = AJson.openPriceInDouble;
+                APacket.High = AJson.highPriceInDouble;
+                APacket.Close = AJson.closePriceInDouble;
+                APacket.Volume = AJson.totalVolume;
+                APacket.LastSize = AJson.lastSizeInLong;
+                APacket.Bid = AJson.bidPriceInDouble;
+                APacket.Ask = AJson.askPriceInDouble;
+                APacket.BidSize = AJson.bidSizeInLong;
+                APacket.AskSize = AJson.askSizeInLong;
+                APacket.PrevClose = AJson.futureSettlementPrice;
+                APacket.Update(SSEnums.PriceFields.cchange, AJson.changeInDouble);
+                APacket.Delayed = AJson.delayed;
+                long ATime = AJson.tradeTimeInLong;
+                DateTime ATD = LocalTime(ATime);
+                APacket.UpdateTime = ATD;
+                APacket.Epoch = ATime/1000;
+            }
+            catch
+            {
+
+            }
+        }
+
+    }
+}

@@ -1,0 +1,9 @@
+using BRIRETO.Clients.WinForms.Views.Orders;
+using BRIRETO.WinForms.Docking;
+namespace BRIRETO.Clients.Trader.Panels
+{
+  [BusinessPanel("Order Details", MultipleMode = MultipleMode.Singleton)]
+  public class OrderDetailListPanel : QuickViewPanel<OrderDetailListView>
+  {
+  }
+}
