@@ -29,9 +29,9 @@ namespace BRIRETO.Domain.Options.Greeks {
             var tvvoldown = CalculatePrice(option.UnderlyingPrice, option.Strike, days, option.Volatility - 0.01, option.IsPut, interestRate, costOfCarry);
             g.Vega = ( tvvolup - tvvoldown ) / 2;
             var tvratesup = CalculatePrice(
-                option.UnderlyingPrice, option.Strike, days, option.Volatility, option.IsPut, interestRate + 0.01, Math.Abs(costOfCarry) < double.Epsilon ? 0 : costOfCarry + 0.01);
+                option.UnderlyingPrice, option.Strike, days, option.Volatility, option.IsPut, interestRate + 0.01, System.Math.Abs(costOfCarry) < double.Epsilon ? 0 : costOfCarry + 0.01);
 
-            var tvratesdown = CalculatePrice(option.UnderlyingPrice, option.Strike, days, option.Volatility, option.IsPut, interestRate - 0.01, Math.Abs(costOfCarry) < double.Epsilon ? 0 : costOfCarry - 0.01);
+            var tvratesdown = CalculatePrice(option.UnderlyingPrice, option.Strike, days, option.Volatility, option.IsPut, interestRate - 0.01, System.Math.Abs(costOfCarry) < double.Epsilon ? 0 : costOfCarry - 0.01);
             g.Rho = ( tvratesup - tvratesdown ) / 2 * 100;
             g.Cleanup();
             return g;
@@ -60,7 +60,7 @@ namespace BRIRETO.Domain.Options.Greeks {
                 }
             }
 
-            if(newPrice == null || Math.Abs(newPrice.Value - targetPrice) >= 0.0001) {
+            if(newPrice == null || System.Math.Abs(newPrice.Value - targetPrice) >= 0.0001) {
                 data.Volatility = double.NaN;
             }
         }
