@@ -64,12 +64,16 @@ namespace BRIRETO.Utils
 
         public Action TimeoutAction;
 
-        public ThreadedQueue(Action<T> processItem, Func<bool> isAllowed, string name)
+        public ThreadedQueue(Action<T> processItem, Func<bool> isAllowed = null, string name = null)
         {
             _processItem = processItem;
             _isAllowed = isAllowed;
             _thread = new Thread(ProcessQueue) { IsBackground = true, Name = name };
             LastEnqueued = DateTime.UtcNow;
+        }
+
+        public ThreadedQueue(Action<T> processItem, string performerName) : this(processItem, null, performerName)
+        {
         }
 
         public bool IsBackground { get { return _thread.IsBackground; } set { _thread.IsBackground = value; } }

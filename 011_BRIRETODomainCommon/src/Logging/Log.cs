@@ -62,7 +62,7 @@ namespace BRIRETO.Domain.Common.Logging
 
         public static void WriteLine(Severity severity, string format, params object[] args)
         {
-            if (severity == Severity.Prf && !WritePerformanceInfo)
+            if (severity == Severity.Quiet || severity == Severity.Prf && !WritePerformanceInfo)
                 return;
             try
             {

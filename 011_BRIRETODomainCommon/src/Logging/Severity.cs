@@ -9,5 +9,13 @@ namespace BRIRETO.Domain.Common.Logging
         Wrn,
         Err,
         Crt,
+        Highlight,
+        Fatal,
+        Quiet,
+        Verbose = Dbg,
+        Info = Inf,
+        Warning = Wrn,
+        Error = Err,
+        Critical = Crt,
     }
 }
