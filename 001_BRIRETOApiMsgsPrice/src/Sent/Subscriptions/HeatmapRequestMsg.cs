@@ -4,7 +4,6 @@ using System.Collections.Generic;
 
 namespace BRIRETO.Api.Msgs.Price.Sent.Subscriptions
 {
-    [TopMsgTypeTag(PriceMsgIDs.HeatmapRequestMsg)]
     public class HeatmapRequestMsg : IPriceRequestMsg
     {
         [Tag(1)]

@@ -5,7 +5,6 @@ using System;
 
 namespace BRIRETO.Api.Msgs.Order.Received.Accounts
 {
-    [TopMsgTypeTag(7)]
     public class BalanceMsg : IOrderResponseMsg
     {
         [Tag(1)]
