@@ -108,7 +108,7 @@ namespace BRIRETO
         /// </summary>
         public static IEnumerable<A> DistinctBy<A,B>(this IEnumerable<A> items, Func<A, B> select)
         {
-            var set = new HashSet<B>();
+            var set = new System.Collections.Generic.HashSet<B>();
             foreach (var item in items)
             {
                 if (set.Add(select(item)))
@@ -364,7 +364,7 @@ namespace BRIRETO
         /// </summary>
         public static IEnumerable<T> TakeDistinct<T>(this IEnumerable<T> items, int count)
         {
-            var set = new HashSet<T>();
+            var set = new System.Collections.Generic.HashSet<T>();
             foreach (var item in items)
             {
                 if (set.Add(item))
@@ -377,7 +377,7 @@ namespace BRIRETO
 
         public static IEnumerable<T> TakeDistinct<T, B>(this IEnumerable<T> items, Func<T, B> select, int count)
         {
-            var set = new HashSet<B>();
+            var set = new System.Collections.Generic.HashSet<B>();
             foreach (var item in items)
             {
                 var selected = select(item);

@@ -54,7 +54,7 @@ namespace BRIRETO
 
         [DebuggerStepThrough]
         public static OptionAsync<B> CastAsync<A, B>(this OptionAsync<A> option) where B : class =>
-            option.Bind(item => item as B);
+            option.Bind(item => OptionAsync<B>.Optional(item as B));
 
 
         /// <summary>
@@ -113,8 +113,8 @@ namespace BRIRETO
             ((IEnumerable<IList<A>>)option).Bind(identity);
         
         [DebuggerStepThrough]
-        public static IEnumerable<A> Flatten<A>(this Option<HashSet<A>> option) =>
-            ((IEnumerable<HashSet<A>>)option).Bind(identity);
+        public static IEnumerable<A> Flatten<A>(this Option<System.Collections.Generic.HashSet<A>> option) =>
+            ((IEnumerable<System.Collections.Generic.HashSet<A>>)option).Bind(identity);
 
         public static IEnumerable<A> Flatten<A>(this Option<IEnumerable<A>> option) =>
             ((IEnumerable<IEnumerable<A>>)option).Bind(identity);

@@ -9,7 +9,7 @@ namespace BRIRETO
     public delegate object GetterDelegate<in T>(T obj);
 }
 
-namespace BRIRETO.Time
+namespace BRIRETO.Timing
 {
     public class StaticTimeProvider : IDateTimeProvider
     {

@@ -1,6 +1,6 @@
 using System;
 
-namespace BRIRETO.Time
+namespace BRIRETO.Timing
 {
     public static class DateTimeExtensions
     {

@@ -1,7 +1,7 @@
 using System;
 using System.Diagnostics;
 
-namespace BRIRETO.Time
+namespace BRIRETO.Timing
 {
     public class RelativeTimeProvider : IDateTimeProvider
     {
