@@ -1,5 +1,6 @@
 using System;
 using System.Threading;
+using BRIRETO.Api.Threading;
 
 namespace BRIRETO.Api.Impl.Threading
 {

@@ -1,0 +1,7 @@
+namespace BRIRETO.Api.Impl.Threading
+{
+	internal interface IAdvanceApi
+	{
+		void Advance();
+	}
+}

@@ -1,0 +1,16 @@
+using System;
+using System.Threading;
+
+namespace BRIRETO.Api.Impl.Threading
+{
+	internal interface IApiInvoke
+	{
+		void Invoke(Action action);
+
+		T Invoke<T>(Func<T> func);
+
+		void BeginInvoke(Action action);
+
+		void BeginDelayedInvoke(TimeSpan delay, Action action, CancellationToken token);
+	}
+}

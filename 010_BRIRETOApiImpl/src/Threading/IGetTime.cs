@@ -1,0 +1,9 @@
+using System;
+
+namespace BRIRETO.Api.Impl.Threading
+{
+	internal interface IGetTime
+	{
+		DateTime Now();
+	}
+}

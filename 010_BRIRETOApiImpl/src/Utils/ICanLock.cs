@@ -1,0 +1,7 @@
+namespace BRIRETO.Api.Impl.Utils
+{
+    internal interface ICanLock
+    {
+        bool Get();
+    }
+}
