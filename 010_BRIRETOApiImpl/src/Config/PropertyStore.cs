@@ -25,10 +25,10 @@ namespace BRIRETO.Api.Impl.Config
 
         public Tag50OverridePermission GetTag50OverridePermission() =>
             _properties
-                .Lookup(PropertyTags.Tag50OverridePermission)
+                .Lookup(Domain.Common.PropertyTags.Tag50OverridePermission)
                 .Match(
                     value => value == "1" ? Tag50OverridePermission.Permitted 
-                           : value == "2" ? Tag50OverridePermission.RequiresApproval 
+                           : value == "2" ? Tag50OverridePermission.Required 
                            : Tag50OverridePermission.Prohibited,
                     () => Tag50OverridePermission.Prohibited
                 );

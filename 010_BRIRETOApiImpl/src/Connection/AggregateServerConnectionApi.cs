@@ -16,7 +16,7 @@ namespace BRIRETO.Api.Impl.Connection
 
 		public bool IsConnected => _aggregateConnectionStateMachine.IsConnected;
 
-		public CurrentUser CurrentUser => _getCurrentUser.GetCurrentUser().ValueUnsafe();
+		public CurrentUser CurrentUser => _getCurrentUser.GetCurrentUser(ServerType.Order).ValueUnsafe();
 
 		public bool IsAdmin => CurrentUser?.IsAdmin ?? false;
 

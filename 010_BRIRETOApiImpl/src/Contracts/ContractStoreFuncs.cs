@@ -5,7 +5,7 @@ namespace BRIRETO.Api.Impl.Contracts {
 
 	internal static class ContractStoreFuncs
 	{
-		public static Contract AcquireContract(IContracts contracts, ContractID contractID)
+		public static Contract AcquireContract(this IContracts contracts, ContractID contractID)
 			=> AcquireContract<ContractID>(contractID, contracts.Get);
 		
 		public static Contract AcquireContract<TKey>(

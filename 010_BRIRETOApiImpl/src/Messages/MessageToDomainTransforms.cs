@@ -62,7 +62,7 @@ namespace BRIRETO.Api.Impl.Messages
         public static Fill ToDomain(
             Contract contract,
             Func<CurrencyID, Option<ICurrency>> getCurrency,
-            Order order,
+            Orders.Order order,
             OrderFillMsg orderFillMsg)
         {
             return new Fill(
@@ -90,13 +90,13 @@ namespace BRIRETO.Api.Impl.Messages
             return new NotificationChannel(ChannelID.Create(ch.ID), ch.Name);
         }
 
-        public static Order ToDomain(
+        public static Orders.Order ToDomain(
             Func<int, Option<Trader>> getTrader,
             Contract contract,
             Account account,
             OrderCreatedMsg msg)
         {
-            return new Order(
+            return new Orders.Order(
                 OrderID.Create(msg.OrderID),
                 new FillList(),
                 new OrderStateList(),

@@ -74,7 +74,7 @@ namespace BRIRETO.Api.Impl.Orders
 
         private void ValidateSenderLocationExceptional(Option<Location> senderLocation)
         {
-            if (senderLocation.IsSome && !_properties.IsDefined(PropertyTags.LocationOverride))
+            if (senderLocation.IsSome && !_properties.IsDefined(Domain.Common.PropertyTags.LocationOverride))
             {
                 throw new ProhibitedSenderLocationException();
             }

@@ -27,7 +27,7 @@ namespace BRIRETO.Api.Impl.Utils
 
         private bool IsAutoLiqRules()
         {
-            return _properties.IsDefined(PropertyTags.AutoLiqRules);
+            return _properties.IsDefined(Domain.Common.PropertyTags.AutoLiqRules);
         }
     }
 }

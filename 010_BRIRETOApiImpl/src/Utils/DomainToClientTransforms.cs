@@ -48,107 +48,107 @@ namespace BRIRETO.Api.Impl.Utils
 {
     internal static class DomainToClientTransforms
     {
-        public static IAccount ToClient(Account item)
+        public static IAccount ToClient(this Account item)
         {
             return new ApiAccount(item);
         }
 
-        public static IAllocationBlock ToClient(AllocationBlock item)
+        public static IAllocationBlock ToClient(this AllocationBlock item)
         {
             return new ApiAllocationBlock(item);
         }
 
-        public static IAllocationBlockItem ToClient(AllocationBlockItem item)
+        public static IAllocationBlockItem ToClient(this AllocationBlockItem item)
         {
             return new ApiAllocationBlockItem(item);
         }
 
-        public static IBalance ToClient(Balance item)
+        public static IBalance ToClient(this Balance item)
         {
             return new ApiBalance(item);
         }
 
-        public static IBaseContract ToClient(BaseContract item)
+        public static IBaseContract ToClient(this BaseContract item)
         {
             return new ApiBaseContract(item);
         }
 
-        public static ICommand ToClient(Command item)
+        public static ICommand ToClient(this Command item)
         {
             return new ApiCommand(item);
         }
 
-        public static ICommandList ToClient(CommandList item)
+        public static ICommandList ToClient(this CommandList item)
         {
             return new ApiCommandList(item);
         }
 
-        public static IContinuousContractRule ToClient(ContinuousContractRule item)
+        public static IContinuousContractRule ToClient(this ContinuousContractRule item)
         {
             return new ApiContinuousContractRule(item);
         }
 
-        public static IContract ToClient(Contract item)
+        public static IContract ToClient(this Contract item)
         {
             return new ApiContract(item);
         }
 
-        public static CustomCompound ToClient(Contracts.Compounds.CustomCompound item)
+        public static CustomCompound ToClient(this Contracts.Compounds.CustomCompound item)
         {
             return new CustomCompound(item.ID, item.CompoundType, item.Legs.Select(ToClient).ToList());
         }
 
-        public static CustomCompoundLeg ToClient(Contracts.Compounds.CustomCompoundLeg item)
+        public static CustomCompoundLeg ToClient(this Contracts.Compounds.CustomCompoundLeg item)
         {
             return new CustomCompoundLeg(ToClient(item.Contract), item.Quantity, item.Side);
         }
 
-        public static IHistogram ToClient(Histogram item)
+        public static IHistogram ToClient(this Histogram item)
         {
             return new ApiHistogram(item);
         }
 
-        public static IFill ToClient(Fill item)
+        public static IFill ToClient(this Fill item)
         {
             return new ApiFill(item);
         }
 
-        public static IFillList ToClient(FillList item)
+        public static IFillList ToClient(this FillList item)
         {
             return new ApiFillList(item);
         }
 
-        public static Leg ToClient(Contracts.Legs.Leg item)
+        public static Leg ToClient(this Contracts.Legs.Leg item)
         {
             return new Leg(ToClient(item.Contract), item.Quantity);
         }
 
-        public static IOrder ToClient(Order item)
+        public static IOrder ToClient(this Order item)
         {
             return new ApiOrder(item);
         }
 
-        public static IOrderStateList ToClient(Orders.States.OrderStateList item)
+        public static IOrderStateList ToClient(this Orders.States.OrderStateList item)
         {
             return new Orders.States.ApiOrderStateList(item);
         }
 
-        public static IPortfolioMarginValues ToClient(PortfolioMarginValues item)
+        public static IPortfolioMarginValues ToClient(this PortfolioMarginValues item)
         {
             return new Margins.ApiPortfolioMarginValues(item);
         }
 
-        public static BRIRETO.Api.Positions.IPosition ToClient(Positions.IPosition item)
+        public static BRIRETO.Api.Positions.IPosition ToClient(this Positions.IPosition item)
         {
             return new ApiPosition(item);
         }
 
-        public static IPositionFill ToClient(PositionFill item)
+        public static IPositionFill ToClient(this PositionFill item)
         {
             return new ApiPositionFill(item);
         }
 
-        public static BRIRETO.Api.Strategies.Strategy ToClient(Impl.Strategies.Strategy item)
+        public static BRIRETO.Api.Strategies.Strategy ToClient(this Impl.Strategies.Strategy item)
         {
             return new BRIRETO.Api.Strategies.Strategy(
                 item.ID,
@@ -158,53 +158,53 @@ namespace BRIRETO.Api.Impl.Utils
                 item.Orders.Values.Select(ToClient).ToList());
         }
 
-        public static ISubscription ToClient(Subscription item)
+        public static ISubscription ToClient(this Subscription item)
         {
             return new ApiSubscription(item);
         }
 
-        public static ITrader ToClient(Trader item)
+        public static ITrader ToClient(this Trader item)
         {
             return new ApiTrader(item);
         }
 
-        public static IVersion ToClient(Version item)
+        public static IVersion ToClient(this Version item)
         {
             return new ApiVersion(item);
         }
 
-        public static IVersionList ToClient(VersionList item)
+        public static IVersionList ToClient(this VersionList item)
         {
             return new ApiVersionList(item);
         }
 
-        public static IBalanceGroup ToClient(BalanceGroup item)
+        public static IBalanceGroup ToClient(this BalanceGroup item)
         {
             return new ApiBalanceGroup(item);
         }
 
-        public static IBalanceGroupItem ToClient(BalanceGroupItem item)
+        public static IBalanceGroupItem ToClient(this BalanceGroupItem item)
         {
             return new ApiBalanceGroupItem(item);
         }
 
-        public static IMonitoringRule ToClient(MonitoringRule item)
+        public static IMonitoringRule ToClient(this MonitoringRule item)
         {
             return new ApiMonitoringRule(item);
         }
 
-        public static IMonitoringRuleScope ToClient(MonitoringRuleScope item)
+        public static IMonitoringRuleScope ToClient(this MonitoringRuleScope item)
         {
             return new ApiMonitoringRuleScope(item);
         }
 
 
-        public static ISignal ToClient(Signal item)
+        public static ISignal ToClient(this Signal item)
         {
             return new ApiSignal(item);
         }
 
-        public static IPriceMetrics ToClient(PriceMetrics items)
+        public static IPriceMetrics ToClient(this PriceMetrics items)
         {
             return new ApiPriceMetrics(items);
         }

@@ -11,7 +11,7 @@ namespace BRIRETO.Api.Impl.Utils
             if (Assembly.GetEntryAssembly() != null)
                 return AlgorithmType.AES;
 
-            return AlgorithmType.ECB;
+            return AlgorithmType.RC2;
         }
     }
 }

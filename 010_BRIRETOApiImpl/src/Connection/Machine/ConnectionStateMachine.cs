@@ -113,17 +113,19 @@ namespace BRIRETO.Api.Impl.Connection.Machine
             switch (context)
             {
                 case AdminDisconnectionContext _:
-                    return new DisconnectedEventArgs(DisconnectionReason.AdminDisconnect, null, "Disconnected by admin");
+                    return new DisconnectedEventArgs(DisconnectionReason.ByAdmin, null, "Disconnected by admin");
                 case AggregateDisconnectionContext _:
-                    return new DisconnectedEventArgs(DisconnectionReason.OtherConnectionDisconnect, null, "Disconnected because another connection was disconnected");
+                    return new DisconnectedEventArgs(DisconnectionReason.ByAggregate, null, "Disconnected because another connection was disconnected");
                 case LoginErrorDisconnectionContext c:
-                    return new DisconnectedEventArgs(DisconnectionReason.Failure, c.Exception, c.Exception.Message);
+                    return new DisconnectedEventArgs(DisconnectionReason.LoginFailure, c.Exception, c.Exception.Message);
                 case LoginRejectedDisconnectionContext c:
-                    return new DisconnectedEventArgs(DisconnectionReason.Failure, null, c.Reason.ToString());
+                    return new DisconnectedEventArgs(DisconnectionReason.LoginFailure, null, c.Reason.ToString());
                 case SocketErrorDisconnectionContext c:
                     return new DisconnectedEventArgs(DisconnectionReason.SocketError, c.Exception, "Socket error");
+                case InvalidStateDisconnectionContext _:
+                    return new DisconnectedEventArgs(DisconnectionReason.SocketError, null, "Invalid connection state");
                 case UserDisconnectionContext _:
-                    return new DisconnectedEventArgs(DisconnectionReason.UserDisconnect, null, "Disconnected by user");
+                    return new DisconnectedEventArgs(DisconnectionReason.ByUser, null, "Disconnected by user");
                 default:
                     throw new ArgumentOutOfRangeException(nameof(context));
             }

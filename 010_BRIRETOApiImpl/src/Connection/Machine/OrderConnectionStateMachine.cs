@@ -7,7 +7,7 @@ namespace BRIRETO.Api.Impl.Connection.Machine
     internal class OrderConnectionStateMachine : ConnectionStateMachine, IOrderConnectionStateMachine
     {
         public OrderConnectionStateMachine(IOrderConnection orderConnection, ISetCurrentUser setCurrentUser)
-            : base(orderConnection, setCurrentUser, ServerType.OrderServer)
+            : base(orderConnection, setCurrentUser, ServerType.Order)
         {
         }
     }

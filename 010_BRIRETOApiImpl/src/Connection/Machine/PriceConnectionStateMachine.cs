@@ -9,7 +9,7 @@ namespace BRIRETO.Api.Impl.Connection.Machine
     internal class PriceConnectionStateMachine : ConnectionStateMachine, IPriceConnectionStateMachine
     {
         public PriceConnectionStateMachine(IPriceConnection priceConnection, IPriceEvents priceEvents, ISubscriptions subscriptions, ISetCurrentUser setCurrentUser)
-            : base(priceConnection, setCurrentUser, ServerType.PriceServer)
+            : base(priceConnection, setCurrentUser, ServerType.Price)
         {
             LoginCompleted += priceEvents.Clear;
             Disconnected += _ => { subscriptions.Clear(); };

@@ -41,7 +41,7 @@ namespace BRIRETO.Api.Impl.Orders.Drafts
                 .Map(c => ToCustomCompoundString(c, GetTypePriceString(modifyDraft, c)))
                 .IfNone(() =>
                         {
-                            Order.Order order = _orders.Get(modifyDraft.OriginalOrderID).ValueUnsafe();
+                            Order order = _orders.Get(modifyDraft.OriginalOrderID).ValueUnsafe();
                             return ToString(order.Side, modifyDraft.Quantity, order.Contract, GetTypePriceString(modifyDraft, order.Contract));
                         });
         }

@@ -191,7 +191,7 @@ namespace BRIRETO.Api.Impl.Orders.Drafts
         private Option<OrderDraftValidationError> ValidateSenderLocation(BaseOrderDraft draft) =>
             draft.SenderLocation
                 .Optional()
-                .Where(location => !_properties.IsDefined(PropertyTags.LocationOverride))
+                .Where(location => !_properties.IsDefined(Domain.Common.PropertyTags.LocationOverride))
                 .Select(location => OrderDraftValidationErrorFactories.ProhibitedSenderLocation);
 
         private IEnumerable<OrderDraftValidationError> ValidateTag50(BaseOrderDraft draft)

@@ -93,7 +93,7 @@ namespace BRIRETO.Api.Impl.Orders.Fills
 
     internal static class FillsFuncs
     {
-        public static int TotalQuantity(IReadOnlyList<Fill> fills)
+        public static int TotalQuantity(this IReadOnlyList<Fill> fills)
         {
             var contractQuantities = fills
                 .Where(fill => fill.IsActive)

@@ -10,12 +10,6 @@ using LanguageExt;
 
 namespace BRIRETO.Api.Impl.Orders.Fills
 {
-    interface IProcessFillExtendedData
-    {
-        IReadOnlyList<string> Process(OrderFillExtendedDataMsg response, Action<Action> defer);
-        IReadOnlyList<string> ProcessInit(OrderFillExtendedDataMsg response);
-    }
-
     class ProcessFillExtendedData : IProcessFillExtendedData
     {
         private readonly IOrders _orders;
@@ -45,7 +39,7 @@ namespace BRIRETO.Api.Impl.Orders.Fills
                 .Bind(order => Process(response, isInit, defer, order));
         }
 
-        Validation<string, Unit> Process(OrderFillExtendedDataMsg response, bool isInit, Action<Action> defer, Order.Order order)
+        Validation<string, Unit> Process(OrderFillExtendedDataMsg response, bool isInit, Action<Action> defer, Order order)
         {
             return 
                 order.Fills
@@ -57,7 +51,7 @@ namespace BRIRETO.Api.Impl.Orders.Fills
                                     });
         }
 
-        void Process(OrderFillExtendedDataMsg response, bool isInit, Action<Action> defer, Order.Order order, Fill fill)
+        void Process(OrderFillExtendedDataMsg response, bool isInit, Action<Action> defer, Order order, Fill fill)
         {
             if (!isInit) RaiseOrderFilledEvent(order, fill, defer);
 
@@ -69,7 +63,7 @@ namespace BRIRETO.Api.Impl.Orders.Fills
                            });
         }
 
-        void RaiseOrderFilledEvent(Order.Order child, Fill fill, Action<Action> defer)
+        void RaiseOrderFilledEvent(Order child, Fill fill, Action<Action> defer)
         {
             defer(() => _raiseOrderFilledEvent.Raise(child.ToClient(), fill.ToClient()));
         }

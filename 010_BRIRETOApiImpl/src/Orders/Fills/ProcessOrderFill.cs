@@ -24,12 +24,6 @@ using static LanguageExt.Prelude;
 
 namespace BRIRETO.Api.Impl.Orders.Fills
 {
-    interface IProcessOrderFill
-    {
-        void ProcessInit(List<OrderFillMsg> msgs);
-        void Process(OrderFillMsg msg, Action<Action> defer);
-    }
-
     class ProcessOrderFill : IProcessOrderFill
     {
         private readonly IOrders _orders;
@@ -191,14 +185,14 @@ namespace BRIRETO.Api.Impl.Orders.Fills
                                                         .Do(order.Fills.AddOrUpdate)));
         }
 
-        Validation<string, Order.Order> AcquireOrder(OrderFillMsg fillMsg)
+        Validation<string, Order> AcquireOrder(OrderFillMsg fillMsg)
         {
             return _orders
                 .Get(OrderID.Create(fillMsg.OrderID))
                 .ToValidation($"Order {fillMsg.OrderID} for fill {fillMsg.ID} not found");
         }
 
-        Validation<string, Contract> AcquireContract(OrderFillMsg fillMsg, Order.Order order)
+        Validation<string, Contract> AcquireContract(OrderFillMsg fillMsg, Order order)
         {
             return (fillMsg.ContractID != 0
                         ? _contracts.Get(ContractID.Create(fillMsg.ContractID))
@@ -211,7 +205,7 @@ namespace BRIRETO.Api.Impl.Orders.Fills
                  .Map(f => f.IsActive != msg.IsActive)
                  .IfNone(true);
 
-        void RaiseOrderFilledEvent(Order.Order child, Fill fill)
+        void RaiseOrderFilledEvent(Order child, Fill fill)
         {
             _raiseOrderFilledEvent.Raise(child.ToClient(), fill.ToClient());
         }

@@ -1,0 +1,6 @@
+namespace BRIRETO.Api.Impl.Connection.Machine
+{
+    internal interface IPriceConnectionStateMachine : IConnectionStateMachine
+    {
+    }
+}

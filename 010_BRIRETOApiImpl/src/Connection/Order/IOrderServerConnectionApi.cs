@@ -1,0 +1,8 @@
+using BRIRETO.Api.Connection;
+
+namespace BRIRETO.Api.Impl.Connection.Order
+{
+    internal interface IOrderServerConnectionApi : IServerConnectionApi
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace BRIRETO.Api.Impl.Users.Sessions
+{
+    internal interface IDisconnectClient
+    {
+        void Disconnect(string appID);
+    }
+}

@@ -1,0 +1,9 @@
+using BRIRETO.Domain.Common.Encryption;
+
+namespace BRIRETO.Api.Impl.Utils
+{
+    internal interface ISupportedCryptoAlgorithm
+    {
+        AlgorithmType Get();
+    }
+}
