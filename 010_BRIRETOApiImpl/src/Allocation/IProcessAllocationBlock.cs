@@ -3,10 +3,8 @@ using BRIRETO.Api.Impl.Orders;
 
 namespace BRIRETO.Api.Impl.Allocation
 {
-    using Validation = LanguageExt.Validation<string, LanguageExt.Unit>;
-
     internal interface IProcessAllocationBlock
     {
-        Validation Process(AllocationBlockMsg allocationBlockMsg);
+        LanguageExt.Validation<string, LanguageExt.Unit> Process(AllocationBlockMsg allocationBlockMsg);
     }
 }

@@ -1,6 +1,4 @@
 using BRIRETO.Api.Msgs;
-using BRIRETO.Api.Msgs.Order.Received.Market;
-using BRIRETO.Api.Msgs.Price.Received.Market;
 using System;
 
 namespace BRIRETO.Api.Impl.Connection

@@ -12,9 +12,9 @@ namespace BRIRETO.Api.Impl.Logging
 
         private Option<LogCategory> _categories = Option<LogCategory>.None;
         public bool Core => IsEnabled(LogCategory.Core);
-        public bool App => IsEnabled(LogCategory.App);
+        public bool App => IsEnabled(LogCategory.Application);
         public bool Transport => IsEnabled(LogCategory.Transport);
-        public bool Datafeed => IsEnabled(LogCategory.Datafeed);
+        public bool Datafeed => IsEnabled(LogCategory.PriceFeed);
 
         public ApiLog(IRaiseNewLogMessageEvent raiseNewLogMessageEvent)
         {
@@ -23,7 +23,7 @@ namespace BRIRETO.Api.Impl.Logging
 
         public void LogApp(string item, params object[] pars)
         {
-            WriteLog(LogCategory.App, Format(item, pars));
+            WriteLog(LogCategory.Application, Format(item, pars));
         }
 
         public void LogCore(string item, params object[] pars)
