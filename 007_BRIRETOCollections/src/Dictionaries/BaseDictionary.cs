@@ -1,14 +1,7 @@
-using BRIRETO.Common.Helper.Dictionary;
 using System.Collections.Generic;
 
 namespace BRIRETO.Collections.Dictionaries
 {
-    public interface IBaseDictionary<TKey, TValue> : IDictionary<TKey, TValue>
-    {
-        new List<TKey> Keys { get; }
-        new List<TValue> Values { get; }
-    }
-
     public class BaseDictionary<TKey, TValue> : Dictionary<TKey, TValue>, IBaseDictionary<TKey, TValue>
     {
         public new List<TKey> Keys => new List<TKey>(base.Keys);

@@ -241,6 +241,9 @@ namespace BRIRETO.Collections.Immutable
             public override FingerTree<B> Map<B>(Func<T, B> func) =>
                 new FingerTree<B>.Multi(Left.Map(func), Center.Map(WrapMapper(func)), Right.Map(func));
 
+            static Func<Finger<T>, Finger<B>> WrapMapper<B>(Func<T, B> func) where B : FingerTreeItem =>
+                finger => finger.Map(func);
+
             public override string ToString() => $"Multi({Left},{Center},{Right})";
         }
 

@@ -24,6 +24,6 @@ namespace BRIRETO.Collections.Immutable
 		public TValue GetOrElse(TKey key, Func<TValue> defaultValue) =>
 			Get(key).IfNone(defaultValue);
 
-		protected static bool IsKeyEqual(TKey a, TKey b) => EqualityComparer<TKey>.Default.Equals(a, b);
+		protected static bool IsKeyEqual(TKey a, TKey b) => System.Collections.Generic.EqualityComparer<TKey>.Default.Equals(a, b);
 	}
 }

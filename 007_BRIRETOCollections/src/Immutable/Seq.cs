@@ -16,7 +16,7 @@ namespace BRIRETO.Collections.Immutable
 			var index = 0;
 			foreach (var item in ToEnumerable())
 			{
-				if (EqualityComparer<T>.Default.Equals(item, value))
+				if (System.Collections.Generic.EqualityComparer<T>.Default.Equals(item, value))
 				{
 					return index;
 				}

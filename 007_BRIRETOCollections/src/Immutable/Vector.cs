@@ -112,7 +112,7 @@ namespace BRIRETO.Collections.Immutable
 						return this;
 
 					var arr = new T[_chunkSize]; // pre-allocate
-					Array.Copy(_data, arr, Length);
+					System.Array.Copy(_data, arr, Length);
 					int i = Length;
 					for (; i < _chunkSize; i++)
 					{
@@ -125,7 +125,7 @@ namespace BRIRETO.Collections.Immutable
 					}
 					if (i < _chunkSize)
 					{
-						Array.Resize(ref arr, i);
+						System.Array.Resize(ref arr, i);
 					}
 					return new Finger(arr);
 				}
@@ -147,11 +147,11 @@ namespace BRIRETO.Collections.Immutable
 							break;
 						}
 					}
-					Array.Copy(_data, 0, arr, i, Length);
+					System.Array.Copy(_data, 0, arr, i, Length);
 					var size = Length + i;
 					if (size < _chunkSize)
 					{
-						Array.Resize(ref arr, size);
+						System.Array.Resize(ref arr, size);
 					}
 					return new Finger(arr);
 				}
@@ -159,7 +159,7 @@ namespace BRIRETO.Collections.Immutable
 				internal Finger UpdateAt(int indx, T item)
 				{
 					var data = new T[Length];
-					Array.Copy(_data, data, Length);
+					System.Array.Copy(_data, data, Length);
 					data[indx] = item;
 					return new Finger(data);
 				}

@@ -127,7 +127,7 @@ namespace BRIRETO.Collections.Tree
             lock (_root)
             {
                 var first = _root.GetList(words[0], mode);
-                if (mode == TrieSearchMode.StartsWith)
+                if (mode == TrieSearchMode.StartsWithOnly)
                 {
                     first = first.Concat(_root.GetList(" " + words[0], mode));
                 }

@@ -143,7 +143,7 @@ public class Trie<T>
 
             // In PrefixOnly mode the first word is also looked up with a leading space, so it
             // matches later keywords as well as leading ones.
-            if (mode == TrieSearchMode.PrefixOnly)
+            if (mode == TrieSearchMode.StartsWithOnly)
                 enu = enu.Concat(_root.GetList(" " + words[0], mode));
 
             // For multi-word text, the first-word hits are narrowed to items whose preformatted
@@ -296,7 +296,7 @@ public class Trie<T>
         {
             // Callers only pass words that start with this chunk's label, because the parent first
             // splits the chunk down to the common prefix.
-            word = word[_prefix.Length..];
+            word = word.Substring(_prefix.Length);
             if (word.Length == 0)
             {
                 if (_items == null)
@@ -343,7 +343,7 @@ public class Trie<T>
         {
             if (commonPrefix == _prefix) return;
 
-            var chunk = new Chunk(_equalityComparer, this, _prefix[commonPrefix.Length..])
+            var chunk = new Chunk(_equalityComparer, this, _prefix.Substring(commonPrefix.Length))
             {
                 _items    = _items,
                 _children = _children
@@ -364,7 +364,7 @@ public class Trie<T>
             // or "AP" when the word is "AP".
             for (var i = 0; i < Math.Min(_prefix.Length, word.Length); i++)
                 if (word[i] != _prefix[i])
-                    return _prefix[..i];
+                    return _prefix.Substring(0, i);
 
             return word.Length < _prefix.Length ? word : _prefix;
         }
@@ -375,7 +375,7 @@ public class Trie<T>
             // removed.
             if (word.Length < _prefix.Length) return;
 
-            word = word[_prefix.Length..];
+            word = word.Substring(_prefix.Length);
 
             if (word.Length == 0)
             {
@@ -419,7 +419,7 @@ public class Trie<T>
             {
                 // Longer text drops this label and descends into the one child that can share its
                 // next character.
-                text = text[_prefix.Length..];
+                text = text.Substring(_prefix.Length);
                 var ind = IndexOf(text);
 
                 if (ind > -1)
