@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using BRIRETO.Filtering.Fields;
 using BRIRETO.Filtering.Filters;
-using BRIRETO.Common;
 using LanguageExt;
 
 namespace BRIRETO.Filtering.Conditions

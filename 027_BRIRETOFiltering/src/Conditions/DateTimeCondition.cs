@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using BRIRETO.Common;
 using BRIRETO.Filtering.Fields;
 using BRIRETO.Filtering.Filters;
 

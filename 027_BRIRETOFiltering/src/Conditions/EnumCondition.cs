@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Xml.Serialization;
 using BRIRETO.Filtering.Fields;
 using BRIRETO.Filtering.Filters;
-using BRIRETO.Common;
 
 namespace BRIRETO.Filtering.Conditions
 {

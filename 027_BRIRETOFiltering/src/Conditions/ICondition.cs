@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using System.Xml.Serialization;
-using BRIRETO.Common.Json.Serialization;
-using BRIRETO.Common.Validation;
 using BRIRETO.Filtering.Fields;
 using BRIRETO.Filtering.Filters;
 using JetBrains.Annotations;

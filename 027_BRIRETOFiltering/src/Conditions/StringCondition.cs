@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using BRIRETO.Common;
 using BRIRETO.Filtering.Fields;
 using BRIRETO.Filtering.Filters;
 

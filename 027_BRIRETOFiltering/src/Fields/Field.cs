@@ -1,5 +1,4 @@
 using System;
-using BRIRETO.Common.Validation;
 using BRIRETO.Filtering.Filters;
 using JetBrains.Annotations;
 

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using BRIRETO.Common.Extension;
-using BRIRETO.Common.Validation;
 using BRIRETO.Filtering.Conditions;
 using BRIRETO.Filtering.Filters;
 using JetBrains.Annotations;

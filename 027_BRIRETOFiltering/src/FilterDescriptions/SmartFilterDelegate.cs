@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using BRIRETO.Common.Validation;
 using JetBrains.Annotations;
 
 namespace BRIRETO.Filtering.FilterDescriptions

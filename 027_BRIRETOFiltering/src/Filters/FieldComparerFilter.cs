@@ -15,6 +15,9 @@ namespace BRIRETO.Filtering.Filters
         private readonly Field<T, TValue> _left;
         private readonly Field<T, TValue> _right;
 
+        public FieldComparerFilter(Field<T, TValue> left, Field<T, TValue> right, int sign)
+            : this(left, right, sign, false) { }
+
         public FieldComparerFilter(Field<T, TValue> left, Field<T, TValue> right, int sign, bool negate)
             : this(left, right, sign, negate, Comparer<TValue>.Default) { }
 
