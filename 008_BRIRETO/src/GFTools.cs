@@ -8,7 +8,7 @@ namespace BRIRETO
     {
         public static double Eps = 0.00000005;
 
-        public static bool EqualDouble(double a, double b) => EqualDouble(a, b, Eps);
+        public static bool EqualDouble(this double a, double b) => EqualDouble(a, b, Eps);
 
         public static bool EqualDouble(double? a, double? b) => (!a.HasValue && !b.HasValue) || (a.HasValue && b.HasValue && EqualDouble(a.Value, b.Value, Eps));
 

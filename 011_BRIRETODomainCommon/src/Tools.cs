@@ -145,7 +145,7 @@ namespace BRIRETO.Domain.Common
             return str.Split(new[] { ' ' }, count, StringSplitOptions.RemoveEmptyEntries);
         }
 
-        public static bool StrEqual(string str, string str2)
+        public static bool StrEqual(this string str, string str2)
         {
             if (str == null || str2 == null) return false;
             return string.Compare(str, str2, true) == 0;

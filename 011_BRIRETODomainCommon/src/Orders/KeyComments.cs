@@ -1,5 +1,4 @@
 using System;
-using BRIRETO.Common;
 
 namespace BRIRETO.Domain.Common.Orders
 {

@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using BRIRETO.Collections.Lists;
-using BRIRETO.Collections.Management;
 using BRIRETO.Domain.Common.Logging;
-using BRIRETO.Version;
 
 namespace BRIRETO.Domain.Common.Schedules
 {

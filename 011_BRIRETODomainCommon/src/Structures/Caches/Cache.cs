@@ -132,7 +132,7 @@ namespace BRIRETO.Domain.Common.Structures.Caches {
     }
 
     public static class CacheGetter<T> {
-        public static ICacheGetter<T> Impl = new LocalCache<T>();
+        public static IStaticCacheGetter<T> Impl = new LocalCache<T>();
     }
 
     public static class ChildCache<TParentKey, T> where  T : IDEntity, IParentKey<TParentKey> {
@@ -210,7 +210,7 @@ namespace BRIRETO.Domain.Common.Structures.Caches {
             Cache<TParentKey, SortedList<int, T>>.Remove(key);
         }
     }
-    public class LocalCache<T> : ICacheGetter<T> {
+    public class LocalCache<T> : IStaticCacheGetter<T> {
         public LocalCache<T> Local {
             get{ return this; }
         }

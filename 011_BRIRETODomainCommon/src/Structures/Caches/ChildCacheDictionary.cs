@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using BRIRETO.Collections;
-using BRIRETO.Common;
 using LanguageExt;
 
 namespace BRIRETO.Domain.Common.Structures.Caches
