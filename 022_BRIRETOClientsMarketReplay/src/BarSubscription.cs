@@ -96,9 +96,9 @@ namespace BRIRETO.Clients.MarketReplay
             var retv = new List<MRBarMsg>();
             bool isBarpossiblyMarkdown = lastLoadedBar?.Markdown ?? false;
             if (lastLoadedBar != null)
-                if (Request.Type == SubscriptionType.HLC || Request.Type == SubscriptionType.Momentum)
+                if (Request.Type == SubscriptionType.HLC || Request.Type == SubscriptionType.MomentumBar)
                 {
-                    LastBar = Add(retv, Request.Type == SubscriptionType.Momentum ?
+                    LastBar = Add(retv, Request.Type == SubscriptionType.MomentumBar ?
                         CreateMomentumBar(lastLoadedBar.CloseTimestamp, lastLoadedBar.Close, ticks.FirstOrDefault().ToDataTick().Price) :
                         CreateBar(lastLoadedBar.CloseTimestamp, lastLoadedBar.Close));
                     if (LastBar != null)
@@ -123,7 +123,7 @@ namespace BRIRETO.Clients.MarketReplay
                             LastBar.CloseTimestamp = data.TimestampUtc;
                             uint v = volume;
 
-                            if (Request.Type == SubscriptionType.Volume)
+                            if (Request.Type == SubscriptionType.VolumeBar)
                                 v = (uint)Math.Min((ulong)volume, (ulong)Request.Interval - LastBar.Volume);
 
                             if (v > 0)
@@ -149,7 +149,7 @@ namespace BRIRETO.Clients.MarketReplay
                             if (retv.Count == 0)
                                 Add(retv, LastBar);
                         }
-                        else if (Request.Type == SubscriptionType.HLC || Request.Type == SubscriptionType.Momentum)
+                        else if (Request.Type == SubscriptionType.HLC || Request.Type == SubscriptionType.MomentumBar)
                         {
                             var barDistance = Request.Interval * Contract.TickSize;
                             var barIsStretched = false;
@@ -166,7 +166,7 @@ namespace BRIRETO.Clients.MarketReplay
                             }
 
                             var prevBar = LastBar;
-                            if (Request.Type == SubscriptionType.Momentum)
+                            if (Request.Type == SubscriptionType.MomentumBar)
                             {
                                 LastBar = Add(retv, CreateMomentumBar(data.TimestampUtc, prevBar.Close, data.Price));
                                 LastBar.Markdown = prevBar.Markdown;
@@ -196,7 +196,7 @@ namespace BRIRETO.Clients.MarketReplay
                         LastBar = Add(retv, CreateBar(data.TimestampUtc, data.Price));
                         LastBar.Markdown = isBarpossiblyMarkdown;
 
-                        if (Request.Type == SubscriptionType.Range)
+                        if (Request.Type == SubscriptionType.RangeBar)
                             LastBar.OpenTimestamp = AdjustBarTime(data.TimestampUtc, TimeSpan.FromMinutes(Request.Interval));
                         LastBar.CloseTimestamp = data.TimestampUtc;
 
@@ -242,18 +242,18 @@ namespace BRIRETO.Clients.MarketReplay
             var d = tick.TimestampUtc - lastBar.OpenTimestamp;
             switch (Request.Type)
             {
-                case SubscriptionType.Seconds:
+                case SubscriptionType.SecondBar:
                     return d.TotalSeconds < Request.Interval;
-                case SubscriptionType.Range:
+                case SubscriptionType.RangeBar:
                     return d.TotalMinutes < Request.Interval;
-                case SubscriptionType.Day:
+                case SubscriptionType.DayBar:
                     return d.TotalDays < Request.Interval;
-                case SubscriptionType.Volume:
+                case SubscriptionType.VolumeBar:
                     return lastBar.Volume < (ulong)Request.Interval;
-                case SubscriptionType.Ticks:
+                case SubscriptionType.TickBar:
                     return TickCounter < Request.Interval;
                 case SubscriptionType.HLC:
-                case SubscriptionType.Momentum:
+                case SubscriptionType.MomentumBar:
                     var tickPrecision = Contract.TickSize / 10.0;
                     var distance = Contract.TickSize * Request.Interval;
                     if (GFTools.EqualDouble(lastBar.High - lastBar.Low, distance, tickPrecision))

@@ -256,7 +256,7 @@ public class MarketReplayLayer : MessageLayer {
     public override void SendDownstream(IMsg msg) {
         try {
             if (msg is DisconnectMsg dmsg) {
-                if (dmsg.Reason == FailReason.UserLoginFailed) {
+                if (dmsg.Reason == FailReason.InvalidLogin) {
                     _running = false;
                     Config.Enabled = false;
                 }
@@ -319,11 +319,11 @@ public class MarketReplayLayer : MessageLayer {
             if (Config.RecordingEnabled && !_recurrent) {
                 if (msg is SubscribeMsg subscribeMsg) {
                     if (PriceStorage.IsHistorical(subscribeMsg.Type) ||
-                        subscribeMsg.Type == SubscriptionType.Ticks
+                        subscribeMsg.Type == SubscriptionType.Tick
                     ) {
                         _recurrent = true;
                         try {
-                            if (subscribeMsg.Subscribe == SubscribeType.Start) {
+                            if (subscribeMsg.Subscribe == SubscribeType.Subscribe) {
                                 PriceStorage.StartUpdateTicks(subscribeMsg);
                             }
                         }
@@ -471,7 +471,7 @@ public class MarketReplayLayer : MessageLayer {
             OrderID = cancelRequest.OrderID,
             State = cancelRequest.State,
             Timestamp = cancelRequest.Timestamp,
-            Type = CommandType.CancelOrder,
+            Type = CommandType.Cancel,
             SubmissionType = cancelRequest.SubmissionType,
         };
         ConfirmCommand(response).IfSome(order => {
@@ -515,7 +515,7 @@ public class MarketReplayLayer : MessageLayer {
         var orderOpt = _orders.Lookup(cmd.OrderID);
         if (orderOpt.IsNone) {
             cmd.ResultComments = "Unknown order";
-            cmd.State = CommandState.RejectedByServer;
+            cmd.State = CommandState.Rejected;
             cmd.ResultTimestamp = Position;
             base.SendDownstream(cmd);
         }
@@ -706,7 +706,7 @@ public class MarketReplayLayer : MessageLayer {
         }
 
         if (order.TORLAFENOrderVersion.End.HasValue) {
-            if (order.TORLAFENOrderVersion.Flags != OrderFlags.GoodTillDate) {
+            if (order.TORLAFENOrderVersion.Flags != OrderFlags.GTD) {
                 order.TORLAFENOrderVersion.End = Position.Date + order.TORLAFENOrderVersion.End?.TimeOfDay;
                 FakeCommand(order.TORLAFENOrderVersion);
             }
@@ -969,9 +969,9 @@ public class MarketReplayLayer : MessageLayer {
         switch (request) {
             case SubscribeMsg subscribe:
                 switch (subscribe.Subscribe) {
-                    case SubscribeType.Start:
+                    case SubscribeType.Subscribe:
                         switch (subscribe.Type) {
-                            case SubscriptionType.Ticks: ProcessTickSubscribe(subscribe); break;
+                            case SubscriptionType.Tick: ProcessTickSubscribe(subscribe); break;
                             case SubscriptionType.DownloadMinuteBars: ProcessBarSubscribe(subscribe); break;
                             case SubscriptionType.DownloadDailyBars: ProcessBarSubscribe(subscribe); break;
                             case SubscriptionType.DownloadRealtimeBars: ProcessBarSubscribe(subscribe); break;
@@ -996,7 +996,7 @@ public class MarketReplayLayer : MessageLayer {
     }
 
     void ProcessBarSubscribe(SubscribeMsg request) {
-        if (request.Subscribe != SubscribeType.Start)
+        if (request.Subscribe != SubscribeType.Subscribe)
             throw new Exception("not a subscription");
         _subscriptions.Remove(request.SubscriptionID);
         _subscriptions.Add(request.SubscriptionID, new BarSubscription(request, GetContract(request)));
@@ -1011,7 +1011,7 @@ public class MarketReplayLayer : MessageLayer {
             request.StartDate = startDate != DateTime.MaxValue
                 ? startDate - (DateTime.UtcNow - Position)
                 : DateTime.MinValue;
-            request.Subscribe = SubscribeType.Stop;
+            request.Subscribe = SubscribeType.Unsubscribe;
         }
 
         base.SendUpstream(request);
@@ -1078,7 +1078,7 @@ public class MarketReplayLayer : MessageLayer {
         response.Bars.RemoveRange(index, response.Bars.Count - index);
 
         if (_subscriptions.TryGetValue(response.SubscriptionID, out BarSubscription subscription) && subscription.LastBar == null) {
-            var key = new Key(SubscriptionType.Ticks, subscription.Request.ContractID, subscription.Request.IsPit);
+            var key = new Key(SubscriptionType.Tick, subscription.Request.ContractID, subscription.Request.IsPit);
             subscription.AddTrail(response, TickConverter<StoredTick>.Convert(PriceStorage.GetTicks(key, startTime, endTime)));
             Invoke(() => {
                 SendDownstream(new BarsMsg() { SubscriptionID = response.SubscriptionID, Bars = new List<BarMsg>() });

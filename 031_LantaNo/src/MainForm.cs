@@ -12,7 +12,6 @@ using BRIRETO.Api;
 using BRIRETO.Api.Gen;
 using BRIRETO.Api.Models;
 using BRIRETO.Api.Values;
-using BRIRETO.Api.Values.Gen;
 using GarvaNor;
 using LantaNo.Vendors;
 using LantaNo.Vendors.Schwab;

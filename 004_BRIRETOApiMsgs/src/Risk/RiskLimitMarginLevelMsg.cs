@@ -18,7 +18,7 @@ namespace BRIRETO.Api.Msgs.Risk
         {
         }
 
-        public RiskLimitMarginLevelMsg(RiskLimitOwner owner, int level, int? limit = null, double? margin = null, MarginType margintype = MarginType.SimpleMarginPercentage) : base(owner)
+        public RiskLimitMarginLevelMsg(RiskLimitOwner owner, int level, int? limit = null, double? margin = null, MarginType margintype = MarginType.Percentage) : base(owner)
         {
             Level = level;
             Limit = limit;

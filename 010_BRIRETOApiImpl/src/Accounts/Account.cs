@@ -82,7 +82,7 @@ namespace BRIRETO.Api.Impl.Accounts
 
 		public PostAllocationPermission PostAllocationPermission { get; }
 
-		public bool IsAllowPostAllocation => PostAllocationPermission != PostAllocationPermission.NotAllowed;
+		public bool IsAllowPostAllocation => PostAllocationPermission != PostAllocationPermission.None;
 
 		public AccountList Subaccounts { get; } = new AccountList();
 		public Option<Account> Root

@@ -37,7 +37,7 @@ namespace BRIRETO.Api.Impl.Connection
 
         static void Process(IConnectionStateMachine connectionStateMachine, FailReason reason)
         {
-            if (reason == FailReason.DuplicateLogin)
+            if (reason == FailReason.AlreadyLoggedIn)
             {
                 connectionStateMachine.OnDisconnect(new AdminDisconnectionContext());
             }

@@ -100,7 +100,7 @@ namespace BRIRETO.Api.Impl.Contracts {
 		{
 			var finalContractKind = contractKind ?? baseContract.ContractKind;
 
-			if (isCompound && finalContractKind == ContractKind.Mixed)
+			if (isCompound && finalContractKind == ContractKind.GenericCompound)
 			{
 				if (legs.All(leg => leg.Contract.IsOption))
 				{
@@ -109,7 +109,7 @@ namespace BRIRETO.Api.Impl.Contracts {
 
 				if (legs.Any(leg => leg.Contract.IsOption))
 				{
-					return ContractKind.Options;
+					return ContractKind.OptionsCompound;
 				}
 			}
 

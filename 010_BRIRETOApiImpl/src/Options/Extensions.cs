@@ -20,7 +20,7 @@ namespace BRIRETO.Api.Impl.Options
 						case PriceFields.BidVol: CleanField(msg, f, ref msg.BidVol); break;
 						case PriceFields.Change: CleanField(msg, f, ref msg.Change); break;
 						case PriceFields.ChangePercent: CleanField(msg, f, ref msg.ChangePercent); break;
-						case PriceFields.CumLastVol: CleanField(msg, f, ref msg.CumLastVol); break;
+						case PriceFields.CumulativeLastVol: CleanField(msg, f, ref msg.CumLastVol); break;
 						case PriceFields.HighPrice: CleanField(msg, f, ref msg.HighPrice); break;
 						case PriceFields.LastDateTime: CleanField(msg, f, ref msg.LastDateTime); break;
 						case PriceFields.LastPrice: CleanField(msg, f, ref msg.LastPrice); break;

@@ -61,7 +61,7 @@ namespace BRIRETO.Api.Impl.Orders
                 draft.Side, GetContract(draft, optionCompound), DateTime.UtcNow,
                 draft.Comments, null, optionCompound);
             var command = CommandFuncs.CreateNew(CommandID.Create(order.ID),
-                CommandType.New, CommandState.Waiting, draft.SubmissionType, order);
+                CommandType.Create, CommandState.Waiting, draft.SubmissionType, order);
             var version = VersionFactories.Create(draft, order, command);
             command.Version = version;
             order.Commands.Add(command);

@@ -48,7 +48,7 @@ namespace BRIRETO.Api.Impl.Orders
 				{
 					ID = order.ID.Value,
 					OrderID = order.ID.Value,
-					Type = CommandType.CREATE_ORDER,
+					Type = CommandType.Create,
 					SubmissionType = draft.SubmissionType,
 					SenderLocation =  draft.SenderLocation?.ToString(),
 					Tag50 = draft.Tag50?.Value

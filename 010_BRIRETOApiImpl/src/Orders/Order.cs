@@ -54,7 +54,7 @@ namespace BRIRETO.Api.Impl.Orders
 		public Option<AllocationBlock> AllocationBlock { get; internal set; }
 		public bool IsReadOnly { get; internal set; }
 
-		public OrderState CurrentState => States.Current.Map( s => s.OrderState ).IfNone( OrderState.UNKNOWN );
+		public OrderState CurrentState => States.Current.Map( s => s.OrderState ).IfNone( OrderState.Unknown );
 
 		public Option<Strategy> Strategy { get; internal set; }
 		public Option<IcebergData> IcebergData => Versions.Current.Bind( v => v.IcebergData );
@@ -69,11 +69,11 @@ namespace BRIRETO.Api.Impl.Orders
 			get { return Versions.Current.Map( v => v.Quantity ).IfNone( 0 ); }
 		}
 
-		public OrderType Type => Versions.Current.Map( v => v.Type ).IfNone( OrderType.NOT_SET );
+		public OrderType Type => Versions.Current.Map( v => v.Type ).IfNone( OrderType.Undefined );
 		public Option<double> Price => Versions.Current.Bind( v => v.Price );
 		public Option<double> Price2 => Versions.Current.Bind( v => v.Price2 );
 
-		public OrderFlags Flags => Versions.Current.Map( v => v.Flags ).IfNone( OrderFlags.NOT_SET );
+		public OrderFlags Flags => Versions.Current.Map( v => v.Flags ).IfNone( OrderFlags.None );
 		public FillList Fills { get; }
 		public OrderStateList States { get; }
 		public VersionList Versions { get; }
@@ -85,9 +85,9 @@ namespace BRIRETO.Api.Impl.Orders
 
 		public bool IsMarketOrder => Type.GetPriceCount() == 0;
 
-		public bool IsFinalState => (CurrentState == OrderState.CANCELLED
-		                             || CurrentState == OrderState.FILLED
-		                             || CurrentState == OrderState.REJECTED);
+		public bool IsFinalState => (CurrentState == OrderState.Cancelled
+		                             || CurrentState == OrderState.Filled
+		                             || CurrentState == OrderState.Rejected);
 
 		public bool IsFilled => Quantity != 0 && Quantity == Fills.Values.ToList().TotalQuantity();
 

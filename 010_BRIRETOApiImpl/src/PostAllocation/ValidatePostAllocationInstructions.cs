@@ -101,7 +101,7 @@ namespace BRIRETO.Api.Impl.PostAllocation
 
             if (HasExternalAccount(block))
             {
-                if (order.Account.PostAllocationPermission == PostAllocationPermission.NotAllowed)
+                if (order.Account.PostAllocationPermission == PostAllocationPermission.None)
                 {
                     return PostAllocationValidationResult.E04_PostAllocationIsNotAllowed;
                 }

@@ -20,12 +20,12 @@ namespace BRIRETO.Api.Impl.Risk
 
             if (IsLimitTypesOf(approved, LiqOnlyLimitTypes, 0, isAccountCheck))
             {
-                return RiskLimitsType.LiqOnly;
+                return RiskLimitsType.LiquidationOnly;
             }
 
             if (approved.Any(datum => datum.Status == RiskLimitStatus.Approved && !datum.IsEmpty))
             {
-                return RiskLimitsType.Normal;
+                return RiskLimitsType.None;
             }
 
             return RiskLimitsType.UnderReview;

@@ -95,7 +95,7 @@ namespace BRIRETO.Api.Impl.Risk
                         Level = pair.Key,
                         Limit = pair.Value.PositionLimit,
                         Margin = pair.Value.Value,
-                        MarginType = pair.Value.Absolute ? MarginType.Dollar : MarginType.Percentage,
+                        MarginType = pair.Value.Absolute ? MarginType.Absolute : MarginType.Percentage,
                         Status = ToRiskLimitStatus(approve)
                     });
             }
@@ -103,7 +103,7 @@ namespace BRIRETO.Api.Impl.Risk
             return default;
         }
 
-        private static RiskLimitStatus ToRiskLimitStatus(bool isApprove) => isApprove ? RiskLimitStatus.Approve : RiskLimitStatus.UnderReview;
+        private static RiskLimitStatus ToRiskLimitStatus(bool isApprove) => isApprove ? RiskLimitStatus.Approved : RiskLimitStatus.UnderReview;
 
         private static IEnumerable<RiskLimitMsg> SerializeMarginLevels(IRiskLimitEntity key, Option<IRiskLimitValue> currentLimit, Option<IRiskLimitValue> newLimit, bool approve)
         {

@@ -18,10 +18,10 @@ namespace BRIRETO.Api.Impl.Strings
             [OrderType.StopLimit]               = "STP {0} LMT {1}",
             [OrderType.MarketIfTouched]         = "MIT {0}",
             [OrderType.MarketToLimit]           = "MKT2LMT",
-            [OrderType.MarketOpen]              = "MOO",
-            [OrderType.MarketClose]             = "MOC",
-            [OrderType.TrailStop]               = "TrSTP {0}",
-            [OrderType.TrailStopLimit]          = "TrSTP {0} LMT {1}",
+            [OrderType.MarketOnOpen]              = "MOO",
+            [OrderType.MarketOnClose]             = "MOC",
+            [OrderType.TrailingStop]               = "TrSTP {0}",
+            [OrderType.TrailingStopLimit]          = "TrSTP {0} LMT {1}",
             [OrderType.Iceberg]                 = "Iceberg {0}"
         };
     }

@@ -33,7 +33,7 @@ namespace BRIRETO.Api.Impl.Subscriptions
 
 		public Subscription CreateTick(Contract contract, Duration duration)
 		{
-			return new Subscription(NextID(), contract, duration, new BarDescription(SubscriptionType.Ticks), _unsubscribe.UnsubscribeTick);
+			return new Subscription(NextID(), contract, duration, new BarDescription(SubscriptionType.Tick), _unsubscribe.UnsubscribeTick);
 		}
 
 		public Subscription CreatePrice(Contract contract)
@@ -60,7 +60,7 @@ namespace BRIRETO.Api.Impl.Subscriptions
 
 		public Subscription CreateDom(Contract contract)
 		{
-			return Create(NextID(), contract, SubscriptionType.OrderBook, a => _unsubscribe.UnsubscribeDom(contract));
+			return Create(NextID(), contract, SubscriptionType.DOM, a => _unsubscribe.UnsubscribeDom(contract));
 		}
 
 		public ContinuousSubscription CreateDomContinuous(ISubscribe subscribing, Contract contract)

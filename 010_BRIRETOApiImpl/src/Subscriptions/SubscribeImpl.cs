@@ -40,8 +40,8 @@ namespace BRIRETO.Api.Impl.Subscriptions
 
 		public Subscription SubscribePrice(Contracts.Contract contract)
 		{
-			if (contract.ContractKind == Values.Contracts.ContractKind.CONTINUOUS_CONTRACT)
-				throw new Exceptions.GFException($"Cannot subscribe to {Values.Contracts.ContractKind.CONTINUOUS_CONTRACT}");
+			if (contract.ContractKind == Values.Contracts.ContractKind.Continuous)
+				throw new Exceptions.GFException($"Cannot subscribe to {Values.Contracts.ContractKind.Continuous}");
 
 			var subscriptionContext = _contractSubscriptions.GetContext(contract.ID);
 			subscriptionContext.Price.Increment();
@@ -70,8 +70,8 @@ namespace BRIRETO.Api.Impl.Subscriptions
 
 		public Subscription SubscribeDom(Contracts.Contract contract)
 		{
-			if (contract.ContractKind == Values.Contracts.ContractKind.CONTINUOUS_CONTRACT)
-				throw new Exceptions.GFException($"Cannot subscribe to {Values.Contracts.ContractKind.CONTINUOUS_CONTRACT}");
+			if (contract.ContractKind == Values.Contracts.ContractKind.Continuous)
+				throw new Exceptions.GFException($"Cannot subscribe to {Values.Contracts.ContractKind.Continuous}");
 
 			var subscriptionContext = _contractSubscriptions.GetContext(contract.ID);
 			subscriptionContext.Dom.Increment();
@@ -100,8 +100,8 @@ namespace BRIRETO.Api.Impl.Subscriptions
 
 		public Subscription SubscribeHistogram(Contracts.Contract contract)
 		{
-			if (contract.ContractKind == Values.Contracts.ContractKind.CONTINUOUS_CONTRACT)
-				throw new Exceptions.GFException($"Cannot subscribe to {Values.Contracts.ContractKind.CONTINUOUS_CONTRACT}");
+			if (contract.ContractKind == Values.Contracts.ContractKind.Continuous)
+				throw new Exceptions.GFException($"Cannot subscribe to {Values.Contracts.ContractKind.Continuous}");
 
 			var subscriptionContext = _contractSubscriptions.GetContext(contract.ID);
 			subscriptionContext.Histogram.Increment();

@@ -15,7 +15,7 @@ namespace BRIRETO.Api.Impl.Subscriptions
 
 		public static IPriceResponseMsg GetFinalPacket(int subscriptionID, SubscriptionType type)
 		{
-			if (type != SubscriptionType.Ticks)
+			if (type != SubscriptionType.Tick)
 				return new BarsMsg { SubscriptionID = subscriptionID, Bars = null };
 
 			return new TicksMsg { SubscriptionID = subscriptionID, Ticks = null };

@@ -16,7 +16,7 @@ namespace BRIRETO.Api.Impl.Subscriptions
                 ContinuousContractRule = subs.Contract.IsContinuous
                     ? subs.Contract.BaseContract.ContinuousContractRule.ToMessage(subs.Contract.BaseContract.ID)
                     : null,
-                Subscribe = subs.IsOpenEnd() ? SubscribeType.SUBSCRIBE : SubscribeType.RESUBSCRIBE,
+                Subscribe = subs.IsOpenEnd() ? SubscribeType.Subscribe : SubscribeType.Load,
                 SubscriptionID = subs.ID.Value,
                 StartDate = subs.GetMessageStart(),
                 EndDate = subs.GetMessageEnd(),

@@ -10,7 +10,7 @@ namespace BRIRETO.Api.Impl.Subscriptions
         public static void Validate(BRIRETO.Api.Subscriptions.Bars.BarDescription description)
         {
             Validate(description.Type);
-            if (description.Type == Api.Values.Subscriptions.SubscriptionType.NLineBreak)
+            if (description.Type == Api.Values.Subscriptions.SubscriptionType.NLineBreakBar)
                 ValidateNLineBreak(description);
         }
 
@@ -26,7 +26,7 @@ namespace BRIRETO.Api.Impl.Subscriptions
         {
             if (description.SubDescription == null)
                 throw new System.ArgumentException("description.SubDescription");
-            if (description.SubDescription.Type == BRIRETO.Api.Values.Subscriptions.SubscriptionType.NLineBreak)
+            if (description.SubDescription.Type == BRIRETO.Api.Values.Subscriptions.SubscriptionType.NLineBreakBar)
                 throw new System.ArgumentException("Incorrect SubDescription type");
             if (description.SubDescription.IsIgnoreSessionBoundaries)
                 throw new System.ArgumentException("NLineBreak subscription's underlying subscription cannot ignore session boundaries");

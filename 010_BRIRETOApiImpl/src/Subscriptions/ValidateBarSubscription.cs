@@ -26,7 +26,7 @@ namespace BRIRETO.Api.Impl.Subscriptions
 
         static Option<string> ValidateNLineBreak(BarDescription description)
         {
-            if (description.Type != SubscriptionType.NLineBreak)
+            if (description.Type != SubscriptionType.NLineBreakBar)
                 return None;
             var subDescription = Optional(description.SubDescription);
             return subDescription.Match<Option<string>>(
@@ -34,7 +34,7 @@ namespace BRIRETO.Api.Impl.Subscriptions
                                        {
                                            if(!IsBar(subBarDescription.Type))
                                                return "Invalid subDescription type";
-                                           if (subBarDescription.Type == SubscriptionType.NLineBreak)
+                                           if (subBarDescription.Type == SubscriptionType.NLineBreakBar)
                                                return "Invalid subDescription type";
                                            return subBarDescription.IsIgnoreSessionBoundaries ? "NLineBreak subscription's underlying subscription cannot ignore session boundaries" : Option<string>.None;
                                        },
@@ -43,7 +43,7 @@ namespace BRIRETO.Api.Impl.Subscriptions
 
         static bool IsBar(SubscriptionType type)
         {
-            return !(type == SubscriptionType.Histogram || type == SubscriptionType.Dom || type == SubscriptionType.ProRataPriceLevel);
+            return !(type == SubscriptionType.Histogram || type == SubscriptionType.DOM || type == SubscriptionType.ProRataPriceLevel);
         }
     }
 }

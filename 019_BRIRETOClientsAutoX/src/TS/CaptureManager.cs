@@ -216,7 +216,7 @@ namespace BRIRETO.Clients.AutoX.TS {
 
 		private void TalriTia_OnCommandUpdated(ITalriTia talritia, CommandUpdatedEventArgs e) {
 			switch (e.Command.Type) {
-				case CommandType.Add:
+				case CommandType.Create:
 					break;
 				default:
 					if (e.Command.State == CommandState.Accepted) {

@@ -110,7 +110,7 @@ namespace BRIRETO.Clients.Charts.Panels
             {
                 if (draft.Type == OrderType.Stop || draft.Type == OrderType.StopLimit)
                 {
-                    draft.Type = DomOptions.STPLMT ? OrderType.StopLimitTrailing : OrderType.StopTrailing;
+                    draft.Type = DomOptions.STPLMT ? OrderType.TrailingStopLimit : OrderType.StopTrailing;
                     OrderHub.SetTrailingStopData(draft, Profile.MasterSeries.LastClose, DomOptions.TrailingStopDelta);
                 }
             }

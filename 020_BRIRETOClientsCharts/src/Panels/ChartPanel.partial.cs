@@ -703,7 +703,7 @@ namespace BRIRETO.Clients.Charts.Panels
                             return;
 
                         draft.Price = commandPrice;
-                        if (draft.Type == OrderType.StpLmt || draft.Type == OrderType.MIT)
+                        if (draft.Type == OrderType.StopLimit || draft.Type == OrderType.MarketIfTouched)
                             draft.Price2 = draft.Price + DomOptions.STPLMTFactor*(draft.Side.IsBuySide() ? 1 : -1);
 
                         _ocoMode = (ModifierKeys & Keys.Shift) > 0;

@@ -420,7 +420,7 @@ namespace BRIRETO.Clients.Charts.TradeMode
                     {
                         foreach (var c in _order.Commands)
                         {
-                            if (c.State == CommandState.Executed)
+                            if (c.State == CommandState.Succeeded)
                             {
                                 var v = c.Version;
                                 if (v != null && v.Price != null)
@@ -499,7 +499,7 @@ namespace BRIRETO.Clients.Charts.TradeMode
         {
             switch (command.Type)
             {
-                case CommandType.Submit:
+                case CommandType.Create:
                     return provider.NormalForeColor;
                 case CommandType.Cancel:
                     return provider.CancelForeColor;

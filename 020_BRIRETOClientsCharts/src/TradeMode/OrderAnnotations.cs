@@ -1124,7 +1124,7 @@ public class OrderAnnotations : IAutoAnnotationProvider, IDisposable
 			return Working;
 		}
 
-		if ((order.CurrentState == BRIRETO.Api.Values.Orders.OrderState.Rejected && Rejected) || (order.CurrentState == BRIRETO.Api.Values.Orders.OrderState.Canceled && Cancelled))
+		if ((order.CurrentState == BRIRETO.Api.Values.Orders.OrderState.Rejected && Rejected) || (order.CurrentState == BRIRETO.Api.Values.Orders.OrderState.Cancelled && Cancelled))
 		{
 			return true;
 		}

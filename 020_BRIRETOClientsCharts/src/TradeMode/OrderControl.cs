@@ -254,7 +254,7 @@ namespace BRIRETO.Clients.Charts.TradeMode
             switch (type)
             {
                 case OrderType.Limit:
-                case OrderType.MIT:
+                case OrderType.MarketIfTouched:
                 case OrderType.Iceberg:
                 {
                     lbPrice.Text = @"Limit:";

@@ -262,7 +262,7 @@ namespace BRIRETO.Clients.Charts.TradeMode
 
 		private bool Filter(IOrder order, ICommand command)
 		{
-			return command.State == CommandState.Success && (command.Type == CommandType.Modify || command.Type == CommandType.Open || command.Type == CommandType.Stop) && (command.Type == CommandType.Stop || command.Version != null && command.Version.Price != 0.0);
+			return command.State == CommandState.Succeeded && (command.Type == CommandType.Modify || command.Type == CommandType.Create || command.Type == CommandType.Stop) && (command.Type == CommandType.Stop || command.Version != null && command.Version.Price != 0.0);
 		}
 
 		public IEnumerable<IAutoAnnotation> Get(DateTime from, DateTime to, Timeframe timeframe, TimeSpan timeAlignment)
@@ -301,7 +301,7 @@ namespace BRIRETO.Clients.Charts.TradeMode
 
 		private ICommand FindNextCommand(ICommand current)
 		{
-			return current.Order.Commands.Where((ICommand cmd) => cmd.State == CommandState.Success).FirstOrDefault((ICommand cmd) => cmd.ResultTimestamp > current.ResultTimestamp);
+			return current.Order.Commands.Where((ICommand cmd) => cmd.State == CommandState.Succeeded).FirstOrDefault((ICommand cmd) => cmd.ResultTimestamp > current.ResultTimestamp);
 		}
 
 		[Browsable(false)]

@@ -67,7 +67,7 @@ namespace BRIRETO.Clients.Charts.Utils {
                 startTime = _apiSubs.Duration.Start ?? DateTime.MaxValue;
             }
 
-            if (_apiSubs.Description.Type == Api.Values.Subscriptions.SubscriptionType.Ticks) {
+            if (_apiSubs.Description.Type == Api.Values.Subscriptions.SubscriptionType.Tick) {
                 try {
                     _apiSubs =
                         Global.Client.Subscriptions.Ticks.Subscribe(_apiSubs.Contract.ID,
@@ -117,7 +117,7 @@ namespace BRIRETO.Clients.Charts.Utils {
                 dtStart = dtStart.ToUniversalTime();
             }
 
-            if (_apiSubs.Description.Type == Api.Values.Subscriptions.SubscriptionType.Ticks) {
+            if (_apiSubs.Description.Type == Api.Values.Subscriptions.SubscriptionType.Tick) {
                 try {
                     AppendCache(DataHub.Instance.Client.Subscriptions.Ticks.Subscribe(Contract.ID,
                         Client.Subscriptions.Ticks.Duration.Create(dtStart, firstDataTimestamp)));
@@ -138,7 +138,7 @@ namespace BRIRETO.Clients.Charts.Utils {
         internal void BackloadRequest(int amount) {
             try {
                 DateTime startTime = FirstDataTimestamp;
-                ISubscription subscription = _apiSubs.Description.Type == Api.Values.Subscriptions.SubscriptionType.Ticks
+                ISubscription subscription = _apiSubs.Description.Type == Api.Values.Subscriptions.SubscriptionType.Tick
                     ? DataHub.Instance.Client.Subscriptions.Ticks.Subscribe(Contract.ID,
                         Client.Subscriptions.Ticks.Duration.Create(startTime, amount))
                     : DataHub.Instance.Client.Subscriptions.Bars.Subscribe(_apiSubs.Contract.ID,

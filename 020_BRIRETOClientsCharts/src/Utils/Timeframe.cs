@@ -41,7 +41,7 @@ namespace BRIRETO.Clients.Charts.Utils {
             _Size = Math.Max(1, description.Interval);
             Unit = Convert(description.Type);
             IgnoreSessionBoundaries = description.IsIgnoreSessionBoundaries;
-            IsVolumeBased = description.Type == SubscriptionType.Volume;
+            IsVolumeBased = description.Type == SubscriptionType.VolumeBar;
             SubTimeframe = Optional(description.SubDescription)
                                .Map(_ => new DependentTimeframe(new Timeframe(_)))
                                .ValueUnsafe();
@@ -51,7 +51,7 @@ namespace BRIRETO.Clients.Charts.Utils {
             _Size = Math.Max(1, size);
             IgnoreSessionBoundaries = ignoreSessionBoundaries;
             Unit = Convert(subscriptionType);
-            IsVolumeBased = subscriptionType == SubscriptionType.Volume;
+            IsVolumeBased = subscriptionType == SubscriptionType.VolumeBar;
             SubTimeframe = null;
 
         }
@@ -74,16 +74,16 @@ namespace BRIRETO.Clients.Charts.Utils {
 
         public static BarUnit Convert(SubscriptionType subscriptionType) {
             switch (subscriptionType) {
-                case SubscriptionType.Ticks:
-                case SubscriptionType.Level1:
+                case SubscriptionType.Tick:
+                case SubscriptionType.TickBar:
                     return BarUnit.Ticks;
-                case SubscriptionType.Volume:
+                case SubscriptionType.VolumeBar:
                     return BarUnit.Ticks;
-                case SubscriptionType.Range:
+                case SubscriptionType.RangeBar:
                     return BarUnit.Range;
-                case SubscriptionType.Momentum:
+                case SubscriptionType.MomentumBar:
                     return BarUnit.Momentum;
-                case SubscriptionType.DailyBar:
+                case SubscriptionType.DayBar:
                     return BarUnit.Days;
                 case SubscriptionType.WeeklyBar:
                     return BarUnit.WeeklyBar;
@@ -156,16 +156,16 @@ namespace BRIRETO.Clients.Charts.Utils {
             get {
                 switch (Unit) {
                     case BarUnit.Ticks:
-                        return IsVolumeBased ? SubscriptionType.Volume : SubscriptionType.Level1;
+                        return IsVolumeBased ? SubscriptionType.VolumeBar : SubscriptionType.TickBar;
                     case BarUnit.Minutes:
                     case BarUnit.Hours:
-                        return SubscriptionType.MinuteBar;
+                        return SubscriptionType.Bar;
                     case BarUnit.Days:
-                        return SubscriptionType.DailyBar;
+                        return SubscriptionType.DayBar;
                     case BarUnit.Range:
-                        return SubscriptionType.Range;
+                        return SubscriptionType.RangeBar;
                     case BarUnit.Momentum:
-                        return SubscriptionType.Momentum;
+                        return SubscriptionType.MomentumBar;
                     case BarUnit.SecondBar:
                         return SubscriptionType.SecondBar;
                     case BarUnit.WeeklyBar:

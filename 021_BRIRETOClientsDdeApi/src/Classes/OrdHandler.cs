@@ -244,7 +244,7 @@ namespace BRIRETO.Clients.DdeApi.Classes
             if (tif == "DAY")
                 return OrderFlags.None;
             if (tif == "GTC")
-                return OrderFlags.GoodTillCancel;
+                return OrderFlags.GTC;
             if (tif == "IOC")
                 return OrderFlags.IOC;
             throw new Exception("Unsupported Time In Force: " + tif);

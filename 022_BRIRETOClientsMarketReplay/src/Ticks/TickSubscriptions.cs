@@ -25,7 +25,7 @@ namespace BRIRETO.Clients.MarketReplay.Ticks
     {
       get
       {
-        if (subscription.Description.Type == SubscriptionType.Ticks)
+        if (subscription.Description.Type == SubscriptionType.Tick)
         {
           TickSubscription ts = this[subscription.ID];
 

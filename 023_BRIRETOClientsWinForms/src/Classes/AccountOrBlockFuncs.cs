@@ -1,6 +1,5 @@
 using BRIRETO.Api.Accounts;
 using BRIRETO.Api.Orders;
-using BRIRETO.Api.Values.Liquidation;
 using BRIRETO.Clients.WinForms.Classes.AccountOrBlocks;
 using BRIRETO.Clients.WinForms.Classes.AllocationBlocks;
 using LanguageExt;

@@ -192,7 +192,7 @@ namespace BRIRETO.Clients.WinForms.Controls
             // stay enabled.
             var policy = AssetClassConditions.GetPolicy(contract);
             CheckOrderFlagsAsset(options.Flags, policy, rbFOK, OrderFlags.FillOrKill);
-            CheckOrderFlagsAsset(options.Flags, policy, rbGTC, OrderFlags.GoodTillCancelled);
+            CheckOrderFlagsAsset(options.Flags, policy, rbGTC, OrderFlags.GTC);
             CheckOrderFlagsAsset(options.Flags, policy, rbIOC, OrderFlags.IOC);
             CheckOrderFlagsAsset(options.Flags, policy, rbNone, OrderFlags.None);
 
@@ -219,7 +219,7 @@ namespace BRIRETO.Clients.WinForms.Controls
 
             CheckOrderType(cbIceberg, options.Iceberg, policy, OrderType.Iceberg);
             cbIceberg_CheckedChanged(null, null);
-            CheckOrderType(cbMIT, options.MIT, policy, OrderType.MIT);
+            CheckOrderType(cbMIT, options.MIT, policy, OrderType.MarketIfTouched);
             qeDripQty.Value = options.DripQty;
 
             // Stored only after the check boxes above, so their handlers did not trigger a panel
@@ -449,7 +449,7 @@ namespace BRIRETO.Clients.WinForms.Controls
             }
             else if (rbGTC.Checked)
             {
-                _options.Flags = OrderFlags.GoodTillCancelled;
+                _options.Flags = OrderFlags.GTC;
             }
             else if (rbIOC.Checked)
             {

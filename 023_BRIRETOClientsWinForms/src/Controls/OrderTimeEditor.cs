@@ -22,7 +22,7 @@ namespace BRIRETO.Clients.WinForms.Controls
     /// Order types that take no times. Membership is checked with a linear Array.IndexOf in
     /// UpdateEnableState.
     /// </summary>
-    static readonly OrderType[] DisableTimesOrderTypes = new OrderType[] { OrderType.Invalid, OrderType.SL_Market,
+    static readonly OrderType[] DisableTimesOrderTypes = new OrderType[] { OrderType.Undefined, OrderType.SL_Market,
       OrderType.SL_StopLimit, OrderType.SL_Stop, OrderType.SL_LimitIfTouched, OrderType.TS_StopLimit, OrderType.TS_Stop,
       OrderType.SL_StopLimit, OrderType.PE_Market, OrderType.PE_Limit, OrderType.PE_Stop, OrderType.PE_StopLimit,
       OrderType.PE_MarketOnClose, OrderType.PE_MarketWithProtection, OrderType.PE_StopLimitBracket,

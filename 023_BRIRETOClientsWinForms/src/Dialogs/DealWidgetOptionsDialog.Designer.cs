@@ -51,8 +51,8 @@ namespace BRIRETO.Clients.WinForms.Dialogs
                     _options = value;
                     chbCancelWOonExitAll.Checked = Options.CancelWOonExitAll;
                     chbCancelWOonReverse.Checked = Options.CancelWOonReverse;
-                    rbFOK.Checked = Options.DefaultFlag == OrderFlags.Fok;
-                    rbGTC.Checked = Options.DefaultFlag == OrderFlags.Gtc;
+                    rbFOK.Checked = Options.DefaultFlag == OrderFlags.FillOrKill;
+                    rbGTC.Checked = Options.DefaultFlag == OrderFlags.GTC;
                     rbDay.Checked = Options.DefaultFlag == OrderFlags.Day;
                     chbUseDefaultFlagForMkt.Checked = Options.UseDefaultFlagForMarketOrders;
                     if (Options is DealWidgetOptions)
@@ -290,8 +290,8 @@ namespace BRIRETO.Clients.WinForms.Dialogs
                 {
                     Options.CancelWOonExitAll = this.chbCancelWOonExitAll.Checked;
                     Options.CancelWOonReverse = this.chbCancelWOonReverse.Checked;
-                    Options.DefaultFlag = this.rbFOK.Checked ? OrderFlags.Fok : Options.DefaultFlag;
-                    Options.DefaultFlag = this.rbGTC.Checked ? OrderFlags.Gtc : Options.DefaultFlag;
+                    Options.DefaultFlag = this.rbFOK.Checked ? OrderFlags.FillOrKill : Options.DefaultFlag;
+                    Options.DefaultFlag = this.rbGTC.Checked ? OrderFlags.GTC : Options.DefaultFlag;
                     Options.DefaultFlag = this.rbDay.Checked ? OrderFlags.Day : Options.DefaultFlag;
                     Options.UseDefaultFlagForMarketOrders = this.chbUseDefaultFlagForMkt.Checked;
                     if (Options is DealWidgetOptions)

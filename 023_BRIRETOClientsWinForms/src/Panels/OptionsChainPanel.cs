@@ -206,11 +206,11 @@ namespace BRIRETO.Clients.WinForms.Panels
 			{
 				switch (optionType)
 				{
-					case SymbolLookupCriteriaOptionType.Puts:
+					case SymbolLookupCriteriaOptionType.Put:
 						return OptionChainType.Puts;
-					case SymbolLookupCriteriaOptionType.Calls:
+					case SymbolLookupCriteriaOptionType.Call:
 						return OptionChainType.Calls;
-					case SymbolLookupCriteriaOptionType.CallsAndPuts:
+					case SymbolLookupCriteriaOptionType.Both:
 					default:
 						return OptionChainType.CallsPuts;
 				}

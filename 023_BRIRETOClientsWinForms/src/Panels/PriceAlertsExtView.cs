@@ -15,7 +15,6 @@ using BRIRETO.WinForms.ExtList.Columns;
 using BRIRETO.WinForms.ExtList.Layout;
 using BRIRETO.WinForms.ExtList.Styles;
 using BRIRETO.WinForms.ExtList.Views;
-using BRIRETO.Api.Values.Values;
 using BRIRETO.Domain.Common;
 using BRIRETO.WinForms.ExtListView;
 

@@ -42,7 +42,7 @@ namespace BRIRETO.Api.Impl.Allocation.Validation
                     switch (otherType) {
                         case AccountType.Cash:
                             return false;
-                        case AccountType.Futures:
+                        case AccountType.Future:
                             return false;
                         default:
                             return true;

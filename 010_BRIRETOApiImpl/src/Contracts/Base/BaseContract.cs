@@ -132,7 +132,7 @@ namespace BRIRETO.Api.Impl.Contracts.Base
 			this._contracts.Add(contract);
 			if (ContractKind.IsFuture() && ContractKind != contract.ContractKind && !contract.ContractKind.IsContinuous())
 				ContractKind = contract.ContractKind;
-			if (CompoundType == CompoundType.None)
+			if (CompoundType == CompoundType.Unknown)
 				CompoundType = contract.CompoundType;
 		}
 

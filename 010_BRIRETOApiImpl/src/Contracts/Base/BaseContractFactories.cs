@@ -46,7 +46,7 @@ namespace BRIRETO.Api.Impl.Contracts.Base
 			ContractGroup contractGroup, ICurrency currency, Exchange exchange, TimeSpan startTime, TimeSpan stopTime, string description)
 		{
 			return Create(BaseContractID.Create(0), symbol, description,
-				priceFormat, 0, 0, startTime, stopTime, System.TimeSpan.Zero, ContractKind.Compound, compoundType, 0,
+				priceFormat, 0, 0, startTime, stopTime, System.TimeSpan.Zero, ContractKind.GenericCompound, compoundType, 0,
 				contractGroup, currency, exchange, new Dictionary<string, string>());
 		}
 

@@ -61,7 +61,7 @@ namespace BRIRETO.Api.Impl.Contracts.Compounds
                 null,
                 null,
                 compound.CompoundType,
-                ContractKind.Baskets,
+                ContractKind.CustomCompound,
                 0,
                 false);
         }

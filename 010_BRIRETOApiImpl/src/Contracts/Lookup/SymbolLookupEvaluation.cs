@@ -106,11 +106,11 @@ namespace BRIRETO.Api.Impl.Contracts.Lookup
             return false;
 		}
 
-        static bool EvaluateCompoundType(CompoundTypeCriterion criteria, Contract contract) => Prelude.Optional(criteria.CompoundType).IsNoneOr(compoundType => criteria.CompoundType == CompoundType.NotACompound || compoundType == contract.CompoundType);
+        static bool EvaluateCompoundType(CompoundTypeCriterion criteria, Contract contract) => Prelude.Optional(criteria.CompoundType).IsNoneOr(compoundType => criteria.CompoundType == CompoundType.Unknown || compoundType == contract.CompoundType);
 
         static bool EvaluateLockingType(LockingTypeCriterion criteria, Contract contract)
         {
-            if (criteria.LockingType != SymbolLookupCriteriaLockingType.Unknown)
+            if (criteria.LockingType != SymbolLookupCriteriaLockingType.None)
             {
                 return IsLocked(contract) == (criteria.LockingType == SymbolLookupCriteriaLockingType.Locked);
             }

@@ -275,7 +275,7 @@ namespace BRIRETO.Api.Impl.Contracts.Prices
 
     internal bool HasAllFields(params PriceFields[] fields)
     {
-      var flag = PriceFields.Empty;
+      var flag = PriceFields.None;
       foreach(var field in fields)
       {
         flag |= field;

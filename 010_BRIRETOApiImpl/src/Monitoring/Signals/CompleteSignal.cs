@@ -36,7 +36,7 @@ namespace BRIRETO.Api.Impl.Monitoring.Signals
                 SignalStatusChange = new SignalStatusChangeMsg
                 {
                     ID = signalID.Value,
-                    Status = SignalStatus.Completed
+                    Status = SignalStatus.Resolved
                 }
             });
         }

@@ -35,7 +35,7 @@ namespace BRIRETO.Api.Impl.Monitoring.Signals
                 SignalStatusChange = new SignalStatusChangeMsg
                 {
                     ID = signalID.Value,
-                    Status = SignalStatus.Ignored
+                    Status = SignalStatus.Ignore
                 }
             });
         }

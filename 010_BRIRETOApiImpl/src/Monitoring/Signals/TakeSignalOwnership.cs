@@ -31,7 +31,7 @@ namespace BRIRETO.Api.Impl.Monitoring.Signals
 
             var addRuleMsg = new SignalRequest
                 {
-                    SignalStatusChange = new SignalStatusChangeMsg {ID = signalID.Value, Status = SignalStatus.OwnershipTaken}
+                    SignalStatusChange = new SignalStatusChangeMsg {ID = signalID.Value, Status = SignalStatus.Owned}
                 };
 
             _sendMsg.Send(addRuleMsg);

@@ -99,7 +99,7 @@ namespace BRIRETO.Api.Impl.PostAllocation.Blocks
 							.Lookup(contract.ID)
 							.Exists(postAB =>
 								_validatePostAllocationInstructions.Validate(postAB, order, contract) ==
-								PostAllocationValidationResult.Valid));
+								PostAllocationValidationResult.Success));
 
 					return countOfOrderContracts < orderContracts.Count
 						? PostAllocationState.Incomplete

@@ -50,6 +50,6 @@ internal class ProcessBars : IProcessBars {
     }
   }
 
-  static bool IsDayBar(Subscription subscription) => subscription.Type == SubscriptionType.BarDay;
+  static bool IsDayBar(Subscription subscription) => subscription.Type == SubscriptionType.DayBar;
 }
 }

@@ -17,7 +17,7 @@ namespace BRIRETO.Api.Impl.Subscriptions.Continuous
 
         public DOMContinuousSubscription(SubscriptionID id, ISubscribe subscribe, IUnsubscribe unsubscribe,
             IContractSubscriptions contractSubscriptions, Contract contract) : base(id, contract,
-            contractSubscriptions, SubscriptionType.DOMUpdate, subs => unsubscribe.UnsubscribeDom(subs.Contract))
+            contractSubscriptions, SubscriptionType.DOM, subs => unsubscribe.UnsubscribeDom(subs.Contract))
         {
             _subscribe = subscribe;
             _unsubscribe = unsubscribe;

@@ -153,12 +153,12 @@ namespace BRIRETO.Clients.AutoX.Maps.Order
               new MapColumn(OrderSide.Sell, OrderType.Limit),
               new MapColumn(OrderSide.Sell, OrderType.Market),
               new MapColumn(OrderSide.Sell, OrderType.Stop),
-              new MapColumn(OrderSide.Short, OrderType.Limit),
-              new MapColumn(OrderSide.Short, OrderType.Market),
-              new MapColumn(OrderSide.Short, OrderType.Stop),
-              new MapColumn(OrderSide.Cover, OrderType.Limit),
-              new MapColumn(OrderSide.Cover, OrderType.Market),
-              new MapColumn(OrderSide.Cover, OrderType.Stop),
+              new MapColumn(OrderSide.SellShort, OrderType.Limit),
+              new MapColumn(OrderSide.SellShort, OrderType.Market),
+              new MapColumn(OrderSide.SellShort, OrderType.Stop),
+              new MapColumn(OrderSide.BuyToCover, OrderType.Limit),
+              new MapColumn(OrderSide.BuyToCover, OrderType.Market),
+              new MapColumn(OrderSide.BuyToCover, OrderType.Stop),
         })
         { }
     }

@@ -38,18 +38,18 @@ namespace BRIRETO.Clients.AutoX.Maps.Order
 
             FillMarketCmb(cmbBuyMarket, OrderSide.Buy);
             FillMarketCmb(cmbSellMarket, OrderSide.Sell);
-            FillMarketCmb(cmbCoverMarket, OrderSide.Cover);
-            FillMarketCmb(cmbShortMarket, OrderSide.Short);
+            FillMarketCmb(cmbCoverMarket, OrderSide.BuyToCover);
+            FillMarketCmb(cmbShortMarket, OrderSide.SellShort);
 
             FillConditionalCmb(cmbBuyLimit, OrderSide.Buy, OrderType.Limit);
             FillConditionalCmb(cmbBuyStop, OrderSide.Buy, OrderType.Stop);
-            FillConditionalCmb(cmbCoverLimit, OrderSide.Cover, OrderType.Limit);
-            FillConditionalCmb(cmbCoverStop, OrderSide.Cover, OrderType.Stop);
+            FillConditionalCmb(cmbCoverLimit, OrderSide.BuyToCover, OrderType.Limit);
+            FillConditionalCmb(cmbCoverStop, OrderSide.BuyToCover, OrderType.Stop);
 
             FillConditionalCmb(cmbSellLimit, OrderSide.Sell, OrderType.Limit);
             FillConditionalCmb(cmbSellStop, OrderSide.Sell, OrderType.Stop);
-            FillConditionalCmb(cmbShortLimit, OrderSide.Short, OrderType.Limit);
-            FillConditionalCmb(cmbShortStop, OrderSide.Short, OrderType.Stop);
+            FillConditionalCmb(cmbShortLimit, OrderSide.SellShort, OrderType.Limit);
+            FillConditionalCmb(cmbShortStop, OrderSide.SellShort, OrderType.Stop);
 
             txtName.Text = _mapping.Name;
             // Only a mapping without a name can be named here, and an existing name stays locked.
@@ -97,8 +97,8 @@ namespace BRIRETO.Clients.AutoX.Maps.Order
             foreach (var side in
                 new BRIRETO.Api.Values.Orders.OrderSide[]{BRIRETO.Api.Values.Orders.OrderSide.Buy,
                 BRIRETO.Api.Values.Orders.OrderSide.Sell,
-                BRIRETO.Api.Values.Orders.OrderSide.Cover,
-                BRIRETO.Api.Values.Orders.OrderSide.Short})
+                BRIRETO.Api.Values.Orders.OrderSide.BuyToCover,
+                BRIRETO.Api.Values.Orders.OrderSide.SellShort})
             {
                 foreach (var type in new BRIRETO.Api.Values.Orders.OrderType[]{
                     BRIRETO.Api.Values.Orders.OrderType.Market,
@@ -131,11 +131,11 @@ namespace BRIRETO.Clients.AutoX.Maps.Order
             cmb.Items.Add(new NamedOrderMapping.Atom(
                 OrderSide.Buy, OrderType.Market));
             cmb.Items.Add(new NamedOrderMapping.Atom(
-                OrderSide.Cover, OrderType.Market));
+                OrderSide.BuyToCover, OrderType.Market));
             cmb.Items.Add(new NamedOrderMapping.Atom(
                 OrderSide.Sell, OrderType.Market));
             cmb.Items.Add(new NamedOrderMapping.Atom(
-                OrderSide.Short, OrderType.Market));
+                OrderSide.SellShort, OrderType.Market));
 
             var a = _mapping.FindMap(new NamedOrderMapping.Atom(
                                     orderSide, OrderType.Market));
@@ -194,17 +194,17 @@ namespace BRIRETO.Clients.AutoX.Maps.Order
 
             GetCmbValue(cmbBuyMarket, OrderSide.Buy, OrderType.Market);
             GetCmbValue(cmbSellMarket, OrderSide.Sell, OrderType.Market);
-            GetCmbValue(cmbCoverMarket, OrderSide.Cover, OrderType.Market);
-            GetCmbValue(cmbShortMarket, OrderSide.Short, OrderType.Market);
+            GetCmbValue(cmbCoverMarket, OrderSide.BuyToCover, OrderType.Market);
+            GetCmbValue(cmbShortMarket, OrderSide.SellShort, OrderType.Market);
 
             GetCmbValue(cmbBuyLimit, OrderSide.Buy, OrderType.Limit);
             GetCmbValue(cmbBuyStop, OrderSide.Buy, OrderType.Stop);
-            GetCmbValue(cmbCoverLimit, OrderSide.Cover, OrderType.Limit);
-            GetCmbValue(cmbCoverStop, OrderSide.Cover, OrderType.Stop);
+            GetCmbValue(cmbCoverLimit, OrderSide.BuyToCover, OrderType.Limit);
+            GetCmbValue(cmbCoverStop, OrderSide.BuyToCover, OrderType.Stop);
             GetCmbValue(cmbSellLimit, OrderSide.Sell, OrderType.Limit);
             GetCmbValue(cmbSellStop, OrderSide.Sell, OrderType.Stop);
-            GetCmbValue(cmbShortLimit, OrderSide.Short, OrderType.Limit);
-            GetCmbValue(cmbShortStop, OrderSide.Short, OrderType.Stop);
+            GetCmbValue(cmbShortLimit, OrderSide.SellShort, OrderType.Limit);
+            GetCmbValue(cmbShortStop, OrderSide.SellShort, OrderType.Stop);
         }
 
         /// <summary>

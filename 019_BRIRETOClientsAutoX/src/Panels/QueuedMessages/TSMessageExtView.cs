@@ -1,7 +1,6 @@
 using BRIRETO.Api.Contracts;
 using BRIRETO.Api.Messages;
 using BRIRETO.Api.Orders;
-using BRIRETO.Api.Values.General;
 using BRIRETO.WinForms.ExtList.Views.ColumnViews;
 using BRIRETO.WinForms.ExtList.Views.ColumnViews.EditViews;
 using BRIRETO.Clients.AutoX.TS;

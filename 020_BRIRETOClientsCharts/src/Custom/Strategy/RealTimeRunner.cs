@@ -226,7 +226,7 @@ namespace BRIRETO.Clients.Charts.Custom.Strategy
                 Host.StrategyOrders.Changed(order);
             }
 
-            if (order.CurrentState == OrderState.Work)
+            if (order.CurrentState == OrderState.Working)
             {
                 this._signalAnnotationProvider.AddOrder(order);
 

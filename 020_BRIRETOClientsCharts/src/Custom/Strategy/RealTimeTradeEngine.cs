@@ -150,7 +150,7 @@ namespace BRIRETO.Clients.Charts.Custom.Strategy
             if (rtOrder != null)
             {
                 // command has been executed
-                if (e.Command.State == CommandState.Executed)
+                if (e.Command.State == CommandState.Succeeded)
                 {
                     rtOrder.Draft.Quantity = rtOrder.TORLAFENOrder.Quantity; //restore main features
                     rtOrder.Draft.Type = rtOrder.TORLAFENOrder.Type;

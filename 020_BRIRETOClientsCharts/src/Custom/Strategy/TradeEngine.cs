@@ -835,7 +835,7 @@ namespace BRIRETO.Clients.Charts.Custom.Strategy
             for (int i = 0; i < modifies.Count; i++)
             {
                 StrategyOrder w = workingOrders[i];
-                if (!w.CurrentState.IsWorking() && w.CurrentState != OrderState.SENDING && w.CurrentState != OrderState.WAITING)
+                if (!w.CurrentState.IsWorking() && w.CurrentState != OrderState.SENDING && w.CurrentState != OrderState.Waiting)
                     return false;
                 StrategyOrder m = modifies[i];
                 if (comparer.Compare(m, w) != 0 || w.FilledQty >= m.Draft.Quantity)

@@ -10,7 +10,6 @@ using BRIRETO.Api.Orders;
 using BRIRETO.Api.Orders.Drafts;
 using BRIRETO.Api.Orders.Drafts.Validation;
 using BRIRETO.Api.Orders.ExtendedData;
-using BRIRETO.Api.Values.Collections;
 using BRIRETO.Api.Values.Orders;
 using BRIRETO.Clients.WinForms.Classes.AllocationBlocks;
 using BRIRETO.Clients.WinForms.Classes.CustomCompounds;

@@ -120,7 +120,7 @@ namespace BRIRETO.Clients.WinForms.Classes.MultiBracketStrategies {
           var stopName = $"{oco_}Stop {(i + 1)}";
           var limit = cfg.Limit.Type;
           var stop = cfg.Stop.Type;
-          if (stop == Api.Values.Orders.OrderType.TRSTP || stop == Api.Values.Orders.OrderType.TR_STOP_LMT) {
+          if (stop == Api.Values.Orders.OrderType.TrailingStop || stop == Api.Values.Orders.OrderType.TrailingStopLimit) {
             stopName += " (TR)";
           }
 
@@ -142,7 +142,7 @@ namespace BRIRETO.Clients.WinForms.Classes.MultiBracketStrategies {
               orders.Add(new SendOrder(limitName, "root", side, new FilledQty("root", limitRatio, isRoot), limit, new OffsetPrice("root", cfg.Limit.Factor * priceFactor), new StrategyValue<double>(0), 0));
             }
              if (cfg.Stop.Enabled) {
-              if (stop == Api.Values.Orders.OrderType.TRSTP || stop == Api.Values.Orders.OrderType.TR_STOP_LMT) {
+              if (stop == Api.Values.Orders.OrderType.TrailingStop || stop == Api.Values.Orders.OrderType.TrailingStopLimit) {
                 orders.Add(new TrailingStop(initialOrder.Contract, stopName, "root", side, new FilledQty("root", stopRatio, isRoot), stop, cfg.Stop.Factor * initialOrder.Contract.TickSize, 0, cfg.Stop.TrailingTrigger * initialOrder.Contract.TickSize, cfg.Stop.TrailingStop * initialOrder.Contract.TickSize, cfg.Stop.TrailingMode));
               }
               else {

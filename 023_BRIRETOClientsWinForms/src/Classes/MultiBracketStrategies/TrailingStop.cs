@@ -78,7 +78,7 @@ namespace BRIRETO.Clients.WinForms.Classes.MultiBracketStrategies {
 			}
 		}
 		private static OrderType GetTargetOrderType(OrderType orderType) { 
-			return orderType == OrderType.TSL2L ? OrderType.LIMIT : OrderType.STOP; 
+			return orderType == OrderType.TSL2L ? OrderType.Limit : OrderType.Stop; 
 		}
 		public UINewOrderDraft CreateDraft(IOrder refOrder, IStrategyContext context) {
 			CalculateTargetPrices(context);
@@ -93,7 +93,7 @@ namespace BRIRETO.Clients.WinForms.Classes.MultiBracketStrategies {
 				Comments = OrderName,
 				Flags = refOrder.Flags,
 				Price = _stopPrice,
-				Price2 = type == OrderType.LIMIT ? _limitPrice : (double?) null
+				Price2 = type == OrderType.Limit ? _limitPrice : (double?) null
 			};
 			return draft;
 		}

@@ -4,7 +4,6 @@ using BRIRETO.Api.Contracts;
 using BRIRETO.Api.Strategies.Params;
 using BRIRETO.Api.Values.Contracts;
 using BRIRETO.Api.Values.Orders;
-using BRIRETO.Api.Values.TimePeriods;
 using BRIRETO.Clients.WinForms.Classes.Drafts;
 using BRIRETO.Clients.WinForms.Classes.Strategy.Management;
 using BRIRETO.Clients.WinForms.Forms.Strategies;

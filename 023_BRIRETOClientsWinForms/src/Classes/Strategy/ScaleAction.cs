@@ -110,7 +110,7 @@ namespace BRIRETO.Clients.WinForms.Classes.Strategy
                 var c = x.Price.GetValueOrDefault().CompareTo(y.Price.GetValueOrDefault());
                 if (x.Type != ul.OrderType.Limit)
                     c = -c;
-                if (x.Side != ul.OrderSide.Ask)
+                if (x.Side != ul.OrderSide.Sell)
                     c = -c;
 
                 if (_scaleMode == ScaleStrategy.ScaleMode.Furthest)

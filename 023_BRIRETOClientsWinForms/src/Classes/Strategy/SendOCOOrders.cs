@@ -56,8 +56,8 @@ namespace BRIRETO.Clients.WinForms.Classes.Strategy
 
         public override IEnumerable<OrderItem> GetOrders(IStrategyContext context)
         {
-            yield return new OrderItem((_side1 == OrderSide.Bid ? 1 : -1) * _qty.GetSpecial(context), _price1.Get(context));
-            yield return new OrderItem((_side2 == OrderSide.Bid ? 1 : -1) * _qty.GetSpecial(context), _price2.Get(context));
+            yield return new OrderItem((_side1 == OrderSide.Buy ? 1 : -1) * _qty.GetSpecial(context), _price1.Get(context));
+            yield return new OrderItem((_side2 == OrderSide.Buy ? 1 : -1) * _qty.GetSpecial(context), _price2.Get(context));
         }
 
         public override void Execute(IStrategyContext context)

@@ -51,7 +51,7 @@ namespace BRIRETO.Clients.WinForms.Classes.Strategy
         public override IEnumerable<OrderItem> GetOrders(IStrategyContext context)
         {
             yield return new OrderItem(
-                    (_side == OrderSide.Bid ? 1 : -1) * (_stQty.GetSpecial(context)),
+                    (_side == OrderSide.Buy ? 1 : -1) * (_stQty.GetSpecial(context)),
                     _stPrice.Get(context)
                 );
         }

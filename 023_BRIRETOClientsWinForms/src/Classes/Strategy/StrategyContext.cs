@@ -417,7 +417,7 @@ namespace BRIRETO.Clients.WinForms.Classes.Strategy
 
         private IStrategyOrder[] SendOsoOrders(BRIRETO.Api.Orders.Drafts.OrderDraft main, BRIRETO.Api.Orders.Drafts.OrderDraft other, Option<BRIRETO.Api.Orders.Drafts.OrderDraft> oco)
         {
-            return Client.Orders.SendOSOOrders(main, other, oco.ValueUnsafe(), OSOGroupingMethod.Filled)
+            return Client.Orders.SendOSOOrders(main, other, oco.ValueUnsafe(), OSOGroupingMethod.HoldUntilFirstOrderFill)
                          .Select(ToStrategyOrder).ToArray();
         }
     }

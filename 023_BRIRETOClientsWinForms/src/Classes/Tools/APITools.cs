@@ -52,7 +52,7 @@ namespace BRIRETO.Clients.WinForms.Classes.Tools
             var st = cmd.State.ToString();
             if (!string.IsNullOrEmpty(cmd.ResultComments))
                 st += ": " + cmd.ResultComments;
-            if (cmd.Type != CommandType.New && cmd.ResultTimestamp != DateTime.MinValue)
+            if (cmd.Type != CommandType.Create && cmd.ResultTimestamp != DateTime.MinValue)
             {
                 st += Resources.Localize(" at ");
                 if (cmd.ResultTimestamp.Date == DateTime.UtcNow.Date)

@@ -35,7 +35,7 @@ namespace BRIRETO.Clients.WinForms.Controls.OptionsChain
         public override string ToString()
         {
             var timeString = Time.ToString("MMM dd, yyyy");
-            if (ExpirationType == Api.Values.Contracts.ExpirationType.Standard)
+            if (ExpirationType == Api.Values.Contracts.ExpirationType.Regular)
             {
                 if (!_useBase) return timeString;
                 return $"{BaseSymbol} {timeString}";

@@ -8,7 +8,6 @@ using BRIRETO.Filtering.Filters;
 using BRIRETO.Clients.WinForms.Views.Views;
 using BRIRETO.WinForms.ExtList.Columns;
 using BRIRETO.WinForms.ExtList.Views;
-using BRIRETO.Api.Values.Types;
 
 namespace BRIRETO.Clients.WinForms.Controls.OptionsChain
 {

@@ -303,7 +303,7 @@ namespace BRIRETO.Clients.WinForms.Controls.OrderTicket
          resources.ApplyResources(this.orderTypeCombo1, "orderTypeCombo1");
          this.orderTypeCombo1.FormattingEnabled = true;
          this.orderTypeCombo1.Name = "orderTypeCombo1";
-         this.orderTypeCombo1.SelectedValue = BRIRETO.Api.Values.Orders.OrderType.Initialized;
+         this.orderTypeCombo1.SelectedValue = BRIRETO.Api.Values.Orders.OrderType.Undefined;
          // 
          // factor2
          // 
@@ -325,7 +325,7 @@ namespace BRIRETO.Clients.WinForms.Controls.OrderTicket
          resources.ApplyResources(this.orderTypeCombo2, "orderTypeCombo2");
          this.orderTypeCombo2.FormattingEnabled = true;
          this.orderTypeCombo2.Name = "orderTypeCombo2";
-         this.orderTypeCombo2.SelectedValue = BRIRETO.Api.Values.Orders.OrderType.Initialized;
+         this.orderTypeCombo2.SelectedValue = BRIRETO.Api.Values.Orders.OrderType.Undefined;
          // 
          // factor1
          // 
@@ -384,7 +384,7 @@ namespace BRIRETO.Clients.WinForms.Controls.OrderTicket
          this.cbSellBuy2.FormattingEnabled = true;
          resources.ApplyResources(this.cbSellBuy2, "cbSellBuy2");
          this.cbSellBuy2.Name = "cbSellBuy2";
-         this.cbSellBuy2.SelectedValue = BRIRETO.Api.Values.Orders.OrderSide.Initialized;
+         this.cbSellBuy2.SelectedValue = BRIRETO.Api.Values.Orders.OrderSide.None;
          // 
          // cbSellBuy1
          // 
@@ -396,7 +396,7 @@ namespace BRIRETO.Clients.WinForms.Controls.OrderTicket
          this.cbSellBuy1.FormattingEnabled = true;
          resources.ApplyResources(this.cbSellBuy1, "cbSellBuy1");
          this.cbSellBuy1.Name = "cbSellBuy1";
-         this.cbSellBuy1.SelectedValue = BRIRETO.Api.Values.Orders.OrderSide.Initialized;
+         this.cbSellBuy1.SelectedValue = BRIRETO.Api.Values.Orders.OrderSide.None;
          // 
          // orderTimeEditor
          // 

@@ -553,7 +553,7 @@ namespace BRIRETO.Clients.WinForms.Controls.OrderTicket
             this.cbOSOGroupingMethod.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cbOSOGroupingMethod.FormattingEnabled = true;
             this.cbOSOGroupingMethod.Name = "cbOSOGroupingMethod";
-            this.cbOSOGroupingMethod.SelectedValue = BRIRETO.Api.Values.Orders.OSOGroupingMethod.FIRST_ORDER;
+            this.cbOSOGroupingMethod.SelectedValue = BRIRETO.Api.Values.Orders.OSOGroupingMethod.HoldUntilFirstOrderFill;
             // 
             // orderTimeEditor
             // 

@@ -105,7 +105,7 @@ namespace BRIRETO.Clients.WinForms.Controls.OrderTicket
 
             if (!(_draft is UIModifyOrderDraft))
             {
-                _draft.Side = rbSell.Checked ? OrderSide.SELL : (rbBuy.Checked ? OrderSide.BUY : OrderSide.NONE);
+                _draft.Side = rbSell.Checked ? OrderSide.Sell : (rbBuy.Checked ? OrderSide.Buy : OrderSide.None);
                 _draft.Contract = contractCombo.SelectedValue;
             }
 
@@ -183,8 +183,8 @@ namespace BRIRETO.Clients.WinForms.Controls.OrderTicket
 
             _draft = draft;
 
-            rbBuy.Checked = _draft.Side == OrderSide.BUY;
-            rbSell.Checked = _draft.Side == OrderSide.SELL;
+            rbBuy.Checked = _draft.Side == OrderSide.Buy;
+            rbSell.Checked = _draft.Side == OrderSide.Sell;
             UpdateSideSelector();
 
             var multiplayer = _draft.AllocationBlock.Map(ab => Math.Max(1, ab.TotalLots())).IfNone(1);

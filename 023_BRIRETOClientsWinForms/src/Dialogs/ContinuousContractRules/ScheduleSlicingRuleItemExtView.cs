@@ -1,4 +1,3 @@
-using BRIRETO.Api.Values.Display;
 using BRIRETO.Clients.WinForms.Classes.Columns;
 using BRIRETO.WinForms.ExtList;
 using BRIRETO.WinForms.ExtList.Columns;

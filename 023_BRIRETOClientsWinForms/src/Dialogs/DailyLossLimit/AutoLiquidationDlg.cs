@@ -7,7 +7,6 @@ using BRIRETO.WinForms.ExtList.Columns;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using AutoLiqRuleList = System.Collections.Generic.List<BRIRETO.Clients.WinForms.Dialogs.DailyLossLimit.DailyLossRule>;
-using AutoLiqTestStatus = BRIRETO.Api.Values.Messages.AutoLiquidationStatus;
 
 #region Types
 

@@ -190,7 +190,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs.PeriodicMailNotification
                 {
                     AddList(mailtext, "Cancelled/Rejected orders", Client.Orders.Get(),
                         order =>
-                            (order.CurrentState == OrderState.Canceled || order.CurrentState == OrderState.Rejected) && Equals(order.Account, acc), FormatOrder);
+                            (order.CurrentState == OrderState.Cancelled || order.CurrentState == OrderState.Rejected) && Equals(order.Account, acc), FormatOrder);
                 }
                 mailtext.AppendLine();
             }

@@ -3,7 +3,6 @@ using BRIRETO.Api.Contracts.Base;
 using BRIRETO.Api.Contracts.Groups;
 using BRIRETO.Api.Exchanges;
 using BRIRETO.Api.Values.Contracts;
-using BRIRETO.Api.Values.Domain;
 
 namespace BRIRETO.Clients.WinForms.Dialogs.SymbolLookup
 {

@@ -377,7 +377,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs.SymbolLookup
                     : null;
                 contractKindFilters.SetEnabledContractKinds(serverRequest.ContractKinds);
             }
-            if (serverRequest.OptionType != SymbolLookupCriteriaOptionType.Undefined)
+            if (serverRequest.OptionType != SymbolLookupCriteriaOptionType.None)
             {
                 lbServerFilterDesc.Text += Resources.Localize("OptionType: {0}; ", serverRequest.OptionType);
             }
@@ -450,7 +450,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs.SymbolLookup
                                              : null;
             serverRequest.LockingType = cbLockType.Enabled
                                             ? (SymbolLookupCriteriaLockingType)cbLockType.SelectedItem
-                                            : SymbolLookupCriteriaLockingType.Undefined;
+                                            : SymbolLookupCriteriaLockingType.None;
             return request;
         }
 

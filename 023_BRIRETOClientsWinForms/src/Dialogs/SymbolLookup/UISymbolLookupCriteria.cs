@@ -6,7 +6,6 @@ using BRIRETO.Api.Contracts.Base;
 using BRIRETO.Api.Contracts.Criteria;
 using BRIRETO.Api.Contracts.Groups;
 using BRIRETO.Api.Values.Contracts;
-using BRIRETO.Api.Values.Domain;
 using LanguageExt;
 using LanguageExt.UnsafeValueAccess;
 using BRIRETO.Api.Contracts.Lookup.Expression;

@@ -37,7 +37,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs.SymbolLookup {
 
 					if (criteria.BaseContract == null || Equals(criteria.BaseContract, contract.BaseContract)) {
 						if (!contract.IsOption ||
-							criteria.OptionType == Api.Values.Contracts.Lookup.SymbolLookupCriteriaOptionType.Any ||
+							criteria.OptionType == Api.Values.Contracts.Lookup.SymbolLookupCriteriaOptionType.Both ||
 							(contract.IsPut && criteria.OptionType == Api.Values.Contracts.Lookup.SymbolLookupCriteriaOptionType.Put) ||
 							(!contract.IsPut && criteria.OptionType == Api.Values.Contracts.Lookup.SymbolLookupCriteriaOptionType.Call)) {
 							if (criteria.HasOptions.Map(hasOptions => {

@@ -133,7 +133,7 @@ namespace BRIRETO.Clients.WinForms.Panels.Dom
                     {
                         if (order.Strategy != null && !Equals(order.Strategy.RootOrder, order))
                         {
-                            return order.CurrentState < OrderState.Executed;
+                            return order.CurrentState < OrderState.Filled;
                         }
                     }
                 }
@@ -151,7 +151,7 @@ namespace BRIRETO.Clients.WinForms.Panels.Dom
                     {
                         if (order.SubOrders == null || order.SubOrders.Count == 0)
                         {
-                            return (order.Strategy == null || Equals(order.Strategy.RootOrder, order) || order.CurrentState >= OrderState.Executed);
+                            return (order.Strategy == null || Equals(order.Strategy.RootOrder, order) || order.CurrentState >= OrderState.Filled);
                         }
                     }
                 }
@@ -293,7 +293,7 @@ namespace BRIRETO.Clients.WinForms.Panels.Dom
         {
             foreach (IVersion version in order.Versions)
             {
-                if (!order.IsFinalState && order.CurrentState != OrderState.Replaced && version.ID != order.Versions.Current.ID && version.Command != null && version.Command.State == CommandState.None)
+                if (!order.IsFinalState && order.CurrentState != OrderState.Replaced && version.ID != order.Versions.Current.ID && version.Command != null && version.Command.State == CommandState.Unknown)
                 {
                     this.AddOrderToCell(list, order, version.Price.GetValueOrDefault());
                 }

@@ -54,8 +54,6 @@ using BRIRETO.Domain.OrderStrategies.BracketOrders;
 using ValuesOrders = BRIRETO.Api.Values.Orders;
 using static System.Text.RegularExpressions.Regex;
 using static LanguageExt.Prelude;
-using static BRIRETO.Api.Values.EnumExtensions;
-using static BRIRETO.Api.Values.values;
 using static BRIRETO.Clients.WinForms.Classes.Global.Global;
 using static BRIRETO.WinForms.Classes.Resources;
 using static BRIRETO.WinForms.Dialogs.Messages.MessageDialog;

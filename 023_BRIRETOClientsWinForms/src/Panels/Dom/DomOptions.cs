@@ -308,8 +308,8 @@ namespace BRIRETO.Clients.WinForms.Panels.Dom
 		/// <summary>
 		/// Type of XXX order
 		/// </summary>
-		[System.ComponentModel.DefaultValue(OrderType.LMT)]
-		public OrderType XxxType = OrderType.LMT;
+		[System.ComponentModel.DefaultValue(OrderType.Limit)]
+		public OrderType XxxType = OrderType.Limit;
 		/// <summary>
 		/// Stop Buy Factor for XXX order
 		/// </summary>

@@ -305,7 +305,7 @@ namespace BRIRETO.Clients.WinForms.Panels.OrderTicket
 
         public void TalriTia_OnCommandUpdated(Api.ITalriTia a, CommandUpdatedEventArgs e)
         {
-            if (_original != null && Equals(e.Order, _original) && e.Command.State == CommandState.Success)
+            if (_original != null && Equals(e.Order, _original) && e.Command.State == CommandState.Succeeded)
                 Clear();
         }
 

@@ -177,7 +177,7 @@ namespace BRIRETO.Clients.WinForms.Panels.OrderTicket
         public void TalriTia_OnCommandUpdated(ITalriTia _, CommandUpdatedEventArgs e)
         {
             if (_original != null && Equals(e.Order, _original) &&
-                e.Command.State == CommandState.Success)
+                e.Command.State == CommandState.Succeeded)
             {
                 actNewOrder.Execute(); 
             }
@@ -633,7 +633,7 @@ namespace BRIRETO.Clients.WinForms.Panels.OrderTicket
 
         private void rbSell_Click(object sender, EventArgs e)
         {
-            OrderSide = rbBuy.Checked ? OrderSide.Buy : rbSell.Checked ? OrderSide.Sell : OrderSide.Unknown;
+            OrderSide = rbBuy.Checked ? OrderSide.Buy : rbSell.Checked ? OrderSide.Sell : OrderSide.None;
         }
 
         private void qtyCombo_SelectedValueChanged(object sender, EventArgs e)

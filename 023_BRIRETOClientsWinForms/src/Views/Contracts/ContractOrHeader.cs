@@ -166,7 +166,7 @@ namespace BRIRETO.Clients.WinForms.Views.Contracts
                 if (_lastPrices.Count > 0)
                 {
                     var last = _lastPrices[_lastPrices.Count - 1];
-                    if (price.Fields.HasFlag(PriceFields.Last)
+                    if (price.Fields.HasFlag(PriceFields.LastPrice)
                         && last.LastDateTime < price.LastDateTime
                         && last.LastPrice != price.LastPrice
                     ) _lastPrices.Add(p);

@@ -42,7 +42,7 @@ namespace BRIRETO.Clients.WinForms.Views.Orders
         {
             switch (cmd.Type)
             {
-                case CommandType.Add: return DetailAction.Create;
+                case CommandType.Create: return DetailAction.Create;
                 case CommandType.Modify: return DetailAction.Modify;
                 case CommandType.Cancel: return DetailAction.Cancel;
             }

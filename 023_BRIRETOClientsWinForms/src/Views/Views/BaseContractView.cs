@@ -18,7 +18,7 @@ namespace BRIRETO.Clients.WinForms.Views.Views
 		{
 			private static readonly SortedList<ContractType, string> ContractTypeNames = new SortedList<ContractType, string>()
 				{
-					{ContractType.E, "E"},
+					{ContractType.Electronic, "E"},
 					{ContractType.Pit, "Pit"},
 					{ContractType.SBS, "SBS"},
 					{ContractType.Routed, "Routed"}

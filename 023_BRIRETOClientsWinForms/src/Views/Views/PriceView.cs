@@ -13,7 +13,7 @@ namespace BRIRETO.Clients.WinForms.Views.Views
         public PriceView()
             : base(ThisColumn,
                    new ColumnBuilder<IPrice, double>("Last")
-                       .WithCondition(p => PriceFieldCondition(p, PriceFields.Last))
+                       .WithCondition(p => PriceFieldCondition(p, PriceFields.LastPrice))
                        .Read(p => p.LastPrice)
                        .RightAligned()
                        .Build(),
@@ -30,7 +30,7 @@ namespace BRIRETO.Clients.WinForms.Views.Views
                        .RightAligned()
                        .Build(),
                    new ColumnBuilder<IPrice, double>("Bid")
-                       .WithCondition(p => PriceFieldCondition(p, PriceFields.Bid))
+                       .WithCondition(p => PriceFieldCondition(p, PriceFields.BidPrice))
                        .Read(p => p.BidPrice)
                        .RightAligned()
                        .Build(),
@@ -41,7 +41,7 @@ namespace BRIRETO.Clients.WinForms.Views.Views
                        .RightAligned()
                        .Build(),
                    new ColumnBuilder<IPrice, double>("Ask")
-                       .WithCondition(p => PriceFieldCondition(p, PriceFields.Ask))
+                       .WithCondition(p => PriceFieldCondition(p, PriceFields.AskPrice))
                        .Read(p => p.AskPrice)
                        .RightAligned()
                        .Build(),
@@ -52,12 +52,12 @@ namespace BRIRETO.Clients.WinForms.Views.Views
                        .RightAligned()
                        .Build(),
                    new ColumnBuilder<IPrice, double>("High")
-                       .WithCondition(p => PriceFieldCondition(p, PriceFields.High))
+                       .WithCondition(p => PriceFieldCondition(p, PriceFields.HighPrice))
                        .Read(p => p.HighPrice)
                        .RightAligned()
                        .Build(),
                    new ColumnBuilder<IPrice, double>("Low")
-                       .WithCondition(p => PriceFieldCondition(p, PriceFields.Low))
+                       .WithCondition(p => PriceFieldCondition(p, PriceFields.LowPrice))
                        .Read(p => p.LowPrice)
                        .RightAligned()
                        .Build(),
@@ -81,7 +81,7 @@ namespace BRIRETO.Clients.WinForms.Views.Views
                        .RightAligned()
                        .Build(),
                    new ColumnBuilder<IPrice, double>("Open")
-                       .WithCondition(p => PriceFieldCondition(p, PriceFields.Open))
+                       .WithCondition(p => PriceFieldCondition(p, PriceFields.OpenPrice))
                        .Read(p => p.OpenPrice)
                        .RightAligned()
                        .Build(),
@@ -96,7 +96,7 @@ namespace BRIRETO.Clients.WinForms.Views.Views
                        .RightAligned()
                        .Build(),
                    new ColumnBuilder<IPrice, DateTime>("Updated")
-                       .WithCondition(p => PriceFieldCondition(p, PriceFields.LastTime))
+                       .WithCondition(p => PriceFieldCondition(p, PriceFields.LastDateTime))
                        .Read(p => p.LastDateTime)
                        .Format(UTCTimeFormatterSec.Format_)
                        .RightAligned()

@@ -44,9 +44,9 @@ namespace BRIRETO.Clients.WinForms.Views.Views
                 {
                     case RiskLimitsType.Locked:
                         return LockedItemColor;
-                    case RiskLimitsType.LiquidateOnly:
+                    case RiskLimitsType.LiquidationOnly:
                         return LiqOnlyItemColor;
-                    case RiskLimitsType.SpecificLimit:
+                    case RiskLimitsType.Special:
                         return SpecialLimitItemColor;
                     default:
                         return base.GetBackColor(item);

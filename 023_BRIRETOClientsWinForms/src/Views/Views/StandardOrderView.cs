@@ -84,7 +84,7 @@ namespace BRIRETO.Clients.WinForms.Views.Views
                                       ?? order.Fills.Last().Timestamp;
                            }
                            else
-                               if (order.CurrentState == OrderState.Complete)
+                               if (order.CurrentState == OrderState.Completed)
                                {
                                    return DateTime.MaxValue;
                                }

@@ -275,7 +275,7 @@ namespace LantaNo.Vendors.Gain
          {
             if (_client == null) return;
 
-            var subscriptionTypes1 = new SubscriptionType[] { SubscriptionType.Ticks };
+            var subscriptionTypes1 = new SubscriptionType[] { SubscriptionType.Tick };
             IEnumerable<ISubscription> onetimeTickSubscriptions = _client.Subscriptions.Get().Where(subscription => subscription.Duration.Continuity == Continuity.Linear
             && subscriptionTypes1.Contains(subscription.Description.Type));
 

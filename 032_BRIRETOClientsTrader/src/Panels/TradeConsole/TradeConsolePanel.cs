@@ -401,7 +401,7 @@ namespace BRIRETO.Clients.Trader.Panels.TradeConsole
                     limitOrder.Type = OrderType.Limit;
                     break;
                 case LimitLevelOrderType.MIT:
-                    limitOrder.Type = OrderType.MIT;
+                    limitOrder.Type = OrderType.MarketIfTouched;
                     break;
             }
         }
@@ -614,9 +614,9 @@ namespace BRIRETO.Clients.Trader.Panels.TradeConsole
                 {
                     ContractKinds = new[]
                     {
-                        ContractKind.Undefined,
-                        ContractKind.Futures,
-                        ContractKind.Options
+                        ContractKind.Unknown,
+                        ContractKind.Future,
+                        ContractKind.Option
                     }
                 }
             };

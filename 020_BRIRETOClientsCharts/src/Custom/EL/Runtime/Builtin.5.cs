@@ -1,8 +1,6 @@
 using BRIRETO.Api.Transactions;
 using BRIRETO.Api.Interfaces;
 using BRIRETO.Api.Internal.Struct;
-using BRIRETO.Api.Values.Attributes;
-using BRIRETO.Api.Values.Attributes.Internal;
 using BRIRETO.Clients.Charts.Custom.EL.Compiler;
 using BRIRETO.Clients.Charts.Custom.VisualTree;
 using BRIRETO.Clients.Charts.TimeSeries;

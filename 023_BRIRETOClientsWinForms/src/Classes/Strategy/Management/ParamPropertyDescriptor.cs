@@ -57,12 +57,12 @@ namespace BRIRETO.Clients.WinForms.Classes.Strategy.Management
         {
             switch (type)
             {
-                case ServerStrategyParamType.Int: return typeof(int);
+                case ServerStrategyParamType.Integer: return typeof(int);
                 case ServerStrategyParamType.Long: return typeof(long);
                 case ServerStrategyParamType.Double: return typeof(double);
                 case ServerStrategyParamType.String: return typeof(string);
-                case ServerStrategyParamType.Date: return typeof(DateTime);
-                case ServerStrategyParamType.Bool: return typeof(bool);
+                case ServerStrategyParamType.DateTime: return typeof(DateTime);
+                case ServerStrategyParamType.Boolean: return typeof(bool);
                 default: return typeof(object);
             }
         }

@@ -110,7 +110,7 @@ namespace BRIRETO.Clients.WinForms.Panels.OrderTicket.CustomCompounds
                         sideControl.DisabledBackColor = sideControl.BackColor;
                         sideControl.DisabledForeColor = sideControl.ForeColor;
 
-                        var optionType = SymbolLookupCriteriaOptionType.Unknown;
+                        var optionType = SymbolLookupCriteriaOptionType.None;
                         var description = GetDescriptions(strategy)[leg.Index];
                         if (description.IsPut != null)
                             optionType = description.IsPut.Value ? SymbolLookupCriteriaOptionType.Put : SymbolLookupCriteriaOptionType.Call;

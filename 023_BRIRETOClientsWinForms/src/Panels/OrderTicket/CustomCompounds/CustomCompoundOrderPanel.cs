@@ -213,7 +213,7 @@ namespace BRIRETO.Clients.WinForms.Panels.OrderTicket.CustomCompounds
 
 		public IEnumerable<ContractKind> SupportedContractKindsForPopulating
 		{
-			get { yield return ContractKind.CUSTOM_COMPOUND; }
+			get { yield return ContractKind.CustomCompound; }
 		}
 
 		public void ShowOrderDraft(UIOrderDraft orderDraft)

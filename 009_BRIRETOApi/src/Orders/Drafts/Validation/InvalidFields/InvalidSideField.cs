@@ -10,7 +10,7 @@ namespace BRIRETO.Api.Orders.Drafts.Validation.InvalidFields
         public override string FieldName => "Side";
 
         /// <inheritdoc/>
-        public override string Message => string.Format("{0} must not be {1}", nameof(OrderDraft.Side), OrderSide.Unknown);
+        public override string Message => string.Format("{0} must not be {1}", nameof(OrderDraft.Side), OrderSide.None);
 
         /// <inheritdoc/>
         internal override ArgumentException GetException()

@@ -162,7 +162,7 @@ namespace BRIRETO.Api.Orders.Drafts.Validation.InvalidFields
             {
                 yield return new UndefinedSideField();
             }
-            if (side == OrderSide.Unknown)
+            if (side == OrderSide.None)
             {
                 yield return new InvalidSideField();
             }

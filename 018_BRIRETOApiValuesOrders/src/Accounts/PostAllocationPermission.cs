@@ -1,0 +1,8 @@
+namespace BRIRETO.Api.Values.Accounts
+{
+    public enum PostAllocationPermission
+    {
+        None,
+        PostAllocationExternalOnly
+    }
+}

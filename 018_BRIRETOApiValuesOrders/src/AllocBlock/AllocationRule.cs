@@ -1,0 +1,9 @@
+namespace BRIRETO.Api.Values.AllocBlock
+{
+    public enum AllocationRule
+    {
+        AssignEqually,
+        AssignProRata,
+        Fixed
+    }
+}

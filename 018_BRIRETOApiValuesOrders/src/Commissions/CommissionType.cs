@@ -1,0 +1,8 @@
+namespace BRIRETO.Api.Values.Commissions
+{
+    public enum CommissionType
+    {
+        Regular,
+        PerSide
+    }
+}

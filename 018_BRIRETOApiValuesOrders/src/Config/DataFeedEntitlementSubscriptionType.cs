@@ -1,0 +1,7 @@
+namespace BRIRETO.Api.Values.Config
+{
+    public enum DataFeedEntitlementSubscriptionType
+    {
+
+    }
+}

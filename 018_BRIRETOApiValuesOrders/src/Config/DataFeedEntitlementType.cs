@@ -1,0 +1,11 @@
+namespace BRIRETO.Api.Values.Config
+{
+    public enum DataFeedEntitlementType
+    {
+        CME,
+        Cfe,
+        Eurex,
+        Euronext,
+        Ice
+    }
+}

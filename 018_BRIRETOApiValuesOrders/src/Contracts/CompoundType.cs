@@ -1,0 +1,34 @@
+namespace BRIRETO.Api.Values.Contracts
+{
+    public enum CompoundType
+    {
+        Unknown,
+        Customer,
+        CommonLegCalendarSpread,
+        Synthetic,
+        SyntheticUnderlying,
+        SyntheticUnderlyingLong,
+        SyntheticUnderlyingShort,
+        CallVertical,
+        PutVertical,
+        CallHorizontal,
+        PutHorizontal,
+        CallDiagonal,
+        PutDiagonal,
+        CallButterfly,
+        PutButterfly,
+        FutureButterfly,
+        Condor,
+        IronCondor,
+        IronButterfly,
+        FutureCondor,
+        Straddle,
+        Strangle,
+        StraddleCalendarSpread,
+        StraddleTimeSpread,
+        RatioSpread,
+        RiskReversal,
+        CoveredOption,
+        Box
+    }
+}

@@ -1,0 +1,7 @@
+namespace BRIRETO.Api.Values.Contracts.Continuous
+{
+    public enum SplicingRulePriceAdjustment
+    {
+        AllHours
+    }
+}

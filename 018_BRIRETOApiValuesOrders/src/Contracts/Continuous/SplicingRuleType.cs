@@ -1,0 +1,8 @@
+namespace BRIRETO.Api.Values.Contracts.Continuous
+{
+    public enum SplicingRuleType
+    {
+        SpotMonth,
+        Schedule
+    }
+}

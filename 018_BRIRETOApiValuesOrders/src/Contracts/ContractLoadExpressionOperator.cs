@@ -1,0 +1,8 @@
+namespace BRIRETO.Api.Values.Contracts
+{
+    public enum ContractLoadExpressionOperator
+    {
+        And,
+        Or
+    }
+}

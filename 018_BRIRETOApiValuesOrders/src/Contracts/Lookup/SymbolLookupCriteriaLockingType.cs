@@ -1,0 +1,9 @@
+namespace BRIRETO.Api.Values.Contracts.Lookup
+{
+    public enum SymbolLookupCriteriaLockingType
+    {
+        None,
+        Locked,
+        Unlocked
+    }
+}

@@ -1,0 +1,8 @@
+namespace BRIRETO.Api.Values.Contracts.Lookup
+{
+    public enum SymbolLookupExpressionOperator
+    {
+        And,
+        Or
+    }
+}

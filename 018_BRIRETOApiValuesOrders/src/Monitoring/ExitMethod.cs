@@ -1,0 +1,8 @@
+namespace BRIRETO.Api.Values.Monitoring
+{
+    public enum ExitMethod
+    {
+        BasicExit,
+        ExitStrategy
+    }
+}

@@ -1,0 +1,9 @@
+namespace BRIRETO.Api.Values.Monitoring
+{
+    public enum MonitoringRuleScope
+    {
+        AnyAccount,
+        AnyTrader,
+        SelectedAccounts
+    }
+}

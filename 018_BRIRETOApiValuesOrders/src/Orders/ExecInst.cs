@@ -1,0 +1,9 @@
+namespace BRIRETO.Api.Values.Orders
+{
+    public enum ExecInst
+    {
+        None,
+        MarketPrice,
+        NotReported
+    }
+}

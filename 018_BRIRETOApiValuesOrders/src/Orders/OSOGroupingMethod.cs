@@ -1,0 +1,10 @@
+namespace BRIRETO.Api.Values.Orders
+{
+    public enum OSOGroupingMethod
+    {
+        TriggerImmediately,
+        HoldUntilFirstOrderFill,
+        SingleOCO,
+        Linked
+    }
+}

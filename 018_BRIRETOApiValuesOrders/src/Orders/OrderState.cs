@@ -1,0 +1,40 @@
+namespace BRIRETO.Api.Values.Orders
+{
+    public enum OrderState
+    {
+        Unknown,
+        Init,
+        New,
+        Unconfirmed,
+        PendingSubmit,
+        SENDING,
+        Waiting,
+        Queued,
+        DISABLED,
+        OutPending,
+        Submitted,
+        SentToExecution,
+        Routing,
+        Routed,
+        Accepted,
+        Confirmed,
+        Working,
+        Open,
+        LiveUpdate,
+        PartiallyFilled,
+        Held,
+        Locked,
+        LockedOut,
+        Suspended,
+        StoppingPaused,
+        Processed,
+        Replaced,
+        GenerateCancelTicket,
+        Filled,
+        Completed,
+        Cancelled,
+        Rejected,
+        Failed,
+        Closed
+    }
+}

@@ -1,0 +1,9 @@
+namespace BRIRETO.Api.Values.PostAlloc
+{
+    public enum PostAllocationRule
+    {
+        Default,
+        Allocate,
+        AllOrNone
+    }
+}

@@ -1,0 +1,10 @@
+namespace BRIRETO.Api.Values.PostAlloc
+{
+    public enum PostAllocationState
+    {
+        None,
+        NotAllocated,
+        Incomplete,
+        Complete
+    }
+}

@@ -1,0 +1,9 @@
+namespace BRIRETO.Api.Values.Restraints
+{
+    public enum RestraintType
+    {
+        Days,
+        Amount,
+        BackprocessItems
+    }
+}

@@ -1,0 +1,8 @@
+namespace BRIRETO.Api.Values.Risk
+{
+    public enum MarginType
+    {
+        Absolute,
+        Percentage
+    }
+}

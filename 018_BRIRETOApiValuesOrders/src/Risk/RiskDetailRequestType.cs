@@ -1,0 +1,8 @@
+namespace BRIRETO.Api.Values.Risk
+{
+    public enum RiskDetailRequestType
+    {
+        Approve,
+        ModifyData
+    }
+}

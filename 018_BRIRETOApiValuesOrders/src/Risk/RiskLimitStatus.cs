@@ -1,0 +1,11 @@
+namespace BRIRETO.Api.Values.Risk
+{
+    public enum RiskLimitStatus
+    {
+        New,
+        UnderReview,
+        Approved,
+        Admitted,
+        Active
+    }
+}

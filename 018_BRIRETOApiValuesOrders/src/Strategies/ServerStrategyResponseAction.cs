@@ -1,0 +1,8 @@
+namespace BRIRETO.Api.Values.Strategies
+{
+    public enum ServerStrategyResponseAction
+    {
+        NowActive,
+        StateChanged
+    }
+}

@@ -1,0 +1,11 @@
+namespace BRIRETO.Api.Values.Strategies
+{
+    public enum ServerStrategyState
+    {
+        Pending,
+        Active,
+        Stopping,
+        Ended,
+        Terminated
+    }
+}

@@ -1,0 +1,7 @@
+namespace BRIRETO.Api.Values.Strategies
+{
+    public enum ServerStrategyStopReason
+    {
+
+    }
+}

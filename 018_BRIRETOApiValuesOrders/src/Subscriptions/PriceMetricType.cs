@@ -1,0 +1,7 @@
+namespace BRIRETO.Api.Values.Subscriptions
+{
+    public enum PriceMetricType
+    {
+
+    }
+}

@@ -1,0 +1,12 @@
+namespace BRIRETO.Api.Values.Subscriptions
+{
+    public enum SubscribeType
+    {
+        None,
+        Subscribe,
+        Unsubscribe,
+        Reset,
+        Load,
+        GetInfo
+    }
+}
