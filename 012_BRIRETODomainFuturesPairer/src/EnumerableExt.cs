@@ -5,7 +5,7 @@ namespace BRIRETO.Domain.FuturesPairer
 {
     internal static class EnumerableExt
     {
-        public static IEnumerable<ResultT> Zip<T, ResultT>(IList<T> left, IList<T> right,
+        public static IEnumerable<ResultT> Zip<T, ResultT>(this IList<T> left, IList<T> right,
                                                            Func<T, T, ZipResult<ResultT>> zipFunc)
         {
             int indxLeft = 0, indxRight = 0;

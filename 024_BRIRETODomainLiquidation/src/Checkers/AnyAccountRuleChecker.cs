@@ -25,7 +25,7 @@ namespace BRIRETO.Domain.Liquidation.Checkers
             foreach (var pair in checkedAccounts)
             {
                 Level level = GetCheckLevel(pair.Value);
-                if (level == Level.NO) continue;
+                if (level == Level.None) continue;
                 IBalance totalBalance = pair.Key.Balance;
                 if (!Rule.PreFilter(pair.Key))
                     continue;
@@ -38,7 +38,7 @@ namespace BRIRETO.Domain.Liquidation.Checkers
 
                 Func<string> getDescription;
                 Level triggeredLevel = totalBalance.Check(Rule, level, out getDescription);
-                if (triggeredLevel == Level.NO)
+                if (triggeredLevel == Level.None)
                     continue;
                 yield return signalCreator(triggeredLevel, Rule, totalBalance, getDescription?.Invoke() ?? string.Empty);
                 RemoveProcessed(totalBalance, triggeredLevel);

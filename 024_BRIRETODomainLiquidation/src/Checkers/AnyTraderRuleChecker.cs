@@ -27,7 +27,7 @@ namespace BRIRETO.Domain.Liquidation.Checkers
             foreach (var pair in CheckedAccounts)
             {
                 Level level = GetCheckLevel(pair.Value);
-                if (level == Level.NO || pair.Key.Trader == null)
+                if (level == Level.None || pair.Key.Trader == null)
                     continue;
                 traders[pair.Key.Trader] = level;
             }
@@ -45,7 +45,7 @@ namespace BRIRETO.Domain.Liquidation.Checkers
 
                 Func<string> getDescription;
                 Level triggeredLevel = totalBalance.Check(Rule, pair.Value, out getDescription);
-                if (triggeredLevel == Level.NO)
+                if (triggeredLevel == Level.None)
                     continue;
                 yield return signalCreator(triggeredLevel, Rule, totalBalance, getDescription?.Invoke() ?? string.Empty);
                 RemoveProcessed(totalBalance, triggeredLevel);

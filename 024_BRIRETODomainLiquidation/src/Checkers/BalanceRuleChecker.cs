@@ -31,7 +31,7 @@ namespace BRIRETO.Domain.Liquidation.Checkers
                 
             Func<string> getDescription;
             Level level = _totalBalance.Check(out getDescription);
-            if (level == Level.NO)
+            if (level == Level.None)
                 yield break;
             yield return signalCreator( level, Rule, _totalBalance, getDescription?.Invoke() ?? string.Empty);
             RemoveProcessed(_totalBalance, level);

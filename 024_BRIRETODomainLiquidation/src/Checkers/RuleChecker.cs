@@ -20,7 +20,7 @@ namespace BRIRETO.Domain.Liquidation.Checkers
         protected Level GetCheckLevel(Level level)
         {
             level = Rule.Levels ^ level;
-            if (level == Level.NO && Rule.Personal)
+            if (level == Level.None && Rule.Personal)
                 level = Rule.Levels;
             return level;
         }
