@@ -5,7 +5,6 @@ using BRIRETO.Api.Accounts;
 using BRIRETO.Api.Contracts;
 using BRIRETO.Api.Exchanges;
 using BRIRETO.Api.Traders.Categories;
-using BRIRETO.Api.Users;
 using BRIRETO.Api.Utils;
 
 using BRIRETO.Api.Values.Accounts;

@@ -1,6 +1,5 @@
 using System;
 using BRIRETO.Api.Values.Accounts;
-using BRIRETO.ProtoSharp.Tags;
 
 namespace BRIRETO.Api.Msgs.Accounts
 {

@@ -1,5 +1,4 @@
 using System;
-using BRIRETO.ProtoSharp.Tags;
 
 namespace BRIRETO.Api.Msgs.Accounts
 {

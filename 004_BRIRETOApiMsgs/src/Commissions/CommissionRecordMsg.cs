@@ -1,9 +1,6 @@
-using BRIRETO.ProtoSharp.Tags;
 
 namespace BRIRETO.Api.Msgs.Commissions
 {
-	using BRIRETO.Api.Values.Accounts;
-	using BRIRETO.Api.Values.Orders;
 
 	public class CommissionRecordMsg
 	{

@@ -1,5 +1,4 @@
 using System;
-using BRIRETO.Api.Msgs.Risk;
 using BRIRETO.Api.Values.Monitoring;
 using BRIRETO.ProtoSharp.Tags;
 

@@ -1,5 +1,4 @@
 using BRIRETO.Api.Values.Orders;
-using BRIRETO.ProtoSharp.Tags;
 
 namespace BRIRETO.Api.Msgs.Orders
 {

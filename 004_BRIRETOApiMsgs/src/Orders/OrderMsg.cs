@@ -1,6 +1,5 @@
 using System;
 using BRIRETO.Api.Values.Orders;
-using BRIRETO.ProtoSharp.Tags;
 
 namespace BRIRETO.Api.Msgs.Orders
 {

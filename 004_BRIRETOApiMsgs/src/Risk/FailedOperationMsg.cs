@@ -1,5 +1,4 @@
 using BRIRETO.ProtoSharp.Tags;
-using BRIRETO.Api.Values.Users;
 
 namespace BRIRETO.Api.Msgs.Risk
 {

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using BRIRETO.ProtoSharp.Tags;
 
 namespace BRIRETO.Api.Msgs.Risk
 {

@@ -1,8 +1,6 @@
 using BRIRETO.Api.Values.Accounts;
 using BRIRETO.Api.Values.Contracts;
-using BRIRETO.Api.Values.Monitoring;
 using BRIRETO.Api.Values.Risk;
-using BRIRETO.Api.Values.Users;
 using BRIRETO.ProtoSharp.Tags;
 
 namespace BRIRETO.Api.Msgs.Risk

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using BRIRETO.Api.Msgs.Monitoring;
-using BRIRETO.ProtoSharp.Tags;
 
 namespace BRIRETO.Api.Msgs.Risk
 {

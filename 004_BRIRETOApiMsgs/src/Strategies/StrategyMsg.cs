@@ -1,5 +1,4 @@
 using BRIRETO.Api.Values.Strategies;
-using BRIRETO.ProtoSharp.Tags;
 
 namespace BRIRETO.Api.Msgs.Strategies
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using BRIRETO.Api.Values.Strategies;
-using BRIRETO.ProtoSharp.Tags;
 
 namespace BRIRETO.Api.Msgs.Strategies
 {

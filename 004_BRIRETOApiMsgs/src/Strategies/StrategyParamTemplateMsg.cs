@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using BRIRETO.Api.Values.Strategies;
-using BRIRETO.ProtoSharp.Tags;
 
 namespace BRIRETO.Api.Msgs.Strategies
 {

@@ -1,4 +1,3 @@
-using BRIRETO.ProtoSharp.Tags;
 
 namespace BRIRETO.Api.Msgs.Strategies
 {

@@ -1,6 +1,4 @@
 using System;
-using BRIRETO.Api.Values.Subscriptions;
-using BRIRETO.ProtoSharp.Tags;
 
 namespace BRIRETO.Api.Msgs.Subscriptions
 {

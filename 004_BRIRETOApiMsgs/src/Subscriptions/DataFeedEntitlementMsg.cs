@@ -1,5 +1,4 @@
 using BRIRETO.Api.Values.Config;
-using BRIRETO.ProtoSharp.Tags;
 
 namespace BRIRETO.Api.Msgs.Subscriptions
 {

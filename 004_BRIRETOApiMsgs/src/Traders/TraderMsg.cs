@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using BRIRETO.Api.Msgs.Accounts;
 using BRIRETO.Api.Msgs.Users;
-using BRIRETO.ProtoSharp.Tags;
 
 namespace BRIRETO.Api.Msgs.Traders
 {

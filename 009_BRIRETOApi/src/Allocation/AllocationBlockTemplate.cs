@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
-using BRIRETO.Api.Utils;
 using BRIRETO.Api.Values.AllocBlock;
 
 namespace BRIRETO.Api.Allocation

@@ -1,6 +1,5 @@
 using System;
 
-using BRIRETO.Api.Utils;
 
 namespace BRIRETO.Api.Connection
 {

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Globalization;
 using BRIRETO.Api.Accounts;
 using BRIRETO.Api.Contracts.Base;
-using BRIRETO.Api.Contracts.Continuous;
 using BRIRETO.Api.Contracts.Groups;
 using BRIRETO.Api.Contracts.Legs;
 using BRIRETO.Api.Currencies;
@@ -15,7 +14,6 @@ using BRIRETO.Api.Subscriptions.Histograms;
 using BRIRETO.Api.Values.Commissions;
 using BRIRETO.Api.Values.Contracts;
 using BRIRETO.Api.Values.Risk;
-using BRIRETO.Api.Values.Subscriptions;
 
 namespace BRIRETO.Api.Contracts
 {

@@ -1,6 +1,5 @@
 using System;
 using BRIRETO.ProtoSharp.Tags;
-using BRIRETO.Common;
 
 namespace BRIRETO.Api.Msgs.Price.Received.Connection
 {

@@ -1,7 +1,6 @@
 using System;
 using BRIRETO.ProtoSharp.Tags;
 using BRIRETO.Api.Msgs.Users;
-using BRIRETO.Common;
 
 namespace BRIRETO.Api.Msgs.Price.Received.Connection
 {

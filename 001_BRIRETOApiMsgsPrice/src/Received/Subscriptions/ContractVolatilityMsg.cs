@@ -1,4 +1,3 @@
-using BRIRETO.Api.Values.Subscriptions;
 using BRIRETO.ProtoSharp.Tags;
 using System;
 

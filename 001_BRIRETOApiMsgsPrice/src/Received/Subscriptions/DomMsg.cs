@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using BRIRETO.Api.Values.Subscriptions;
 using BRIRETO.ProtoSharp.Tags;
-using BRIRETO.Common;
 using BRIRETO.Api.Msgs.Subscriptions;
 
 namespace BRIRETO.Api.Msgs.Price.Received.Subscriptions

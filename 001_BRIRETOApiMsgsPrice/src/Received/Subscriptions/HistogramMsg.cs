@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using BRIRETO.Common;
 using BRIRETO.ProtoSharp.Tags;
 using BRIRETO.Api.Msgs.Subscriptions;
 

@@ -1,8 +1,6 @@
 using System;
-using BRIRETO.Api.Msgs.Subscriptions;
 using BRIRETO.Api.Values.Subscriptions;
 using BRIRETO.ProtoSharp.Tags;
-using BRIRETO.Common;
 
 namespace BRIRETO.Api.Msgs.Price.Received.Subscriptions
 {

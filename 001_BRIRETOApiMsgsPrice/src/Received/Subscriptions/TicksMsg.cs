@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using BRIRETO.ProtoSharp.Tags;
 using BRIRETO.Api.Msgs.Subscriptions;
-using BRIRETO.Api.Msgs.Price;
 
 namespace BRIRETO.Api.Msgs.Price.Received.Subscriptions
 {

@@ -1,5 +1,4 @@
 using BRIRETO.ProtoSharp.Tags;
-using BRIRETO.Common;
 using System.Collections.Generic;
 
 namespace BRIRETO.Api.Msgs.Price.Sent.Subscriptions

@@ -1,5 +1,4 @@
 using BRIRETO.ProtoSharp.Tags;
-using BRIRETO.Common;
 using BRIRETO.Api.Msgs.Contracts.Continuous;
 
 namespace BRIRETO.Api.Msgs.Price.Sent.Subscriptions

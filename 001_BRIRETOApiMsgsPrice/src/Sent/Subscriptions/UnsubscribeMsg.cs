@@ -1,5 +1,4 @@
 using System;
-using BRIRETO.Common;
 using BRIRETO.Api.Values.Subscriptions;
 using BRIRETO.ProtoSharp.Tags;
 

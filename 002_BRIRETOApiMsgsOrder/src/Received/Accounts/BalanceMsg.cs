@@ -1,4 +1,3 @@
-using BRIRETO.Api.Msgs.Base;
 using BRIRETO.Api.Values.Accounts;
 using BRIRETO.ProtoSharp.Tags;
 using System;

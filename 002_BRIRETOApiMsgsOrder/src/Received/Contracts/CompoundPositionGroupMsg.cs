@@ -1,5 +1,4 @@
 using BRIRETO.Api.Msgs.Contracts.Compounds;
-using BRIRETO.ProtoSharp;
 using BRIRETO.ProtoSharp.Tags;
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,3 @@
-using BRIRETO.Api.Msgs.Orders.Ext;
 using BRIRETO.Api.Values.Orders;
 using BRIRETO.ProtoSharp.Tags;
 using System;

@@ -20,7 +20,7 @@ namespace BRIRETO.Api.Msgs.Order.Received.Users
     public class LoggedInUserSessionsMsg : IOrderResponseMsg
     {
         [Tag(1)]
-        public List<Connection.LoggedInUserSessionMsg> LoggedInUserClients;
+        public List<Msgs.Connection.LoggedInUserSessionMsg> LoggedInUserClients;
     }
 
     [TopMsgTypeTag(OrderMsgIDs.UsersMsg)]

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using BRIRETO.Api.Values.AllocBlock;
-using BRIRETO.ProtoSharp.Tags;
 
 namespace BRIRETO.Api.Msgs.Allocation.Desc
 {

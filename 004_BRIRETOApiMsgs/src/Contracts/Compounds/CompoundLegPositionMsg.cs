@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using BRIRETO.ProtoSharp.Tags;
-using BRIRETO.Api.Values;
 using BRIRETO.Api.Msgs.Accounts;
 
 

@@ -1,4 +1,3 @@
-using BRIRETO.Api.Utils;
 using System.Collections.Generic;
 
 namespace BRIRETO.Api.Contracts.Base

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 
-using BRIRETO.Api.Contracts;
 using BRIRETO.Api.Contracts.Load.Request;
 using BRIRETO.Api.Utils;
 

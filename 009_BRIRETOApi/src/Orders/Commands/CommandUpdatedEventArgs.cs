@@ -1,4 +1,3 @@
-using BRIRETO.Api.Orders.Commands;
 using BRIRETO.Api.Utils;
 
 

@@ -1,4 +1,3 @@
-using BRIRETO.Api.Contracts;
 using System;
 using System.Collections.Generic;
 

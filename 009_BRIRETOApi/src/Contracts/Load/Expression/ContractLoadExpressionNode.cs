@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 
-using BRIRETO.Api.Utils;
 using BRIRETO.Api.Values.Contracts;
 
 namespace BRIRETO.Api.Contracts.Load.Expression

@@ -1,7 +1,6 @@
 using System;
 
 using BRIRETO.Api.Contracts.Load.Expression;
-using BRIRETO.Api.Values.Contracts;
 
 namespace BRIRETO.Api.Contracts.Load.Request
 {

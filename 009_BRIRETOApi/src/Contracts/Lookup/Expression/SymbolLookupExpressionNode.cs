@@ -1,6 +1,5 @@
 using System;
 
-using BRIRETO.Api.Utils;
 using BRIRETO.Api.Values.Contracts.Lookup;
 
 namespace BRIRETO.Api.Contracts.Lookup.Expression

@@ -2,7 +2,6 @@ using System;
 
 using BRIRETO.Api.Contracts.Criteria;
 using BRIRETO.Api.Contracts.Lookup.Expression;
-using BRIRETO.Api.Utils;
 
 namespace BRIRETO.Api.Contracts.Lookup.Request
 {

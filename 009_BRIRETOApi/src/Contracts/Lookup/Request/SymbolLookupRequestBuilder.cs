@@ -1,6 +1,5 @@
 using BRIRETO.Api.Contracts.Criteria;
 using BRIRETO.Api.Contracts.Lookup.Expression;
-using BRIRETO.Api.Utils;
 using BRIRETO.Api.Values.Contracts.Lookup;
 
 namespace BRIRETO.Api.Contracts.Lookup.Request

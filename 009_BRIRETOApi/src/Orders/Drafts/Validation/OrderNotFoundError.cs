@@ -14,6 +14,6 @@ namespace BRIRETO.Api.Orders.Drafts.Validation
 
         public override string Message => string.Format("Original {0} {1} of {2} not found", nameof(OrderID), OriginalOrderID.Value, "ModifyOrderDraft");
 
-        public override string FieldName => nameof(IModifyOrderDraft.OriginalOrderID);
+        public override string FieldName => nameof(ModifyOrderDraft.OriginalOrderID);
     }
 }

@@ -10,7 +10,7 @@ namespace BRIRETO.Api.Orders.Drafts.Validation.InvalidFields
 
         /// <inheritdoc/>
         public override string Message => string.Format("{0} and either {1} or {2} must be defined together",
-            nameof(IOrderDraft.TrailingStopData),
+            nameof(OrderDraft.TrailingStopData),
             OrderType.AbsoluteTrailingStop,
             OrderType.PercentageTrailingStop);
     }

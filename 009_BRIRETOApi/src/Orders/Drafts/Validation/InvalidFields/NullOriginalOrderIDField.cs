@@ -14,7 +14,7 @@ namespace BRIRETO.Api.Orders.Drafts.Validation.InvalidFields
         /// <inheritdoc/>
         internal override ArgumentException GetException()
         {
-            return new ArgumentNullException(nameof(IModifyOrderDraft.OriginalOrderID));
+            return new ArgumentNullException(nameof(ModifyOrderDraft.OriginalOrderID));
         }
     }
 }

@@ -1,0 +1,6 @@
+namespace BRIRETO.Api.Subscriptions.Bars
+{
+    public interface IBarSubscription : ISubscription
+    {
+    }
+}

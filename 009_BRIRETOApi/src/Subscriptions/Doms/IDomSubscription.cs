@@ -1,0 +1,6 @@
+namespace BRIRETO.Api.Subscriptions.Doms
+{
+    public interface IDomSubscription : ISubscription
+    {
+    }
+}

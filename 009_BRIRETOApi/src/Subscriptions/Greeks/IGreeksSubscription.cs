@@ -1,0 +1,6 @@
+namespace BRIRETO.Api.Subscriptions.Greeks
+{
+    public interface IGreeksSubscription : ISubscription
+    {
+    }
+}

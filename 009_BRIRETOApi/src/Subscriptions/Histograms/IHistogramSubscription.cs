@@ -1,0 +1,6 @@
+namespace BRIRETO.Api.Subscriptions.Histograms
+{
+    public interface IHistogramSubscription : ISubscription
+    {
+    }
+}

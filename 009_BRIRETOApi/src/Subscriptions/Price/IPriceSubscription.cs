@@ -1,0 +1,6 @@
+namespace BRIRETO.Api.Subscriptions.Price
+{
+    public interface IPriceSubscription : ISubscription
+    {
+    }
+}

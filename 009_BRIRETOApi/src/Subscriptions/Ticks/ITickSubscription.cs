@@ -1,0 +1,6 @@
+namespace BRIRETO.Api.Subscriptions.Ticks
+{
+    public interface ITickSubscription : ISubscription
+    {
+    }
+}
