@@ -134,7 +134,7 @@ namespace BRIRETO.WinForms.ExtList.Columns
 
 
 
-        public virtual Filtering.ICondition<T> CreateCondition(Filtering.FilterDescription<T> filterDescription)
+        public override BRIRETO.Filtering.Conditions.Condition<T> CreateCondition(BRIRETO.Filtering.FilterDescriptions.FilterDescription<T> filterDescription)
         {
             return filterDescription.CreateCondition(this);
         }
