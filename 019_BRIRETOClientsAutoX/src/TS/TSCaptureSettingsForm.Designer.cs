@@ -550,7 +550,7 @@ namespace BRIRETO.Clients.AutoX.TS {
             // lvAccounts
             // 
             this.lvAccounts.AllowColumnReorder = true;
-            this.lvAccounts.CustomColor = BRIRETO.WinForms.ExtListView.CustomColor.Alternate;
+            this.lvAccounts.CustomColor = BRIRETO.WinForms.ExtListView.CustomColor.Fore;
             resources.ApplyResources(this.lvAccounts, "lvAccounts");
             this.lvAccounts.FullRowSelect = true;
             this.lvAccounts.Name = "lvAccounts";
@@ -640,7 +640,7 @@ namespace BRIRETO.Clients.AutoX.TS {
             // 
             this.lvExtended.AllowColumnReorder = true;
             resources.ApplyResources(this.lvExtended, "lvExtended");
-            this.lvExtended.CustomColor = BRIRETO.WinForms.ExtListView.CustomColor.Alternate;
+            this.lvExtended.CustomColor = BRIRETO.WinForms.ExtListView.CustomColor.Fore;
             this.lvExtended.FullRowSelect = true;
             this.lvExtended.Name = "lvExtended";
             this.lvExtended.SelectedObject = null;
@@ -693,7 +693,7 @@ namespace BRIRETO.Clients.AutoX.TS {
             // 
             this.lvSymbols.AllowColumnReorder = true;
             resources.ApplyResources(this.lvSymbols, "lvSymbols");
-            this.lvSymbols.CustomColor = BRIRETO.WinForms.ExtListView.CustomColor.Alternate;
+            this.lvSymbols.CustomColor = BRIRETO.WinForms.ExtListView.CustomColor.Fore;
             this.lvSymbols.FullRowSelect = true;
             this.lvSymbols.HideSelection = false;
             this.lvSymbols.Name = "lvSymbols";

@@ -258,7 +258,7 @@ namespace BRIRETO.Clients.Charts.Dialogs
             // listView
             listView.AllowColumnReorder = true;
             listView.ContextMenuStrip = contextMenuStrip;
-            listView.CustomColor = CustomColor.Alternate;
+            listView.CustomColor = CustomColor.Fore;
             resources.ApplyResources(listView, "listView");
             listView.FullRowSelect = true;
             listView.HideSelection = false;

@@ -165,7 +165,7 @@ internal class DrawingObjectListForm : DialogBase
     // 
     listView.AllowColumnReorder = true;
     listView.ColumnView = objectView1;
-    listView.CustomColor = CustomColor.AlternateBackColor;
+    listView.CustomColor = CustomColor.Back;
     resources.ApplyResources(listView, "listView");
     listView.FullRowSelect = true;
     listView.HideSelection = false;

@@ -194,7 +194,7 @@ namespace BRIRETO.Clients.Charts.TradeMode
             // 
             this.listView.AllowColumnReorder = true;
             this.listView.CheckBoxes = true;
-            this.listView.CustomColor = BRIRETO.WinForms.ExtListView.CustomColor.Light;
+            this.listView.CustomColor = BRIRETO.WinForms.ExtListView.CustomColor.Fore;
             resources.ApplyResources(this.listView, "listView");
             this.listView.FullRowSelect = true;
             this.listView.Name = "listView";

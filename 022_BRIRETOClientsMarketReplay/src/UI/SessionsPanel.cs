@@ -325,7 +325,7 @@ namespace BRIRETO.Clients.MarketReplay.UI
       // 
       this.sessionsListView.AllowColumnReorder = true;
       this.sessionsListView.ColumnView = sessionView1;
-      this.sessionsListView.CustomColor = BRIRETO.WinForms.ExtListView.CustomColor.ExtendedUltraLight;
+      this.sessionsListView.CustomColor = BRIRETO.WinForms.ExtListView.CustomColor.Fore;
       resources.ApplyResources(this.sessionsListView, "sessionsListView");
       this.sessionsListView.FullRowSelect = true;
       this.sessionsListView.HideSelection = false;

@@ -729,7 +729,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs
 			// 
 			lvAccounts.AllowColumnReorder = true;
 			resources.ApplyResources(lvAccounts, "lvAccounts");
-			lvAccounts.CustomColor = CustomColor.Alternate;
+			lvAccounts.CustomColor = CustomColor.Fore;
 			lvAccounts.FullRowSelect = true;
 			lvAccounts.HideSelection = false;
 			lvAccounts.Name = "lvAccounts";
@@ -780,7 +780,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs
 			// 
 			lvItems.AllowColumnReorder = true;
 			lvItems.ColumnView = allocBlockItemsView1;
-			lvItems.CustomColor = CustomColor.Alternate;
+			lvItems.CustomColor = CustomColor.Fore;
 			resources.ApplyResources(lvItems, "lvItems");
 			lvItems.FullRowSelect = true;
 			lvItems.HideSelection = false;

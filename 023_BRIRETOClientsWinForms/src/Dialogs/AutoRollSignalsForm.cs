@@ -275,7 +275,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs
 			this.listView.AllowColumnReorder = true;
 			this.listView.CheckBoxes = true;
 			this.listView.ContextMenuStrip = this.contextMenuStrip;
-			this.listView.CustomColor = CustomColor.Alternate;
+			this.listView.CustomColor = CustomColor.Fore;
 			resources.ApplyResources(this.listView, "listView");
 			this.listView.FullRowSelect = true;
 			this.listView.HeaderStyle = System.Windows.Forms.ColumnHeaderStyle.Nonclickable;

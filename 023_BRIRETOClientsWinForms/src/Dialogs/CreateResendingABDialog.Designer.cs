@@ -113,7 +113,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs
             // lvAccepted
             // 
             this.lvAccepted.AllowColumnReorder = true;
-            this.lvAccepted.CustomColor = BRIRETO.WinForms.ExtListView.CustomColor.Alternating;
+            this.lvAccepted.CustomColor = BRIRETO.WinForms.ExtListView.CustomColor.Fore;
             resources.ApplyResources(this.lvAccepted, "lvAccepted");
             this.lvAccepted.FullRowSelect = true;
             this.lvAccepted.HideSelection = false;
@@ -135,7 +135,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs
             // lvRejected
             // 
             this.lvRejected.AllowColumnReorder = true;
-            this.lvRejected.CustomColor = BRIRETO.WinForms.ExtListView.CustomColor.Alternating;
+            this.lvRejected.CustomColor = BRIRETO.WinForms.ExtListView.CustomColor.Fore;
             resources.ApplyResources(this.lvRejected, "lvRejected");
             this.lvRejected.FullRowSelect = true;
             this.lvRejected.HideSelection = false;

@@ -164,7 +164,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs
             // 
             allocBlockListView.AllowColumnReorder = true;
             allocBlockListView.CheckBoxes = true;
-            allocBlockListView.CustomColor = BRIRETO.WinForms.ExtListView.CustomColor.AlternateRows;
+            allocBlockListView.CustomColor = BRIRETO.WinForms.ExtListView.CustomColor.Fore;
             allocBlockListView.FullRowSelect = true;
             resources.ApplyResources(allocBlockListView, "allocBlockListView");
             allocBlockListView.Name = "allocBlockListView";

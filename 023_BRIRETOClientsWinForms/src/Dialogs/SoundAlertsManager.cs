@@ -596,7 +596,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs {
 			//
 			this.lvAlerts.AllowColumnReorder = true;
 			this.lvAlerts.ContextMenuStrip = this.contextMenu;
-			this.lvAlerts.CustomColor = BRIRETO.WinForms.ExtListView.CustomColor.Gray;
+			this.lvAlerts.CustomColor = BRIRETO.WinForms.ExtListView.CustomColor.Fore;
 			resources.ApplyResources(this.lvAlerts, "lvAlerts");
 			this.lvAlerts.FullRowSelect = true;
 			this.lvAlerts.HeaderStyle = System.Windows.Forms.ColumnHeaderStyle.Nonclickable;

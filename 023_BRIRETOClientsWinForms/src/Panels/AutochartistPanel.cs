@@ -864,7 +864,7 @@ namespace BRIRETO.Clients.WinForms.Panels
             // 
             this.lvCompletedChartPatterns.AllowColumnReorder = true;
             this.lvCompletedChartPatterns.ContextMenuStrip = this.contextMenu;
-            this.lvCompletedChartPatterns.CustomColor = BRIRETO.WinForms.ExtListView.CustomColor.Light;
+            this.lvCompletedChartPatterns.CustomColor = BRIRETO.WinForms.ExtListView.CustomColor.Fore;
             resources.ApplyResources(this.lvCompletedChartPatterns, "lvCompletedChartPatterns");
             this.lvCompletedChartPatterns.FullRowSelect = true;
             this.lvCompletedChartPatterns.HideSelection = false;
@@ -924,7 +924,7 @@ namespace BRIRETO.Clients.WinForms.Panels
             // 
             this.lvEmergingChartPatterns.AllowColumnReorder = true;
             this.lvEmergingChartPatterns.ContextMenuStrip = this.contextMenu;
-            this.lvEmergingChartPatterns.CustomColor = BRIRETO.WinForms.ExtListView.CustomColor.Light;
+            this.lvEmergingChartPatterns.CustomColor = BRIRETO.WinForms.ExtListView.CustomColor.Fore;
             resources.ApplyResources(this.lvEmergingChartPatterns, "lvEmergingChartPatterns");
             this.lvEmergingChartPatterns.FullRowSelect = true;
             this.lvEmergingChartPatterns.HideSelection = false;
@@ -951,7 +951,7 @@ namespace BRIRETO.Clients.WinForms.Panels
             // 
             this.lvTradeIdeas.AllowColumnReorder = true;
             this.lvTradeIdeas.ContextMenuStrip = this.contextMenu;
-            this.lvTradeIdeas.CustomColor = BRIRETO.WinForms.ExtListView.CustomColor.Light;
+            this.lvTradeIdeas.CustomColor = BRIRETO.WinForms.ExtListView.CustomColor.Fore;
             resources.ApplyResources(this.lvTradeIdeas, "lvTradeIdeas");
             this.lvTradeIdeas.FullRowSelect = true;
             this.lvTradeIdeas.HideSelection = false;

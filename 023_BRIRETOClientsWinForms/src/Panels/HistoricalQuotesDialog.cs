@@ -188,7 +188,7 @@ namespace BRIRETO.Clients.WinForms.Panels
             // 
             this.lvHistoricalPrices.AllowColumnReorder = true;
             resources.ApplyResources (this.lvHistoricalPrices, "lvHistoricalPrices");
-            this.lvHistoricalPrices.CustomColor = BRIRETO.WinForms.ExtListView.CustomColor.Alternate;
+            this.lvHistoricalPrices.CustomColor = BRIRETO.WinForms.ExtListView.CustomColor.Fore;
             this.lvHistoricalPrices.FullRowSelect = true;
             this.lvHistoricalPrices.Name = "lvHistoricalPrices";
             this.lvHistoricalPrices.SelectedObject = null;

@@ -120,7 +120,7 @@ namespace BRIRETO.Clients.WinForms.Panels
 			this.lvChain.AllowColumnReorder = true;
 			this.lvChain.CenterColumnColor = System.Drawing.Color.LightGray;
 			this.lvChain.ContextMenuStrip = this.contextMenuStrip;
-			this.lvChain.CustomColor = BRIRETO.WinForms.ExtListView.CustomColor.Alternate;
+			this.lvChain.CustomColor = BRIRETO.WinForms.ExtListView.CustomColor.Fore;
 			resources.ApplyResources(this.lvChain, "lvChain");
 			this.lvChain.FullRowSelect = true;
 			this.lvChain.GroupRowColor = System.Drawing.Color.Khaki;

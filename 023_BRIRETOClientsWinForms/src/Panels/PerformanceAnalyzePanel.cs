@@ -440,7 +440,7 @@ namespace BRIRETO.Clients.WinForms.Panels
             // lvStats
             // 
             lvStats.AutoColumnWidth = false;
-            lvStats.CustomColor = CustomColor.Green;
+            lvStats.CustomColor = CustomColor.Fore;
             lvStats.Dock = DockStyle.Fill;
             lvStats.FullRowSelect = true;
             lvStats.HeaderStyle = ColumnHeaderStyle.Nonclickable;
@@ -471,7 +471,7 @@ namespace BRIRETO.Clients.WinForms.Panels
             // 
             lvOpenPositions.AllowColumnReorder = true;
             lvOpenPositions.ColumnView = openPositionExtView;
-            lvOpenPositions.CustomColor = CustomColor.Green;
+            lvOpenPositions.CustomColor = CustomColor.Fore;
             lvOpenPositions.Dock = DockStyle.Fill;
             lvOpenPositions.FullRowSelect = true;
             lvOpenPositions.HeaderStyle = ColumnHeaderStyle.Nonclickable;
@@ -502,7 +502,7 @@ namespace BRIRETO.Clients.WinForms.Panels
             // 
             lvPurchaseAndSale.AllowColumnReorder = true;
             lvPurchaseAndSale.ColumnView = purchaseAndSaleExtView;
-            lvPurchaseAndSale.CustomColor = CustomColor.Green;
+            lvPurchaseAndSale.CustomColor = CustomColor.Fore;
             lvPurchaseAndSale.Dock = DockStyle.Fill;
             lvPurchaseAndSale.FullRowSelect = true;
             lvPurchaseAndSale.HeaderStyle = ColumnHeaderStyle.Nonclickable;

@@ -49,7 +49,7 @@ namespace BRIRETO.Clients.WinForms.Panels
             // lvAlerts
             // 
             this.lvAlerts.AllowColumnReorder = true;
-            this.lvAlerts.CustomColor = BRIRETO.WinForms.ExtListView.CustomColor.TabPage;
+            this.lvAlerts.CustomColor = BRIRETO.WinForms.ExtListView.CustomColor.Fore;
             resources.ApplyResources(this.lvAlerts, "lvAlerts");
             this.lvAlerts.FullRowSelect = true;
             this.lvAlerts.HideSelection = false;

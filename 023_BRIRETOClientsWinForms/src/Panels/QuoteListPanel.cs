@@ -89,7 +89,7 @@ namespace BRIRETO.Clients.WinForms.Panels
             ListView.LocalDrop += ListViewLocalDrop;
             ListView.SortingUpdated += ListView_SortingUpdated;
 
-            ListView.CustomColor = CustomColor.CustomFrozen;
+            ListView.CustomColor = CustomColor.Fore;
 
             AddSymbolContextActions();
             AddNewsContextAction();

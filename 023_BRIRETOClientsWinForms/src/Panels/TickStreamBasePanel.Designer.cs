@@ -78,7 +78,7 @@ namespace BRIRETO.Clients.WinForms.Panels
             timeAndSalesView1.ShowExchange = true;
             this.lvTimeAndSales.ColumnView = timeAndSalesView1;
             this.lvTimeAndSales.ContextMenuStrip = this.contextMenuStrip;
-            this.lvTimeAndSales.CustomColor = BRIRETO.WinForms.ExtListView.CustomColor.Both;
+            this.lvTimeAndSales.CustomColor = BRIRETO.WinForms.ExtListView.CustomColor.BackAndFore;
             this.lvTimeAndSales.FullRowSelect = true;
             this.lvTimeAndSales.Name = "lvTimeAndSales";
             this.lvTimeAndSales.SelectedObject = null;

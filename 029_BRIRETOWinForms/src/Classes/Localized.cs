@@ -21,6 +21,9 @@ namespace BRIRETO.WinForms.Classes
         public static string Localize(this object obj) => Resources.Localize(obj);
 
         public static string LocalizeIf(this string text) => Resources.LocalizeIf(text);
+
+        /// <summary>Localizes a text that belongs to the given type.</summary>
+        public static string Localize(this Type sourceType, string text) => Resources.Localize(sourceType, text);
     }
 
     /// <summary>Shows an enum value as its localized, word-split name and reads such text back.</summary>

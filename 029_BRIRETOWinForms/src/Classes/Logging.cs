@@ -14,6 +14,7 @@ namespace BRIRETO.WinForms.Classes
     using BRIRETO.WinForms.ExtList;
     using System;
     using System.IO;
+    using System.Security;
     using System.Security.Permissions;
     using System.Text;
 
@@ -136,7 +137,7 @@ namespace BRIRETO.WinForms.Classes
             if (assign)
             {
                 _another = another;
-                another.ListChanged += new ListEventActions.ListEventHandler<LogMessage<SourceT>>(Instance_ListChanged);
+                another.ListChanged += new ExtList.ListEventActions.ListEventHandler<LogMessage<SourceT>>(Instance_ListChanged);
             }
 
             base.Load(another);
@@ -148,7 +149,7 @@ namespace BRIRETO.WinForms.Classes
             {
                 // A new delegate for the same target and method removes the handler added in Load,
                 // because delegates compare equal by target and method.
-                _another.ListChanged -= new ListEventActions.ListEventHandler<LogMessage<SourceT>>(Instance_ListChanged);
+                _another.ListChanged -= new ExtList.ListEventActions.ListEventHandler<LogMessage<SourceT>>(Instance_ListChanged);
                 _another = null;
             }
         }
@@ -160,16 +161,16 @@ namespace BRIRETO.WinForms.Classes
             base.Dispose();
         }
 
-        void Instance_ListChanged(BaseExtList<LogMessage<SourceT>> sender, ListEventActions.ListEventArgs<LogMessage<SourceT>> args)
+        void Instance_ListChanged(BaseExtList<LogMessage<SourceT>> sender, ExtList.ListEventActions.ListEventArgs<LogMessage<SourceT>> args)
         {
             switch (args.ActionType)
             {
-                case ListEventActions.ListActionType.Added:
+                case ExtList.ListEventActions.ListActionType.Add:
                     // Items already present are skipped, so a message is never added twice; Add
                     // also writes the item to this list's own file when one is enabled.
                     if (this.IndexOf(args.Item) == -1) { this.Add(args.Item); }
                     break;
-                case ListEventActions.ListActionType.Change:
+                case ExtList.ListEventActions.ListActionType.Change:
                     if (this.IndexOf(args.Item) > -1) { this.Changed(args.Item); }
                     break;
                 default:

@@ -6,7 +6,6 @@
  * Cancel buttons, a left mouse click on the form, or when another form becomes active. Only the
  * Cancel button sets IsCancelled, which makes EditValue give back the original value.
  */
-using BRIRETO.WinForms.Extensions;
 using System;
 using System.ComponentModel;
 using System.Drawing;

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
-using BRIRETO.Common;
 using BRIRETO.Domain.Common;
 using BRIRETO.WinForms.Classes;
 using BRIRETO.WinForms.ExtList;
@@ -313,7 +312,7 @@ namespace BRIRETO.WinForms.Controls {
                     bool letMoveFocusToParent = Parent != null && !Parent.Focused && key == Keys.Tab;
                     DropDownHide(key == Keys.Return || key == Keys.Tab);
                     if (letMoveFocusToParent) {
-                        Tools.PostMessage(new HandleRef(Parent, Parent.Handle), WM_KEYDOWN, (int)key, 0);
+                        Classes.Tools.PostMessage(new HandleRef(Parent, Parent.Handle), WM_KEYDOWN, (int)key, 0);
                     }
                     //  for tab key we should let processing continue to take into account the action with focus gaining, key to false.
                     return key != Keys.Tab;
@@ -381,7 +380,7 @@ namespace BRIRETO.WinForms.Controls {
                 ( _listView.List.Count*_listView.Items[0].Bounds.Height)
                 + ((SystemInformation.VerticalResizeBorderThickness + SystemInformation.SizingBorderWidth) * 2)
                 + (_dropDownForm.HorizontalScroll.Visible ? SystemInformation.HorizontalScrollBarHeight : 0)
-                + (Tools.WindowBorderPadding * 2));
+                + (Classes.Tools.WindowBorderPadding * 2));
             ListViewColumnWidthChanged(null, null);
         }
 
@@ -393,7 +392,7 @@ namespace BRIRETO.WinForms.Controls {
             _dropDownForm.Width = (totalWidth
                                 + ((SystemInformation.VerticalResizeBorderThickness + SystemInformation.SizingBorderWidth) * 2)
                                 + (_dropDownForm.VerticalScroll.Visible ? SystemInformation.VerticalScrollBarWidth : 0)
-                                + (Tools.WindowBorderPadding * 2));
+                                + (Classes.Tools.WindowBorderPadding * 2));
         }
 
         /// <summary>

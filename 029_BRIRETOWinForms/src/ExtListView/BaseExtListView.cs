@@ -17,7 +17,6 @@ using BRIRETO.WinForms.ExtList.Colors;
 using BRIRETO.WinForms.ExtList.Columns;
 using BRIRETO.WinForms.ExtList.ListEventActions;
 using BRIRETO.WinForms.ExtList.Views;
-using BRIRETO.WinForms.Localization;
 using LanguageExt;
 using Encoding = System.Text.Encoding;
 using FontStyle = BRIRETO.WinForms.ExtList.Colors.FontStyle;

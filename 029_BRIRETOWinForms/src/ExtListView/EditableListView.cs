@@ -291,9 +291,9 @@ namespace BRIRETO.WinForms.ExtListView {
 			}
 		}
 
-		protected override void ViewListChanged(BaseExtList<T> sender, ListEventActions.ListEventArgs<T> args) {
+		protected override void ViewListChanged(BaseExtList<T> sender, ExtList.ListEventActions.ListEventArgs<T> args) {
 			if(CurrentEditor != null) {
-			    if (args.ActionType != ListEventActions.ListActionType.Change || HideEditorOnListItemChanged) {
+			    if (args.ActionType != ExtList.ListEventActions.ListActionType.Change || HideEditorOnListItemChanged) {
 					HideEditor(true);
 				}
 			}

@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
+using BRIRETO.WinForms.Classes;
 using BRIRETO.WinForms.ExtList;
 using BRIRETO.WinForms.ExtList.Columns;
 using BRIRETO.WinForms.ExtList.Views;

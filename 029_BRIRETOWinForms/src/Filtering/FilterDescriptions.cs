@@ -1,3 +1,4 @@
+using BRIRETO.Filtering.FilterDescriptions;
 using BRIRETO.Filtering.Filters;
 using BRIRETO.WinForms.Classes;
 using System.Linq;

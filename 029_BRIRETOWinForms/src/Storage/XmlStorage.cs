@@ -160,7 +160,7 @@ namespace BRIRETO.WinForms.Storage
                     message.AppendLine(TryBackup(filename).Match(
                         newFileName => "The corrupted file was saved as".Localize() + " '" + newFileName + "'.", 
                         exception => $"Could not backup the corrupted file: '{exception.Message}'.".Localize()));
-                    MessageDialog.Alert(null, message.ToString());
+                    MessageDialog.Alert((System.Windows.Forms.Form)null, message.ToString());
                 }
             }
             else if (orDefault)

@@ -137,7 +137,7 @@ namespace BRIRETO.Clients.Trader.Dialogs
       // 
       this.lvPositions.Activation = System.Windows.Forms.ItemActivation.OneClick;
       resources.ApplyResources(this.lvPositions, "lvPositions");
-      this.lvPositions.CustomColor = BRIRETO.WinForms.ExtListView.CustomColor.LightBabyBlue;
+      this.lvPositions.CustomColor = BRIRETO.WinForms.ExtListView.CustomColor.Fore;
       this.lvPositions.FullRowSelect = true;
       this.lvPositions.HeaderStyle = System.Windows.Forms.ColumnHeaderStyle.Nonclickable;
       this.lvPositions.Name = "lvPositions";

@@ -397,7 +397,7 @@ namespace BRIRETO.Clients.AutoX.Maps.Extended {
 			// lvOrderTypeMapping
 			// 
 			this.lvOrderTypeMapping.AllowColumnReorder = true;
-			this.lvOrderTypeMapping.CustomColor = BRIRETO.WinForms.ExtListView.CustomColor.Alternate;
+			this.lvOrderTypeMapping.CustomColor = BRIRETO.WinForms.ExtListView.CustomColor.Fore;
 			this.lvOrderTypeMapping.FullRowSelect = true;
 			resources.ApplyResources(this.lvOrderTypeMapping, "lvOrderTypeMapping");
 			this.lvOrderTypeMapping.Name = "lvOrderTypeMapping";

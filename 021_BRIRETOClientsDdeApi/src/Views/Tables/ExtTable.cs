@@ -53,7 +53,7 @@ namespace BRIRETO.Clients.DdeApi.Views.Tables
 
 		private void OnListChanged(BaseExtList<T> sender, ListEventActions.ListEventArgs<T> args)
 		{
-			if (args.ActionType != ListEventActions.ListActionType.Changed)
+			if (args.ActionType != ListEventActions.ListActionType.Change)
 			{
 				_changedAll = true;
 				PostModifications();

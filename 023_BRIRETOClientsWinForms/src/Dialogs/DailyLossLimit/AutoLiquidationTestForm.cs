@@ -285,7 +285,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs.DailyLossLimit
             // 
             this.ParamListView.AllowColumnReorder = true;
             this.ParamListView.CheckBoxes = true;
-            this.ParamListView.CustomColor = BRIRETO.WinForms.ExtListView.CustomColor.LightGray;
+            this.ParamListView.CustomColor = BRIRETO.WinForms.ExtListView.CustomColor.Fore;
             resources.ApplyResources(this.ParamListView, "ParamListView");
             this.ParamListView.FullRowSelect = true;
             this.ParamListView.Name = "ParamListView";
@@ -308,7 +308,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs.DailyLossLimit
             // ResultListView
             // 
             this.ResultListView.AllowColumnReorder = true;
-            this.ResultListView.CustomColor = BRIRETO.WinForms.ExtListView.CustomColor.LightGray;
+            this.ResultListView.CustomColor = BRIRETO.WinForms.ExtListView.CustomColor.Fore;
             resources.ApplyResources(this.ResultListView, "ResultListView");
             this.ResultListView.FullRowSelect = true;
             this.ResultListView.Name = "ResultListView";

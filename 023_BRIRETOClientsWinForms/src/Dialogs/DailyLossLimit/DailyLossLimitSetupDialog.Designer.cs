@@ -417,7 +417,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs.DailyLossLimit
             resources.ApplyResources(this.lvdailyLossRules, "lvdailyLossRules");
             this.lvdailyLossRules.AllowColumnReorder = true;
             this.lvdailyLossRules.CheckBoxes = true;
-            this.lvdailyLossRules.CustomColor = BRIRETO.WinForms.ExtListView.CustomColor.Parent;
+            this.lvdailyLossRules.CustomColor = BRIRETO.WinForms.ExtListView.CustomColor.Fore;
             this.lvdailyLossRules.FullRowSelect = true;
             this.lvdailyLossRules.HeaderStyle = System.Windows.Forms.ColumnHeaderStyle.Nonclickable;
             this.lvdailyLossRules.MultiSelect = false;

@@ -49,7 +49,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs.LoggedInUsers
             // 
             this.listView.AllowColumnReorder = true;
             resources.ApplyResources(this.listView, "listView");
-            this.listView.CustomColor = BRIRETO.WinForms.ExtListView.CustomColor.EvenRowColor;
+            this.listView.CustomColor = BRIRETO.WinForms.ExtListView.CustomColor.Fore;
             this.listView.FullRowSelect = true;
             this.listView.HeaderStyle = System.Windows.Forms.ColumnHeaderStyle.Nonclickable;
             this.listView.Name = "listView";

@@ -189,7 +189,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs.PeriodicMailNotification
             // 
             this.lvNotifList.AllowColumnReorder = true;
             resources.ApplyResources(this.lvNotifList, "lvNotifList");
-            this.lvNotifList.CustomColor = CustomColor.Alternate;
+            this.lvNotifList.CustomColor = CustomColor.Fore;
             this.lvNotifList.FullRowSelect = true;
             this.lvNotifList.Name = "lvNotifList";
             this.lvNotifList.SelectedObject = null;

@@ -178,7 +178,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs.PostAllocation
          this.lvFills.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right;
          fillView1.ShowContract = false;
          this.lvFills.ColumnView = fillView1;
-         this.lvFills.CustomColor = BRIRETO.WinForms.ExtListView.CustomColor.Default;
+         this.lvFills.CustomColor = BRIRETO.WinForms.ExtListView.CustomColor.Fore;
          this.lvFills.FullRowSelect = true;
          this.lvFills.HeaderStyle = System.Windows.Forms.ColumnHeaderStyle.Nonclickable;
          this.lvFills.HideSelection = false;
@@ -294,7 +294,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs.PostAllocation
          instructionView1.ShowContract = false;
          instructionView1.ShowResidual = false;
          this.lvAllocations.ColumnView = instructionView1;
-         this.lvAllocations.CustomColor = BRIRETO.WinForms.ExtListView.CustomColor.Default;
+         this.lvAllocations.CustomColor = BRIRETO.WinForms.ExtListView.CustomColor.Fore;
          this.lvAllocations.FullRowSelect = true;
          this.lvAllocations.HeaderStyle = System.Windows.Forms.ColumnHeaderStyle.Nonclickable;
          this.lvAllocations.HideSelection = false;

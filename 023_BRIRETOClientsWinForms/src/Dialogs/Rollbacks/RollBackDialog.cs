@@ -538,7 +538,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs.Rollbacks
 			| System.Windows.Forms.AnchorStyles.Left) 
 			| System.Windows.Forms.AnchorStyles.Right)));
         	this.lvRollback.ColumnView = columnView2;
-        	this.lvRollback.CustomColor = ((BRIRETO.WinForms.ExtListView.CustomColor)((BRIRETO.WinForms.ExtListView.CustomColor.Tint | BRIRETO.WinForms.ExtListView.CustomColor.Keep)));
+        	this.lvRollback.CustomColor = BRIRETO.WinForms.ExtListView.CustomColor.Fore;
         	this.lvRollback.FullRowSelect = true;
         	this.lvRollback.HeaderStyle = System.Windows.Forms.ColumnHeaderStyle.Nonclickable;
         	this.lvRollback.Location = new System.Drawing.Point(12, 34);

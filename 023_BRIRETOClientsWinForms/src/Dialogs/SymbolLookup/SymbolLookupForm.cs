@@ -934,7 +934,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs.SymbolLookup
             this.lvContracts.AllowColumnReorder = true;
             resources.ApplyResources(this.lvContracts, "lvContracts");
             this.lvContracts.ContextMenuStrip = this.contextMenuStrip;
-            this.lvContracts.CustomColor = CustomColor.Default;
+            this.lvContracts.CustomColor = CustomColor.Fore;
             this.lvContracts.FullRowSelect = true;
             this.lvContracts.MultiSelect = false;
             this.lvContracts.Name = "lvContracts";
@@ -1006,7 +1006,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs.SymbolLookup
             // lvLegs
             // 
             this.lvLegs.AllowColumnReorder = true;
-            this.lvLegs.CustomColor = CustomColor.Default;
+            this.lvLegs.CustomColor = CustomColor.Fore;
             resources.ApplyResources(this.lvLegs, "lvLegs");
             this.lvLegs.FullRowSelect = true;
             this.lvLegs.HeaderStyle = System.Windows.Forms.ColumnHeaderStyle.Nonclickable;

@@ -45,7 +45,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs.SymbolLookup
       // 
       this.lvContracts.AllowColumnReorder = true;
       resources.ApplyResources(this.lvContracts, "lvContracts");
-      this.lvContracts.CustomColor = BRIRETO.WinForms.ExtListView.CustomColor.MatchColumnBackground;
+      this.lvContracts.CustomColor = BRIRETO.WinForms.ExtListView.CustomColor.Fore;
       this.lvContracts.FullRowSelect = true;
       this.lvContracts.MultiSelect = false;
       this.lvContracts.Name = "lvContracts";

@@ -1000,7 +1000,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs.TaskManager
             // 
             this.lvTasks.AllowColumnReorder = true;
             resources.ApplyResources(this.lvTasks, "lvTasks");
-            this.lvTasks.CustomColor = BRIRETO.WinForms.ExtListView.CustomColor.AlternateRows;
+            this.lvTasks.CustomColor = BRIRETO.WinForms.ExtListView.CustomColor.Fore;
             this.lvTasks.FullRowSelect = true;
             this.lvTasks.HideSelection = false;
             this.lvTasks.Name = "lvTasks";

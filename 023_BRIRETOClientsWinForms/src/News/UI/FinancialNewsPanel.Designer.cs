@@ -147,7 +147,7 @@ namespace BRIRETO.Clients.WinForms.News.UI
 			resources.ApplyResources(this.listViewNews, "listViewNews");
 			this.listViewNews.ColumnView = newsItemView2;
 			this.listViewNews.ContextMenuStrip = this.contextMenuStrip;
-			this.listViewNews.CustomColor = BRIRETO.WinForms.ExtListView.CustomColor.BackgroundOnlyStriping;
+			this.listViewNews.CustomColor = BRIRETO.WinForms.ExtListView.CustomColor.Back;
 			this.listViewNews.FullRowSelect = true;
 			this.listViewNews.MultiSelect = false;
 			this.listViewNews.Name = "listViewNews";

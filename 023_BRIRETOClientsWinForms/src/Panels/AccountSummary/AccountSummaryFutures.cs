@@ -96,7 +96,7 @@ namespace BRIRETO.Clients.WinForms.Panels.AccountSummary
 			lvTotalBalance.AutoColumnWidth = false;
 			lvTotalBalance.BackColor = SystemColors.Window;
 			lvTotalBalance.BorderStyle = BorderStyle.None;
-			lvTotalBalance.CustomColor = CustomColor.Custom;
+			lvTotalBalance.CustomColor = CustomColor.Fore;
 			lvTotalBalance.FullRowSelect = true;
 			lvTotalBalance.HeaderStyle = ColumnHeaderStyle.Nonclickable;
 			lvTotalBalance.Name = "lvTotalBalance";

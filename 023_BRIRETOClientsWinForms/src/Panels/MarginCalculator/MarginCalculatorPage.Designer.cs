@@ -121,7 +121,7 @@ namespace BRIRETO.Clients.WinForms.Panels.MarginCalculator
             resources.ApplyResources(this.lvPositions, "lvPositions");
             this.lvPositions.ColumnView = hypoPositionsExtView1;
             this.lvPositions.ContextMenuStrip = this.contextMenuStrip;
-            this.lvPositions.CustomColor = BRIRETO.WinForms.ExtListView.CustomColor.BackgroundColor;
+            this.lvPositions.CustomColor = BRIRETO.WinForms.ExtListView.CustomColor.Back;
             this.lvPositions.FullRowSelect = true;
             this.lvPositions.Name = "lvPositions";
             this.lvPositions.OwnerDraw = true;

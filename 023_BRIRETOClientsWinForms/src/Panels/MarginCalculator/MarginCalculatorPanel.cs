@@ -751,7 +751,7 @@ namespace BRIRETO.Clients.WinForms.Panels.MarginCalculator
             this.lvPositions.AllowColumnReorder = true;
             ((BRIRETO.WinForms.ExtListView.EditableListView<BRIRETO.Clients.WinForms.Panels.MarginCalculator.HypoPosition, BRIRETO.Clients.WinForms.Panels.MarginCalculator.HypoPositionExtList, BRIRETO.Clients.WinForms.Panels.MarginCalculator.HypoPositionExtView>)(this.lvPositions)).ColumnView = hypoPositionExtView1;
             this.lvPositions.ContextMenuStrip = this.contextMenuStrip;
-            ((BRIRETO.WinForms.ExtListView.BaseExtListView<BRIRETO.Clients.WinForms.Panels.MarginCalculator.HypoPosition, BRIRETO.Clients.WinForms.Panels.MarginCalculator.HypoPositionExtList>)(this.lvPositions)).CustomColor = BRIRETO.WinForms.ExtListView.CustomColor.White;
+            ((BRIRETO.WinForms.ExtListView.BaseExtListView<BRIRETO.Clients.WinForms.Panels.MarginCalculator.HypoPosition, BRIRETO.Clients.WinForms.Panels.MarginCalculator.HypoPositionExtList>)(this.lvPositions)).CustomColor = BRIRETO.WinForms.ExtListView.CustomColor.Fore;
             resources.ApplyResources(this.lvPositions, "lvPositions");
             this.lvPositions.FullRowSelect = true;
             this.lvPositions.Name = "lvPositions";
@@ -776,7 +776,7 @@ namespace BRIRETO.Clients.WinForms.Panels.MarginCalculator
             this.lvOrders.AllowColumnReorder = true;
             ((BRIRETO.WinForms.ExtListView.EditableListView<BRIRETO.Clients.WinForms.Panels.MarginCalculator.HypoOrder, BRIRETO.Clients.WinForms.Panels.MarginCalculator.HypoOrderExtList, BRIRETO.Clients.WinForms.Panels.MarginCalculator.HypoOrderExtView>)(this.lvOrders)).ColumnView = hypoOrderExtView1;
             this.lvOrders.ContextMenuStrip = this.contextMenuStrip;
-            ((BRIRETO.WinForms.ExtListView.BaseExtListView<BRIRETO.Clients.WinForms.Panels.MarginCalculator.HypoOrder, BRIRETO.Clients.WinForms.Panels.MarginCalculator.HypoOrderExtList>)(this.lvOrders)).CustomColor = BRIRETO.WinForms.ExtListView.CustomColor.White;
+            ((BRIRETO.WinForms.ExtListView.BaseExtListView<BRIRETO.Clients.WinForms.Panels.MarginCalculator.HypoOrder, BRIRETO.Clients.WinForms.Panels.MarginCalculator.HypoOrderExtList>)(this.lvOrders)).CustomColor = BRIRETO.WinForms.ExtListView.CustomColor.Fore;
             resources.ApplyResources(this.lvOrders, "lvOrders");
             this.lvOrders.FullRowSelect = true;
             this.lvOrders.Name = "lvOrders";

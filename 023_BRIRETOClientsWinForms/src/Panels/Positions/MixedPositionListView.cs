@@ -38,7 +38,7 @@ namespace BRIRETO.Clients.WinForms.Panels.Positions
         public MixedPositionListView()
         {
 
-            _CustomColor = CustomColor.ForeColor;
+            _CustomColor = CustomColor.Fore;
         }
     }
 }

@@ -155,7 +155,7 @@ namespace BRIRETO.Clients.WinForms.Panels.Turbo
 
     public class TurboOrderListView : EditableListView<TurboOrder, TurboOrderList, TurboOrderView>
     {
-        public TurboOrderListView() => CustomColor = CustomColor.Row;
+        public TurboOrderListView() => CustomColor = CustomColor.Fore;
 
 
         protected override System.Windows.Forms.ListViewItem CreateItem(int index)

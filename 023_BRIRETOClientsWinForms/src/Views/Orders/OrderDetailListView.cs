@@ -14,7 +14,7 @@ namespace BRIRETO.Clients.WinForms.Views.Orders
         private int[] _selectedIndices = {};
 
         public OrderDetailListView() { 
-            _CustomColor = CustomColor.Green;
+            _CustomColor = CustomColor.Fore;
         }
 
         [Browsable(false)]

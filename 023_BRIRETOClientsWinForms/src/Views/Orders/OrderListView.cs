@@ -102,13 +102,13 @@ namespace BRIRETO.Clients.WinForms.Views.Orders
     public class OrderListView : BaseOrderListView<OrderList, StandardOrderView>
     {
         public OrderListView() {
-            _CustomColor = BRIRETO.WinForms.ExtListView.CustomColor.Blue;
+            _CustomColor = BRIRETO.WinForms.ExtListView.CustomColor.Fore;
 
             List.ListChanged += m_List_ListChanged;
         }
 
         private void m_List_ListChanged(BaseExtList<AbstractOrderListItem> sender, BRIRETO.WinForms.ExtList.ListEventActions.ListEventArgs<AbstractOrderListItem> args) {
-            if (args.ActionType == BRIRETO.WinForms.ExtList.ListEventActions.ListActionType.ItemAdded) {
+            if (args.ActionType == BRIRETO.WinForms.ExtList.ListEventActions.ListActionType.Add) {
                 if (!Focused || SelectedIndices.Count == 0) Items[args.Index].EnsureVisible();
             }
         }

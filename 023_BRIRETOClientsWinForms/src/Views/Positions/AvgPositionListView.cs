@@ -9,13 +9,13 @@ namespace BRIRETO.Clients.WinForms.Views.Positions
 	{
 		public AvgPositionListView()
 		{
-			_CustomColor = BRIRETO.WinForms.ExtListView.CustomColor.AverageAndDetailedPositions;
+			_CustomColor = BRIRETO.WinForms.ExtListView.CustomColor.Fore;
 		}
 
 		public AvgPositionListView(IContainer container)
 			: base(container)
 		{
-			_CustomColor = BRIRETO.WinForms.ExtListView.CustomColor.AverageAndDetailedPositions;
+			_CustomColor = BRIRETO.WinForms.ExtListView.CustomColor.Fore;
 		}
 	}
 }

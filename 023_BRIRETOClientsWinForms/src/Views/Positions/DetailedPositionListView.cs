@@ -8,7 +8,7 @@ namespace BRIRETO.Clients.WinForms.Views.Positions
     {
         public DetailedPositionListView()
         {
-            _CustomColor = CustomColor.AverageAndDetailedPositions;
+            _CustomColor = CustomColor.Fore;
         }
     }
 }

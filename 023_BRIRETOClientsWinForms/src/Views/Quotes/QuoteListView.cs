@@ -354,7 +354,7 @@ namespace BRIRETO.Clients.WinForms.Views.Quotes
             ContractOrHeader coh = List[rowindex];
             IColumn<ContractOrHeader> column = ColumnView[colname];
 
-            if (CustomColor == BRIRETO.WinForms.ExtListView.CustomColor.ForeColor)
+            if (CustomColor == BRIRETO.WinForms.ExtListView.CustomColor.Fore)
             {
                 backgroundColor = column.GetColor(coh);
                 if (backgroundColor == Color.Empty)
@@ -362,7 +362,7 @@ namespace BRIRETO.Clients.WinForms.Views.Quotes
                     backgroundColor = ColumnView.DefaultColumn.GetColor(coh);
                 }
             }
-            else if (CustomColor == BRIRETO.WinForms.ExtListView.CustomColor.BackColor)
+            else if (CustomColor == BRIRETO.WinForms.ExtListView.CustomColor.Back)
             {
                 backgroundColor = column.GetBackColor(coh);
 

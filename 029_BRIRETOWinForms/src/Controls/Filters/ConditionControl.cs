@@ -9,6 +9,9 @@ using BRIRETO.WinForms.ExtList.Columns;
 using BRIRETO.WinForms.Filtering;
 using BRIRETO.WinForms.Classes;
 
+using BRIRETO.Filtering.Conditions;
+using BRIRETO.Filtering.FilterDescriptions;
+
 namespace BRIRETO.WinForms.Controls.Filters
 {
     public class ConditionControl : Panel, IConditionDesigner

@@ -9,6 +9,9 @@ using Operation = BRIRETO.Filtering.Conditions.Operation;
 using Drawing = System.Drawing;
 using Windows = System.Windows.Forms;
 
+using BRIRETO.Filtering.Conditions;
+using BRIRETO.Filtering.FilterDescriptions;
+
 namespace BRIRETO.WinForms.Controls.Filters
 {
 	public class ConditionRowControl : Windows.Panel

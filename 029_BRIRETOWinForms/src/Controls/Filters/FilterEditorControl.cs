@@ -7,6 +7,9 @@ using BRIRETO.WinForms.Classes;
 using BRIRETO.WinForms.Dialogs;
 using BRIRETO.WinForms.Filtering;
 
+using BRIRETO.Filtering.Conditions;
+using BRIRETO.Filtering.FilterDescriptions;
+
 namespace BRIRETO.WinForms.Controls.Filters
 {
 	public class FilterEditorControl : Windows.TableLayoutPanel

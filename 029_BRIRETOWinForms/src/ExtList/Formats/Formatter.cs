@@ -1,6 +1,5 @@
 using System.ComponentModel;
 using BRIRETO.Filtering.Fields;
-using BRIRETO.Utils.Extensions;
 
 namespace BRIRETO.WinForms.ExtList.Formats {
     public class Formatter<T> : Field<T, string> {

@@ -6,9 +6,7 @@
  */
 using System;
 using System.Reflection;
-using BRIRETO.Filtering.AST;
 using BRIRETO.Filtering.Filters;
-using BRIRETO.Filtering.Parsing;
 using BRIRETO.WinForms.Classes;
 using BRIRETO.WinForms.Dialogs;
 using BRIRETO.WinForms.ExtList.Columns;
@@ -41,17 +39,17 @@ namespace BRIRETO.WinForms.ExtList.Views
             // column.
             if (type == typeof(int))
             {
-                AddColumns(new Column<int>(name.ExpandCamelCasing(), new Filtering.Fields.DynamicField<T, int>(name)));
+                AddColumns(new Column<int>(name.ExpandCamelCasing(), new BRIRETO.Filtering.Fields.DynamicField<T, int>(name)));
                 return;
             }
 
             if (type == typeof(DateTime))
             {
-                AddColumns(new Column<DateTime>(name.ExpandCamelCasing(), new UTCTodaysTimeFormatter(), new Filtering.Fields.DynamicField<T, DateTime>(name)));
+                AddColumns(new Column<DateTime>(name.ExpandCamelCasing(), new UTCTodaysTimeFormatter(), new BRIRETO.Filtering.Fields.DynamicField<T, DateTime>(name)));
                 return;
             }
 
-            AddColumns(new Column<string>(name.ExpandCamelCasing(), new Filtering.Fields.DynamicField<T, string>(name)));
+            AddColumns(new Column<string>(name.ExpandCamelCasing(), new BRIRETO.Filtering.Fields.DynamicField<T, string>(name)));
         }
     }
 }

@@ -6,9 +6,7 @@
 using System.Text;
 using System.Xml;
 using System.Xml.Serialization;
-using BRIRETO.Filtering.AST;
 using BRIRETO.Filtering.Filters;
-using BRIRETO.Filtering.Parsing;
 using BRIRETO.WinForms.Classes;
 using BRIRETO.WinForms.ExtList.Formats;
 using BRIRETO.WinForms.ExtList.Styles;

@@ -447,7 +447,7 @@ namespace BRIRETO.Clients.Charts.Custom.Dialogs.Rapid
             // 
             this.lvParams.AllowColumnReorder = true;
             this.lvParams.ContextMenuStrip = this.menuParameters;
-            this.lvParams.CustomColor = BRIRETO.WinForms.ExtListView.CustomColor.Integer;
+            this.lvParams.CustomColor = BRIRETO.WinForms.ExtListView.CustomColor.Fore;
             resources.ApplyResources(this.lvParams, "lvParams");
             this.lvParams.FullRowSelect = true;
             this.lvParams.Name = "lvParams";

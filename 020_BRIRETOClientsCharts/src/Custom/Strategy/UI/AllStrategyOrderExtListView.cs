@@ -6,7 +6,7 @@ namespace BRIRETO.Clients.Charts.Custom.Strategy.UI
     {
         public AllStrategyOrderExtListView()
         {
-            _CustomColor = CustomColor.Positions;
+            _CustomColor = CustomColor.Fore;
         }
 
         protected override void OnCreateControl()

@@ -608,7 +608,7 @@ namespace BRIRETO.Clients.Charts.Custom.Strategy.UI
 			// 
 			lvStats.AutoColumnWidth = false;
 			lvStats.ContextMenuStrip = contextMenuStrip;
-			lvStats.CustomColor = CustomColor.Strategy;
+			lvStats.CustomColor = CustomColor.Fore;
 			resources.ApplyResources(lvStats, "lvStats");
 			lvStats.FullRowSelect = true;
 			lvStats.HeaderStyle = ColumnHeaderStyle.Nonclickable;
@@ -624,7 +624,7 @@ namespace BRIRETO.Clients.Charts.Custom.Strategy.UI
 			// 
 			lvSubStats.AutoColumnWidth = false;
 			lvSubStats.ContextMenuStrip = contextMenuStrip;
-			lvSubStats.CustomColor = CustomColor.Strategy;
+			lvSubStats.CustomColor = CustomColor.Fore;
 			resources.ApplyResources(lvSubStats, "lvSubStats");
 			lvSubStats.FullRowSelect = true;
 			lvSubStats.HeaderStyle = ColumnHeaderStyle.Nonclickable;
@@ -647,7 +647,7 @@ namespace BRIRETO.Clients.Charts.Custom.Strategy.UI
 			// 
 			lvTrades.AllowColumnReorder = true;
 			lvTrades.ContextMenuStrip = contextMenuStrip;
-			lvTrades.CustomColor = CustomColor.Strategy;
+			lvTrades.CustomColor = CustomColor.Fore;
 			resources.ApplyResources(lvTrades, "lvTrades");
 			lvTrades.FullRowSelect = true;
 			lvTrades.HideSelection = false;
@@ -671,7 +671,7 @@ namespace BRIRETO.Clients.Charts.Custom.Strategy.UI
 			// 
 			lvOrders.AllowColumnReorder = true;
 			lvOrders.ContextMenuStrip = contextMenuStrip;
-			lvOrders.CustomColor = CustomColor.Link;
+			lvOrders.CustomColor = CustomColor.Fore;
 			resources.ApplyResources(lvOrders, "lvOrders");
 			lvOrders.FullRowSelect = true;
 			lvOrders.HideSelection = false;
@@ -709,7 +709,7 @@ namespace BRIRETO.Clients.Charts.Custom.Strategy.UI
 			// 
 			lvLogs.AllowColumnReorder = true;
 			lvLogs.ContextMenuStrip = contextMenuStrip;
-			lvLogs.CustomColor = CustomColor.Strategy;
+			lvLogs.CustomColor = CustomColor.Fore;
 			resources.ApplyResources(lvLogs, "lvLogs");
 			lvLogs.FullRowSelect = true;
 			lvLogs.HeaderStyle = ColumnHeaderStyle.Nonclickable;

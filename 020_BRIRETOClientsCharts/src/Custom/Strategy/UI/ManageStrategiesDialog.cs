@@ -1002,7 +1002,7 @@ namespace BRIRETO.Clients.Charts.Custom.Strategy.UI
             this.ListView.AllowColumnReorder = true;
             this.ListView.AllowDrop = true;
             this.ListView.ContextMenuStrip = this.contextMenuStrip;
-            this.ListView.CustomColor = CustomColor.Alternate;
+            this.ListView.CustomColor = CustomColor.Fore;
             resources.ApplyResources(this.ListView, "ListView");
             this.ListView.FullRowSelect = true;
             this.ListView.HeaderStyle = ColumnHeaderStyle.Nonclickable;

@@ -130,7 +130,7 @@ namespace BRIRETO.Clients.Charts.Custom.Strategy.UI
     public class StrategyOrderExtListView : ExtListView<StrategyOrder, StrategyOrderExtList, StrategyOrderExtView>
     {
         public StrategyOrderExtListView() {
-            _CustomColor = CustomColor.Text;
+            _CustomColor = CustomColor.Fore;
         }
     }
 

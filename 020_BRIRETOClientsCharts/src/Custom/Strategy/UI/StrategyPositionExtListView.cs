@@ -7,7 +7,7 @@ namespace BRIRETO.Clients.Charts.Custom.Strategy.UI
     {
         public StrategyPositionExtListView() : base(Host.StrategyPositions ?? new StrategyPositionList())
         {
-            _CustomColor = CustomColor.Positions;
+            _CustomColor = CustomColor.Fore;
         }
     }
 }

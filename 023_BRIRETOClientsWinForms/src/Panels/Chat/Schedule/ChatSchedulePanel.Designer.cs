@@ -227,7 +227,7 @@ namespace BRIRETO.Clients.WinForms.Panels.Chat.Schedule
             // lvSchedule
             // 
             this.lvSchedule.AllowColumnReorder = true;
-            this.lvSchedule.CustomColor = BRIRETO.WinForms.ExtListView.CustomColor.White;
+            this.lvSchedule.CustomColor = BRIRETO.WinForms.ExtListView.CustomColor.Fore;
             resources.ApplyResources(this.lvSchedule, "lvSchedule");
             this.lvSchedule.FullRowSelect = true;
             this.lvSchedule.HeaderStyle = System.Windows.Forms.ColumnHeaderStyle.Nonclickable;

@@ -74,7 +74,7 @@ partial class DefaultContractsDialog
         // lvDefaultContracts
         // 
         this.lvDefaultContracts.AllowColumnReorder = true;
-        this.lvDefaultContracts.CustomColor = global::BRIRETO.WinForms.ExtListView.CustomColor.Accentuation;
+        this.lvDefaultContracts.CustomColor = global::BRIRETO.WinForms.ExtListView.CustomColor.Fore;
         resources.ApplyResources(this.lvDefaultContracts, "lvDefaultContracts");
         this.lvDefaultContracts.FullRowSelect = true;
         this.lvDefaultContracts.Name = "lvDefaultContracts";

@@ -128,7 +128,7 @@ namespace BRIRETO.Clients.WinForms.Panels.HeatMap.Views
 
             // Setup color share handling
             VolatilityColorer = Singleton<AlertedVolatilityColorer>.Instance;
-            CustomColor = CustomColor.Foreground;
+            CustomColor = CustomColor.Fore;
             ColumnView.DefaultColumn.Style.Colorer = VolatilityColorer;
 
             // Setup blink timer event handler
@@ -150,11 +150,11 @@ namespace BRIRETO.Clients.WinForms.Panels.HeatMap.Views
                 case ListActionType.Add:
                     UpdateBlinkTimerState();
                     break;
-                case ListActionType.ItemAdded:
+                case ListActionType.Add:
                     UpdateBlinkTimerState();
                     UpdateAlertedState(args.Item, args.Index, true);
                     break;
-                case ListActionType.ItemChanged:
+                case ListActionType.Change:
                     // Update alert trigger for triggered behaviors
                     (_alertStateBehavior as Behaviors.ITriggeredAlertStateBehavior)?.UpdateTriggerState(args.Item);
                     break;
