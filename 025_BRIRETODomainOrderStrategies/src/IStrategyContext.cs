@@ -97,19 +97,6 @@ namespace BRIRETO.Domain.OrderStrategies
 			OrderType? type = null, double? price = null, double? price2 = null, OrderFlags? flags = null);
 	}
 
-	public interface IContract
-	{
-		string Symbol { get; }
-
-		double TickSize { get; }
-
-		bool IsICE { get; }
-
-		ContractKind ContractKind { get; }
-
-		IContractKey Key { get; }
-	}
-
 	public interface IFill
 	{
 		int ID { get; }

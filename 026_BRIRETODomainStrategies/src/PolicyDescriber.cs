@@ -37,8 +37,8 @@ namespace BRIRETO.Domain.Strategies
 			var cases = GetDetails(firstLegPolicy, legPolicies).ToList();
 			var choice = cases.FirstOrDefault(legs => legs[0].Side == side) ?? cases[0];
 			var nonFirstLegs = choice.Skip(1).ToList();
-			var hideStrikeDetails = nonFirstLegs.All(l => l.StrikeDetails.CanBeSummarized) && nonFirstLegs.Select(l => l.StrikeDetails.Description).Distinct().AsList().Count == 1;
-			var hideExpirationDetails = nonFirstLegs.All(l => l.ExpirationDetails.CanBeSummarized) && nonFirstLegs.Select(l => l.ExpirationDetails.Description).Distinct().AsList().Count == 1;
+			var hideStrikeDetails = nonFirstLegs.All(l => l.StrikeDetails.CanBeSummarized) && nonFirstLegs.Select(l => l.StrikeDetails.Description).Distinct().Count() == 1;
+			var hideExpirationDetails = nonFirstLegs.All(l => l.ExpirationDetails.CanBeSummarized) && nonFirstLegs.Select(l => l.ExpirationDetails.Description).Distinct().Count() == 1;
 			int index = 1, sameIndex = 1;
 			foreach (var leg in choice)
 			{

@@ -1,4 +1,3 @@
-using BRIRETO.Domain.Common.Values;
 
 namespace BRIRETO.Domain.Strategies
 {

@@ -1,4 +1,3 @@
-using BRIRETO.Domain.Common.Values;
 using BRIRETO.Domain.Strategies.Values;
 
 namespace BRIRETO.Domain.Strategies

@@ -1,16 +1,14 @@
-using System;
-
 namespace BRIRETO.Domain.OrderStrategies.Values
 {
 	// The strategies' own mirrors of the API enums; the client maps them by name (EnumMap).
 
 	public enum OrderSide
 	{
-		Unknown = 0,
+		None = 0,
 		Buy,
 		Sell,
-		BuyToCover,
 		SellShort,
+		BuyToCover,
 	}
 
 	public enum OrderType
@@ -28,13 +26,17 @@ namespace BRIRETO.Domain.OrderStrategies.Values
 	public enum OrderState
 	{
 		Unknown = 0,
+		Accepted,
+		Confirmed,
 		Working,
+		Open,
+		LiveUpdate,
+		PartiallyFilled,
 		Completed,
 		Cancelled,
 		Rejected,
 	}
 
-	[Flags]
 	public enum OrderFlags
 	{
 		None = 0,
@@ -73,6 +75,6 @@ namespace BRIRETO.Domain.OrderStrategies.Values
 	{
 		public static bool IsBuySide(this OrderSide side) => side == OrderSide.Buy || side == OrderSide.BuyToCover;
 
-		public static bool IsWorking(this OrderState state) => state == OrderState.Working;
+		public static bool IsWorking(this OrderState state) => state >= OrderState.Accepted && state <= OrderState.PartiallyFilled;
 	}
 }

@@ -7,6 +7,19 @@ namespace BRIRETO.Domain.OrderStrategies.Values
 		bool Pit { get; }
 	}
 
+	public interface IContract
+	{
+		string Symbol { get; }
+
+		double TickSize { get; }
+
+		bool IsICE { get; }
+
+		ContractKind ContractKind { get; }
+
+		IContractKey Key { get; }
+	}
+
 	public interface IOrderDraft
 	{
 		double OrderPrice { get; }

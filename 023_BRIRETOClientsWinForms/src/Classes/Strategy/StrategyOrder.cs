@@ -12,7 +12,7 @@ using BRIRETO.Api.Orders.Fills;
 using BRIRETO.Api.Contracts;
 using BRIRETO.Api.Utils;
 using CommandType = BRIRETO.Domain.OrderStrategies.Values.CommandType;
-using IContract = BRIRETO.Domain.OrderStrategies.IContract;
+using IContract = BRIRETO.Domain.OrderStrategies.Values.IContract;
 using IFill = BRIRETO.Domain.OrderStrategies.IFill;
 
 namespace BRIRETO.Clients.WinForms.Classes.Strategy

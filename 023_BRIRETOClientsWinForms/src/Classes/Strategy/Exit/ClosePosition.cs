@@ -8,7 +8,6 @@ using BRIRETO.Clients.WinForms.Classes.Global;
 using BRIRETO.Clients.WinForms.Classes.PositionWrappers;
 using BRIRETO.Domain.OrderStrategies;
 using BRIRETO.Domain.OrderStrategies.OrderActions;
-using BRIRETO.Domain.OrderStrategies.Values;
 using System;
 using System.Linq;
 using System.Windows.Forms;
@@ -78,7 +77,7 @@ namespace BRIRETO.Clients.WinForms.Classes.Strategy.Exit
                     Context.AddOrder(new StrategyOrder(order, orderActionId));
                     _log($"Cancel request for #{order.TicketNumber}");
 
-                    new QueuedOrder(orderActionId, new CancelOrderAction(orderActionId)).Execute(Context);
+                    new QueuedOrder(orderActionId, new CancelOrder(orderActionId)).Execute(Context);
                 }
             }
             return result;

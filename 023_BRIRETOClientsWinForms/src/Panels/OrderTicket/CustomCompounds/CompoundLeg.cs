@@ -33,7 +33,7 @@ namespace BRIRETO.Clients.WinForms.Panels.OrderTicket.CustomCompounds
 
         public OrderSide Side
         {
-            get => SideControl.SelectedIndex != -1 ? SideControl.SelectedValue.ToStrategies() : OrderSide.Unknown;
+            get => SideControl.SelectedIndex != -1 ? SideControl.SelectedValue.ToStrategies() : OrderSide.None;
             set => SideControl.SelectedValue = value.ToApi();
         }
 
@@ -108,7 +108,7 @@ namespace BRIRETO.Clients.WinForms.Panels.OrderTicket.CustomCompounds
             if (!contractOnly)
             {
                 Weight = 0;
-                Side = OrderSide.Unknown;
+                Side = OrderSide.None;
             }
 
             APIContract = null;

@@ -1,5 +1,6 @@
 using BRIRETO.Clients.WinForms.Dialogs.SymbolLookup;
 using BRIRETO.Domain.Strategies;
+using BRIRETO.Domain.Strategies.Values;
 
 namespace BRIRETO.Clients.WinForms.Panels.OrderTicket.CustomCompounds
 {
