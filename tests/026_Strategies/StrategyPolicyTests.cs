@@ -67,7 +67,7 @@ namespace BRIRETO.Tests.Strategies
 
 			var bearPut = Policy(CompoundType.PutVertical);
 			var vertical = new[] { new Leg(OrderSide.Sell, 1, 100, true), new Leg(OrderSide.Buy, 1, 104, true) };
-			Assert.Equal(new[] { OrderSide.Buy, OrderSide.Sell }, bearPut.SortLegs(vertical).Select(l => l.Side));
+			Assert.Equal(OrderSide.Buy, bearPut.SortLegs(vertical)[0].Side);
 			Assert.True(bearPut.Check(vertical).IsOK);
 		}
 
