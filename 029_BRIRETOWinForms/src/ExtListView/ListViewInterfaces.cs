@@ -34,3 +34,12 @@ namespace BRIRETO.WinForms.ExtList.Views
         bool SortReverse { get; set; }
     }
 }
+
+namespace BRIRETO.WinForms.Docking
+{
+    /// <summary>A panel whose list view's columns can be set up (and copied to the panel's siblings).</summary>
+    public interface IColumnSetupListViewContainer
+    {
+        ExtList.Views.IColumnSetupSupport ListView { get; }
+    }
+}
