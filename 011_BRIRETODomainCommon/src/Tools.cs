@@ -114,7 +114,7 @@ namespace BRIRETO.Domain.Common
             return sb.ToString();
         }
 
-        public static string ExpandCamelCasing(string src)
+        public static string ExpandCamelCasing(this string src)
         {
             var sb = new StringBuilder();
             var isPrevLower = false;
@@ -234,7 +234,7 @@ namespace BRIRETO.Domain.Common
             return value == default(DateTime) ? null : (DateTime?)value;
         }
 
-        public static IEnumerable<byte[]> RSAChunkEncrypt(RSACryptoServiceProvider rsa, byte[] source)
+        public static IEnumerable<byte[]> RSAChunkEncrypt(this RSACryptoServiceProvider rsa, byte[] source)
         {
             int maxDataSize = rsa.KeySize / 8 - 11;
             using (var ms = new MemoryStream(source))

@@ -37,7 +37,7 @@ namespace BRIRETO.Api.Impl.Connection
 
         static void Process(IConnectionStateMachine connectionStateMachine, FailReason reason)
         {
-            if (reason == FailReason.AlreadyLoggedIn)
+            if (reason == FailReason.DuplicateLogin)
             {
                 connectionStateMachine.OnDisconnect(new AdminDisconnectionContext());
             }

@@ -5,7 +5,6 @@ using BRIRETO.Api.Impl.Contracts.Legs;
 using BRIRETO.Api.Impl.Logging;
 using BRIRETO.Api.Impl.Subscriptions.Continuous;
 using BRIRETO.Api.Msgs.Contracts;
-using BRIRETO.Assertion;
 using JetBrains.Annotations;
 using LanguageExt;
 using static LanguageExt.Prelude;

@@ -55,7 +55,7 @@ namespace BRIRETO.Api.Impl.Contracts
         public int ExpirationMonth { get; }
         public ExpirationType ExpirationType { get; }
         public int Month => ExpirationMonth % 100;
-        public char MonthChar => ContractMonth.NumberToCode(Month).IfNone(' ');
+        public char MonthChar => Domain.Common.Contracts.ContractMonth.NumberToCode(Month).IfNone(' ');
         public int Year => ExpirationMonth / 100;
         public string MonthYear { get; }
         public ContractGroup ContractGroup => BaseContract.ContractGroup;

@@ -52,7 +52,7 @@ namespace BRIRETO.Api.Impl.Contracts
             return false;
         }
 
-        public static double ParsePrice(Contract contract, string priceStr)
+        public static double ParsePrice(this Contract contract, string priceStr)
         {
             if (contract == null)
             {
@@ -61,7 +61,7 @@ namespace BRIRETO.Api.Impl.Contracts
                     : double.NaN;
             }
 
-            var pi = new PriceIntern(
+            var pi = new Domain.Common.PriceIntern(
                 contract.PriceFormat,
                 contract.PriceMultiplier,
                 contract.TickSize, 0);

@@ -13,7 +13,6 @@ namespace BRIRETO.Api.Impl.Contracts {
 	using Api.Impl.Orders;
 	using Api.Impl.Utils;
 	using Api.Utils;
-	using Domain.Common.Collections.Specialized;
 	using Api.Contracts.Base;
 	using LanguageExt.UnsafeValueAccess;
 	internal class ContractsApi : IContractsApi

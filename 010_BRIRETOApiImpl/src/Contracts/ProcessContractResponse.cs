@@ -1,18 +1,18 @@
 namespace BRIRETO.Api.Impl.Contracts {
 	using System.Linq;
 	using Accounts;
+	using Api.Contracts;
 	using Api.Contracts.Base;
 	using Api.Currencies;
 	using Api.Impl.Events;
 	using Api.Impl.Utils;
+	using Api.Msgs.Contracts;
 	using Api.Msgs.Order.Received.Contracts;
 	using Base;
 	using BRIRETO;
-	using BRIRETO.Domain.Collections;
 	using LanguageExt;
 	using LanguageExt.UnsafeValueAccess;
 	using Positions;
-	using PositionExtensions = Domain.Extensions.PositionExtensions;
 	internal class ProcessContractResponse : IProcessContractResponse {
 		private readonly IBaseContracts _baseContracts;
 		private readonly IContracts _contracts;

@@ -1,7 +1,6 @@
 using System;
 using BRIRETO.Api.Currencies;
 using BRIRETO.Api.Utils;
-using BRIRETO.Assertion;
 using JetBrains.Annotations;
 using LanguageExt;
 

@@ -1,9 +1,7 @@
 using System.Collections.Generic;
-using BRIRETO.Api.Core;
 using BRIRETO.Api.Currencies;
 using BRIRETO.Api.Impl.Events;
 using BRIRETO.Api.Utils;
-using BRIRETO.Assertion;
 using JetBrains.Annotations;
 using LanguageExt.UnsafeValueAccess;
 

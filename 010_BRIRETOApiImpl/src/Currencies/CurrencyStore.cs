@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using BRIRETO.Api.Currencies;
 using BRIRETO.Api.Impl.Utils.Structures;
-using BRIRETO.Assertion;
 using JetBrains.Annotations;
 using LanguageExt;
 

@@ -8,7 +8,6 @@ using BRIRETO.Api.Impl.Events;
 using BRIRETO.Api.Impl.Utils;
 using BRIRETO.Api.Msgs.Order.Received.Contracts;
 using BRIRETO.Api.Positions;
-using BRIRETO.Assertion;
 using BRIRETO.Collections.Dictionaries;
 using JetBrains.Annotations;
 

@@ -13,7 +13,7 @@ namespace BRIRETO.Api.Impl.Messages
 {
     internal static class ToMessageFuncs
     {
-        public static AllocationBlockMsg ToMessage(AllocationBlockTemplate block)
+        public static AllocationBlockMsg ToMessage(this AllocationBlockTemplate block)
         {
             return new AllocationBlockMsg
             {
@@ -32,7 +32,7 @@ namespace BRIRETO.Api.Impl.Messages
             };
         }
 
-        public static OrderExtendedDataMsg ToMessage(OrderDraft draft)
+        public static OrderExtendedDataMsg ToMessage(this OrderDraft draft)
         {
             if (draft.IcebergData != null)
                 return new OrderExtendedDataMsg

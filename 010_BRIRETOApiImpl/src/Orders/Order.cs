@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using BRIRETO.Api.Impl.Accounts;
-using BRIRETO.Api.Impl.ActiveUser;
 using BRIRETO.Api.Impl.Allocation;
 using BRIRETO.Api.Impl.Contracts;
 using BRIRETO.Api.Impl.Contracts.Compounds;

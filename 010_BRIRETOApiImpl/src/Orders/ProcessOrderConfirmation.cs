@@ -2,6 +2,8 @@ namespace BRIRETO.Api.Impl.Orders
 {
     using System;
     using System.Linq;
+    using Api.Contracts;
+    using Api.Orders;
     using Contracts;
     using Contracts.Compounds;
     using Events;
@@ -43,20 +45,20 @@ namespace BRIRETO.Api.Impl.Orders
                 {
                     _orders.UpdateID(order, order.ID, OrderID.Create(msg.OrderID));
                     order.Timestamp = msg.Timestamp;
-                    order.Commands.Lookup(Commands.CommandID.Create(msg.ReplaceLocalID)).Match(
+                    order.Commands.Lookup(Api.Orders.Commands.CommandID.Create(msg.ReplaceLocalID)).Match(
                         cmd =>
                         {
                             order.Commands.Remove(cmd.ID);
-                            cmd.ID = Commands.CommandID.Create(msg.OrderID);
+                            cmd.ID = Api.Orders.Commands.CommandID.Create(msg.OrderID);
                             order.Commands.Add(cmd);
                             cmd.Timestamp = msg.Timestamp;
                             cmd.ResultTimestamp = msg.Timestamp;
 
-                            order.Versions.Lookup(Versions.VersionID.Create(msg.ReplaceLocalID)).Match(
+                            order.Versions.Lookup(Api.Orders.Versions.VersionID.Create(msg.ReplaceLocalID)).Match(
                                 version =>
                                 {
-                                    order.Versions.Remove(Versions.VersionID.Create(msg.ReplaceLocalID));
-                                    version.ID = Versions.VersionID.Create(msg.OrderID);
+                                    order.Versions.Remove(Api.Orders.Versions.VersionID.Create(msg.ReplaceLocalID));
+                                    version.ID = Api.Orders.Versions.VersionID.Create(msg.OrderID);
                                     order.Versions.Add(version);
 
                                     msg.StateID.Optional().IfSome(stateID =>
@@ -65,7 +67,7 @@ namespace BRIRETO.Api.Impl.Orders
                                         state =>
                                         {
                                             order.States.Remove(state.ID);
-                                            state.ID = States.OrderStateID.Create(stateID);
+                                            state.ID = Api.Orders.States.OrderStateID.Create(stateID);
                                             order.States.Add(state);
                                             state.Timestamp = msg.Timestamp;
 

@@ -1,7 +1,9 @@
 namespace BRIRETO.Api.Impl.Orders
 {
     using System.Collections.Generic;
-    using Orders;
+    using Api.Accounts;
+    using Api.Contracts;
+    using Api.Orders;
     using Accounts.Wash;
     using Contracts;
     using Events;
@@ -51,7 +53,7 @@ namespace BRIRETO.Api.Impl.Orders
             _orders.Get(OrderID.Create(msg.OrderID)).Match(
                 order =>
                 {
-                    order.Trader = _traders.Get(Users.UserID.Create(msg.UserID));
+                    order.Trader = _traders.Get(Api.Users.UserID.Create(msg.UserID));
                     RaiseOrderStateChanged(order);
                     UpdateABOrderLinks(msg, order);
                 },
@@ -116,7 +118,7 @@ namespace BRIRETO.Api.Impl.Orders
         {
             return AcquireContract(msg).SelectMany(
                          contract => AcquireAccountOrWash(msg),
-                         (contract, account) => MessageToDomainTransforms.ToDomain(id => _traders.Get(Users.UserID.Create(id)), contract, account, msg))
+                         (contract, account) => MessageToDomainTransforms.ToDomain(id => _traders.Get(Api.Users.UserID.Create(id)), contract, account, msg))
                       .ToOption(_log.LogCore);
         }
 

@@ -1,6 +1,8 @@
 namespace BRIRETO.Api.Impl.Orders
 {
-    using ExtendedData;
+    using Api.Orders;
+    using Api.Orders.ExtendedData;
+    using Api.Orders.Versions;
     using LanguageExt;
     using Logging;
     using Msgs.Order.Received.Orders;

@@ -1,6 +1,7 @@
 namespace BRIRETO.Api.Impl.Orders
 {
     using System.Collections.Generic;
+    using Api.Orders;
     using Exceptions;
     using Logging;
     using Messages;

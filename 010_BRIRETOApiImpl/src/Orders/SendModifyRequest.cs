@@ -7,7 +7,9 @@ namespace BRIRETO.Api.Impl.Orders
     using Msgs.Order.Sent.Orders;
     using Utils;
     using Values.Orders;
-    using ExtendedData;
+    using Api.Orders;
+    using Api.Orders.ExtendedData;
+    using Api.Utils;
     using Impl.Orders.Commands;
     using Impl.Orders.Versions;
 
@@ -33,7 +35,7 @@ namespace BRIRETO.Api.Impl.Orders
             {
                 Command = cmd.ToMessage(senderLocation, tag50),
                 Version = version.ToMessage(),
-                OrderExtData = version.ToMessage().ValueUnsafe()
+                OrderExtData = ToMessageFuncs.ToMessage(version).ValueUnsafe()
             });
         }
     }

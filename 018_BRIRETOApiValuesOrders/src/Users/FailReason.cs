@@ -12,6 +12,7 @@ namespace BRIRETO.Api.Values.Users
         TooManyUnsuccessfulLoginAttempts,
         BadUserEnteredData,
         CannotConnect,
-        Welcome_Failure
+        Welcome_Failure,
+        DuplicateLogin
     }
 }

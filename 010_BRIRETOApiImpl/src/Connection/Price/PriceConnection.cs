@@ -6,6 +6,7 @@ using BRIRETO.Api.Impl.Logging;
 using BRIRETO.Api.Impl.Threading;
 using BRIRETO.Api.Msgs.Price;
 using BRIRETO.Api.Msgs.Price.Received.Connection;
+using BRIRETO.Api.Msgs.Price.Sent.Connection;
 using BRIRETO.Net;
 using BRIRETO.Domain.Common;
 using BRIRETO.ProtoSharp;
@@ -23,10 +24,15 @@ namespace BRIRETO.Api.Impl.Connection.Price
         public void WriteLogon(RSACryptoServiceProvider rsa, IPriceRequestMsg logonRequest)
         {
             OpenedProtoClient.Match(
-                stream => Write(stream, rsa.RSAChunkEncrypt(Serialization.SerializeMsg<IPriceRequestMsg>.Serialize(logonRequest)).ToList()),
+                stream => Write(stream, rsa.RSAChunkEncrypt(BRIRETO.ProtoSharp.Serialization.SerializeMsg<IPriceRequestMsg>.Serialize(logonRequest)).ToList()),
                 () => { throw new InvalidOperationException("Price connection closed"); });
         }
         
+        private static void Write(IProtoClient<IPriceRequestMsg, IPriceResponseMsg> stream, List<byte[]> chunks)
+        {
+            stream.WriteSync(new AuthResponseMsg { EncryptedChunks = chunks });
+        }
+
         protected override Type GetTypeFromTag(int tag)
         {
             try

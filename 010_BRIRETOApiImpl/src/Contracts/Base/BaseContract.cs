@@ -14,7 +14,6 @@ using LanguageExt;
 using BRIRETO;
 using BRIRETO.Api.Utils;
 using BRIRETO.Api.Values.Contracts.Continuous;
-using BRIRETO.Api.Impl.Products;
 
 namespace BRIRETO.Api.Impl.Contracts.Base
 {

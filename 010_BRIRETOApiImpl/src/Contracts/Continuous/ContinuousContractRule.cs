@@ -1,3 +1,5 @@
+using System;
+using System.Linq;
 using BRIRETO.Api.Contracts;
 using BRIRETO.Api.Contracts.Base;
 using BRIRETO.Api.Contracts.Continuous;

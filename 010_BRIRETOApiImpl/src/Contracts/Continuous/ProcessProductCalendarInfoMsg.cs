@@ -38,7 +38,7 @@ namespace BRIRETO.Api.Impl.Contracts.Continuous
                     baseContract =>
                     {
                         baseContract.ProductCalendar = 
-                            calendarInfoMsg.ProductCalendar.Select(pc => new ContractMonth(ContractID.Create(pc.ContractID), 
+                            calendarInfoMsg.ProductCalendar.Select(pc => new Api.Contracts.ContractMonth(ContractID.Create(pc.ContractID), 
                                 pc.ExpirationDate, 
                                 pc.ExpirationMonth, 
                                 ContractMonthYear.ExpirationMonthToStringMYY(pc.ExpirationMonth))).ToList();

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using BRIRETO.Api.Contracts.Groups;
 using BRIRETO.Api.Impl.Utils.Structures;
 using LanguageExt;

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using BRIRETO.Api.Contracts.Groups;
 using LanguageExt.UnsafeValueAccess;
 

@@ -1,3 +1,6 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
 using BRIRETO.Api.Impl.Orders.Fills;
 using BRIRETO.Api.Orders.Fills;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using BRIRETO.Api.Assets;
 using BRIRETO.Api.Contracts;
 using BRIRETO.Api.Contracts.Criteria;
 using BRIRETO.Api.Contracts.Groups;

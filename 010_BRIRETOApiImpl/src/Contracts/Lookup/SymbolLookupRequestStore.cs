@@ -21,7 +21,7 @@ namespace BRIRETO.Api.Impl.Contracts.Lookup
 		{
 			public bool Equals(SymbolLookupRequest x, SymbolLookupRequest y)
 			{
-				return SymbolLookupEquality.AreEqual(x, y, includeResultCount: true);
+				return SymbolLookupEquality.AreEqual(x, y, ignoreResultCount: true);
 			}
 
 			public int GetHashCode(SymbolLookupRequest obj)

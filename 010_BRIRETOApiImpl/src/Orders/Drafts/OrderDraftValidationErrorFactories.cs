@@ -9,49 +9,49 @@ namespace BRIRETO.Api.Impl.Orders.Drafts
 {
     static class OrderDraftValidationErrorFactories
     {
-        public static ProhibitedSenderLocationError ProhibitedSenderLocation => new ProhibitedSenderLocationError();
+        public static OrderDraftValidationError ProhibitedSenderLocation => new ProhibitedSenderLocationError();
 
-        public static InvalidAccountError InvalidAccount(AccountID accountID)
+        public static OrderDraftValidationError InvalidAccount(AccountID accountID)
         {
             return new InvalidAccountError(accountID);
         }
 
-        public static AllocationBlockAccountMustBeWashError AllocationBlockAccountMustBeWash(AccountID accountID)
+        public static OrderDraftValidationError AllocationBlockAccountMustBeWash(AccountID accountID)
         {
             return new AllocationBlockAccountMustBeWashError(accountID);
         }
 
-        public static InvalidAllocationBlockItemAccountIDError InvalidAllocationBlockItemAccountID(AccountID accountID)
+        public static OrderDraftValidationError InvalidAllocationBlockItemAccountID(AccountID accountID)
         {
             return new InvalidAllocationBlockItemAccountIDError(accountID);
         }
 
-        public static InvalidContractError InvalidContract(ContractID contractID)
+        public static OrderDraftValidationError InvalidContract(ContractID contractID)
         {
             return new InvalidContractError(contractID);
         }
 
-        public static ShouldNotHavePriceError ShouldNotHavePrice(string fieldName, OrderType orderType)
+        public static OrderDraftValidationError ShouldNotHavePrice(string fieldName, OrderType orderType)
         {
             return new ShouldNotHavePriceError(fieldName, orderType);
         }
 
-        public static ShouldHavePriceError ShouldHavePrice(string fieldName, OrderType orderType)
+        public static OrderDraftValidationError ShouldHavePrice(string fieldName, OrderType orderType)
         {
             return new ShouldHavePriceError(fieldName, orderType);
         }
 
-        public static InvalidPriceError InvalidPrice(string fieldName)
+        public static OrderDraftValidationError InvalidPrice(string fieldName)
         {
             return new InvalidPriceError(fieldName);
         }
 
-        public static InvalidCommentError InvalidComment(string comment)
+        public static OrderDraftValidationError InvalidComment(string comment)
         {
             return new InvalidCommentError(OrderCommentRestrictions.FormatProhibitedCommentMessage(comment));
         }
 
-        public static OrderNotFoundError OrderNotFound(OrderID orderID)
+        public static OrderDraftValidationError OrderNotFound(OrderID orderID)
         {
             return new OrderNotFoundError(orderID);
         }

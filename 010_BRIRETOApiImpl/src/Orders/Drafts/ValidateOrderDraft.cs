@@ -122,7 +122,7 @@ namespace BRIRETO.Api.Impl.Orders.Drafts
                 .Optional()
                 .Where(draft => draft.AllocationBlock != null)
                 .SelectMany(draft => draft.AccountID.Optional(), (draft, accountID) => (draft, accountID))
-                .Where(a => _accounts.Get(a.accountID).IsSome && _washAccounts.Get(a.accountID).IsNone && !_isAdmin.Get(ServerType.Back))
+                .Where(a => _accounts.Get(a.accountID).IsSome && _washAccounts.Get(a.accountID).IsNone && !_isAdmin.Get(ServerType.Order))
                 .Select(a => OrderDraftValidationErrorFactories.AllocationBlockAccountMustBeWash(a.accountID));
         }
 
@@ -174,7 +174,7 @@ namespace BRIRETO.Api.Impl.Orders.Drafts
 
         private bool IsKeyCommentAllowed(OrderDraft draft)
         {
-            if (_isAdmin.Get(ServerType.Back))
+            if (_isAdmin.Get(ServerType.Order))
             {
                 return draft.CustomCompound == null;
             }

@@ -5,6 +5,7 @@ using BRIRETO.Api.Impl.Events;
 using BRIRETO.Api.Impl.Logging;
 using BRIRETO.Api.Impl.Utils;
 using BRIRETO.Api.Msgs.Orders;
+using BRIRETO.Api.Orders;
 using BRIRETO.Api.Orders.Fills;
 using LanguageExt;
 

@@ -9,7 +9,6 @@ using BRIRETO.Api.Impl.Currencies;
 using BRIRETO.Api.Impl.Events;
 using BRIRETO.Api.Impl.Logging;
 using BRIRETO.Api.Impl.Messages;
-using BRIRETO.Api.Impl.Order;
 using BRIRETO.Api.Impl.Orders;
 using BRIRETO.Api.Impl.Orders.Fills;
 using BRIRETO.Api.Impl.Positions;

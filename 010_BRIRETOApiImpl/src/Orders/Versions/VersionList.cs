@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using BRIRETO.Api.Orders.ExtendedData;
 using BRIRETO.Api.Orders.Versions;
+using BRIRETO.Api.Values.Orders;
 using LanguageExt;
 using LanguageExt.UnsafeValueAccess;
 
@@ -42,5 +44,18 @@ namespace BRIRETO.Api.Impl.Orders.Versions
 			this[version.ID] = version;
 			ReloadCurrent();
 		}
+
+		/// <summary>
+		///     The newest version whose command has not failed (the newest of all when every one failed).
+		///     Server IDs grow with time; local IDs are negative, count down, and are newer than any server ID.
+		/// </summary>
+		private static Option<Version> GetCurrent(IEnumerable<Version> versions)
+		{
+			var byAge = versions.OrderBy(v => v.ID.Value < 0).ThenBy(v => Math.Abs(v.ID.Value)).ToList();
+			return byAge.OptionLast(v => !IsFailed(v)) || byAge.OptionLast();
+		}
+
+		private static bool IsFailed(Version version)
+			=> version.Command != null && (version.Command.State == CommandState.Rejected || version.Command.State == CommandState.Fail);
 	}
 }
