@@ -152,6 +152,11 @@ namespace GarvaNor
 			return result;
 		}
 
+		public static int StrToInt(string AStringValue)
+		{
+			return StrToInt(AStringValue, 0);
+		}
+
 		public static long StrToLong(string AStringValue, long ADefault)
 		{
 			long result = ADefault;
@@ -245,6 +250,14 @@ namespace GarvaNor
 			}
 
 			return result;
+		}
+
+		/// <summary>
+		/// NaN when the text is no number, so callers can tell a missing value from zero.
+		/// </summary>
+		public static double StrToDouble(string AStringValue)
+		{
+			return StrToDouble(AStringValue, Double.NaN);
 		}
 
 		public static bool StrToBool(string AStringValue, bool ADefault)
@@ -800,6 +813,28 @@ namespace GarvaNor
 		/// </summary>
 		/// <param name="ASymbol"></param>
 		/// <returns></returns>
+		/// <summary>
+		/// A time zone by its Windows id ("Eastern Standard Time"); where only IANA ids are known
+		/// (Mono on Linux) the matching IANA zone is used instead.
+		/// </summary>
+		public static TimeZoneInfo FindTimeZone(string AId)
+		{
+			try
+			{
+				return TimeZoneInfo.FindSystemTimeZoneById(AId);
+			}
+			catch (TimeZoneNotFoundException)
+			{
+				switch (AId)
+				{
+					case "Eastern Standard Time": return TimeZoneInfo.FindSystemTimeZoneById("America/New_York");
+					case "Central Standard Time": return TimeZoneInfo.FindSystemTimeZoneById("America/Chicago");
+					case "GMT Standard Time": return TimeZoneInfo.FindSystemTimeZoneById("Europe/London");
+					default: throw;
+				}
+			}
+		}
+
 		public static string GetSafeSymbol(string ASymbol)
 		{
 			string result = ASymbol;

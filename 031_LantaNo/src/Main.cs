@@ -13,6 +13,8 @@ using System.Web;
 using uPLibrary.Networking.M2Mqtt;
 using uPLibrary.Networking.M2Mqtt.Messages;
 
+// The classes below repeat Vendors/ClientParams/Schwab, Vendors/HistoryParams/Schwab and Vendors/Schwab/SSHistoryClass.cs (the fuller copies, which are built).
+#if LANTANO_MAIN_REPEATS
 namespace LantaNo
 {
     namespace Vendors
@@ -120,6 +122,7 @@ namespace LantaNo
         }
     }
 }
+#endif
     
 namespace LantaNo
 {
@@ -137,7 +140,7 @@ namespace LantaNo
         private int _sequence = 0;
         private string _clientId = Guid.NewGuid().ToString();
 
-        private static TimeZoneInfo _tziEastern = TimeZoneInfo.FindSystemTimeZoneById("Eastern Standard Time");
+        private static TimeZoneInfo _tziEastern = SSLibrary.FindTimeZone("Eastern Standard Time");
         private static TimeZoneInfo _tziLocal = TimeZoneInfo.Local;
         private static TimeSpan _easternTimeSpan = _tziEastern.BaseUtcOffset;
         private static TimeSpan _localTimeSpan = _tziLocal.BaseUtcOffset;

@@ -8,11 +8,6 @@ using System.Reflection;
 using System.Windows.Forms;
 using System.IO;
 using System.Diagnostics;
-using BRIRETO.Api;
-using BRIRETO.Api.Gen;
-using BRIRETO.Api.Models;
-using BRIRETO.Api.Values;
-using BRIRETO.Api.Values.Gen;
 using GarvaNor;
 using LantaNo.Vendors;
 using LantaNo.Vendors.Schwab;
@@ -154,7 +149,7 @@ namespace LantaNo
             int minute = SSLibrary.StrToInt(RemoteTime[1], -1);
             int second = SSLibrary.StrToInt(RemoteTime[2], -1);
 
-            var remoteTimeZone = TimeZoneInfo.FindSystemTimeZoneById("Eastern Standard Time");
+            var remoteTimeZone = SSLibrary.FindTimeZone("Eastern Standard Time");
             var timeZoneLocal = TimeZoneInfo.Local;
 
             var remoteOffset = remoteTimeZone.BaseUtcOffset;

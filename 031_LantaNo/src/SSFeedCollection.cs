@@ -12,7 +12,9 @@ namespace LantaNo
     using LantaNo.Vendors.TransAct;
     using LantaNo.Vendors.TraderBytes;
     using LantaNo.Vendors.UK;
+#if GAIN
     using LantaNo.Vendors.Gain;
+#endif
     using LantaNo.Vendors.Cannon;
     using LantaNo.Vendors;
     using LantaNo.Vendors.Tradovate;
@@ -91,7 +93,9 @@ namespace LantaNo
                 switch (V)
                 {
                     case SSEnums.Vendors.Cannon: { FeedInterface = new SSCannonClass(SSEnums.Vendors.Cannon); ActiveVendors.Add(FeedInterface); } break;
+#if GAIN
                     case SSEnums.Vendors.Gain: { FeedInterface = new SSGainClass(); ActiveVendors.Add(FeedInterface); } break;
+#endif
                     case SSEnums.Vendors.IG: { FeedInterface = new SSIGClass(); ActiveVendors.Add(FeedInterface); } break;
                     case SSEnums.Vendors.Schwab: { FeedInterface = new SSSchwabClass(); ActiveVendors.Add(FeedInterface); } break;
                     case SSEnums.Vendors.Matrix: { FeedInterface = new SSMatrixExClass(); ActiveVendors.Add(FeedInterface); } break;

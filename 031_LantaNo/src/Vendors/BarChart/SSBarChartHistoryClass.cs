@@ -45,7 +45,7 @@ namespace LantaNo.Vendors.BarChart
   public class SSBarChartHistoryClass : IDisposable
     {
     private SSBarChartHistoryPacket _jsonHistory;
-    private TimeZoneInfo _centralTimeZoneInfo = TimeZoneInfo.FindSystemTimeZoneById("Central Standard Time");
+    private TimeZoneInfo _centralTimeZoneInfo = SSLibrary.FindTimeZone("Central Standard Time");
     private StringBuilder _sb = new StringBuilder();
     private SSQueue _queueFeed = null;
     private string _url = string.Empty;

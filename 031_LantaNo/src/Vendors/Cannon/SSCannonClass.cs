@@ -17,10 +17,8 @@ using LantaNo.Vendors.Cannon.TradeableSymbols;
 using LantaNo.Vendors.Cannon.History;
 using LantaNo.Vendors.Cannon.History.Request;
 using LantaNo.Vendors.Cannon.History.Response;
-using static GarvaNor.SSEnums;
+using static LantaNo.SSEnums;
 using LantaNo.Vendors.Cannon.QuoteSubscribe;
-using LantaNo.Vendors.Cannon.TradeSubscribe;
-using LantaNo.Vendors.Cannon.SecurityDefinitions;
 
 namespace LantaNo.Vendors.Cannon
 {
@@ -589,7 +587,7 @@ namespace LantaNo.Vendors.Cannon
                 if (chart != null)
                     return;
 
-                SUBSCRIPTION sub = new SUBSCRIPTION { IND_LABEL = "T1", WANTS_PROVISIONAL = false, MAX_BARS = 22000 };
+                LantaNo.Vendors.Cannon.History.Request.SUBSCRIPTION sub = new LantaNo.Vendors.Cannon.History.Request.SUBSCRIPTION { IND_LABEL = "T1", WANTS_PROVISIONAL = false, MAX_BARS = 22000 };
                 HistoryRequest request = new HistoryRequest();
                 request.INDICATORS.Add($"T1 = TradeBars('{AEpic}', 1, {IBInterval}, 22000)");
                 request.SUBSCRIPTIONS.Add(sub);

@@ -1,4 +1,3 @@
-using SSEnums;
 using System.Collections.Generic;
 
 namespace LantaNo.Vendors.Cannon

@@ -13,8 +13,8 @@ namespace LantaNo.Vendors.IG
 
         SSQueue _feedQueue = null;
 
-        TimeZoneInfo _tziUTC = TimeZoneInfo.FindSystemTimeZoneById("UTC");
-        TimeZoneInfo _tziGMT = TimeZoneInfo.FindSystemTimeZoneById("GMT Standard Time");
+        TimeZoneInfo _tziUTC = SSLibrary.FindTimeZone("UTC");
+        TimeZoneInfo _tziGMT = SSLibrary.FindTimeZone("GMT Standard Time");
         DateTime _hitTime = DateTime.Now;
 
         Dictionary<string, string> _symbols;

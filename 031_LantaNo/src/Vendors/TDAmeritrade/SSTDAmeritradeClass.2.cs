@@ -5,8 +5,6 @@ using System.Net.Http.Headers;
 using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using Newtonsoft.Json.Linq;
-using uPLibrary.Networking.M2Mqtt;
-using uPLibrary.Networking.M2Mqtt.Messages;
 using Newtonsoft.Json;
 
 namespace LantaNo.Vendors.TDAmeritrade
@@ -33,7 +31,7 @@ namespace LantaNo.Vendors.TDAmeritrade
                 APacket.AskSize = AJson.askSize;
                 APacket.PrevClose = AJson.closePrice;
                 APacket.NetChange = AJson.netChange;
-                APacket.Update(SSEnums.PriceFields.fNetChange, AJson.netChange);
+                APacket.Update(SSEnums.PriceFields.Change, AJson.netChange);
                 long Tick = AJson.tradeTimeInLong;
                 DateTime dt = LocalTime(Tick);
                 APacket.UpdateTime = dt;

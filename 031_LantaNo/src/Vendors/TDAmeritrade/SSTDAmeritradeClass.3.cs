@@ -1,4 +1,3 @@
-using Microsoft.Toolkit.Forms.UI.Controls;
 using Newtonsoft.Json;
 using System;
 using System.Data.SqlClient;
@@ -29,7 +28,7 @@ namespace LantaNo.Vendors.TDAmeritrade
                 APacket.BidSize = AJson.bidSizeInLong;
                 APacket.AskSize = AJson.askSizeInLong;
                 APacket.PrevClose = AJson.futureSettlementPrice;
-                APacket.Update(SSEnums.PriceFields.cchange, AJson.changeInDouble);
+                APacket.Update(SSEnums.PriceFields.Change, AJson.changeInDouble);
                 APacket.Delayed = AJson.delayed;
                 long ATime = AJson.tradeTimeInLong;
                 DateTime ATD = LocalTime(ATime);

@@ -1,14 +1,8 @@
-using M2Mqtt;
 using Newtonsoft.Json;
-using SSUtil;
 using System;
 using System.Runtime.ExceptionServices;
 using WebSocket4Net;
-using static Dom.SSWebSocketClass;
-using System.Web.Script.Serialization;
-using static LantaNo.SSVendorInterface.SSVendorInterfaceClass;
 using System.Security.Cryptography.X509Certificates;
-using static LantaNo.ModGlobals;
 using System.Runtime.Remoting.Messaging;
 using Newtonsoft.Json.Linq;
 using Microsoft.CSharp.RuntimeBinder;
@@ -42,7 +36,7 @@ namespace LantaNo.Vendors.TDAmeritrade
 
                 APacket.LastSize = AJson.lastSize;
 
-                APacket.Update(SSEnums.PriceFields.NetChange, AJson.netChange);
+                APacket.Update(SSEnums.PriceFields.Change, AJson.netChange);
 
                 APacket.Volume = AJson.totalVolume;
 

@@ -1,11 +1,8 @@
 using System;
-using static LantaNo.Vendors.SierraChart.DTCDefinitions;
 using System.Net.WebSockets;
-using SSConfiguration;
 using System.Net.Http;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using DotNetClient_N2;
 using System.Windows.Forms;
 
 using static LantaNo.SSDataClass;
@@ -34,7 +31,7 @@ namespace LantaNo.Vendors.TDAmeritrade
                 APacket.Delayed = AJson.delayed;
                 APacket.LastSize = AJson.lastSize;
 
-                APacket.Update(SSEnums.PriceFields.netChange, AJson.netChange);
+                APacket.Update(SSEnums.PriceFields.Change, AJson.netChange);
                 APacket.Volume = AJson.totalVolume;
 
                 APacket.Bid = AJson.bidPrice;

@@ -1,10 +1,7 @@
-using M2Mqtt;
-using Microsoft.Toolkit.Forms.UI.Controls;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using GarvaNor;
 using LantaNo;
-using SSPolygonCommon;
 using System;
 using System.Collections.Concurrent;
 using System.ComponentModel;
@@ -30,7 +27,7 @@ namespace LantaNo.Vendors.TDAmeritrade
                 APacket.Symbol = AJson.symbol;
                 APacket.Description = AJson.Description;
                 APacket.Close = AJson.closePrice;
-                APacket.Update(SSEnums.PriceFields.netChange, AJson.netChange);
+                APacket.Update(SSEnums.PriceFields.Change, AJson.netChange);
                 APacket.Volume = AJson.totalVolume;
                 APacket.PERatio = AJson.peRatio;
                 APacket.DividendAmount = AJson.divAmount;

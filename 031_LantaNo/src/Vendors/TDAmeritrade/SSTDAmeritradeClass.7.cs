@@ -29,7 +29,7 @@ namespace LantaNo.Vendors.TDAmeritrade
                 lPacket.Low = lJson.lowPriceInDouble;
                 lPacket.Close = lJson.closePriceInDouble;
                 lPacket.Open = lJson.openPriceInDouble;
-                Update(lPacket, SSEnums.PriceFields.PriceChange, lJson.changeInDouble);
+                lPacket.Update(SSEnums.PriceFields.Change, lJson.changeInDouble);
 
 
 

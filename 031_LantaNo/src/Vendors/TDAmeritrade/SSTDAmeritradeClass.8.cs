@@ -14,7 +14,6 @@ using System.Reflection;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using Microsoft.Win32;
-using Microsoft.Toolkit.Forms.UI.Controls;
 using System.Dynamic;
 
 namespace LantaNo.Vendors.TDAmeritrade {

@@ -13,7 +13,7 @@ using WebSocket4Net;
 
 namespace LantaNo.Vendors.TDAmeritrade
 {
-    public class SSTDAmeritradeClass : LantaNo.IVendorInterface, IDisposable
+    public partial class SSTDAmeritradeClass : LantaNo.Vendors.IVendorInterface, IDisposable
     {
         public string Name { get; private set; } = "SSTDAmeritradeClass";
         public SSEnums.Vendors Vendor { get; private set; } = SSEnums.Vendors.Ameritrade;
@@ -304,7 +304,7 @@ namespace LantaNo.Vendors.TDAmeritrade
                 APacket.Close = AJson.closePrice;
                 APacket.Volume = AJson.totalVolume;
                 APacket.Delayed = AJson.delayed;
-                APacket.Update(SSEnums.PriceFields.NetChange, AJson.netChange);
+                APacket.Update(SSEnums.PriceFields.Change, AJson.netChange);
 
                 long tradeTime = AJson.tradeTimeInLong;
                 DateTime updateTime = LocalTime(tradeTime);

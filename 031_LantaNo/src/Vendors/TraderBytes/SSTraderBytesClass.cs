@@ -14,8 +14,8 @@ namespace LantaNo.Vendors.TraderBytes
         private static DateTime _epochDateTime = new DateTime(1970, 1, 1);
         private string _username { get; set; }
         private string _password { get; set; }
-        private TimeZoneInfo _easternTimeZoneInfo = TimeZoneInfo.FindSystemTimeZoneById("Eastern Standard Time");
-        private TimeZoneInfo _centralTimeZoneInfo = TimeZoneInfo.FindSystemTimeZoneById("Central Standard Time");
+        private TimeZoneInfo _easternTimeZoneInfo = GarvaNor.SSLibrary.FindTimeZone("Eastern Standard Time");
+        private TimeZoneInfo _centralTimeZoneInfo = GarvaNor.SSLibrary.FindTimeZone("Central Standard Time");
 
         public string Name { get; private set; } = "TraderBytesClass";
         private Int64 _bytes { get; set; } = 0;

@@ -1,5 +1,5 @@
 using LantaNo.Vendors.Cannon.History.Response;
-using SSEnums;
+using static LantaNo.SSEnums;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -260,7 +260,7 @@ namespace LantaNo.Vendors.Cannon.History
                 File.WriteAllText(sFilename, sb.ToString());
                 sb.Clear();
 
-                LantaNo.Vendors.SSHistoryClass hist = new LantaNo.Vendors.SSHistoryClass();
+                LantaNo.SSHistoryClass hist = new LantaNo.SSHistoryClass();
                 hist.Feed = AVendor.ToString();
                 hist.Symbol = EnsignSymbol;
                 hist.Interval = Interval;

@@ -62,8 +62,8 @@ namespace LantaNo.Vendors.Tradovate.History
     public class HistoryWorker : IDisposable
     {
         private SSTradovateClass Parent { get; set; } = null;
-        private WebSocket FeedSocket { get; set; } = null;
-        public HistoryWorker(SSTradovateClass AParent, WebSocket AFeedSocket)
+        private WebSocket4Net.WebSocket FeedSocket { get; set; } = null;
+        public HistoryWorker(SSTradovateClass AParent, WebSocket4Net.WebSocket AFeedSocket)
         {
             try
             {
@@ -156,7 +156,7 @@ namespace LantaNo.Vendors.Tradovate.History
                 File.WriteAllText(Filename, Builder.ToString());
 
                 SSHistoryClass Content = new SSHistoryClass();
-                Content.Feed = SSEnums.Vendors.TransAct.ToString();
+                Content.Feed = SSEnums.Vendors.Tradovate.ToString();
                 Content.Symbol = FeedSymbol;
                 Content.Interval = Interval;
                 Content.Filename = Filename;

@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.Net.Http;
 using Newtonsoft.Json.Linq;
 using WebSocket4Net;
-using LantaNo.Vendors.NinjaTrader;
 using LantaNo.Vendors.Tradovate;
 
 namespace LantaNo.Vendors.Tradovate.Quotes
@@ -14,10 +13,10 @@ namespace LantaNo.Vendors.Tradovate.Quotes
     public class QuoteWorker : IDisposable
     {
         private SSTradovateClass Parent { get; set; } = null;
-        private WebSocket Socket { get; set; } = null;
+        private WebSocket4Net.WebSocket Socket { get; set; } = null;
         private List<SymbolClass> Symbols { get; set; } = new List<SymbolClass>();
 
-        public QuoteWorker(SSTradovateClass AParent, WebSocket ASocket)
+        public QuoteWorker(SSTradovateClass AParent, WebSocket4Net.WebSocket ASocket)
         {
             try
             {
