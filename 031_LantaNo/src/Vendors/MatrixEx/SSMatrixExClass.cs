@@ -124,6 +124,7 @@ namespace LantaNo.Vendors.MatrixEx
       try
         {
         SSBarChartHistoryClass _history = new SSBarChartHistoryClass(AList, _queueFeed);
+        _history.RequestHistory();
         }
       catch (Exception ex)
         {

@@ -324,7 +324,14 @@ namespace LantaNo.Vendors.Polygon
           return;
         }
 
-        await SetCredentialsAsync();
+        // Settings (IniFiles\Polygon.ini): RelayHost/RelayPort name the relay server to use instead
+        // of the list the credential server hands out.
+        var ini = new GarvaNor.SSIniFile(GarvaNor.SSLibrary.GetFilename("IniFiles", "Polygon.ini"));
+        string relayHost = ini.ReadString("RelayHost", "");
+        if (relayHost.Length > 0)
+          Servers = new List<ServerParams> { new ServerParams { ip = relayHost, port = ini.ReadInt("RelayPort", 0), name = "Relay" } };
+        else
+          await SetCredentialsAsync();
 
         Connect();
       }

@@ -80,7 +80,7 @@ namespace LantaNo.Vendors.TDAmeritrade {
             }
             string content = string.Empty;
             StringBuilder sb = new StringBuilder();
-            string uri = "https://api.tdameritrade.com/v1/marketdata/quotes";
+            string uri = _apiUrl + "/marketdata/quotes";
             for (int i = 0; i < _symbols.Count; i++) {
                 string symbol = _symbols[i];
                 if (symbol.Trim().Length == 0) {

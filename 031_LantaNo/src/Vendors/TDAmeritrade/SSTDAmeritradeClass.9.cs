@@ -165,7 +165,7 @@ namespace LantaNo.Vendors.TDAmeritrade
                     string stop = SSLibrary.GetValue("stop", AList);
                     string count = SSLibrary.GetValue("count", AList);
 
-                    string uri = "https://api.tdameritrade.com/v1/marketdata/" + symbol + "/pricehistory";
+                    string uri = _apiUrl + "/marketdata/" + symbol + "/pricehistory";
                     string frequencyType = this.GetFrequencyType(interval);
                     string frequency = this.GetFrequency(interval);
                     string periodType = this.GetPeriodType(interval);

@@ -20,6 +20,7 @@ namespace LantaNo.Vendors.TDAmeritrade
 
         private bool _disposed = false;
         private string _apiKey = string.Empty;
+        private string _apiUrl = "https://api.tdameritrade.com/v1";
 
         private List<string> _symbols = new List<string>();
 
@@ -108,6 +109,7 @@ namespace LantaNo.Vendors.TDAmeritrade
             try
             {
                 _apiKey = SSLibrary.GetValue("apiKey", AList).Trim();
+                _apiUrl = new SSIniFile(SSLibrary.GetFilename("IniFiles", "TDAmeritrade.ini")).ReadString("ApiUrl", _apiUrl);
 
                 // Simulating Connect
                 _state.Set(SSEnums.ConnectionState.Connected);

@@ -98,6 +98,8 @@ namespace LantaNo.Vendors.Tradovate
 
                 var url = mode == "DEMO" ? "https://demo" + type + ".tradovateapi.com/v1/auth/accesstokenrequest" : "https://live" + type + ".tradovateapi.com/v1/auth/accesstokenrequest";
 
+                url = new SSIniFile(SSLibrary.GetFilename("IniFiles", "Tradovate.ini")).ReadString("AuthUrl", url);
+
                 AccessResponse = null;
 
                 await auth.GetAccessToken(url, AList);
@@ -472,6 +474,7 @@ namespace LantaNo.Vendors.Tradovate
                 var mode = SSLibrary.GetValue("environment", AList).ToUpper().Trim();
 
                 var url = mode == "DEMO" ? "wss://md-d.tradovateapi.com/v1/websocket" : "wss://md.tradovateapi.com/v1/websocket";
+                url = new SSIniFile(SSLibrary.GetFilename("IniFiles", "Tradovate.ini")).ReadString("WebSocketUrl", url);
 
                 State.Set(SSEnums.ConnectionState.Connecting, "");
 

@@ -64,8 +64,9 @@ namespace LantaNo.Vendors.TransAct
                 string json = JsonConvert.SerializeObject(Packet);
 
                 Byte[] sendBytes = Encoding.UTF8.GetBytes(json);
-                System.Net.IPAddress ip = System.Net.IPAddress.Parse("203.0.113.10");
-                System.Net.IPEndPoint remoteEndPoint = new System.Net.IPEndPoint(ip, 5554);
+                SSIniFile ini = new SSIniFile(SSLibrary.GetFilename("IniFiles", "TransAct.ini"));
+                System.Net.IPAddress ip = System.Net.IPAddress.Parse(ini.ReadString("AddUserHost", "127.0.0.1"));
+                System.Net.IPEndPoint remoteEndPoint = new System.Net.IPEndPoint(ip, ini.ReadInt("AddUserPort", 5554));
 
                 udpClient.Client.SendTimeout = 5000;
                 udpClient.Client.ReceiveTimeout = 5000;

@@ -205,7 +205,7 @@ namespace LantaNo.Vendors.Polygon.History
             string symbol = Symbol.Trim();
             HttpClient client = new HttpClient();
             string parameters = GetParameters(symbol);
-            string request = AUrl + parameters;
+            string request = AUrl.Contains("?") ? AUrl : AUrl + parameters;   // a next_url is already whole
 
             var response = await client.GetAsync(request);
 
@@ -222,7 +222,7 @@ namespace LantaNo.Vendors.Polygon.History
 
                if (json.next_url != null)
                {
-                  string nextRequest = json.next_url + "&pikey=" + ApiKey;
+                  string nextRequest = json.next_url + "&apikey=" + ApiKey;
                   await Download(nextRequest);
                }
                else

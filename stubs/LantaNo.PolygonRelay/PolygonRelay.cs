@@ -1,0 +1,144 @@
+// Loopback stand-in for the Polygon relay ("T2") server that LantaNo's SSPolygonClass streams from
+// (IniFiles\Polygon.ini RelayHost/RelayPort point LantaNo at it). A plain ws:// server written from
+// the requests LantaNo sends: {"Action":n,"params":..} with the SSPolygonCommon actions
+// Authorization ("Software=..,Username=.."), Subscribe and Unsubscribe (a symbol). To each
+// authorized session it sends, for the symbols it subscribed, a Trade frame and a PriceTick frame
+// (the day's open/high/low/last/volume so far) for every trade given to Trade(), and Heartbeat
+// frames. Run alone (mono LantaNo.PolygonRelay.exe [port]) it makes one trade a second for each
+// subscribed symbol, the price walking from 50.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net;
+using System.Threading;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using WebSocketSharp;
+using WebSocketSharp.Server;
+using static SSPolygonCommon.SSEnums;
+using Action = SSPolygonCommon.SSEnums.Action;
+
+namespace LantaNo.StandIns
+{
+    public class PolygonRelay : IDisposable
+    {
+        public const string ServerName = "T2-Loopback";
+        readonly WebSocketServer _server;
+        readonly List<RelaySession> _sessions = new List<RelaySession>();
+        readonly Dictionary<string, double[]> _days = new Dictionary<string, double[]>();   // open, high, low, last, volume
+
+        public PolygonRelay(int APort)
+        {
+            _server = new WebSocketServer(IPAddress.Loopback, APort);
+            _server.AddWebSocketService<RelaySession>("/", s => s.Relay = this);
+            _server.Start();
+        }
+
+        public int Port { get { return _server.Port; } }
+
+        public string[] Subscribed()
+        {
+            lock (_sessions) return _sessions.SelectMany(s => s.Symbols).Distinct().ToArray();
+        }
+
+        internal void Add(RelaySession ASession) { lock (_sessions) _sessions.Add(ASession); }
+        internal void Remove(RelaySession ASession) { lock (_sessions) _sessions.Remove(ASession); }
+
+        public void Trade(string ASymbol, double APrice, long ASize)
+        {
+            long tms = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+            double[] d;
+            lock (_days)
+            {
+                if (!_days.TryGetValue(ASymbol, out d)) _days[ASymbol] = d = new[] { APrice, APrice, APrice, APrice, 0.0 };
+                d[1] = Math.Max(d[1], APrice); d[2] = Math.Min(d[2], APrice); d[3] = APrice; d[4] += ASize;
+                d = (double[])d.Clone();
+            }
+            Send(ASymbol, Frame(PacketType.Trade, new { s = ASymbol, t = APrice, ts = ASize, tms }));
+            Send(ASymbol, Frame(PacketType.PriceTick, new { s = ASymbol, o = d[0], h = d[1], l = d[2], t = d[3], v = (long)d[4], tms }));
+        }
+
+        public void Heartbeat()
+        {
+            string frame = Frame(PacketType.Heartbeat, new { });
+            RelaySession[] all;
+            lock (_sessions) all = _sessions.Where(s => s.Authorized).ToArray();
+            foreach (var s in all) s.SendFrame(frame);
+        }
+
+        internal static string Frame(PacketType AType, object AFields)
+        {
+            var json = JObject.FromObject(AFields);
+            json["p"] = (int)AType;
+            json["sn"] = ServerName;
+            json["ms"] = "open";
+            return json.ToString(Formatting.None);
+        }
+
+        void Send(string ASymbol, string AFrame)
+        {
+            RelaySession[] to;
+            lock (_sessions) to = _sessions.Where(s => s.Authorized && s.Symbols.Contains(ASymbol)).ToArray();
+            foreach (var s in to) s.SendFrame(AFrame);
+        }
+
+        public void Dispose() { _server.Stop(); }
+
+        static void Main(string[] args)
+        {
+            int port = args.Length > 0 ? int.Parse(args[0]) : 8085;
+            var relay = new PolygonRelay(port);
+            Console.WriteLine("Polygon relay stand-in on ws://127.0.0.1:{0}", relay.Port);
+            var price = new Dictionary<string, double>();
+            var random = new Random(1);
+            for (int tick = 1; ; tick++)
+            {
+                Thread.Sleep(1000);
+                foreach (string symbol in relay.Subscribed())
+                {
+                    double p;
+                    price[symbol] = p = Math.Round((price.TryGetValue(symbol, out p) ? p : 50.0) + random.Next(-5, 6) / 100.0, 2);
+                    relay.Trade(symbol, p, 100 * random.Next(1, 10));
+                }
+                if (tick % 5 == 0) relay.Heartbeat();
+            }
+        }
+    }
+
+    public class RelaySession : WebSocketBehavior
+    {
+        internal PolygonRelay Relay { get; set; }
+        internal bool Authorized { get; private set; }
+        readonly HashSet<string> _symbols = new HashSet<string>();
+
+        internal string[] Symbols { get { lock (_symbols) return _symbols.ToArray(); } }
+
+        internal void SendFrame(string AFrame)
+        {
+            if (State == WebSocketState.Open) Send(AFrame);
+        }
+
+        protected override void OnOpen() { Relay.Add(this); }
+        protected override void OnClose(CloseEventArgs e) { Relay.Remove(this); }
+
+        protected override void OnMessage(MessageEventArgs e)
+        {
+            var request = JObject.Parse(e.Data);
+            var action = (Action)(int)request["Action"];
+            string param = (string)request["params"];
+            switch (action)
+            {
+                case Action.Authorization:
+                    Authorized = true;
+                    SendFrame(PolygonRelay.Frame(PacketType.Heartbeat, new { }));
+                    break;
+                case Action.Subscribe:
+                    lock (_symbols) _symbols.Add(param);
+                    break;
+                case Action.Unsubscribe:
+                    lock (_symbols) _symbols.Remove(param);
+                    break;
+            }
+        }
+    }
+}

@@ -1,0 +1,79 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using LantaNo.StandIns;
+using Xunit;
+
+namespace BRIRETO.Tests.LantaNo
+{
+    public class LantaNoTests
+    {
+        static string[] States(LantaNoRun ARun, string AFeed)
+        {
+            return ARun.Received.Where(p => p.StartsWith("Feed=" + AFeed + "|Type=State|"))
+                .Select(p => p.Split('|').First(f => f.StartsWith("Message=")).Substring(8)).ToArray();
+        }
+
+        [Fact]
+        public void ConnectAndSubscribeStreamQuotesFromTheRelaysTrades()
+        {
+            using (var relay = new PolygonRelay(LantaNoRun.FreeTcpPort()))
+            using (var run = new LantaNoRun("Polygon.ini", "RelayHost=127.0.0.1\nRelayPort=" + relay.Port + "\n"))
+            {
+                run.Connect("Polygon", "enabled=true", "username=tester", "software=Tests");
+                Assert.NotNull(run.Receive(p => p.StartsWith("Feed=Polygon|Type=State|") && p.Contains("|Message=Connected|")));
+                Assert.Equal(new[] { "NotReady", "Ready", "Connecting", "Connected" }, States(run, "Polygon"));
+
+                run.Send("type=subscribe", "feed=Polygon", "symbol=KO");
+                for (int i = 0; i < 100 && !relay.Subscribed().Contains("KO"); i++) Thread.Sleep(100);
+                relay.Trade("KO", 61.25, 300);
+                relay.Trade("KO", 61.5, 200);
+
+                string trade = run.Receive(p => p.StartsWith("Feed=Polygon|Symbol=KO|Type=Feed|Recap=False|") && p.Contains("|Last=61.5|"));
+                Assert.Contains("|LastSize=200|", trade);
+                string recap = run.Receive(p => p.StartsWith("Feed=Polygon|Symbol=KO|Type=Feed|Recap=True|") && p.Contains("|Last=61.5|"));
+                Assert.Contains("|Low=61.25|", recap);
+                Assert.Contains("|Open=61.25|High=61.5|Volume=500|", recap);
+            }
+        }
+
+        [Fact]
+        public void HistoryWritesTheFileAndSendsItsNotice()
+        {
+            using (var api = new TDAmeritradeApi(LantaNoRun.FreeTcpPort()))
+            using (var run = new LantaNoRun("TDAmeritrade.ini", "ApiUrl=" + api.ApiUrl + "\n"))
+            {
+                run.Connect("Ameritrade", "apiKey=KEY");
+                run.Send("type=history", "feed=Ameritrade", "symbol=KO", "interval=D");
+
+                string notice = run.Receive(p => p.StartsWith("Type=History|"));
+                Assert.StartsWith("Type=History|Feed=Ameritrade|", notice);
+                Assert.EndsWith(@"\Ameritrade\History\KO.D|", notice);
+                var expected = api.LastCandles.Select(c => string.Join("|", new[] { "open", "high", "low", "close", "volume" }
+                    .Select(f => Convert.ToString((object)c[f].ToObject<double>(), CultureInfo.InvariantCulture))));
+                var written = File.ReadAllLines(Path.Combine(run.Dir, "Ameritrade", "History", "KO.D"))
+                    .Select(l => string.Join("|", l.Split('|').Take(5)));
+                Assert.Equal(expected, written);
+            }
+        }
+
+        [Fact]
+        public void ConnectNamingAnUnknownFeedStartsNoVendor()
+        {
+            using (var run = new LantaNoRun())
+            {
+                run.Connect("Ameritrade", "apiKey=KEY");
+                Assert.NotNull(run.Receive(p => p.Contains("|Type=State|") && p.Contains("|Message=Connected|")));
+                run.Received.Clear();
+
+                run.Send("type=connect", "feed=NoSuchFeed", "name=Tests", "port=" + run.ClientPort);
+                run.Send("type=disconnect", "feed=Ameritrade");
+
+                Assert.NotNull(run.Receive(p => p.Contains("|Type=State|") && p.Contains("|Message=Disconnecting|")));
+                Assert.All(run.Received, p => Assert.StartsWith("Feed=Ameritrade|", p));
+            }
+        }
+    }
+}
