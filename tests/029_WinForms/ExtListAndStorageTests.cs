@@ -92,11 +92,12 @@ namespace BRIRETO.Tests.WinForms
         }
     }
 
+    [XmlSerializable]
     public class StoredSettings
     {
-        public string Title = string.Empty;
-        public int Count;
-        public List<string> Items = new List<string>();
+        [XmlSerializable] public string Title = string.Empty;
+        [XmlSerializable] public int Count;
+        [XmlSerializable] public List<string> Items = new List<string>();
     }
 
     public class StorageTests
