@@ -23,7 +23,7 @@ namespace BRIRETO.Api.Impl.Connection.Price
         public void WriteLogon(RSACryptoServiceProvider rsa, IPriceRequestMsg logonRequest)
         {
             OpenedProtoClient.Match(
-                stream => Write(stream, rsa.RSAChunkEncrypt(Serialization.SerializeMsg<IPriceRequestMsg>.Serialize(logonRequest)).ToList()),
+                stream => Write(stream, rsa.RSAChunkEncrypt(BRIRETO.ProtoSharp.Serialization.SerializeMsg<IPriceRequestMsg>.Serialize(logonRequest)).ToList()),
                 () => { throw new InvalidOperationException("Price connection closed"); });
         }
         
