@@ -76,7 +76,7 @@ namespace BRIRETO.Clients.AutoX
             catch
             {
                 _listenSocket = null;
-                MessageDialog.AlertLocalized(OwnerStyle.Top, @"Cannot start to listen SMTP port to capture AutoX signals. Please check AutoX Capture settings, your firewall rules and other running SMTP-enabled applications");
+                MessageDialog.AlertLocalized(OwnerStyle.LastFocused, @"Cannot start to listen SMTP port to capture AutoX signals. Please check AutoX Capture settings, your firewall rules and other running SMTP-enabled applications");
                 return;
             }
 

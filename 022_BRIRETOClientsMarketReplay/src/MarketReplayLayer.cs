@@ -164,7 +164,7 @@ public class MarketReplayLayer : MessageLayer {
     }
 
     private void Config_EnabledChanged() {
-        if (Config.Enabled && !MessageDialog.Confirm(OwnerStyle.All,
+        if (Config.Enabled && !MessageDialog.Confirm(OwnerStyle.None,
             ref Config.ShowDisclaimer,
                 Resources.Localize(@"Market Replay mode disables any processing of orders on our server and respective exchanges. All order processing will be simulated by means of the Market Replay plugin on the basis of the recorded data. You will be able to stop this mode and return to normal trading mode anytime via the 'Stop' button on the control panel. You will notice the data refresh as you enter and exit the replay mode.") 
                 + Resources.Localize(@" Do you wish to start this mode?"),
@@ -205,7 +205,7 @@ public class MarketReplayLayer : MessageLayer {
 
     private void OnInvalidSession() {
         if (Config.Enabled) {
-            MessageDialog.AlertLocalized(OwnerStyle.All, @"Market Replay session record is broken.");
+            MessageDialog.AlertLocalized(OwnerStyle.None, @"Market Replay session record is broken.");
         }
     }
 

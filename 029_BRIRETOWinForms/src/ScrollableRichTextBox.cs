@@ -31,6 +31,26 @@ namespace BRIRETO.WinForms
         }
     }
 
+    /// <summary> Paragraph alignment of the rich edit control (PFA_* values) </summary>
+    public enum TextAlign
+    {
+        Left = 1,
+        Right = 2,
+        Center = 3,
+        Justify = 4
+    }
+
+    /// <summary> Line spacing rule of the rich edit control (bLineSpacingRule values) </summary>
+    public enum LineSpacing
+    {
+        Single = 0,
+        OnePointFive = 1,
+        Double = 2,
+        AtLeast = 3,
+        Exactly = 4,
+        Multiple = 5
+    }
+
     public struct TextPosition
     {
         public static TextPosition Empty;
@@ -749,20 +769,33 @@ namespace BRIRETO.WinForms
 
         private const int TO_ADVANCEDTYPOGRAPHY = 1;
 
-        [DllImport("user32", CharSet = CharSet.Auto)]
-        private static extern int SendMessage(HandleRef hWnd, int msg, int wParam, int lParam);
+        // The rich edit messages exist only on Windows; elsewhere (Mono) they are skipped.
+        private static readonly bool _Native = Environment.OSVersion.Platform == PlatformID.Win32NT;
 
-        [DllImport("user32", CharSet = CharSet.Auto)]
-        private static extern IntPtr SendMessage(HandleRef hWnd, int msg, int wParam, IntPtr lParam);
+        private static int SendMessage(HandleRef hWnd, int msg, int wParam, int lParam) => _Native ? NativeSendMessage(hWnd, msg, wParam, lParam) : 0;
 
-        [DllImport("user32", CharSet = CharSet.Auto)]
-        private static extern IntPtr SendMessage(HandleRef hWnd, int msg, int wParam, ref CHARFORMAT2A lParam);
+        private static IntPtr SendMessage(HandleRef hWnd, int msg, int wParam, IntPtr lParam) => _Native ? NativeSendMessage(hWnd, msg, wParam, lParam) : IntPtr.Zero;
 
-        [DllImport("user32", CharSet = CharSet.Auto)]
-        private static extern IntPtr SendMessage(HandleRef hWnd, int msg, int wParam, ref PARAFORMAT lParam);
+        private static IntPtr SendMessage(HandleRef hWnd, int msg, int wParam, ref CHARFORMAT2A lParam) => _Native ? NativeSendMessage(hWnd, msg, wParam, ref lParam) : IntPtr.Zero;
 
-        [DllImport("user32.dll")]
-        private static extern int HideCaret(IntPtr hwnd);
+        private static IntPtr SendMessage(HandleRef hWnd, int msg, int wParam, ref PARAFORMAT lParam) => _Native ? NativeSendMessage(hWnd, msg, wParam, ref lParam) : IntPtr.Zero;
+
+        private static int HideCaret(IntPtr hwnd) => _Native ? NativeHideCaret(hwnd) : 0;
+
+        [DllImport("user32", CharSet = CharSet.Auto, EntryPoint = "SendMessage")]
+        private static extern int NativeSendMessage(HandleRef hWnd, int msg, int wParam, int lParam);
+
+        [DllImport("user32", CharSet = CharSet.Auto, EntryPoint = "SendMessage")]
+        private static extern IntPtr NativeSendMessage(HandleRef hWnd, int msg, int wParam, IntPtr lParam);
+
+        [DllImport("user32", CharSet = CharSet.Auto, EntryPoint = "SendMessage")]
+        private static extern IntPtr NativeSendMessage(HandleRef hWnd, int msg, int wParam, ref CHARFORMAT2A lParam);
+
+        [DllImport("user32", CharSet = CharSet.Auto, EntryPoint = "SendMessage")]
+        private static extern IntPtr NativeSendMessage(HandleRef hWnd, int msg, int wParam, ref PARAFORMAT lParam);
+
+        [DllImport("user32.dll", EntryPoint = "HideCaret")]
+        private static extern int NativeHideCaret(IntPtr hwnd);
 
         private bool _ContentAutoSize;
 

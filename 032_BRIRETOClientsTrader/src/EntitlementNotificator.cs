@@ -97,7 +97,7 @@ namespace BRIRETO.Clients.Trader
                 string caption = string.Format("Do you want to choose your real-time market data options for {0} exchange(s) now?", string.Join(", ", excngList));
                 bool notificationValue = true;
 
-                if (MessageDialog.Confirm(OwnerStyle.Form, ref notificationValue, caption, "Data Feed", true, true, false))
+                if (MessageDialog.Confirm(OwnerStyle.LastFocused, ref notificationValue, caption, "Data Feed", true, true, false))
                 {
                     performCheck();
                 }

@@ -291,7 +291,7 @@ namespace BRIRETO.Clients.Charts.Alerts
             {
                 if (!PlaySoundOnly)
                 {
-                    MessageDialog.AlertModeless(OwnerStyle.Active, message);
+                    MessageDialog.AlertModeless(OwnerStyle.LastFocused, message);
                 }
             }
             else

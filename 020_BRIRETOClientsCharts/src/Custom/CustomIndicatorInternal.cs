@@ -106,7 +106,7 @@ namespace BRIRETO.Clients.Charts.Custom
 
         protected void AlertModeless(string text)
         {
-            MessageDialog.AlertModeless(OwnerStyle.Active, text);
+            MessageDialog.AlertModeless(OwnerStyle.LastFocused, text);
         }
 
         private IndicatorBunch CreateIndicatorBunch(Type type, object[] args, IReadOnlyList<PropFieldAggregator> propFieldAggregators)
@@ -272,7 +272,7 @@ namespace BRIRETO.Clients.Charts.Custom
             {
                 Singleton<InvokeControl>.Instance.BeginInvoke(new Action(() =>
                 {
-                    MessageDialog.Alert(OwnerStyle.Active, Resources.Localize("{0} in {1}", text, Title), Resources.Localize("Alert for {0}", ContractInfo.Symbol), true);
+                    MessageDialog.Alert(OwnerStyle.LastFocused, Resources.Localize("{0} in {1}", text, Title), Resources.Localize("Alert for {0}", ContractInfo.Symbol), true);
                 }));
             }
             finally

@@ -6,7 +6,7 @@ using BRIRETO.WinForms.Docking;
 
 namespace BRIRETO.Clients.Charts.Panels
 {
-	[BRIRETO.WinForms.Docking.BusinessPanel("Charts", CreateViewMethodName = "CreateNewView", MultipleMode = MultipleMode.MultipleRequired, ActivateInForm = true, DefaultWidth = 800, DefaultHeight = 500)]
+	[BRIRETO.WinForms.Docking.BusinessPanel("Charts", CreateViewMethodName = "CreateNewView", MultipleMode = MultipleMode.MultipleExtendedMenu, ActivateInForm = true, DefaultWidth = 800, DefaultHeight = 500)]
 	public partial class ChartPanel : BRIRETO.WinForms.Docking.BasePanel, BRIRETO.WinForms.Docking.IManualDropView
 	{
 		private void InitializeComponent()

@@ -64,13 +64,13 @@ using BRIRETO.Api.Orders.OrderData;
 using BRIRETO.Clients.Charts.Panels.Files;
 using BRIRETO.Clients.WinForms.Windows;
 using BRIRETO.Clients.Charts.Profiles.DisplaySettings;
-using ToolStripDropDownButton = BRIRETO.WinForms.Docking.ToolStrips.ToolStripDropDownButton;
+using ToolStripDropDownButton = BRIRETO.WinForms.Docking.ToolStrips.ToolDropDownButton;
 using BRIRETO.Clients.WinForms.Panels.News;
 
 
 namespace BRIRETO.Clients.Charts.Panels
 {
-	[BusinessPanel("Charts", CreateViewMethodName = "CreateNewView", MultipleMode = MultipleMode.ST, ActivateInForm = true, DefaultWidth = 800, DefaultHeight = 500)]
+	[BusinessPanel("Charts", CreateViewMethodName = "CreateNewView", MultipleMode = MultipleMode.MultipleExtendedMenu, ActivateInForm = true, DefaultWidth = 800, DefaultHeight = 500)]
     public partial class ChartPanel : BasePanel, IManualDropView
     {
         private static TimeSeries.ICreateHistoryTimeSeries _createHistoryTimeSeries;

@@ -127,7 +127,7 @@ namespace BRIRETO.Clients.Charts.TradeMode
 					if (checkSafety && ticks > Config.SafeModifyTicks && Tracing)
 					{
 						Tracing = false;
-						if (MessageDialog.Confirm(OwnerStyle.AppModal, Resources.Localize(
+						if (MessageDialog.Confirm(OwnerStyle.LastFocused, Resources.Localize(
 								"{0}\nThe price will be modified on {1} ticks. Do you want stop tracing to prevent mistakes?",
 								ToString(), ticks), Resources.Localize("Safe Traced Modify"), true))
 						{

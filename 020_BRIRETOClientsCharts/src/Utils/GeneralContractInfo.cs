@@ -242,7 +242,7 @@ namespace BRIRETO.Clients.Charts.Utils
                 }
                 catch (Exception)
                 {
-                    MessageDialog.AlertLocalized(OwnerStyle.CurrentForeground, "Error importing data. Data format does not match selected format.");
+                    MessageDialog.AlertLocalized(OwnerStyle.LastFocused, "Error importing data. Data format does not match selected format.");
                     return;
                 }
             }

@@ -11,7 +11,7 @@ using BRIRETO.WinForms.ExtListView;
 
 namespace BRIRETO.Clients.WinForms.Panels
 {
-	[BusinessPanel("Account Summary", MultipleMode = MultipleMode.One)]
+	[BusinessPanel("Account Summary", MultipleMode = MultipleMode.Single)]
 	public partial class AccountSummaryListPanel : QuickViewPanel<BalanceListView>, IDropDragDdeLinkView
 	{
 		public AccountSummaryListPanel()

@@ -20,7 +20,7 @@ using BRIRETO.WinForms.ExtListView;
 
 namespace BRIRETO.Clients.WinForms.Panels
 {
-	[BusinessPanel("Average Positions", MultipleMode = MultipleMode.One, SuperCategory = "Positions")]
+	[BusinessPanel("Average Positions", MultipleMode = MultipleMode.Single, SuperCategory = "Positions")]
 	public partial class AvgPositionListPanel : BRIRETO.WinForms.Docking.QuickViewPanel<AvgPositionListView>, IDropDragDdeLinkView
 	{
 

@@ -6,7 +6,7 @@ using BRIRETO.WinForms.Docking;
 
 namespace BRIRETO.Clients.WinForms.Panels
 {
-    [BusinessPanel("Economic Calendar", MultipleMode = MultipleMode.LastIfSpecified)]
+    [BusinessPanel("Economic Calendar", MultipleMode = MultipleMode.Single)]
     public class EconomicCalendarPanel : InternalBrowserPanel
     {
         public EconomicCalendarPanel()

@@ -14,7 +14,7 @@ using BRIRETO.WinForms.ExtListView;
 
 namespace BRIRETO.Clients.WinForms.Panels
 {
-    [BusinessPanel("Daily OHLC History", MultipleMode = MultipleMode.Multi)]
+    [BusinessPanel("Daily OHLC History", MultipleMode = MultipleMode.Multiple)]
     public class HistoricalQuotesDialog : SymbolPersistentPanel
     {
         private const int HistoryIntervalDays = 60;

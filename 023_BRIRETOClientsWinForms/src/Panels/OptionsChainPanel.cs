@@ -47,7 +47,7 @@ using BRIRETO.Api.Values.Orders;
 
 namespace BRIRETO.Clients.WinForms.Panels
 {
-	[BusinessPanel("Options Chain", MultipleMode = MultipleMode.SingleCategory, ActivateInForm = true, DefaultWidth = 800, DefaultHeight = 200)]
+	[BusinessPanel("Options Chain", MultipleMode = MultipleMode.Single, ActivateInForm = true, DefaultWidth = 800, DefaultHeight = 200)]
 	[NonForexPanel]
 	public partial class OptionsChainPanel : BasePanel
 	{

@@ -36,7 +36,7 @@ namespace BRIRETO.Clients.WinForms.Panels
     /// <summary>
     /// Class that will contains a list of order.
     /// </summary>
-    [BusinessPanel("Orders", MultipleMode = MultipleMode.MultipleWithHeader, CreateViewMethodName = nameof(NewFilterView))]
+    [BusinessPanel("Orders", MultipleMode = MultipleMode.Multiple, CreateViewMethodName = nameof(NewFilterView))]
     public class OrderListPanel : FilteredListPanel<AbstractOrderListItem, OrderList, OrderListView>, IDropDragDdeLinkView
     {
         ListViewItem _toolTipListItem;

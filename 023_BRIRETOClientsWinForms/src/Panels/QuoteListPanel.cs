@@ -48,7 +48,7 @@ using UIStoredFont = BRIRETO.WinForms.Classes.UIStoredFont;
 
 namespace BRIRETO.Clients.WinForms.Panels
 {
-    [BusinessPanel("Quotes", MergedMenu = true, MultipleMode = MultipleMode.UniqueByClone)]
+    [BusinessPanel("Quotes", MergedMenu = true, MultipleMode = MultipleMode.Multiple)]
     public class QuoteListPanel : QuickViewPanel<QuoteListView>, 
         IDropDragDdeLinkView, IManualDropView
     {
@@ -1074,7 +1074,7 @@ namespace BRIRETO.Clients.WinForms.Panels
         {
             if (!ConnectionApi.IsConnected)
             {
-                MessageDialog.AlertLocalized(OwnerStyle.ForegroundPermanent, "Please login to TORLAFEN");
+                MessageDialog.AlertLocalized(OwnerStyle.LastFocused, "Please login to TORLAFEN");
                 return null;
             }
             if (AddWatchListDialog.Execute((QuoteListPanel)original, out var name, out var copymode, out var sourcePanel))

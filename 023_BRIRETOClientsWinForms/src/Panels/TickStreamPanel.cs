@@ -4,7 +4,7 @@ using BRIRETO.Api.Contracts;
 
 namespace BRIRETO.Clients.WinForms.Panels
 {
-    [BusinessPanel("Tick Stream", MultipleMode = MultipleMode.Many)]
+    [BusinessPanel("Tick Stream", MultipleMode = MultipleMode.Multiple)]
     public class TickStreamPanel : TickStreamBasePanel
     {
         public TickStreamPanel() :

@@ -427,7 +427,7 @@ namespace BRIRETO.WinForms.Docking
 		/// <summary> Automatically calls Activate() method of this window</summary>
 		public void AutoActivate()
 		{
-			Activate();
+			ViewManager.Manager.Activate(this, false);
 		}
 
 		/// <summary> Automatically calls Data save method of this window</summary>

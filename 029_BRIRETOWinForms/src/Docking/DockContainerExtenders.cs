@@ -3,10 +3,8 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
-using BRIRETO.WinForms.Exceptions;
 using BRIRETO.WinForms.ActionList;
 using BRIRETO.WinForms.Classes;
-using BRIRETO.WinForms.Collections;
 using BRIRETO.WinForms.Docking.ToolStrips;
 
 namespace BRIRETO.WinForms.Docking
@@ -52,7 +50,7 @@ namespace BRIRETO.WinForms.Docking
             ((ShowExtenderToolMenuItem)DropDownItems[0]).oldLocation = new Point();
         }
 
-        protected override void OnParentChanged(ToolStrip oldParent, ToolStrip newParent)
+        protected override void OnParentChanged(System.Windows.Forms.ToolStrip oldParent, System.Windows.Forms.ToolStrip newParent)
         {
             base.OnParentChanged(oldParent, newParent);
             if (newParent != null && DropDownItems.Count == 0)

@@ -343,7 +343,7 @@ namespace BRIRETO.WinForms.Docking
                         }
                         else if (control.PageCount == 1)
                         {
-                            foreach (TabPage page2 in control.TabPages)
+                            foreach (Control page2 in control.TabPages)
                             {
                                 Control parent = control.Parent.Parent;
                                 page2.Parent = parent;
@@ -354,7 +354,7 @@ namespace BRIRETO.WinForms.Docking
                     }
                     if ((control2 != null) && (control2.PageCount == 1))
                     {
-                        foreach (TabPage page3 in control2.TabPages)
+                        foreach (Control page3 in control2.TabPages)
                         {
                             Control control5 = control2.Parent.Parent;
                             control2.Parent.Parent = null;
@@ -408,6 +408,17 @@ namespace BRIRETO.WinForms.Docking
 
         private Form GetFormFromPoint(Form except, Point pnt)
         {
+            if (Environment.OSVersion.Platform != PlatformID.Win32NT)
+            {
+                // No window enumeration outside Windows: the open forms, last opened on top.
+                for (int i = Application.OpenForms.Count - 1; i >= 0; i--)
+                {
+                    Form form = Application.OpenForms[i];
+                    if (form.Visible && form != except && !(form is TransparentWindow) && !(form is DockSiteForm) && form.Bounds.Contains(pnt))
+                        return form;
+                }
+                return null;
+            }
             Form result = null;
             EnumChildWindows(IntPtr.Zero, delegate(IntPtr hwnd, IntPtr lParam)
             {

@@ -1,5 +1,4 @@
 using System.Windows.Forms;
-using BRIRETO.WinForms.Exceptions;
 
 namespace BRIRETO.WinForms.Docking
 {

@@ -3,10 +3,8 @@ using System.Collections;
 using System.Windows.Forms;
 using System.Xml;
 using System.Drawing;
-using BRIRETO.WinForms.Collections;
 using BRIRETO.WinForms.Dialogs.Messages;
 using BRIRETO.WinForms.Classes;
-using BRIRETO.WinForms.Exceptions;
 using System.Collections.Generic;
 
 namespace BRIRETO.WinForms.Docking
@@ -18,6 +16,8 @@ namespace BRIRETO.WinForms.Docking
     {
         Control _tabControl = null;
         ITabbedControl TabControl => _tabControl as ITabbedControl;
+        internal Control TabControlHost => _tabControl;
+        protected override bool HasToolStrips => false;
 
         public DockTabContainer()
 		{

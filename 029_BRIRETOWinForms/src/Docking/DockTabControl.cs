@@ -10,7 +10,6 @@ using System.Windows.Forms.VisualStyles;
 using System.Xml.Serialization;
 
 using BRIRETO.WinForms.Classes;
-using BRIRETO.WinForms.Forms;
 using BRIRETO.WinForms.Dialogs;
 using System.Security.Permissions;
 

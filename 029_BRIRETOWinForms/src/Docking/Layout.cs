@@ -7,7 +7,6 @@ using System.IO;
 using System.Xml.Serialization;
 
 using BRIRETO.WinForms.Classes;
-using BRIRETO.WinForms.Forms;
 using System.Xml.XPath;
 using BRIRETO.WinForms.Controls;
 

@@ -1,7 +1,6 @@
 using System;
 using System.CodeDom;
 using System.Windows.Forms;
-using BRIRETO.Common.Geometry;
 using BRIRETO.WinForms.Classes;
 
 namespace BRIRETO.WinForms.Docking

@@ -38,6 +38,8 @@ namespace BRIRETO.WinForms.Docking
         //-----------------------------------------------------------------------------------------
         public static void SetBackgroundOpaque(IntPtr hwnd)
         {
+            if (Environment.OSVersion.Platform != PlatformID.Win32NT)
+                return;
             SendMessage(hwnd, LVM_SETTEXTBKCOLOR, IntPtr.Zero, (IntPtr)0xFFFFFF);
         }
     }

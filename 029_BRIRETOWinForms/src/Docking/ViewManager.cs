@@ -16,7 +16,6 @@ using BRIRETO.WinForms.Controls;
 using BRIRETO.WinForms.Dialogs;
 using BRIRETO.WinForms.Dialogs.Messages;
 using BRIRETO.WinForms.Docking.Split;
-using BRIRETO.WinForms.Delegates;
 using static System.String;
 using BRIRETO.WinForms.Storage;
 using ToolStrip = BRIRETO.WinForms.Docking.ToolStrips.ToolStrip;
@@ -484,7 +483,7 @@ namespace BRIRETO.WinForms.Docking
             Activate(views.First, false);
         }
 
-        public void Activate(Control ctrl, bool separately)
+        public void Activate(Control ctrl, bool separately = false)
         {
             if (ctrl == null) return;
             if (ctrl is Form)
@@ -986,7 +985,7 @@ namespace BRIRETO.WinForms.Docking
                         _suspended.Clear();
                     }
                 }
-                Singleton<InvokeControl>.Instance.BeginInvoke(new Action(HideInaccessiblePanels));
+                Singleton<InvokeControl>.Instance.BeginInvoke(new System.Action(HideInaccessiblePanels));
             }
         }
 
@@ -1183,7 +1182,7 @@ namespace BRIRETO.WinForms.Docking
                 , mi => GenerateViewMenu(mi, constViewItems, getDefaultXmlStream.IsSome, showDownloadLayoutItem)
                 , AppendUnassignedCategories);
             }
-            Register(workspace, getDefaultXmlStream, showDownloadLayoutItem, miRecentlyClosed, miOpenWindows);
+            Register(workspace, getDefaultXmlStream, showDownloadLayoutItem, miRecentlyClosed, miOpenWindows, null);
         }
 
         public void Register(

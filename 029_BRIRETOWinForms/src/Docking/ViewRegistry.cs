@@ -10,7 +10,7 @@ using static LanguageExt.Prelude;
 namespace BRIRETO.WinForms.Docking
 {
     /////////////////////////////////////////////////////////////////////////////////////////////
-    internal class ViewRegistry : IEnumerable
+    internal class ViewRegistry : IEnumerable<ViewRegistry.Category>
     {
         private readonly SortedList<string, Category> _categories = new();
 
@@ -112,10 +112,12 @@ namespace BRIRETO.WinForms.Docking
         }
 
         //-----------------------------------------------------------------------------------------
-        public IEnumerator GetEnumerator()
+        public IEnumerator<Category> GetEnumerator()
         {
             return _categories.Values.GetEnumerator();
         }
+
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
 
         /////////////////////////////////////////////////////////////////////////////////////////
         public class Category : IEnumerable<BasePanel>, IComparable<Category>

@@ -4,11 +4,9 @@ using System.IO;
 using System.Windows.Forms;
 using System.Xml;
 using BRIRETO.WinForms.Classes;
-using BRIRETO.WinForms.Demo;
+using BRIRETO.WinForms.Dialogs;
 using BRIRETO.WinForms.Dialogs.Messages;
-using BRIRETO.WinForms.Diagnostics;
 using BRIRETO.Utils;
-using BRIRETO.Utils.Net;
 using BRIRETO.Utils.Windows;
 
 namespace BRIRETO.WinForms.Docking

@@ -12,7 +12,7 @@ using BRIRETO.WinForms.Docking;
 
 namespace BRIRETO.Clients.Trader.Panels
 {
-	[BusinessPanel("Depth Of Market Order Entry", MultipleMode = MultipleMode.Singleton
+	[BusinessPanel("Depth Of Market Order Entry", MultipleMode = MultipleMode.Single
 		, SuperCategory = "Repeating Orders", TabHeader = "DOM", Order = 4)]
 	[DomEnabledPanel]
 	public class DOMLauncher : BasePanel

@@ -27,7 +27,7 @@ namespace BRIRETO.Clients.Trader.Panels
   /// <summary>
   /// Panel for displaying open orders.
   /// </summary>
-  [BusinessPanel("Working Orders", MultipleMode = MultipleMode.Singleton, SuperCategory = "Working Orders")]
+  [BusinessPanel("Working Orders", MultipleMode = MultipleMode.Single, SuperCategory = "Working Orders")]
   public class OpenedOrderListPanel : OrderListPanel
   {
     private System.ComponentModel.IContainer components;

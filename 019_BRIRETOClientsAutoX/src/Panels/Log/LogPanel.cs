@@ -43,7 +43,7 @@ namespace BRIRETO.Clients.AutoX.Panels.Log
         public LogListView() : base() { }
     }
 
-    [BusinessPanel("AutoX Log", MultipleMode=MultipleMode.SingleContainer, SuperCategory="AutoX")]
+    [BusinessPanel("AutoX Log", MultipleMode=MultipleMode.Single, SuperCategory="AutoX")]
     public class LogPanel : qvLogPanel, IDropDragDdeLinkView
     {
         private System.ComponentModel.IContainer components;

@@ -21,7 +21,7 @@ using BRIRETO.WinForms.Views;
 
 namespace BRIRETO.Clients.AutoX.Panels.QueuedMessages
 {
-	[BusinessPanel("AutoX Queued Messages", MultipleMode = MultipleMode.Singleton, SuperCategory = "AutoX")]
+	[BusinessPanel("AutoX Queued Messages", MultipleMode = MultipleMode.Single, SuperCategory = "AutoX")]
 	public class QueuedMessagesPanel: qvTSMessagesPanel, IDropDragDdeLinkView
 	{
 		private System.ComponentModel.IContainer components;

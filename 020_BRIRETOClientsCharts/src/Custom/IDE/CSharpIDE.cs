@@ -80,7 +80,7 @@ namespace BRIRETO.Clients.Charts.Custom.IDE
 			prototype.Kind = CodeKind.Expression;
 
 			var filename = _getLibraryPath.Get() + prototype.Formula + ".cs";
-			if (File.Exists(filename) && !MessageDialog.Confirm(OwnerStyle.ActiveForm,
+			if (File.Exists(filename) && !MessageDialog.Confirm(OwnerStyle.LastFocused,
 				BRIRETO.WinForms.Classes.Resources.Localize("Do you want to overwrite old file with the same name '{0}'?", Path.GetFileName(filename)),
 				BRIRETO.WinForms.Classes.Resources.Localize("Custom Indicator"), true))
 				return string.Empty;

@@ -153,7 +153,7 @@ namespace BRIRETO.Clients.Charts.Custom.IDE
             }
             catch (Exception ex)
             {
-                MessageDialog.AlertLocalized(OwnerStyle.Current, "Cannot save translated file: {0}", ex.Message);
+                MessageDialog.AlertLocalized(OwnerStyle.LastFocused, "Cannot save translated file: {0}", ex.Message);
             }
             CodeEditorPanel.EditFile(filename, _cSharpIdeFactory.Create());
         }

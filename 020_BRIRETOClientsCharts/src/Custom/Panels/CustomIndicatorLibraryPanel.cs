@@ -41,7 +41,7 @@ using Action = BRIRETO.WinForms.ActionList.Action;
 
 namespace BRIRETO.Clients.Charts.Custom.Panels
 {
-	[BusinessPanel("Custom Indicator Library", MultipleMode = MultipleMode.SingleInstance, SuperCategory = "Custom Indicators", ReleaseAutoShow = true, DefaultShowTools = true)]
+	[BusinessPanel("Custom Indicator Library", MultipleMode = MultipleMode.Single, SuperCategory = "Custom Indicators", ReleaseAutoShow = true, DefaultShowTools = true)]
 	public class CustomIndicatorLibraryPanel : FilteredListPanel<CIRef, CIRefExtList, CIRefExtListView>
 	{
 		#region Consts and members

@@ -25,7 +25,7 @@ using LicenseManager = BRIRETO.Clients.Charts.Custom.Utils.LicenseManager;
 namespace BRIRETO.Clients.Charts.Custom.Panels
 {
     [BusinessPanel("Indicator Store",
-    MultipleMode = MultipleMode.None,
+    MultipleMode = MultipleMode.Single,
     SuperCategory = "Custom Indicators",
     ReleaseAutoShow = false,
     DefaultShowTools = true)]

@@ -40,7 +40,7 @@ namespace BRIRETO.Clients.Charts.Custom.Ref
           {
             if (!quiet)
             {
-              MessageDialog.AlertLocalized(OwnerStyle.Modal, "Cannot delete the file: {0}", sourceFile);
+              MessageDialog.AlertLocalized(OwnerStyle.LastFocused, "Cannot delete the file: {0}", sourceFile);
             }
             result = false;
           }

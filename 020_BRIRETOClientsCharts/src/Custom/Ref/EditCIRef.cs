@@ -61,7 +61,7 @@ namespace BRIRETO.Clients.Charts.Custom.Ref
           }
           catch (Exception ex)
           {
-            MessageDialog.AlertLocalized(OwnerStyle.Modal, "Cannot open package: {0}", ex.Message);
+            MessageDialog.AlertLocalized(OwnerStyle.LastFocused, "Cannot open package: {0}", ex.Message);
             return;
           }
           break;

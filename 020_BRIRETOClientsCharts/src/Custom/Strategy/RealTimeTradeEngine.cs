@@ -277,7 +277,7 @@ namespace BRIRETO.Clients.Charts.Custom.Strategy
                     rtOrder.TORLAFENOrder = Orders.SendOrder(rtOrder.Draft.ToApiUnsafe());
                     _sentOrders.Add(rtOrder.TORLAFENOrder.ID, rtOrder);
                     RegisterOrder(rtOrder);
-                    MessageDialog.AlertModelessLocalized(OwnerStyle.Default,
+                    MessageDialog.AlertModelessLocalized(OwnerStyle.None,
                         "Strategy Stop Order was rejected, because of price move. Market order is sent instead: #{0} {1} {2}",
                         order.TicketNumber, order.ToString(), rtOrder.OrderName);
                     return;
@@ -286,7 +286,7 @@ namespace BRIRETO.Clients.Charts.Custom.Strategy
                 WriteLog(rtOrder, "Rejected. Last price: {0}", rtOrder.LastPrice);
                 if (rtOrder.IsStopExit)
                 {
-                    MessageDialog.AlertModelessLocalized(OwnerStyle.Default,
+                    MessageDialog.AlertModelessLocalized(OwnerStyle.None,
                         "Strategy Exit Order was rejected: #{0} {1} {2}",
                         rtOrder.TicketNumber, rtOrder.TORLAFENOrder.ToString(), rtOrder.OrderName);
                 }
@@ -399,7 +399,7 @@ namespace BRIRETO.Clients.Charts.Custom.Strategy
                     {
                         sb.AppendFormat("{0}\n", order.Draft);
                     }
-                    send = MessageDialog.Confirm(OwnerStyle.Default, ref Runner.Config.AskConfirmations, sb.ToString(), Resources.Localize("Confirm Trading Strategy orders"), true);
+                    send = MessageDialog.Confirm(OwnerStyle.None, ref Runner.Config.AskConfirmations, sb.ToString(), Resources.Localize("Confirm Trading Strategy orders"), true);
                 }
             }
             if (!send)

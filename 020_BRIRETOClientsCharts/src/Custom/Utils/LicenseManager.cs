@@ -69,7 +69,7 @@ namespace BRIRETO.Clients.Charts.Custom.Utils
                 {
                     _expiredAndWarned.Add(libraryId, null);
 
-                    MessageDialog.AlertLocalized(OwnerStyle.TopMostCenter,
+                    MessageDialog.AlertLocalized(OwnerStyle.LastFocused,
                         "CI Package '{0}' is expired. Please call Customer Service",
                         libraryId);
                 }

@@ -40,7 +40,7 @@ namespace BRIRETO.Clients.WinForms.Classes.Global
 
         public static bool MarketDataPageLoginFirstAlert()
         {
-            MessageDialog.Alert(OwnerStyle.BringToFront, "Please login first");
+            MessageDialog.Alert(OwnerStyle.LastFocused, "Please login first");
             return false;
         }
 

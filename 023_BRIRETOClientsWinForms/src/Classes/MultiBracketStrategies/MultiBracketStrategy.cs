@@ -160,7 +160,7 @@ namespace BRIRETO.Clients.WinForms.Classes.MultiBracketStrategies {
 
     public void Configure() {
       if (Contract == null) {
-        MessageDialog.AlertLocalized(OwnerStyle.Default, "Please select contract");
+        MessageDialog.AlertLocalized(OwnerStyle.None, "Please select contract");
         return;
       }
       FactorEditorCtrl.Contract = Contract;

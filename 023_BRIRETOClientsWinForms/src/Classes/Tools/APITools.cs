@@ -202,11 +202,11 @@ namespace BRIRETO.Clients.WinForms.Classes.Tools
                     str = "Unable to establish connection to Veltrix servers.";
                     break;
                 default:
-                    MessageDialog.AlertLocalized(OwnerStyle.BringToFront, "Login failed. Please call support. [{0}]", reason);
+                    MessageDialog.AlertLocalized(OwnerStyle.LastFocused, "Login failed. Please call support. [{0}]", reason);
                     return;
             }
 
-            MessageDialog.AlertLocalized(OwnerStyle.BringToFront, str);
+            MessageDialog.AlertLocalized(OwnerStyle.LastFocused, str);
         }
 
         public static string GetContractTicketHeader(IContract value)

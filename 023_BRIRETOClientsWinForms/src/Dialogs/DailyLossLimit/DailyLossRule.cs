@@ -219,7 +219,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs.DailyLossLimit
 		void EmailError()
 		{
 			DailyLossManager.Instance.MailSettings.SendMail = false;
-			MessageDialog.AlertLocalized(OwnerStyle.LocalCenter, "Cannot send emails. Please check Mail Settings");
+			MessageDialog.AlertLocalized(OwnerStyle.LastFocused, "Cannot send emails. Please check Mail Settings");
 		}
 	}
 }

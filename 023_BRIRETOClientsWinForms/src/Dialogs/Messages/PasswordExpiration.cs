@@ -43,7 +43,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs.Messages
                 }
             }
             else
-                MessageDialog.Alert(OwnerStyle.FormPerStartup, msg);
+                MessageDialog.Alert(OwnerStyle.MainForm, msg);
         }
 
         public static void ShowExpiredMessage(CurrentUser currentUser)

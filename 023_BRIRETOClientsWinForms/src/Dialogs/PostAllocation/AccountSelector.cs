@@ -52,7 +52,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs.PostAllocation
 
 			if (!anyAccount && (!(postAllocationPermission == PostAllocationPermission.PostAllocationExternalOnly) || torlafenOnly))
             {
-                MessageDialog.AlertLocalized(OwnerStyle.Application, "Nothing to add");
+                MessageDialog.AlertLocalized(OwnerStyle.MainForm, "Nothing to add");
                 return false;
             }
 

@@ -17,7 +17,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs.Rollbacks
         {
             if (Global.Client.Connection.Aggregate.IsConnected)
             {
-                MessageDialog.Alert(OwnerStyle.TopApplication, "Please disconnect the application first");
+                MessageDialog.Alert(OwnerStyle.MainForm, "Please disconnect the application first");
                 return;
             }
 

@@ -9,7 +9,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs.Rollbacks
         public bool Show()
         {
             return MessageDialog.Confirm(
-                OwnerStyle.TopApplication,
+                OwnerStyle.MainForm,
                 Resources.Localize("{0} will be rolled back. Do you want to proceed?", UIGlobal.Labeling.ShortAppTitle),
                 Resources.Localize(UIGlobal.Labeling.AppTitle),
                 autoHide: true,

@@ -27,7 +27,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs.Update
             }
             var message = Resources.Localize("We are unable to check downloaded file digital signature, are you sure you want to continue?");
             var title = Resources.Localize("Digital signature check failed");
-            var confirmed = MessageDialog.Confirm(OwnerStyle.TopApplication, message, title, true);
+            var confirmed = MessageDialog.Confirm(OwnerStyle.MainForm, message, title, true);
             if (!confirmed)
             {
                 throw new Exception("Digital signature check failed");

@@ -22,7 +22,7 @@ using static LanguageExt.Prelude;
 namespace BRIRETO.Clients.WinForms.News.UI
 {
     [BusinessPanel("Financial News", SuperCategory = "Financial News",
-                   CreateViewMethodName = "CreateNewView", MultipleMode = MultipleMode.ReplaceIfEqual)]
+                   CreateViewMethodName = "CreateNewView", MultipleMode = MultipleMode.Multiple)]
     public partial class FinancialNewsPanel : BasePanel
     {
         [XmlSerializable]

@@ -20,7 +20,7 @@ namespace BRIRETO.Clients.WinForms.Panels.AccountSummary
     using Action = BRIRETO.WinForms.ActionList.Action;
     using Global = Classes.Global.Global;
 
-    [BusinessPanel("Account Summary", SuperCategory = "Account PL Summary", MultipleMode = MultipleMode.Disabled,
+    [BusinessPanel("Account Summary", SuperCategory = "Account PL Summary", MultipleMode = MultipleMode.Single,
         ReleaseAutoShow = true)]
     public partial class AccountSummaryPanel : BasePanel
     {

@@ -64,7 +64,7 @@ namespace BRIRETO.Clients.WinForms.Panels.Dom
 {
     [BusinessPanel("Depth of Market",
         CreateViewMethodName = "CreateNewView",
-        MultipleMode = MultipleMode.ActivateOnClick,
+        MultipleMode = MultipleMode.MultipleNoMenu,
         DefaultShowTools = false,
         ActivateInForm = true)]
     [DomEnabledPanel]

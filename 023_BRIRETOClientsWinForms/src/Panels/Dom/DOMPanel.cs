@@ -331,7 +331,7 @@ namespace BRIRETO.Clients.WinForms.Panels.Dom
         {
             if (!Global.Global.Client.Connection.Aggregate.IsConnected)
             {
-                MessageDialog.AlertLocalized(OwnerStyle.Form, "Please login to TORLAFEN");
+                MessageDialog.AlertLocalized(OwnerStyle.LastFocused, "Please login to TORLAFEN");
                 return null;
             }
 

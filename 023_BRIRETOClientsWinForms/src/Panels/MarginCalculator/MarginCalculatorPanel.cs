@@ -31,7 +31,7 @@ using static LanguageExt.Prelude;
 
 namespace BRIRETO.Clients.WinForms.Panels.MarginCalculator
 {
-    [BusinessPanel("Hypothetical Margin Calculator", MultipleMode = MultipleMode.None, DefaultShowTools = true)]
+    [BusinessPanel("Hypothetical Margin Calculator", MultipleMode = MultipleMode.Single, DefaultShowTools = true)]
     [MarginCalculatorEntitledPanel]
     public class MarginCalculatorPanel : BasePanel
     {

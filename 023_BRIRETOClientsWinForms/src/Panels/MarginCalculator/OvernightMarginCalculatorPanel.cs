@@ -39,7 +39,7 @@ using BRIRETO.Clients.WinForms.Classes.BorderedPanelEx;
 
 namespace BRIRETO.Clients.WinForms.Panels.MarginCalculator
 {
-    [MarginCalculatorEntitledPanel, BusinessPanel("Margin Calculator", MultipleMode = MultipleMode.Disable, DefaultShowTools = true)]
+    [MarginCalculatorEntitledPanel, BusinessPanel("Margin Calculator", MultipleMode = MultipleMode.Single, DefaultShowTools = true)]
     public class OvernightMarginCalculatorPanel : BasePanel, IUpdateMinSize
     {
         #region Constructors and destructor

@@ -37,7 +37,7 @@ using Action = BRIRETO.WinForms.ActionList.Action;
 
 namespace BRIRETO.Clients.WinForms.Panels.OrderTicket
 {
-    [BusinessPanel("Standard Order Entry", Order = 1, SuperCategory = "Order Tickets", MultipleMode = MultipleMode.Forbidden, TabHeader = "Standard")]
+    [BusinessPanel("Standard Order Entry", Order = 1, SuperCategory = "Order Tickets", MultipleMode = MultipleMode.Single, TabHeader = "Standard")]
     public class AbbreviatedOrderPanel : MultiAssetTicket, IShowOrderDraft, IShowOrder
     {
         IOrder _original; // Этот ордер мы модифицируем

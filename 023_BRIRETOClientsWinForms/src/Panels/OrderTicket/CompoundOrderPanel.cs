@@ -28,7 +28,7 @@ using Hub = BRIRETO.Clients.WinForms.Classes.Hub;
 
 namespace BRIRETO.Clients.WinForms.Panels.OrderTicket
 {
-    [BusinessPanel("Strategy Order Entry", MultipleMode = MultipleMode.ByOrder, SuperCategory = "Order Tickets", Order = 30, TabHeader = "Strategy")]
+    [BusinessPanel("Strategy Order Entry", MultipleMode = MultipleMode.Single, SuperCategory = "Order Tickets", Order = 30, TabHeader = "Strategy")]
     [Classes.PanelAccessibility.NonForexPanel]
     public partial class CompoundOrderPanel : MultiAssetTicket, IShowOrderDraft
     {

@@ -25,7 +25,7 @@ using Action = BRIRETO.WinForms.ActionList.Action;
 
 namespace BRIRETO.Clients.WinForms.Panels.OrderTicket
 {
-    [BusinessPanel("OSO Order Entry", MultipleMode = MultipleMode.OnePerContainer, TabHeader = "OSO", SuperCategory = "Order Tickets", Order = 20)]
+    [BusinessPanel("OSO Order Entry", MultipleMode = MultipleMode.Single, TabHeader = "OSO", SuperCategory = "Order Tickets", Order = 20)]
     [OSOEnabledPanel]
     public class OSOOrderPanel : MultiAssetTicket
     {

@@ -30,7 +30,7 @@ using Action = BRIRETO.WinForms.ActionList.Action;
 
 namespace BRIRETO.Clients.WinForms.Panels.Positions
 {
-    [BusinessPanel("Positions", SuperCategory = "Positions", MultipleMode = MultipleMode.None, ReleaseAutoShow = true)]
+    [BusinessPanel("Positions", SuperCategory = "Positions", MultipleMode = MultipleMode.Single, ReleaseAutoShow = true)]
     public class PositionsPanel : QuickViewPanel<MixedPositionListView>, IDropDragDdeLinkView
     {
         // ReSharper disable FieldCanBeMadeReadOnly.Local

@@ -22,6 +22,9 @@ namespace BRIRETO.WinForms.Dialogs.Messages
             Alert(GetOwnerForStyle(owner), alerttext, null, null, null, null, false, false);
         }
 
+        public static void Alert(Form owner, string alerttext, string formheader)
+            => Alert(owner, alerttext, formheader, null, null, null, false, false);
+
         public static void AlertExceptionMessage(Form owner, Exception ex, bool modeless = false)
         {
             Alert(owner, ex.Message, null, null, null, null, false, modeless);
@@ -155,6 +158,9 @@ namespace BRIRETO.WinForms.Dialogs.Messages
 
         public static bool Confirm(Form owner, string conftext, string formheader, bool buttonsYesno)
             => Confirm(owner, conftext, formheader, buttonsYesno, false);
+
+        public static bool Confirm(Form owner, string conftext, string formheader)
+            => Confirm(owner, conftext, formheader, true, false);
 
         public static bool Confirm(OwnerStyle owner, string conftext, string formheader, bool buttonsYesno, bool showInTaskbar)
             => Confirm(GetOwnerForStyle(owner), conftext, formheader, buttonsYesno, showInTaskbar);

@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using System.Drawing;
-using BRIRETO.WinForms.Collection;
 using System.Xml;
 using System.Globalization;
 

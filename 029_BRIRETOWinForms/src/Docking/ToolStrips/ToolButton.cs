@@ -20,7 +20,7 @@ namespace BRIRETO.WinForms.Docking.ToolStrips
 
         internal static ActionList.ActionList FindActionList(ToolStripItem item)
         {
-            ToolStrip strip = item.Owner;
+            System.Windows.Forms.ToolStrip strip = item.Owner;
             if (item.OwnerItem != null)
             {
                 strip = ToolMenuItem.RootOwner(item.OwnerItem);

@@ -1,5 +1,4 @@
 using System.Windows.Forms;
-using BRIRETO.WinForms.TechnicalAnalysis;
 using BRIRETO.WinForms.ActionList;
 
 namespace BRIRETO.WinForms.Docking.ToolStrips

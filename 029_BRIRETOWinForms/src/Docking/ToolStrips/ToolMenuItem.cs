@@ -1,7 +1,6 @@
 using System.Windows.Forms;
 using System.Xml;
 using BRIRETO.WinForms.Classes;
-using BRIRETO.WinForms.TechnicalAnalysis;
 using BRIRETO.WinForms.ActionList;
 
 namespace BRIRETO.WinForms.Docking.ToolStrips
@@ -14,7 +13,7 @@ namespace BRIRETO.WinForms.Docking.ToolStrips
             this.Text = Text;
         }
 
-        internal static ToolStrip RootOwner(ToolStripItem _OwnerItem)
+        internal static System.Windows.Forms.ToolStrip RootOwner(ToolStripItem _OwnerItem)
         {
             if (_OwnerItem.OwnerItem == null)
             {
@@ -36,7 +35,7 @@ namespace BRIRETO.WinForms.Docking.ToolStrips
         {
             get
             {
-                ToolStrip strip = Owner;
+                System.Windows.Forms.ToolStrip strip = Owner;
                 if (OwnerItem != null)
                 {
                     strip = RootOwner(OwnerItem);

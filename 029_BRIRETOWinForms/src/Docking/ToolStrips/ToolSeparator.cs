@@ -8,7 +8,7 @@ namespace BRIRETO.WinForms.Docking.ToolStrips
         {
             get
             {
-                ToolStrip strip = Owner;
+                System.Windows.Forms.ToolStrip strip = Owner;
                 if (OwnerItem != null)
                 {
                     strip = ToolMenuItem.RootOwner(OwnerItem);

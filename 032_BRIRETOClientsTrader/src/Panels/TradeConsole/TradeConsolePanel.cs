@@ -35,7 +35,7 @@ using LanguageExt;
 
 namespace BRIRETO.Clients.Trader.Panels.TradeConsole
 {
-    [BusinessPanel("Trade Console", MultipleMode = MultipleMode.Disable)]
+    [BusinessPanel("Trade Console", MultipleMode = MultipleMode.Single)]
     public partial class TradeConsolePanel : QuickViewPanel<TradeConsoleExtListView>
     {
         #region Fields

@@ -302,7 +302,7 @@ namespace BRIRETO.Clients.Charts.Custom.Dialogs.Rapid
                 catch
                 {
                     // Any read or parse failure is reported and p stays null, so no dialog opens.
-                    MessageDialog.AlertLocalized(OwnerStyle.Active, "Cannot open file: {0}", cIRef.FilePath);
+                    MessageDialog.AlertLocalized(OwnerStyle.LastFocused, "Cannot open file: {0}", cIRef.FilePath);
                 }
             }
             else

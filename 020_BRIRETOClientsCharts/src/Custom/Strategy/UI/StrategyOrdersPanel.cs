@@ -52,7 +52,7 @@ using BRIRETO.Clients.WinForms.Panels.Positions;
 
 namespace BRIRETO.Clients.Charts.Custom.Strategy.UI
 {
-    [BusinessPanel( "Strategy Orders", SuperCategory = "Custom Indicators", DefaultShowTools = false, MultipleMode = MultipleMode.Spawning, ReleaseAutoShow = false )]
+    [BusinessPanel( "Strategy Orders", SuperCategory = "Custom Indicators", DefaultShowTools = false, MultipleMode = MultipleMode.MultipleNoMenu, ReleaseAutoShow = false )]
     public partial class StrategyOrdersPanel : FilteredListPanel<StrategyOrder, StrategyOrderExtList, AllStrategyOrderExtListView>
     {
         [XmlSerializable]

@@ -38,7 +38,7 @@ using static BRIRETO.Core.Diagnostics.Log.StaticLog;
 
 namespace BRIRETO.Clients.Charts.Custom.Strategy.UI
 {
-    [BusinessPanel("Strategy Positions", SuperCategory = "Custom Indicators", DefaultShowTools = false, MultipleMode = MultipleMode.Spawning )]
+    [BusinessPanel("Strategy Positions", SuperCategory = "Custom Indicators", DefaultShowTools = false, MultipleMode = MultipleMode.MultipleNoMenu )]
     public class StrategyPositionsPanel : QuickViewPanel<StrategyPositionExtListView>
     {
         private System.ComponentModel.IContainer components;

@@ -45,7 +45,7 @@ using static LanguageExt.Prelude;
 
 namespace BRIRETO.Clients.WinForms.Panels.OrderTicket.CustomCompounds
 {
-	[BusinessPanel("User-Defined Strategy Order Entry", MultipleMode = MultipleMode.Static, TabHeader = "Strategy", SuperCategory = "Order Tickets", Order = 30)]
+	[BusinessPanel("User-Defined Strategy Order Entry", MultipleMode = MultipleMode.Single, TabHeader = "Strategy", SuperCategory = "Order Tickets", Order = 30)]
 	[CustomCompoundOrderPanel]
 	public class CustomCompoundOrderPanel : MultiAssetTicket, IShowOrderDraft, IShowOrder
 	{
