@@ -1,10 +1,8 @@
 using BRIRETO.ProtoSharp.Tags;
-using BRIRETO.Common;
 using System.Collections.Generic;
 
 namespace BRIRETO.Api.Msgs.Price.Sent.Subscriptions
 {
-    [TopMsgTypeTag(PriceMsgIDs.HeatmapRequestMsg)]
     public class HeatmapRequestMsg : IPriceRequestMsg
     {
         [Tag(1)]

@@ -1,11 +1,9 @@
-using BRIRETO.Api.Msgs.Base;
 using BRIRETO.Api.Values.Accounts;
 using BRIRETO.ProtoSharp.Tags;
 using System;
 
 namespace BRIRETO.Api.Msgs.Order.Received.Accounts
 {
-    [TopMsgTypeTag(7)]
     public class BalanceMsg : IOrderResponseMsg
     {
         [Tag(1)]
