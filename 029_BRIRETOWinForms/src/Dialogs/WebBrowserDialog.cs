@@ -20,7 +20,7 @@ namespace BRIRETO.WinForms.Dialogs
         public static void ViewLink(string link, string title, bool modal)
         {
             var dialog = new WebBrowserDialog { Text = title };
-            dialog._browser.Navigate(link);
+            dialog._browser.SafeNavigate(link);
             if (modal)
             {
                 using (dialog)

@@ -6,6 +6,7 @@ using System.Drawing;
 using BRIRETO.WinForms.Classes;
 using BRIRETO.WinForms.Dialogs.Messages;
 using BRIRETO.WinForms.ExtList.Views;
+using BRIRETO.WinForms.ExtListView;
 
 namespace BRIRETO.WinForms.Docking
 {
