@@ -18,6 +18,8 @@ namespace BRIRETO
 
         public static bool EqualFloat(float a, float b) => EqualFloat(a, b, Eps);
 
+        public static bool EqualDouble(this float a, float b) => EqualFloat(a, b, Eps);
+
         public static bool EqualFloat(float a, float b, double precision) => (float.IsNaN(a) && float.IsNaN(b)) || (Math.Abs(a - b) < precision);
 
         public static bool IsZero(this double value) => Math.Abs(value) < double.Epsilon;
