@@ -10,7 +10,7 @@ namespace BRIRETO
     {
         [ThreadStatic] private static int _stackDeep = 0;
 
-        public static string Fields<T>(T value, bool includeSensitiveFields = false)
+        public static string Fields<T>(this T value, bool includeSensitiveFields = false)
         {
             if (value == null) return "";
             if (typeof(T).IsInterface)

@@ -24,6 +24,10 @@ namespace BRIRETO
         public static Option<R> ConsumeLeft<L, R>(this Either<L, R> either, Action<L> consumer) =>
             either.Match(Right: Prelude.Some, Left: l => { consumer(l); return Option<R>.None; });
 
+        /// <summary>The left value as Some; a right value goes to consumer and gives None.</summary>
+        public static Option<L> ConsumeRight<L, R>(this Either<L, R> either, Action<R> consumer) =>
+            either.Match(Right: r => { consumer(r); return Option<L>.None; }, Left: Prelude.Some);
+
         /// <summary>The first item, or null when there is none.</summary>
         public static object FirstOrNull(this IEnumerable items)
         {

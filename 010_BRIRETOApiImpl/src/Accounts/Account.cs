@@ -103,7 +103,7 @@ namespace BRIRETO.Api.Impl.Accounts
 		public MarginAccountType MarginAccountType { get; private set; }
 		public bool MarginCallExempt { get; private set; }
 		public int MarginDisplayPercentage { get; private set; }
-		public double MarginScale => (NullifyZero(MarginDisplayPercentage) ?? 100) / 100d;
+		public double MarginScale => (MarginDisplayPercentage.NullifyZero() ?? 100) / 100d;
 
 		public ICurrency BaseCurrency { get; }
 

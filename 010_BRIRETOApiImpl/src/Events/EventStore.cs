@@ -17,7 +17,6 @@ using BRIRETO.Api.Impl.Utils;
 using BRIRETO.Api.Internal.Monitoring.Rules;
 using BRIRETO.Api.Internal.Monitoring.Signals;
 using BRIRETO.Api.Internal.Risk;
-using BRIRETO.Api.InternalApi.Impl;
 using BRIRETO.Api.Logging;
 using BRIRETO.Api.Margin;
 using BRIRETO.Api.Margin.Calculation;

@@ -992,6 +992,7 @@ namespace BRIRETO.Api.Impl.Strategies.State
     using System.Collections.Generic;
     using BRIRETO.Api.Msgs.Order.Received.Strategies;
     using BRIRETO.Api.Strategies;
+    using Strategy = BRIRETO.Api.Impl.Strategies.Strategy;
     using LanguageExt;
 
     internal interface IPendingStrategyLinks

@@ -53,7 +53,7 @@ namespace BRIRETO.Api.Impl.Margins
       });
     }
 
-    private void RaisePositionSummaryChanged(Account account, Currencies.ICurrency currency)
+    private void RaisePositionSummaryChanged(Account account, Api.Currencies.ICurrency currency)
     {
       _raisePositionSummaryChangedEvent.Raise(account.ToClient(), currency);
     }

@@ -56,7 +56,7 @@ namespace BRIRETO.Api.Impl.Margins
       _raiseDetailedPositionChangedEvent.Raise(account.ToClient(), position.Map<IPosition>(p => p.ToClient()).ValueUnsafe());
     }
 
-    private void RaisePositionSummaryChanged(Accounts.Account account, Currencies.ICurrency currency)
+    private void RaisePositionSummaryChanged(Accounts.Account account, Api.Currencies.ICurrency currency)
     {
       _raisePositionSummaryChangedEvent.Raise(account.ToClient(), currency);
     }

@@ -21,8 +21,8 @@ namespace BRIRETO.Api.Impl.Margins
         private readonly IAccounts _accounts;
         private readonly IContracts _contracts;
         private readonly IIsAdmin _isAdmin;
-        private int MaxPositions => _isAdmin.Get(ServerType.Staging) ? 1000 : 256;
-        private int MaxOrders => _isAdmin.Get(ServerType.Staging) ? 1000 : 128;
+        private int MaxPositions => _isAdmin.Get(ServerType.Order) ? 1000 : 256;
+        private int MaxOrders => _isAdmin.Get(ServerType.Order) ? 1000 : 128;
 
         public ValidateMarginCalculatorRequest(IAccounts accounts, IContracts contracts, IIsAdmin isAdmin)
         {
@@ -101,10 +101,10 @@ namespace BRIRETO.Api.Impl.Margins
                     foreach (var leg in contract.Legs)
                     {
                         contractCheck.TryGetValue(leg.Contract, out var contractValue);
-                        contractCheck[leg.Contract] = contractValue + (order.Qty * (order.Side.IsBuySide() ? 1 : -1) * leg.Weight);
+                        contractCheck[leg.Contract] = contractValue + (long) (order.Qty * (order.Side.IsBuySide() ? 1 : -1) * leg.Weight);
                         var baseContract = leg.Contract.ParentContract.Map(c => c.BaseContract).IfNone(() => leg.Contract.BaseContract);
                         baseContractCheck.TryGetValue(baseContract, out var baseValue);
-                        baseContractCheck[baseContract] = baseValue + (order.Qty * (order.Side.IsBuySide() ? 1 : -1) * leg.Weight);
+                        baseContractCheck[baseContract] = baseValue + (long) (order.Qty * (order.Side.IsBuySide() ? 1 : -1) * leg.Weight);
                     }
 
                 }

@@ -117,10 +117,11 @@ namespace BRIRETO.Api.Impl.Options
 		{
 			_optionsToCalculate.Remove(subscription.Contract.ID);
 
-			_parentSubscriptions.Extract(subscription.ID).IfSome(parentSub =>
+			if (_parentSubscriptions.TryGetValue(subscription.ID, out var parentSub))
 			{
+				_parentSubscriptions.Remove(subscription.ID);
 				parentSub.Unsubscribe();
-			});
+			}
 		}
 
 		void Calculate(Contract contract)
@@ -153,7 +154,7 @@ namespace BRIRETO.Api.Impl.Options
 						{
 							ExpirationUtc = contract.ExpirationTime,
 							IsPut = contract.IsPut,
-							Strike = (double) (Math.Round((decimal) contract.Strike / maybeUnderlyingContract.ValueUnsafe().TickSize) *
+							Strike = (double) (System.Math.Round((decimal) contract.Strike / (decimal) maybeUnderlyingContract.ValueUnsafe().TickSize) * (decimal)
 											   maybeUnderlyingContract.ValueUnsafe().TickSize),
 							UnderlyingPrice = underlyingPrice.MidPrice
 						};
@@ -162,7 +163,7 @@ namespace BRIRETO.Api.Impl.Options
 					}));
 		}
 
-		bool CanExecute() => _optionVolatilitySourceStore.Get() == OptionVolatilitySource.UseClientVolatility;
+		bool CanExecute() => _optionVolatilitySourceStore.Get() == OptionVolatilitySource.Client;
 
 		bool IsReadyToCalculate(ContractID contractId)
 		{

@@ -129,7 +129,7 @@ namespace BRIRETO.Api.Impl.Options
                         {
                             ExpirationUtc = contract.ExpirationTime,
                             IsPut = contract.IsPut,
-                            Strike = (double) Math.Round(
+                            Strike = (double) System.Math.Round(
                                     (decimal) contract.Strike / (decimal) parentContract.TickSize
                                 ) * parentContract.TickSize,
                             UnderlyingPrice = currentPrice.MidPrice,

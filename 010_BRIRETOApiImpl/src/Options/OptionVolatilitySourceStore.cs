@@ -1,5 +1,5 @@
 /*
- * Holds the selected option volatility source in memory, starting at MarketVolatility until Set
+ * Holds the selected option volatility source in memory, starting at Server until Set
  * replaces it.
  */
 namespace BRIRETO.Api.Impl.Options
@@ -11,7 +11,7 @@ namespace BRIRETO.Api.Impl.Options
 
         public OptionVolatilitySourceStore()
         {
-            _source = BRIRETO.Api.Options.OptionVolatilitySource.MarketVolatility;
+            _source = BRIRETO.Api.Options.OptionVolatilitySource.Server;
             _clientDelay = 500;
         }
 

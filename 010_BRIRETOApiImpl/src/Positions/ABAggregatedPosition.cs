@@ -1,21 +1,16 @@
-using BRIRETO.Api.Contracts.Utils;
 using static LanguageExt.Prelude;
-using BRIRETO.Api.Impl.Util;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using LanguageExt;
 using BRIRETO.Api.Utils;
 using BRIRETO.Domain.Common.Structures;
-using BRIRETO.Api.Accounts.Structures;
 using BRIRETO.Api.Accounts;
 using BRIRETO.Api.Impl.Contracts;
 using BRIRETO.Api.Impl.Contracts.Prices;
 using BRIRETO.Api.Impl.Utils;
 using BRIRETO.Api.Impl.Accounts;
 using BRIRETO.Api.Orders.Fills;
-using BRIRETO.Api.Orders.Utils;
-using BRIRETO.Api.Positions.Values;
 using BRIRETO.Api.Impl.Allocation;
 using BRIRETO.Api.Impl.Events;
 using BRIRETO.Api.Positions;
@@ -53,7 +48,7 @@ namespace BRIRETO.Api.Impl.Positions
         private readonly LazyValue<VolPrice> _short;
         private AllocationBlock AllocationBlock { get; }
         private IEnumerable<Position> Positions
-            => AllocationBlock.Items.Bind(abi => abi.Account.AvgPositions.FindOrNone(Contract));
+            => AllocationBlock.Items.Bind(abi => abi.Account.AvgPositions.Lookup(Contract));
         public bool IsDetailed => false;
         public Account Account => null;
         public Contract Contract { get; }

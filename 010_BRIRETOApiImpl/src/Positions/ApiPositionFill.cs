@@ -1,6 +1,7 @@
 using BRIRETO.Api.Impl.Orders.Fills;
 using BRIRETO.Api.Impl.Utils;
 using BRIRETO.Api.Orders.Fills;
+using BRIRETO.Api.Positions;
 using LanguageExt.UnsafeValueAccess;
 
 using static LanguageExt.Prelude;

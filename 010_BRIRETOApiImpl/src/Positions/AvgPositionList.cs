@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using BRIRETO.Domain.Options.Greeks;
-using BRIRETO.Api.Impl.Models;
 using BRIRETO.Api.Impl.Contracts;
 using BRIRETO.Api.Impl.Accounts;
 using BRIRETO.Api.Options;

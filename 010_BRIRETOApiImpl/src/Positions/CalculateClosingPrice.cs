@@ -23,8 +23,8 @@ namespace BRIRETO.Api.Impl.Positions
 
 		private static double? GetAvailablePrice(OptionsPLCalculationMode plMode, Contracts.Prices.Price price, Subscriptions.Greeks.Greeks greeks, Boolean isInsideSession, Boolean isLowestPrice)
 		{
-			if (plMode == OptionsPLCalculationMode.TheoreticalPriceForInsideSessionOnly && !isInsideSession ||
-				plMode == OptionsPLCalculationMode.TheoreticalPriceAlways)
+			if (plMode == OptionsPLCalculationMode.Auto && !isInsideSession ||
+				plMode == OptionsPLCalculationMode.TheoreticalPrice)
 			{
 				return (greeks?.TheoreticalPrice).NullifyZero() ?? GetAvailablePrice(price, isInsideSession, isLowestPrice);
 			}

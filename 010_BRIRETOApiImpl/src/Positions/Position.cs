@@ -51,7 +51,7 @@ namespace BRIRETO.Api.Impl.Positions
 		}
 
 		private double ClosingPrice =>
-			CalculateClosingPrice.Calculate(this, Contract.IsOption ? _getPlMode() : OptionsPLCalculationMode.MidPrice);
+			CalculateClosingPrice.Calculate(this, Contract.IsOption ? _getPlMode() : OptionsPLCalculationMode.Default);
 
 		public double MarketValue => CurrencyMarketValue * CurrencyRate;
 

@@ -6,6 +6,7 @@ using BRIRETO.Api.Impl.Accounts;
 using BRIRETO.Api.Impl.Allocation;
 using BRIRETO.Api.Impl.Contracts;
 using BRIRETO.Api.Impl.Events;
+using BRIRETO.Api.Impl.Orders;
 using BRIRETO.Api.Impl.Logging;
 using BRIRETO.Api.Impl.PostAllocation.Blocks;
 using BRIRETO.Api.Impl.Utils;

@@ -245,7 +245,7 @@ namespace BRIRETO.Api.Impl.PostAllocation
 
         private static bool IsPriceMatched2(IPostAllocationBlock block, Order order, Contract contract)
         {
-            var fills = BRIRETO.Domain.Common.Tools.GroupBy(AggregateLegFills(order, contract)
+            var fills = BRIRETO.Domain.Common.Tools.GroupBy<double, Fill>(AggregateLegFills(order, contract)
                     .First().Fills
                     .ToList(), fill => fill.Price)
                 .Select(pair => new Pair<double, int>(pair.Left, pair.Right.Sum(fill => fill.Quantity)));

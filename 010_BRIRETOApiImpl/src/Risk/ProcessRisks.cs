@@ -221,7 +221,7 @@ namespace BRIRETO.Api.Impl.Risk
 
         private IDictionary<int, List<RiskLimitMsg>> GetRelated(IReadOnlyList<RiskLimitMsg> changedRiskList, Func<RiskLimitMsg, Option<int>> getRiskId, Func<IRiskLimitData, Option<int>> getApiRiskId)
         {
-            var risks = new Dictionaries.CreatingDictionary<int, List<RiskLimitMsg>>(c => new List<RiskLimitMsg>());
+            var risks = new BRIRETO.Collections.Dictionaries.CreatingDictionary<int, List<RiskLimitMsg>>(c => new List<RiskLimitMsg>());
             foreach (var risk in changedRiskList)
             {
                 var optionKey = getRiskId(risk);

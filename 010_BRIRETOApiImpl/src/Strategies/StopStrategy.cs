@@ -3,7 +3,6 @@ using BRIRETO.Api.Impl.Strategies.State;
 using BRIRETO.Api.Msgs.Order.Sent.Strategies;
 using BRIRETO.Api.Strategies;
 using BRIRETO.Api.Values.Strategies;
-using BRIRETO.Domain.Common.Strategies;
 
 namespace BRIRETO.Api.Impl.Strategies
 {

@@ -6,7 +6,6 @@ using BRIRETO.Api.Subscriptions.Doms;
 using BRIRETO.Api.Subscriptions.Greeks;
 using BRIRETO.Api.Subscriptions.Histograms;
 using BRIRETO.Api.Subscriptions.Ticks;
-using BRIRETO.Api.Subscriptions.Values;
 using BRIRETO.Api.Subscriptions.Price;
 using BRIRETO.Api.Utils;
 using BRIRETO.Api.Values;

@@ -6,7 +6,6 @@ using BRIRETO.Api.Subscriptions.Bars;
 using BRIRETO.Api.Subscriptions.Doms;
 using BRIRETO.Api.Subscriptions.Histograms;
 using BRIRETO.Api.Subscriptions.Price;
-using BRIRETO.Api.Subscriptions.Protobuf;
 using BRIRETO.Api.Subscriptions.Ticks;
 using BRIRETO.Api.Values.Subscriptions;
 
@@ -33,7 +32,7 @@ namespace BRIRETO.Api.Impl.Subscriptions
 
 		public Subscription CreateTick(Contract contract, Duration duration)
 		{
-			return new Subscription(NextID(), contract, duration, new BarDescription(SubscriptionType.Tick), _unsubscribe.UnsubscribeTick);
+			return new Subscription(NextID(), contract, duration, new BarDescription(SubscriptionType.Tick, 0), _unsubscribe.UnsubscribeTick);
 		}
 
 		public Subscription CreatePrice(Contract contract)
@@ -75,8 +74,8 @@ namespace BRIRETO.Api.Impl.Subscriptions
 
 		private Subscription Create(global::BRIRETO.Api.Subscriptions.SubscriptionID id, Contract contract, SubscriptionType type, Action<Subscription> unsubscribe)
 		{
-			return new Subscription(id, contract, new Duration(DateTime.MaxValue, null, 0, Continuity.Live),
-				new BarDescription(type), unsubscribe: unsubscribe);
+			return new Subscription(id, contract, new Duration(DateTime.MaxValue, null, 0, Continuity.Continuous),
+				new BarDescription(type, 0), unsubscribe: unsubscribe);
 		}
 
 		public Subscription CreateImpliedVolatility(Contract contract) =>

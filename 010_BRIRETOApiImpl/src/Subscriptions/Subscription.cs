@@ -20,7 +20,7 @@ namespace BRIRETO.Api.Impl.Subscriptions
 		public int IntInterval => BarDescription.Interval;
 		public Option<DateTime> Start => Prelude.Optional(Duration.Start);
 		public SubscriptionType Type => BarDescription.Type;
-		public bool Updatable => Duration.Continuity == Continuity.Live;
+		public bool Updatable => Duration.Continuity == Continuity.Continuous;
 
 		internal DateTime LastUpdate = DateTime.MinValue;
 		public Duration Duration { get; }

@@ -1,5 +1,6 @@
 using BRIRETO.Api.Impl.Contracts.Continuous;
 using BRIRETO.Api.Msgs.Price.Sent.Subscriptions;
+using BRIRETO.Api.Subscriptions;
 using BRIRETO.Api.Values.Subscriptions;
 using LanguageExt;
 using System;
@@ -56,6 +57,6 @@ namespace BRIRETO.Api.Impl.Subscriptions
             return subs.LastUpdate != DateTime.MinValue ? subs.LastUpdate : subs.Start.Match(start => start, () => subs.End.Match(end => end, () => DateTime.MinValue));
         }
 
-        private static bool IsOpenEnd(this Subscription subs) => subs.Duration.Continuity == Continuity.Live;
+        private static bool IsOpenEnd(this Subscription subs) => subs.Duration.Continuity == Continuity.Continuous;
     }
 }

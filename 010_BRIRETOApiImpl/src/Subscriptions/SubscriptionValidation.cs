@@ -1,11 +1,10 @@
-using BRIRETO.Api.Impl.Utils;
-using BRIRETO.Api.Msgs.Price.Sent.Subscriptions;
+using System.Linq;
 
 namespace BRIRETO.Api.Impl.Subscriptions
 {
     internal static class SubscriptionValidation
     {
-        public static bool IsValid(this Subscription subscription) => subscription.Contract != null && SubscribeMsgFuncs.IsValid(SubscriptionMsgFuncs.ToMessage(subscription));
+        public static bool IsValid(this Subscription subscription) => subscription.Contract != null && !ValidateSubscription.Validate(subscription).Any();
 
         public static void Validate(BRIRETO.Api.Subscriptions.Bars.BarDescription description)
         {

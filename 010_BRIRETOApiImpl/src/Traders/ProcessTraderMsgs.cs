@@ -12,7 +12,6 @@ using BRIRETO.Api.Impl.Logging;
 using BRIRETO.Api.Impl.Orders;
 using BRIRETO.Api.Impl.Positions;
 using BRIRETO.Api.Impl.Traders.Categories;
-using BRIRETO.Api.Misc;
 using BRIRETO.Api.Msgs.Accounts;
 using BRIRETO.Api.Msgs.Order.Received.Users;
 using BRIRETO.Api.Msgs.Traders;

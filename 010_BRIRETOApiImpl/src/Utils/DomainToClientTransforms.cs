@@ -21,7 +21,7 @@ using BRIRETO.Api.Impl.Orders;
 using BRIRETO.Api.Impl.Orders.Commands;
 using BRIRETO.Api.Impl.Orders.Fills;
 using BRIRETO.Api.Impl.Orders.Versions;
-using BRIRETO.Api.Impl.Margins.PortfolioMargin;
+using static BRIRETO.Api.Impl.Margins.PortfolioMargin;
 using BRIRETO.Api.Impl.Positions;
 using BRIRETO.Api.Impl.Strategies;
 using BRIRETO.Api.Impl.Subscriptions;

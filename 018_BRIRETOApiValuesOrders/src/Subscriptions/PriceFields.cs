@@ -26,8 +26,8 @@ namespace BRIRETO.Api.Values.Subscriptions
         Change = 1 << 17,
         ChangePercent = 1 << 18,
         OldPrice = 1 << 19,
-        MidPrice = 1 << 20,
-        OptionTheoPrice = 1 << 21,
+        MidPrice = BidPrice | AskPrice,
+        OptionTheoPrice = MidPrice,
         PriceUpdate = LastPrice | LastDateTime
     }
 }

@@ -5,7 +5,6 @@ using BRIRETO.Api.Values.Strategies;
 namespace BRIRETO.Api.Impl.Strategies.Params
 {
     using BRIRETO.Api.Msgs.Strategies;
-    using BRIRETO.Common.Extensions;
 
     internal class StrategyParam : IStrategyParam
     {

@@ -5,7 +5,6 @@ namespace BRIRETO.Api.Impl.Strategies.Params
     using System.Collections.Generic;
     using System.Linq;
     using BRIRETO.Api.Strategies.Params;
-    using BRIRETO.Common.Extensions;
     using LanguageExt; // Option<T>
     using LanguageExt.UnsafeValueAccess; // ValueUnsafe()
 

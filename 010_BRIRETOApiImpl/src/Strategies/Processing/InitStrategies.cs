@@ -12,9 +12,9 @@ namespace BRIRETO.Api.Impl.Strategies.Processing
     using BRIRETO.Api.Msgs.Strategies;
     using BRIRETO.Api.Orders;
     using BRIRETO.Api.Strategies;
+    using Strategy = BRIRETO.Api.Impl.Strategies.Strategy;
     using BRIRETO.Api.Strategies.Params;
     using BRIRETO.Api.Values.Strategies;
-    using BRIRETO.Common.Extensions;
     using static LanguageExt.Prelude;
 
     internal class InitStrategies : IInitStrategies
@@ -84,7 +84,7 @@ namespace BRIRETO.Api.Impl.Strategies.Processing
                 paramTemplateMsg.DataType,
                 paramTemplateMsg.Description,
                 paramTemplateMsg.Category,
-                StrategyParamMsg.UnformatValue(paramTemplateMsg.DataType, paramTemplateMsg.DefaultValue),
+                StrategyParamMsg.UnformatValue(paramTemplateMsg.DataType, paramTemplateMsg.DefaultValue, null),
                 paramTemplateMsg.IsOptional,
                 paramTemplateMsg.DomainValues,
                 new StrategyParamTemplates(

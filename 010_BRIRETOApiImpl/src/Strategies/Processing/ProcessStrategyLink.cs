@@ -9,7 +9,7 @@ namespace BRIRETO.Api.Impl.Strategies.Processing
     using BRIRETO.Api.Msgs.Order.Received.Strategies;
     using BRIRETO.Api.Orders;
     using BRIRETO.Api.Strategies;
-    using BRIRETO.Common.Diagnostics;
+    using Strategy = BRIRETO.Api.Impl.Strategies.Strategy;
     using LanguageExt;
 
     internal class ProcessStrategyLink : IProcessStrategyLink

@@ -13,9 +13,8 @@ namespace BRIRETO.Api.Impl.Strategies.Processing
     using BRIRETO.Api.Msgs.Strategies;
     using BRIRETO.Api.Orders;
     using BRIRETO.Api.Strategies;
+    using Strategy = BRIRETO.Api.Impl.Strategies.Strategy;
     using BRIRETO.Api.Values.Strategies;
-    using BRIRETO.Common.Diagnostics;
-    using BRIRETO.Common.Extensions;
     using LanguageExt;
     using static LanguageExt.Prelude;
 
@@ -136,7 +135,7 @@ namespace BRIRETO.Api.Impl.Strategies.Processing
             return new StrategyParam(
                 paramMsg.Type,
                 paramMsg.Name,
-                StrategyParamMsg.UnformatValue(paramMsg.Type, paramMsg.Value),
+                StrategyParamMsg.UnformatValue(paramMsg.Type, paramMsg.Value, null),
                 new StrategyParams(paramMsg.Children.NotNull().Select(Create)));
         }
 

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using BRIRETO.Api.Msgs.Order.Received.Strategies;
 using BRIRETO.Api.Strategies;
 using BRIRETO.Collections.Dictionaries;
-using BRIRETO.Domain.Common.Strategies;
 using static LanguageExt.Prelude;
 
 namespace BRIRETO.Api.Impl.Strategies.State

@@ -17,7 +17,7 @@ namespace BRIRETO.Api.Impl.Strategies.Transforms
 
         private IStrategyParam Transform(StrategyParamMsg data)
         {
-            return new StrategyParam(data.Type, data.Name, data.UnformatValue(), new StrategyParams(data.Children.NotNull().Select(Transform)));
+            return new StrategyParam(data.Type, data.Name, data.UnformatValue(null), new StrategyParams(data.Children.NotNull().Select(Transform)));
         }
     }
 }

@@ -7,6 +7,7 @@ using Api.Subscriptions.Bars;
 using Api.Values.Subscriptions;
 using Events;
 using Logging;
+using Utils;
 using SubscriptionID = Api.Subscriptions.SubscriptionID;
 
 internal class ProcessBars : IProcessBars {

@@ -27,8 +27,8 @@ namespace BRIRETO.Api.Impl.Subscriptions.Continuous
             Action<Subscription> unsubscribe)
             : base(
                 id, contract,
-                new Duration(DateTime.MaxValue, null, 0, Continuity.SubscribeFromNow),
-                new BarDescription(subscriptionType),
+                new Duration(DateTime.MaxValue, null, 0, Continuity.Continuous),
+                new BarDescription(subscriptionType, 0),
                 unsubscribe)
         {
             xs = contractSubscriptions;

@@ -10,6 +10,7 @@ using Domain.Common.Contracts;
 using Domain.Common.Slicing;
 using LanguageExt.UnsafeValueAccess;
 using Api.Subscriptions;
+using ContractMonth = BRIRETO.Api.Contracts.ContractMonth;
 
 internal static class SlicerFactories {
   public static Slicer ToSlicer(this BaseContract baseContract) =>

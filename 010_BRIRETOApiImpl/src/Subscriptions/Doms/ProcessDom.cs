@@ -1,3 +1,4 @@
+using BRIRETO.Api.Impl.Contracts;
 using BRIRETO.Api.Impl.Events;
 using BRIRETO.Api.Impl.Logging;
 using BRIRETO.Api.Impl.Utils;

@@ -18,12 +18,12 @@ namespace BRIRETO.Api.Impl.Subscriptions.Ticks
 
         public Duration Create(DateTime end, int amount)
         {
-            return new Duration(null, end, amount, Continuity.Historical);
+            return new Duration(null, end, amount, Continuity.OneTime);
         }
 
         public Duration Create(DateTime start, DateTime end)
         {
-            return new Duration(start, end, null, Continuity.Historical);
+            return new Duration(start, end, null, Continuity.OneTime);
         }
     }
 }
