@@ -931,7 +931,7 @@ namespace BRIRETO.Api.Impl.Risk
 
     internal interface ISubmitRiskAdminRequest
     {
-        void Submit(IReadOnlyList<RiskLimitOwner> owners, bool isLiq, bool isLock, bool compliance, bool isFinal, string comment);
+        void Submit(IReadOnlyList<RiskLimitOwner> owners, bool approve, bool isLock, bool compliance, bool isFinalLock, string comment);
     }
 
     internal interface ISubmitRiskLimitData

@@ -39,9 +39,14 @@ namespace BRIRETO.Api.Internal.Impl.Commands
             _sendKillUserCommand.Send(traderID, disableAutoReconnect);
         }
 
-        public void ZeroOut(AccountID accountID, string kind)
+        public void ZeroOutCash(AccountID accountID)
         {
-            _sendZeroOutCommand.ZeroOut(accountID, kind);
+            _sendZeroOutCommand.ZeroOut(accountID, "CASH");
+        }
+
+        public void ZeroOutPositions(AccountID accountID)
+        {
+            _sendZeroOutCommand.ZeroOut(accountID, "POSITIONS");
         }
 
         public void HardCancel(OrderID orderID)
@@ -49,9 +54,9 @@ namespace BRIRETO.Api.Internal.Impl.Commands
             _sendHardCancelCommand.HardCancel(orderID);
         }
 
-        public void RemoveTicks(int contractID, double price, DateTime timestamp)
+        public void RemoveTicks(BRIRETO.Api.Contracts.ContractID contractID, double price, DateTime timestamp)
         {
-            _sendRemoveTicksCommand.Send(contractID, price, timestamp);
+            _sendRemoveTicksCommand.Send(contractID.Value, price, timestamp);
         }
     }
 }
@@ -109,9 +114,9 @@ namespace BRIRETO.Api.Internal.Impl.Orders
             _cancelFill = cancelFill;
         }
 
-        public IOrder SendPitOrder(OrderDraft orderDraft)
+        public IOrder SendExternalOrder(OrderDraft orderDraft)
         {
-            return _sendOrder.SendPit(orderDraft).ToClient();
+            return _sendOrder.SendExternal(orderDraft).ToClient();
         }
 
         public void AcceptOrder(OrderID orderID)

@@ -17,7 +17,7 @@ namespace BRIRETO.Api.Internal.Impl.Commands
         }
 
         public void Send(int contractID, double price, DateTime timestamp) =>
-            _contracts.GetElectronicOrPit(contractID).Match(
+            _contracts.Get(BRIRETO.Api.Contracts.ContractID.Create(contractID)).Match(
                 contract => _sendServerCommand.Send(GetCommand(contractID, price, timestamp, contract)),
                 () => { throw new GFException($"Could not find Contract ID: {contractID}");});
 

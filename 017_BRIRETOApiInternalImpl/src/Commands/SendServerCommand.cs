@@ -22,7 +22,7 @@ namespace BRIRETO.Api.Internal.Impl.Commands
 
         public void Send(string message)
         {
-            if (!_isAdmin.Get(ServerType.main_gf))
+            if (!_isAdmin.Get(ServerType.Order))
                 throw new GFException("Requires Admin privileges");
 
             _sendMsg.Send(new ServerCommandMsg

@@ -5,8 +5,6 @@ using BRIRETO.Api.Impl.Connection.Order;
 using BRIRETO.Api.Impl.Connection.Price;
 using BRIRETO.Api.Impl.Events;
 using BRIRETO.Api.Impl.Layers;
-using BRIRETO.Api.Impl.Mutable.EndRequests;
-using BRIRETO.Api.Impl.Services;
 using BRIRETO.Api.Internal.Connection;
 using BRIRETO.Api.Internal.Layers;
 using OrderServerConnectionApi = BRIRETO.Api.Impl.Connection.Order.OrderServerConnectionApi;

@@ -1,11 +1,6 @@
 using BRIRETO.Api.Impl.Contracts;
 using BRIRETO.Api.Impl.Contracts.Load;
 using BRIRETO.Api.Impl.Events;
-using BRIRETO.Api.Impl.OrderSources;
-using BRIRETO.Api.Impl.Prices;
-using BRIRETO.Api.Impl.Prices.OnOff;
-using BRIRETO.Api.Impl.RiskControl;
-using BRIRETO.Api.Impl.RiskControl.Volume;
 using BRIRETO.Api.Impl.Utils;
 using BRIRETO.Api.Internal.Contracts;
 using LanguageExt;
@@ -22,6 +17,6 @@ namespace BRIRETO.Api.Internal.Impl.Contracts
             _backing = backing;
         }
 
-        public IPriceMetrics PriceMetrics => Prelude.Optional(_backing.PriceMetrics).Map(DomainToClientTransforms.ToClient).ValueUnsafe();
+        public IPriceMetrics PriceMetrics => _backing.PriceMetrics.Map(DomainToClientTransforms.ToClient).ValueUnsafe();
     }
 }

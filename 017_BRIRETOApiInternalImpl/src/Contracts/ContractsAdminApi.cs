@@ -6,11 +6,10 @@ using BRIRETO.Api.Contracts.Continuous;
 using BRIRETO.Api.Contracts.Groups;
 using BRIRETO.Api.Contracts.Load;
 using BRIRETO.Api.Contracts.Lookup;
-using BRIRETO.Api.Contracts.Metrics;
 using BRIRETO.Api.Contracts.Volatility;
 using BRIRETO.Api.Impl.Contracts;
 using BRIRETO.Api.Impl.Events;
-using BRIRETO.Api.Impl.Prices;
+using BRIRETO.Api.Impl.Orders;
 using BRIRETO.Api.Internal.Contracts;
 using LanguageExt.UnsafeValueAccess;
 
@@ -22,8 +21,8 @@ namespace BRIRETO.Api.Internal.Impl.Contracts
 
         public ContractsAdminApi(IBaseContractsApi baseContractsApi, IContractGroupsApi contractGroupsApi, IContinuousContractsApi continuousContractsApi,
                                  ISymbolLookupApi symbolLookupApi, IContractLoadApi contractLoadApi, IContractVolatilityApi contractVolatilityApi,
-                                 BRIRETO.Api.Impl.Contracts.IContracts contracts, IContractsChangedEvent contractsChangedEvent) :
-            base(baseContractsApi, contractGroupsApi, continuousContractsApi, symbolLookupApi, contractLoadApi, contractVolatilityApi, contracts, contractsChangedEvent)
+                                 BRIRETO.Api.Impl.Contracts.IContracts contracts, IContractsChangedEvent contractsChangedEvent, ICreateCompound createCompound) :
+            base(baseContractsApi, contractGroupsApi, continuousContractsApi, symbolLookupApi, contractLoadApi, contractVolatilityApi, contracts, contractsChangedEvent, createCompound)
         {
             _contracts = contracts;
         }
@@ -51,7 +50,7 @@ namespace BRIRETO.Api.Internal.Impl.Contracts
 
         public IAdminContract GetElectronicOrPit(int id) =>
             _contracts
-                .GetElectronicOrPit(id)
+                .Get(ContractID.Create(id))
                 .Map(ToClient)
                 .ValueUnsafe();
 

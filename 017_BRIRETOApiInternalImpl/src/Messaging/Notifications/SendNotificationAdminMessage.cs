@@ -95,7 +95,7 @@ namespace BRIRETO.Api.Internal.Impl.Messaging.Notifications
 
         private Option<string> AdminPrivilegesRequired()
         {
-            if (!_isAdmin.Get())
+            if (!_isAdmin.Get(BRIRETO.Api.Connection.ServerType.Order))
             {
                 return "Requires Admin privileges";
             }
