@@ -13,13 +13,14 @@ using WebSocket4Net;
 
 namespace LantaNo.Vendors.TDAmeritrade
 {
-    public class SSTDAmeritradeClass : LantaNo.IVendorInterface, IDisposable
+    public partial class SSTDAmeritradeClass : LantaNo.Vendors.IVendorInterface, IDisposable
     {
         public string Name { get; private set; } = "SSTDAmeritradeClass";
         public SSEnums.Vendors Vendor { get; private set; } = SSEnums.Vendors.Ameritrade;
 
         private bool _disposed = false;
         private string _apiKey = string.Empty;
+        private string _apiUrl = "https://api.tdameritrade.com/v1";
 
         private List<string> _symbols = new List<string>();
 
@@ -108,6 +109,7 @@ namespace LantaNo.Vendors.TDAmeritrade
             try
             {
                 _apiKey = SSLibrary.GetValue("apiKey", AList).Trim();
+                _apiUrl = new SSIniFile(SSLibrary.GetFilename("IniFiles", "TDAmeritrade.ini")).ReadString("ApiUrl", _apiUrl);
 
                 // Simulating Connect
                 _state.Set(SSEnums.ConnectionState.Connected);
@@ -304,7 +306,7 @@ namespace LantaNo.Vendors.TDAmeritrade
                 APacket.Close = AJson.closePrice;
                 APacket.Volume = AJson.totalVolume;
                 APacket.Delayed = AJson.delayed;
-                APacket.Update(SSEnums.PriceFields.NetChange, AJson.netChange);
+                APacket.Update(SSEnums.PriceFields.Change, AJson.netChange);
 
                 long tradeTime = AJson.tradeTimeInLong;
                 DateTime updateTime = LocalTime(tradeTime);
