@@ -59,7 +59,8 @@ namespace BRIRETO.WinForms.Docking
             Controls.Add(pnlHeader);
             ResumeLayout();
             Size = new Size(300, 200);
-            ShowToolBars = false;
+            _showToolBars = false;
+            SetToolStripPanelsVisible(false);
         }
 
         public DockContainer(BasePanel panel) : this()
@@ -407,18 +408,21 @@ namespace BRIRETO.WinForms.Docking
             set
             {
                 _showToolBars = value;
-                if (toolStripContainer != null)
-                {
-                    toolStripContainer.TopToolStripPanelVisible = value;
-                    toolStripContainer.BottomToolStripPanelVisible = value;
-                    toolStripContainer.LeftToolStripPanelVisible = value;
-                    toolStripContainer.RightToolStripPanelVisible = value;
-                }
+                SetToolStripPanelsVisible(value);
                 if (!value)
                     CloseAllFloatingPanels();
                 BasePanel?.OnToolBarVisibleChanged(value);
                 UpdateMinSize();
             }
+        }
+
+        private void SetToolStripPanelsVisible(bool value)
+        {
+            if (toolStripContainer == null) return;
+            toolStripContainer.TopToolStripPanelVisible = value;
+            toolStripContainer.BottomToolStripPanelVisible = value;
+            toolStripContainer.LeftToolStripPanelVisible = value;
+            toolStripContainer.RightToolStripPanelVisible = value;
         }
 
         public bool LockToolBars

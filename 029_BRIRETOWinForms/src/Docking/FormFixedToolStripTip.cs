@@ -23,7 +23,7 @@ namespace BRIRETO.WinForms.Docking
             if (root is ToolStrip)
             {
                 PropertyInfo property = root.GetType().GetProperty("ToolTip", BindingFlags.NonPublic | BindingFlags.Instance);
-                ToolTip tip = property.GetValue(root, null) as ToolTip;
+                ToolTip tip = property?.GetValue(root, null) as ToolTip;
                 if (tip != null)
                 {
                     tip.RemoveAll();

@@ -1,0 +1,111 @@
+using System;
+using System.Linq;
+using System.Windows.Forms;
+using BRIRETO.WinForms.Docking;
+using BRIRETO.WinForms.Docking.Split;
+using Xunit;
+
+namespace BRIRETO.Tests.WinForms
+{
+    [BusinessPanel("Test Board")]
+    public class BoardPanel : BasePanel
+    {
+        [XmlSerializable]
+        public string Note;
+    }
+
+    [BusinessPanel("Test Ticket", CreateViewMethodName = nameof(Create), MultipleMode = MultipleMode.Single)]
+    public class TicketPanel : BasePanel
+    {
+        [XmlSerializable]
+        public string Symbol;
+
+        public static BasePanel Create(BasePanel original) => new TicketPanel { Symbol = "ESZ" };
+    }
+
+    public class NoAttributePanel : BasePanel
+    {
+    }
+
+    /// <summary> Views opened, docked and their layout saved and read back through the ViewManager, on a shown main window </summary>
+    [Collection("WinForms")]
+    public class DockingTests : IDisposable
+    {
+        private readonly Form _main = new Form { Size = new System.Drawing.Size(800, 600) };
+        private readonly WorkspaceContainer _workspace = new WorkspaceContainer { Dock = DockStyle.Fill };
+
+        public DockingTests()
+        {
+            _main.Controls.Add(_workspace);
+            ViewManager.Manager.Register(_workspace, () => null);
+            _main.Show();
+        }
+
+        public void Dispose()
+        {
+            ViewManager.Manager.ClearAll();
+            _main.Close();
+        }
+
+        [Fact]
+        public void View_registry_opens_a_panel_from_its_BusinessPanel_attribute()
+        {
+            var board = ViewManager.Manager.CreateNewView(typeof(BoardPanel), false);
+            Assert.IsType<BoardPanel>(board);
+            Assert.Same(_workspace, board.DockContainer.Parent);
+            Assert.Equal("Test Board", board.DockContainer.Text);
+
+            // the attribute names a factory; a single view is reused, not made again
+            var ticket = (TicketPanel)ViewManager.Manager.Activate(typeof(TicketPanel));
+            Assert.Equal("ESZ", ticket.Symbol);
+            Assert.Same(ticket, ViewManager.Manager.Activate(typeof(TicketPanel)));
+            Assert.IsType<DockForm>(ticket.FindForm());
+
+            Assert.Throws<Exception>(() => ViewManager.Manager.CreateNewView(typeof(NoAttributePanel), false));
+        }
+
+        [Fact]
+        public void Layout_with_two_panels_side_by_side_is_saved_and_restored()
+        {
+            var board = (BoardPanel)ViewManager.Manager.CreateNewView(typeof(BoardPanel), false);
+            board.Note = "left";
+            var ticket = new TicketPanel { Symbol = "ESZ" };
+            ViewManager.Manager.RegisterCategory(ticket);
+            ViewManager.Manager.ActivateIn(board.DockContainer, ticket, true, true, 0.3);
+
+            var layout = ViewManager.Manager.Layout;
+            ViewManager.Manager.ClearAll();
+            Assert.Equal(0, _workspace.Controls.Count);
+            ViewManager.Manager.Layout = layout;
+
+            var split = Assert.IsType<HSplit>(_workspace.Root);
+            Assert.Equal(0.3, split.Ratio, 3);
+            var left = Assert.IsType<BoardPanel>(((DockContainer)split.One).BasePanel);
+            Assert.Equal("left", left.Note);
+            Assert.Equal("ESZ", Assert.IsType<TicketPanel>(((DockContainer)split.Two).BasePanel).Symbol);
+            Assert.Equal(new[] { left }, ViewManager.Manager.GetPanels<BoardPanel>());
+        }
+
+        [Fact]
+        public void Tabs_and_a_floating_window_are_saved_and_restored()
+        {
+            var first = (BoardPanel)ViewManager.Manager.CreateNewView(typeof(BoardPanel), false);
+            first.Note = "1";
+            ViewManager.Manager.AddNewView(new BoardPanel { Note = "2" });
+            Assert.IsType<DockTabContainer>(_workspace.Root);
+            ViewManager.Manager.CreateNewView(typeof(TicketPanel), false);
+            Assert.Single(DockForm.OpenedForms);
+
+            var layout = ViewManager.Manager.Layout;
+            ViewManager.Manager.ClearAll();
+            Assert.Empty(DockForm.OpenedForms);
+            ViewManager.Manager.Layout = layout;
+
+            var tabs = Assert.IsType<DockTabContainer>(_workspace.Root);
+            Assert.Equal(new[] { "1", "2" }, tabs.TabPages.Select(p => ((BoardPanel)((DockContainer)p).BasePanel).Note));
+            Assert.Equal(1, tabs.SelectedIndex);
+            var floating = Assert.Single(DockForm.OpenedForms);
+            Assert.IsType<TicketPanel>(((DockContainer)floating.Contained).BasePanel);
+        }
+    }
+}
