@@ -1,31 +1,30 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
-using BRIRETO.Api.Internal.Contracts;
 using BRIRETO.Api.Msgs.Price.Received.Subscriptions;
 using BRIRETO.Api.Values.Subscriptions;
 
 namespace BRIRETO.Api.Impl.Contracts.Metrics
 {
-    /// <summary>
-    ///     Timestamps of a quote's price metrics, one per PriceMetricType (by its number); a default time means none.
-    /// </summary>
+    /// <summary>Timestamps of a quote's price metrics, indexed by <see cref="PriceMetricType"/>; an absent one is missing or MinValue.</summary>
     internal class PriceMetrics
     {
         private readonly IReadOnlyList<DateTime> _timestamps;
 
         public PriceMetrics(PriceMetricsMsg msg)
         {
-            _timestamps = msg.Timestamps.NotNull().ToList();
+            _timestamps = msg.Timestamps ?? new List<DateTime>();
         }
 
         public bool Has(PriceMetricType type)
-            => (int)type >= 0 && (int)type < _timestamps.Count && _timestamps[(int)type] != default(DateTime);
+        {
+            var i = (int) type;
+            return i >= 0 && i < _timestamps.Count && _timestamps[i] != DateTime.MinValue;
+        }
 
-        public DateTime Get(PriceMetricType type) => Has(type) ? _timestamps[(int)type] : default(DateTime);
+        public DateTime Get(PriceMetricType type) => Has(type) ? _timestamps[(int) type] : DateTime.MinValue;
     }
 
-    internal class ApiPriceMetrics : IPriceMetrics
+    internal class ApiPriceMetrics : BRIRETO.Api.Internal.Contracts.IPriceMetrics
     {
         private readonly PriceMetrics _backing;
 
