@@ -213,7 +213,7 @@ namespace BRIRETO.Api.Impl.Connection
 		{
 			if (_log.Transport)
 			{
-				LogTransport(prefix + ": " + Fields(data));
+				LogTransport(prefix + ": " + data.Fields());
 			}
 		}
 
