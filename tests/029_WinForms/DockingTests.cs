@@ -7,11 +7,18 @@ using Xunit;
 
 namespace BRIRETO.Tests.WinForms
 {
-    [BusinessPanel("Test Board")]
+    [BusinessPanel("Test Board", DefaultShowTools = true)]
     public class BoardPanel : BasePanel
     {
         [XmlSerializable]
         public string Note;
+
+        public BoardPanel()
+        {
+            var group = new BRIRETO.WinForms.ActionList.ActionGroup { Name = "agBoard" };
+            group.Actions.Add(new BRIRETO.WinForms.ActionList.Action { Name = "actRefresh", Text = "Refresh" });
+            actionList.ActionGroups.Add(group);
+        }
     }
 
     [BusinessPanel("Test Ticket", CreateViewMethodName = nameof(Create), MultipleMode = MultipleMode.Single)]
@@ -69,6 +76,7 @@ namespace BRIRETO.Tests.WinForms
         {
             var board = (BoardPanel)ViewManager.Manager.CreateNewView(typeof(BoardPanel), false);
             board.Note = "left";
+            board.DockContainer.LockToolBars = true;
             var ticket = new TicketPanel { Symbol = "ESZ" };
             ViewManager.Manager.RegisterCategory(ticket);
             ViewManager.Manager.ActivateIn(board.DockContainer, ticket, true, true, 0.3);
@@ -82,6 +90,9 @@ namespace BRIRETO.Tests.WinForms
             Assert.Equal(0.3, split.Ratio, 3);
             var left = Assert.IsType<BoardPanel>(((DockContainer)split.One).BasePanel);
             Assert.Equal("left", left.Note);
+            var tools = left.DockContainer;
+            Assert.True(tools.ShowToolBars && tools.LockToolBars);
+            Assert.Equal("actRefresh", left.actionList.GetAction(tools.ToolStrips.Single().Items[0]));
             Assert.Equal("ESZ", Assert.IsType<TicketPanel>(((DockContainer)split.Two).BasePanel).Symbol);
             Assert.Equal(new[] { left }, ViewManager.Manager.GetPanels<BoardPanel>());
         }
@@ -106,6 +117,48 @@ namespace BRIRETO.Tests.WinForms
             Assert.Equal(1, tabs.SelectedIndex);
             var floating = Assert.Single(DockForm.OpenedForms);
             Assert.IsType<TicketPanel>(((DockContainer)floating.Contained).BasePanel);
+        }
+    }
+}
+
+namespace BRIRETO.Tests.WinForms
+{
+    using BRIRETO.WinForms.ActionList;
+
+    /// <summary> Actions bound to menu items by name, as the designers write them </summary>
+    public class ActionListTests
+    {
+        [Fact]
+        public void Actions_bind_items_by_name_and_run_only_while_enabled()
+        {
+            var list = new ActionList();
+            var item = new ToolStripMenuItem();
+            var cases = new ToolStripMenuItem();
+            ((System.ComponentModel.ISupportInitialize)list).BeginInit();
+            list.SetAction(item, "actBuy");
+            list.SetAction(cases, "actSide");
+            var buy = new Action { Name = "actBuy", Text = "Buy" };
+            var side = new Action { Name = "actSide", HasCases = true, Cases = new[] { "Long", "Short" } };
+            var group = new ActionGroup { Name = "agOrders" };
+            group.Actions.AddRange(new[] { buy, side });
+            list.ActionGroups.Add(group);
+            ((System.ComponentModel.ISupportInitialize)list).EndInit();
+
+            int clicks = 0;
+            buy.Click += (s, e) => clicks++;
+            Assert.Equal("Buy", item.Text);
+            item.PerformClick();
+            buy.Enabled = false;
+            Assert.False(item.Enabled);
+            buy.Execute();
+            Assert.Equal(1, clicks);
+
+            object chosen = null;
+            side.CaseClick += (a, c) => chosen = c;
+            Assert.Equal(new[] { "Long", "Short" }, cases.DropDownItems.Cast<ToolStripItem>().Select(i => i.Text));
+            cases.DropDownItems[1].PerformClick();
+            Assert.Equal("Short", chosen);
+            Assert.Equal("actBuy", list.GetAction(item));
         }
     }
 }
