@@ -101,29 +101,25 @@ namespace BRIRETO.WinForms.Dialogs
         }
     }
 
-    /// <summary> A dialog with OK and Cancel buttons at the bottom right </summary>
+    /// <summary> A dialog with OK and Cancel buttons at its bottom right (derived designers place them) </summary>
     public class OkCancelDialogBase : DialogBase
     {
-        protected readonly Button btnOK = new Button { DialogResult = DialogResult.OK, Anchor = AnchorStyles.Bottom | AnchorStyles.Right };
-        protected readonly Button btnCancel = new Button { DialogResult = DialogResult.Cancel, Anchor = AnchorStyles.Bottom | AnchorStyles.Right };
-        protected readonly Panel pnlButtons = new Panel { Dock = DockStyle.Bottom, Height = 36 };
+        protected Button btOk;
+        protected Button btCancel;
 
         public OkCancelDialogBase()
         {
             FormBorderStyle = FormBorderStyle.FixedDialog;
             MaximizeBox = false;
-            btnOK.Text = Resources.Localize("OK");
-            btnCancel.Text = Resources.Localize("Cancel");
-            pnlButtons.Controls.Add(btnOK);
-            pnlButtons.Controls.Add(btnCancel);
-            pnlButtons.Resize += (s, e) =>
-            {
-                btnCancel.Location = new Point(pnlButtons.ClientSize.Width - btnCancel.Width - 8, 6);
-                btnOK.Location = new Point(btnCancel.Left - btnOK.Width - 6, 6);
-            };
-            Controls.Add(pnlButtons);
-            AcceptButton = btnOK;
-            CancelButton = btnCancel;
+            ClientSize = new Size(270, 80);
+            btOk = new Button { Name = "btOk", Text = Resources.Localize("OK"), DialogResult = DialogResult.OK, Size = new Size(75, 23), Anchor = AnchorStyles.Bottom | AnchorStyles.Right };
+            btCancel = new Button { Name = "btCancel", Text = Resources.Localize("Cancel"), DialogResult = DialogResult.Cancel, Size = new Size(75, 23), Anchor = AnchorStyles.Bottom | AnchorStyles.Right };
+            btOk.Location = new Point(ClientSize.Width - 166, ClientSize.Height - 31);
+            btCancel.Location = new Point(ClientSize.Width - 85, ClientSize.Height - 31);
+            Controls.Add(btOk);
+            Controls.Add(btCancel);
+            AcceptButton = btOk;
+            CancelButton = btCancel;
         }
     }
 }
