@@ -1,0 +1,154 @@
+// Part of the plain stand-in for the trading server, which can't be had here (see Program.cs): the price link.
+using System;
+using System.Collections.Generic;
+using System.Net.Sockets;
+using BRIRETO.Api.Msgs.Price;
+using BRIRETO.Api.Msgs.Price.Received.Connection;
+using BRIRETO.Api.Msgs.Price.Received.Subscriptions;
+using BRIRETO.Api.Msgs.Price.Sent.Connection;
+using BRIRETO.Api.Msgs.Price.Sent.Subscriptions;
+using BRIRETO.Api.Msgs.Subscriptions;
+using BRIRETO.Api.Values.Subscriptions;
+using BRIRETO.Domain.Common;
+using BRIRETO.Net;
+using BRIRETO.ProtoSharp.Serialization;
+
+namespace TradingServer
+{
+    /// <summary>
+    /// OpenSession -> AuthChallenge; AuthResponse carries the logon request serialized and RSA-encrypted in chunks (the link stays
+    /// in clear) -> LoginResponse or Disconnect; then subscriptions: quotes and DOM by contract, ticks and bars by subscription,
+    /// the history first, then each step of the walk while the subscription is live.
+    /// </summary>
+    internal sealed class PriceSession : Session<IPriceResponseMsg, IPriceRequestMsg>
+    {
+        private static readonly Dictionary<int, Type> Types = GetDeserializationTypeMap.Get<IPriceRequestMsg>(new[] { typeof(PriceLogonRequest) });
+
+        private sealed class Subscription
+        {
+            public SubscribeMsg Msg;
+            public Walk Walk;
+            public BarBuilder Bars;
+        }
+
+        private readonly Dictionary<int, Subscription> _subscriptions = new Dictionary<int, Subscription>();
+
+        public PriceSession(Server server, Socket socket) : base(server, socket, Types)
+        {
+        }
+
+        protected override void Handle(IPriceRequestMsg msg)
+        {
+            switch (msg)
+            {
+                case OpenSessionMsg _:
+                    NewChallenge(out var m, out var e, out var timestamp, out var token);
+                    Send(new PriceAuthChallengeMsg { ServerVersion = "WelveNia Price Server v4.1.0.0", PublicKeyM = m, PublicKeyE = e, Timestamp = timestamp, Token = token });
+                    return;
+                case AuthResponseMsg a:
+                    var bytes = Tools.RSAChunkDecrypt(Server.Rsa, a.EncryptedChunks ?? new List<byte[]>());
+                    var r = DeserializeMsg.DeserializeTopMsg<IPriceRequestMsg>(id => Types[id], new MessageReader(true, bytes.Length, bytes)) as PriceLogonRequest;
+                    Trader = LogOn(r?.UserName, r?.Password, r?.Timestamp ?? default(DateTime), r?.Token ?? 0, out var reason);
+                    if (Trader == null)
+                    {
+                        Server.Log($"Price login of {r?.UserName} refused: {reason}");
+                        Send(new DisconnectMsg { Reason = reason });
+                        Close("login refused");
+                        return;
+                    }
+
+                    Send(new PriceLoginResponseMsg { Self = Trader.Self, PasswordExpirationDate = DateTime.MinValue });
+                    Server.Log($"Price login of {r.UserName}");
+                    return;
+                case PingReplyMsg _:
+                    return;
+            }
+
+            if (Trader == null)
+            {
+                Close("not logged in");
+                return;
+            }
+
+            switch (msg)
+            {
+                case BulkRequestMsg b:
+                    foreach (var item in b.Messages ?? new List<IPriceRequestMsg>()) Handle(item);
+                    break;
+                case SubscribeMsg s:
+                    Subscribe(s);
+                    break;
+                case UnsubscribeMsg u:
+                    _subscriptions.Remove(u.SubscriptionID);
+                    break;
+                case UnsubscribeAllMsg _:
+                    _subscriptions.Clear();
+                    break;
+                default:
+                    Server.Log($"{msg.GetType().Name} from {Trader.Self.Name} is not served by the stand-in");
+                    break;
+            }
+        }
+
+        private void Subscribe(SubscribeMsg s)
+        {
+            if (s.Subscribe != SubscribeType.Subscribe && s.Subscribe != SubscribeType.Load) return;
+            if (!Server.Catalog.Contracts.TryGetValue(s.ContractID, out var contract))
+            {
+                Send(new ErrorMsg { Message = $"Unknown contract {s.ContractID}", UserID = Trader.Self.ID });
+                return;
+            }
+
+            var sub = new Subscription { Msg = s, Walk = Server.Walk(contract) };
+            switch (s.Type)
+            {
+                case SubscriptionType.Price:
+                    Send(sub.Walk.Quote());
+                    break;
+                case SubscriptionType.DOM:
+                    Send(sub.Walk.Dom(s.SubscriptionID));
+                    break;
+                case SubscriptionType.Tick:
+                    Send(new TicksMsg { SubscriptionID = s.SubscriptionID, IsHistorical = true, Ticks = sub.Walk.TicksIn(s.StartDate, s.EndDate, s.Amount) });
+                    break;
+                default:
+                    sub.Bars = BarBuilder.For(s.Type, s.Interval);
+                    if (sub.Bars == null)
+                    {
+                        Send(new ErrorMsg { Message = $"{s.Type} subscriptions are not served by the stand-in", UserID = Trader.Self.ID });
+                        return;
+                    }
+
+                    Send(new BarsMsg { SubscriptionID = s.SubscriptionID, Bars = sub.Bars.Build(sub.Walk.Ticks, s.StartDate, s.EndDate, s.Amount) });
+                    break;
+            }
+
+            if (s.Subscribe == SubscribeType.Subscribe) _subscriptions[s.SubscriptionID] = sub;
+        }
+
+        public void OnTick(Walk walk, TickMsg tick)
+        {
+            foreach (var sub in _subscriptions.Values)
+            {
+                if (sub.Walk != walk) continue;
+                var id = sub.Msg.SubscriptionID;
+                switch (sub.Msg.Type)
+                {
+                    case SubscriptionType.Price:
+                        Send(walk.Quote());
+                        break;
+                    case SubscriptionType.DOM:
+                        Send(walk.Dom(id));
+                        break;
+                    case SubscriptionType.Tick:
+                        Send(new TicksMsg { SubscriptionID = id, Ticks = new List<TickMsg> { tick } });
+                        break;
+                    default:
+                        sub.Bars.Add(tick);
+                        Send(new BarsMsg { SubscriptionID = id, Bars = new List<BarMsg> { sub.Bars.Current } });
+                        break;
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,265 @@
+// Part of the plain stand-in for the trading server, which can't be had here (see Program.cs): a user's accounts and orders.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using BRIRETO.Api.Msgs.Accounts;
+using BRIRETO.Api.Msgs.ClearingHouses;
+using BRIRETO.Api.Msgs.Order;
+using BRIRETO.Api.Msgs.Order.Received.Accounts;
+using BRIRETO.Api.Msgs.Order.Received.Connection;
+using BRIRETO.Api.Msgs.Order.Received.Orders;
+using BRIRETO.Api.Msgs.Order.Sent.Orders;
+using BRIRETO.Api.Msgs.Users;
+using BRIRETO.Api.Values.Accounts;
+using BRIRETO.Api.Values.Orders;
+
+namespace TradingServer
+{
+    internal sealed class Order
+    {
+        public OrderCreatedMsg Created;
+        public readonly List<NewOrderVersionMsg> Versions = new List<NewOrderVersionMsg>();
+        public readonly List<OrderCommandMsg> Commands = new List<OrderCommandMsg>();
+        public readonly List<OrderStateMsg> States = new List<OrderStateMsg>();
+        public readonly List<OrderFillMsg> Fills = new List<OrderFillMsg>();
+        public bool Triggered;
+
+        public int ID => Created.OrderID;
+        public NewOrderVersionMsg Version => Versions[Versions.Count - 1];
+        public bool IsWorking => States[States.Count - 1].NewState == OrderState.Working;
+        public int Filled => Fills.Sum(f => f.Quantity);
+        public bool IsBuy => Created.Side == OrderSide.Buy || Created.Side == OrderSide.BuyToCover;
+    }
+
+    /// <summary>The net position of an account in a contract at its average price.</summary>
+    internal sealed class Position
+    {
+        public int Net;
+        public double Avg;
+
+        /// <summary>Adds a fill (quantity signed by side); returns the profit it realized.</summary>
+        public double Apply(int qty, double price, double contractSize)
+        {
+            var closing = Net * qty < 0 ? Math.Min(Math.Abs(qty), Math.Abs(Net)) : 0;
+            var realized = closing * (price - Avg) * Math.Sign(Net) * contractSize;
+            var opening = Math.Abs(qty) - closing;
+            var net = Net + qty;
+            if (opening > 0) Avg = Net * qty > 0 ? (Avg * Math.Abs(Net) + price * opening) / Math.Abs(net) : price;
+            Net = net;
+            if (Net == 0) Avg = 0;
+            return realized;
+        }
+    }
+
+    internal sealed class Account
+    {
+        public AccountMsg Msg;
+        public double Cash;
+        public long Snapshot;
+        public readonly Dictionary<int, Position> Positions = new Dictionary<int, Position>();
+    }
+
+    /// <summary>A user of the stand-in: one account with a starting cash balance; orders fill at the walk's bid or ask when marketable.</summary>
+    internal sealed class Trader
+    {
+        public const double StartingCash = 100000;
+        private readonly Server _server;
+        public readonly UserMsg Self;
+        public readonly string Password;
+        public readonly List<Account> Accounts = new List<Account>();
+        public readonly Dictionary<int, Order> Orders = new Dictionary<int, Order>();
+        public OrderSession Session;
+
+        public Trader(Server server, int n, string name, string password)
+        {
+            _server = server;
+            Password = password;
+            Self = new UserMsg { ID = n, Name = name, IsOnline = true, Contact = name };
+            Accounts.Add(new Account
+            {
+                Cash = StartingCash,
+                Msg = new AccountMsg { ID = 100 + n, Spec = name.ToUpperInvariant() + "-1", Type = AccountType.Customer, ClearingID = 1, BaseCurrencyID = _server.Catalog.Currencies[0].ID }
+            });
+        }
+
+        private void Send(IOrderResponseMsg msg)
+        {
+            if (Session != null && !Session.IsClosed) Session.Send(msg);
+        }
+
+        public OrderLoginResponseMsg LoginResponse()
+        {
+            var catalog = _server.Catalog;
+            var used = Orders.Values.Select(o => o.Created.ContractID).Concat(Accounts.SelectMany(a => a.Positions.Keys)).Distinct();
+            return new OrderLoginResponseMsg
+            {
+                Self = Self, PasswordExpirationDate = DateTime.MinValue,
+                Exchanges = catalog.Exchanges, Currencies = catalog.Currencies, ContractGroups = catalog.Groups,
+                BaseContracts = catalog.Bases.Values.ToList(), Contracts = Catalog.WithParents(used.Select(id => catalog.Contracts[id])),
+                ClearingHouses = new List<ClearingHouseMsg> { new ClearingHouseMsg { ID = 1, Name = "Stand-in Clearing" } },
+                Accounts = Accounts.Select(a => a.Msg).ToList(), UserProperties = catalog.Properties,
+                Orders = Orders.Values.Select(o => o.Created).ToList(),
+                Versions = Orders.Values.SelectMany(o => o.Versions).ToList(),
+                Commands = Orders.Values.SelectMany(o => o.Commands).ToList(),
+                OrderStates = Orders.Values.SelectMany(o => o.States).ToList(),
+                Fills = Orders.Values.SelectMany(o => o.Fills).ToList(),
+                Positions = Accounts.SelectMany(a => a.Positions.Where(p => p.Value.Net != 0).Select(p => ToMsg(a, p.Key, p.Value))).ToList(),
+                CashHistory = Accounts.Select(Balance).ToList()
+            };
+        }
+
+        private static PositionMsg ToMsg(Account a, int contractID, Position p) => new PositionMsg
+        {
+            AccountID = a.Msg.ID, ContractID = contractID, Timestamp = DateTime.UtcNow,
+            LongPosition = Math.Max(p.Net, 0), ShortPosition = Math.Max(-p.Net, 0),
+            AvgPriceLong = p.Net > 0 ? p.Avg : 0, AvgPriceShort = p.Net < 0 ? p.Avg : 0
+        };
+
+        /// <summary>Cash, and the net liquidating value: cash with the open positions marked at the walk's last price.</summary>
+        private CashBalanceMsg Balance(Account a) => new CashBalanceMsg
+        {
+            AccountID = a.Msg.ID, CurrencyID = a.Msg.BaseCurrencyID, Date = DateTime.UtcNow.Date, Cash = a.Cash, SnapshotID = ++a.Snapshot,
+            Amount = a.Cash + a.Positions.Sum(p =>
+            {
+                var c = _server.Catalog.Contracts[p.Key];
+                return p.Value.Net * (_server.Walk(c).Last - p.Value.Avg) * c.Msg.ContractSize;
+            })
+        };
+
+        private static string Check(NewOrderVersionMsg v, int filled)
+        {
+            if (v.Quantity <= filled) return "Quantity must exceed the filled quantity";
+            switch (v.Type)
+            {
+                case OrderType.Market: return null;
+                case OrderType.Limit:
+                case OrderType.Stop: return v.Price == null ? "Price missing" : null;
+                case OrderType.StopLimit: return v.Price == null || v.Price2 == null ? "Prices missing" : null;
+                default: return $"Order type {v.Type} is not served by the stand-in";
+            }
+        }
+
+        private static NewOrderVersionMsg ToVersion(int id, int orderID, BRIRETO.Api.Msgs.Orders.OrderVersionMsg v) => new NewOrderVersionMsg
+        {
+            ID = id, OrderID = orderID, Quantity = v?.Quantity ?? 0, Type = v?.Type ?? OrderType.Undefined, Price = v?.Price, Price2 = v?.Price2,
+            Flags = v?.Flags ?? OrderFlags.None, Comments = v?.Comments ?? "", Start = v?.Start, End = v?.End, ExecInst = v?.ExecInst ?? default(ExecInst),
+            DeltaTicks = v?.DeltaTicks, DeltaTicks2 = v?.DeltaTicks2
+        };
+
+        /// <summary>Confirms the order under a server id (its first command and version take that id too), then works, fills or rejects it.</summary>
+        public void Submit(CreateOrderMsg m)
+        {
+            var now = DateTime.UtcNow;
+            var id = _server.NextId();
+            var o = new Order
+            {
+                Created = new OrderCreatedMsg
+                {
+                    OrderID = id, RefOrderID = id, ContractID = m.Order.ContractID, UserID = Self.ID, AccountID = m.Order.AccountID,
+                    Side = m.Order.Side, Comments = m.Order.Comments, Timestamp = now
+                }
+            };
+            o.Versions.Add(ToVersion(id, id, m.Version));
+            o.States.Add(new OrderStateMsg { ID = _server.NextId(), OrderID = id, NewState = OrderState.Submitted, Timestamp = now });
+            Orders.Add(id, o);
+            Send(new OrderConfirmedMsg { ReplaceLocalID = m.Order.ID, OrderID = id, StateID = o.States[0].ID, Timestamp = now });
+
+            var refusal = Accounts.All(a => a.Msg.ID != o.Created.AccountID) ? "Unknown account" :
+                !_server.Catalog.Contracts.ContainsKey(o.Created.ContractID) ? "Unknown contract" :
+                o.Created.Side == OrderSide.None || o.Created.Side == OrderSide.Invalid ? "No side" :
+                Check(o.Version, 0);
+            Command(o, id, CommandType.Create, refusal, m.Command);
+            SetState(o, refusal == null ? OrderState.Working : OrderState.Rejected, refusal);
+            if (refusal == null) TryFill(o);
+        }
+
+        public void Modify(ModifyOrderMsg m)
+        {
+            if (!Confirm(m.Command.ID, m.Command.OrderID, out var o, out var id)) return;
+            var version = ToVersion(id, o.ID, m.Version);
+            var refusal = o.IsWorking ? Check(version, o.Filled) : "Order is not working";
+            if (refusal == null) o.Versions.Add(version);
+            Command(o, id, CommandType.Modify, refusal, m.Command);
+            if (refusal == null) TryFill(o);
+        }
+
+        public void Cancel(CancelOrderMsg m)
+        {
+            if (!Confirm(m.ID, m.OrderID, out var o, out var id)) return;
+            var refusal = o.IsWorking ? null : "Order is not working";
+            Command(o, id, CommandType.Cancel, refusal, new OrderCommandMsg { SenderLocation = m.SenderLocation, Tag50 = m.Tag50 });
+            if (refusal == null) SetState(o, OrderState.Cancelled, null);
+        }
+
+        /// <summary>Gives a command of the client (local id) its server id.</summary>
+        private bool Confirm(int localID, int orderID, out Order o, out int id)
+        {
+            id = 0;
+            if (!Orders.TryGetValue(orderID, out o))
+            {
+                Send(new ErrorMsg { Message = $"Unknown order {orderID}", UserID = Self.ID });
+                return false;
+            }
+
+            id = _server.NextId();
+            Send(new OrderCommandConfirmedMsg { ReplaceLocalOrderID = localID, OrderID = orderID, CommandID = id, Timestamp = DateTime.UtcNow });
+            return true;
+        }
+
+        private void Command(Order o, int id, CommandType type, string refusal, OrderCommandMsg sent)
+        {
+            var now = DateTime.UtcNow;
+            var c = new OrderCommandMsg
+            {
+                ID = id, OrderID = o.ID, Timestamp = now, Type = type, State = refusal == null ? CommandState.Succeeded : CommandState.Rejected,
+                ResultComments = refusal ?? "", ResultTimestamp = now, SubmissionType = sent?.SubmissionType ?? default(SubmissionType),
+                SenderLocation = sent?.SenderLocation, Tag50 = sent?.Tag50
+            };
+            o.Commands.Add(c);
+            Send(c);
+        }
+
+        private void SetState(Order o, OrderState state, string comments)
+        {
+            var s = new OrderStateMsg { ID = _server.NextId(), OrderID = o.ID, NewState = state, Comments = comments, Timestamp = DateTime.UtcNow };
+            o.States.Add(s);
+            Send(s);
+        }
+
+        public void OnPrice(Walk walk)
+        {
+            foreach (var o in Orders.Values.Where(o => o.IsWorking && o.Created.ContractID == walk.Contract.Msg.ID).ToList()) TryFill(o);
+        }
+
+        /// <summary>Fills the whole open quantity at the ask (buy) or bid (sell) when the order is marketable there.</summary>
+        private void TryFill(Order o)
+        {
+            var contract = _server.Catalog.Contracts[o.Created.ContractID];
+            var walk = _server.Walk(contract);
+            var price = o.IsBuy ? walk.Ask : walk.Bid;
+            var v = o.Version;
+            bool Reached(double? p) => o.IsBuy ? price >= p : price <= p;
+            bool Within(double? p) => o.IsBuy ? price <= p : price >= p;
+            o.Triggered |= (v.Type == OrderType.Stop || v.Type == OrderType.StopLimit) && Reached(v.Price);
+            var marketable = v.Type == OrderType.Market || v.Type == OrderType.Limit && Within(v.Price) ||
+                             v.Type == OrderType.Stop && o.Triggered || v.Type == OrderType.StopLimit && o.Triggered && Within(v.Price2);
+            if (!marketable) return;
+
+            var qty = v.Quantity - o.Filled;
+            var fill = new OrderFillMsg
+            {
+                ID = _server.NextId(), OrderID = o.ID, Quantity = qty, Price = price, FillType = FillType.Regular, ContractID = contract.Msg.ID,
+                Commission = contract.Commission * qty, CommissionCurrencyID = contract.Base.CurrencyID, IsActive = true, Timestamp = DateTime.UtcNow
+            };
+            o.Fills.Add(fill);
+            Send(fill);
+            SetState(o, OrderState.Filled, null);
+
+            var account = Accounts.First(a => a.Msg.ID == o.Created.AccountID);
+            if (!account.Positions.TryGetValue(contract.Msg.ID, out var position)) account.Positions.Add(contract.Msg.ID, position = new Position());
+            account.Cash += position.Apply(o.IsBuy ? qty : -qty, price, contract.Msg.ContractSize) - fill.Commission;
+            Send(ToMsg(account, contract.Msg.ID, position));
+            Send(Balance(account));
+        }
+    }
+}
