@@ -67,24 +67,38 @@ namespace BRIRETO.Api.Impl.Connection.Machine
             }
         }
 
+        // The state's events are forwarded to the machine's subscribers as they stand when raised (subscribing the
+        // machine's delegates themselves would hand over a copy, whose later removal Mono refuses).
         private void SignUp(IConnectionState state)
         {
-            state.Disconnected += Disconnected;
-            state.Disconnected += RaiseGFDisconnected;
-            state.LoginFailed += LoginFailed;
-            state.LoginFailed += RaiseGFLoginFailed;
-            state.LoginCompleted += LoginCompleted;
-            state.LoginCompleted += RaiseGFLoginCompleted;
+            state.Disconnected += ForwardDisconnected;
+            state.LoginFailed += ForwardLoginFailed;
+            state.LoginCompleted += ForwardLoginCompleted;
         }
 
         private void SignDown(IConnectionState state)
         {
-            state.Disconnected -= Disconnected;
-            state.Disconnected -= RaiseGFDisconnected;
-            state.LoginCompleted -= LoginCompleted;
-            state.LoginCompleted -= RaiseGFLoginCompleted;
-            state.LoginFailed -= LoginFailed;
-            state.LoginFailed -= RaiseGFLoginFailed;
+            state.Disconnected -= ForwardDisconnected;
+            state.LoginCompleted -= ForwardLoginCompleted;
+            state.LoginFailed -= ForwardLoginFailed;
+        }
+
+        private void ForwardDisconnected(DisconnectionContext context)
+        {
+            Disconnected?.Invoke(context);
+            RaiseGFDisconnected(context);
+        }
+
+        private void ForwardLoginFailed(FailReason reason)
+        {
+            LoginFailed?.Invoke(reason);
+            RaiseGFLoginFailed(reason);
+        }
+
+        private void ForwardLoginCompleted()
+        {
+            LoginCompleted?.Invoke();
+            RaiseGFLoginCompleted();
         }
         
         private void RaiseGFLoginFailed(FailReason reason) => GFOnLoginFailed?.Invoke(_client, new LoginFailedEventArgs(reason));
