@@ -7,7 +7,6 @@ using BRIRETO.Clients.WinForms.Classes;
 using BRIRETO.Clients.WinForms.Classes.AccountOrBlocks;
 using BRIRETO.Clients.WinForms.Classes.AllocationBlocks;
 using BRIRETO.Clients.WinForms.Classes.Global;
-using BRIRETO.Domain.Classes;
 using BRIRETO.WinForms.Classes;
 using LanguageExt;
 using LanguageExt.UnsafeValueAccess;

@@ -259,7 +259,7 @@ namespace BRIRETO.Clients.WinForms.Controls
             base.OnLoad(e);
             // The search button is shown, and disposal cleanup hooked, only at run time and not in
             // the designer.
-            if (this.IsInRuntimeMode())
+            if (ControlHelper.IsInRuntimeMode(this))
             {
                 btSearch.Visible = true;
 

@@ -10,7 +10,6 @@
  */
 using BRIRETO.Api;
 using BRIRETO.Api.Contracts;
-using BRIRETO.Api.Messages;
 using BRIRETO.Api.Values;
 using BRIRETO.WinForms.Classes;
 using System;

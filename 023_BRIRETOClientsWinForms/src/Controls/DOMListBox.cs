@@ -338,7 +338,7 @@ namespace BRIRETO.Clients.WinForms.Controls
                 switch (prev)
                 {
                     case DOMColumn.None:
-                        c.Column = ShowVolumeHistogram && HistogramPosition == HistogramPosition.LeftOfCenter && !exitAfter ? DOMColumn.Histogram : DOMColumn.BuyOrder;
+                        c.Column = ShowVolumeHistogram && HistogramPosition == HistogramPosition.Left && !exitAfter ? DOMColumn.Histogram : DOMColumn.BuyOrder;
                         break;
                     case DOMColumn.BuyOrder:
                         c.Column = DOMColumn.Bid;

@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Drawing.Design;
 using BRIRETO.Api.Contracts;
-using BRIRETO.Clients.WinForms.Controls.Extensions;
 
 namespace BRIRETO.Clients.WinForms.Controls
 {

@@ -75,7 +75,7 @@ namespace BRIRETO.Clients.WinForms.Controls {
     }
 
     void Init2() {
-      if (this.IsInRuntimeMode()) {
+      if (ControlHelper.IsInRuntimeMode(this)) {
         Fill(1);
       }
     }

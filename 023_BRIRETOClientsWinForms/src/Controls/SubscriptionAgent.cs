@@ -1,7 +1,6 @@
 using System.Collections.Concurrent;
 using System.ComponentModel;
 using BRIRETO.Api.Contracts;
-using BRIRETO.WinForms.Gateways;
 
 namespace BRIRETO.Clients.WinForms.Controls
 {

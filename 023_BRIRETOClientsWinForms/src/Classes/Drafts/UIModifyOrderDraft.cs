@@ -22,6 +22,30 @@ namespace BRIRETO.Clients.WinForms.Classes.Drafts
     public class UIModifyOrderDraft : UIOrderDraft
     {
         public IOrder Original { get; }
+
+        /// <summary>A draft holding the order's current values, to be changed and sent as its modification.</summary>
+        public UIModifyOrderDraft(ITalriTia client, IOrder order)
+        {
+            Original = order;
+            base.Side = order.Side;
+            base.Contract = order.Contract;
+            base.Account = Optional(order.Account);
+            base.Comments = order.Comments;
+            UIAllocationBlock = Optional(order.AllocationBlock).Map(ab => ab.ToUI());
+            Quantity = order.Quantity;
+            Type = order.Type;
+            Price = order.Price;
+            Price2 = order.Price2;
+            Flags = order.Flags;
+            var version = order.Versions.Current;
+            ExecInst = version.ExecInst;
+            TrailingStopData = version.TrailingStopData;
+            IcebergData = version.IcebergData;
+            DeltaTicks = version.DeltaTicks;
+            DeltaTicks2 = version.DeltaTicks2;
+            Start = version.Start;
+            End = version.End;
+        }
         public OrderID OriginalOrderID => Original.ID;
 
         public override Option<IAccount> Account
@@ -107,7 +131,7 @@ namespace BRIRETO.Clients.WinForms.Classes.Drafts
         private ModifyOrderDraftBuilder  GetBuilder()
         {
             return new ModifyOrderDraftBuilder(OriginalOrderID, Quantity, Type, Price, Price2, Flags, ExecInst,
-                TrailingStopData, IcebergData, DeltaTicks, DeltaTicks2, Start, End, SubmissionType);
+                TrailingStopData, IcebergData, DeltaTicks, DeltaTicks2, Start, End, null, null);
         }
     }
 
@@ -168,7 +192,7 @@ namespace BRIRETO.Clients.WinForms.Classes.Drafts
                 AccountID.ValueUnsafe(), AllocationBlock.ValueUnsafe(),
                 CustomCompound.Map(cc =>cc.ToApi()).ValueUnsafe(),
                 Quantity, Type, Price, Price2, Flags, ExecInst,
-                TrailingStopData, IcebergData, DeltaTicks, DeltaTicks2, Start, End, SubmissionType);
+                TrailingStopData, IcebergData, DeltaTicks, DeltaTicks2, Start, End, SubmissionType, null, null);
         }
     }
 
@@ -246,8 +270,8 @@ namespace BRIRETO.Clients.WinForms.Classes.Drafts
         {
             switch (this)
             {
-                case UIModifyOrderDraft modify: return modify.ToApi().Cast<BaseOrderDraft>();
-                case UINewOrderDraft newOrder:  return newOrder.ToApi().Cast<BaseOrderDraft>();
+                case UIModifyOrderDraft modify: return modify.ToApi().Map(d => (BaseOrderDraft)d);
+                case UINewOrderDraft newOrder:  return newOrder.ToApi().Map(d => (BaseOrderDraft)d);
                 default:                        throw new System.InvalidOperationException();
             }
         }

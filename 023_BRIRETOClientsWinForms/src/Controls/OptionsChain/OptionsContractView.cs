@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using BRIRETO.Api.Contracts;
-using BRIRETO.Clients.WinForms.Classes.Internal;
 using BRIRETO.Clients.WinForms.Classes.Tools;
 using BRIRETO.Filtering.Fields;
 using BRIRETO.Filtering.Filters;

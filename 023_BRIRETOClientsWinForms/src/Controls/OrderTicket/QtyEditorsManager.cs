@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using BRIRETO.Api.Values;
 using BRIRETO.Common;
-using BRIRETO.Common.Extensions;
-using BRIRETO.Common.Extensions.LanguageExtPrelude;
 
 namespace BRIRETO.Clients.WinForms.Controls.OrderTicket
 {

@@ -1,5 +1,4 @@
 using BRIRETO.Clients.WinForms.Classes;
-using BRIRETO.WinForms.ExtList.Contracts;
 
 namespace BRIRETO.Clients.WinForms.Controls.OrderTicket
 {

@@ -3,10 +3,6 @@ using System.Windows.Forms;
 using BRIRETO.Api.Contracts;
 using BRIRETO.Api.Values.Orders;
 using BRIRETO.Clients.WinForms.Classes;
-using BRIRETO.Clients.WinForms.Classes.Msgs;
-using BRIRETO.Utils.Extensions;
-using BRIRETO.Utils.Extensions.Exceptions;
-using BRIRETO.WinForms.ExtList.Contracts;
 
 namespace BRIRETO.Clients.WinForms.Controls.OrderTicket
 {

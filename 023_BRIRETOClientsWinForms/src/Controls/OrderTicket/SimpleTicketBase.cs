@@ -7,8 +7,6 @@ using BRIRETO.Api.Orders.Drafts;
 using BRIRETO.Clients.WinForms.Classes;
 using BRIRETO.Clients.WinForms.Classes.Drafts;
 using BRIRETO.Clients.WinForms.Classes.Global;
-using BRIRETO.Common.Extensions.Basic;
-using BRIRETO.Common.Extensions.LanguageExtPrelude;
 
 namespace BRIRETO.Clients.WinForms.Controls.OrderTicket
 {

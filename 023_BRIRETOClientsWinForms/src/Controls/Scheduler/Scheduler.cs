@@ -13,8 +13,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using BRIRETO.Clients.WinForms.Classes;
-using BRIRETO.Clients.WinForms.Forms.Modals;
-using BRIRETO.Clients.WinForms.Forms.Wizards.Classic.Sections;
 using BRIRETO.WinForms.Classes;
 
 namespace BRIRETO.Clients.WinForms.Controls.Scheduler

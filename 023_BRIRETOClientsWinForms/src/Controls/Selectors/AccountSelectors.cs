@@ -11,7 +11,6 @@ using BRIRETO.WinForms.ExtList;
 using BRIRETO.WinForms.ExtList.Formats;
 using BRIRETO.Clients.WinForms.Classes.Tools.Comparers;
 using BRIRETO.Api.Connection;
-using BRIRETO.Clients.WinForms.Classes.Extensions.Api;
 
 namespace BRIRETO.Clients.WinForms.Controls.Selectors
 {

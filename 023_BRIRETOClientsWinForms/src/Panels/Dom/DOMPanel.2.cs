@@ -2,37 +2,20 @@ using BRIRETO.Api.Orders.Drafts;
 using BRIRETO.Api.Orders.Versions;
 using BRIRETO.Api.Utils;
 using BRIRETO.Api.Values.Orders;
-using BRIRETO.Clients.WinForms.AdData;
 using BRIRETO.Clients.WinForms.Classes;
-using BRIRETO.Clients.WinForms.Classes.Account;
 using BRIRETO.Clients.WinForms.Classes.Drafts;
-using BRIRETO.Clients.WinForms.Classes.App;
-using BRIRETO.Clients.WinForms.Classes.Events;
 using BRIRETO.Clients.WinForms.Classes.Global;
-using BRIRETO.Clients.WinForms.Classes.Layout;
-using BRIRETO.Clients.WinForms.Classes.Macros;
-using BRIRETO.Clients.WinForms.Classes.MA;
-using BRIRETO.Clients.WinForms.Classes.MarketData;
-using BRIRETO.Clients.WinForms.Classes.ObjectsPool;
-using BRIRETO.Clients.WinForms.Classes.Orders;
 using BRIRETO.Clients.WinForms.Classes.PanelAccessibility;
 using BRIRETO.Clients.WinForms.Classes.PositionWrappers;
-using BRIRETO.Clients.WinForms.Classes.Profile;
-using BRIRETO.Clients.WinForms.Classes.Subscriptions;
-using BRIRETO.Clients.WinForms.Classes.Terminal;
 using BRIRETO.Clients.WinForms.Classes.Tools;
 using BRIRETO.Clients.WinForms.Controls;
 using BRIRETO.Clients.WinForms.Dialogs;
-using BRIRETO.Clients.WinForms.Forms.Settings;
 using BRIRETO.Clients.WinForms.Values;
-using BRIRETO.Clients.WinForms.Widgets;
 using BRIRETO.Domain.Strategies;
 using BRIRETO.WinForms.Classes;
 using BRIRETO.WinForms.Dialogs.Messages;
 using BRIRETO.WinForms.Docking;
 using BRIRETO.WinForms.SPHeader;
-using BRIRETO.WinForms.Widgets;
-using BRIRETO.Clients.WinForms.Panels.SearchContracts;
 using SimpleInjector;
 using System;
 using System.Collections;
@@ -46,7 +29,6 @@ using System.Web;
 using System.Windows.Forms;
 using BRIRETO.Api.Contracts;
 using BRIRETO.Clients.WinForms.Classes.Strategy.Management;
-using BRIRETO.Domain.Common.Values;
 using BRIRETO.Domain.OrderStrategies;
 using static BRIRETO.Clients.WinForms.Classes.Global.Global;
 using Thread = System.Threading.Thread;
@@ -271,7 +253,7 @@ namespace BRIRETO.Clients.WinForms.Panels.Dom
             var draft = new UINewOrderDraft
             {
                 Contract = this.Contract,
-                Side = isBuy.GetSide(),
+                Side = APITools.GetSide(isBuy),
                 Quantity = qty,
                 Type = type,
                 Comments = "DOM",
@@ -403,7 +385,7 @@ namespace BRIRETO.Clients.WinForms.Panels.Dom
             IPositionWrapper p = Account.AvgPositions.GetPosition(Contract.PositionContract);
             if (p != null)
             {
-                if (Options.CurrencyPnL || Options.PnLShowMode != PnLShowMode.Price)
+                if (Options.CurrencyPnL || Options.PnLShowMode != PnLShowMode.Currency)
                     gain = Options.OpenPnL ? p.CurrencyOTE : p.CurrencyGain;
                 else
                     gain = Options.OpenPnL ? p.OTE : p.Gain;
@@ -574,30 +556,33 @@ namespace BRIRETO.Clients.WinForms.Panels.Dom
                 _bracketOrdersManager.CreateLinkedDrafts(price, draft, curpos, Options).Match(
                     myTuple =>
                     {
-                        var (item1, item2) = myTuple;
+                        var item1 = myTuple.Limit.IfNoneUnsafe(() => null);
+                        var item2 = myTuple.Stop.IfNoneUnsafe(() => null);
 
-                        if (item1 == null)
+                        var legs = (draft.Side.IsBuySide() ? Options.BuyBracket : Options.SellBracket).Legs;
+
+                        if (item1 == null && (legs & BracketLegs.Limit) != 0)
                         {
-                            Error.WarningDemand(FindForm(), GlobalStrings.Order_TargetWasNotSentReason, Resources.Localize("Bracket order disclaimer", 10), MessagesLocalized.OKButton);
+                            MessageDialog.Alert(FindForm(), Resources.Localize("The target order was not sent."), Resources.Localize("Bracket order disclaimer"));
                         }
 
-                        if (item2 == null)
+                        if (item2 == null && (legs & BracketLegs.Stop) != 0)
                         {
-                            Error.WarningDemand(FindForm(), GlobalStrings.Order_StopLossWasNotSentReason, Resources.Localize("Bracket order disclaimer", 10), MessagesLocalized.OKButton);
+                            MessageDialog.Alert(FindForm(), Resources.Localize("The stop loss order was not sent."), Resources.Localize("Bracket order disclaimer"));
                         }
                         
                         var orderLink = this.CreateLinkedOrdersWrapper(new[] { draft, item1, item2 });
                         
                         if (orderLink.CheckNegativeReward(Options))
                         {
-                            if (Hub.Orders.ConfirmOrders("Bracket", item1, draft, item2))
+                            if (Hub.Orders.ConfirmOrders("Bracket", new UIOrderDraft[] { item1, draft, item2 }.Where(d => d != null).ToArray()))
                             {
-                                Hub.Orders.SendLinkedOrders(orderLink, Options.OSOGroupingMethod);
+                                Hub.Orders.SendLinkedOrders(orderLink.Main, Options.OSOGroupingMethod, orderLink.Linked);
                             }
                         }
                         else
                         {
-                            Error.Warning(FindForm(), Resources.Localize("OSO Warning. Negative reward", 10));
+                            MessageDialog.Alert(FindForm(), Resources.Localize("OSO Warning. Negative reward"));
                         }
                     },
                     () =>

@@ -13,26 +13,14 @@ using BRIRETO.Clients.WinForms.Classes;
 using BRIRETO.Clients.WinForms.Classes.AccountOrBlocks;
 using BRIRETO.Clients.WinForms.Classes.Drafts;
 using BRIRETO.Clients.WinForms.Classes.Global;
-using BRIRETO.Clients.WinForms.Classes.Hub;
-using BRIRETO.Clients.WinForms.Classes.Logging;
 using BRIRETO.Clients.WinForms.Classes.PositionWrappers;
 using BRIRETO.Clients.WinForms.Classes.Strategy;
 using BRIRETO.Clients.WinForms.Classes.Strategy.Exit;
 using BRIRETO.Clients.WinForms.Classes.Strategy.Management;
-using BRIRETO.Clients.WinForms.Classes.Strategy.Providers.Context;
-using BRIRETO.Clients.WinForms.Classes.Strategy.Providers.IndexedStrategyHost;
-using BRIRETO.Clients.WinForms.Classes.Strategy.RTO;
-using BRIRETO.Clients.WinForms.Classes.XXX;
-using BRIRETO.Clients.WinForms.Classes.XXX.Strategy;
 using BRIRETO.Clients.WinForms.Controls;
-using BRIRETO.Clients.WinForms.Classes.Instruments;
 using BRIRETO.Domain.OrderStrategies;
-using BRIRETO.Domain.OrderStrategies.Exit;
-using BRIRETO.Domain.Strategies.Versions._6._4._0.Exit;
 using BRIRETO.WinForms.Classes;
-using BRIRETO.WinForms.Code.Attributes;
 using BRIRETO.WinForms.Dialogs.Messages;
-using BRIRETO.WinForms.Docking.Panels;
 using BRIRETO.WinForms.Docking.ToolStrips;
 using System;
 using System.Collections.Generic;
@@ -40,18 +28,11 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using BRIRETO.Api.Values.Orders;
-using BRIRETO.Clients.WinForms.Classes.AssetClasses;
-using BRIRETO.Clients.WinForms.Classes.Global.Links;
 using BRIRETO.Clients.WinForms.Classes.PanelAccessibility;
-using BRIRETO.Clients.WinForms.Classes.Strategy.BracketOrders.RTO;
-using BRIRETO.Clients.WinForms.Panels.RTO;
-using BRIRETO.Clients.WinForms.Panels.RTO.DOMRTO;
-using BRIRETO.Clients.WinForms.Panels.Trail;
-using BRIRETO.Clients.WinForms.Panels.XXX;
 using BRIRETO.Clients.WinForms.Properties;
 using BRIRETO.Domain.Liquidation;
-using BRIRETO.Domain.OrderStrategies.BracketOrders;
 using ValuesOrders = BRIRETO.Api.Values.Orders;
+using OrderFilledEventArgs = BRIRETO.Api.Orders.OrderFilledEventArgs;
 using static System.Text.RegularExpressions.Regex;
 using static LanguageExt.Prelude;
 using static BRIRETO.Clients.WinForms.Classes.Global.Global;
@@ -140,7 +121,7 @@ namespace BRIRETO.Clients.WinForms.Panels.Dom
         {
             get
             {
-                return Accounts.GetAvailableAccountsSeparated((IAccountOrBlock acc) => AssetClassConditions.GetPolicy(acc).DOM && AssetClassConditions.GetAssetClass(acc).HasFlag(AssetClassConditions.GetAssetClass(Contract)));
+                return Hub.Accounts.GetAvailableAccountsSeparated((IAccountOrBlock acc) => AssetClassConditions.GetPolicy(acc).DOM && AssetClassConditions.GetAssetClass(acc).HasFlag(AssetClassConditions.GetAssetClass(Contract)));
             }
         }
 
@@ -645,7 +626,7 @@ namespace BRIRETO.Clients.WinForms.Panels.Dom
             actReverse.Enabled = tradingEnabled && Enabled && !IsFlat;
             actBuyBid.Enabled = actSellAsk.Enabled = actBuyMKT.Enabled && Contract?.CurrentPrice != null;
 
-            actBuyMKT.Visible = actSellMKT.Visible = (Options.BuySellButtonsShowStyle == BuySellButtonsShowStyle.Both || Options.BuySellButtonsShowStyle == BuySellButtonsShowStyle.MktOnly) && Options.BuySellButtonsShowStyle != BuySellButtonsShowStyle.None;
+            actBuyMKT.Visible = actSellMKT.Visible = (Options.BuySellButtonsShowStyle == BuySellButtonsShowStyle.Both || Options.BuySellButtonsShowStyle == BuySellButtonsShowStyle.Mkt) && Options.BuySellButtonsShowStyle != BuySellButtonsShowStyle.None;
             actBuyBid.Visible = actSellAsk.Visible = (Options.BuySellButtonsShowStyle == BuySellButtonsShowStyle.Both || Options.BuySellButtonsShowStyle == BuySellButtonsShowStyle.BidAsk) && Options.BuySellButtonsShowStyle != BuySellButtonsShowStyle.None;
 
             actSwitch.Enabled = Enabled;

@@ -9,25 +9,17 @@ using System.Windows.Forms;
 using System.Xml.Serialization;
 using BRIRETO.Api;
 using BRIRETO.Api.Contracts;
-using BRIRETO.Api.Messages;
 using BRIRETO.Api.Orders;
 using BRIRETO.Api.Values.Orders;
 using BRIRETO.Clients.WinForms.Classes;
 using BRIRETO.Clients.WinForms.Classes.AccountOrBlocks;
-using BRIRETO.Clients.WinForms.Classes.Capabilities;
-using BRIRETO.Clients.WinForms.Classes.DataContext;
 using BRIRETO.Clients.WinForms.Classes.Drafts;
 using BRIRETO.Clients.WinForms.Classes.Global;
 using BRIRETO.Clients.WinForms.Classes.PanelAccessibility;
-using BRIRETO.Clients.WinForms.Classes.State;
 using BRIRETO.Clients.WinForms.Classes.Strategy.Management;
 using BRIRETO.Clients.WinForms.Controls;
 using BRIRETO.Clients.WinForms.Dialogs;
-using BRIRETO.Clients.WinForms.Dialogs.ConnectionStatus;
-using BRIRETO.Clients.WinForms.Dialogs.OrderDrafts;
 using BRIRETO.Clients.WinForms.Dialogs.TaskManager;
-using BRIRETO.Domain.Common.Collections;
-using BRIRETO.Domain.Strategies.MessageHub.Messages;
 using BRIRETO.Filtering;
 using BRIRETO.WinForms;
 using BRIRETO.WinForms.ActionList;
@@ -35,11 +27,8 @@ using BRIRETO.WinForms.Classes;
 using BRIRETO.WinForms.Dialogs;
 using BRIRETO.WinForms.Dialogs.Messages;
 using BRIRETO.WinForms.Docking;
-using BRIRETO.WinForms.Properties;
 using BRIRETO.WinForms.SPHeader;
-using BRIRETO.WinForms.VGrid;
 using LanguageExt;
-using static BRIRETO.Utils.TemplateEx;
 
 using Action = BRIRETO.WinForms.ActionList.Action;
 using GUI = BRIRETO.Clients.WinForms.Classes.Global.Global;
@@ -202,7 +191,7 @@ namespace BRIRETO.Clients.WinForms.Panels.Dom {
     }
 
     private void actOptions_Click(object sender, EventArgs e) {
-      DOMOptionsDialog.ShowOptions(Options, newOptions => SetOptions(newOptions, false), ChangeBracketType);
+      TradeModeOptionsDialog.ShowOptions(Options, newOptions => SetOptions(newOptions, false));
     }
 
     internal BracketOption ChangeBracketType(BracketPriceType newBracketPriceType, BracketSide side) {
@@ -566,7 +555,7 @@ namespace BRIRETO.Clients.WinForms.Panels.Dom {
     #endregion
 
     private void actPosTask_Click(object sender, EventArgs e) {
-      TaskManager.ShowManager(Account.Account, Contract, TaskAction.SellLimit);
+      TaskManager.ShowManager(Account.Account, Contract, Math.Max(-1000, Math.Min(1000, -CurPos)));
     }
 
     private void actLinkToQuotes_Click(object sender, EventArgs e) {
@@ -596,7 +585,7 @@ namespace BRIRETO.Clients.WinForms.Panels.Dom {
     private void DOMList_DragOver(object sender, DragEventArgs e) {
       var contract = GetDragged(e.Data);
       e.Effect = DragDropEffects.None;
-      if (contract != null && contract.GetPolicy().DOM) {
+      if (contract != null && AssetClassConditions.GetPolicy(contract).DOM) {
         e.Effect = DragDropEffects.Copy;
       }
     }

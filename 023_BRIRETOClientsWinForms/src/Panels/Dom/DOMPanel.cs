@@ -9,38 +9,24 @@ using BRIRETO.Api.Allocation;
 using BRIRETO.Api.Connection;
 using BRIRETO.Api.Contracts;
 using BRIRETO.Api.Logging;
-using BRIRETO.Api.Msgs.Core;
 using BRIRETO.Api.Orders;
-using BRIRETO.Api.Orders.Brackets;
 using BRIRETO.Api.Orders.Commands;
 using BRIRETO.Api.Positions;
-using BRIRETO.Api.PriceArguments;
 using BRIRETO.Api.Subscriptions.Doms;
 using BRIRETO.Api.Subscriptions.Histograms;
 using BRIRETO.Api.Utils;
 using BRIRETO.Clients.WinForms.Classes;
-using BRIRETO.Clients.WinForms.Classes.AccountOrBlocks.Position;
 using BRIRETO.Clients.WinForms.Classes.Global;
-using BRIRETO.Clients.WinForms.Classes.Hotkeys;
 using BRIRETO.Clients.WinForms.Classes.PanelAccessibility;
-using BRIRETO.Clients.WinForms.Classes.SnapshotOrder;
 using BRIRETO.Clients.WinForms.Classes.Strategy.Management;
 using BRIRETO.Clients.WinForms.Classes.Tools;
 using BRIRETO.Clients.WinForms.Controls;
-using BRIRETO.Clients.WinForms.Controls.AccountSelector;
 using BRIRETO.Clients.WinForms.Dialogs;
-using BRIRETO.Domain.Common.Helpers;
-using BRIRETO.Domain.Orders.BracketParameters;
-using BRIRETO.Domain.OrderStrategies.Brackets;
-using BRIRETO.Domain.Strategies.Base.Brackets;
-using BRIRETO.Domain.Strategies.Base.OrderManagemant;
 using BRIRETO.WinForms.ActionList;
 using BRIRETO.WinForms.Classes;
 using BRIRETO.WinForms.Dialogs.Messages;
 using BRIRETO.WinForms.Docking;
-using BRIRETO.WinForms.Extensions;
 using BRIRETO.WinForms.SPHeader;
-using Histogram = BRIRETO.Api.Utils.Histogram;
 
 namespace BRIRETO.Clients.WinForms.Panels.Dom
 {
@@ -300,7 +286,7 @@ namespace BRIRETO.Clients.WinForms.Panels.Dom
                 {
                     // Panel is not visible on a current screens.
                     // Create a new floating window and bring it to the current screen.
-                    return ViewManager.Manager.CreateContainer(dom).Popup();
+                    return ViewManager.Manager.CreateContainer(dom).Popup(true);
                 }
 
                 // Panel is visible, activate it and bring it to front.
@@ -329,7 +315,7 @@ namespace BRIRETO.Clients.WinForms.Panels.Dom
 
         private static DOMPanel Create(DomOptions options, bool showDialog, bool orFind)
         {
-            if (!Global.Global.Client.Connection.Aggregate.IsConnected)
+            if (!Global.Client.Connection.Aggregate.IsConnected)
             {
                 MessageDialog.AlertLocalized(OwnerStyle.LastFocused, "Please login to TORLAFEN");
                 return null;
@@ -372,9 +358,9 @@ namespace BRIRETO.Clients.WinForms.Panels.Dom
                 totalCount++;
             }
 
-            if (showingCount >= Global.Global.MaxDOMs)
+            if (showingCount >= Global.MaxDOMs)
             {
-                string msg = $"The DOM window limit is currently set to {Global.Global.MaxDOMs}. Please close another DOM window and try again.";
+                string msg = $"The DOM window limit is currently set to {Global.MaxDOMs}. Please close another DOM window and try again.";
                 MessageBox.Show(DockForm.GetTopmostForm(), msg, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return null;
             }
@@ -384,7 +370,7 @@ namespace BRIRETO.Clients.WinForms.Panels.Dom
             if (showingDom != null)
                 theDOM = showingDom;
 
-            else if (totalCount < Global.Global.MaxDOMs)
+            else if (totalCount < Global.MaxDOMs)
             {
                 theDOM = ViewManager.Manager.RecoverPanel<DOMPanel>(GetStoredTag(options)) ?? new DOMPanel();
             }

@@ -2,8 +2,8 @@ using System;
 using LanguageExt;
 using System.ComponentModel;
 using BRIRETO.Api.Values.Orders;
+using BRIRETO.Clients.WinForms.Classes;
 using BRIRETO.Clients.WinForms.Classes.Drafts;
-using BRIRETO.Clients.WinForms.Classes.Hub;
 using BRIRETO.Clients.WinForms.Classes.Tools;
 
 namespace BRIRETO.Clients.WinForms.Panels.Dom;
@@ -75,7 +75,7 @@ public class DomBracketOrdersManager
                 if (options.TrailingStop)
                 {
                     stp.Type = options.STPLMT ? OrderType.TrailingStopLimit : OrderType.TrailingStop;
-                    Orders.SetTrailingStopData(stp, price, options.TrailingStopDelta);
+                    Hub.Orders.SetTrailingStopData(stp, price, options.TrailingStopDelta);
                 }
 
                 if (stp.GetPriceCount() < 2)

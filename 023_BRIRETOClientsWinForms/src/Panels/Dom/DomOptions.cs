@@ -6,10 +6,8 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Xml.Serialization;
 using BRIRETO.Clients.WinForms.Controls;
-using BRIRETO.Clients.WinForms.Panels.Time_Sales;
 using BRIRETO.WinForms.Controls;
 using BRIRETO.Api.Values.Orders;
-using BRIRETO.Clients.WinForms.Panels.Charts;
 using BRIRETO.Clients.WinForms.Classes.Strategy;
 using Global = BRIRETO.Clients.WinForms.Classes.Global;
 

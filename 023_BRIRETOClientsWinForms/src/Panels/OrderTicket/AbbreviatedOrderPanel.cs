@@ -27,7 +27,6 @@ using BRIRETO.WinForms.Classes;
 using BRIRETO.WinForms.Dialogs;
 using BRIRETO.WinForms.Dialogs.Messages;
 using BRIRETO.WinForms.Docking;
-using BRIRETO.WinForms.Docking.Panels;
 using LanguageExt;
 using LanguageExt.UnsafeValueAccess;
 using static LanguageExt.Prelude;

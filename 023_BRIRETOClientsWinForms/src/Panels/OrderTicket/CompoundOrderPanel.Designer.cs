@@ -4,7 +4,6 @@ using BRIRETO.Clients.WinForms.Classes.Global;
 using BRIRETO.Clients.WinForms.Controls;
 using BRIRETO.Domain.Common;
 using BRIRETO.WinForms.ActionList;
-using BRIRETO.WinForms.Extensions;
 
 namespace BRIRETO.Clients.WinForms.Panels.OrderTicket
 {

@@ -22,7 +22,6 @@ using BRIRETO.Clients.WinForms.Controls;
 using BRIRETO.Domain.Common;
 using BRIRETO.WinForms.ActionList;
 using BRIRETO.WinForms.Docking;
-using BRIRETO.WinForms.Extensions;
 
 using Hub = BRIRETO.Clients.WinForms.Classes.Hub;
 

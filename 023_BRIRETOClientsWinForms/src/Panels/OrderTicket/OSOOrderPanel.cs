@@ -9,7 +9,6 @@ using BRIRETO.Clients.WinForms.Classes.Global;
 using BRIRETO.Clients.WinForms.Classes.Tools;
 using BRIRETO.Clients.WinForms.Controls;
 using BRIRETO.Clients.WinForms.Controls.OrderTicket;
-using BRIRETO.Clients.WinForms.Panels.OrderTicket.SerializationObjects;
 using BRIRETO.WinForms.ActionList;
 using BRIRETO.WinForms.Classes;
 using BRIRETO.WinForms.Docking;

@@ -8,7 +8,6 @@ using BRIRETO.Api.Orders.Drafts.Validation;
 using BRIRETO.Clients.WinForms.Classes;
 using BRIRETO.Clients.WinForms.Classes.Drafts;
 using BRIRETO.Clients.WinForms.Classes.Global;
-using BRIRETO.Clients.WinForms.Classes.Storage;
 using BRIRETO.Clients.WinForms.Properties;
 using BRIRETO.Clients.WinForms.Views.Orders;
 using BRIRETO.WinForms.ExtList;

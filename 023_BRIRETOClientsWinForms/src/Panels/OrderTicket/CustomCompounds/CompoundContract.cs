@@ -1,4 +1,3 @@
-using BRIRETO.Api.Msgs.LookupContracts;
 using BRIRETO.Clients.WinForms.Values;
 using BRIRETO.Domain.Strategies;
 using BRIRETO.Domain.Strategies.Values;

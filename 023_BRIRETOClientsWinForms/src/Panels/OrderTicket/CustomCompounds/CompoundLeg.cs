@@ -1,9 +1,6 @@
-using BRIRETO.Api.Msgs.LookupContracts;
 using BRIRETO.Clients.WinForms.Classes;
-using BRIRETO.Clients.WinForms.Classes.OrderDraftSerializable.CustomCompoundSerializable;
 using BRIRETO.Clients.WinForms.Controls;
 using BRIRETO.Clients.WinForms.Dialogs.SymbolLookup;
-using BRIRETO.Clients.WinForms.Panels.OrderTicket.RiskValidation;
 using BRIRETO.Clients.WinForms.Values;
 using BRIRETO.Domain.Strategies;
 using BRIRETO.Domain.Strategies.Values;

@@ -9,13 +9,11 @@ using BRIRETO.Api.Contracts.Lookup;
 using BRIRETO.Api.Values.Contracts;
 using BRIRETO.Api.Values.Contracts.Lookup;
 using BRIRETO.Clients.WinForms.Classes;
-using BRIRETO.Clients.WinForms.Classes.OrderDraftSerializable.CustomCompoundSerializable;
 using BRIRETO.Clients.WinForms.Controls;
 using BRIRETO.Clients.WinForms.Dialogs.SymbolLookup;
 using BRIRETO.Clients.WinForms.Values;
 using BRIRETO.Domain.Strategies;
 using BRIRETO.Domain.Strategies.Values;
-using BRIRETO.Domain.Strategies.ValidationFunctions;
 using BRIRETO.Utils;
 using BRIRETO.Utils.Interlocked;
 
