@@ -1,7 +1,4 @@
-using BRIRETO.Collections.Extensions;
-using BRIRETO.SimpleInjector.Interfaces;
 using System.Collections.Generic;
-using BRIRETO.Utils.Extensions.System;
 using BRIRETO.Api.Contracts;
 using static BRIRETO.Utils.Prelude;
 

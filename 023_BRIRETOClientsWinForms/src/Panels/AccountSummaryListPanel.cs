@@ -1,7 +1,6 @@
 using System.Linq;
 using BRIRETO.Clients.WinForms.Classes;
 using BRIRETO.Clients.WinForms.Controls;
-using BRIRETO.Clients.WinForms.Views.Balances;
 using BRIRETO.Clients.WinForms.Views.Views;
 using BRIRETO.Filtering.Fields;
 using BRIRETO.WinForms.ActionList;

@@ -1,8 +1,8 @@
+using JetBrains.Annotations;
 using System;
 using System.Collections.Generic;
 using BRIRETO.Api.Contracts;
 using BRIRETO.Api.Subscriptions.Bars;
-using BRIRETO.Clients.WinForms.Annotations;
 using BRIRETO.WinForms.ExtList.Columns;
 using BRIRETO.WinForms.ExtList.Formats;
 using BRIRETO.WinForms.ExtList.Styles;

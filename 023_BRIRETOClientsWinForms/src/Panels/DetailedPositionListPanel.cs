@@ -15,7 +15,6 @@ using BRIRETO.Clients.WinForms.Views.Positions;
 using BRIRETO.WinForms.ActionList;
 using BRIRETO.WinForms.Classes;
 using BRIRETO.WinForms.Docking;
-using BRIRETO.WinForms.ExtForms;
 
 namespace BRIRETO.Clients.WinForms.Panels
 {

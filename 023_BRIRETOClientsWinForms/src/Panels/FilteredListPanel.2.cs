@@ -1,20 +1,15 @@
+using BRIRETO.Filtering.FilterDescriptions;
 using System.Windows.Forms;
 using BRIRETO.Common;
 using BRIRETO.Common.Utils;
 using BRIRETO.Clients.WinForms.Classes;
 using BRIRETO.Clients.WinForms.Classes.Alerts;
-using BRIRETO.Clients.WinForms.Classes.Logging;
-using BRIRETO.Clients.WinForms.Classes.Services.Logging;
-using BRIRETO.Clients.WinForms.Dialogs.Filtering;
-using BRIRETO.Clients.WinForms.Panels.BrokerSearch.Filtering;
 using BRIRETO.Clients.WinForms.Properties;
-using BRIRETO.Clients.WinForms.Web_References.UserService;
 using BRIRETO.Collections;
 using BRIRETO.Filtering;
 using LanguageExt;
 using BRIRETO.Api.Internal;
 using BRIRETO.Utils;
-using BRIRETO.Utils.Logging;
 using BRIRETO.WinForms;
 using BRIRETO.WinForms.Filtering;
 

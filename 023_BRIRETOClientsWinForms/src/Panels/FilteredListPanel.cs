@@ -7,6 +7,7 @@
  * OnHide attach and detach the event handlers as a pair. Changes to the item count feed a
  * coalesced title refresh that shows the filter name and the count.
  */
+using BRIRETO.Filtering.FilterDescriptions;
 using System;
 using System.Collections;
 using System.Xml.Serialization;

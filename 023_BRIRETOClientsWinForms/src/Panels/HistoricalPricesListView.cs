@@ -1,5 +1,5 @@
+using JetBrains.Annotations;
 using BRIRETO.Api.Subscriptions.Bars;
-using BRIRETO.Clients.WinForms.Annotations;
 using BRIRETO.WinForms.ExtListView;
 
 namespace BRIRETO.Clients.WinForms.Panels

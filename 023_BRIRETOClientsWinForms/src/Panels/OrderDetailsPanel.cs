@@ -15,7 +15,6 @@ using BRIRETO.WinForms.ActionList;
 using BRIRETO.WinForms.Classes;
 using BRIRETO.WinForms.Dialogs;
 using BRIRETO.WinForms.Docking;
-using BRIRETO.WinForms.ExtForms;
 
 namespace BRIRETO.Clients.WinForms.Panels
 {

@@ -1,3 +1,5 @@
+using BRIRETO.Filtering.FilterDescriptions;
+using BRIRETO.Clients.WinForms.OrderEntry.Classes;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -1,4 +1,3 @@
-using BRIRETO.Clients.WinForms.Ext_Classes;
 using BRIRETO.Clients.WinForms.Classes.Global;
 using BRIRETO.WinForms.ExtListView;
 

@@ -15,7 +15,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using BRIRETO.Clients.WinForms.Classes;
 using BRIRETO.Clients.WinForms.Classes.AccountOrBlocks;
-using BRIRETO.Common.Messaging.Api;
 using BRIRETO.WinForms.Classes;
 using BRIRETO.WinForms.Controls;
 

@@ -10,7 +10,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using BRIRETO.Api.Balances;
-using BRIRETO.Api.Workspaces;
 using BRIRETO.Clients.WinForms.Classes.Tools;
 using BRIRETO.Clients.WinForms.Panels.AccountSummary.ListView;
 using BRIRETO.Clients.WinForms.Views.Views;

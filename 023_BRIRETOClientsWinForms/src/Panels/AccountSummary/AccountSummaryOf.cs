@@ -1,7 +1,6 @@
 using BRIRETO.Api.Balances;
 using BRIRETO.Clients.WinForms.Classes;
 using BRIRETO.Clients.WinForms.Classes.Tools;
-using BRIRETO.Domain.Common.Core;
 using BRIRETO.WinForms.Classes;
 using BRIRETO.WinForms.Dialogs;
 using BRIRETO.WinForms.ExtList;

@@ -7,7 +7,6 @@ namespace BRIRETO.Clients.WinForms.Panels.AccountSummary
     using System.Xml.Serialization;
     using BRIRETO.Api;
     using BRIRETO.Api.Accounts;
-    using BRIRETO.Api.Assets;
     using BRIRETO.Api.Margin;
     using BRIRETO.Api.Utils;
     using BRIRETO.Clients.WinForms.Classes;

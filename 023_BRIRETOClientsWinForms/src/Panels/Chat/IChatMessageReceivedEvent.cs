@@ -1,4 +1,3 @@
-using BRIRETO.Api.Internal.Commands.Chat;
 
 namespace BRIRETO.Clients.WinForms.Panels.Chat {
   public interface IChatMessageReceivedEvent {

@@ -1,10 +1,7 @@
 using BRIRETO.WinForms.Classes;
 using BRIRETO.Api.Internal;
-using BRIRETO.Clients.WinForms.References;
-using BRIRETO.SimpleInjector.Interfaces;
 using BRIRETO.Api.Messaging.Chat;
 using BRIRETO.Api.Internal.Messaging;
-using BRIRETO.WinForms.Langs;
 using BRIRETO.Api;
 
 namespace BRIRETO.Clients.WinForms.Panels.Chat {

@@ -1,11 +1,8 @@
 using BRIRETO.WinForms.Classes;
 using BRIRETO.Api.Internal;
-using BRIRETO.Clients.WinForms.References;
-using BRIRETO.SimpleInjector.Interfaces;
 using BRIRETO.Api.Messaging.Notifications;
 using BRIRETO.Api.Internal.Messaging;
 using BRIRETO.Api;
-using BRIRETO.WinForms.Langs;
 
 namespace BRIRETO.Clients.WinForms.Panels.Chat {
   public interface ISingleNotificationPanelView : IView<SingleNotificationPanelPresenter> {

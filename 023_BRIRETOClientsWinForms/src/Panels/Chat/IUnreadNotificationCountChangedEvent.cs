@@ -1,4 +1,3 @@
-using BRIRETO.Api.Internal.Commands.Messaging;
 
 namespace BRIRETO.Clients.WinForms.Panels.Chat {
   public interface IUnreadNotificationCountChangedEvent {

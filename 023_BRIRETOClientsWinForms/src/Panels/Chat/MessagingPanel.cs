@@ -5,8 +5,6 @@ using BRIRETO.Api.Utils;
 using BRIRETO.Clients.WinForms.Classes.Global;
 using BRIRETO.Clients.WinForms.Dialogs;
 using BRIRETO.Common;
-using BRIRETO.Common.Properties;
-using BRIRETO.Utils.Extensions;
 using BRIRETO.WinForms;
 using BRIRETO.WinForms.ActionList;
 using BRIRETO.WinForms.Classes;

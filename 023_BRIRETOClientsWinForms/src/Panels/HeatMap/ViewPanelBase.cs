@@ -6,7 +6,6 @@ using System.Xml;
 using BRIRETO.Api.Contracts;
 using BRIRETO.Clients.WinForms.Panels.HeatMap.State;
 using BRIRETO.Clients.WinForms.Panels.HeatMap.Views;
-using BRIRETO.WinForms.BaseForms.Docking.Views.Commands;
 using BRIRETO.WinForms.Docking;
 using BRIRETO.WinForms.ExtList.Views;
 using LanguageExt;

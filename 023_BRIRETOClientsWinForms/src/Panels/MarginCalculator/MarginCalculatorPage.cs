@@ -28,13 +28,11 @@ using BRIRETO.Clients.WinForms.Classes.Hub;
 using BRIRETO.Clients.WinForms.Controls;
 using BRIRETO.Clients.WinForms.Views.Views;
 using BRIRETO.WinForms.Classes;
-using BRIRETO.WinForms.Collections;
 using BRIRETO.WinForms.Controls;
 using BRIRETO.WinForms.Dialogs;
 using BRIRETO.WinForms.Dialogs.Messages;
 using BRIRETO.WinForms.ExtListView;
 using BRIRETO.WinForms.ActionList;
-using BRIRETO.WinForms.Util;
 using LanguageExt;
 using static LanguageExt.Prelude;
 

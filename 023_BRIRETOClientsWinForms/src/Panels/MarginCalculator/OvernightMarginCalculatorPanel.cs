@@ -6,36 +6,22 @@ using BRIRETO.Api;
 using BRIRETO.Api.Margin.Calculation;
 using BRIRETO.Clients.WinForms.Properties;
 using BRIRETO.WinForms.Docking;
-using BRIRETO.WinForms.Classes.Menu;
 using BRIRETO.Clients.WinForms.Classes.Global;
 using BRIRETO.WinForms;
 using LanguageExt;
 using BRIRETO.Api.Contracts;
-using BRIRETO.Api.Processor;
 using BRIRETO.WinForms.ExtListView;
-using BRIRETO.WinForms.Classes.Sorting;
 using BRIRETO.WinForms.Classes;
-using BRIRETO.WinForms.ExtListView.Views;
 using BRIRETO.WinForms.ExtList.Views;
-using BRIRETO.WinForms.Classes.SaveRestore;
 using BRIRETO.WinForms.ExtList;
 using BRIRETO.Filtering.Fields;
 using System.Xml.Serialization;
 using BRIRETO.Api.Values;
 using BRIRETO.Api.Values.Orders;
-using BRIRETO.WinForms.ExtListView.Filtering;
 using BRIRETO.WinForms.ExtList.Columns;
-using BRIRETO.Clients.WinForms.Classes.Configuration;
-using BRIRETO.Clients.WinForms.Objects;
-using BRIRETO.Clients.WinForms.Classes.FieldCaption;
 using BRIRETO.Clients.WinForms.Classes.PanelAccessibility;
-using BRIRETO.Clients.WinForms.Widgets;
-using BRIRETO.Clients.WinForms.Widgets.Search;
-using BRIRETO.Clients.WinForms.Windows;
 using BRIRETO.Common;
-using BRIRETO.Common.Collections;
 using BRIRETO.Filtering;
-using BRIRETO.Clients.WinForms.Classes.BorderedPanelEx;
 
 namespace BRIRETO.Clients.WinForms.Panels.MarginCalculator
 {

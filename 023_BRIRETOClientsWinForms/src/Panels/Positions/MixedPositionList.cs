@@ -13,7 +13,6 @@ using BRIRETO.Clients.WinForms.Views.Views;
 using BRIRETO.Filtering.Filters;
 using BRIRETO.WinForms.ExtList;
 using BRIRETO.WinForms.ExtListView;
-using BRIRETO.WinForms.Utils;
 using LanguageExt;
 using LanguageExt.UnsafeValueAccess;
 using static BRIRETO.WinForms.Utils.ResourceHelper;

@@ -6,7 +6,6 @@ using System.Drawing;
 using BRIRETO.Api;
 using BRIRETO.Api.Accounts;
 using BRIRETO.Api.Contracts;
-using BRIRETO.Api.Messages;
 using BRIRETO.Api.Orders;
 using BRIRETO.Api.Utils;
 using BRIRETO.Api.Positions;

@@ -1,6 +1,6 @@
+using BRIRETO.Clients.WinForms.OrderEntry.Classes;
 using BRIRETO.Api;
 using BRIRETO.Api.Connection;
-using BRIRETO.Api.Msgs.Orders.Reads;
 using BRIRETO.Api.Orders;
 using BRIRETO.Api.Orders.Commands;
 using BRIRETO.Api.Orders.Fills;
@@ -16,7 +16,6 @@ using BRIRETO.Domain.Liquidation.Values;
 using BRIRETO.Domain.Strategies;
 using BRIRETO.Filtering.Filters;
 using BRIRETO.WinForms.ExtList;
-using BRIRETO.WinForms.Types;
 using LanguageExt;
 using LanguageExt.UnsafeValueAccess;
 using System;

@@ -1,3 +1,4 @@
+using BRIRETO.Clients.WinForms.OrderEntry.Classes;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -13,7 +14,6 @@ using BRIRETO.Clients.WinForms.Views.Views;
 using BRIRETO.WinForms.Classes;
 using BRIRETO.WinForms.ExtList;
 using BRIRETO.WinForms.ExtListView;
-using BRIRETO.WinForms.Types;
 
 namespace BRIRETO.Clients.WinForms.Views.Orders
 {

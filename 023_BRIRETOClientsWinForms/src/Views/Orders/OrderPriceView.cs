@@ -4,7 +4,6 @@ using BRIRETO.Clients.WinForms.Classes.Columns;
 using BRIRETO.Clients.WinForms.Views.Views;
 using BRIRETO.Filtering.Fields;
 using BRIRETO.WinForms.ExtList.Columns;
-using BRIRETO.WinForms.ExtList.Columns.Cells;
 using BRIRETO.WinForms.ExtList.Views;
 
 namespace BRIRETO.Clients.WinForms.Views.Orders

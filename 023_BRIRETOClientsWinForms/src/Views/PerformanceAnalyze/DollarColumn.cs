@@ -1,4 +1,3 @@
-using BRIRETO.WinForms.ExtList.Sorting;
 
 namespace BRIRETO.Clients.WinForms.Views.PerformanceAnalyze
 {

@@ -1,17 +1,13 @@
 using BRIRETO.Api;
 using BRIRETO.Api.Contracts;
-using BRIRETO.Api.Messages;
 using BRIRETO.Clients.WinForms.Classes;
 using BRIRETO.Clients.WinForms.Panels;
 using BRIRETO.Clients.WinForms.Views.Contracts;
-using BRIRETO.Clients.WinForms.Views.Dockings;
 using BRIRETO.Clients.WinForms.Views.Views;
-using BRIRETO.Filtering.Views;
 using BRIRETO.WinForms.Docking;
 using BRIRETO.WinForms.ExtList.Columns;
 using BRIRETO.WinForms.ExtList.Views;
 using BRIRETO.WinForms.ExtListView;
-using BRIRETO.WinForms.Interfaces;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

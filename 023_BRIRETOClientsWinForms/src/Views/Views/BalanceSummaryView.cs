@@ -1,8 +1,6 @@
 using BRIRETO.WinForms.ExtList;
-using BRIRETO.WinForms.ExtList.Controls;
 using BRIRETO.WinForms.ExtList.Views;
 using BRIRETO.WinForms.ExtList.Columns;
-using BRIRETO.Common.CheckProgramming;
 using BRIRETO.Collections;
 using BRIRETO.Filtering.Fields;
 using BRIRETO.Api.Balances;

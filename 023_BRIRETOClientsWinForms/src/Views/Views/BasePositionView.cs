@@ -4,13 +4,11 @@ using BRIRETO.Clients.WinForms.Classes;
 using BRIRETO.Clients.WinForms.Classes.Global;
 using BRIRETO.Clients.WinForms.Classes.PositionWrappers;
 using BRIRETO.Clients.WinForms.Classes.Tools.Comparers;
-using BRIRETO.Clients.WinForms.Views.Orders.PositionList;
 using BRIRETO.Filtering.Fields;
 using BRIRETO.WinForms.ExtList.Columns;
 using BRIRETO.WinForms.ExtList.Styles;
 using BRIRETO.WinForms.ExtList.Views;
 
-using BRIRETO.Clients.WinForms.Classes.ViewObjects;
 using BRIRETO.Clients.WinForms.Properties;
 
 namespace BRIRETO.Clients.WinForms.Views.Views

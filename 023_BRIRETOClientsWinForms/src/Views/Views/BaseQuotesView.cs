@@ -3,7 +3,6 @@ using System.Linq;
 using BRIRETO.Api.Accounts;
 using BRIRETO.Api.Contracts;
 using BRIRETO.Api.Contracts.Base;
-using BRIRETO.Api.Prices;
 using BRIRETO.Api.Subscriptions.Greeks;
 using BRIRETO.Clients.WinForms.Classes;
 using BRIRETO.Clients.WinForms.Classes.Global;

@@ -1,3 +1,4 @@
+using BRIRETO.Clients.WinForms.OrderEntry.Classes;
 using System;
 using System.Linq;
 using BRIRETO.Api.Orders;

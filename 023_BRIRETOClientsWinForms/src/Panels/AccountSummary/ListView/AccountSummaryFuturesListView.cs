@@ -2,7 +2,6 @@ using BRIRETO.Clients.WinForms.Views.Views;
 using BRIRETO.WinForms.ExtList;
 using BRIRETO.WinForms.ExtList.Columns;
 using BRIRETO.WinForms.ExtListView;
-using BRIRETO.Domain.Common.Core;
 using BRIRETO.WinForms.ExtList.Views;
 
 namespace BRIRETO.Clients.WinForms.Panels.AccountSummary.ListView

@@ -1,21 +1,15 @@
 using System;
 using System.Windows.Forms;
 using System.Xml.Serialization;
-using BRIRETO.WinForms.Designers;
 using BRIRETO.WinForms.ExtList;
 using BRIRETO.WinForms.ExtList.Columns;
 using BRIRETO.WinForms.ExtList.Styles;
 using BRIRETO.Domain.Liquidation;
-using BRIRETO.Domain.Common.Core;
 using BRIRETO.Api.Balances;
 using BRIRETO.WinForms.Dialogs;
-using BRIRETO.Filtering.Expressions;
 using BRIRETO.WinForms.ExtListView;
-using BRIRETO.WinForms.ExtList.Filter;
 using BRIRETO.WinForms.ExtList.Formats;
-using BRIRETO.Api.Extensions;
 using BRIRETO.Filtering.Fields;
-using BRIRETO.Domain.Common.Brokers;
 
 namespace BRIRETO.Clients.WinForms.Panels.AccountSummary.ListView
 {

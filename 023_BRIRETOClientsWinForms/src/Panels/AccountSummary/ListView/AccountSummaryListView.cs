@@ -1,12 +1,10 @@
 using BRIRETO.WinForms.Classes;
 using BRIRETO.WinForms.ExtList;
-using BRIRETO.WinForms.ExtList.Filter;
 using BRIRETO.WinForms.ExtList.Views;
 using BRIRETO.WinForms.ExtListView;
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using BRIRETO.Filtering.Enums;
 using BRIRETO.Clients.WinForms.Views.Views;
 
 namespace BRIRETO.Clients.WinForms.Panels.AccountSummary.ListView

@@ -1,5 +1,4 @@
 using BRIRETO.Api.Contracts.Volatility;
-using BRIRETO.Utils.Extensions;
 using BRIRETO.Clients.WinForms.Classes.Global;
 using System;
 using System.Linq;

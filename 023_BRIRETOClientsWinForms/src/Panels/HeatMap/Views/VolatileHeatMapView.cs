@@ -1,4 +1,3 @@
-using BRIRETO.Api.Internal.DataTypes;
 using BRIRETO.Clients.WinForms.Panels.HeatMap.Filters;
 using BRIRETO.Clients.WinForms.Panels.HeatMap.State;
 using BRIRETO.Filtering.Filters;

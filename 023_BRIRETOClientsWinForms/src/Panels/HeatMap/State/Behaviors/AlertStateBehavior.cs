@@ -1,8 +1,5 @@
 using BRIRETO.Api;
-using BRIRETO.Api.Internal.DataTypes;
-using BRIRETO.Api.Internal.Utils;
 using BRIRETO.Clients.WinForms.Classes.Global;
-using BRIRETO.Clients.WinForms.Panels.HeatMap.Colors.HighlightProviders;
 using BRIRETO.Collections.Dictionaries;
 using System;
 using System.Collections.Generic;
