@@ -264,7 +264,7 @@ namespace BRIRETO.Clients.WinForms.Panels
         {
             var found = false;
             // 0 = User press CANCEL
-            var orderID = InputBox.ExecuteLocalized("Find Order", "Please enter Order ID:");
+            var orderID = int.TryParse(InputBox.ExecuteLocalized("Find Order", "Please enter Order ID:"), out var id) ? id : 0;
             if (orderID > 0)
             {
                 // The list must be open to find an order. If we search an order in child orders while

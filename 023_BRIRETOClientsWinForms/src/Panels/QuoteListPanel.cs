@@ -37,10 +37,6 @@ using LanguageExt;
 using LanguageExt.UnsafeValueAccess;
 using static LanguageExt.Prelude;
 using Action = BRIRETO.WinForms.ActionList.Action;
-using DictionaryExtensions = BRIRETO.Common.Classes.DictionaryExtensions;
-using IEnumerableExtensions = BRIRETO.Common.Classes.IEnumerableExtensions;
-using EnumerableTExtensions = BRIRETO.Common.Classes.EnumerableTExtensions;
-using IListExtensions = BRIRETO.Common.Classes.IListExtensions;
 using UIStoredFont = BRIRETO.WinForms.Classes.UIStoredFont;
 
 namespace BRIRETO.Clients.WinForms.Panels
@@ -194,7 +190,7 @@ namespace BRIRETO.Clients.WinForms.Panels
             }
             if (columnIndex == 0)
             {
-                var item = listItem.Tag as ContractOrHeader ?? new ContractOrHeader(null);
+                var item = listItem.Tag as ContractOrHeader ?? new ContractOrHeader((IContract)null);
                 if (item.IsContract || item.IsEmpty)
                 {
                     ((ContractLookup) editor).Font = DisplaySettings.DefaultFont;
@@ -610,12 +606,12 @@ namespace BRIRETO.Clients.WinForms.Panels
                 entitlementsDictionary.Lookup(entitlement.Type, () => new List<DataFeedEntitlement>()).Add(entitlement);
             }
             var parts = entitlementsDictionary
-                .Select(pair => string.Format("{0}: {1}", pair.Key, ", ".JoinStrings(pair.Value.Select(e => e.Exchange?.Name ?? "").Select(UserFriendlyExchangeName).ToArray()))).ToArray();
+                .Select(pair => string.Format("{0}: {1}", pair.Key, string.Join(", ", pair.Value.Select(e => e.Exchange?.Name ?? "").Select(UserFriendlyExchangeName).ToArray()))).ToArray();
             if (parts.Length == 0)
             {
                 return "none";
             }
-            return separator.JoinStrings(parts);
+            return string.Join(separator, parts);
         }
 
         protected string UserFriendlyExchangeName(string exchangeName)
@@ -706,7 +702,7 @@ namespace BRIRETO.Clients.WinForms.Panels
             actViewAlerts.Enabled = isConnected && !GlobalPriceAlerts.Empty;
             actCustomPriceFormat.Enabled = isConnected && hasSelectedContracts;
             actSymbolsAsColumns.Checked = SymbolsAsColumns;
-            actPaste.Enabled = isConnected && Try(Clipboard.ContainsText).IfNone(false);
+            actPaste.Enabled = isConnected && Try(Clipboard.ContainsText).IfFail(false);
         }
 
         private void actAddMarket_Click(object sender, EventArgs e)
@@ -1048,12 +1044,12 @@ namespace BRIRETO.Clients.WinForms.Panels
             panel.TabHeader = headerText;
             if (sourcePanel != null)
             {
-                if ((copymode & WatchListCopyMode.ConfigurationOnly) > 0)
+                if ((copymode & WatchListCopyMode.Config) > 0)
                 {
                     panel.CopyConfiguration(sourcePanel);
                     panel.DisplaySettings = (QuotesDisplayConfig) sourcePanel.DisplaySettings.Clone();
                 }
-                if ((copymode & WatchListCopyMode.ContractsOnly) > 0)
+                if ((copymode & WatchListCopyMode.Symbols) > 0)
                 {
                     panel.StoredContracts.AddRange(sourcePanel.StoredContracts);
                 }
@@ -1153,6 +1149,7 @@ namespace BRIRETO.Clients.WinForms.Panels
         private void actPaste_Click(object sender, EventArgs e)
         {
             Try(() => Clipboard.ContainsText() ? Optional(Clipboard.GetText()) : None)
+                .IfFail(None)
                 .Where(t => !t.IsEmpty())
                 .IfSome(text =>
                 {

@@ -1,3 +1,4 @@
+using BRIRETO.WinForms.ExtList;
 
 namespace BRIRETO.Clients.WinForms.Views.PerformanceAnalyze
 {

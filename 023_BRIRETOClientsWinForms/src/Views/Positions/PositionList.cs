@@ -78,7 +78,7 @@ namespace BRIRETO.Clients.WinForms.Views.Positions
 
 		public override System.Drawing.Color Get(IPositionWrapper item)
 		{
-			return  item.ContractKind.IsCustomCompound() && !item.IsFlat() ? System.Drawing.Color.LightBlue : MoneyColorer.Get(item.Net.Volume);
+			return  item.ContractKind.IsCustomCompound() && !Classes.Tools.APITools.IsFlat(item) ? System.Drawing.Color.LightBlue : MoneyColorer.Get(item.Net.Volume);
 		}
 	}
 }

@@ -61,6 +61,19 @@ namespace BRIRETO.Clients.WinForms.Views.Quotes
             this[indx] = contract;
         }
 
+        public void AddOrUpdate(ContractOrHeader item, int position)
+        {
+            if (position < Count)
+            {
+                SetContract(position, item);
+                RaiseListChanged();
+            }
+            else
+            {
+                Add(item);
+            }
+        }
+
         public void MoveUp(int indx)
         {
             var tmp = this[indx];

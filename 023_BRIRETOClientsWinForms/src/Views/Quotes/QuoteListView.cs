@@ -163,7 +163,7 @@ namespace BRIRETO.Clients.WinForms.Views.Quotes
         {
             HighlightMethod hm = DisplaySettings.HighlightMethod; 
             if (color != Color.Transparent && hm != HighlightMethod.None)
-                if (hm == HighlightMethod.Border)
+                if (hm == HighlightMethod.Outlining)
                 {
                     using (Pen pen = new Pen(color, 2))
                     {

@@ -191,7 +191,7 @@ namespace BRIRETO.Clients.WinForms.Views.Views
             public OrderSideColumn() : base("Side", li => li.Side) { }
 
             public override string GetString(AbstractOrderListItem item) =>
-                   (item.Contract.GetPolicy()).OrderSideFormatter.Format(item.Side);
+                   AssetClassConditions.GetPolicy(item.Contract).OrderSideFormatter.Format(item.Side);
         }
 
 
@@ -214,7 +214,7 @@ namespace BRIRETO.Clients.WinForms.Views.Views
         {
             if (order?.Strategy != null)
             {
-                Strategy strategy = order.Strategy;
+                BRIRETO.Api.Strategies.Strategy strategy = order.Strategy;
 
                 if (!Equals(order.Order, strategy.RootOrder))
                 {
