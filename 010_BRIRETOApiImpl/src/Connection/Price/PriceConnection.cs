@@ -6,6 +6,7 @@ using BRIRETO.Api.Impl.Logging;
 using BRIRETO.Api.Impl.Threading;
 using BRIRETO.Api.Msgs.Price;
 using BRIRETO.Api.Msgs.Price.Received.Connection;
+using BRIRETO.Api.Msgs.Price.Sent.Connection;
 using BRIRETO.Net;
 using BRIRETO.Domain.Common;
 using BRIRETO.ProtoSharp;
@@ -27,6 +28,11 @@ namespace BRIRETO.Api.Impl.Connection.Price
                 () => { throw new InvalidOperationException("Price connection closed"); });
         }
         
+        private static void Write(IProtoClient<IPriceRequestMsg, IPriceResponseMsg> stream, List<byte[]> chunks)
+        {
+            stream.WriteSync(new AuthResponseMsg { EncryptedChunks = chunks });
+        }
+
         protected override Type GetTypeFromTag(int tag)
         {
             try
