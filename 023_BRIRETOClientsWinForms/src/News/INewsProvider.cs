@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using BRIRETO.Api.Contracts;
-using static BRIRETO.Utils.Prelude;
 
 namespace BRIRETO.Clients.WinForms.News {
   public interface INewsProvider {

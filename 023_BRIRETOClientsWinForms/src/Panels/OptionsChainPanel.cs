@@ -81,7 +81,7 @@ namespace BRIRETO.Clients.WinForms.Panels
 
 		private readonly OptionChainBuilder<ExpDateTime, double> _showByComboStrikeItem;
 		private int _scrollOffset;
-		private HashSet<ExpDateTime> _availableDates;
+		private System.Collections.Generic.HashSet<ExpDateTime> _availableDates;
 		private LanguageExt.Option<SymbolLookupRequestID> _symbolResolvingRequestId = Option<SymbolLookupRequestID>.None;
 
 		public OptionsChainPanel()
@@ -435,7 +435,7 @@ namespace BRIRETO.Clients.WinForms.Panels
 			Underlying.Match(
 				underlying =>
 				{
-					var availableDates = new HashSet<ExpDateTime>();
+					var availableDates = new System.Collections.Generic.HashSet<ExpDateTime>();
 					_strikes = new SafeSortedList<ExpDateTime, SortedList<double, int>>();
 					_multiBaseOption = HasDuplicateBaseOptions();
 
@@ -739,10 +739,7 @@ namespace BRIRETO.Clients.WinForms.Panels
 		{
 			ContractLoad.PageContext state = null;
 
-			var expression = 
-				new ContractLoadExpressionBuilder()
-					.Push( new ParentContractIDCriterion(underlying.ID))
-					.Build();
+			IContractLoadExpression expression = new ParentContractIDCriterion(underlying.ID);
 
 			while (state == null || !state.IsCompleted)
 			{
@@ -843,7 +840,7 @@ namespace BRIRETO.Clients.WinForms.Panels
 
 		private void PopulateOrder(IContract contract, bool isBid)
 		{
-			OrderEntry.PopulateOrder(contract, (int) edQty.Value, isBid);
+			OrderTicket.OrderEntry.PopulateOrder(contract, (int) edQty.Value, isBid);
 		}
 
 		private void contextMenuStrip_Opening(object sender, CancelEventArgs e)
@@ -856,7 +853,7 @@ namespace BRIRETO.Clients.WinForms.Panels
 
 			var textTemplate = Resources.Localize("Leg {0} {1}");
 
-			var count = OrderEntry.GetGlobalActiveLegsCount();
+			var count = OrderTicket.OrderEntry.GetGlobalActiveLegsCount();
 			if (count <= 1)
 				return;
 
@@ -872,9 +869,9 @@ namespace BRIRETO.Clients.WinForms.Panels
 					if (leg == 0)
 						SelectedOptionContractChanged(symbolContext.Contract);
 					else
-						OrderEntry.SetLeg(leg, symbolContext.Contract);
+						OrderTicket.OrderEntry.SetLeg(leg, symbolContext.Contract);
 				};
-				item.Enabled = leg == 0 || OrderEntry.IsValidLeg(leg, symbolContext.Contract);
+				item.Enabled = leg == 0 || OrderTicket.OrderEntry.IsValidLeg(leg, symbolContext.Contract);
 				_legMenuItems.Add(item);
 				contextMenuStrip.Items.Insert(index, item);
 			}
@@ -886,7 +883,7 @@ namespace BRIRETO.Clients.WinForms.Panels
 
 		private void symbolContext_PopulateOrder(IContract contract, OrderSide side, int qty)
 		{
-			OrderEntry.PopulateOrder(contract, side, qty);
+			OrderTicket.OrderEntry.PopulateOrder(contract, side, qty);
 		}
 
 		private void edNoOfStrikes_ValueChanged(object sender, EventArgs e)

@@ -25,7 +25,7 @@ namespace BRIRETO.Clients.WinForms.Panels
     public class OrderDetailsPanel : qvOrderDetailsPanel
     {
         private static OrderDetailsPanel _LastActivePanel;
-        private static Type AbbreviatedOrderPanelT = typeof(OrderEntry);
+        private static Type AbbreviatedOrderPanelT = typeof(OrderTicket.OrderEntry);
 
         private IContainer components;
         protected ActionGroup grpOrder;
@@ -137,14 +137,14 @@ namespace BRIRETO.Clients.WinForms.Panels
         }
 
         public static void RegisterOrderPanel<TOrderPanel>()
-            where TOrderPanel : OrderEntry
+            where TOrderPanel : OrderTicket.OrderEntry
         {
             AbbreviatedOrderPanelT = typeof(TOrderPanel);
         }
 
         protected virtual void ActivateOrderPanel()
         {
-            ((ViewManager.Manager.Activate(AbbreviatedOrderPanelT) as OrderEntry)).ShowOrder(Classes.Hub.Orders.SelectedOrder.Value);
+            ((ViewManager.Manager.Activate(AbbreviatedOrderPanelT) as OrderTicket.OrderEntry)).ShowOrder(Classes.Hub.Orders.SelectedOrder.Value);
         }
 
         private void actReject_Click(object sender, EventArgs e)

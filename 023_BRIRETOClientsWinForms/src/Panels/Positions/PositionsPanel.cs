@@ -306,7 +306,7 @@ namespace BRIRETO.Clients.WinForms.Panels.Positions
         {
             if (ListView.SelectedObject != null)
             {
-                OrderEntry.PopulateExitOrder(ListView.SelectedObject, true);
+                OrderTicket.OrderEntry.PopulateExitOrder(ListView.SelectedObject, true);
             }
         }
 
