@@ -57,7 +57,7 @@ namespace BRIRETO.Tests.WinForms
             a.Qty = 5; // now passes the filter: a change report adds it at its sorted place
             list.Changed(a);
             Assert.Equal("b,c,a", Names(list));
-            Assert.Equal(new[] { ListActionType.Add }, events);
+            Assert.Equal(new List<ListActionType> { ListActionType.Add }, events);
 
             c.Qty = 0; // now fails the filter: it leaves the list
             list.Changed(c);

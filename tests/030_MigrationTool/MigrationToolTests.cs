@@ -21,7 +21,7 @@ namespace BRIRETO.Tests.MigrationTool
 
         private int Run(params string[] args)
         {
-            var exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "MigrationTool.exe");
+            var exe = Path.Combine(Path.GetDirectoryName(typeof(MigrationToolTests).Assembly.Location), "MigrationTool.exe");
             var info = new ProcessStartInfo("mono", "\"" + exe + "\" " + string.Join(" ", Array.ConvertAll(args, a => "\"" + a + "\"")))
             {
                 UseShellExecute = false,

@@ -27,7 +27,7 @@ namespace BRIRETO.Tests.LantaNo
             File.WriteAllText(Path.Combine(Dir, "IniFiles", "UDPListener.ini"), "Port=" + _listenPort + "\n");
             for (int i = 0; i + 1 < AIniFiles.Length; i += 2)
                 File.WriteAllText(Path.Combine(Dir, "IniFiles", AIniFiles[i]), AIniFiles[i + 1]);
-            var info = new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "LantaNo.exe") + "\"") { WorkingDirectory = Dir, UseShellExecute = false };
+            var info = new ProcessStartInfo("mono", "\"" + Path.Combine(Path.GetDirectoryName(typeof(LantaNoRun).Assembly.Location), "LantaNo.exe") + "\"") { WorkingDirectory = Dir, UseShellExecute = false };
             info.EnvironmentVariables["MONO_IOMAP"] = "all";
             _process = Process.Start(info);
         }

@@ -23,12 +23,12 @@ namespace BRIRETO.WinForms.Storage
             return SerializerByAssembly.Get(type).ValueUnsafe();
         }
 
-        public static void Serialize<T>(XmlWriter writer, T obj)
+        public static void Serialize<T>(this XmlWriter writer, T obj)
         {
             Get(typeof(T)).Serialize(writer, obj, Namespaces);
         }
 
-        public static T Deserialize<T>(XmlReader reader)
+        public static T Deserialize<T>(this XmlReader reader)
         {
             return (T)Get(typeof(T)).Deserialize(reader);
         }
