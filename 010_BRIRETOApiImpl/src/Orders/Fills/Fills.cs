@@ -146,8 +146,7 @@ namespace BRIRETO.Api.Impl.Orders.Fills
                 double q = x.Quantity*x.Price;
                 if (x.Type == FillType.Liquidate)
                     q = -q;
-                if (x.Type == FillType.LiquidateBuy || x.Type == FillType.LiquidateSell)
-                    activeQty += x.Quantity;
+                activeQty += x.Quantity;
                 sum += q;
             }
 

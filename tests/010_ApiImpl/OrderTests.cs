@@ -1,0 +1,70 @@
+using System;
+using System.Linq;
+using BRIRETO.Api.Accounts;
+using BRIRETO.Api.Contracts;
+using BRIRETO.Api.Impl.Accounts;
+using BRIRETO.Api.Msgs.Accounts;
+using BRIRETO.Api.Msgs.Order.Received.Orders;
+using BRIRETO.Api.Msgs.Order.Sent.Orders;
+using BRIRETO.Api.Orders.Drafts;
+using BRIRETO.Api.Values.Accounts;
+using BRIRETO.Api.Values.Orders;
+using Xunit;
+
+namespace BRIRETO.Tests.ApiImpl
+{
+    public class OrderTests : LinkedClient
+    {
+        public OrderTests()
+        {
+            ReferenceData.Add(Container);
+            ReferenceData.Load(Container, ReferenceData.Contract(101, 1, 0.25));
+            Container.GetInstance<IProcessAccounts>().ProcessInit(new[]
+                { new AccountMsg { ID = 5, Spec = "DEMO-1", Type = AccountType.Customer, ClearingID = 1, BaseCurrencyID = 1 } });
+            LogIn();
+        }
+
+        // The order is confirmed under the server's IDs; a modify counts as the current version while it is
+        // pending and no more once rejected; fills complete the order.
+        [Fact]
+        public void OrderGoesThroughConfirmationModifyAndFills()
+        {
+            var now = DateTime.UtcNow;
+            var order = Client.Orders.SendOrder(new OrderDraftBuilder().WithAccountID(AccountID.Create(5))
+                .WithContractID(ContractID.Create(101)).WithSide(OrderSide.Buy).WithOrderType(OrderType.Limit)
+                .WithPrice(4990).WithQuantity(2).Build());
+            var sent = Assert.IsType<CreateSingleOrderMsg>(Order.Written.Last());
+            Assert.Equal(order.ID.Value, sent.Single.Order.ID);
+            Assert.True(order.ID.Value < 0);
+
+            Receive(new OrderConfirmedMsg { ReplaceLocalID = order.ID.Value, OrderID = 1001, StateID = 1002, Timestamp = now },
+                new OrderCommandMsg { ID = 1001, OrderID = 1001, Type = CommandType.Create, State = CommandState.Succeeded, Timestamp = now },
+                new OrderStateMsg { ID = 1003, OrderID = 1001, NewState = OrderState.Working, Timestamp = now });
+            order = Client.Orders.Get().Single();
+            Assert.Equal((1001, OrderState.Working, 1001, 2), (order.ID.Value, order.CurrentState, order.Versions.Current.ID.Value, order.Quantity));
+
+            Client.Orders.ModifyOrder(new ModifyOrderDraftBuilder().FromOrder(order).WithQuantity(3).Build());
+            var modify = Assert.IsType<ModifyOrderMsg>(Order.Written.Last());
+            Assert.Equal(3, Client.Orders.Get(order.ID).Quantity);
+
+            Receive(new OrderCommandConfirmedMsg { ReplaceLocalOrderID = modify.Command.ID, OrderID = 1001, CommandID = 1004, Timestamp = now },
+                new OrderCommandMsg { ID = 1004, OrderID = 1001, Type = CommandType.Modify, State = CommandState.Rejected, Timestamp = now });
+            order = Client.Orders.Get(order.ID);
+            Assert.Equal((2, 1001), (order.Quantity, order.Versions.Current.ID.Value));
+            Assert.Equal(CommandState.Rejected, order.Commands.Single(c => c.ID.Value == 1004).State);
+
+            Receive(Fill(1005, 1, true), Fill(1006, 1, false));
+            Assert.Equal(1, Client.Orders.Get(order.ID).Fills.TotalQuantity);
+            Receive(Fill(1007, 1, true), new OrderStateMsg { ID = 1008, OrderID = 1001, NewState = OrderState.Filled, Timestamp = now });
+            order = Client.Orders.Get(order.ID);
+            Assert.Equal((2, OrderState.Filled), (order.Fills.TotalQuantity, order.CurrentState));
+            Assert.Equal(4990.5, order.Fills.AvgPrice);
+        }
+
+        private static OrderFillMsg Fill(int id, int quantity, bool active) => new OrderFillMsg
+        {
+            ID = id, OrderID = 1001, ContractID = 101, Quantity = quantity, Price = id == 1007 ? 4991 : 4990,
+            FillType = FillType.Regular, IsActive = active, CommissionCurrencyID = 1, Timestamp = DateTime.UtcNow
+        };
+    }
+}
