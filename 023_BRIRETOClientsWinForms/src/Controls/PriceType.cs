@@ -4,6 +4,7 @@ namespace BRIRETO.Clients.WinForms.Controls
 	{
 		Ticks,
 		Points,
-		Currency
+		Currency,
+		Percents
 	}
 }

@@ -8,7 +8,6 @@ using BRIRETO.WinForms.ActionList;
 using BRIRETO.Api;
 using BRIRETO.Api.Contracts;
 using BRIRETO.Collections;
-using BRIRETO.Objects.Sorted;
 
 using BRIRETO.Clients.WinForms.Panels;
 using BRIRETO.Clients.WinForms.Panels.Dom;
@@ -16,7 +15,6 @@ using BRIRETO.Clients.WinForms.Panels.OrderTicket;
 using BRIRETO.Clients.WinForms.Classes;
 using BRIRETO.Clients.WinForms.Classes.AssetClassConditions;
 using BRIRETO.Clients.WinForms.Classes.Global;
-using BRIRETO.Clients.WinForms.Classes.Singletones;
 using Global = BRIRETO.Clients.WinForms.Classes.Global.Global;
 using Action = BRIRETO.WinForms.ActionList.Action;
 

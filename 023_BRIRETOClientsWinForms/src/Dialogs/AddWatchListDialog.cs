@@ -59,8 +59,8 @@ namespace BRIRETO.Clients.WinForms.Dialogs
                 // The two flags are ORed: both boxes checked gives CopyConfig | CopySymbols, and
                 // neither gives 0.
                 copymode = (WatchListCopyMode)(
-                    (dlg.chkCopyConfig.Checked ? (int)WatchListCopyMode.CopyConfig : 0) |
-                    (dlg.chkCopySymbols.Checked ? (int)WatchListCopyMode.CopySymbols : 0));
+                    (dlg.chkCopyConfig.Checked ? (int)WatchListCopyMode.Config : 0) |
+                    (dlg.chkCopySymbols.Checked ? (int)WatchListCopyMode.Symbols : 0));
                 source = (QuoteListPanel)dlg.cmbWatchlists.SelectedItem;
                 return result;
             }

@@ -12,7 +12,7 @@ using System.Linq;
 
 namespace BRIRETO.Clients.WinForms.Dialogs {
 	public class PresentationLevelCombo: EnumExtCombo<PresentationLevel> {
-		public PresentationLevelCombo(): base(CamelFormatter<PresentationLevel>.Instance) {}
+		public PresentationLevelCombo(): base(Singleton<CamelFormatter<PresentationLevel>>.Instance) {}
 
 		public void SetAllowedLevels(IEnumerable<PresentationLevel> allowedLevels)
 			=> ExcludeItems = m_Values.Except(allowedLevels).ToList();
@@ -56,7 +56,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs {
 			public override string Get(AlertPresentationDetail item) {
 				return item.Keyword == item.EventType.ToString()
 					? AlertPresentation.EventTypeToString(item.EventType)
-					: CamelFormatter<string>.Instance.Format(item.Keyword);
+					: Singleton<CamelFormatter<string>>.Instance.Format(item.Keyword);
 			}
 		}
 	}

@@ -1,7 +1,6 @@
 using BRIRETO.Api;
 using BRIRETO.Api.Allocation;
 using BRIRETO.Api.Allocation.Validation;
-using BRIRETO.Common.Extensions;
 using BRIRETO.WinForms.ExtList;
 using BRIRETO.WinForms.ExtList.Colors;
 using BRIRETO.WinForms.ExtList.Columns;

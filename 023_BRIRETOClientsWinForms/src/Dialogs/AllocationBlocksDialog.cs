@@ -79,7 +79,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs
 
 		private void RefreshItems()
 		{
-			lvItems.HideEditor();
+			lvItems.HideEditor(false);
 
 			if (_selectedAb != null)
 			{
@@ -159,7 +159,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs
 				MessageDialog.Alert(this.FindForm(), 
 					Resources.Localize("If trading into a block account and using Trading Strategy Manager or AutoX, " + 
 					                   "the order quantity must match the block's total quantity, otherwise unexpected allocation may occur."),
-					"Information", () => Global.GlobalConfig.ShowAllocBlockExternalTradesWarning = false, "Don't show this again");
+					"Information", () => Global.GlobalConfig.ShowAllocBlockExternalTradesWarning = false, "Don't show this again", null, false, false);
 			}
 
 			// Check blocks before saving

@@ -67,7 +67,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs
 
 		private ITalriTia Client
 		{
-			get { return Global.Global.Client; }
+			get { return Classes.Global.Global.Client; }
 		}
 
 		public void Add(BRIRETO.Api.Positions.IPosition position, bool check)

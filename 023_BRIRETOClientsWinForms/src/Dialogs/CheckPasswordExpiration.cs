@@ -1,6 +1,7 @@
 using BRIRETO.Api;
 using BRIRETO.Clients.WinForms.Classes;
 using BRIRETO.Clients.WinForms.Classes.Global;
+using BRIRETO.Clients.WinForms.Dialogs.Messages;
 using BRIRETO.Api.Users;
 using System;
 using LanguageExt;

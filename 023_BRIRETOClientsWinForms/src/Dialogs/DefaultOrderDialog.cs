@@ -95,7 +95,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs
             cbType.UpdateAssetClass(policy);
             cbType.SelectedValue = od.Type;
 
-            cbFlag.UpdateAssetClass(policy, OrderTicket.UITicketType.Standard);
+            cbFlag.UpdateAssetClass(policy, Panels.OrderTicket.UITicketType.Standard);
             cbFlag.InitEditor(od.Flag);
 
             // Read from global configuration, not from the entry, so it is the same for every

@@ -9,7 +9,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using BRIRETO.Api.Allocation;
-using BRIRETO.SimpleInjector;
 
 namespace BRIRETO.Clients.WinForms.Dialogs
 {

@@ -14,6 +14,7 @@ using BRIRETO.Clients.WinForms.Classes;
 using BRIRETO.WinForms.Classes;
 using BRIRETO.WinForms.Dialogs;
 using BRIRETO.WinForms.ExtCombo;
+using BRIRETO.WinForms.Controls;
 
 #nullable enable
 

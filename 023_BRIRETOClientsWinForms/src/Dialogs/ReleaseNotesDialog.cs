@@ -29,6 +29,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs
         {
             UpdateJobs = updateJobList;
             InitializeComponent();
+            EnsureTopMost = false;
         }
 
         private UpdateJobList UpdateJobs { get; }
@@ -36,8 +37,6 @@ namespace BRIRETO.Clients.WinForms.Dialogs
         private List<UpdateInfo> UpdateInfoListForDisplay { get; set; }
 
         private List<string> Errors { get; set; }
-
-        public override bool SmartTopMost => false;
 
         protected override void OnLoad(EventArgs e)
         {

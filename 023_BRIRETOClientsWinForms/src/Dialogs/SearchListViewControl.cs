@@ -3,6 +3,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using BRIRETO.WinForms.Classes;
 using BRIRETO.WinForms.ExtList.Views;
+using BRIRETO.WinForms.ExtListView;
 
 namespace BRIRETO.Clients.WinForms.Dialogs
 {

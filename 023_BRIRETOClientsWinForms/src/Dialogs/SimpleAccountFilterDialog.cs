@@ -36,7 +36,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs
         public static bool Execute(InvAccountFilter AccountFilter, ref bool AlwaysShowSelected)
         {
             SimpleAccountFilterDialog dialog = new SimpleAccountFilterDialog();
-            dialog.clbAccounts.Load(APITools.AllAccounts);
+            dialog.clbAccounts.Load(APITools.AllAccounts, false);
             // Checks the filter's current accounts among the full account list loaded just above.
             dialog.clbAccounts.CheckedValues = AccountFilter.Accounts;
             dialog.chkAlways.Checked = AlwaysShowSelected;

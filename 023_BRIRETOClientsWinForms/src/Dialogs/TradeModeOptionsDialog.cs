@@ -5,7 +5,6 @@
  * control back into the clone. Cancel just closes, which leaves the caller's options as they were.
  */
 using BRIRETO.Clients.WinForms.Classes.Global;
-using BRIRETO.Clients.WinForms.Classes.Managers;
 using BRIRETO.Clients.WinForms.Panels.Dom;
 using System;
 using System.Windows.Forms;

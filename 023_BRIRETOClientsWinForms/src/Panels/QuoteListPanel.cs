@@ -1051,12 +1051,12 @@ namespace BRIRETO.Clients.WinForms.Panels
             panel.TabHeader = headerText;
             if (sourcePanel != null)
             {
-                if ((copymode & WatchListCopyMode.ConfigurationOnly) > 0)
+                if ((copymode & WatchListCopyMode.Config) > 0)
                 {
                     panel.CopyConfiguration(sourcePanel);
                     panel.DisplaySettings = (QuotesDisplayConfig) sourcePanel.DisplaySettings.Clone();
                 }
-                if ((copymode & WatchListCopyMode.ContractsOnly) > 0)
+                if ((copymode & WatchListCopyMode.Symbols) > 0)
                 {
                     panel.StoredContracts.AddRange(sourcePanel.StoredContracts);
                 }

@@ -2,10 +2,7 @@ using BRIRETO.Api.Accounts;
 using BRIRETO.Api.Connection;
 using BRIRETO.Api.Contracts;
 using BRIRETO.Api.Contracts.Base;
-using BRIRETO.Api.Contracts.Components;
 using BRIRETO.Api.Contracts.Continuous;
-using BRIRETO.Api.Messages;
-using BRIRETO.Api.Processing;
 using BRIRETO.Api.Utils;
 using BRIRETO.Api.Values.Contracts;
 using BRIRETO.Api.Values.Contracts.Continuous;
@@ -16,7 +13,6 @@ using BRIRETO.WinForms.ExtList.Views;
 using BRIRETO.WinForms.ExtListView;
 using System;
 using System.Windows.Forms;
-using BRIRETO.Api.Messages.Responses;
 
 namespace BRIRETO.Clients.WinForms.Dialogs.ContinuousContractRules
 {

@@ -147,7 +147,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs.DailyLossLimit
             // Dialogs.DailyLossLimit.AlertDialog
             // 
             this.AcceptButton = this.btOk;
-            this.AutoCentering = false;
+            this.StartPosition = System.Windows.Forms.FormStartPosition.WindowsDefaultLocation;
             this.CancelButton = this.btOk;
             resources.ApplyResources(this, "$this");
             this.Controls.Add(this.btOk);

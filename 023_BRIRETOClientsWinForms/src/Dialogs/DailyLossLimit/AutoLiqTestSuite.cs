@@ -355,7 +355,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs.DailyLossLimit
 			readonly int _index;
 
 			public ParamColumn(string name, int index)
-				: base(name, Singleton<Formatter<object>>.Instance, new BRIRETO.Filtering.Fields.DelegateField<AutoLiqResult, object>())
+				: base(name, Singleton<Formatter<object>>.Instance, new BRIRETO.Filtering.Fields.DelegateField<AutoLiqResult, object>(r => r.Data[index]))
 			{
 				_index = index;
 			}

@@ -1,4 +1,3 @@
-using BRIRETO.Api.Messages;
 using BRIRETO.Clients.WinForms.Classes.Alerts;
 using BRIRETO.Clients.WinForms.Classes.Global;
 using BRIRETO.Clients.WinForms.Controls;

@@ -10,8 +10,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
-using BRIRETO.Core;
-using BRIRETO.Core.Extensions;
 using BRIRETO.WinForms;
 using BRIRETO.WinForms.Dialogs;
 using BRIRETO.WinForms.ExtListView;

@@ -14,10 +14,7 @@ using BRIRETO.Api;
 using BRIRETO.Api.Accounts;
 using BRIRETO.Api.Utils;
 using BRIRETO.Clients.WinForms.Classes.Global;
-using BRIRETO.Clients.WinForms.Classes.Positions;
 using BRIRETO.Filtering.FilterDescriptions;
-using BRIRETO.Utils.Helpers;
-using BRIRETO.Utils.Extensions;
 using BRIRETO.WinForms;
 using BRIRETO.WinForms.Classes;
 using BRIRETO.WinForms.Dialogs;
@@ -50,8 +47,8 @@ namespace BRIRETO.Clients.WinForms.Dialogs.DailyLossLimit {
 
       // The filter description over TotalBalance and its single condition are built only to fill
       // the field and operation combos for new rules. They are not kept.
-      var fd = new BRIRETO.WinForms.Filtering.FilterDescription<TotalBalance>();
-      fd.Conditions.Add(fd.ColumnProvider.First.CreateCondition(fd));
+      var fd = new FilterDescription<TotalBalance>();
+      fd.Conditions.Add(((ColumnProvider<TotalBalance>)fd.FieldProvider).First.CreateCondition(fd));
       cbField.AddCases(fd.Conditions[0].GetOneTypeFieldHolders(true).OfType<IColumn<TotalBalance>>().ToList());
       foreach (var operation in fd.Conditions[0].Operations) {
         cbOperand.Items.Add(operation.Text);

@@ -15,6 +15,7 @@ using BRIRETO.Clients.WinForms.Classes.Strategy.Exit;
 using BRIRETO.Clients.WinForms.Dialogs.DailyLossLimit;
 using BRIRETO.WinForms.Classes;
 using BRIRETO.WinForms.Classes.Mail;
+using BRIRETO.WinForms.ExtList.Formats;
 using LanguageExt.UnsafeValueAccess;
 using System.Collections.Generic;
 using System.Linq;
@@ -143,7 +144,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs.DailyLossLimit
                     if (rule.Check(conf.TotalBalance) && !lastCheckRes)
                     {
                         rule.StepOccurrence();
-                        string alertMsg = $"{Resources.Localize("Account {0} exceeds the Rule: {1}. Action performed: {2}.", conf.AccountKey, rule.Condition.ToString(), Resources.CamelFormat(rule.Action))}";
+                        string alertMsg = $"{Resources.Localize("Account {0} exceeds the Rule: {1}. Action performed: {2}.", conf.AccountKey, rule.Condition.ToString(), Singleton<CamelFormatter<DailyLossAction>>.Instance.Format(rule.Action))}";
                         if (rule.IsTriggered())
                         {
                             alertMsg += "\n" + Resources.Localize("Press the 'Reset' button in Risk Monitor to reset the alert for this condition");
@@ -154,7 +155,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs.DailyLossLimit
                         }
                         _dialog?.UpdateTriggeredRules();
                         rule.DoAlert(_dialog, alertMsg);
-                        conf.Log(string.Format("Account: {0}. Rule: {1}. Action performed: {2}.", conf.AccountKey, rule.Condition, Resources.CamelFormat(rule.Action)));
+                        conf.Log(string.Format("Account: {0}. Rule: {1}. Action performed: {2}.", conf.AccountKey, rule.Condition, Singleton<CamelFormatter<DailyLossAction>>.Instance.Format(rule.Action)));
                     }
                 }
             }

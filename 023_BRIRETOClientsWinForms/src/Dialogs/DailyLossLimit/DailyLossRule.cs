@@ -5,17 +5,15 @@ using System.Windows.Forms;
 using System.Xml.Serialization;
 using System.Text;
 using BRIRETO.WinForms.Filtering;
+using BRIRETO.Filtering.FilterDescriptions;
 using BRIRETO.WinForms.Dialogs.Messages;
 using BRIRETO.Clients.WinForms.Classes.Global;
-using BRIRETO.Clients.WinForms.Classes.Dialogs.QuoteRequest;
 using BRIRETO.WinForms.ExtListView;
-using BRIRETO.Api.Messages;
 using BRIRETO.WinForms.Classes;
 using System.Threading.Tasks;
 using BRIRETO.WinForms.Classes.Mail;
 using BRIRETO.Clients.WinForms.Classes.Global;
 using BRIRETO.Utils;
-using BRIRETO.Clients.WinForms.Classes.Enums;
 using System.Linq;
 using BRIRETO.WinForms.ExtList.Formats;
 using BRIRETO.WinForms.Controls;
@@ -137,7 +135,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs.DailyLossLimit
 		public object Clone()
 		{
 			DailyLossRule copy = this.MemberwiseClone() as DailyLossRule;
-			copy.Condition = this.Condition.Clone();
+			copy.Condition = BRIRETO.WinForms.Classes.Tools.Clone(this.Condition);
 			copy.Alert = this.Alert.Clone() as DailyLossAlert;
 			return copy;
 		}

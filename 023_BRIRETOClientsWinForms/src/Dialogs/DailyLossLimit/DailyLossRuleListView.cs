@@ -9,7 +9,7 @@ using BRIRETO.WinForms.ExtCombo;
 using BRIRETO.WinForms.ExtList.Columns;
 using BRIRETO.WinForms.ExtList.Formats;
 using BRIRETO.WinForms.ExtListView;
-using BRIRETO.WinForms.Interfaces;
+using BRIRETO.WinForms.Filtering;
 
 namespace BRIRETO.Clients.WinForms.Dialogs.DailyLossLimit
 {
@@ -86,7 +86,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs.DailyLossLimit
 
             // !warn: Add cond.
             if (rule.Condition.Conditions.Count == 0)
-                rule.Condition.Conditions.Add(rule.Condition.ColumnProvider.First.CreateCondition(rule.Condition));
+                rule.Condition.Conditions.Add(((ColumnProvider<TotalBalance>)rule.Condition.FieldProvider).First.CreateCondition(rule.Condition));
 
             var cond = rule.Condition.Conditions[0];
 

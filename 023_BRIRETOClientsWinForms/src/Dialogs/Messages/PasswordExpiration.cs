@@ -9,7 +9,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using BRIRETO.Api.Users;
 using BRIRETO.Clients.WinForms.Classes.Global;
-using BRIRETO.SimpleInjector;
 using BRIRETO.WinForms.Classes;
 using BRIRETO.WinForms.Dialogs;
 using BRIRETO.WinForms.Dialogs.Messages;

@@ -1,5 +1,4 @@
 using BRIRETO.Clients.WinForms.Classes;
-using BRIRETO.Clients.WinForms.Classes.Compliance;
 using BRIRETO.Clients.WinForms.Classes.Global;
 using BRIRETO.WinForms.Classes;
 using BRIRETO.WinForms.Classes.Mail;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows.Forms;
-using FGF.Common;
 using BRIRETO.Api;
 using BRIRETO.Api.Accounts;
 using BRIRETO.Api.ClearingHouses;
@@ -21,8 +20,6 @@ using BRIRETO.WinForms.Dialogs;
 using BRIRETO.WinForms.Dialogs.Messages;
 using BRIRETO.WinForms.ExtList;
 using BRIRETO.WinForms.ExtList.ListEventActions;
-using BRIRETO.WinForms.Runtime;
-using LinqExtensions;
 
 namespace BRIRETO.Clients.WinForms.Dialogs.PostAllocation
 {

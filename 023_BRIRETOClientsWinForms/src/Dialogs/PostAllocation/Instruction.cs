@@ -8,7 +8,6 @@ using BRIRETO.Api.PostAllocation;
 using BRIRETO.Domain.Common;
 using BRIRETO.WinForms.ExtList;
 using BRIRETO.WinForms.ExtList.Columns;
-using BRIRETO.WinForms.ExtList.Editors;
 using BRIRETO.WinForms.ExtList.Styles;
 
 namespace BRIRETO.Clients.WinForms.Dialogs.PostAllocation

@@ -1,7 +1,6 @@
 using BRIRETO.Api.Contracts.Base;
 using BRIRETO.Api.Values.Contracts;
 using BRIRETO.Clients.WinForms.Classes.Columns;
-using BRIRETO.Clients.WinForms.Forms;
 using BRIRETO.WinForms.ExtList.Columns;
 using BRIRETO.WinForms.ExtList.Views;
 

@@ -1,6 +1,5 @@
 using System;
 using System.Diagnostics;
-using BRIRETO.Clients.WinForms.Progress;
 
 namespace BRIRETO.Clients.WinForms.Dialogs.Update
 {

@@ -1,5 +1,4 @@
-using BRIRETO.WinForms.ExtList.Sorting;
-
+using BRIRETO.WinForms.ExtList;
 namespace BRIRETO.Clients.WinForms.Views.PerformanceAnalyze
 {
     class DollarColumn<T> : MoneyColumn<T>

@@ -1,9 +1,7 @@
 using System;
 using BRIRETO.WinForms.ExtList.Columns;
-using BRIRETO.WinForms.ExtList.Manager;
 using BRIRETO.Clients.WinForms.Classes.Columns;
 using BRIRETO.Clients.WinForms.Classes.Global;
-using BRIRETO.Clients.WinForms.Classes.List;
 using BRIRETO.WinForms.ExtList;
 using BRIRETO.Clients.WinForms.Classes.PerformanceAnalyze;
 using BRIRETO.WinForms.ExtList.Formats;

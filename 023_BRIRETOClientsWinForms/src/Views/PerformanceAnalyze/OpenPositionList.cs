@@ -4,7 +4,6 @@ using System.Linq;
 using BRIRETO.Api;
 using BRIRETO.Api.Contracts;
 using BRIRETO.Api.Contracts.Base;
-using BRIRETO.Api.Contracts.Common;
 using BRIRETO.Api.Subscriptions.Price;
 using BRIRETO.Api.Utils;
 using BRIRETO.Clients.WinForms.Classes.Global;

@@ -4,7 +4,6 @@ using BRIRETO.WinForms.ExtList.Columns;
 using BRIRETO.WinForms.ExtList.Views;
 using BRIRETO.WinForms.ExtListView;
 using System;
-using BRIRETO.WinForms.ExtList.Settings;
 
 namespace BRIRETO.Clients.WinForms.Views.PerformanceAnalyze
 {
