@@ -13,7 +13,7 @@ using BRIRETO.Clients.WinForms.Panels;
 using BRIRETO.Clients.WinForms.Panels.Dom;
 using BRIRETO.Clients.WinForms.Panels.OrderTicket;
 using BRIRETO.Clients.WinForms.Classes;
-using BRIRETO.Clients.WinForms.Classes.AssetClassConditions;
+using static BRIRETO.Clients.WinForms.Classes.AssetClassConditions;
 using BRIRETO.Clients.WinForms.Classes.Global;
 using Global = BRIRETO.Clients.WinForms.Classes.Global.Global;
 using Action = BRIRETO.WinForms.ActionList.Action;
@@ -334,7 +334,7 @@ namespace BRIRETO.Clients.WinForms.Controls
                 PopulateOrder(Contract, (BRIRETO.Api.Values.Orders.OrderSide)action.Tag, Qty);
             }else
             {
-                OrderEntry.PopulateOrder(Contract, (BRIRETO.Api.Values.Orders.OrderSide)action.Tag, Qty);
+                Panels.OrderTicket.OrderEntry.PopulateOrder(Contract, (BRIRETO.Api.Values.Orders.OrderSide)action.Tag, Qty);
             }
         }
         

@@ -20,6 +20,8 @@ namespace BRIRETO.WinForms.Classes
     {
         public static string Localize(this object obj) => Resources.Localize(obj);
 
+        public static string Localize(this string engstr, params object[] p) => Resources.Localize(engstr, p);
+
         public static string LocalizeIf(this string text) => Resources.LocalizeIf(text);
 
         /// <summary>Localizes a text that belongs to the given type.</summary>

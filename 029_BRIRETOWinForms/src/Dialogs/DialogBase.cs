@@ -101,29 +101,37 @@ namespace BRIRETO.WinForms.Dialogs
         }
     }
 
-    /// <summary> A dialog with OK and Cancel buttons at the bottom right </summary>
+    /// <summary>
+    /// A dialog with OK and Cancel buttons side by side at the bottom centre. Subclasses may place the
+    /// buttons themselves (btOk, btCancel); buttons left unplaced are put at the bottom when the dialog loads.
+    /// </summary>
     public class OkCancelDialogBase : DialogBase
     {
-        protected readonly Button btnOK = new Button { DialogResult = DialogResult.OK, Anchor = AnchorStyles.Bottom | AnchorStyles.Right };
-        protected readonly Button btnCancel = new Button { DialogResult = DialogResult.Cancel, Anchor = AnchorStyles.Bottom | AnchorStyles.Right };
-        protected readonly Panel pnlButtons = new Panel { Dock = DockStyle.Bottom, Height = 36 };
+        protected readonly Button btOk = new Button { DialogResult = DialogResult.OK, Name = "btOk" };
+        protected readonly Button btCancel = new Button { DialogResult = DialogResult.Cancel, Name = "btCancel" };
 
         public OkCancelDialogBase()
         {
             FormBorderStyle = FormBorderStyle.FixedDialog;
             MaximizeBox = false;
-            btnOK.Text = Resources.Localize("OK");
-            btnCancel.Text = Resources.Localize("Cancel");
-            pnlButtons.Controls.Add(btnOK);
-            pnlButtons.Controls.Add(btnCancel);
-            pnlButtons.Resize += (s, e) =>
+            btOk.Text = Resources.Localize("OK");
+            btCancel.Text = Resources.Localize("Cancel");
+            Controls.Add(btOk);
+            Controls.Add(btCancel);
+            AcceptButton = btOk;
+            CancelButton = btCancel;
+        }
+
+        protected override void OnLoad(EventArgs e)
+        {
+            if (btOk.Location == Point.Empty && btCancel.Location == Point.Empty)
             {
-                btnCancel.Location = new Point(pnlButtons.ClientSize.Width - btnCancel.Width - 8, 6);
-                btnOK.Location = new Point(btnCancel.Left - btnOK.Width - 6, 6);
-            };
-            Controls.Add(pnlButtons);
-            AcceptButton = btnOK;
-            CancelButton = btnCancel;
+                var top = ClientSize.Height - btOk.Height - 12;
+                btOk.Location = new Point((ClientSize.Width - btOk.Width - btCancel.Width - 6) / 2, top);
+                btCancel.Location = new Point(btOk.Right + 6, top);
+            }
+            btOk.Anchor = btCancel.Anchor = AnchorStyles.Bottom;
+            base.OnLoad(e);
         }
     }
 }

@@ -237,7 +237,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs.ContinuousContractRules
         private Option<ScheduleSplicingRuleTemplate> GetScheduleTemplate()
             => Prelude.Optional(_scheduleMonthControl)
                 .Map(control => new ScheduleSplicingRuleTemplate(
-                    _workingBaseContract.ValueUnsafe().ID, Adjustment, control.GetResult()));
+                    _workingBaseContract.ValueUnsafe().ID, Adjustment, (IReadOnlyList<ScheduleRuleItem>)control.GetResult()));
 
         private void bClose_Click(object sender, EventArgs e) => Close();
 

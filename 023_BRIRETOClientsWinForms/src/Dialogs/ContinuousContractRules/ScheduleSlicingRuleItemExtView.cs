@@ -14,7 +14,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs.ContinuousContractRules
         {
             AddColumns(
                 new CheckBoxColumn<DisplayableScheduleRuleItem, bool>("Enabled", i => i.IsEnabled, rule => rule.IsEnabled ? CheckBoxCellState.Checked : CheckBoxCellState.Unchecked,
-                    click: rule =>
+                    rule =>
                     {
                         rule.IsEnabled = !rule.IsEnabled;
                         IsChanged = true;
@@ -24,7 +24,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs.ContinuousContractRules
                 new EditableColumn<DisplayableScheduleRuleItem, System.DateTime>(
                     new Column<System.DateTime>("Switch Date", new DelegateFormatter<System.DateTime>(ShortDateFormatter.Format_), i => i.SwitchDate),
                     new DateEditorStyle(), 
-                    apply: (x, value) =>
+                    (x, value) =>
                     {
                         x.SwitchDate = x.ExpirationDate < value ? x.ExpirationDate : value;
                         IsChanged = true;

@@ -28,7 +28,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs.LoggedInUsers
         /// checkbox are hidden, the notice label is shown and OK takes Disconnect's place. The
         /// using block disposes the form once the modal call returns.
         /// </summary>
-        public static void ShowLoggedUsers(bool failedLogin)
+        public static void ShowLoggedUsers(bool failedLogin = false)
         {
             using (var dlg = new LoggedInUsersDialog())
             {

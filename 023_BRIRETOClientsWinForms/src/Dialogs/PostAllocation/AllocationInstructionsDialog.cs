@@ -137,7 +137,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs.PostAllocation
 
             foreach (var instr in lvAllocations.List)
                if (instr.Status == InstructionStatus.ReadOnly && !lvAllocations.CheckedObjects.Contains(instr))
-                  lvAllocations.CheckObject(instr);
+                  lvAllocations.CheckObject(instr, true);
 
             foreach (var instr in lvAllocations.CheckedObjects)
             {
@@ -169,7 +169,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs.PostAllocation
          lvAllocations.List.Load(all);
 
          foreach (var item in preallocList)
-            lvAllocations.CheckObject(item);
+            lvAllocations.CheckObject(item, true);
 
          UpdateFillsAllocations();
       }
@@ -431,7 +431,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs.PostAllocation
          if (lvAllocations.SelectedObject != null && lvFills.SelectedObject != null &&
              lvAllocations.SelectedObject.Status != InstructionStatus.ReadOnly)
          {
-            lvAllocations.CheckObject(lvAllocations.SelectedObject);
+            lvAllocations.CheckObject(lvAllocations.SelectedObject, true);
             lvAllocations.SelectedObject.Contract = lvFills.SelectedObject.Contract;
             lvAllocations.SelectedObject.Price = lvFills.SelectedObject.Price;
             lvAllocations.SelectedObject.Qty = lvFills.SelectedObject.Qty;

@@ -8,6 +8,7 @@ using BRIRETO.Clients.WinForms.Views.Views;
 using BRIRETO.Filtering.Fields;
 using BRIRETO.WinForms.ExtList;
 using BRIRETO.WinForms.ExtList.Columns;
+using BRIRETO.WinForms.ExtList.Formats;
 using BRIRETO.WinForms.ExtList.Views;
 
 namespace BRIRETO.Clients.WinForms.Dialogs.PostAllocation
@@ -17,7 +18,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs.PostAllocation
 		public class AccountColumn : Column<Instruction, string>
 		{
 			public AccountColumn()
-				: base("Account", new DelegateField<Instruction, string>()) { }
+				: base("Account", new DelegateField<Instruction, string>(i => i.Account == null ? i.ExternalAccount?.ToString() : i.Account.Spec)) { }
 
 			public override string Get(Instruction item)
 			{
@@ -30,7 +31,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs.PostAllocation
 		public class AccountTypeColumn : Column<Instruction, string>
 		{
 			public AccountTypeColumn()
-				: base("Account Type", new DelegateField<Instruction, string>()) { }
+				: base("Account Type", new DelegateField<Instruction, string>(i => i.Account?.Type.ToString())) { }
 
 			public override string Get(Instruction item)
 			{

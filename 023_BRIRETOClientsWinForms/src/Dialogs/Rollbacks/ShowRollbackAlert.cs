@@ -12,8 +12,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs.Rollbacks
                 OwnerStyle.MainForm,
                 Resources.Localize("{0} will be rolled back. Do you want to proceed?", UIGlobal.Labeling.ShortAppTitle),
                 Resources.Localize(UIGlobal.Labeling.AppTitle),
-                autoHide: true,
-                returnOnClose: true
+                true
             );
         }
     }

@@ -68,7 +68,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs.SymbolLookup
         protected IAccount GetSelectedAccount()
         {
             Option<IMultiAssetAccountOrBlock> selectedMultiAssetAccountOrBlock = Optional(Accounts.SelectedMultiAssetAob.Value);
-            Option<IAccountOrBlock> selectedAccountOrBlock = selectedMultiAssetAccountOrBlock.Bind(maAob => maAob.GetAob(GetAssetClass(_contract)));
+            Option<IAccountOrBlock> selectedAccountOrBlock = selectedMultiAssetAccountOrBlock.Bind(maAob => maAob.GetAob(_contract.GetAssetClass()));
             return selectedAccountOrBlock.Map(aob => aob.Account).ValueUnsafe();
         }
 
@@ -113,7 +113,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs.SymbolLookup
         [Description("Contract Expiration Month"), DisplayName("Expiration Month")]
         public virtual string ExpirationMonth
         {
-            get { return ExpirationMonthFormatter.Instance.Format(_contract.ExpirationMonth); }
+            get { return Singleton<ExpirationMonthFormatter>.Instance.Format(_contract.ExpirationMonth); }
         }
 
         [Description("Contract Price Format"), DisplayName("Price Format")]
@@ -125,13 +125,13 @@ namespace BRIRETO.Clients.WinForms.Dialogs.SymbolLookup
         [Description("Contract Start Time"), DisplayName("Start Time")]
         public string StartTime
         {
-            get { return TimespanFormatter.Instance.Format(_contract.StartTime); }
+            get { return Singleton<TimespanFormatter>.Instance.Format(_contract.StartTime); }
         }
 
         [Description("Contract Stop Time"), DisplayName("Stop Time")]
         public string StopTime
         {
-            get { return TimespanFormatter.Instance.Format(_contract.StopTime); }
+            get { return Singleton<TimespanFormatter>.Instance.Format(_contract.StopTime); }
         }
 
         [DisplayName("Contract Type")]

@@ -210,7 +210,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs.SymbolLookup
   {
     public LookupSymbolDropDownView()
     {
-      AddColumns(new SymbolColumn(), new Column<string>("Description", c => c.Description), new Column<string>("Class", c => c.BaseContract.ContractKind.ToString()));
+      AddColumns(new BaseQuotesView.SymbolColumn(), new Column<string>("Description", c => c.Description), new Column<string>("Class", c => c.BaseContract.ContractKind.ToString()));
       DefaultColumn.Style.Colorer = new CustomColorColorer<IContract>();
     }
   }

@@ -224,7 +224,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs.SymbolLookup
             // Only enum items are reworded; the "All" string keeps its text.
             if (e.ListItem.GetType().IsEnum)
             {
-                e.Value = Tools.ExpandCamelCasing(e.ListItem.ToString());
+                e.Value = BRIRETO.Domain.Common.Tools.ExpandCamelCasing(e.ListItem.ToString());
             }
         }
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using BRIRETO.WinForms.Controls;
+using BRIRETO.WinForms.ExtList;
 using BRIRETO.WinForms.ExtList.Views;
 using BRIRETO.WinForms.ExtListView;
 

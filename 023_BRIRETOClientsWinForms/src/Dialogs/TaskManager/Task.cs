@@ -5,6 +5,7 @@ using BRIRETO.Api.Orders;
 using BRIRETO.Api.Values.Orders;
 using BRIRETO.Clients.WinForms.Classes;
 using BRIRETO.Clients.WinForms.Classes.Global;
+using BRIRETO.Clients.WinForms.Controls.Scheduler;
 using BRIRETO.WinForms.Classes;
 using System;
 using System.Windows.Forms;
@@ -249,7 +250,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs.TaskManager
 
         private DateTime? GetEnd(DateTime now)
         {
-            if (!Schedule.UseStopTime || Schedule.ScheduleKind == ScheduleKind.Minute)
+            if (!Schedule.UseStopTime || Schedule.ScheduleKind == ScheduleKind.Hourly)
             {
                 return null;
             }

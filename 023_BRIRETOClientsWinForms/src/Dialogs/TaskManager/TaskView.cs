@@ -4,6 +4,7 @@ using BRIRETO.Clients.WinForms.Classes;
 using BRIRETO.Clients.WinForms.Classes.Columns;
 using BRIRETO.Filtering.Fields;
 using BRIRETO.WinForms.Classes;
+using BRIRETO.WinForms.ExtList.Columns;
 using BRIRETO.WinForms.ExtList.Views;
 
 namespace BRIRETO.Clients.WinForms.Dialogs.TaskManager
@@ -11,7 +12,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs.TaskManager
     public class TaskView : ExtView<Task>
     {
         public TaskView()
-            : base(Singleton<TaskColorer>.Instance, new[]
+            : base(Singleton<TaskColorer>.Instance, new IColumn<Task>[]
             {
                 new ColumnBuilder<Task, string>("Account")
                     .Read(t => t.AccountName)
