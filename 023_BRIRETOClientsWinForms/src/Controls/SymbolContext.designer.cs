@@ -13,7 +13,6 @@ using BRIRETO.Clients.WinForms.Panels;
 using BRIRETO.Clients.WinForms.Panels.Dom;
 using BRIRETO.Clients.WinForms.Panels.OrderTicket;
 using BRIRETO.Clients.WinForms.Classes;
-using static BRIRETO.Clients.WinForms.Classes.AssetClassConditions;
 using BRIRETO.Clients.WinForms.Classes.Global;
 using Global = BRIRETO.Clients.WinForms.Classes.Global.Global;
 using Action = BRIRETO.WinForms.ActionList.Action;
@@ -334,7 +333,7 @@ namespace BRIRETO.Clients.WinForms.Controls
                 PopulateOrder(Contract, (BRIRETO.Api.Values.Orders.OrderSide)action.Tag, Qty);
             }else
             {
-                Panels.OrderTicket.OrderEntry.PopulateOrder(Contract, (BRIRETO.Api.Values.Orders.OrderSide)action.Tag, Qty);
+                OrderEntry.PopulateOrder(Contract, (BRIRETO.Api.Values.Orders.OrderSide)action.Tag, Qty);
             }
         }
         

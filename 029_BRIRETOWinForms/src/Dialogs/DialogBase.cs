@@ -101,37 +101,25 @@ namespace BRIRETO.WinForms.Dialogs
         }
     }
 
-    /// <summary>
-    /// A dialog with OK and Cancel buttons side by side at the bottom centre. Subclasses may place the
-    /// buttons themselves (btOk, btCancel); buttons left unplaced are put at the bottom when the dialog loads.
-    /// </summary>
+    /// <summary> A dialog with OK and Cancel buttons at its bottom right (derived designers place them) </summary>
     public class OkCancelDialogBase : DialogBase
     {
-        protected readonly Button btOk = new Button { DialogResult = DialogResult.OK, Name = "btOk" };
-        protected readonly Button btCancel = new Button { DialogResult = DialogResult.Cancel, Name = "btCancel" };
+        protected Button btOk;
+        protected Button btCancel;
 
         public OkCancelDialogBase()
         {
             FormBorderStyle = FormBorderStyle.FixedDialog;
             MaximizeBox = false;
-            btOk.Text = Resources.Localize("OK");
-            btCancel.Text = Resources.Localize("Cancel");
+            ClientSize = new Size(270, 80);
+            btOk = new Button { Name = "btOk", Text = Resources.Localize("OK"), DialogResult = DialogResult.OK, Size = new Size(75, 23), Anchor = AnchorStyles.Bottom | AnchorStyles.Right };
+            btCancel = new Button { Name = "btCancel", Text = Resources.Localize("Cancel"), DialogResult = DialogResult.Cancel, Size = new Size(75, 23), Anchor = AnchorStyles.Bottom | AnchorStyles.Right };
+            btOk.Location = new Point(ClientSize.Width - 166, ClientSize.Height - 31);
+            btCancel.Location = new Point(ClientSize.Width - 85, ClientSize.Height - 31);
             Controls.Add(btOk);
             Controls.Add(btCancel);
             AcceptButton = btOk;
             CancelButton = btCancel;
-        }
-
-        protected override void OnLoad(EventArgs e)
-        {
-            if (btOk.Location == Point.Empty && btCancel.Location == Point.Empty)
-            {
-                var top = ClientSize.Height - btOk.Height - 12;
-                btOk.Location = new Point((ClientSize.Width - btOk.Width - btCancel.Width - 6) / 2, top);
-                btCancel.Location = new Point(btOk.Right + 6, top);
-            }
-            btOk.Anchor = btCancel.Anchor = AnchorStyles.Bottom;
-            base.OnLoad(e);
         }
     }
 }

@@ -67,24 +67,38 @@ namespace BRIRETO.Api.Impl.Connection.Machine
             }
         }
 
+        // The state's events are forwarded to the machine's subscribers as they stand when raised (subscribing the
+        // machine's delegates themselves would hand over a copy, whose later removal Mono refuses).
         private void SignUp(IConnectionState state)
         {
-            state.Disconnected += Disconnected;
-            state.Disconnected += RaiseGFDisconnected;
-            state.LoginFailed += LoginFailed;
-            state.LoginFailed += RaiseGFLoginFailed;
-            state.LoginCompleted += LoginCompleted;
-            state.LoginCompleted += RaiseGFLoginCompleted;
+            state.Disconnected += ForwardDisconnected;
+            state.LoginFailed += ForwardLoginFailed;
+            state.LoginCompleted += ForwardLoginCompleted;
         }
 
         private void SignDown(IConnectionState state)
         {
-            state.Disconnected -= Disconnected;
-            state.Disconnected -= RaiseGFDisconnected;
-            state.LoginCompleted -= LoginCompleted;
-            state.LoginCompleted -= RaiseGFLoginCompleted;
-            state.LoginFailed -= LoginFailed;
-            state.LoginFailed -= RaiseGFLoginFailed;
+            state.Disconnected -= ForwardDisconnected;
+            state.LoginCompleted -= ForwardLoginCompleted;
+            state.LoginFailed -= ForwardLoginFailed;
+        }
+
+        private void ForwardDisconnected(DisconnectionContext context)
+        {
+            Disconnected?.Invoke(context);
+            RaiseGFDisconnected(context);
+        }
+
+        private void ForwardLoginFailed(FailReason reason)
+        {
+            LoginFailed?.Invoke(reason);
+            RaiseGFLoginFailed(reason);
+        }
+
+        private void ForwardLoginCompleted()
+        {
+            LoginCompleted?.Invoke();
+            RaiseGFLoginCompleted();
         }
         
         private void RaiseGFLoginFailed(FailReason reason) => GFOnLoginFailed?.Invoke(_client, new LoginFailedEventArgs(reason));
@@ -113,17 +127,19 @@ namespace BRIRETO.Api.Impl.Connection.Machine
             switch (context)
             {
                 case AdminDisconnectionContext _:
-                    return new DisconnectedEventArgs(DisconnectionReason.AdminDisconnect, null, "Disconnected by admin");
+                    return new DisconnectedEventArgs(DisconnectionReason.ByAdmin, null, "Disconnected by admin");
                 case AggregateDisconnectionContext _:
-                    return new DisconnectedEventArgs(DisconnectionReason.OtherConnectionDisconnect, null, "Disconnected because another connection was disconnected");
+                    return new DisconnectedEventArgs(DisconnectionReason.ByAggregate, null, "Disconnected because another connection was disconnected");
                 case LoginErrorDisconnectionContext c:
-                    return new DisconnectedEventArgs(DisconnectionReason.Failure, c.Exception, c.Exception.Message);
+                    return new DisconnectedEventArgs(DisconnectionReason.LoginFailure, c.Exception, c.Exception.Message);
                 case LoginRejectedDisconnectionContext c:
-                    return new DisconnectedEventArgs(DisconnectionReason.Failure, null, c.Reason.ToString());
+                    return new DisconnectedEventArgs(DisconnectionReason.LoginFailure, null, c.Reason.ToString());
                 case SocketErrorDisconnectionContext c:
                     return new DisconnectedEventArgs(DisconnectionReason.SocketError, c.Exception, "Socket error");
+                case InvalidStateDisconnectionContext _:
+                    return new DisconnectedEventArgs(DisconnectionReason.SocketError, null, "Invalid connection state");
                 case UserDisconnectionContext _:
-                    return new DisconnectedEventArgs(DisconnectionReason.UserDisconnect, null, "Disconnected by user");
+                    return new DisconnectedEventArgs(DisconnectionReason.ByUser, null, "Disconnected by user");
                 default:
                     throw new ArgumentOutOfRangeException(nameof(context));
             }

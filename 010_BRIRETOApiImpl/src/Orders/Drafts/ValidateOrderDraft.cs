@@ -122,7 +122,7 @@ namespace BRIRETO.Api.Impl.Orders.Drafts
                 .Optional()
                 .Where(draft => draft.AllocationBlock != null)
                 .SelectMany(draft => draft.AccountID.Optional(), (draft, accountID) => (draft, accountID))
-                .Where(a => _accounts.Get(a.accountID).IsSome && _washAccounts.Get(a.accountID).IsNone && !_isAdmin.Get(ServerType.Back))
+                .Where(a => _accounts.Get(a.accountID).IsSome && _washAccounts.Get(a.accountID).IsNone && !_isAdmin.Get(ServerType.Order))
                 .Select(a => OrderDraftValidationErrorFactories.AllocationBlockAccountMustBeWash(a.accountID));
         }
 
@@ -174,7 +174,7 @@ namespace BRIRETO.Api.Impl.Orders.Drafts
 
         private bool IsKeyCommentAllowed(OrderDraft draft)
         {
-            if (_isAdmin.Get(ServerType.Back))
+            if (_isAdmin.Get(ServerType.Order))
             {
                 return draft.CustomCompound == null;
             }
@@ -191,7 +191,7 @@ namespace BRIRETO.Api.Impl.Orders.Drafts
         private Option<OrderDraftValidationError> ValidateSenderLocation(BaseOrderDraft draft) =>
             draft.SenderLocation
                 .Optional()
-                .Where(location => !_properties.IsDefined(PropertyTags.LocationOverride))
+                .Where(location => !_properties.IsDefined(Domain.Common.PropertyTags.LocationOverride))
                 .Select(location => OrderDraftValidationErrorFactories.ProhibitedSenderLocation);
 
         private IEnumerable<OrderDraftValidationError> ValidateTag50(BaseOrderDraft draft)

@@ -9,7 +9,6 @@ using BRIRETO.Api.Impl.Currencies;
 using BRIRETO.Api.Impl.Events;
 using BRIRETO.Api.Impl.Logging;
 using BRIRETO.Api.Impl.Messages;
-using BRIRETO.Api.Impl.Order;
 using BRIRETO.Api.Impl.Orders;
 using BRIRETO.Api.Impl.Orders.Fills;
 using BRIRETO.Api.Impl.Positions;
@@ -24,12 +23,6 @@ using static LanguageExt.Prelude;
 
 namespace BRIRETO.Api.Impl.Orders.Fills
 {
-    interface IProcessOrderFill
-    {
-        void ProcessInit(List<OrderFillMsg> msgs);
-        void Process(OrderFillMsg msg, Action<Action> defer);
-    }
-
     class ProcessOrderFill : IProcessOrderFill
     {
         private readonly IOrders _orders;
@@ -191,14 +184,14 @@ namespace BRIRETO.Api.Impl.Orders.Fills
                                                         .Do(order.Fills.AddOrUpdate)));
         }
 
-        Validation<string, Order.Order> AcquireOrder(OrderFillMsg fillMsg)
+        Validation<string, Order> AcquireOrder(OrderFillMsg fillMsg)
         {
             return _orders
                 .Get(OrderID.Create(fillMsg.OrderID))
                 .ToValidation($"Order {fillMsg.OrderID} for fill {fillMsg.ID} not found");
         }
 
-        Validation<string, Contract> AcquireContract(OrderFillMsg fillMsg, Order.Order order)
+        Validation<string, Contract> AcquireContract(OrderFillMsg fillMsg, Order order)
         {
             return (fillMsg.ContractID != 0
                         ? _contracts.Get(ContractID.Create(fillMsg.ContractID))
@@ -211,7 +204,7 @@ namespace BRIRETO.Api.Impl.Orders.Fills
                  .Map(f => f.IsActive != msg.IsActive)
                  .IfNone(true);
 
-        void RaiseOrderFilledEvent(Order.Order child, Fill fill)
+        void RaiseOrderFilledEvent(Order child, Fill fill)
         {
             _raiseOrderFilledEvent.Raise(child.ToClient(), fill.ToClient());
         }
