@@ -295,7 +295,7 @@ namespace BRIRETO.Clients.WinForms.Controls
                 return;
             }
 
-            IAssetPolicy policy = AssetClassConditions.GetPolicy(Contract);
+            AssetClassConditions.IAssetPolicy policy = AssetClassConditions.GetPolicy(Contract);
 
             var filterExpr =Singleton<ContractUpdatableFilter>.Instance.Test(Contract);
 
@@ -333,7 +333,7 @@ namespace BRIRETO.Clients.WinForms.Controls
                 PopulateOrder(Contract, (BRIRETO.Api.Values.Orders.OrderSide)action.Tag, Qty);
             }else
             {
-                OrderEntry.PopulateOrder(Contract, (BRIRETO.Api.Values.Orders.OrderSide)action.Tag, Qty);
+                Panels.OrderTicket.OrderEntry.PopulateOrder(Contract, (BRIRETO.Api.Values.Orders.OrderSide)action.Tag, Qty);
             }
         }
         
