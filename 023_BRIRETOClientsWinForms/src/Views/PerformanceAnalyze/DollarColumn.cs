@@ -1,4 +1,5 @@
 using BRIRETO.WinForms.ExtList;
+
 namespace BRIRETO.Clients.WinForms.Views.PerformanceAnalyze
 {
     class DollarColumn<T> : MoneyColumn<T>
