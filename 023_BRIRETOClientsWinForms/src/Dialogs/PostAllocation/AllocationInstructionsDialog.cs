@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows.Forms;
-using FGF.Common;
 using BRIRETO.Api;
 using BRIRETO.Api.Accounts;
 using BRIRETO.Api.ClearingHouses;
@@ -21,8 +20,6 @@ using BRIRETO.WinForms.Dialogs;
 using BRIRETO.WinForms.Dialogs.Messages;
 using BRIRETO.WinForms.ExtList;
 using BRIRETO.WinForms.ExtList.ListEventActions;
-using BRIRETO.WinForms.Runtime;
-using LinqExtensions;
 
 namespace BRIRETO.Clients.WinForms.Dialogs.PostAllocation
 {
@@ -140,7 +137,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs.PostAllocation
 
             foreach (var instr in lvAllocations.List)
                if (instr.Status == InstructionStatus.ReadOnly && !lvAllocations.CheckedObjects.Contains(instr))
-                  lvAllocations.CheckObject(instr);
+                  lvAllocations.CheckObject(instr, true);
 
             foreach (var instr in lvAllocations.CheckedObjects)
             {
@@ -172,7 +169,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs.PostAllocation
          lvAllocations.List.Load(all);
 
          foreach (var item in preallocList)
-            lvAllocations.CheckObject(item);
+            lvAllocations.CheckObject(item, true);
 
          UpdateFillsAllocations();
       }
@@ -434,7 +431,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs.PostAllocation
          if (lvAllocations.SelectedObject != null && lvFills.SelectedObject != null &&
              lvAllocations.SelectedObject.Status != InstructionStatus.ReadOnly)
          {
-            lvAllocations.CheckObject(lvAllocations.SelectedObject);
+            lvAllocations.CheckObject(lvAllocations.SelectedObject, true);
             lvAllocations.SelectedObject.Contract = lvFills.SelectedObject.Contract;
             lvAllocations.SelectedObject.Price = lvFills.SelectedObject.Price;
             lvAllocations.SelectedObject.Qty = lvFills.SelectedObject.Qty;

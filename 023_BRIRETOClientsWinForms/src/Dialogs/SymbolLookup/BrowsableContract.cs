@@ -7,13 +7,8 @@ using System.Linq;
 using System.Windows;
 using BRIRETO.Api;
 using BRIRETO.Api.Contracts;
-using BRIRETO.Api.Queries;
 using BRIRETO.Clients.WinForms.Classes;
 using BRIRETO.Clients.WinForms.Classes.Global;
-using BRIRETO.Clients.WinForms.Classes.GridColumns;
-using BRIRETO.Clients.WinForms.Classes.Persistent;
-using BRIRETO.Filtering.Types;
-using BRIRETO.Utils.Extensions;
 using BRIRETO.WinForms.Classes;
 using BRIRETO.WinForms.ExtList.Columns;
 using BRIRETO.WinForms.ExtList.Formats;
@@ -73,7 +68,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs.SymbolLookup
         protected IAccount GetSelectedAccount()
         {
             Option<IMultiAssetAccountOrBlock> selectedMultiAssetAccountOrBlock = Optional(Accounts.SelectedMultiAssetAob.Value);
-            Option<IAccountOrBlock> selectedAccountOrBlock = selectedMultiAssetAccountOrBlock.Bind(maAob => maAob.GetAob(GetAssetClass(_contract)));
+            Option<IAccountOrBlock> selectedAccountOrBlock = selectedMultiAssetAccountOrBlock.Bind(maAob => maAob.GetAob(_contract.GetAssetClass()));
             return selectedAccountOrBlock.Map(aob => aob.Account).ValueUnsafe();
         }
 
@@ -118,7 +113,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs.SymbolLookup
         [Description("Contract Expiration Month"), DisplayName("Expiration Month")]
         public virtual string ExpirationMonth
         {
-            get { return ExpirationMonthFormatter.Instance.Format(_contract.ExpirationMonth); }
+            get { return Singleton<ExpirationMonthFormatter>.Instance.Format(_contract.ExpirationMonth); }
         }
 
         [Description("Contract Price Format"), DisplayName("Price Format")]
@@ -130,13 +125,13 @@ namespace BRIRETO.Clients.WinForms.Dialogs.SymbolLookup
         [Description("Contract Start Time"), DisplayName("Start Time")]
         public string StartTime
         {
-            get { return TimespanFormatter.Instance.Format(_contract.StartTime); }
+            get { return Singleton<TimespanFormatter>.Instance.Format(_contract.StartTime); }
         }
 
         [Description("Contract Stop Time"), DisplayName("Stop Time")]
         public string StopTime
         {
-            get { return TimespanFormatter.Instance.Format(_contract.StopTime); }
+            get { return Singleton<TimespanFormatter>.Instance.Format(_contract.StopTime); }
         }
 
         [DisplayName("Contract Type")]
