@@ -20,7 +20,7 @@ namespace BRIRETO.WinForms.Classes
     {
         public static string Localize(this object obj) => Resources.Localize(obj);
 
-        public static string Localize(this string text, params object[] p) => Resources.Localize(text, p);
+        public static string Localize(this string engstr, params object[] p) => Resources.Localize(engstr, p);
 
         public static string LocalizeIf(this string text) => Resources.LocalizeIf(text);
 
