@@ -169,15 +169,15 @@ namespace BRIRETO.Clients.Trader
 
       void actNotifyNewFill_Click(object sender, EventArgs e)
       {
-         var presentation = GlobalConfig.AlertPresentations[EventType.NewFill];
-         presentation.Level = presentation.Level == PresentationLevel.Notify ? PresentationLevel.NoNotify : PresentationLevel.Notify;
+         var presentation = GlobalConfig.AlertPresentations[EventType.FillReceived];
+         presentation.Level = presentation.Level == PresentationLevel.PopupMessage ? PresentationLevel.NoPresentation : PresentationLevel.PopupMessage;
       }
 
       void actNotifyCmdFailed_Click(object sender, EventArgs e)
       {
-         var newposurePresentation = GlobalConfig.AlertPresentations[EventType.CommandFailed];
-         newposurePresentation.Level = newposurePresentation.Level == PresentationLevel.Notify ? PresentationLevel.NoNotify : PresentationLevel.Notify;
-         GlobalConfig.AlertPresentations[EventType.OrderCancelledOrRejected].Level = newposurePresentation.Level;
+         var newposurePresentation = GlobalConfig.AlertPresentations[EventType.ModifyFailed];
+         newposurePresentation.Level = newposurePresentation.Level == PresentationLevel.PopupMessage ? PresentationLevel.NoPresentation : PresentationLevel.PopupMessage;
+         GlobalConfig.AlertPresentations[EventType.CancelFailed].Level = newposurePresentation.Level;
       }
 
       private void actOrderDefaults_Click(object sender, EventArgs e)
@@ -194,7 +194,7 @@ namespace BRIRETO.Clients.Trader
       void actSoundAlerts_Click(object sender, EventArgs e)
       {
          var filter = new BasicAlertFilter();
-         var requiredLevels = new[] { PresentationLevel.NoNotify, PresentationLevel.Notify };
+         var requiredLevels = new[] { PresentationLevel.NoPresentation, PresentationLevel.PopupMessage };
          var dialog = new SoundAlertsManager(GlobalConfig.AlertPresentations, filter, requiredLevels, Config.Instance.MailSettings);
          dialog.ShowDialog();
       }

@@ -278,12 +278,12 @@ namespace BRIRETO.Clients.Trader
 
         private void actClientSideVolatility_Click(object sender, EventArgs e)
         {
-            GlobalConfig.OptionVolatilitySource = OptionVolatilitySource.Computed;
+            GlobalConfig.OptionVolatilitySource = OptionVolatilitySource.Client;
         }
 
         private void actServerSideVolatility_Click(object sender, EventArgs e)
         {
-            GlobalConfig.OptionVolatilitySource = OptionVolatilitySource.FromServer;
+            GlobalConfig.OptionVolatilitySource = OptionVolatilitySource.Server;
         }
 
         private void actUseInterpolatedVolatility_Click(object sender, EventArgs e)

@@ -506,12 +506,12 @@ namespace BRIRETO.Clients.Trader
             actConfCancelOrder.Checked = GlobalConfig.Alerts.CancelOrder;
             actConfExitMkt.Checked = GlobalConfig.Alerts.ExitAtMkt;
             actConfClearTurbo.Checked = GlobalConfig.Alerts.ConfirmationClearTurbo;
-            actNotifyNewFill.Checked = GlobalConfig.AlertPresentations[EventType.NewFill].Level == PresentationLevel.Notification;
+            actNotifyNewFill.Checked = GlobalConfig.AlertPresentations[EventType.FillReceived].Level == PresentationLevel.PopupMessage;
             actNotifyCmdFailed.Checked =
-                GlobalConfig.AlertPresentations[EventType.CmdSubmitFailed].Level ==
-                PresentationLevel.Notification ||
-                GlobalConfig.AlertPresentations[EventType.CmdExecFailed].Level ==
-                PresentationLevel.Notification;
+                GlobalConfig.AlertPresentations[EventType.ModifyFailed].Level ==
+                PresentationLevel.PopupMessage ||
+                GlobalConfig.AlertPresentations[EventType.CancelFailed].Level ==
+                PresentationLevel.PopupMessage;
             actVisibleOrdersOnly.Checked = GlobalConfig.Alerts.VisibleOrdersOnlyNotification;
 
             actOrderDefaults.Enabled = isConnected;
@@ -551,8 +551,8 @@ namespace BRIRETO.Clients.Trader
             actSaveAtClose.Checked = GlobalConfig.WorkspacesSaveAtClose;
             actCloseChartConfirmation.Checked = GlobalConfig.Alerts.ConfirmationSaveChartTemplate;
             actUseInterpolatedVolatility.Checked = GlobalConfig.UseInterpolatedVolatility;
-            actClientSideVolatility.Checked = GlobalConfig.OptionVolatilitySource == OptionVolatilitySource.ClientSide;
-            actServerSideVolatility.Checked = GlobalConfig.OptionVolatilitySource == OptionVolatilitySource.ServerSide;
+            actClientSideVolatility.Checked = GlobalConfig.OptionVolatilitySource == OptionVolatilitySource.Client;
+            actServerSideVolatility.Checked = GlobalConfig.OptionVolatilitySource == OptionVolatilitySource.Server;
         }
     }
 }

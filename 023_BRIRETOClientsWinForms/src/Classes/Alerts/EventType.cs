@@ -6,6 +6,8 @@ namespace BRIRETO.Clients.WinForms.Classes.Alerts
 	[TypeConverter(typeof(LocalizedEnumConverter))]
 	public enum EventType
 	{
+		Undefined,
+
 		None,
 
 		OrderAccepted,
@@ -60,7 +62,9 @@ namespace BRIRETO.Clients.WinForms.Classes.Alerts
 
 		PriceAlert,
 
-		RiskViolation
+		RiskViolation,
+
+		LogEntry
 	}
 
 	public enum PresentationLevel
@@ -70,6 +74,7 @@ namespace BRIRETO.Clients.WinForms.Classes.Alerts
 		EventList,
 		[System.Xml.Serialization.XmlEnum(Name = "AlertBox")]
 		PopupMessage,
-		StandaloneAlertBox
+		StandaloneAlertBox,
+		NoPresentation
 	}
 }

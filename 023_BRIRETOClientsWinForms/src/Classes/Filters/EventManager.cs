@@ -64,7 +64,7 @@ namespace BRIRETO.Clients.WinForms.Classes.Filters {
         public void RaiseEvent(Event _event, object subject, bool silent) {
             _event.LastTime = DateTime.UtcNow;
             var alertPresentation = Global.Global.GlobalConfig.AlertPresentations[_event.Name];
-            if (NewEventReceived != null && alertPresentation.Level != PresentationLevel.None) {
+            if (NewEventReceived != null && alertPresentation.Level != PresentationLevel.NoPresentation) {
                 _invokeControl.BeginInvoke(NewEventReceived, _event, subject, alertPresentation.Level);
             }
         }

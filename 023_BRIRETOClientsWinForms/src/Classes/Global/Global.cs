@@ -15,7 +15,18 @@ namespace BRIRETO.Clients.WinForms.Classes.Global
         public static Color clShort = Color.FromArgb(255, 128, 128);
         public static Color clFlat = Color.FromArgb(238, 238, 255);
 
-        public static IGFAdminClient Client { get; set; }
+        private static IGFAdminClient _client;
+
+        /// <summary>The one client; setting it makes the Hub's hubs and lets price alerts follow its prices.</summary>
+        public static IGFAdminClient Client
+        {
+            get => _client;
+            set
+            {
+                _client = value;
+                Hub.Initialize(value);
+            }
+        }
 
         public static string LoggedUserName { get; set; } = string.Empty;
         public static string LoggedUserPassword { get; set; } = string.Empty;
