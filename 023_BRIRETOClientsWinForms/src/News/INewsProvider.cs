@@ -1,9 +1,4 @@
-using BRIRETO.Collections.Extensions;
-using BRIRETO.SimpleInjector.Interfaces;
 using System.Collections.Generic;
-using BRIRETO.Utils.Extensions.System;
-using BRIRETO.Api.Contracts;
-using static BRIRETO.Utils.Prelude;
 
 namespace BRIRETO.Clients.WinForms.News {
   public interface INewsProvider {
