@@ -8,7 +8,6 @@ using BRIRETO.Clients.WinForms.Classes.Services.Logging;
 using BRIRETO.Clients.WinForms.Dialogs.Filtering;
 using BRIRETO.Clients.WinForms.Panels.BrokerSearch.Filtering;
 using BRIRETO.Clients.WinForms.Properties;
-using BRIRETO.Clients.WinForms.Web_References.UserService;
 using BRIRETO.Collections;
 using BRIRETO.Filtering;
 using LanguageExt;
