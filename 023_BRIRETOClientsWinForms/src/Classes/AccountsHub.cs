@@ -79,7 +79,7 @@ namespace BRIRETO.Clients.WinForms.Classes
         private IEnumerable<IAccountOrBlock> GetWashAccounts() =>
             _client.Accounts.Wash
                 .Get()
-                .Where(account => account.PostAllocationPermission != WashPostAllocationPermission.NoPostAlloc)
+                .Where(account => account.PostAllocationPermission != BRIRETO.Api.Values.Accounts.PostAllocationPermission.None)
                 .Select(account => (IAccountOrBlock)new AccountOrBlock(account));
 
         public IEnumerable<IAccountOrBlock> GetAccounts(AssetClasses assetClass)

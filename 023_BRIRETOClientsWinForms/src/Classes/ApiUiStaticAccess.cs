@@ -1,12 +1,7 @@
 using BRIRETO.Api;
 using BRIRETO.Api.Accounts;
-using BRIRETO.Api.Accounts.PnL;
 using BRIRETO.Api.Orders;
-using BRIRETO.Api.Orders.Trades;
-using BRIRETO.Api.SnapshotProfiles;
-using BRIRETO.Api.SnapshotProfiles.Price;
 using BRIRETO.Api.Utils;
-using BRIRETO.Domain.Orders.Trades;
 using LanguageExt;
 
 namespace BRIRETO.Clients.WinForms.Classes

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Linq;
 using BRIRETO.Api;
 using BRIRETO.Api.Accounts;
@@ -223,12 +224,12 @@ namespace BRIRETO.Clients.WinForms.Classes
 			return Singleton<FuturesPolicy>.Instance;
 		}
 
-		internal static AssetClasses GetAssetClass(IAccount account)
+		internal static AssetClasses GetAssetClass(this IAccount account)
 		{
 			return GetAssetClass(account.Type);
 		}
 
-		public static AssetClasses GetAssetClass(IAccountOrBlock aOb)
+		public static AssetClasses GetAssetClass(this IAccountOrBlock aOb)
 		{
 			if (aOb.AllocationBlock == null && aOb.Account == null)
 			{
@@ -304,6 +305,22 @@ namespace BRIRETO.Clients.WinForms.Classes
 
 		private class FuturesPolicy : BaseAssetPolicy , IAssetPolicy
 		{
+			public FuturesPolicy()
+			{
+				var dayGtcGtd = new[] { OrderFlags.Day, OrderFlags.GTC, OrderFlags.GTD };
+				OrderTypeFlags = new ReadOnlyDictionary<OrderType, IEnumerable<OrderFlags>>(new Dictionary<OrderType, IEnumerable<OrderFlags>>
+				{
+					{ OrderType.Market, new[] { OrderFlags.Day, OrderFlags.IOC, OrderFlags.FillOrKill } },
+					{ OrderType.Limit, new[] { OrderFlags.Day, OrderFlags.GTC, OrderFlags.GTD, OrderFlags.IOC, OrderFlags.FillOrKill } },
+					{ OrderType.Stop, dayGtcGtd },
+					{ OrderType.StopLimit, dayGtcGtd },
+					{ OrderType.MarketIfTouched, dayGtcGtd },
+					{ OrderType.TrailingStop, dayGtcGtd },
+					{ OrderType.TrailingStopLimit, dayGtcGtd },
+					{ OrderType.Iceberg, dayGtcGtd },
+				});
+			}
+
 			public bool DOM => true;
 
 			public bool OCO => true;

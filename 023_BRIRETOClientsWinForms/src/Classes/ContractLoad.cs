@@ -4,7 +4,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using BRIRETO.Api;
 using BRIRETO.Api.Contracts;
-using BRIRETO.Api.Contracts.Hierarchy;
 using BRIRETO.Api.Contracts.Load.Expression;
 using BRIRETO.Api.Contracts.Load.Request;
 using BRIRETO.Api.Utils;

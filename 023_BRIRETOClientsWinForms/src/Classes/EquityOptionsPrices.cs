@@ -4,7 +4,6 @@ using BRIRETO.Api;
 using BRIRETO.Api.Allocation;
 using BRIRETO.Api.Contracts;
 using BRIRETO.Api.Contracts.Legs;
-using BRIRETO.Api.Messages;
 using BRIRETO.Api.Orders;
 using BRIRETO.Api.Values.Orders;
 using BRIRETO.Clients.WinForms.Classes.CustomCompounds;

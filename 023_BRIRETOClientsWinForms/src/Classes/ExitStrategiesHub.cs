@@ -4,7 +4,6 @@ using BRIRETO.Api.Orders;
 using BRIRETO.Clients.WinForms.Classes.AccountOrBlocks;
 using BRIRETO.Clients.WinForms.Classes.PositionWrappers;
 using BRIRETO.Clients.WinForms.Classes.Strategy.Exit;
-using BRIRETO.Clients.WinForms.Forms.Positions;
 
 namespace BRIRETO.Clients.WinForms.Classes
 {

@@ -1,5 +1,4 @@
 using BRIRETO.Api;
-using BRIRETO.Api.Accounts.Balance.Change;
 using BRIRETO.Api.Connection;
 using BRIRETO.Api.Utils;
 

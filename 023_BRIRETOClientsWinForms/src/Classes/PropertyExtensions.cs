@@ -1,6 +1,3 @@
-using BRIRETO.Api.Contracts.Hierarchy;
-using BRIRETO.Api.Processes.Monitors.WhereConditions.Attributes.Fields;
-using BRIRETO.Clients.WinForms.Extentions;
 using LanguageExt;
 using System.Collections.Generic;
 using System.Linq;

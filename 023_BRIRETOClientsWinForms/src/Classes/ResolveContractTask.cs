@@ -1,8 +1,6 @@
 using System;
 using BRIRETO.Api.Contracts;
-using BRIRETO.Api.Contracts.HistoricalContracts;
 using BRIRETO.Api.Contracts.Lookup.Request;
-using BRIRETO.Api.Quotes;
 using BRIRETO.Api.Utils;
 using BRIRETO.WinForms.Classes;
 using LanguageExt;

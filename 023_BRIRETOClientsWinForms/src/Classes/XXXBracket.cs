@@ -1,13 +1,10 @@
 using BRIRETO.Api;
 using BRIRETO.Api.Contracts;
 using BRIRETO.Api.Connection;
-using BRIRETO.Api.Execution.Order.Submit;
 using BRIRETO.Api.Positions;
 using BRIRETO.Api.Utils;
 using BRIRETO.Api.Values.Orders;
 using System;
-using BRIRETO.Clients.WinForms.Extentions;
-using BRIRETO.Api.SubmitStrategy.Types;
 using System.Windows.Forms;
 
 namespace BRIRETO.Clients.WinForms.Classes {

@@ -12,31 +12,9 @@ namespace BRIRETO.Clients.WinForms.Values
 
     public static class LiquidationTransforms
     {
-        private static readonly BidirectionalMap<AccountType, BRIRETO.Api.Values.Accounts.AccountType> AccountTypeMap =
-            new BidirectionalMap<AccountType, BRIRETO.Api.Values.Accounts.AccountType>
-            {
-                {AccountType.Account, BRIRETO.Api.Values.Accounts.AccountType.Account},
-                {AccountType.Clearer, BRIRETO.Api.Values.Accounts.AccountType.Clearer},
-                {AccountType.Portfolio, BRIRETO.Api.Values.Accounts.AccountType.Portfolio},
-                {AccountType.Liaison, BRIRETO.Api.Values.Accounts.AccountType.Liaison},
-                {AccountType.Unknown, BRIRETO.Api.Values.Accounts.AccountType.Unknown},
-                {AccountType.InterbranchBroker, BRIRETO.Api.Values.Accounts.AccountType.InterbranchBroker}
-            };
-
-        private static readonly BidirectionalMap<RiskLimitsType, BRIRETO.Api.Values.Risk.RiskLimitsType> RiskLimitsTypeMap =
-            new BidirectionalMap<RiskLimitsType, BRIRETO.Api.Values.Risk.RiskLimitsType>
-            {
-                {RiskLimitsType.Actual, BRIRETO.Api.Values.Risk.RiskLimitsType.Actual},
-                {RiskLimitsType.Limit, BRIRETO.Api.Values.Risk.RiskLimitsType.Limit},
-                {RiskLimitsType.Prospective, BRIRETO.Api.Values.Risk.RiskLimitsType.Prospective},
-                {RiskLimitsType.Liquidation, BRIRETO.Api.Values.Risk.RiskLimitsType.Liquidation}
-            };
-
-     
-
         public static BRIRETO.Domain.Liquidation.Values.AccountType ToLiquidation(this BRIRETO.Api.Values.Accounts.AccountType value)
         {
-            return AccountTypeMap.Lookup(value).ValueUnsafe();
+            return EnumMap<BRIRETO.Api.Values.Accounts.AccountType, BRIRETO.Domain.Liquidation.Values.AccountType>.Map(value);
         }
 
         public static BRIRETO.Domain.Liquidation.Values.ContractKind ToLiquidation(this BRIRETO.Api.Values.Contracts.ContractKind value)
@@ -58,7 +36,7 @@ namespace BRIRETO.Clients.WinForms.Values
 
         public static BRIRETO.Domain.Liquidation.Values.RiskLimitsType ToLiquidation(this BRIRETO.Api.Values.Risk.RiskLimitsType value)
         {
-            return RiskLimitsTypeMap.Lookup(value).ValueUnsafe();
+            return EnumMap<BRIRETO.Api.Values.Risk.RiskLimitsType, BRIRETO.Domain.Liquidation.Values.RiskLimitsType>.Map(value);
         }
 
         public static BRIRETO.Domain.Liquidation.Values.SignalStatus ToLiquidation(
@@ -76,7 +54,7 @@ namespace BRIRETO.Clients.WinForms.Values
 
         public static BRIRETO.Api.Values.Accounts.AccountType ToApi(this BRIRETO.Domain.Liquidation.Values.AccountType value)
         {
-            return AccountTypeMap.Lookup(value).ValueUnsafe();
+            return EnumMap<BRIRETO.Api.Values.Accounts.AccountType, BRIRETO.Domain.Liquidation.Values.AccountType>.Map(value);
         }
 
         public static BRIRETO.Api.Values.Contracts.ContractKind ToApi(this BRIRETO.Domain.Liquidation.Values.ContractKind value)
@@ -98,7 +76,7 @@ namespace BRIRETO.Clients.WinForms.Values
 
         public static BRIRETO.Api.Values.Risk.RiskLimitsType ToApi(this BRIRETO.Domain.Liquidation.Values.RiskLimitsType value)
         {
-            return RiskLimitsTypeMap.Lookup(value).ValueUnsafe();
+            return EnumMap<BRIRETO.Api.Values.Risk.RiskLimitsType, BRIRETO.Domain.Liquidation.Values.RiskLimitsType>.Map(value);
         }
 
         public static BRIRETO.Api.Values.Monitoring.SignalStatus ToApi(

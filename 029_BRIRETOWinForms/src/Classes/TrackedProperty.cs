@@ -18,18 +18,26 @@ namespace BRIRETO.WinForms.Classes
 
         public event Action<T> PropertyChanged;
 
+        /// <summary>Told after the value was set to its default (null), so a listener can supply the actual default.</summary>
+        public event Action PropertyDefaulted;
+
         public T Value
         {
             get => _value;
             set => Set(value, false);
         }
 
+        public void Set(T value) => Set(value, false);
+
         public void Set(T value, bool force)
         {
-            if (!force && Equals(_value, value))
-                return;
-            _value = value;
-            PropertyChanged?.Invoke(value);
+            if (force || !Equals(_value, value))
+            {
+                _value = value;
+                PropertyChanged?.Invoke(value);
+            }
+            if (Equals(value, default(T)))
+                PropertyDefaulted?.Invoke();
         }
 
         public static implicit operator T(TrackedProperty<T> property) => property._value;

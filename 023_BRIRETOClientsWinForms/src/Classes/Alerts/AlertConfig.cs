@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.Text.RegularExpressions;
-using BRIRETO.Clients.WinForms.Classes.Prices;
 
 namespace BRIRETO.Clients.WinForms.Classes.Alerts
 {

@@ -7,7 +7,6 @@ using BRIRETO.Api.Users;
 using BRIRETO.Clients.WinForms.Classes.PositionWrappers;
 using BRIRETO.Clients.WinForms.Panels;
 using BRIRETO.Clients.WinForms.Views.Views;
-using BRIRETO.WinForms.ExtList.Interfaces;
 using BRIRETO.WinForms.ExtList.Views;
 
 namespace BRIRETO.Clients.WinForms.Classes.Alerts

@@ -1,7 +1,6 @@
 using System.Linq;
 using BRIRETO.Api.Allocation;
 using BRIRETO.Clients.WinForms.Classes.Global;
-using BRIRETO.Domain.Common.Enums.AllocationBlock;
 
 namespace BRIRETO.Clients.WinForms.Classes.AllocationBlocks
 {

@@ -6,7 +6,6 @@ using BRIRETO.Clients.WinForms.Classes.Alerts;
 using BRIRETO.Clients.WinForms.Classes.Filters.Events;
 using BRIRETO.Clients.WinForms.Classes.Global;
 using BRIRETO.WinForms.Controls;
-using GFUI;
 
 namespace BRIRETO.Clients.WinForms.Classes.Filters {
     [SuppressMessage("ReSharper", "DelegateSubtraction")]

@@ -8,7 +8,6 @@ using BRIRETO.WinForms.Docking;
 using BRIRETO.WinForms.ExtList;
 using BRIRETO.WinForms.Filtering;
 using BRIRETO.WinForms.ExtList.Formats;
-using GFUI;
 
 namespace BRIRETO.Clients.WinForms.Classes.Filters {
     public class EventOnFilter<T> : EventOnFilterBase, IDisposable where T : class {

@@ -5,7 +5,6 @@ namespace BRIRETO.Clients.WinForms.Classes.Global
     using System.Xml.Serialization;
 
     using BRIRETO.Api.Values.Orders;
-    using BRIRETO.WinForms.Forms.Settings;
 
     [XmlSerializable]
     public class CompoundOrderTemplate

@@ -3,7 +3,7 @@ using System.ComponentModel;
 using System.Globalization;
 using System.Xml.Serialization;
 using BRIRETO.WinForms.Classes;
-using BRIRETO.WinForms.Controls.PropertyGrid;
+using static BRIRETO.WinForms.Controls.PropertyGrid;
 
 namespace BRIRETO.Clients.WinForms.Classes.MultiBracketStrategies
 {

@@ -3,7 +3,7 @@ using System.ComponentModel;
 using System.Xml.Serialization;
 using BRIRETO.Api.Values;
 using BRIRETO.Clients.WinForms.Controls;
-using BRIRETO.WinForms.Controls.PropertyGrid;
+using static BRIRETO.WinForms.Controls.PropertyGrid;
 
 namespace BRIRETO.Clients.WinForms.Classes.MultiBracketStrategies
 {

@@ -7,7 +7,7 @@ using System.Xml.Serialization;
 using BRIRETO.Clients.WinForms.Classes.Global;
 using BRIRETO.Clients.WinForms.Controls;
 using BRIRETO.WinForms.Classes;
-using BRIRETO.WinForms.Controls.PropertyGrid;
+using static BRIRETO.WinForms.Controls.PropertyGrid;
 
 namespace BRIRETO.Clients.WinForms.Classes.MultiBracketStrategies {
     [XmlSerializable, TypeConverter(typeof(StopBracketConfigConverter))]

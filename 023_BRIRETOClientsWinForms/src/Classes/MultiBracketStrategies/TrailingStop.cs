@@ -4,8 +4,6 @@ using BRIRETO.Api;
 using BRIRETO.Api.Accounts;
 using BRIRETO.Api.Allocation;
 using BRIRETO.Api.Contracts;
-using BRIRETO.Api.Extensions;
-using BRIRETO.Api.Messages.Entities;
 using BRIRETO.Api.Orders;
 using BRIRETO.Api.Orders.Commands;
 using BRIRETO.Api.Utils;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using BRIRETO.Api.Accounts;
-using BRIRETO.Api.Alloc;
 using BRIRETO.Api.Contracts;
 using BRIRETO.Api.Positions;
 using BRIRETO.Api.Values.Orders;

@@ -10,11 +10,7 @@ using BRIRETO.Api.Orders.Fills;
 using BRIRETO.Api.Positions;
 using BRIRETO.Clients.WinForms.Classes.AccountOrBlocks;
 using BRIRETO.Api.Values;
-using BRIRETO.Clients.WinForms.Classes.Implementations.VolPrice;
 using BRIRETO.Clients.WinForms.Classes.Tools.Comparers;
-using BRIRETO.Collections.Sets;
-using BRIRETO.Common.Pricing;
-using BRIRETO.Utils.Misc;
 using LanguageExt;
 
 namespace BRIRETO.Clients.WinForms.Classes.PositionWrappers

@@ -14,7 +14,6 @@ using BRIRETO.Api.Orders.Fills;
 using BRIRETO.Api.Positions;
 using BRIRETO.Api.Values.Contracts;
 using BRIRETO.Clients.WinForms.Classes.AccountOrBlocks;
-using BRIRETO.Clients.WinForms.Classes.Contracts;
 using BRIRETO.Clients.WinForms.Classes.Tools.Comparers;
 using BRIRETO.Api;
 

@@ -6,7 +6,6 @@ using BRIRETO.Api.Contracts;
 using BRIRETO.Api.Positions;
 using BRIRETO.Clients.WinForms.Classes.AccountOrBlocks;
 using BRIRETO.Clients.WinForms.Classes.Tools.Comparers;
-using BRIRETO.Utils.Misc;
 using LanguageExt.UnsafeValueAccess;
 
 namespace BRIRETO.Clients.WinForms.Classes.PositionWrappers

@@ -6,7 +6,6 @@ using BRIRETO.Api.Values.Contracts;
 using BRIRETO.Api.Values.Orders;
 using BRIRETO.Clients.WinForms.Classes.Drafts;
 using BRIRETO.Clients.WinForms.Classes.Strategy.Management;
-using BRIRETO.Clients.WinForms.Forms.Strategies;
 using BRIRETO.Domain.OrderStrategies;
 
 namespace BRIRETO.Clients.WinForms.Classes.Strategy {

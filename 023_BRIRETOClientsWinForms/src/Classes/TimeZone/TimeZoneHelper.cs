@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.InteropServices;
-using BRIRETO.Api.Messages;
 
 namespace BRIRETO.Clients.WinForms.Classes.TimeZone
 {

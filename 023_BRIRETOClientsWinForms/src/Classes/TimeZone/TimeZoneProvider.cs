@@ -1,4 +1,3 @@
-using BRIRETO.Api.Messages;
 
 namespace BRIRETO.Clients.WinForms.Classes.TimeZone
 {

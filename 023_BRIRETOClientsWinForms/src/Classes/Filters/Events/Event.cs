@@ -8,7 +8,6 @@ using BRIRETO.WinForms.Classes;
 using BRIRETO.WinForms.Docking;
 using BRIRETO.WinForms.ExtList.Formats;
 using BRIRETO.WinForms.Filtering;
-using GFUI;
 
 namespace BRIRETO.Clients.WinForms.Classes.Filters.Events {
     public abstract class Event : IComparable {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using BRIRETO.Api.Contracts;
-using BRIRETO.Api.Internal.Strategies;
 using BRIRETO.Api.Strategies.Params;
 using BRIRETO.Clients.WinForms.Classes.Drafts;
 using BRIRETO.Domain.Common.Logging;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using BRIRETO.Api.Strategies.Params;
-using BRIRETO.Clients.WinForms.Classes.Configuration;
 using BRIRETO.Clients.WinForms.Classes.Drafts;
 using BRIRETO.Clients.WinForms.Classes.Global;
 using BRIRETO.Domain.OrderStrategies;
