@@ -37,7 +37,7 @@ namespace BRIRETO.Clients.WinForms.Classes
             };
             client.Connection.Aggregate.Disconnected += (talriTia, args) =>
             {
-                if (!_shouldAutoReconnect || args.Reason != DisconnectionReason.ConnectionLost || _cts?.IsCancellationRequested == false)
+                if (!_shouldAutoReconnect || args.Reason != DisconnectionReason.SocketError || _cts?.IsCancellationRequested == false)
                     return;
 
                 _cts = new CancellationTokenSource();

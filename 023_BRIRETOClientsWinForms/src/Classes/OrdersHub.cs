@@ -64,7 +64,7 @@ namespace BRIRETO.Clients.WinForms.Classes
             if (_client.Connection.Aggregate.IsConnected)
             {
                 BRIRETO.Api.Utils.Location location = null;
-                _client.Orders.CancelOrder(order.ID, SubmissionType.Manual, location, null);
+                _client.Orders.CancelOrder(order.ID, location, null);
             }
         }
 
@@ -117,7 +117,7 @@ namespace BRIRETO.Clients.WinForms.Classes
                     {
                         return _client.Orders.SendOrder(newOrderDraft.ToApiUnsafe());
                     }
-                    return _client.Orders.SendPitOrder(newOrderDraft.ToApiUnsafe());
+                    return _client.Orders.SendExternalOrder(newOrderDraft.ToApiUnsafe());
                 }
             }
 
@@ -146,7 +146,7 @@ namespace BRIRETO.Clients.WinForms.Classes
             var result = _client.Orders.SendOSOOrders(main.ToApiUnsafe(),linked[0].ToApiUnsafe(),
                 linked.OptionElementAt(1).Map(l => l.ToApiUnsafe()).ValueUnsafe(), groupingMethod ?? OSOGroupingMethod.TriggerImmediately);
 
-            return result;
+            return Optional(result);
         }
 
         /// <summary>     
@@ -175,7 +175,7 @@ namespace BRIRETO.Clients.WinForms.Classes
             var result = _client.Orders.SendOCOOrders(orderDrafts[0].ToApiUnsafe(),
                 orderDrafts[1].ToApiUnsafe());
 
-            return result;
+            return Optional(result);
         }
 
         /// <summary>

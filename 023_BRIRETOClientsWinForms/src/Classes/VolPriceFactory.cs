@@ -9,7 +9,6 @@ using LanguageExt.UnsafeValueAccess;
 using System;
 using System.Linq.Expressions;
 using System.Windows.Forms;
-using static BRIRETO.Api.Execution.Types.ExecutionServerResponses;
 using static LanguageExt.Prelude;
 
 namespace BRIRETO.Clients.WinForms.Classes

@@ -19,7 +19,7 @@ using static LanguageExt.Prelude;
 
 namespace BRIRETO.Clients.WinForms.Classes.Drafts
 {
-    public class UIModifyOrderDraft : UIOrderDraft
+    public partial class UIModifyOrderDraft : UIOrderDraft
     {
         public IOrder Original { get; }
         public OrderID OriginalOrderID => Original.ID;
@@ -107,7 +107,7 @@ namespace BRIRETO.Clients.WinForms.Classes.Drafts
         private ModifyOrderDraftBuilder  GetBuilder()
         {
             return new ModifyOrderDraftBuilder(OriginalOrderID, Quantity, Type, Price, Price2, Flags, ExecInst,
-                TrailingStopData, IcebergData, DeltaTicks, DeltaTicks2, Start, End, SubmissionType);
+                TrailingStopData, IcebergData, DeltaTicks, DeltaTicks2, Start, End, null, null);
         }
     }
 
@@ -168,7 +168,7 @@ namespace BRIRETO.Clients.WinForms.Classes.Drafts
                 AccountID.ValueUnsafe(), AllocationBlock.ValueUnsafe(),
                 CustomCompound.Map(cc =>cc.ToApi()).ValueUnsafe(),
                 Quantity, Type, Price, Price2, Flags, ExecInst,
-                TrailingStopData, IcebergData, DeltaTicks, DeltaTicks2, Start, End, SubmissionType);
+                TrailingStopData, IcebergData, DeltaTicks, DeltaTicks2, Start, End, SubmissionType, null, null);
         }
     }
 
@@ -246,8 +246,8 @@ namespace BRIRETO.Clients.WinForms.Classes.Drafts
         {
             switch (this)
             {
-                case UIModifyOrderDraft modify: return modify.ToApi().Cast<BaseOrderDraft>();
-                case UINewOrderDraft newOrder:  return newOrder.ToApi().Cast<BaseOrderDraft>();
+                case UIModifyOrderDraft modify: return modify.ToApi().Map(draft => (BaseOrderDraft)draft);
+                case UINewOrderDraft newOrder:  return newOrder.ToApi().Map(draft => (BaseOrderDraft)draft);
                 default:                        throw new System.InvalidOperationException();
             }
         }

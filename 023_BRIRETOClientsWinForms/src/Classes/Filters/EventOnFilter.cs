@@ -6,6 +6,8 @@ using BRIRETO.Clients.WinForms.Classes.Alerts;
 using BRIRETO.Clients.WinForms.Classes.Filters.Events;
 using BRIRETO.WinForms.Docking;
 using BRIRETO.WinForms.ExtList;
+using BRIRETO.Filtering.FilterDescriptions;
+using ListEventActions = BRIRETO.WinForms.ExtList.ListEventActions;
 using BRIRETO.WinForms.Filtering;
 using BRIRETO.WinForms.ExtList.Formats;
 

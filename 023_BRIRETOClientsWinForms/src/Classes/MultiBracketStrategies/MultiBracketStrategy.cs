@@ -43,7 +43,7 @@ namespace BRIRETO.Clients.WinForms.Classes.MultiBracketStrategies {
     }
     
     private int GetGlobalTickSubscriptionCount() {
-        return Client.Subscriptions.Get().Count(s => s is ITickSubscription && s.Duration.Continuity == Api.Subscriptions.Continuity.Global);
+        return Client.Subscriptions.Get().Count(s => s is ITickSubscription && s.Duration.Continuity == Api.Subscriptions.Continuity.Continuous);
     }
 
     private int? GetGlobalTickSubscriptionLimit() {
@@ -116,8 +116,8 @@ namespace BRIRETO.Clients.WinForms.Classes.MultiBracketStrategies {
           var oco_ = cfg.IsOCO ? "OCO " : "";
           var limitName = $"{oco_}Limit {(i + 1)}";
           var stopName = $"{oco_}Stop {(i + 1)}";
-          var limit = cfg.Limit.Type;
-          var stop = cfg.Stop.Type;
+          var limit = cfg.Limit.Type.ToOrderType();
+          var stop = cfg.Stop.Type.ToOrderType();
           if (stop == Api.Values.Orders.OrderType.TrailingStop || stop == Api.Values.Orders.OrderType.TrailingStopLimit) {
             stopName += " (TR)";
           }

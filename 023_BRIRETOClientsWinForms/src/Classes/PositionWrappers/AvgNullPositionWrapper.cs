@@ -143,7 +143,7 @@ namespace BRIRETO.Clients.WinForms.Classes.PositionWrappers
         return -1;
       }
 
-     var cmp =ContractComparer.Instance.Compare(Contract, another.Contract);
+     var cmp =Singleton<ContractComparer>.Instance.Compare(Contract, another.Contract);
       if (cmp == 0)
       {
        cmp = Account.CompareTo(another.Account);

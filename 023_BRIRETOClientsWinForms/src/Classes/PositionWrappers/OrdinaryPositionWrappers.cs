@@ -14,7 +14,7 @@ namespace BRIRETO.Clients.WinForms.Classes.PositionWrappers
   {
     protected SortedList<IPosition, IPositionWrapper> Ordinaries = new SortedList<IPosition, IPositionWrapper>(Comparer<IPosition>.Create((x, y) =>
     {
-      var compareContracts = ContractComparer.Instance.Compare(x.Contract, y.Contract);
+      var compareContracts = Singleton<ContractComparer>.Instance.Compare(x.Contract, y.Contract);
       if (compareContracts != 0)
       {
         return compareContracts;

@@ -7,6 +7,7 @@ using BRIRETO.Api.Values.Orders;
 using BRIRETO.Clients.WinForms.Classes.Drafts;
 using BRIRETO.Clients.WinForms.Classes.Strategy.Management;
 using BRIRETO.Domain.OrderStrategies;
+using OrderActions = BRIRETO.Domain.OrderStrategies.OrderActions;
 
 namespace BRIRETO.Clients.WinForms.Classes.Strategy {
     public class GLStrategy : OrderStrategy {

@@ -85,7 +85,7 @@ namespace BRIRETO.Clients.WinForms.Classes.Strategy
 
             var o1 = new UINewOrderDraft
             {
-                Account = refOrder.Order.Account,
+                Account = LanguageExt.Prelude.Optional(refOrder.Order.Account),
                 UIAllocationBlock = refOrder.Order.AllocationBlock?.ToUI(),
                 Contract = refOrder.Order.Contract,
                 Quantity = _qty.Get(context),
@@ -128,7 +128,7 @@ namespace BRIRETO.Clients.WinForms.Classes.Strategy
         {
             var draft = new UINewOrderDraft
             {
-                Account = refOrder.Account,
+                Account = LanguageExt.Prelude.Optional(refOrder.Account),
                 UIAllocationBlock = Prelude.Optional(refOrder.AllocationBlock).Map(a => a.ToUI()),
                 Contract = refOrder.Contract,
                 Quantity = _qty.Get(context),

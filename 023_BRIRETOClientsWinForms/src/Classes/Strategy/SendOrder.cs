@@ -67,7 +67,7 @@ namespace BRIRETO.Clients.WinForms.Classes.Strategy
             {
                 var draft = new UINewOrderDraft
                 {
-                    Account = refOrder.Account,
+                    Account = LanguageExt.Prelude.Optional(refOrder.Account),
                     UIAllocationBlock = refOrder.AllocationBlock?.ToUI(),
                     Contract = refOrder.Contract,
                     Side = _side,

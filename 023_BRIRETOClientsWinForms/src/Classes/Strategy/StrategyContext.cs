@@ -203,7 +203,7 @@ namespace BRIRETO.Clients.WinForms.Classes.Strategy
 
         public void CancelOrder(IStrategyOrder order)
         {
-            Client.Orders.CancelOrder(OrderID.Create((int)order.ID), SubmissionType.None);
+            Client.Orders.CancelOrder(OrderID.Create((int)order.ID));
         }
 
         public void ClearOrders()

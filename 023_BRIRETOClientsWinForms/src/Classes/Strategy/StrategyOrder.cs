@@ -11,6 +11,7 @@ using BRIRETO.Api.Orders.Versions;
 using BRIRETO.Api.Orders.Fills;
 using BRIRETO.Api.Contracts;
 using BRIRETO.Api.Utils;
+using BRIRETO.Api.Values.Subscriptions;
 using CommandType = BRIRETO.Domain.OrderStrategies.Values.CommandType;
 using IContract = BRIRETO.Domain.OrderStrategies.Values.IContract;
 using IFill = BRIRETO.Domain.OrderStrategies.IFill;
@@ -147,9 +148,9 @@ namespace BRIRETO.Clients.WinForms.Classes.Strategy
             Quote = q;
         }
 
-        public double? LastPrice => (Quote.Fields & PriceField.LastPrice) != 0 ? Quote.LastPrice : (double?)null;
-        public double? AskPrice => (Quote.Fields & PriceField.AskPrice) != 0 ? Quote.AskPrice : (double?)null;
-        public double? BidPrice => (Quote.Fields & PriceField.BidPrice) != 0 ? Quote.BidPrice : (double?)null;
+        public double? LastPrice => (Quote.Fields & PriceFields.LastPrice) != 0 ? Quote.LastPrice : (double?)null;
+        public double? AskPrice => (Quote.Fields & PriceFields.AskPrice) != 0 ? Quote.AskPrice : (double?)null;
+        public double? BidPrice => (Quote.Fields & PriceFields.BidPrice) != 0 ? Quote.BidPrice : (double?)null;
     }
 
     public class StrategyTick : ITick

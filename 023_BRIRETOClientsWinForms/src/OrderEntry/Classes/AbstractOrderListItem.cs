@@ -22,7 +22,7 @@ using BRIRETO.Clients.WinForms.Classes.Global;
 using LanguageExt;
 using static LanguageExt.Prelude;
 
-namespace BRIRETO.Clients.WinForms.OrderEntry.Classes
+namespace BRIRETO.Clients.WinForms.Panels
 {
     public abstract class AbstractOrderListItem : IEquatable<AbstractOrderListItem>
     {

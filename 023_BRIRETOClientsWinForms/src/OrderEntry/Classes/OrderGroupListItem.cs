@@ -1,7 +1,7 @@
 using System.Linq;
 using BRIRETO.Api.Orders;
 
-namespace BRIRETO.Clients.WinForms.OrderEntry.Classes
+namespace BRIRETO.Clients.WinForms.Panels
 {
     public class OrderGroupListItem : AbstractOrderListItem
     {

@@ -1,6 +1,6 @@
 using BRIRETO.Api.Orders;
 
-namespace BRIRETO.Clients.WinForms.OrderEntry.Classes
+namespace BRIRETO.Clients.WinForms.Panels
 {
     public class OrderListItem : AbstractOrderListItem
     {

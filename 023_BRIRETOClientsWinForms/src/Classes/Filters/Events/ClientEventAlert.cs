@@ -6,6 +6,11 @@ namespace BRIRETO.Clients.WinForms.Classes.Filters.Events {
         private readonly string _message;
         private readonly User _user;
 
+        public ClientEventAlert(User user, string message) : base(Alerts.EventType.ClientAlert, user.ID, EventText) {
+            _user = user;
+            _message = message;
+        }
+
         public override string Source => _user.Name;
         public override string AlertMessage => _message;
 

@@ -8,6 +8,11 @@ namespace BRIRETO.Clients.WinForms.Classes.Filters.Events {
         private readonly ITrader _trader;
         private bool _cleared;
 
+        public ErrorEvent(string message, ITrader trader) : base(Alerts.EventType.ServerError, EventText) {
+            _message = message;
+            _trader = trader;
+        }
+
         public override string AlertMessage => (_trader == null ? "" : (_trader.Name + ":")) + _message;
         public override int Counter => _cleared ? 0 : 1;
 

@@ -8,6 +8,7 @@ using BRIRETO.WinForms.Classes;
 using BRIRETO.WinForms.Docking;
 using BRIRETO.WinForms.ExtList.Formats;
 using BRIRETO.WinForms.Filtering;
+using BRIRETO.Filtering.FilterDescriptions;
 
 namespace BRIRETO.Clients.WinForms.Classes.Filters.Events {
     public abstract class Event : IComparable {
@@ -72,7 +73,7 @@ namespace BRIRETO.Clients.WinForms.Classes.Filters.Events {
 
         public static TPanel ActivateView<T, TPanel>(FilterDescription<T> filterDescription) where TPanel : BasePanel, IFilteredListPanel<T> {
             var panel = ViewManager.Manager.GetPanels<TPanel>().OfType<IFilteredListPanel<T>>().OptionFind(
-                basePanel => basePanel.FilterDescription.Equals(filterDescription)).Cast<TPanel>();
+                basePanel => basePanel.FilterDescription.Equals(filterDescription)).Cast<IFilteredListPanel<T>, TPanel>();
             panel = panel.Do(basePanel => ViewManager.Manager.Activate(basePanel));
 
             return panel.Match(

@@ -10,6 +10,10 @@ namespace BRIRETO.Clients.WinForms.Classes.Filters.Events {
 
         private IOrder _lastTriggeredOrder;
 
+        public OrdersEvent(Alerts.EventType type) : base(type, EventText) {
+            OrderList = new SortedList<OrderID, IOrder>();
+        }
+
         public override string Source {
             get {
                 if (OrderList.Count == 0)

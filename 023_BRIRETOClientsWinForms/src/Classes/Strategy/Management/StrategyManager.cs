@@ -94,7 +94,7 @@ namespace BRIRETO.Clients.WinForms.Classes.Strategy.Management
                 var msg = Resources.Localize(($"{(orderExecution ? "You are about to execute strategy order" : "Please choose side of strategies execution")}.\n" + Global.Global.GlobalConfig.StrategySettings.ConfirmationText));
                 Global.Global.GlobalConfig.StrategySettings.ExecuteOnServer = MessageDialog.Confirm(null, 
                     ref Global.Global.GlobalConfig.StrategySettings.ConfirmExecution, 
-                    msg);
+                    msg, null, true);
                 ExecutionSideConfirmed?.Invoke(this, new EventArgs());
             }
             return Global.Global.GlobalConfig.StrategySettings.ExecuteOnServer;
