@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using BRIRETO.Api.Contracts;
 
 namespace BRIRETO.Clients.WinForms.News {
   public interface INewsProvider {

@@ -28,10 +28,10 @@ namespace BRIRETO.Clients.WinForms.Classes.Global
 
         [XmlSerializable] public Favorites Favorites = new Favorites();
         [XmlSerializable] public OrderDefaults OrderDefaults = new OrderDefaults();
-        [XmlSerializable] public TemplateList<OrderTemplate> Templates = new TemplateList<OrderTemplate>();
-        [XmlSerializable] public TemplateList<OCOOrderTemplate> OCOTemplates = new TemplateList<OCOOrderTemplate>();
-        [XmlSerializable] public TemplateList<OSOOrderTemplate> OSOTemplates = new TemplateList<OSOOrderTemplate>();
-        [XmlSerializable] public TemplateList<OrderTemplate> CompoundEquityTemplates = new TemplateList<OrderTemplate>();
+        [XmlSerializable] public MultiAssetTemplates<OrderTemplate> Templates = new MultiAssetTemplates<OrderTemplate>();
+        [XmlSerializable] public MultiAssetTemplates<OCOOrderTemplate> OCOTemplates = new MultiAssetTemplates<OCOOrderTemplate>();
+        [XmlSerializable] public MultiAssetTemplates<OSOOrderTemplate> OSOTemplates = new MultiAssetTemplates<OSOOrderTemplate>();
+        [XmlSerializable] public MultiAssetTemplates<OrderTemplate> CompoundEquityTemplates = new MultiAssetTemplates<OrderTemplate>();
         [XmlSerializable] public CompoundOrderTemplates CompoundOrderTemplates = new CompoundOrderTemplates();
         [XmlSerializable] public MessageTemplates MessageTemplates = new MessageTemplates();
         [XmlSerializable] public AllocationBlocksStorage AllocationBlocks = new AllocationBlocksStorage();

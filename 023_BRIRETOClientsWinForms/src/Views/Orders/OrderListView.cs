@@ -13,7 +13,6 @@ using BRIRETO.Clients.WinForms.Views.Views;
 using BRIRETO.WinForms.Classes;
 using BRIRETO.WinForms.ExtList;
 using BRIRETO.WinForms.ExtListView;
-using BRIRETO.WinForms.Types;
 
 namespace BRIRETO.Clients.WinForms.Views.Orders
 {

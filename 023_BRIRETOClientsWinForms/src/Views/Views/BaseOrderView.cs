@@ -14,13 +14,12 @@ using BRIRETO.Clients.WinForms.Classes;
 using BRIRETO.Clients.WinForms.Classes.AccountOrBlocks;
 using BRIRETO.Clients.WinForms.Classes.Columns;
 using BRIRETO.Clients.WinForms.Classes.Global;
-using BRIRETO.Clients.WinForms.Classes.MixinObjects.Interfaces;
 using BRIRETO.Clients.WinForms.Classes.Tools.Comparers;
 using BRIRETO.Clients.WinForms.Classes.Tools.ColumnStyles;
 using BRIRETO.Clients.WinForms.Panels;
 using BRIRETO.Clients.WinForms.Properties;
 using BRIRETO.Clients.WinForms.Views.Orders;
-using BRIRETO.Clients.WinForms.Views.Orders.OrderList;
+using static BRIRETO.Clients.WinForms.Views.Orders.OrderList;
 using BRIRETO.Filtering.Fields;
 using BRIRETO.WinForms.Classes;
 using BRIRETO.WinForms.ExtList.Columns;
@@ -191,7 +190,7 @@ namespace BRIRETO.Clients.WinForms.Views.Views
             public OrderSideColumn() : base("Side", li => li.Side) { }
 
             public override string GetString(AbstractOrderListItem item) =>
-                   (item.Contract.GetPolicy()).OrderSideFormatter.Format(item.Side);
+                   AssetClassConditions.GetPolicy(item.Contract).OrderSideFormatter.Format(item.Side);
         }
 
 
@@ -214,7 +213,7 @@ namespace BRIRETO.Clients.WinForms.Views.Views
         {
             if (order?.Strategy != null)
             {
-                Strategy strategy = order.Strategy;
+                BRIRETO.Api.Strategies.Strategy strategy = order.Strategy;
 
                 if (!Equals(order.Order, strategy.RootOrder))
                 {
