@@ -2,41 +2,29 @@ using System;
 using System.Linq;
 using BRIRETO.Api.Allocation;
 using BRIRETO.Api.Accounts;
-using BRIRETO.Api.Clients;
 using BRIRETO.Api.Contracts;
 using BRIRETO.Api.Connection;
-using BRIRETO.Api.Logs;
-using BRIRETO.Api.Messages;
-using BRIRETO.Api.Messages.WaveTrain.Orders;
 using BRIRETO.WinForms.Dialogs.Messages;
-using BRIRETO.Api.Contracts.Lookup.Response;
 using BRIRETO.Api.Orders;
 using BRIRETO.Api.Orders.Drafts;
 using BRIRETO.Api.Orders.Drafts.Validation;
 using BRIRETO.Api.Utils;
 using BRIRETO.Api.Values;
 using BRIRETO.Api.Values.Orders;
-using BRIRETO.Clients.WinForms.Classes.Accounts;
 using BRIRETO.Clients.WinForms.Classes.AccountOrBlocks;
 using BRIRETO.Clients.WinForms.Classes.Drafts;
-using BRIRETO.Clients.WinForms.Classes.Sessions;
 using BRIRETO.Clients.WinForms.Classes.Tools;
 using BRIRETO.Clients.WinForms.Classes.Global;
 using BRIRETO.Clients.WinForms.Classes.PositionWrappers;
-using BRIRETO.Clients.WinForms.Classes.Securities;
-using BRIRETO.WinForms.Controls.Common.Forms;
 using BRIRETO.WinForms.Classes;
-using BRIRETO.Api.Fix;
 using BRIRETO.Api.Orders.ExtendedData;
 using BRIRETO.Api.Internal;
 using BRIRETO.Clients.WinForms.Dialogs;
-using BRIRETO.Api.Internal.Accounts;
 using LanguageExt;
 using LanguageExt.UnsafeValueAccess;
 using BRIRETO.Clients.WinForms.Classes.AllocationBlocks;
 using BRIRETO.Api.Internal.Orders;
 using BRIRETO.Api.Values.Accounts;
-using BRIRETO.Clients.WinForms.Classes.Account;
 using BRIRETO.Clients.WinForms.Classes.CustomCompounds;
 using System.Collections.Generic;
 using static BRIRETO.WinForms.Dialogs.Messages.MessageDialog;
@@ -76,7 +64,7 @@ namespace BRIRETO.Clients.WinForms.Classes
             if (_client.Connection.Aggregate.IsConnected)
             {
                 BRIRETO.Api.Utils.Location location = null;
-                _client.Orders.CancelOrder(order.ID, SubmissionType.Manual, location, null);
+                _client.Orders.CancelOrder(order.ID, location, null);
             }
         }
 
@@ -129,7 +117,7 @@ namespace BRIRETO.Clients.WinForms.Classes
                     {
                         return _client.Orders.SendOrder(newOrderDraft.ToApiUnsafe());
                     }
-                    return _client.Orders.SendPitOrder(newOrderDraft.ToApiUnsafe());
+                    return _client.Orders.SendExternalOrder(newOrderDraft.ToApiUnsafe());
                 }
             }
 
@@ -158,7 +146,7 @@ namespace BRIRETO.Clients.WinForms.Classes
             var result = _client.Orders.SendOSOOrders(main.ToApiUnsafe(),linked[0].ToApiUnsafe(),
                 linked.OptionElementAt(1).Map(l => l.ToApiUnsafe()).ValueUnsafe(), groupingMethod ?? OSOGroupingMethod.TriggerImmediately);
 
-            return result;
+            return Optional(result);
         }
 
         /// <summary>     
@@ -187,7 +175,7 @@ namespace BRIRETO.Clients.WinForms.Classes
             var result = _client.Orders.SendOCOOrders(orderDrafts[0].ToApiUnsafe(),
                 orderDrafts[1].ToApiUnsafe());
 
-            return result;
+            return Optional(result);
         }
 
         /// <summary>
