@@ -6,7 +6,6 @@ using BRIRETO.Api.Contracts;
 using BRIRETO.Api.Positions;
 using BRIRETO.Clients.WinForms.Classes.AccountOrBlocks;
 using BRIRETO.Clients.WinForms.Classes.Tools.Comparers;
-using BRIRETO.Utils.Misc;
 using LanguageExt.UnsafeValueAccess;
 
 namespace BRIRETO.Clients.WinForms.Classes.PositionWrappers
@@ -15,7 +14,7 @@ namespace BRIRETO.Clients.WinForms.Classes.PositionWrappers
   {
     protected SortedList<IPosition, IPositionWrapper> Ordinaries = new SortedList<IPosition, IPositionWrapper>(Comparer<IPosition>.Create((x, y) =>
     {
-      var compareContracts = ContractComparer.Instance.Compare(x.Contract, y.Contract);
+      var compareContracts = Singleton<ContractComparer>.Instance.Compare(x.Contract, y.Contract);
       if (compareContracts != 0)
       {
         return compareContracts;
