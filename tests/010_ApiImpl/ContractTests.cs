@@ -13,6 +13,7 @@ using BRIRETO.Api.Contracts.Load.Request;
 using BRIRETO.Api.Exceptions;
 using BRIRETO.Api.Impl;
 using BRIRETO.Api.Impl.Contracts.Load;
+using BRIRETO.Api.Impl.Contracts.Prices;
 using BRIRETO.Api.Impl.Messages;
 using BRIRETO.Api.Msgs;
 using BRIRETO.Api.Msgs.Contracts;
@@ -20,7 +21,9 @@ using BRIRETO.Api.Msgs.Contracts.Criteria;
 using BRIRETO.Api.Msgs.Contracts.Grouping;
 using BRIRETO.Api.Msgs.Contracts.Load;
 using BRIRETO.Api.Msgs.Order.Sent.Contracts;
+using BRIRETO.Api.Msgs.Price.Received.Subscriptions;
 using BRIRETO.Api.Values.Contracts;
+using BRIRETO.Api.Values.Subscriptions;
 using Xunit;
 
 namespace BRIRETO.Tests.ApiImpl
@@ -103,6 +106,17 @@ namespace BRIRETO.Tests.ApiImpl
             Assert.Equal('Z', strings.GetContractMonthChar(12));
             Assert.Equal(3, strings.GetContractMonthNumber('H'));
             Assert.Throws<GFException>(() => strings.GetContractMonthChar(13));
+        }
+
+        [Fact]
+        public void AQuoteSetsThePricesItCarriesAndClearsTheOnesItNames()
+        {
+            Load(Contract(101, 1, 0.25));
+            var quotes = _container.GetInstance<IProcessQuote>();
+            quotes.Process(new QuoteMsg { ContractID = 101, BidPrice = 4996.75, AskPrice = 4997 });
+            quotes.Process(new QuoteMsg { ContractID = 101, Cleared = PriceFields.AskPrice });
+            var price = _client.Contracts.Get(ContractID.Create(101)).CurrentPrice;
+            Assert.Equal((4996.75, 0.0), (price.BidPrice, price.AskPrice));
         }
     }
 }
