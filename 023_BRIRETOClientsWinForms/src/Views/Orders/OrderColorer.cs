@@ -1,4 +1,3 @@
-using BRIRETO.Clients.WinForms.OrderEntry.Classes;
 using System;
 using System.Linq;
 using BRIRETO.Api.Values.Orders;
