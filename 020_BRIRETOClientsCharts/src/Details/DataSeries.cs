@@ -634,7 +634,7 @@ namespace BRIRETO.Clients.Charts.Details
 		/// <param name="subseries"></param>
 		/// <param name="styles"></param>
 		/// <returns></returns>
-        protected PointF[] GetPoints(int fromIndex, int toIndex, int subseries, List<DataPointStyle> styles, bool isRemoveLast)
+        protected PointF[] GetPoints(int fromIndex, int toIndex, int subseries, List<DataPointStyle> styles = null, bool isRemoveLast = false, bool middle = true)
         {
             Area area = AssignedArea;
             if (area == null)
@@ -686,7 +686,7 @@ namespace BRIRETO.Clients.Charts.Details
             else
                 result = listPoints.ToArray();
 
-            area.TransformPoints(result, AxisY);
+            area.TransformPoints(result, AxisY, middle);
 
             return result;
         }

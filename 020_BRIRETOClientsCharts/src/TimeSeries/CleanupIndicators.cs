@@ -3,6 +3,11 @@ using BRIRETO.Clients.Charts.TimeSeries.Load.Timeline;
 
 namespace BRIRETO.Clients.Charts.TimeSeries
 {
+    internal interface ICleanupIndicators
+    {
+        void Cleanup();
+    }
+
     class CleanupIndicators : ICleanupIndicators
     {
         private readonly IGetTimeSeriesContexts _getTimeSeriesContexts;

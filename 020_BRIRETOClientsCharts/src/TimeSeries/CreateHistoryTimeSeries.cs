@@ -2,6 +2,11 @@ using LanguageExt;
 
 namespace BRIRETO.Clients.Charts.TimeSeries
 {
+    internal interface ICreateHistoryTimeSeries
+    {
+        HistoryTimeSeries Create();
+    }
+
     internal class CreateHistoryTimeSeries : ICreateHistoryTimeSeries
     {
         private readonly ICreateTimeSeriesBase _createTimeSeriesBase;

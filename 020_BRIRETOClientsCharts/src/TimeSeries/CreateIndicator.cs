@@ -3,6 +3,11 @@ using LanguageExt.UnsafeValueAccess;
 
 namespace BRIRETO.Clients.Charts.TimeSeries
 {
+    internal interface ICreateIndicator
+    {
+        Indicators.Indicator Create(Type type);
+    }
+
     class CreateIndicator : ICreateIndicator
     {
         private readonly ICreateTimeSeriesBase _createTimeSeriesBase;

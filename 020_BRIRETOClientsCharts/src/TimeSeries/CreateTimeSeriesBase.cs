@@ -8,6 +8,12 @@ using static LanguageExt.Prelude;
 
 namespace BRIRETO.Clients.Charts.TimeSeries
 {
+    internal interface ICreateTimeSeriesBase
+    {
+        Option<T> Create<T>();
+        Option<TimeSeriesBase> Create(Type type);
+    }
+
     class CreateTimeSeriesBase : ICreateTimeSeriesBase
     {
         private readonly IGetTimeSeriesContext _getTimeSeriesContext;

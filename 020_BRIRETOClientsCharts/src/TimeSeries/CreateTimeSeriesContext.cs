@@ -14,6 +14,12 @@ using IRegisterIndicator = BRIRETO.Clients.Charts.Custom.Compilation.IRegisterIn
 
 namespace BRIRETO.Clients.Charts.TimeSeries
 {
+    internal interface ICreateTimeSeriesContext
+    {
+        Option<TimeSeriesContext> Create(Type type);
+        Option<TimeSeriesContext> Create(Type type, string assemblyLocation);
+    }
+
     class CreateTimeSeriesContext : ICreateTimeSeriesContext
     {
         private readonly IGetFormulaDescription _getFormulaDescription;

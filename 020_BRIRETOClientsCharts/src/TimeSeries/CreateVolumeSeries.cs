@@ -2,6 +2,11 @@ using LanguageExt.UnsafeValueAccess;
 
 namespace BRIRETO.Clients.Charts.TimeSeries
 {
+    internal interface ICreateVolumeSeries
+    {
+        VolumeSeries Create();
+    }
+
     class CreateVolumeSeries : ICreateVolumeSeries
     {
         private readonly ICreateTimeSeriesBase _createTimeSeriesBase;

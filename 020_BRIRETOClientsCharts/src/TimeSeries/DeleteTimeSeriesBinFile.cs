@@ -4,6 +4,11 @@ namespace BRIRETO.Clients.Charts.TimeSeries
 
 	using BRIRETO.Clients.Charts.Custom;
 
+	internal interface IDeleteTimeSeriesBinFile
+	{
+		void Delete(string binPath);
+	}
+
 	internal class DeleteTimeSeriesBinFile : IDeleteTimeSeriesBinFile
 	{
 		private readonly IGetCustomIndicatorTypeFullNames _getCustomIndicatorTypeFullNames;

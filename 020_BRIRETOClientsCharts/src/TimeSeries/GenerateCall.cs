@@ -3,6 +3,11 @@ using BRIRETO.Clients.Charts.Custom.Utils;
 
 namespace BRIRETO.Clients.Charts.TimeSeries
 {
+    internal interface IGenerateCall
+    {
+        string Generate(TimeSeriesBase timeSeries, IReadOnlyList<PropFieldAggregator> propFieldAggregators, string shortName, bool isIncludeEnumMembers);
+    }
+
     class GenerateCall : IGenerateCall
     {
         public string Generate(TimeSeriesBase timeSeries, IReadOnlyList<PropFieldAggregator> propFieldAggregators, string shortName, bool isIncludeEnumMembers)

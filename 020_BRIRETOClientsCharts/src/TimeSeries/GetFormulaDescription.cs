@@ -6,6 +6,11 @@ using BRIRETO.WinForms.Classes;
 
 namespace BRIRETO.Clients.Charts.TimeSeries
 {
+    internal interface IGetFormulaDescription
+    {
+        string Get(Indicators.Indicator indi, Type timeSeriesType);
+    }
+
     class GetFormulaDescription : IGetFormulaDescription
     {
         private readonly IGetPropFieldAggregators _getPropFieldAggregators;

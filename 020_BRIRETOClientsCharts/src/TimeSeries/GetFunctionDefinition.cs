@@ -5,6 +5,11 @@ using BRIRETO.Collections.Dictionaries;
 
 namespace BRIRETO.Clients.Charts.TimeSeries
 {
+    internal interface IGetFunctionDefinition
+    {
+        string Get(Type timeSeriesType, string shortName);
+    }
+
     class GetFunctionDefinition : IGetFunctionDefinition
     {
         private static readonly SafeDictionary<Type, string> _cache = new SafeDictionary<Type, string>();

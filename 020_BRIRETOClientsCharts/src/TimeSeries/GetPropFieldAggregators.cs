@@ -7,6 +7,11 @@ using BRIRETO.Collections.Dictionaries;
 
 namespace BRIRETO.Clients.Charts.TimeSeries
 {
+    internal interface IGetPropFieldAggregators
+    {
+        IReadOnlyList<PropFieldAggregator> Get(Type type);
+    }
+
     class GetPropFieldAggregators : IGetPropFieldAggregators
     {
         private static readonly SafeDictionary<Type, IReadOnlyList<PropFieldAggregator>> _cache =

@@ -2,6 +2,11 @@ using System.Collections.Generic;
 
 namespace BRIRETO.Clients.Charts.TimeSeries
 {
+    internal interface IGetSubseriesNames
+    {
+        IReadOnlyList<string> Get(TimeSeriesBase timeSeries);
+    }
+
     class GetSubseriesNames : IGetSubseriesNames
     {
         public IReadOnlyList<string> Get(TimeSeriesBase timeSeries)

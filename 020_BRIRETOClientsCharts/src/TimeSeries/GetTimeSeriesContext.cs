@@ -3,6 +3,11 @@ using LanguageExt;
 
 namespace BRIRETO.Clients.Charts.TimeSeries
 {
+    internal interface IGetTimeSeriesContext
+    {
+        Option<TimeSeriesContext> Get(Type type);
+    }
+
     class GetTimeSeriesContext : IGetTimeSeriesContext
     {
         private readonly IGetTimeSeriesContexts _getTimeSeriesContexts;

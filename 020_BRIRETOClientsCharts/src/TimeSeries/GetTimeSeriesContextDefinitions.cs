@@ -3,6 +3,12 @@ using System.Linq;
 
 namespace BRIRETO.Clients.Charts.TimeSeries
 {
+    internal interface IGetTimeSeriesContextDefinitions
+    {
+        IReadOnlyList<TimeSeriesContext> Get();
+        IEnumerable<TimeSeriesContext> Yield();
+    }
+
     class GetTimeSeriesContextDefinitions : IGetTimeSeriesContextDefinitions
     {
         private readonly IGetTimeSeriesContexts _getTimeSeriesContexts;

@@ -4,6 +4,18 @@ using BRIRETO.WinForms.Controls;
 
 namespace BRIRETO.Clients.Charts.TimeSeries
 {
+    internal interface IIndicatorListChangedEvent
+    {
+        event System.Action IndicatorListChanged;
+    }
+
+    internal interface IRaiseIndicatorListChangedEvent
+    {
+        void Raise();
+        void BeginUpdate();
+        void EndUpdate();
+    }
+
     class IndicatorListChangedEventStore : IIndicatorListChangedEvent, IRaiseIndicatorListChangedEvent
     {
         private readonly InvokeControl _invokeControl = new InvokeControl();

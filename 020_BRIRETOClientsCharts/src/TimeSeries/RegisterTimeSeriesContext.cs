@@ -1,5 +1,10 @@
 namespace BRIRETO.Clients.Charts.TimeSeries
 {
+    internal interface IRegisterTimeSeriesContext
+    {
+        void Register(TimeSeriesContext context);
+    }
+
     internal class RegisterTimeSeriesContext : IRegisterTimeSeriesContext
     {
         private readonly IAddTimeSeriesContext _addTimeSeriesContext;

@@ -10,6 +10,11 @@ namespace BRIRETO.Clients.Charts.TimeSeries
 	using BRIRETO.WinForms.Storage;
 	using LanguageExt;
 
+	internal interface IXmlDeserializeTimeSeriesBase
+	{
+		Option<TimeSeriesBase> Deserialize(XmlReader reader);
+	}
+
 	internal class XmlDeserializeTimeSeriesBase : IXmlDeserializeTimeSeriesBase
 	{
 		private readonly IGetTimeSeriesContexts _getTimeSeriesContexts;

@@ -1,5 +1,10 @@
 namespace BRIRETO.Clients.Charts.Custom.Paths
 {
+    internal interface IGetCiImportPath
+    {
+        string Get();
+    }
+
     public class GetCiImportPath : IGetCiImportPath
     {
         private readonly IGetLibraryPath _getLibraryPath;

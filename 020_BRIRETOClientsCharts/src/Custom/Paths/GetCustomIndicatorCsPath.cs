@@ -2,6 +2,11 @@ using System;
 
 namespace BRIRETO.Clients.Charts.Custom.Paths
 {
+    internal interface IGetCustomIndicatorCsPath
+    {
+        string Get();
+    }
+
     internal class GetCustomIndicatorCsPath : IGetCustomIndicatorCsPath
     {
         private readonly IGetLibraryPath _getLibraryPath;

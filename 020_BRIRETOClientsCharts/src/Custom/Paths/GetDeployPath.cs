@@ -1,5 +1,10 @@
 namespace BRIRETO.Clients.Charts.Custom.Paths
 {
+    internal interface IGetDeployPath
+    {
+        string Get();
+    }
+
     internal class GetDeployPath : IGetDeployPath
     {
         private readonly IGetLibraryPath _getLibraryPath;

@@ -2,6 +2,11 @@ using System.Collections.Generic;
 
 namespace BRIRETO.Clients.Charts.Custom.Paths
 {
+    internal interface IGetElLibraryPaths
+    {
+        IReadOnlyList<string> Get();
+    }
+
     internal class GetElLibraryPaths : IGetElLibraryPaths
     {
         private readonly IGetFilesWithExtension _getFilesWithExtension;

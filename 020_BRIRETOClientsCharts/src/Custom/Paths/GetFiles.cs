@@ -3,6 +3,11 @@ using System.IO;
 
 namespace BRIRETO.Clients.Charts.Custom.Paths
 {
+    internal interface IGetFiles
+    {
+        string[] Get(string path, string mask);
+    }
+
     internal class GetFiles : IGetFiles
     {
         public string[] Get(string path, string mask)

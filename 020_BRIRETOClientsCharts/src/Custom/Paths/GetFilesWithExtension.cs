@@ -1,6 +1,11 @@
 using System;
 
 namespace BRIRETO.Clients.Charts.Custom.Paths {
+    internal interface IGetFilesWithExtension
+    {
+        string[] Get(string path, string extension);
+    }
+
     internal class GetFilesWithExtension : IGetFilesWithExtension {
         private readonly IGetFiles _getFiles;
 

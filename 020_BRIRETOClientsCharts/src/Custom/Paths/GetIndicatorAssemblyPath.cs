@@ -4,6 +4,11 @@ using LanguageExt;
 
 namespace BRIRETO.Clients.Charts.Custom.Paths
 {
+    internal interface IGetIndicatorAssemblyPath
+    {
+        Option<string> Get(Type t);
+    }
+
     internal class GetIndicatorAssemblyPath : IGetIndicatorAssemblyPath
     {
         private readonly IGetTimeSeriesContexts _getTimeSeriesContexts;

@@ -1,5 +1,10 @@
 namespace BRIRETO.Clients.Charts.Custom.Paths
 {
+    internal interface IGetLibraryPath
+    {
+        string Get();
+    }
+
     public class GetLibraryPath : IGetLibraryPath
     {
         private readonly IGetMyDocumentsPath _getMyDocumentsPath;

@@ -2,6 +2,11 @@ using System;
 
 namespace BRIRETO.Clients.Charts.Custom.Paths
 {
+    internal interface IGetMyDocumentsPath
+    {
+        string Get();
+    }
+
     public class GetMyDocumentsPath : IGetMyDocumentsPath
     {
         public string Get() =>

@@ -1,5 +1,10 @@
 namespace BRIRETO.Clients.Charts.Custom.Paths
 {
+    internal interface IGetPrecompiledPath
+    {
+        string Get();
+    }
+
     internal class GetPrecompiledPath : IGetPrecompiledPath
     {
         private readonly IGetLibraryPath _getLibraryPath;

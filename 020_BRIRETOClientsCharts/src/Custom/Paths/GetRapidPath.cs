@@ -1,5 +1,10 @@
 namespace BRIRETO.Clients.Charts.Custom.Paths
 {
+    internal interface IGetRapidPath
+    {
+        string Get();
+    }
+
     internal class GetRapidPath : IGetRapidPath
     {
         private readonly IGetLibraryPath _getLibraryPath;

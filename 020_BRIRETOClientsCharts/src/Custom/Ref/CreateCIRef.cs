@@ -4,6 +4,14 @@ using BRIRETO.Clients.Charts.Custom.Utils;
 
 namespace BRIRETO.Clients.Charts.Custom.Ref
 {
+  internal interface ICreateCiRef
+  {
+      CIRef Create();
+      CIRef Create(string sourceFilePath);
+      CIRef Create(string sourceFilePath, SourceKind kind);
+      CIRef Create(string sourceFilePath, SourceKind kind, string name);
+  }
+
   internal class CreateCiRef : ICreateCiRef
   {
     private readonly IGetCompiledCiFolderPath _getCompiledCiFolderPath;

@@ -5,6 +5,11 @@ using BRIRETO.WinForms.Dialogs.Messages;
 
 namespace BRIRETO.Clients.Charts.Custom.Ref
 {
+  internal interface IDeleteCiRef
+  {
+      bool Delete(CIRef ciRef, bool cleanupOnly, bool quiet = false);
+  }
+
   internal class DeleteCiRef : IDeleteCiRef
   {
     private readonly IDeleteTimeSeriesBinFile _deleteTimeSeriesBinFile;

@@ -11,6 +11,12 @@ using LanguageExt.UnsafeValueAccess;
 
 namespace BRIRETO.Clients.Charts.Custom.Ref
 {
+  internal interface IEditCiRef
+  {
+      void Edit(CIRef ciRef);
+      void Edit(CIRef ciRef, bool readOnly, int goToLine);
+  }
+
   internal class EditCiRef : IEditCiRef
   {
     private readonly ITransientFactory<NinjaTraderIde> _ninjaTraderIdeFactory;

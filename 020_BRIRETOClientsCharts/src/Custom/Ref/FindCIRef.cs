@@ -6,6 +6,12 @@ using LanguageExt;
 
 namespace BRIRETO.Clients.Charts.Custom.Ref
 {
+  internal interface IFindCiRef
+  {
+      Option<CIRef> Find(CustomIndicatorInternal customIndicatorInternal);
+      Option<CIRef> Find(string binFile, string errorFile = null);
+  }
+
   internal class FindCiRef : IFindCiRef
   {
     private readonly IGetIndicatorAssemblyPath _getIndicatorAssemblyPath;

@@ -6,6 +6,11 @@ using BRIRETO.Clients.Charts.Custom.Domains;
 
 namespace BRIRETO.Clients.Charts.Custom.Ref
 {
+  internal interface IGetDependentCiRefs
+  {
+      IReadOnlyList<CIRef> Get(string dependedOnAssemblyPath);
+  }
+
   internal class GetDependentCiRefs : IGetDependentCiRefs
   {
     private readonly IGetCiRefs _getCiRefs;
