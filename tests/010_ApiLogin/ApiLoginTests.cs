@@ -136,7 +136,8 @@ namespace BRIRETO.Tests.ApiLogin
             var account = client.Accounts.Get().Single();
             var order = client.Orders.SendOrder(new OrderDraftBuilder().WithAccountID(account.ID).WithContractID(contract.ID)
                 .WithSide(OrderSide.Buy).WithOrderType(OrderType.Market).WithQuantity(2).Build());
-            Pump(client, () => order.CurrentState == OrderState.Filled && account.AvgPositions.ContainsKey(contract));
+            Pump(client, () => order.CurrentState == OrderState.Filled && account.AvgPositions.TryGetValue(contract, out var p) && p.Net.Volume != 0 &&
+                               account.TotalBalance.Cash != TradingServer.Trader.StartingCash); // position and balance come after the fill
             Assert.Equal(2, account.AvgPositions[contract].Net.Volume);
             Assert.Equal(TradingServer.Trader.StartingCash - 2 * 2.5, account.TotalBalance.Cash); // the file's commission, 2.5 a contract
             client.Connection.Aggregate.Disconnect();
