@@ -17,7 +17,7 @@ using BRIRETO.Clients.AutoX.Maps.Symbol;
 using BRIRETO.Clients.WinForms.Classes.AccountOrBlocks;
 using BRIRETO.Clients.WinForms.Classes.Drafts;
 using BRIRETO.Clients.WinForms.Classes.Global;
-using BRIRETO.Clients.WinForms.Classes.Hub;
+using BRIRETO.Clients.WinForms.Classes;
 using BRIRETO.Clients.WinForms.Classes.Services.ContractPrices;
 using BRIRETO.Clients.WinForms.Dialogs;
 using BRIRETO.Clients.WinForms.Panels.OrderTicket;
@@ -39,7 +39,6 @@ using System.Windows.Forms;
 using AbbreviatedOrderPanel = BRIRETO.Clients.WinForms.Panels.OrderTicket.AbbreviatedOrderPanel;
 using BaseOrderDraft = BRIRETO.Api.Orders.Drafts.BaseOrderDraft;
 using OrderDraft = BRIRETO.Api.Orders.Drafts.OrderDraft;
-using Orders = BRIRETO.Clients.WinForms.Classes.Hub.Orders;
 using ModifyOrderDraft = BRIRETO.Api.Orders.Drafts.ModifyOrderDraft;
 
 namespace BRIRETO.Clients.AutoX.TS {
@@ -274,7 +273,7 @@ namespace BRIRETO.Clients.AutoX.TS {
 				AddLog(LogLevel.Info, "Manual sending");
 				OrderEntry.PopulateOrder(draft);
 			} else {
-				IOrder order = Orders.SendOrder(draft);
+				IOrder order = Hub.Orders.SendOrder(draft);
 				AddLog(order, LogLevel.Info, "Sent");
 				if (order.Type != OrderType.Market) {
 					_tsWorkingOrders.Add(order.ID, order);
@@ -326,7 +325,7 @@ namespace BRIRETO.Clients.AutoX.TS {
 				if (dialogResult == DialogResult.Yes) {
 					AddLog(tsOrder, LogLevel.Info, "Manual cancel");
 					ViewManager.Manager.Activate<AbbreviatedOrderPanel>();
-					Orders.SelectedOrder.Value = tsOrder;
+					Hub.Orders.SelectedOrder.Value = tsOrder;
 					return;
 				}
 			}
@@ -427,7 +426,7 @@ namespace BRIRETO.Clients.AutoX.TS {
 			if (wrongContract) {
 				AddLog(order, LogLevel.Info, "Manual modification");
 				ViewManager.Manager.Activate<AbbreviatedOrderPanel>();
-				Orders.SelectedOrder.Value = order;
+				Hub.Orders.SelectedOrder.Value = order;
 			} else {
 				AddLog(order, LogLevel.Info, "Modify sent");
 				Client.Orders.ModifyOrder(modifyOrderDraft.ToApiUnsafe());
@@ -843,7 +842,7 @@ namespace BRIRETO.Clients.AutoX.TS {
 						}
 						return;
 					}
-					Orders.SetAccount(draft, account);
+					Hub.Orders.SetAccount(draft, account);
 					contractName = extendedMapLine.GetContract(src_contractName);
 					if (contractName == null) {
 						return;
@@ -1044,7 +1043,7 @@ namespace BRIRETO.Clients.AutoX.TS {
 			if (map is not null) {
 				IAccountOrBlock account = Accounts.FindAccount(map.Account);
 				if (account is not null && account.Spec == map.Account) {
-					Orders.SetAccount(draft, account);
+					Hub.Orders.SetAccount(draft, account);
 				}
 			} else {
 				AddLog(LogLevel.Info, "Unmapped workspace. Order is skipped");

@@ -24,7 +24,6 @@ using BRIRETO.WinForms.Docking;
 using BRIRETO.WinForms.ExtList;
 using BRIRETO.WinForms.ExtList.ListEventActions;
 using IStrategyContext = BRIRETO.Domain.OrderStrategies.IStrategyContext;
-using OrderHub = BRIRETO.Clients.WinForms.Classes.Hub.Orders;
 using UIResources = BRIRETO.WinForms.Classes.Resources;
 
 namespace BRIRETO.Clients.Charts.Panels
@@ -45,7 +44,7 @@ namespace BRIRETO.Clients.Charts.Panels
                 IcebergData = type == OrderType.Iceberg ? new IcebergData(DomOptions.DripQty) : null,
                 Contract = _tracingService.Contract
             };
-            OrderHub.SetAccount(draft, AccountOrBlock);
+            Hub.Orders.SetAccount(draft, AccountOrBlock);
             return draft;
         }
 
@@ -61,7 +60,7 @@ namespace BRIRETO.Clients.Charts.Panels
             var draft = CreateDraft(Buy, Qty, OrderType.Market, !reverse && IsClosing(Buy));
             if (exit)
             {
-                OrderHub.SendOrder(draft);
+                Hub.Orders.SendOrder(draft);
                 return;
             }
             SendBracketOrder(Buy ? Profile.MasterSeries.ContractInfo.AskPrice : Profile.MasterSeries.ContractInfo.BidPrice,
@@ -79,7 +78,7 @@ namespace BRIRETO.Clients.Charts.Panels
             PopulateTrailingStop(draft);
             if (actStrategy.Checked && actStrategy.Enabled && _strategyUiHost.CustomStrategy != null)
             {
-                if (OrderHub.ConfirmOrders($"Strategy {_strategyUiHost.CustomStrategy}", new UIOrderDraft[] { draft }))
+                if (Hub.Orders.ConfirmOrders($"Strategy {_strategyUiHost.CustomStrategy}", new UIOrderDraft[] { draft }))
                 {
                     IStrategyContext context = _strategyUiHost.CustomStrategy.Execute(draft);
                     if (context != null && !context.Orders.Any(o => o.ID < 0 || o.HasPendingCommands))
@@ -111,7 +110,7 @@ namespace BRIRETO.Clients.Charts.Panels
                 if (draft.Type == OrderType.Stop || draft.Type == OrderType.StopLimit)
                 {
                     draft.Type = DomOptions.STPLMT ? OrderType.TrailingStopLimit : OrderType.StopTrailing;
-                    OrderHub.SetTrailingStopData(draft, Profile.MasterSeries.LastClose, DomOptions.TrailingStopDelta);
+                    Hub.Orders.SetTrailingStopData(draft, Profile.MasterSeries.LastClose, DomOptions.TrailingStopDelta);
                 }
             }
         }

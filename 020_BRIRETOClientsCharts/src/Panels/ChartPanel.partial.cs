@@ -29,7 +29,6 @@ namespace BRIRETO.Clients.Charts.Panels
     using BRIRETO.Clients.WinForms.Classes.AccountOrBlocks;
     using BRIRETO.Clients.WinForms.Classes.Common;
     using BRIRETO.Clients.WinForms.Classes.Global;
-    using BRIRETO.Clients.WinForms.Classes.Hub;
     using BRIRETO.Clients.WinForms.Classes.PositionWrappers;
     using BRIRETO.Clients.WinForms.Classes.Preview;
     using BRIRETO.Clients.WinForms.Classes.Quotes;

@@ -17,7 +17,6 @@ using BRIRETO.Api.Utils;
 using BRIRETO.Api.Values.Orders;
 using BRIRETO.Clients.WinForms.Classes;
 using BRIRETO.Clients.WinForms.Classes.Drafts;
-using BRIRETO.Clients.WinForms.Classes.Hub;
 using LanguageExt;
 using BRIRETO.Api.Values;
 

@@ -5,7 +5,6 @@ using BRIRETO.Clients.WinForms.Classes;
 using BRIRETO.Clients.WinForms.Classes.AccountOrBlocks;
 using BRIRETO.Clients.WinForms.Classes.AllocationBlocks;
 using BRIRETO.Clients.WinForms.Classes.PositionWrappers;
-using BRIRETO.Clients.WinForms.Classes.Hub;
 using BRIRETO.Clients.WinForms.Classes.Global;
 
 namespace BRIRETO.Clients.DdeApi.Classes;

@@ -6,7 +6,6 @@
 using BRIRETO.Api;
 using BRIRETO.Api.Contracts;
 using BRIRETO.Clients.WinForms.Classes;
-using BRIRETO.Clients.WinForms.Classes.Hub;
 using LanguageExt;
 using BRIRETO.Api.Values;
 

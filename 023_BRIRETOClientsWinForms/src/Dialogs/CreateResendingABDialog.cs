@@ -20,13 +20,11 @@ using BRIRETO.Clients.WinForms.Classes;
 using BRIRETO.Clients.WinForms.Classes.AllocationBlocks;
 using BRIRETO.Clients.WinForms.Classes.Drafts;
 using BRIRETO.Clients.WinForms.Classes.Global;
-using BRIRETO.Clients.WinForms.Classes.Hub;
 using BRIRETO.WinForms.Dialogs;
 using LanguageExt;
 using System;
 using System.Linq;
 using System.Windows.Forms;
-using static BRIRETO.Clients.WinForms.Classes.Hub.Orders;
 
 namespace BRIRETO.Clients.WinForms.Dialogs
 {
@@ -181,14 +179,14 @@ namespace BRIRETO.Clients.WinForms.Dialogs
             // is used only when there is no linked order.
             if (parent.Linked != null)
             {
-                SendLinkedOrders(newParentOrder, CreateDraft(parent.Linked, newAb).AsList().Concat(Prelude.Optional(parent.Linked.OCO).Map(oco => CreateDraft(oco, newAb))).ToArray());
+                Hub.Orders.SendLinkedOrders(newParentOrder, CreateDraft(parent.Linked, newAb).AsList().Concat(Prelude.Optional(parent.Linked.OCO).Map(oco => CreateDraft(oco, newAb))).ToArray());
             }
             else if (parent.OCO != null)
             {
                 SendOCOOrders(false, new[] { newParentOrder, CreateDraft(parent.OCO, newAb) }.ToList());
             }
             else
-                SendOrder(newParentOrder);
+                Hub.Orders.SendOrder(newParentOrder);
         }
 
         private static UINewOrderDraft CreateDraft(IOrder parent, UIAllocationBlockTemplate newAb)

@@ -13,7 +13,6 @@ using BRIRETO.Api.Messaging.Notifications;
 using BRIRETO.Api.Utils;
 using BRIRETO.Clients.WinForms.Classes;
 using BRIRETO.Clients.WinForms.Classes.Autochartist;
-using BRIRETO.Clients.WinForms.Classes.Hub;
 using BRIRETO.Clients.WinForms.Views.Autochartist;
 using BRIRETO.Clients.WinForms.Web_References.AutochartistService;
 using BRIRETO.Collections.Lists;

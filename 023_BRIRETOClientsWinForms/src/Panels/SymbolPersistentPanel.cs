@@ -5,7 +5,7 @@ using BRIRETO.Api.Connection;
 using BRIRETO.Api.Contracts;
 using BRIRETO.Api.Utils;
 using BRIRETO.Clients.WinForms.Classes.Global;
-using BRIRETO.Clients.WinForms.Classes.Hub;
+using BRIRETO.Clients.WinForms.Classes;
 using BRIRETO.WinForms.Docking;
 using LanguageExt;
 

@@ -35,7 +35,8 @@ namespace BRIRETO.WinForms.Classes
     [DllImport("kernel32.dll", CharSet = CharSet.Auto, SetLastError = true)]
     static extern bool FreeLibrary([In] IntPtr hModule);
 
-    static readonly IntPtr Handle = LoadLibrary("WinMM.dll");
+    // WinMM exists on Windows only; elsewhere no sound is played.
+    static readonly IntPtr Handle = Environment.OSVersion.Platform == PlatformID.Win32NT ? LoadLibrary("WinMM.dll") : IntPtr.Zero;
     static readonly string SoundsPath = Path.GetDirectoryName(Application.ExecutablePath) + @"\sounds\";
 
     ~Sound()
@@ -64,7 +65,8 @@ namespace BRIRETO.WinForms.Classes
 
     public static void StopPlay()
     {
-      PlaySound(null, 0, 0);
+      if (Handle != IntPtr.Zero)
+        PlaySound(null, 0, 0);
     }
 
     public static void Play(string soundfile)

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using BRIRETO.Api;
 using BRIRETO.Api.Connection;
 using BRIRETO.Api.Contracts;
-using BRIRETO.Clients.WinForms.Classes.Hub;
+using BRIRETO.Clients.WinForms.Classes;
 using BRIRETO.Filtering.Fields;
 using BRIRETO.WinForms.Controls;
 

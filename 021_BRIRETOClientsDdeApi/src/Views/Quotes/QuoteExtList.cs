@@ -9,7 +9,6 @@ using BRIRETO.WinForms.Tables;
 using BRIRETO.Clients.WinForms.Classes;
 using BRIRETO.Clients.WinForms.Classes.Global;
 using BRIRETO.Clients.WinForms.Views.Views;
-using BRIRETO.Clients.WinForms.Classes.Hub;
 using BRIRETO.Clients.WinForms.Views.Controls;
 using BRIRETO.Clients.WinForms.Views.Contracts;
 

@@ -9,7 +9,6 @@ using BRIRETO.Clients.DdeApi.Views.Tables.Contracts;
 using BRIRETO.Clients.WinForms.Views.Views;
 using BRIRETO.Clients.WinForms.Classes;
 using BRIRETO.Clients.WinForms.Views.Contracts;
-using BRIRETO.Clients.WinForms.Classes.Hub;
 using static LanguageExt.Prelude;
 
 namespace BRIRETO.Clients.DdeApi.Views.Quotes;

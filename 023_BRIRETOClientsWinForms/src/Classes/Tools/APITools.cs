@@ -20,7 +20,7 @@ using static LanguageExt.Prelude;
 
 namespace BRIRETO.Clients.WinForms.Classes.Tools
 {
-    public class APITools
+    public static class APITools
     {
         static IGFAdminClient Client => global::BRIRETO.Clients.WinForms.Classes.Global.Global.Client;
 
@@ -209,7 +209,7 @@ namespace BRIRETO.Clients.WinForms.Classes.Tools
             MessageDialog.AlertLocalized(OwnerStyle.LastFocused, str);
         }
 
-        public static string GetContractTicketHeader(IContract value)
+        public static string GetContractTicketHeader(this IContract value)
         {
             if (value == null)
                 return string.Empty;

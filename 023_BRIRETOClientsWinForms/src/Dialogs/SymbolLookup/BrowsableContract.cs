@@ -19,7 +19,6 @@ using BRIRETO.Clients.WinForms.Classes.AllocationBlocks;
 using LanguageExt;
 using LanguageExt.UnsafeValueAccess;
 using static LanguageExt.Prelude;
-using BRIRETO.Clients.WinForms.Classes.Hub;
 using BRIRETO.Clients.WinForms.Classes.AccountOrBlocks;
 using static BRIRETO.Clients.WinForms.Classes.AssetClassConditions;
 

@@ -12,7 +12,6 @@ using System.Windows.Forms;
 using System.Xml.Serialization;
 using LanguageExt;
 using static LanguageExt.Prelude;
-using BRIRETO.Clients.WinForms.Classes.Hub;
 
 namespace BRIRETO.Clients.WinForms.Dialogs.TaskManager
 {

@@ -23,7 +23,6 @@ using BRIRETO.Api.Contracts;
 using BRIRETO.Api.Values.Orders;
 using BRIRETO.Clients.WinForms.Classes;
 using BRIRETO.Clients.WinForms.Classes.Global;
-using BRIRETO.Clients.WinForms.Classes.Hub;
 using BRIRETO.Clients.WinForms.Controls;
 using BRIRETO.Common;
 using BRIRETO.WinForms;

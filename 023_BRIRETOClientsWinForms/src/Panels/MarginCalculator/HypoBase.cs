@@ -8,7 +8,7 @@
  */
 using BRIRETO.Api.Contracts;
 using BRIRETO.Clients.WinForms.Classes.Global;
-using BRIRETO.Clients.WinForms.Classes.Hub;
+using BRIRETO.Clients.WinForms.Classes;
 using System;
 using System.ComponentModel;
 using System.Threading;

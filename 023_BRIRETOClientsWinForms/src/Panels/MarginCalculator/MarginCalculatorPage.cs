@@ -24,7 +24,6 @@ using BRIRETO.Api.Values.Contracts;
 using BRIRETO.Api.Values.Orders;
 using BRIRETO.Clients.WinForms.Classes;
 using BRIRETO.Clients.WinForms.Classes.Global;
-using BRIRETO.Clients.WinForms.Classes.Hub;
 using BRIRETO.Clients.WinForms.Controls;
 using BRIRETO.Clients.WinForms.Views.Views;
 using BRIRETO.WinForms.Classes;
