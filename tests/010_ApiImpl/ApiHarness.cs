@@ -1,61 +1,27 @@
 using System;
 using System.Collections.Generic;
-using BRIRETO.Api;
-using System.Security.Cryptography;
-using BRIRETO.Api.Connection;
-using BRIRETO.Api.Impl;
 using BRIRETO.Api.Impl.Connection.Machine;
-using BRIRETO.Api.Impl.Connection.Order;
-using BRIRETO.Api.Impl.Messages.Order;
-using BRIRETO.Api.Impl.Messages.Price;
 using BRIRETO.Api.Msgs.Accounts;
 using BRIRETO.Api.Msgs.ClearingHouses;
 using BRIRETO.Api.Msgs.Contracts;
 using BRIRETO.Api.Msgs.Contracts.Base;
 using BRIRETO.Api.Msgs.Currencies;
 using BRIRETO.Api.Msgs.Exchanges;
-using BRIRETO.Api.Msgs.Order;
 using BRIRETO.Api.Msgs.Order.Received.Connection;
 using BRIRETO.Api.Msgs.Price;
 using BRIRETO.Api.Msgs.Users;
+using BRIRETO.Api.Users;
 using BRIRETO.Api.Values.Contracts;
-using SimpleInjector;
 
 namespace BRIRETO.Tests.ApiImpl
 {
     /// <summary>
-    /// A composed client fed with server messages the way its connections hand them on: one account (ID 1, USD),
+    /// A connecting client (fake server links) logged in by an order login response: one account (ID 1, USD),
     /// the future ES (101: size 50, tick 0.25) and its call 401 (strike 5000, tick 0.05), expiring in 30 days.
     /// </summary>
-    internal sealed class ApiHarness
+    internal sealed class ApiHarness : LinkedClient
     {
-        public readonly Container Container = new Container();
-        public readonly ITalriTia Client;
         public static readonly DateTime Expiration = DateTime.UtcNow.Date.AddDays(30);
-
-        public ApiHarness()
-        {
-            Container.Options.AllowOverridingRegistrations = true;
-            ApiCompositionRoot.Compose(Container);
-            Container.RegisterSingleton<IOrderConnection, ServerLink>();
-            Client = Container.GetInstance<ITalriTia>();
-        }
-
-        /// <summary>The order link, opened without a server: the test hands on the server's messages itself.</summary>
-        private sealed class ServerLink : IOrderConnection
-        {
-            public bool IsClosed => !IsOpen;
-            public bool IsOpen { get; private set; }
-            public void Open(string host, int port) => IsOpen = true;
-            public void Close(string reason) => IsOpen = false;
-            public void CheckTimeout(bool isConnected) { }
-            public void WriteHeartbeat() { }
-            public void Write(IOrderRequestMsg msg) { }
-            public void WriteLogon(RSACryptoServiceProvider request, IOrderRequestMsg logonRequest) { }
-            public event Action<Exception> Disconnected { add { } remove { } }
-            public event Action Opened { add { } remove { } }
-            public event Action<IOrderResponseMsg> MessageReceived { add { } remove { } }
-        }
 
         public OrderLoginResponseMsg LoginMsg() => new OrderLoginResponseMsg
         {
@@ -85,17 +51,20 @@ namespace BRIRETO.Tests.ApiImpl
             StopTime = TimeSpan.FromDays(1) - TimeSpan.FromSeconds(1), DayClose = TimeSpan.FromDays(1) - TimeSpan.FromSeconds(1)
         };
 
+        /// <summary>The order server's login response, then the price server's login.</summary>
         public ApiHarness Login(Action<OrderLoginResponseMsg> change = null)
         {
             var msg = LoginMsg();
             change?.Invoke(msg);
-            Container.GetInstance<IOrderConnectionStateMachine>().OnConnect(new ConnectionContext("127.0.0.1", 1, "trader", "secret", "uuid", false));
-            Container.GetInstance<IProcessOrderLoginResponse>().Process(msg);
+            Receive(msg);
+            Container.GetInstance<IPriceConnectionStateMachine>().OnLoginProcessed(new CurrentUser(UserID.Create(7), "trader", "", false, DateTime.MinValue));
             return this;
         }
 
-        public void Order(IOrderResponseMsg msg) => Container.GetInstance<InitializedProcessOrderMessage>().Process(msg);
-
-        public void Price(IPriceResponseMsg msg) => Container.GetInstance<IProcessPriceMessage>().Process(msg);
+        public void Quote(IPriceResponseMsg msg)
+        {
+            Price.Raise(msg);
+            Client.Threading.Advance();
+        }
     }
 }

@@ -53,7 +53,7 @@ namespace BRIRETO.Tests.ApiImpl
             var average = account.AvgPositions.Values.Single();
             Assert.Equal(200, average.NetGain, 6);
 
-            api.Price(new QuoteMsg { ContractID = 101, LastPrice = 5010, LastDateTime = DateTime.UtcNow, BidPrice = 5009.75, AskPrice = 5010.25 });
+            api.Quote(new QuoteMsg { ContractID = 101, LastPrice = 5010, LastDateTime = DateTime.UtcNow, BidPrice = 5009.75, AskPrice = 5010.25 });
             average = api.Client.Accounts.Get(new AccountID(1)).AvgPositions.Values.Single();
             Assert.Equal(500, average.OTE, 6);
             Assert.Equal(700, average.Gain, 6);
@@ -72,7 +72,7 @@ namespace BRIRETO.Tests.ApiImpl
             Assert.Equal(10000, Position().InitialMargin, 6);
             Assert.Equal(8000, Position().MaintenanceMargin, 6);
 
-            api.Order(new MarginsChangedMsg { Margins = new List<MarginMsg> { new MarginMsg { BaseContractID = 1, Initial = 6000, Maintenance = 4500 } } });
+            api.Receive(new MarginsChangedMsg { Margins = new List<MarginMsg> { new MarginMsg { BaseContractID = 1, Initial = 6000, Maintenance = 4500 } } });
             Assert.Equal(12000, Position().InitialMargin, 6);
             Assert.Equal(9000, Position().MaintenanceMargin, 6);
         }
@@ -81,10 +81,12 @@ namespace BRIRETO.Tests.ApiImpl
         public void GreeksOfAnOptionComeFromItsModelOverTheUnderlyingMid()
         {
             var api = new ApiHarness();
-            api.Client.Options.IsGreekCalculationEnabled = true;
+            api.Client.Connection.Aggregate.Disconnect();
+            api.Client.Options.IsGreekCalculationEnabled = true; // only while disconnected
+            api.Connect();
             api.Login();
-            api.Price(new QuoteMsg { ContractID = 101, BidPrice = 4999.75, AskPrice = 5000.25 });
-            api.Price(new ImpliedVolatilityMsg { ContractID = 401, Market = 0.2, Model = ImpliedVolatilityModel.BlackScholesFutures });
+            api.Quote(new QuoteMsg { ContractID = 101, BidPrice = 4999.75, AskPrice = 5000.25 });
+            api.Quote(new ImpliedVolatilityMsg { ContractID = 401, Market = 0.2, Model = ImpliedVolatilityModel.BlackScholesFutures });
 
             var greeks = api.Client.Contracts.Get(ContractID.Create(401)).Greeks;
             var expected = new BlackScholes(true).Calculate(
@@ -97,7 +99,7 @@ namespace BRIRETO.Tests.ApiImpl
             Assert.True(greeks.Fields.HasFlag(GreekFields.Delta | GreekFields.TheoreticalPrice | GreekFields.ImpliedVolatility));
 
             // The server clears the market volatility: no volatility left, so the greeks become invalid.
-            api.Price(new ImpliedVolatilityMsg { ContractID = 401, Model = ImpliedVolatilityModel.BlackScholesFutures, Cleared = ImpliedVolatilityFields.Market });
+            api.Quote(new ImpliedVolatilityMsg { ContractID = 401, Model = ImpliedVolatilityModel.BlackScholesFutures, Cleared = ImpliedVolatilityFields.Market });
             Assert.Equal(GreekFields.None, greeks.Fields);
         }
 
@@ -111,8 +113,8 @@ namespace BRIRETO.Tests.ApiImpl
             api.Client.Subscriptions.Histogram.HistogramReceived += (c, e) => received = e.Histogram;
 
             PriceLevelMsg L(float price, uint size) => new PriceLevelMsg { Price = price, Size = size };
-            api.Price(new HistogramMsg { SubscriptionID = subscription.ID.Value, Levels = { L(5000, 10), L(5000.25f, 30) } });
-            api.Price(new HistogramMsg { SubscriptionID = subscription.ID.Value, Levels = { L(5000.25f, 0), L(5000.5f, 20) } });
+            api.Quote(new HistogramMsg { SubscriptionID = subscription.ID.Value, Levels = { L(5000, 10), L(5000.25f, 30) } });
+            api.Quote(new HistogramMsg { SubscriptionID = subscription.ID.Value, Levels = { L(5000.25f, 0), L(5000.5f, 20) } });
 
             Assert.Equal(2, received.Count);
             Assert.Equal(30, received.TotalVolume);
@@ -133,8 +135,8 @@ namespace BRIRETO.Tests.ApiImpl
             volatility.ContractVolatilityChanged += (c, e) => changes.Add(e.Volatility);
 
             ContractVolatilityMsg V(string symbol, double value) => new ContractVolatilityMsg { EleSymbol = symbol, Volatility = value, IsValid = true };
-            api.Price(new VolatilityResponseMsg { IsSubscribed = true, IsFullUpdate = true, ContractsVolatility = new List<ContractVolatilityMsg> { V("ESZ5", 1.5), V("CLZ5", 3) } });
-            api.Price(new VolatilityResponseMsg { IsSubscribed = true, ContractsVolatility = new List<ContractVolatilityMsg> { V("ESZ5", 2.5) } });
+            api.Quote(new VolatilityResponseMsg { IsSubscribed = true, IsFullUpdate = true, ContractsVolatility = new List<ContractVolatilityMsg> { V("ESZ5", 1.5), V("CLZ5", 3) } });
+            api.Quote(new VolatilityResponseMsg { IsSubscribed = true, ContractsVolatility = new List<ContractVolatilityMsg> { V("ESZ5", 2.5) } });
 
             Assert.True(volatility.IsSubscribed);
             Assert.Equal(new[] { "ESZ5", "CLZ5" }, lists.Single().Select(v => v.Symbol));

@@ -143,7 +143,7 @@ namespace BRIRETO.Api.Impl.Contracts.Prices
         AskPrice = quoteMsg.AskPrice.Value + delta;
         Fields |= PriceFields.AskPrice;
       }
-      else if (quoteMsg.Cleared.HasFlag(PriceFieldsToClear.AskPrice))
+      else if (quoteMsg.Cleared.HasFlag(PriceFields.AskPrice))
       {
         AskPrice = 0;
         if ((Fields & PriceFields.AskPrice) != 0)
@@ -155,7 +155,7 @@ namespace BRIRETO.Api.Impl.Contracts.Prices
         AskVol = quoteMsg.AskVol.Value;
         Fields |= PriceFields.AskVol;
       }
-      else if (quoteMsg.Cleared.HasFlag(PriceFieldsToClear.AskVol))
+      else if (quoteMsg.Cleared.HasFlag(PriceFields.AskVol))
       {
         AskVol = 0;
         if ((Fields & PriceFields.AskVol) != 0)
@@ -167,7 +167,7 @@ namespace BRIRETO.Api.Impl.Contracts.Prices
         BidPrice = quoteMsg.BidPrice.Value + delta;
         Fields |= PriceFields.BidPrice;
       }
-      else if (quoteMsg.Cleared.HasFlag(PriceFieldsToClear.BidPrice))
+      else if (quoteMsg.Cleared.HasFlag(PriceFields.BidPrice))
       {
         BidPrice = 0;
         if ((Fields & PriceFields.BidPrice) != 0)
@@ -179,7 +179,7 @@ namespace BRIRETO.Api.Impl.Contracts.Prices
         BidVol = quoteMsg.BidVol.Value;
         Fields |= PriceFields.BidVol;
       }
-      else if (quoteMsg.Cleared.HasFlag(PriceFieldsToClear.BidVol))
+      else if (quoteMsg.Cleared.HasFlag(PriceFields.BidVol))
       {
         BidVol = 0;
         if ((Fields & PriceFields.BidVol) != 0)
