@@ -25,7 +25,7 @@ namespace BRIRETO.Tests.ApiLogin
 
         public TradingServerFixture()
         {
-            var contracts = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "contracts.txt");
+            var contracts = Path.Combine(Path.GetDirectoryName(typeof(TradingServerFixture).Assembly.Location), "contracts.txt");
             var users = new[] { "login", "lookup", "market", "limit" }.Select(u => new KeyValuePair<string, string>(u, "pw")).ToList();
             for (var attempt = 0;; attempt++)
             {

@@ -15,7 +15,7 @@ namespace BRIRETO.Tests.ClientsWinForms
         [Fact]
         public void A_stored_RSS_feed_file_is_read_into_news_items()
         {
-            var path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "023_ClientsWinForms", "feed.xml");
+            var path = Path.Combine(Path.GetDirectoryName(typeof(NewsTests).Assembly.Location), "023_ClientsWinForms", "feed.xml");
             NewsPluginStorage.Instance.Feeds.Clear();
             NewsPluginStorage.Instance.Feeds.Add(new StoredFeed(path, "Desk"));
 
