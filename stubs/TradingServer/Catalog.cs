@@ -72,7 +72,7 @@ namespace TradingServer
                         ID = int.Parse(f[1]), Name = f[2], Symbol = f[2], Description = f[3],
                         ContractKind = (ContractKind)Enum.Parse(typeof(ContractKind), f[4]),
                         ExchangeID = int.Parse(f[5]), GroupID = int.Parse(f[6]), CurrencyID = int.Parse(f[7]),
-                        ContractSize = D(f[8]), PriceFormat = int.Parse(f[9]), PriceMultiplier = 1, StrikeDisplayFactor = 1,
+                        ContractSize = D(f[8]), PriceFormat = int.Parse(f[9]), PriceMultiplier = 0, StrikeDisplayFactor = 1,
                         StopTime = TimeSpan.FromHours(24) - TimeSpan.FromSeconds(1), DayClose = TimeSpan.FromHours(24) - TimeSpan.FromSeconds(1)
                     };
                     Bases.Add(b.ID, b);
