@@ -1,4 +1,3 @@
-using BRIRETO.Clients.WinForms.OrderEntry.Classes;
 using System;
 using System.ComponentModel;
 using System.Linq;
