@@ -18,6 +18,7 @@ using BRIRETO.Clients.WinForms.Classes.AccountOrBlocks;
 using BRIRETO.Clients.WinForms.Classes.Drafts;
 using BRIRETO.Clients.WinForms.Classes.Global;
 using BRIRETO.Clients.WinForms.Classes;
+using static BRIRETO.Clients.WinForms.Classes.Hub;
 using BRIRETO.Clients.WinForms.Classes.Services.ContractPrices;
 using BRIRETO.Clients.WinForms.Dialogs;
 using BRIRETO.Clients.WinForms.Panels.OrderTicket;

@@ -18,6 +18,7 @@ using BRIRETO.Clients.AutoX.Maps.Extended;
 using BRIRETO.Clients.AutoX.Maps.Symbol;
 using BRIRETO.Clients.WinForms.Classes.AccountOrBlocks;
 using BRIRETO.Clients.WinForms.Classes;
+using static BRIRETO.Clients.WinForms.Classes.Hub;
 using BRIRETO.Clients.WinForms.Dialogs;
 using BRIRETO.WinForms.Classes;
 using BRIRETO.WinForms.Dialogs;

@@ -12,6 +12,7 @@ using System.Windows.Forms;
 using BRIRETO.Api.Values.Orders;
 using BRIRETO.Clients.Charts.Expressions;
 using BRIRETO.Clients.WinForms.Classes;
+using static BRIRETO.Clients.WinForms.Classes.Hub;
 using BRIRETO.Clients.WinForms.Controls;
 
 namespace BRIRETO.Clients.Charts.TradeMode

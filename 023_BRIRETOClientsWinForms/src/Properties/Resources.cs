@@ -54,3 +54,13 @@ namespace BRIRETO.Clients.WinForms.Properties
         internal static Bitmap tree_plus16x16 => Blank();
     }
 }
+
+namespace BRIRETO.Clients.WinForms.Properties
+{
+    /// <summary>Stand-in for the news panels' lost NewsResources.resx: blank images.</summary>
+    internal static class NewsResources
+    {
+        internal static Bitmap Find => new Bitmap(16, 16);
+        internal static Bitmap GoLtrHS => new Bitmap(16, 16);
+    }
+}

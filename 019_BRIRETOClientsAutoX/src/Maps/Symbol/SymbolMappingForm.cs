@@ -13,6 +13,7 @@ using System.Windows.Forms;
 using BRIRETO.Api.Contracts;
 using BRIRETO.Api.Contracts.Base;
 using BRIRETO.Clients.WinForms.Classes;
+using static BRIRETO.Clients.WinForms.Classes.Hub;
 using BRIRETO.Clients.WinForms.Dialogs.SymbolLookup;
 using BRIRETO.Clients.WinForms.Controls;
 using BRIRETO.WinForms.Controls;

@@ -4,6 +4,7 @@ using BRIRETO.Api;
 using BRIRETO.Api.Connection;
 using BRIRETO.Api.Contracts;
 using BRIRETO.Clients.WinForms.Classes;
+using static BRIRETO.Clients.WinForms.Classes.Hub;
 using BRIRETO.Filtering.Fields;
 using BRIRETO.WinForms.Controls;
 

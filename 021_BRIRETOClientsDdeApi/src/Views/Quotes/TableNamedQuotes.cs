@@ -8,6 +8,7 @@ using BRIRETO.Clients.DdeApi.Views.Tables;
 using BRIRETO.Clients.DdeApi.Views.Tables.Contracts;
 using BRIRETO.Clients.WinForms.Views.Views;
 using BRIRETO.Clients.WinForms.Classes;
+using static BRIRETO.Clients.WinForms.Classes.Hub;
 using BRIRETO.Clients.WinForms.Views.Contracts;
 using static LanguageExt.Prelude;
 

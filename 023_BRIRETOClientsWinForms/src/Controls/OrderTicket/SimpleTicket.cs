@@ -6,6 +6,7 @@ using BRIRETO.Api.Subscriptions;
 using BRIRETO.Api.Values.Orders;
 using BRIRETO.Api.Values.Strategies;
 using BRIRETO.Clients.WinForms.Classes;
+using static BRIRETO.Clients.WinForms.Classes.Hub;
 using BRIRETO.Clients.WinForms.Classes.AllocationBlocks;
 using BRIRETO.Clients.WinForms.Classes.Drafts;
 using BRIRETO.Clients.WinForms.Classes.Global;

@@ -1,6 +1,7 @@
 using BRIRETO.Api.Values.Orders;
 using BRIRETO.Clients.WinForms.Classes.Columns;
 using BRIRETO.Clients.WinForms.Classes;
+using static BRIRETO.Clients.WinForms.Classes.Hub;
 using BRIRETO.Filtering.Fields;
 using BRIRETO.WinForms.Classes.Mail;
 using BRIRETO.WinForms.ExtList;

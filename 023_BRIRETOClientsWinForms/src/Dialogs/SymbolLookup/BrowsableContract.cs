@@ -8,6 +8,7 @@ using System.Windows;
 using BRIRETO.Api;
 using BRIRETO.Api.Contracts;
 using BRIRETO.Clients.WinForms.Classes;
+using static BRIRETO.Clients.WinForms.Classes.Hub;
 using BRIRETO.Clients.WinForms.Classes.Global;
 using BRIRETO.WinForms.Classes;
 using BRIRETO.WinForms.ExtList.Columns;

@@ -4,6 +4,7 @@ using BRIRETO.Api.Contracts;
 using BRIRETO.Api.Orders;
 using BRIRETO.Api.Values.Orders;
 using BRIRETO.Clients.WinForms.Classes;
+using static BRIRETO.Clients.WinForms.Classes.Hub;
 using BRIRETO.Clients.WinForms.Classes.Global;
 using BRIRETO.Clients.WinForms.Controls.Scheduler;
 using BRIRETO.WinForms.Classes;

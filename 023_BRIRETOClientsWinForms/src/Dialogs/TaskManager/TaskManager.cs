@@ -22,6 +22,7 @@ using BRIRETO.Api.Connection;
 using BRIRETO.Api.Contracts;
 using BRIRETO.Api.Values.Orders;
 using BRIRETO.Clients.WinForms.Classes;
+using static BRIRETO.Clients.WinForms.Classes.Hub;
 using BRIRETO.Clients.WinForms.Classes.Global;
 using BRIRETO.Clients.WinForms.Controls;
 using BRIRETO.Common;

@@ -9,6 +9,7 @@
 using BRIRETO.Api.Contracts;
 using BRIRETO.Clients.WinForms.Classes.Global;
 using BRIRETO.Clients.WinForms.Classes;
+using static BRIRETO.Clients.WinForms.Classes.Hub;
 using System;
 using System.ComponentModel;
 using System.Threading;

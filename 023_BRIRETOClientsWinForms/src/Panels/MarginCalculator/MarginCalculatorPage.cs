@@ -23,6 +23,7 @@ using BRIRETO.Api.Margin.Calculation;
 using BRIRETO.Api.Values.Contracts;
 using BRIRETO.Api.Values.Orders;
 using BRIRETO.Clients.WinForms.Classes;
+using static BRIRETO.Clients.WinForms.Classes.Hub;
 using BRIRETO.Clients.WinForms.Classes.Global;
 using BRIRETO.Clients.WinForms.Controls;
 using BRIRETO.Clients.WinForms.Views.Views;
