@@ -8,8 +8,8 @@ using BRIRETO.Clients.DdeApi.Views.Tables;
 using BRIRETO.Clients.DdeApi.Views.Tables.Contracts;
 using BRIRETO.Clients.WinForms.Views.Views;
 using BRIRETO.Clients.WinForms.Classes;
+using static BRIRETO.Clients.WinForms.Classes.Hub;
 using BRIRETO.Clients.WinForms.Views.Contracts;
-using BRIRETO.Clients.WinForms.Classes.Hub;
 using static LanguageExt.Prelude;
 
 namespace BRIRETO.Clients.DdeApi.Views.Quotes;

@@ -8,6 +8,7 @@ using System.Windows;
 using BRIRETO.Api;
 using BRIRETO.Api.Contracts;
 using BRIRETO.Clients.WinForms.Classes;
+using static BRIRETO.Clients.WinForms.Classes.Hub;
 using BRIRETO.Clients.WinForms.Classes.Global;
 using BRIRETO.WinForms.Classes;
 using BRIRETO.WinForms.ExtList.Columns;
@@ -19,7 +20,6 @@ using BRIRETO.Clients.WinForms.Classes.AllocationBlocks;
 using LanguageExt;
 using LanguageExt.UnsafeValueAccess;
 using static LanguageExt.Prelude;
-using BRIRETO.Clients.WinForms.Classes.Hub;
 using BRIRETO.Clients.WinForms.Classes.AccountOrBlocks;
 using static BRIRETO.Clients.WinForms.Classes.AssetClassConditions;
 
