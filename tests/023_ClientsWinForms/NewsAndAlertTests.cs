@@ -65,3 +65,48 @@ namespace BRIRETO.Tests.ClientsWinForms
         }
     }
 }
+
+namespace BRIRETO.Tests.ClientsWinForms
+{
+    using BRIRETO.Api;
+    using BRIRETO.Api.Orders;
+    using BRIRETO.Api.Values.Orders;
+    using BRIRETO.Clients.WinForms.Classes.Alerts;
+    using BRIRETO.Clients.WinForms.Classes.Handlers;
+
+    public class AlertRuleTests
+    {
+        [Fact]
+        public void An_alert_rule_fires_on_a_matching_order_event_only()
+        {
+            var orders = new Mock<IOrdersApi>();
+            var client = new Mock<ITalriTia>();
+            client.SetupGet(c => c.Orders).Returns(orders.Object);
+            var order = new Mock<IOrder>();
+            order.SetupGet(o => o.CurrentState).Returns(OrderState.Rejected);
+            order.Setup(o => o.ToString()).Returns("#7 Buy 1 ESZ9 LMT");
+            var presentation = Global.GlobalConfig.AlertPresentations[EventType.OrderRejected];
+            presentation.Level = PresentationLevel.SoundOnly;
+            presentation.FirstConfigItem.Filter = "ESZ9";
+            var alerts = new System.Collections.Generic.List<string>();
+
+            using (var manager = new SimpleEventManager(client.Object))
+            {
+                manager.Alerted += (type, message, config) => alerts.Add(type + ": " + message);
+                void Reject() => orders.Raise(o => o.OrderStateChanged += null, client.Object, new OrderStateChangedEventArgs(order.Object, OrderState.Working));
+
+                Reject();
+                Assert.Single(alerts);
+                Assert.StartsWith("OrderRejected:", alerts[0]);
+                Assert.EndsWith("#7 Buy 1 ESZ9 LMT", alerts[0]);
+
+                presentation.FirstConfigItem.Filter = "NQ"; // the rule's filter no longer matches
+                Reject();
+                presentation.FirstConfigItem.Filter = "";
+                presentation.Level = PresentationLevel.NoPresentation; // switched off
+                Reject();
+                Assert.Single(alerts);
+            }
+        }
+    }
+}
