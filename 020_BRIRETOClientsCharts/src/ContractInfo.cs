@@ -1,3 +1,4 @@
+using BRIRETO.Clients.WinForms.Classes.Global;
 using BRIRETO.Api;
 using BRIRETO.Api.Contracts;
 using BRIRETO.Api.Subscriptions;
@@ -11,6 +12,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using static LanguageExt.Prelude;
+using BRIRETO.Clients.Charts.Utils;
 
 namespace BRIRETO.Clients.Charts
 {
@@ -98,7 +100,7 @@ namespace BRIRETO.Clients.Charts
 
         public override void RequestHistory(DateTime dtStart, Timeframe timeframe)
         {
-		    if (!Global.ChartStub.ChartsEnabled)
+		    if (!ChartStub.ChartsEnabled)
 				return;
 
             if (Contract == null || !Equals(Client.Contracts.Get(Contract.Symbol), Contract))
@@ -130,7 +132,7 @@ namespace BRIRETO.Clients.Charts
 
         public override void RequestHistory(int amount, Timeframe timeframe)
         {
-		    if (!Global.ChartStub.ChartsEnabled)
+		    if (!ChartStub.ChartsEnabled)
 				return;
 
             if (Contract == null || !Equals(Client.Contracts.Get(Contract.Symbol), Contract))

@@ -3,7 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using BRIRETO.Api.Subscriptions;
 using BRIRETO.Api.Subscriptions.Bars;
-using Bar = BRIRETO.Clients.Charts.Data.Bar;
+using BRIRETO.Clients.Charts.Utils;
+using Bar = BRIRETO.Clients.Charts.Utils.Bar;
 
 namespace BRIRETO.Clients.Charts
 {

@@ -1,5 +1,7 @@
+using BRIRETO.Clients.WinForms.Classes.Global;
 using BRIRETO.Api;
 using BRIRETO.Api.Subscriptions.Bars;
+using BRIRETO.Clients.Charts.Utils;
 
 namespace BRIRETO.Clients.Charts
 {

@@ -197,7 +197,7 @@ namespace BRIRETO.Clients.Charts.Alerts
                 if (_Iterations < value)
                     LastSignal = DateTime.Now;
                 _Iterations = value;
-                if ((_Iterations >= MaxIterations) || ((_Iterations > 0) && (Lifetime == AlertLifetime.OneTimeOnly)))
+                if ((_Iterations >= MaxIterations) || ((_Iterations > 0) && (Lifetime == AlertLifetime.Once)))
                     Enabled = false;
                 RaiseChanged();
             }

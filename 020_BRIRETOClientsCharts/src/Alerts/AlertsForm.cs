@@ -7,6 +7,7 @@
  * refreshed. The create and remove handlers change only the profile's collection, never the list,
  * so the list depends on Changed to show those edits.
  */
+using Tools = BRIRETO.WinForms.Classes.Tools;
 using System;
 using System.ComponentModel;
 using System.Drawing;
@@ -217,7 +218,7 @@ namespace BRIRETO.Clients.Charts.Alerts
 			string ss = a.Lifetime.ToString();
 			// Example: a Reminder with MaxIterations 3, Timeout 60 and Iterations 1 shows its
 			// lifetime followed by " 3 iters each 60 sec (1 times are reached)".
-			if (a.Lifetime != AlertLifetime.OncePerSession)
+			if (a.Lifetime != AlertLifetime.Once)
 			{
 				ss += Resources.Localize(" {0} iters", a.MaxIterations);
 				if (a.Lifetime == AlertLifetime.Reminder)

@@ -13,7 +13,6 @@ using BRIRETO.Clients.Charts.Custom.TALib;
 using BRIRETO.Clients.Charts.IO;
 using BRIRETO.Clients.Charts.TimeSeries;
 using BRIRETO.Clients.Charts.Utils;
-using BRIRETO.Clients.WinForms.Plugin;
 using BRIRETO.SimpleInjector;
 using SimpleInjector;
 

@@ -1,3 +1,5 @@
+using Tools = BRIRETO.Clients.Charts.Utils.Tools;
+using BRIRETO.Clients.WinForms.Classes.Global;
 using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
@@ -11,7 +13,6 @@ using BRIRETO.Clients.Charts.Details;
 using BRIRETO.Clients.Charts.Profiles;
 using BRIRETO.Clients.Charts.TimeSeries;
 using BRIRETO.WinForms.Classes;
-using BRIRETO.WinForms.DataControls;
 
 namespace BRIRETO.Clients.Charts.Controls
 {

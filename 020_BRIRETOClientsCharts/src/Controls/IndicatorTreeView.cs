@@ -1,5 +1,7 @@
 #region
 
+using StaticAccess = BRIRETO.Clients.Charts.Composition.StaticAccess;
+using BRIRETO.Clients.WinForms.Classes.Global;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -12,12 +14,7 @@ using BRIRETO.Api.Connection;
 using BRIRETO.Api.Exceptions;
 using BRIRETO.Clients.Charts.Composition;
 using BRIRETO.Clients.Charts.Expressions;
-using BRIRETO.Clients.Charts.Filtering;
-using BRIRETO.Clients.Charts.ProductProperties;
-using BRIRETO.Clients.Charts.Ratios;
 using BRIRETO.Clients.Charts.TimeSeries;
-using BRIRETO.DataStructures;
-using BRIRETO.ExtensionMethods;
 using BRIRETO.WinForms.Classes;
 
 #endregion

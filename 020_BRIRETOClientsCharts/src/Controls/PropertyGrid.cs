@@ -8,7 +8,6 @@ using System;
 using System.Reflection;
 using System.Windows.Forms;
 using BRIRETO.WinForms.Controls;
-using BRIRETO.WinForms.Extensions;
 using Control = System.Windows.Forms.Control;
 
 namespace BRIRETO.Clients.Charts.Controls {

@@ -13,9 +13,9 @@ using BRIRETO.Clients.Charts.TimeSeries;
 using BRIRETO.Clients.Charts.TimeSeries.Indicators;
 using BRIRETO.Clients.Charts.Utils;
 using BRIRETO.Common;
-using BRIRETO.Api.Platform;
 using BRIRETO.Api.Values;
 using BRIRETO.WinForms.Classes;
+using BoolOnOffConverter = BRIRETO.Clients.WinForms.Classes.MultiBracketStrategies.BoolOnOffConverter;
 
 namespace BRIRETO.Clients.Charts.Custom
 {

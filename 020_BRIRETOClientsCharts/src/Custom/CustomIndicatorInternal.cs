@@ -1,3 +1,4 @@
+using StaticAccess = BRIRETO.Clients.Charts.Composition.StaticAccess;
 using LanguageExt;
 using System;
 using System.Collections.Concurrent;
@@ -17,6 +18,7 @@ using BRIRETO.Clients.Charts.Profiles;
 using BRIRETO.Api.Values.Contracts;
 using BRIRETO.Collections.Immutable;
 using System.Security;
+using BoolOnOffConverter = BRIRETO.Clients.WinForms.Classes.MultiBracketStrategies.BoolOnOffConverter;
 
 namespace BRIRETO.Clients.Charts.Custom
 {

@@ -1,7 +1,5 @@
 using BRIRETO.Clients.Charts.Custom.NinjaTrader.Cbi;
 using BRIRETO.Clients.Charts.Custom.NinjaTrader.Data;
-using BRIRETO.Clients.Charts.Custom.NinjaTrader.Diagnostic;
-using BRIRETO.Clients.Charts.Custom.NinjaTrader.TechnicalAnalysis;
 
 namespace BRIRETO.Clients.Charts.Custom
 {

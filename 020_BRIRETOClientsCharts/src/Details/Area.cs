@@ -15,6 +15,7 @@ using System.Drawing.Drawing2D;
 using System.Linq;
 using System.Xml;
 using BRIRETO.Clients.Charts.Controls.Chart;
+using BRIRETO.Clients.Charts.Custom.Colors;
 using BRIRETO.Clients.Charts.Profiles;
 using BRIRETO.Clients.Charts.TimeSeries;
 using BRIRETO.Clients.Charts.TimeSeries.Indicators;
@@ -504,13 +505,19 @@ namespace BRIRETO.Clients.Charts.Details
                         if (profile.ShowLastPriceLine && axis.Inside(last))
                         {
                             float y = axis.ValueToPixels(last);
-                            using (var pen = new Pen((Color)profile.LastPriceColor) { DashStyle = DashStyle.Dot })
+                            using (var pen = new Pen(profile.LastPriceColor == LastPriceColorConverter.DefaultColor ? (Color)history.MainSeries.Style.Color : profile.LastPriceColor) { DashStyle = DashStyle.Dot })
                                 g.DrawLine(pen, 0, y, Chart.WorkingArea.Width, y);
                         }
                         if (history.ShowRunners)
                         {
+                            // The default (transparent) last-price color paints the runner by the move
+                            // since the previous close; another color paints it and writes in the move's color.
                             bool up = contract == null || contract.PrevClose == 0 || last >= contract.PrevClose;
-                            axis.DrawRunner(g, last, history.MainSeries.Style.Color, false, up ? profile.PriceIsUp : profile.PriceIsDown);
+                            Color move = up ? profile.PriceIsUp : profile.PriceIsDown;
+                            if (profile.LastPriceColor == LastPriceColorConverter.DefaultColor)
+                                axis.DrawRunner(g, last, move, false);
+                            else
+                                axis.DrawRunner(g, last, profile.LastPriceColor, false, move);
                         }
                     }
                     if (profile.BidAskVisible && contract != null)

@@ -114,7 +114,7 @@ namespace BRIRETO.Clients.Charts.Details
 			{
 				ChartControl.SetAntiAlias(g, false);
 				g.TranslateTransform(0, _chart.WorkingArea.Bottom);
-				if (_chart.CursorX.Visible && _chart.CrosshairOnMouse != CursorBehaviour.Hide)
+				if (_chart.CursorX.Visible && _chart.CrosshairOnMouse != CrosshairOnMouse.Hidden)
 					DrawRunner(g, _chart.CursorX.Position, _chart.CursorX.Style.Brush);
 			}
 			finally
@@ -148,7 +148,7 @@ namespace BRIRETO.Clients.Charts.Details
             else if (MasterSeries.Count > 0)
                 if (_chart.State.Timeframe.Unit == BarUnit.Momentum ||
                     _chart.State.Timeframe.Unit == BarUnit.Range ||
-                    _chart.State.Timeframe.Unit == BarUnit.Tick ||
+                    _chart.State.Timeframe.Unit == BarUnit.Ticks ||
                     _chart.State.Timeframe.Unit == BarUnit.SecondBar)
                 {
                     fmt += ":ss";

@@ -1,3 +1,4 @@
+using BRIRETO.WinForms.Classes;
 namespace BRIRETO.Clients.Charts.Details
 {
     using Lines;

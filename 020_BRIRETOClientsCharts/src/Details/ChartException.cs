@@ -7,6 +7,18 @@ using BRIRETO.WinForms.Classes;
 namespace BRIRETO.Clients.Charts.Details
 {
 
+    /// <summary>An exception that names a file (a dump of the state) to go with its report.</summary>
+    internal class ExceptionWithAttachment : Exception
+    {
+        public ExceptionWithAttachment(string message, string attachmentPath, Exception innerException)
+            : base(message, innerException)
+        {
+            AttachmentPath = attachmentPath;
+        }
+
+        public string AttachmentPath { get; }
+    }
+
     internal class ChartException : ExceptionWithAttachment
     {
         public ChartException(string Message, Exception InnerException)

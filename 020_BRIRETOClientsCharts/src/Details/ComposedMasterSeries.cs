@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
 using BRIRETO.Clients.Charts.Controls.Chart;
-using BRIRETO.Clients.Charts.Controls.Statistics;
 
 namespace BRIRETO.Clients.Charts.Details
 {

@@ -1,12 +1,13 @@
+using Tools = BRIRETO.Clients.Charts.Utils.Tools;
 using BRIRETO.Clients.Charts.Details.Lines;
-using BRIRETO.Clients.WinForms.Components;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Xml.Serialization;
-using static BRIRETO.WinForms.Classes.Resources;
+using BRIRETO.Clients.Charts.Utils;
+using BRIRETO.WinForms.Classes;
 using Panel = System.Windows.Forms.Panel;
 
 namespace BRIRETO.Clients.Charts.Details
@@ -49,7 +50,7 @@ namespace BRIRETO.Clients.Charts.Details
             InitializeComponent();
             TextOf = TextOfInternal;
             TagOf = TagOfInternal;
-            listView.Columns[0].Text = Localize("Level");
+            listView.Columns[0].Text = Resources.Localize("Level");
         }
 
 
@@ -190,7 +191,7 @@ namespace BRIRETO.Clients.Charts.Details
 
         public override string ToString()
         {
-            return Localize("List of Levels");
+            return Resources.Localize("List of Levels");
         }
     }
 }

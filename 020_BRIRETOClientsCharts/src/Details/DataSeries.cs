@@ -341,7 +341,7 @@ namespace BRIRETO.Clients.Charts.Details
 
         void DrawStepLine(Graphics g, int fromIndex, int toIndex, int i_series)
         {
-            List<DataPointStyle> styles = new List<DataPointStyle>();
+            System.Collections.Generic.List<DataPointStyle> styles = new System.Collections.Generic.List<DataPointStyle>();
             var allPoints = GetPoints(fromIndex, toIndex, i_series, styles);
             if (allPoints.Length <= 1)
                 return;
@@ -420,7 +420,7 @@ namespace BRIRETO.Clients.Charts.Details
 
                 var index = Math.Max(KeyYIndex, 0);
 
-                var styles = new List<DataPointStyle>(toIndex - fromIndex + 1);
+                var styles = new System.Collections.Generic.List<DataPointStyle>(toIndex - fromIndex + 1);
                 var allPoints = GetPoints(fromIndex, toIndex, index, styles);
 
                 var zeroY = AxisY.ValueToPixels(0);
@@ -517,7 +517,7 @@ namespace BRIRETO.Clients.Charts.Details
 		/// <param name="i_subseries"></param>
         protected void DrawLines(Graphics g, int fromIndex, int toIndex, int i_subseries)
         {
-            List<DataPointStyle> styles = new List<DataPointStyle>();
+            System.Collections.Generic.List<DataPointStyle> styles = new System.Collections.Generic.List<DataPointStyle>();
             var allPoints = GetPoints(fromIndex, toIndex, i_subseries, styles);
             if (allPoints.Length > 1)
             {
@@ -575,7 +575,7 @@ namespace BRIRETO.Clients.Charts.Details
 		/// <returns></returns>
         protected PointF[] GetPoints(int fromIndex, int toIndex, int subseries)
         {
-            return GetPoints(fromIndex, toIndex, subseries, (List<DataPointStyle>) null, false);
+            return GetPoints(fromIndex, toIndex, subseries, (System.Collections.Generic.List<DataPointStyle>) null, false);
         }
 
         /// <summary>
@@ -589,7 +589,7 @@ namespace BRIRETO.Clients.Charts.Details
         /// <returns></returns>
         protected PointF[] GetPoints(int fromIndex, int toIndex, int subseries, bool isRemoveLast)
 	    {
-	        return GetPoints(fromIndex, toIndex, subseries, (List<DataPointStyle>) null, isRemoveLast);
+	        return GetPoints(fromIndex, toIndex, subseries, (System.Collections.Generic.List<DataPointStyle>) null, isRemoveLast);
 	    }
 
         /// <summary>
@@ -620,7 +620,7 @@ namespace BRIRETO.Clients.Charts.Details
 		/// <param name="subseries"></param>
 		/// <param name="styles"></param>
 		/// <returns></returns>
-        protected PointF[] GetPoints(int fromIndex, int toIndex, int subseries, List<DataPointStyle> styles)
+        protected PointF[] GetPoints(int fromIndex, int toIndex, int subseries, System.Collections.Generic.List<DataPointStyle> styles)
         {
             return GetPoints(fromIndex, toIndex, subseries, styles, false);
         }
@@ -634,13 +634,13 @@ namespace BRIRETO.Clients.Charts.Details
 		/// <param name="subseries"></param>
 		/// <param name="styles"></param>
 		/// <returns></returns>
-        protected PointF[] GetPoints(int fromIndex, int toIndex, int subseries, List<DataPointStyle> styles = null, bool isRemoveLast = false, bool middle = true)
+        protected PointF[] GetPoints(int fromIndex, int toIndex, int subseries, System.Collections.Generic.List<DataPointStyle> styles = null, bool isRemoveLast = false, bool middle = true)
         {
             Area area = AssignedArea;
             if (area == null)
                 return new PointF[] { };
 
-            var listPoints = new List<PointF>(toIndex - fromIndex + 1);
+            var listPoints = new System.Collections.Generic.List<PointF>(toIndex - fromIndex + 1);
 
             var searchingPoint = new DataPoint(null, new IndexPoint(DateTime.MinValue, fromIndex), 0);
             int curPointIndex = Points.BinarySearch(searchingPoint, (x, y) => x.X.CompareTo(y.X));
@@ -715,7 +715,7 @@ namespace BRIRETO.Clients.Charts.Details
 
         private void DrawPoints(Graphics g, int fromIndex, int toIndex, int i)
         {
-            var styles = new List<DataPointStyle>(toIndex - fromIndex + 1);
+            var styles = new System.Collections.Generic.List<DataPointStyle>(toIndex - fromIndex + 1);
             var allPoints = GetPoints(fromIndex, toIndex, i, styles);
 
             var lastColor = System.Drawing.Color.Empty;

@@ -1,3 +1,4 @@
+using Tools = BRIRETO.WinForms.Classes.Tools;
 using BRIRETO.Clients.Charts;
 using BRIRETO.Clients.Charts.Custom.Colors;
 using BRIRETO.Clients.Charts.Details.Lines;
@@ -14,6 +15,7 @@ using System.Drawing.Drawing2D;
 using System.Drawing.Printing;
 using System.Security;
 using System.Security.Permissions;
+using BoolOnOffConverter = BRIRETO.Clients.WinForms.Classes.MultiBracketStrategies.BoolOnOffConverter;
 
 namespace BRIRETO.Clients.Charts.Details
 {

@@ -59,7 +59,7 @@ namespace BRIRETO.Clients.Charts.Details
         }
 
         [XmlIgnore, Browsable(false)]
-        public int X => IndexX;
+        public DateTime X => Timestamp;
 
         [XmlIgnore, Browsable(false)]
         public bool IsUndefined => double.IsNaN(Y);

@@ -17,3 +17,12 @@ namespace BRIRETO.Clients.Charts.Details
         IndexPoint GetIndex(DateTime dateTime, bool exact, bool openTime);
     }
 }
+
+namespace BRIRETO.Clients.Charts.Details
+{
+    /// <summary>A series whose points take their bar index from a master series.</summary>
+    internal interface IDependedSeries
+    {
+        void Align(IMasterSeries masterSeries, int from, int count, bool shouldReplaceIndex);
+    }
+}

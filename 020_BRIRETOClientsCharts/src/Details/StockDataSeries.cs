@@ -6,12 +6,10 @@ using System.Drawing.Design;
 using System.Drawing.Drawing2D;
 using System.Linq;
 using BRIRETO.Api.Internal;
-using BRIRETO.Clients.Charts.Options;
 using BRIRETO.Clients.Charts.TimeSeries;
 using BRIRETO.Clients.Charts.Utils;
 using BRIRETO.Common;
 using BRIRETO.Domain.Common.Logging;
-using BRIRETO.Domain.OrderStrategies.Enums;
 using BRIRETO.WinForms.Classes;
 
 namespace BRIRETO.Clients.Charts.Details
@@ -44,7 +42,7 @@ namespace BRIRETO.Clients.Charts.Details
                 return false;
             var success = LastVisible.Update( bar );
             if ( success )
-                RaiseSeriesChanged( DataChangedMode.UpdateLast );
+                RaiseSeriesChanged( DataChangedMode.UpdateLast, 1 );
             return success;
         }
 
@@ -103,8 +101,8 @@ namespace BRIRETO.Clients.Charts.Details
                 {
                     if (thin)
                     {
-                        upBullishCandle = upBullishCandle.MixColor(Style.Color, 1);
-                        downBearishCandle = downBearishCandle.MixColor(Style.Color, 1);
+                        upBullishCandle = Utils.Tools.MixColor(upBullishCandle, Style.Color, 1);
+                        downBearishCandle = Utils.Tools.MixColor(downBearishCandle, Style.Color, 1);
                     }
                     upBackgroundPen = new Pen(upBullishCandle);
                     downBackgroundPen = new Pen(downBearishCandle);
@@ -497,7 +495,7 @@ protected void DrawNLineBreak(Graphics g, int fromIndex, int toIndex, bool lastM
 
         public void Align(IMasterSeries masterSeries, int from, int count, bool shouldReplaceIndex)
         {
-            DataPoint baseStart = Find(from, exact: true);
+            DataPoint baseStart = Find(from, false);
             int baseStartX = 0;
             if (baseStart != null)
                 baseStartX = Math.Max(0, baseStart.LocalX - 1);

@@ -32,12 +32,12 @@ namespace BRIRETO.Clients.Charts.Details
         public double Low;
         public double Open;
         public double Close;
-        public ulong Volume;
-        public ulong UpVolume;
-        public ulong DownVolume;
-        public int Ticks;
-        public uint UpTicks;
-        public uint DownTicks;
+        public double Volume;
+        public double UpVolume;
+        public double DownVolume;
+        public double Ticks;
+        public double UpTicks;
+        public double DownTicks;
 
         public DateTime CloseTimestamp { get; private set; }
 
@@ -96,12 +96,12 @@ namespace BRIRETO.Clients.Charts.Details
                     case Subseries.Low: Low = value; break;
                     case Subseries.Open: Open = value; break;
                     case Subseries.Close: Close = value; Y = value; break;
-                    case Subseries.Volume: Volume = (ulong)Math.Max(0, value); break;
-                    case Subseries.Ticks: Ticks = (int)value; break;
-                    case Subseries.UpVolume: UpVolume = (ulong)Math.Max(0, value); break;
-                    case Subseries.DownVolume: DownVolume = (ulong)Math.Max(0, value); break;
-                    case Subseries.UpTicks: UpTicks = (uint)Math.Max(0, value); break;
-                    case Subseries.DownTicks: DownTicks = (uint)Math.Max(0, value); break;
+                    case Subseries.Volume: Volume = value; break;
+                    case Subseries.Ticks: Ticks = value; break;
+                    case Subseries.UpVolume: UpVolume = value; break;
+                    case Subseries.DownVolume: DownVolume = value; break;
+                    case Subseries.UpTicks: UpTicks = value; break;
+                    case Subseries.DownTicks: DownTicks = value; break;
                 }
             }
         }

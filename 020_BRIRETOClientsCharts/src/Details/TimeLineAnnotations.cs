@@ -11,9 +11,8 @@ namespace BRIRETO.Clients.Charts.Details
     using Profiles;
     using System.Drawing.Design;
     using Utils;
-    using WinForms.Classes;
+    using BRIRETO.WinForms.Classes;
 
-    using PropertyGridEx;
     using TimeSeries;
 
     public class TimeLineAnnotations : IAutoAnnotationProvider, IDisposable

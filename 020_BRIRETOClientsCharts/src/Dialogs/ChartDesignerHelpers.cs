@@ -1,5 +1,4 @@
 using BRIRETO.Clients.Charts.Dialogs;
-using BRIRETO.Common.Client.Charts;
 using BRIRETO.WinForms;
 using System;
 using System.ComponentModel.Design;
@@ -7,6 +6,14 @@ using System.Windows.Forms;
 
 namespace BRIRETO.Clients.Charts.Dialogs
 {
+    /// <summary>An object that offers commands (verbs) in the chart's property dialog.</summary>
+    public interface IVerbProvider : System.ComponentModel.IComponent
+    {
+        System.Collections.Generic.IEnumerable<DesignerVerbExt> Verbs { get; }
+
+        string Name { get; }
+    }
+
     /// <summary>
     /// Verb support for chart designer.
     /// </summary>

@@ -76,8 +76,8 @@ namespace BRIRETO.Clients.Charts.Dialogs
 		private static bool UseSeconds(Timeframe timeframe)
 		{
 			var timeframeUnit = timeframe.Unit == BarUnit.NLineBreakBar && timeframe.SubTimeframe != null ? timeframe.SubTimeframe.Value.Unit : timeframe.Unit;
-			return timeframeUnit == BarUnit.Tick ||
-				timeframeUnit == BarUnit.SecondBar || timeframeUnit == BarUnit.SecondsBar ||
+			return timeframeUnit == BarUnit.Ticks ||
+				timeframeUnit == BarUnit.SecondBar ||
 				timeframeUnit == BarUnit.Momentum;
 		}
 	}

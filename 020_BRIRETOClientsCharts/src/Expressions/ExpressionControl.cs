@@ -8,6 +8,7 @@
  * Expression must be assigned before Check, RefreshText or Compile is called, because each of them
  * dereferences it.
  */
+using static BRIRETO.Clients.Charts.Controls.IndicatorTreeView;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -16,10 +17,10 @@ using System.Linq;
 using System.Windows.Forms;
 using BRIRETO.Clients.Charts.Profiles;
 using BRIRETO.Clients.Charts.TimeSeries;
-using BRIRETO.Clients.Charts.Controls.IndicatorTreeView;
 using BRIRETO.WinForms.Classes;
 using BRIRETO.Clients.Charts.Properties;
 using BRIRETO.WinForms.Dialogs;
+using BRIRETO.Clients.Charts.Controls;
 
 namespace BRIRETO.Clients.Charts.Expressions
 {

@@ -9,7 +9,6 @@ using BRIRETO.Clients.Charts.Details.Lines;
 using BRIRETO.Clients.Charts.Profiles;
 using BRIRETO.Clients.Charts.TimeSeries;
 using BRIRETO.Clients.Charts.Utils;
-using BRIRETO.Domain.OrderStrategies.Agents;
 using BRIRETO.WinForms.ExtCombo;
 using BRIRETO.WinForms.ExtList.Formats;
 
@@ -55,7 +54,7 @@ namespace BRIRETO.Clients.Charts.Expressions
                 Int32 number = 0;
                 _seriesImpl.ForEach((name) => writer.WriteLine("__Series_{0} = new {1}(root.FindReference(\"{2}\"));", number++, typeof(SeriesReferenceWrapper).Name, name));
             }
-            else if (scope == FlushScope.Preprocessor)
+            else if (scope == FlushScope.Namespace)
             {
                 Type[] namespaces = new Type[] { typeof(TimeSeriesBase), typeof(SeriesReferenceWrapper), typeof(ChartProfile) };
                 foreach (Type type in namespaces)

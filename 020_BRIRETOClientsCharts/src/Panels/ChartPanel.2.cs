@@ -1,3 +1,4 @@
+using StaticAccess = BRIRETO.Clients.Charts.Composition.StaticAccess;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

@@ -11,46 +11,32 @@ using BRIRETO.Api;
 using BRIRETO.Api.Contracts;
 using BRIRETO.Api.Internal;
 using BRIRETO.Clients.Charts.Alerts;
-using BRIRETO.Clients.Charts.Casting;
-using BRIRETO.Clients.Charts.Containers;
 using BRIRETO.Clients.Charts.Controls;
 using BRIRETO.Clients.Charts.Controls.Chart;
 using BRIRETO.Clients.Charts.Controls.Chart.Details;
 using BRIRETO.Clients.Charts.Details;
-using BRIRETO.Clients.Charts.Details.EventArgs;
 using BRIRETO.Clients.Charts.Details.Lines;
-using BRIRETO.Clients.Charts.Details.ViewModels;
 using BRIRETO.Clients.Charts.Dialogs;
 using BRIRETO.Clients.Charts.Expressions;
 using BRIRETO.Clients.Charts.Profiles;
-using BRIRETO.Clients.Charts.Reports;
-using BRIRETO.Clients.Charts.TemplateImplementations;
-using BRIRETO.Clients.Charts.Templates;
 using BRIRETO.Clients.Charts.TimeSeries;
 using BRIRETO.Clients.Charts.TradeMode;
 using BRIRETO.Clients.Charts.Utils;
 using BRIRETO.Clients.WinForms.Classes;
 using BRIRETO.Clients.WinForms.Classes.AccountOrBlocks;
-using BRIRETO.Clients.WinForms.Classes.OrderList;
 using BRIRETO.Clients.WinForms.Classes.PositionWrappers;
 using BRIRETO.Clients.WinForms.Classes.Strategy.Exit;
 using BRIRETO.Clients.WinForms.Controls;
 using BRIRETO.Clients.WinForms.Dialogs;
-using BRIRETO.Clients.WinForms.DocUtils;
-using BRIRETO.Clients.WinForms.Dom;
 using BRIRETO.Clients.WinForms.Panels.Dom;
 using BRIRETO.Domain.Common.Logging;
 using BRIRETO.Domain.OrderStrategies;
 using BRIRETO.WinForms.ActionList;
-using BRIRETO.WinForms.ActionList.OperationView;
 using BRIRETO.WinForms.Classes;
 using BRIRETO.WinForms.Dialogs;
 using BRIRETO.WinForms.Dialogs.Messages;
 using BRIRETO.WinForms.Docking;
 using BRIRETO.WinForms.Storage;
-using BRIRETO.WinForms.Surfaces;
-using BRIRETO.WinForms.Utils;
-using BRIRETO.Collections.Reporting;
 using LanguageExt;
 using Action = BRIRETO.WinForms.ActionList.Action;
 
@@ -490,7 +476,7 @@ namespace BRIRETO.Clients.Charts.Panels
                     return;
 
                 var tftype = Profile.MasterSeries.CurrentTimeframe.Unit;
-                if (tftype == BarUnit.Tick)
+                if (tftype == BarUnit.Ticks)
                 {
                     int remainingTicks = Profile.MasterSeries.CurrentTimeframe.Size - (int)(Profile.MasterSeries.CurrentTimeframe.IsVolumeBased ? bar.Volume : bar.Ticks);
                     if (remainingTicks > 0)

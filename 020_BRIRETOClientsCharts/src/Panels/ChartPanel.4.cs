@@ -1,30 +1,19 @@
-using BRIRETO.Clients.Charts.Charts;
 using BRIRETO.Clients.Charts.Details;
 using BRIRETO.Clients.Charts.Profiles;
 using BRIRETO.Clients.Charts.Properties;
-using BRIRETO.Clients.Charts.Styles;
 using BRIRETO.Clients.Charts.Threading;
 using BRIRETO.Clients.Charts.TimeSeries;
-using BRIRETO.Clients.Charts.TimeSeries.Contexts;
-using BRIRETO.Clients.Charts.Trading;
 using BRIRETO.Clients.Charts.Utils;
 using BRIRETO.Clients.WinForms.Classes;
 using BRIRETO.Clients.WinForms.Classes.Global;
-using BRIRETO.Clients.WinForms.Classes.Trading;
-using BRIRETO.Common.Diagnostics;
-using BRIRETO.Common.Globalization;
 using BRIRETO.Domain.Common;
-using BRIRETO.Domain.Common.OrderUtils;
-using BRIRETO.Domain.OrderStrategies.Exits;
 using BRIRETO.SimpleInjector;
 using BRIRETO.WinForms;
 using BRIRETO.WinForms.ActionList;
 using BRIRETO.WinForms.Classes;
 using BRIRETO.WinForms.Controls;
-using BRIRETO.WinForms.Dialogs.Files;
 using BRIRETO.WinForms.Dialogs.Messages;
 using BRIRETO.WinForms.Docking;
-using BRIRETO.WinForms.Images;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -32,6 +21,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
+using BRIRETO.Clients.Charts.TradeMode;
 using Action = BRIRETO.WinForms.ActionList.Action;
 
 namespace BRIRETO.Clients.Charts.Panels;
@@ -482,9 +472,9 @@ public partial class ChartPanel : BasePanel, IManualDropView
                 src_state.OldBarsCount = 0;
                 if (oldState != null)
                 {
-                    var newIsTick = _state.Timeframe.Unit == BarUnit.Tick && _state
+                    var newIsTick = _state.Timeframe.Unit == BarUnit.Ticks && _state
                         .Timeframe.Size == 1;
-                    var oldIsTick = oldState.Timeframe.Unit == BarUnit.Tick && oldState
+                    var oldIsTick = oldState.Timeframe.Unit == BarUnit.Ticks && oldState
                         .Timeframe.Size == 1;
                     var newIsNLine = _state.Timeframe.Unit != BarUnit.NLineBreakBar && !newIsTick;
                     var oldIsNLine = oldState.Timeframe.Unit != BarUnit.NLineBreakBar && !oldIsTick;

@@ -7,7 +7,6 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 
-using BRIRETO.Common.Logging;
 using BRIRETO.WinForms.Storage;
 using Timeframe = BRIRETO.Clients.Charts.Utils.Timeframe;
 using BarUnit = BRIRETO.Clients.Charts.Utils.BarUnit;
@@ -16,7 +15,6 @@ using System.IO;
 
 using BRIRETO.Clients.Charts.Custom;
 using BRIRETO.Clients.Charts.Profiles;
-using BRIRETO.Common.Diagnostics;
 
 using BRIRETO.Common;
 using BRIRETO.WinForms.Classes;
@@ -24,13 +22,12 @@ using BRIRETO.WinForms.Dialogs;
 using BRIRETO.WinForms.Dialogs.Messages;
 using BRIRETO.Clients.Charts.Utils;
 using BRIRETO.Clients.Charts.Details;
-using BRIRETO.Clients.Charts.TimeSeries.DrawingTools;
 using BRIRETO.Clients.Charts.Controls;
-using BRIRETO.Clients.Charts.Indicators.ChartsWatchValues;
 using BRIRETO.Clients.WinForms.Classes;
 using BRIRETO.Clients.Charts.Dialogs;
 using TimeSeriesBase = BRIRETO.Clients.Charts.TimeSeries.TimeSeriesBase;
 using BRIRETO.WinForms.Docking;
+using BRIRETO.Clients.Charts.Controls.Chart.Details;
 using HistoryTimeSeries = BRIRETO.Clients.Charts.TimeSeries.HistoryTimeSeries;
 using TimeSeriesContext = BRIRETO.Clients.Charts.TimeSeries.TimeSeriesContext;
 using Indicator = BRIRETO.Clients.Charts.TimeSeries.Indicators.Indicator;
@@ -136,7 +133,7 @@ namespace BRIRETO.Clients.Charts.Panels
 			actSelection.Checked = ChartControl.Selection.Allow;
 			actSelection.Enabled = !ChartControl.NoMouse;
 			actSnapLines.Checked = Profile.SnapLines;
-			if (ChartControl.CurrentMouseOperation == MouseOperation.None && !actPointer.Checked)
+			if (ChartControl.CurrentMouseOperation == MouseOperation.Standard && !actPointer.Checked)
 			{
 				SelectDrawingTool(actPointer.Tag as BRIRETO.WinForms.ActionList.Action ?? actPointer, false);
 			}

@@ -1,3 +1,4 @@
+using BRIRETO.Clients.WinForms.Classes.Global;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -17,36 +18,26 @@ using BRIRETO.Api.Utils;
 using BRIRETO.Clients.Charts.Controls.Chart;
 using BRIRETO.Clients.Charts.Custom.Strategy;
 using BRIRETO.Clients.Charts.Dialogs;
-using BRIRETO.Clients.Charts.Panels.Indicators;
 using BRIRETO.Clients.Charts.Profiles;
 using BRIRETO.Clients.Charts.TimeSeries;
 using BRIRETO.Clients.Charts.TimeSeries.Indicators;
-using BRIRETO.Clients.Charts.TimeSeries.Indicators.DataProvider;
-using BRIRETO.Clients.Charts.TimeSeries.Indicators.Drawings;
-using BRIRETO.Clients.Charts.TimeSeries.Indicators.Drawings.Annotations;
-using BRIRETO.Clients.Charts.TimeSeries.Indicators.Strategies;
-using BRIRETO.Clients.Charts.TimeSeries.Indicators.Trading;
-using BRIRETO.Clients.Charts.TimeSeries.Volume;
 using BRIRETO.Clients.Charts.Utils;
 using BRIRETO.Clients.WinForms.Classes;
 using BRIRETO.Clients.WinForms.Classes.AccountOrBlocks;
-using BRIRETO.Clients.WinForms.Classes.ActionLinks;
 using BRIRETO.Clients.WinForms.Classes.Drafts;
 using BRIRETO.Clients.WinForms.Classes.PositionWrappers;
-using BRIRETO.Clients.WinForms.Classes.Sizing;
 using BRIRETO.Clients.WinForms.Classes.Strategy.Management;
-using BRIRETO.Clients.WinForms.Classes.Trading;
 using BRIRETO.Clients.WinForms.Controls;
 using BRIRETO.Clients.WinForms.Dialogs;
 using BRIRETO.Clients.WinForms.Panels.Dom;
 using BRIRETO.Filtering.Filters;
-using BRIRETO.Utils.Extensions;
-using BRIRETO.Utils.Platform.Extensions;
 using BRIRETO.WinForms.ActionList;
 using BRIRETO.WinForms.Docking;
 using BRIRETO.WinForms.Docking.ToolStrips;
-using BRIRETO.WinForms.Utils;
 using LanguageExt;
+using BRIRETO.Api.Subscriptions;
+using BRIRETO.Api;
+using BRIRETO.Clients.Charts.TradeMode;
 using Action = System.Action;
 using ToolStrip = BRIRETO.WinForms.Docking.ToolStrips.ToolStrip;
 
@@ -495,7 +486,7 @@ namespace BRIRETO.Clients.Charts.Panels
 
         private void UpdateTradeActions()
         {
-            bool bConnected = ConnectionApi.IsConnected && Global.ChartStub.ChartsEnabled;
+            bool bConnected = ConnectionApi.IsConnected && ChartStub.ChartsEnabled;
 
             actAddContract.Enabled = actChangeContract.Enabled =
                 bConnected;

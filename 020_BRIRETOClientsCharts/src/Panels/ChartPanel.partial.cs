@@ -30,24 +30,15 @@ namespace BRIRETO.Clients.Charts.Panels
     using BRIRETO.Clients.WinForms.Classes.Common;
     using BRIRETO.Clients.WinForms.Classes.Global;
     using BRIRETO.Clients.WinForms.Classes.PositionWrappers;
-    using BRIRETO.Clients.WinForms.Classes.Preview;
-    using BRIRETO.Clients.WinForms.Classes.Quotes;
     using BRIRETO.Clients.WinForms.Dialogs;
-    using BRIRETO.Clients.WinForms.Dialogs.ReplaySpeedDialog;
     using BRIRETO.Clients.WinForms.Panels.Dom;
     using BRIRETO.Clients.WinForms.Panels.OrderTicket;
-    using BRIRETO.Clients.WinForms.Panels.Quotes;
     using BRIRETO.Common;
-    using BRIRETO.Framework.Settings;
     using BRIRETO.WinForms.ActionList;
     using BRIRETO.WinForms.Classes;
-    using BRIRETO.WinForms.Classes.LanguageSupport;
-    using BRIRETO.WinForms.Classes.UserSettings;
     using BRIRETO.WinForms.Controls;
-    using BRIRETO.WinForms.Controls.Numeric;
     using BRIRETO.WinForms.Docking;
     using BRIRETO.WinForms.Docking.ToolStrips;
-    using BRIRETO.WinForms.Docking.ToolTabs.DockTabs;
     using BRIRETO.WinForms.Dialogs.Messages;
     using Action = BRIRETO.WinForms.ActionList.Action;
 
@@ -140,7 +131,7 @@ namespace BRIRETO.Clients.Charts.Panels
         #region Auto zoom orders
         private void chart_CustomMinMax(Area Area, AxisType AxisType, ref double min, ref double max)
         {
-            if (Area != ChartControl.Areas[0] || AxisType != AxisType.Vertical || !TradingChartConfig.AutoZoomOrders)
+            if (Area != ChartControl.Areas[0] || AxisType != AxisType.Left || !TradingChartConfig.AutoZoomOrders)
                 return;
             if (ShowTracedOrders)
             {

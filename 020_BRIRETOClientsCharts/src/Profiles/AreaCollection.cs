@@ -2,6 +2,7 @@ using BRIRETO.Clients.Charts.Utils;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
+using BRIRETO.Clients.Charts.Details;
 
 // ReSharper disable PossibleMultipleEnumeration
 

@@ -69,7 +69,7 @@ namespace BRIRETO.Clients.Charts.Profiles
 
 			set
 			{
-				if ( global::System.Math.Abs( value ) < BRIRETO.Common.GFTools.Eps )
+				if ( global::System.Math.Abs( value ) < GFTools.Eps )
 					value = double.NaN;
 
 				if (value == _interval)
@@ -85,9 +85,9 @@ namespace BRIRETO.Clients.Charts.Profiles
 			var axisSettings = obj as AxisSettings;
 
 			return axisSettings != null
-				&& BRIRETO.Common.GFTools.EqualDouble( UpperBound, axisSettings.UpperBound )
-				&& BRIRETO.Common.GFTools.EqualDouble( LowerBound, axisSettings.LowerBound )
-				&& BRIRETO.Common.GFTools.EqualDouble( Interval, axisSettings.Interval );
+				&& GFTools.EqualDouble( UpperBound, axisSettings.UpperBound )
+				&& GFTools.EqualDouble( LowerBound, axisSettings.LowerBound )
+				&& GFTools.EqualDouble( Interval, axisSettings.Interval );
 		}
 
 		public override int GetHashCode()

@@ -1,3 +1,4 @@
+using BoolOnOffConverter = BRIRETO.Clients.WinForms.Classes.MultiBracketStrategies.BoolOnOffConverter;
 /*
  * Keeps every display setting of one chart, plus the tree of areas and series that the chart
  * draws, and turns each setting change into a notification for the view. Most setters store the
@@ -22,11 +23,11 @@ namespace BRIRETO.Clients.Charts.Profiles
     using BRIRETO.Clients.Charts.TimeSeries.Indicators;
     using BRIRETO.Clients.Charts.Utils;
     using BRIRETO.Clients.WinForms.Classes.Global;
-    using BRIRETO.Clients.WinForms.Composition.Attributes;
-    using BRIRETO.Common.Security;
     using BRIRETO.Utils;
     using BRIRETO.WinForms.Classes;
     using BRIRETO.WinForms.Storage;
+    using StaticAccess = BRIRETO.Clients.Charts.Composition.StaticAccess;
+    using LicenseManager = BRIRETO.Clients.Charts.Custom.Utils.LicenseManager;
     using System;
     using System.Collections.Generic;
     using System.ComponentModel;

@@ -56,7 +56,7 @@ namespace BRIRETO.Clients.Charts.Profiles
             CreateNew (type.FullName);
         
         public Option<TimeSeriesBase> CreateNew (string fullName) =>
-            List.Find(timeSeriesBase => timeSeriesBase.GetType().FullName == fullName).Map(timeSeriesBase => timeSeriesBase.CreateClone());
+            List.OptionFind(timeSeriesBase => timeSeriesBase.GetType().FullName == fullName).Map(timeSeriesBase => timeSeriesBase.CreateClone());
 
         public void Save (DrawingObject DrawingObject)
         {

@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
+using BoolOnOffConverter = BRIRETO.Clients.WinForms.Classes.MultiBracketStrategies.BoolOnOffConverter;
 
 namespace BRIRETO.Clients.Charts.Profiles
 {
@@ -221,7 +222,7 @@ namespace BRIRETO.Clients.Charts.Profiles
 		[Description("Indicates whether the left and right axes are synchronized")]
 		[XmlSerializable]
 		[DefaultValue(false),
-		 TypeConverter(typeof(BRIRETO.WinForms.Classes.BoolOnOffConverter))]
+		 TypeConverter(typeof(BoolOnOffConverter))]
 		public bool SynchronizedAxes
 		{
 			get { return _SynchronizedAxes; }

@@ -1,5 +1,4 @@
 using System.Linq;
-using BRIRETO.Clients.Charts.TimeSeries.Load.Timeline;
 
 namespace BRIRETO.Clients.Charts.TimeSeries
 {

@@ -10,7 +10,7 @@ namespace BRIRETO.Clients.Charts.TimeSeries
 {
     internal interface ICreateTimeSeriesBase
     {
-        Option<T> Create<T>();
+        Option<T> Create<T>() where T : TimeSeriesBase;
         Option<TimeSeriesBase> Create(Type type);
     }
 

@@ -24,16 +24,16 @@ namespace BRIRETO.Clients.Charts.TimeSeries
         private SessionTime _session = new();
 
         //candlesticks
-        private StoredColor _bullishCandle = Color.Green;
-        private StoredColor _bearishCandle = Color.Red;
+        private StoredColor _bullishCandle = System.Drawing.Color.Green;
+        private StoredColor _bearishCandle = System.Drawing.Color.Red;
         private int _transparency = 5;
         private string _symbol = string.Empty;
         private string _baseSymbol = string.Empty;
         private Timeframe _timeframe;
         private HistorySeriesTimeframe _historySeriesTimeframe = new();
         private AxisType _histogramAxis;
-        private StoredColor _histogramColor = Color.Blue;
-        private StoredColor _histogramNumbersColor = Color.White;
+        private StoredColor _histogramColor = System.Drawing.Color.Blue;
+        private StoredColor _histogramNumbersColor = System.Drawing.Color.White;
         private bool _chartAssigned = true;
         private int _ConsumerID = DataHub.Instance.GetConsumerID();
 

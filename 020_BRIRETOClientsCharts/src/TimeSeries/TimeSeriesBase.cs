@@ -1,17 +1,14 @@
 using BRIRETO.Clients.Charts.Composition;
 using BRIRETO.Clients.Charts.Details;
 using BRIRETO.Clients.Charts.Profiles;
-using BRIRETO.Clients.Charts.Serialize;
-using BRIRETO.Clients.Charts.Serialize.Data;
 using BRIRETO.Clients.Charts.Threading;
 using BRIRETO.Clients.Charts.Utils;
-using BRIRETO.Domain.Common.Enums;
 using BRIRETO.Domain.Common.Extensions;
-using BRIRETO.Utils.Xml.Annotations;
 using System;
 using System.ComponentModel;
 using System.Linq;
 using System.Xml.Serialization;
+using BoolOnOffConverter = BRIRETO.Clients.WinForms.Classes.MultiBracketStrategies.BoolOnOffConverter;
 
 namespace BRIRETO.Clients.Charts.TimeSeries
 {
@@ -99,7 +96,7 @@ namespace BRIRETO.Clients.Charts.TimeSeries
         [Category("General")]
         [DisplayName("Visible")]
         [XmlSerializable]
-        [TypeConverter(typeof(WinForms.Classes.BoolOnOffConverter))]
+        [TypeConverter(typeof(BoolOnOffConverter))]
         [DefaultValue(true)]
 
         public virtual bool Visible
@@ -123,7 +120,7 @@ namespace BRIRETO.Clients.Charts.TimeSeries
         [Category("General")]
         [DisplayName("Show Runners")]
         [XmlSerializable]
-        [TypeConverter(typeof(WinForms.Classes.BoolOnOffConverter))]
+        [TypeConverter(typeof(BoolOnOffConverter))]
         [DefaultValue(true)]
         public bool ShowRunners
         {
@@ -145,7 +142,7 @@ namespace BRIRETO.Clients.Charts.TimeSeries
         [Category("General")]
         [DisplayName("Show in Data Box")]
         [XmlSerializable]
-        [TypeConverter(typeof(WinForms.Classes.BoolOnOffConverter))]
+        [TypeConverter(typeof(BoolOnOffConverter))]
         [DefaultValue(true)]
         public bool ShowDataBox
         {
@@ -168,7 +165,7 @@ namespace BRIRETO.Clients.Charts.TimeSeries
         [DisplayName("Auto-Zoom")]
         [XmlSerializable]
 
-        [TypeConverter(typeof(WinForms.Classes.BoolOnOffConverter))]
+        [TypeConverter(typeof(BoolOnOffConverter))]
         [DefaultValue(true)]
         public bool AutoZoom
         {
@@ -532,6 +529,11 @@ namespace BRIRETO.Clients.Charts.TimeSeries
             {
                 SessionTimeChanged?.Invoke(this);
             }
+        }
+
+        protected internal void OnChanged()
+        {
+            OnChanged(DataChangedMode.Insert);
         }
 
         protected internal void OnChanged(DataChangedMode Mode)

@@ -1,5 +1,4 @@
 using BRIRETO.Clients.Charts.Profiles;
-using BRIRETO.Clients.Charts.Serialize;
 using System.Collections.Generic;
 using System.IO;
 using System.Xml;

@@ -76,11 +76,11 @@ namespace BRIRETO.Clients.Charts.TimeSeries
 			if (_instance.Scale == AreaScale.None
 				&& category != null)
 			{
-				if (category.Compare(CategoryAttribute.Appearance) == 0 && propertyInfo.Name != "Color")
+				if (category.Equals(CategoryAttribute.Appearance) && propertyInfo.Name != "Color")
 				{
 					return false;
 				}
-				if (category.GetCategory() == "General" || category.GetCategory() == @"Show Alerts")
+				if (category.Category == "General" || category.Category == @"Show Alerts")
 				{
 					return false;
 				}
@@ -91,14 +91,14 @@ namespace BRIRETO.Clients.Charts.TimeSeries
 				|| propertyInfo.Name == "TickByTickUpdate"
 				|| propertyInfo.Name == "Displacement"
 				|| propertyInfo.Name == "HistoricalPeriod"
-				|| (category != null && category.Compare(CategoryAttribute.Appearance) == 0))
+				|| (category != null && category.Equals(CategoryAttribute.Appearance)))
 				{
 					return false;
 				}
 
 				if (category != null)
 				{
-					if (category.GetCategory() == "General" || category.GetCategory() == @"Show Alerts")
+					if (category.Category == "General" || category.Category == @"Show Alerts")
 					{
 						return false;
 					}

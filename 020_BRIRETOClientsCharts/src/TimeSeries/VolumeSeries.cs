@@ -39,7 +39,7 @@ namespace BRIRETO.Clients.Charts.TimeSeries
 
 		protected internal override DataSeries[] DefaultSubseries
 		{
-			get { return new DataSeries(this, "Vol", new ChartStyle(SeriesChartType.Column, System.Drawing.Color.Green)).ToArray(); }
+			get { return new DataSeries(this, "Vol", new ChartStyle(SeriesChartType.Column, System.Drawing.Color.Green)).AsArray(); }
 		}
 
 		public override void Recalculate(RecalculateArg arg)

@@ -7,9 +7,6 @@
 using System;
 using System.Reflection;
 using BRIRETO.Api.Subscriptions.Bars;
-using BRIRETO.Api.Subscriptions.Bars.Builders;
-using BRIRETO.Common.Extensions;
-using BRIRETO.Common.Logging.Loggers;
 
 namespace BRIRETO.Clients.Charts.Utils
 {

@@ -4,10 +4,8 @@ namespace BRIRETO.Clients.Charts.Utils {
 	using System.Linq;
 	using System.Runtime.CompilerServices;
 
-	using BRIRETO.Api.Interfaces;
 	using BRIRETO.Api.Values;
 	using BRIRETO.Common;
-	using BRIRETO.Common.Logging;
 	using BRIRETO.WinForms;
 	using BRIRETO.WinForms.Classes;
 

@@ -9,6 +9,7 @@ using System.Drawing.Design;
 using System.Windows.Forms;
 using System.Windows.Forms.Design;
 using BRIRETO.WinForms.Classes;
+using BRIRETO.Clients.Charts.Details;
 
 namespace BRIRETO.Clients.Charts.Utils
 {

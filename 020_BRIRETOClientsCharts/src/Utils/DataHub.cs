@@ -9,6 +9,7 @@ namespace BRIRETO.Clients.Charts.Utils
     using BRIRETO.Api.Subscriptions.Ticks;
     using BRIRETO.Clients.Charts.Profiles;
     using BRIRETO.Clients.WinForms.Classes;
+    using BRIRETO.Clients.WinForms.Classes.Global;
     using BRIRETO.Domain.Common.Logging;
     using System;
     using System.Collections.Generic;
@@ -169,7 +170,7 @@ namespace BRIRETO.Clients.Charts.Utils
             foreach (var bl in defragmented)
                 hasChanges &= contract.Add(bl, timeframe);
             if (!hasChanges && contract.IsOwned(subscription)
-                && subscription.Duration.Continuity == Continuity.Depth && bars.Any())
+                && subscription.Duration.Continuity == Continuity.OneTime && bars.Any())
                 CancelSubscription(contract, subscription);
             OnLoading(subscription.Contract.Symbol, timeframe, GetLoadingStatus(bars));
         }
@@ -201,7 +202,7 @@ namespace BRIRETO.Clients.Charts.Utils
                 var actualTime = localTime > previousTime ||
                                  i == 0 && (previousTime - localTime).TotalSeconds >= 1 ?
                     localTime : previousTime.AddTicks(1);
-                bars.Add(new Bar(actualTime, tick.Price, (ulong)tick.Volume) { CloseTimestamp = actualTime });
+                bars.Add(new Bar(actualTime, tick.Price, (ulong)tick.Volume, 1) { CloseTimestamp = actualTime });
             });
             return bars;
         }

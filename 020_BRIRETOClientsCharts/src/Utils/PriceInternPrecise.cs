@@ -1,3 +1,4 @@
+using BRIRETO.Clients.WinForms.Classes.Global;
 using System;
 using System.Globalization;
 using BRIRETO.Api.Utils;

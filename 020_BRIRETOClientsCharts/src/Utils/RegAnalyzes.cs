@@ -110,7 +110,7 @@ namespace BRIRETO.Clients.Charts.Utils
             var ii = 1;
             for (var i = knownWindow; i < data.Length; i++)
             {
-                if (_testFunc == SensitivityFunc.Line)
+                if (_testFunc == SensitivityFunc.Linear)
                     data[i] = knwwEnd + ii*k;
                 else
                     data[i] = knwwEnd + k;
@@ -237,7 +237,7 @@ namespace BRIRETO.Clients.Charts.Utils
             var UnknownWindow = WindowSize - KnownWindow;
             var N = KnownWindow;
             var T = 0;
-            if (end == SensitivityEnd.Left)
+            if (end == SensitivityEnd.PeakAtThis)
                 T = -(WindowSize + 1)/2 + KnownWindow;
             else
                 T = (WindowSize + 1)/2;
@@ -267,7 +267,7 @@ namespace BRIRETO.Clients.Charts.Utils
             double tempXT2 = 0;
             double tempYT2 = 0;
 
-            if (func == SensitivityFunc.Line)
+            if (func == SensitivityFunc.Linear)
             {
                 var ii = 1;
                 for (var i = 0; i < UnknownWindow; i++)

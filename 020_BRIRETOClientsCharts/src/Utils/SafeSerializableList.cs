@@ -8,7 +8,6 @@ using BRIRETO.Clients.Charts.Details;
 using BRIRETO.Collections.Lists;
 using BRIRETO.Domain.Common;
 using BRIRETO.WinForms.Storage;
-using BRIRETO.WinForms.Topica.Plugins;
 
 namespace BRIRETO.Clients.Charts.Utils
 {

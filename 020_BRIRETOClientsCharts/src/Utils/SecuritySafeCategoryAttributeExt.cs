@@ -12,7 +12,7 @@ namespace BRIRETO.Clients.Charts.Utils
             new ReflectionPermission(PermissionState.Unrestricted).Assert();
             try
             {
-                return attribute.GetCategory();
+                return attribute.Category;
             }
             finally
             {
@@ -25,7 +25,7 @@ namespace BRIRETO.Clients.Charts.Utils
             new ReflectionPermission(PermissionState.Unrestricted).Assert();
             try
             {
-                return x.Compare(y);
+                return string.Compare(x.Category, y.Category, System.StringComparison.Ordinal);
             }
             finally
             {

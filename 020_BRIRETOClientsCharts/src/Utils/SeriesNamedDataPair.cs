@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using System.Linq;
-using BRIRETO.Api.Settings;
 using BRIRETO.Clients.Charts.Custom.Colors;
 using BRIRETO.Clients.Charts.Details;
 using BRIRETO.Clients.Charts.TimeSeries;

@@ -3,8 +3,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using BRIRETO.Common;
-using BRIRETO.Clients.Charts.Model;
-using BRIRETO.WinForms.Utils;
 using BRIRETO.Clients.Charts.Profiles;
 using BRIRETO.WinForms;
 

@@ -6,8 +6,6 @@
 using System;
 using System.Windows.Forms;
 using BRIRETO.Common;
-using BRIRETO.Clients.Charts.Model;
-using BRIRETO.WinForms.Utils;
 using BRIRETO.Clients.Charts.Profiles;
 using BRIRETO.WinForms;
 

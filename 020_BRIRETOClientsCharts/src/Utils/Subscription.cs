@@ -1,3 +1,4 @@
+using BRIRETO.Clients.WinForms.Classes.Global;
 using BRIRETO.Api;
 using BRIRETO.Api.Contracts;
 using BRIRETO.Api.Subscriptions;
@@ -142,7 +143,7 @@ namespace BRIRETO.Clients.Charts.Utils {
                     ? DataHub.Instance.Client.Subscriptions.Ticks.Subscribe(Contract.ID,
                         Client.Subscriptions.Ticks.Duration.Create(startTime, amount))
                     : DataHub.Instance.Client.Subscriptions.Bars.Subscribe(_apiSubs.Contract.ID,
-                        Client.Subscriptions.Bars.Duration.Create(amount, FirstDataTimestamp, Continuity.Overflow),
+                        Client.Subscriptions.Bars.Duration.Create(amount, FirstDataTimestamp, Continuity.OneTime),
                         _apiSubs.Description);
 
                 AppendCache(subscription);
@@ -155,7 +156,7 @@ namespace BRIRETO.Clients.Charts.Utils {
         }
 
         private void CheckedRequestBar(ISubscription apiSubs, DateTime dtStart, DateTime actualDataStart) {
-            Duration dur = Client.Subscriptions.Bars.Duration.Create(dtStart, actualDataStart, Continuity.Overflow);
+            Duration dur = Client.Subscriptions.Bars.Duration.Create(dtStart, actualDataStart, Continuity.OneTime);
             ISubscription sub;
             try {
                 sub = DataHub.Instance.Client.Subscriptions.Bars.Subscribe(apiSubs.Contract.ID, dur, apiSubs.Description);

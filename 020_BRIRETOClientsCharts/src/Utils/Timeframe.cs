@@ -6,8 +6,6 @@ using LanguageExt;
 using LanguageExt.UnsafeValueAccess;
 using System;
 using System.Xml.Serialization;
-using static BRIRETO.Clients.Charts.Global;
-using static BRIRETO.WinForms.Classes.Resources;
 using static LanguageExt.Prelude;
 
 namespace BRIRETO.Clients.Charts.Utils {
@@ -272,10 +270,10 @@ namespace BRIRETO.Clients.Charts.Utils {
                     alias = "{0:month}";
                     break;
                 case BarUnit.Range:
-                    alias = "{0:ticks} " + Localize("(r)");
+                    alias = "{0:ticks} " + Resources.Localize("(r)");
                     break;
                 case BarUnit.Momentum:
-                    alias = "{0:ticks} " + Localize("(m)");
+                    alias = "{0:ticks} " + Resources.Localize("(m)");
                     break;
                 case BarUnit.NLineBreakBar:
                     alias = "{0:line}";

@@ -100,6 +100,19 @@ namespace BRIRETO.Clients.Charts.Utils
 			return (T)(BRIRETO.WinForms.Storage.Serializer.Get(obj.GetType()).Deserialize(new StringReader(memoryStream.ToString())));
 		}
 				
+		/// <summary>
+		/// Start of the bar of the given length that holds dt, bars counted from an anchor time (a
+		/// session's earlier close); a length of 0 (tick or volume bars) leaves dt as it is.
+		/// </summary>
+		public static DateTime AlignTime(DateTime dt, double minutes, DateTime dtPreviousCloseTime)
+		{
+			if (minutes <= 0)
+				return dt;
+			long barTicks = TimeSpan.FromMinutes(minutes).Ticks;
+			long bars = (long)Math.Floor((double)(dt - dtPreviousCloseTime).Ticks / barTicks);
+			return dtPreviousCloseTime.AddTicks(bars * barTicks);
+		}
+
 		public static double ToInvariantDouble(string s)
 		{
 			return double.Parse(s, NumberStyles.Float, CultureInfo.InvariantCulture);

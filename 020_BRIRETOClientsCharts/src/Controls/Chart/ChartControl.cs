@@ -974,7 +974,7 @@ namespace BRIRETO.Clients.Charts.Controls.Chart
                     || !AxisX.Font.Style.Equals(_copyrightFont.Style))
                 {
                     Font baseFont = AxisX.Font;
-                    _copyrightFont = baseFont.CreateNewFont(7, baseFont.Style);
+                    _copyrightFont = new Font(baseFont.FontFamily, 7, baseFont.Style);
                 }
 
                 return _copyrightFont;
@@ -1351,7 +1351,7 @@ namespace BRIRETO.Clients.Charts.Controls.Chart
         internal void StoreView()
         {
             var master = AxisX.MasterSeries;            
-            if (State == null || AxisX.ViewSize < 10 || WorkingArea.Width == 0 || master.Count == 0 || State.Timeframe.Unit == Slimcharting.Api.Timeframes.TimeframeUnit.Minute && State.Timeframe.Size < 100 && (DateTime.Now - master.GetIndex(master.Count - 1).Timestamp).TotalMinutes  > 25)
+            if (State == null || AxisX.ViewSize < 10 || WorkingArea.Width == 0 || master.Count == 0 || State.Timeframe.Unit == BarUnit.Minutes && State.Timeframe.Size < 100 && (DateTime.Now - master.GetIndex(master.Count - 1).Timestamp).TotalMinutes  > 25)
                 return;
             int end = AxisX.ViewPosition + AxisX.ViewSize;
             int start = Math.Max(0, AxisX.ViewPosition - AxisX.ViewSize);

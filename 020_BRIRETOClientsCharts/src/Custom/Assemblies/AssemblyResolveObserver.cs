@@ -1,6 +1,5 @@
 using System;
 using System.Reflection;
-using BRIRETO.Domain.Extensions;
 using LanguageExt;
 using LanguageExt.UnsafeValueAccess;
 

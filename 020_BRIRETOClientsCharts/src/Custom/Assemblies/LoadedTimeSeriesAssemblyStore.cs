@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using BRIRETO.Domain.Extensions;
 using LanguageExt;
 
 namespace BRIRETO.Clients.Charts.Custom.Assemblies

@@ -6,7 +6,6 @@ namespace BRIRETO.Clients.Charts.Custom.Colors
 	using System.ComponentModel;
     using System.Drawing.Design;
     using Paths;
-    using BRIRETO.Common.Extensions;
     using System.Globalization;
     using BRIRETO.WinForms.Classes;
 

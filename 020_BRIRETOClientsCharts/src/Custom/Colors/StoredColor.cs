@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Drawing.Design;
 using Color = System.Drawing.Color;
-using Library;
 using BRIRETO;
 
 namespace BRIRETO.Clients.Charts.Custom.Colors

@@ -78,7 +78,7 @@ namespace BRIRETO.Clients.Charts.Custom.Strategy
 
         internal void Run(Runner backTestRunner)
         {
-            if (!Client.Connection.Aggregate.IsConnected || Config.ExecutionMode == ExecutionMode.Null)
+            if (!Client.Connection.Aggregate.IsConnected || Config.ExecutionMode == ExecutionMode.None)
             {
                 return;
             }
@@ -221,7 +221,7 @@ namespace BRIRETO.Clients.Charts.Custom.Strategy
 
         private void RegisterSimulatedOrder(StrategyOrder order)
         {
-            if (_currentExecutionMode != ExecutionMode.Null)
+            if (_currentExecutionMode != ExecutionMode.None)
             {
                 Host.StrategyOrders.Changed(order);
             }

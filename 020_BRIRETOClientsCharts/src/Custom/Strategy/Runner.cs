@@ -129,7 +129,7 @@ namespace BRIRETO.Clients.Charts.Custom.Strategy {
         protected void Process(IStrategy strategy, Completeness completeness) {
             // Strategies that are not intrabar run only on completed bars; Uncomplete updates are
             // skipped for them.
-            if (strategy.Intrabar || completeness != Completeness.Uncomplete) {
+            if (strategy.Intrabar || completeness != Completeness.Incomplete) {
                 RecalculateArg stepRestoreArg = null;
                 if (completeness == Completeness.CompleteWithNewBar) {
                     var internalStrategy = strategy as CustomIndicatorInternal;

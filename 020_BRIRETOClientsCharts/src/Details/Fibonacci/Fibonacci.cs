@@ -10,7 +10,6 @@ using BRIRETO.Common;
 using BRIRETO.Clients.Charts.Utils;
 using System.Collections.Generic;
 using System.Linq;
-using BRIRETO.Clients.Charts.Drawing;
 using BRIRETO.Clients.Charts.Custom;
 using BRIRETO.Clients.Charts.Expressions;
 using System.Xml.Serialization;

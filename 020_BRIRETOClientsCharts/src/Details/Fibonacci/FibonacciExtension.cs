@@ -4,7 +4,7 @@ using System.Drawing;
 using System.Xml.Serialization;
 using BRIRETO.Clients.Charts.Details.Lines;
 using BRIRETO.Clients.Charts.TimeSeries;
-using static BRIRETO.Clients.Charts.Details.Lines.LineTextAlignment;
+using BRIRETO.Clients.Charts.Controls.Chart.Details;
 
 namespace BRIRETO.Clients.Charts.Details.Fibonacci
 {
@@ -151,7 +151,7 @@ namespace BRIRETO.Clients.Charts.Details.Fibonacci
                     continue;
 
                 var x = points[i].X;
-                var y = points[i].Y + (CornerList[i].Height / 2 * (VTextAlignment == TextUp ? -1 : 1));
+                var y = points[i].Y + (CornerList[i].Height / 2 * (VTextAlignment == LineTextAlignment.Upper ? -1 : 1));
 
                 DrawText(g, text, (Color)Color, x, x, y);
             }
@@ -159,7 +159,7 @@ namespace BRIRETO.Clients.Charts.Details.Fibonacci
 
         private void ValidatePoints()
         {
-            if ((Owner != null) && (Owner.Chart.CurrentMouseOperation == MouseOperation.None))
+            if ((Owner != null) && (Owner.Chart.CurrentMouseOperation == MouseOperation.Standard))
             {
                 // определение ширины точек
                 if (One == Two)
@@ -169,7 +169,7 @@ namespace BRIRETO.Clients.Charts.Details.Fibonacci
                     {
                         var sign = One.X + 10 > Owner.Chart.WorkingArea.Width ? -10 : 10;
 
-                        var axisY = tsb.AxisType == AxisType.Primary ?
+                        var axisY = tsb.AxisType == AxisType.Left ?
                             Owner.AxisY : Owner.AxisY2;
 
 

@@ -8,6 +8,7 @@ using BRIRETO.Api;
 using BRIRETO.Clients.Charts.Details.Lines;
 using BRIRETO.Clients.Charts.TimeSeries;
 using BRIRETO.Clients.Charts.Utils;
+using BoolOnOffConverter = BRIRETO.Clients.WinForms.Classes.MultiBracketStrategies.BoolOnOffConverter;
 
 namespace BRIRETO.Clients.Charts.Details.Fibonacci
 {
@@ -436,10 +437,10 @@ namespace BRIRETO.Clients.Charts.Details.Fibonacci
             using (var brush = new SolidBrush(color))
             {
                 var size = new SizeF();
-                if ((VTextAlignment == LineTextAlignment.TextUp) || (HTextAlignment != StringAlignment.Near))
+                if ((VTextAlignment == LineTextAlignment.Upper) || (HTextAlignment != StringAlignment.Near))
                     size = g.MeasureString(text, Font);
 
-                if (VTextAlignment == LineTextAlignment.TextUp)
+                if (VTextAlignment == LineTextAlignment.Upper)
                     y -= size.Height;
 
                 float x = x1;

@@ -1,8 +1,6 @@
 namespace BRIRETO.Clients.Charts.Details.Lines
 {
     using Custom.Colors;
-    using Drawing;
-    using Sessions.Trades.Utils;
     using System;
     using System.ComponentModel;
     using System.Drawing;

@@ -9,16 +9,18 @@ using BRIRETO.Clients.Charts.Custom.Colors;
 namespace BRIRETO.Clients.Charts.Details.Lines
 {
     /// <summary>
-    /// Color (with its transparency), width and dash style of a line, with the pen and brush that
+    /// Color (its alpha is the transparency), width and dash style of a line, with the pen and brush that
     /// draw it. Changed is raised on every change; the pen and brush are made again on next use.
     /// </summary>
     [XmlSerializable]
     [TypeConverter(typeof(ExpandableObjectConverter))]
     public class LineProperties : IDisposable
     {
-        private StoredColor _color = new StoredColor(System.Drawing.Color.Black);
+        private Color _color = System.Drawing.Color.Black;
         private int _width = 1;
         private DashStyle _style = DashStyle.Solid;
+        private LineCap _startCap = LineCap.Flat;
+        private LineCap _endCap = LineCap.Flat;
         private Pen _pen;
         private Brush _brush;
 
@@ -28,7 +30,7 @@ namespace BRIRETO.Clients.Charts.Details.Lines
 
         public LineProperties(Color color)
         {
-            _color = new StoredColor(color);
+            _color = color;
         }
 
         public LineProperties(Color color, int width, DashStyle style)
@@ -40,17 +42,27 @@ namespace BRIRETO.Clients.Charts.Details.Lines
 
         public event EventHandler Changed;
 
-        [XmlSerializable]
-        public StoredColor Color
+        /// <summary>The line's color; its alpha is the transparency.</summary>
+        [XmlIgnore]
+        public Color Color
         {
             get { return _color; }
             set
             {
-                if (value == null || Equals(_color, value))
+                if (_color == value)
                     return;
                 _color = value;
                 RaiseChanged();
             }
+        }
+
+        /// <summary>The color as saved (name and transparency).</summary>
+        [Browsable(false)]
+        [XmlElement("Color")]
+        public StoredColor StoredColor
+        {
+            get { return new StoredColor(_color); }
+            set { Color = value ?? new StoredColor(); }
         }
 
         [XmlSerializable]
@@ -79,17 +91,42 @@ namespace BRIRETO.Clients.Charts.Details.Lines
             }
         }
 
+        [XmlSerializable]
+        public LineCap StartCap
+        {
+            get { return _startCap; }
+            set
+            {
+                if (_startCap == value)
+                    return;
+                _startCap = value;
+                RaiseChanged();
+            }
+        }
+
+        [XmlSerializable]
+        public LineCap EndCap
+        {
+            get { return _endCap; }
+            set
+            {
+                if (_endCap == value)
+                    return;
+                _endCap = value;
+                RaiseChanged();
+            }
+        }
+
         /// <summary>Transparency of the color, 0 (opaque) to 100.</summary>
         [XmlIgnore]
         public int Transparency
         {
-            get { return _color.Transparency; }
+            get { return StoredColor.Transparency; }
             set
             {
-                if (_color.Transparency == value)
-                    return;
-                _color = new StoredColor((Color)_color) { Transparency = value };
-                RaiseChanged();
+                var color = StoredColor;
+                color.Transparency = value;
+                Color = color;
             }
         }
 
@@ -98,7 +135,7 @@ namespace BRIRETO.Clients.Charts.Details.Lines
         {
             get
             {
-                return _pen ?? (_pen = new Pen(_color, Math.Max(1, _width)) { DashStyle = _style });
+                return _pen ?? (_pen = new Pen(_color, Math.Max(1, _width)) { DashStyle = _style, StartCap = _startCap, EndCap = _endCap });
             }
         }
 

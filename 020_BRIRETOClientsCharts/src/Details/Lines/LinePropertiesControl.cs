@@ -62,7 +62,7 @@ namespace BRIRETO.Clients.Charts.Details.Lines
         /// The list raises Scroll, which ListViewOnScroll uses to keep an open inline editor over
         /// its cell.
         /// </summary>
-        public BRIRETO.Clients.Charts.Utils.ScrollableListView listView;
+        public BRIRETO.Clients.Charts.Controls.ScrollableListView listView;
         private System.Windows.Forms.ColumnHeader columnHeader5;
         /// <summary>
         /// Edits transparency. Its Leave handler also rewrites the cell text, because column 2 is
@@ -366,7 +366,7 @@ namespace BRIRETO.Clients.Charts.Details.Lines
         private void InitializeComponent()
         {
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(LinePropertiesControl));
-            this.listView = new BRIRETO.Clients.Charts.Utils.ScrollableListView();
+            this.listView = new BRIRETO.Clients.Charts.Controls.ScrollableListView();
             this.columnHeader1 = new System.Windows.Forms.ColumnHeader();
             this.columnHeader2 = new System.Windows.Forms.ColumnHeader();
             this.columnHeader5 = new System.Windows.Forms.ColumnHeader();

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Windows.Forms;
-using BRIRETO.Clients.Charts.Details.Areas;
 
 namespace BRIRETO.Clients.Charts.Details.Lines {
     public class ParallelLine : Line, IGroupDrawingObject {

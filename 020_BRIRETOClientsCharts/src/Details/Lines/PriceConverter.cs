@@ -1,10 +1,8 @@
+using BRIRETO.Clients.WinForms.Classes.Global;
 using System;
 using BRIRETO.Clients.Charts.Custom.Colors;
-using BRIRETO.Clients.Charts.Details.Areas;
 using BRIRETO.Clients.Charts.Expressions;
 using BRIRETO.Clients.Charts.Utils;
-using BRIRETO.Clients.WinForms.Automation;
-using BRIRETO.Clients.WinForms.Forms;
 using BRIRETO.Clients.WinForms.Panels.Dom;
 using BRIRETO.Domain.Common;
 using BRIRETO.WinForms.Classes;

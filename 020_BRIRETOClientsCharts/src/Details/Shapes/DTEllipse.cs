@@ -1,6 +1,6 @@
 namespace BRIRETO.Clients.Charts.Details.Shapes
 {
-    using WinForms.Classes;
+    using BRIRETO.WinForms.Classes;
 
     public class DTEllipse : DTShape
     {

@@ -1,12 +1,11 @@
 namespace BRIRETO.Clients.Charts.Details.Shapes
 {
-    using Drawing;
     using Lines;
     using System;
     using System.ComponentModel;
     using System.Drawing;
 
-    using WinForms.Classes;
+    using BRIRETO.WinForms.Classes;
 
     public class DTRectangle : DTShape
     {

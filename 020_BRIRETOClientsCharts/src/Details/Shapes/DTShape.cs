@@ -7,7 +7,7 @@ namespace BRIRETO.Clients.Charts.Details.Shapes
     using Lines;
     using System.ComponentModel;
     using System.Drawing.Design;
-    using WinForms.Classes;
+    using BRIRETO.WinForms.Classes;
 
     public class DTShape : DrawingObject
     {

@@ -67,4 +67,15 @@ namespace BRIRETO.Clients.Charts.TimeSeries.Functionals
 			}
 		}
 	}
+
+	/// <summary>Shows a shifted series by its text, such as "Close[1]".</summary>
+	internal class OffsetSeriesTypeConverter : TypeConverter
+	{
+		public override object ConvertTo(ITypeDescriptorContext context, System.Globalization.CultureInfo culture, object value, System.Type destinationType)
+		{
+			if (destinationType == typeof(string) && value is Series series)
+				return series.Text;
+			return base.ConvertTo(context, culture, value, destinationType);
+		}
+	}
 }

@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using BRIRETO.Clients.Charts.Custom;
 using BRIRETO.Clients.Charts.Details;
+using BRIRETO.Clients.Charts.Profiles;
 
 namespace BRIRETO.Clients.Charts.TimeSeries.Indicators
 {

@@ -21,7 +21,7 @@ namespace BRIRETO.Clients.Charts.TimeSeries.Indicators
 
         protected internal override DataSeries[] DefaultSubseries
         {
-            get { return new DataSeries(this, "A/D", System.Drawing.Color.CornflowerBlue).ToArray(); }
+            get { return new DataSeries(this, "A/D", System.Drawing.Color.CornflowerBlue).AsArray(); }
         }
 
         public override void Recalculate(RecalculateArg arg)
@@ -412,7 +412,7 @@ namespace BRIRETO.Clients.Charts.TimeSeries.Indicators
 
         protected internal override DataSeries[] DefaultSubseries
         {
-            get { return new DataSeries(this, "ATR", new ChartStyle(SeriesChartType.Line, System.Drawing.Color.Brown)).ToArray(); }
+            get { return new DataSeries(this, "ATR", new ChartStyle(SeriesChartType.Line, System.Drawing.Color.Brown)).AsArray(); }
         }
 
         public override void Recalculate(RecalculateArg arg)
@@ -622,7 +622,7 @@ namespace BRIRETO.Clients.Charts.TimeSeries.Indicators
 
         protected internal override DataSeries[] DefaultSubseries
         {
-            get { return new DataSeries(this, "CCI", new ChartStyle(SeriesChartType.Line, System.Drawing.Color.DarkViolet)).ToArray(); }
+            get { return new DataSeries(this, "CCI", new ChartStyle(SeriesChartType.Line, System.Drawing.Color.DarkViolet)).AsArray(); }
         }
 
         public override void Recalculate(RecalculateArg arg)
@@ -665,7 +665,7 @@ namespace BRIRETO.Clients.Charts.TimeSeries.Indicators
 
         protected internal override DataSeries[] DefaultSubseries
         {
-            get { return new DataSeries(this, "DPO", System.Drawing.Color.DarkSeaGreen).ToArray(); }
+            get { return new DataSeries(this, "DPO", System.Drawing.Color.DarkSeaGreen).AsArray(); }
         }
 
         public override void Recalculate(RecalculateArg arg)
@@ -690,7 +690,7 @@ namespace BRIRETO.Clients.Charts.TimeSeries.Indicators
     {
         protected internal override DataSeries[] DefaultSubseries
         {
-            get { return new DataSeries(this, "EMV", System.Drawing.Color.DarkOliveGreen).ToArray(); }
+            get { return new DataSeries(this, "EMV", System.Drawing.Color.DarkOliveGreen).AsArray(); }
         }
 
         public override void Recalculate(RecalculateArg arg)
@@ -726,7 +726,7 @@ namespace BRIRETO.Clients.Charts.TimeSeries.Indicators
 
         protected internal override DataSeries[] DefaultSubseries
         {
-            get { return new DataSeries(this, "EMA", new ChartStyle(SeriesChartType.Line, System.Drawing.Color.Blue)).ToArray(); }
+            get { return new DataSeries(this, "EMA", new ChartStyle(SeriesChartType.Line, System.Drawing.Color.Blue)).AsArray(); }
         }
 
         public override void Recalculate(RecalculateArg arg)
@@ -756,7 +756,7 @@ namespace BRIRETO.Clients.Charts.TimeSeries.Indicators
 
         protected internal override DataSeries[] DefaultSubseries
         {
-            get { return ((DataSeries) new RangeSeries(this, "Top,Bottom", new ChartStyle(SeriesChartType.Range, System.Drawing.Color.LightCoral))).ToArray(); }
+            get { return ((DataSeries) new RangeSeries(this, "Top,Bottom", new ChartStyle(SeriesChartType.Range, System.Drawing.Color.LightCoral))).AsArray(); }
         }
 
         [Browsable(true)]

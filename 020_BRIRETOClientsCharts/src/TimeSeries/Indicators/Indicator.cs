@@ -14,6 +14,7 @@ using BRIRETO.Clients.Charts.Dialogs;
 using BRIRETO.Clients.Charts.Custom;
 using BRIRETO.Domain.Common.Structures;
 using BRIRETO.WinForms.Classes;
+using BoolOnOffConverter = BRIRETO.Clients.WinForms.Classes.MultiBracketStrategies.BoolOnOffConverter;
 
 namespace BRIRETO.Clients.Charts.TimeSeries.Indicators
 {
@@ -333,7 +334,7 @@ namespace BRIRETO.Clients.Charts.TimeSeries.Indicators
 		[Description("How much historical data to load")]
 		[Browsable(true), XmlSerializable]
 		[TypeConverter(typeof(DataRangeConverter)), Editor(typeof(DataRangeEditor), typeof(UITypeEditor))]
-		public DataRange HistoricalPeriod { get; set; } = new DataRange(DataRange.RangeType.Days, 1);
+		public DataRange HistoricalPeriod { get; set; } = new DataRange(DataRange.RangeType.Days, 1, true);
 
 		internal void OnHistoricalPeriodChanged()
 		{

@@ -4,6 +4,7 @@ using BRIRETO.Clients.Charts.Custom;
 using BRIRETO.Clients.Charts.Details;
 using BRIRETO.Clients.Charts.TimeSeries.Indicators.Summators;
 using BRIRETO.Clients.Charts.Utils;
+using BRIRETO.Clients.Charts.Profiles;
 
 namespace BRIRETO.Clients.Charts.TimeSeries.Indicators
 {

@@ -21,7 +21,7 @@ namespace BRIRETO.Clients.Charts.TimeSeries.Indicators
 		{
 			get
 			{
-				return new DataSeries(this, "Tangent", new ChartStyle(SeriesChartType.Line, System.Drawing.Color.Purple)).ToArray();
+				return new DataSeries(this, "Tangent", new ChartStyle(SeriesChartType.Line, System.Drawing.Color.Purple)).AsArray();
 			}
 		}
 		
@@ -94,7 +94,7 @@ namespace BRIRETO.Clients.Charts.TimeSeries.Indicators
 		{
 			get
 			{
-				return new DataSeries(this, "LSMA", new ChartStyle(SeriesChartType.Line, System.Drawing.Color.Plum)).ToArray();
+				return new DataSeries(this, "LSMA", new ChartStyle(SeriesChartType.Line, System.Drawing.Color.Plum)).AsArray();
 			}
 		}
 
@@ -147,7 +147,7 @@ namespace BRIRETO.Clients.Charts.TimeSeries.Indicators
 		{
 			get
 			{
-				return new DataSeries(this, "FO", new ChartStyle(SeriesChartType.Column, System.Drawing.Color.Plum)).ToArray();
+				return new DataSeries(this, "FO", new ChartStyle(SeriesChartType.Column, System.Drawing.Color.Plum)).AsArray();
 			}
 		}
 

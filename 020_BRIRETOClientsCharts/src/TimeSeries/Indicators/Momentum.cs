@@ -17,7 +17,7 @@ namespace BRIRETO.Clients.Charts.TimeSeries.Indicators
 		{
 			get
 			{
-				return new DataSeries(this, "Momentum", new ChartStyle(SeriesChartType.Line, System.Drawing.Color.YellowGreen)).ToArray();
+				return new DataSeries(this, "Momentum", new ChartStyle(SeriesChartType.Line, System.Drawing.Color.YellowGreen)).AsArray();
 			}
 		}
 

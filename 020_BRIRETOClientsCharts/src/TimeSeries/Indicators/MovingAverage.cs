@@ -19,7 +19,7 @@ namespace BRIRETO.Clients.Charts.TimeSeries.Indicators
             get
             {
                 return new Details.DataSeries(this, "SMA",
-                    new Details.ChartStyle(Details.SeriesChartType.Line, System.Drawing.Color.Red)).ToArray();
+                    new Details.ChartStyle(Details.SeriesChartType.Line, System.Drawing.Color.Red)).AsArray();
             }
         }
 

@@ -11,7 +11,7 @@ namespace BRIRETO.Clients.Charts.TimeSeries.Indicators
             get
             {
                 return new Details.DataSeries(this, "Perf",
-                    System.Drawing.Color.Goldenrod).ToArray();
+                    System.Drawing.Color.Goldenrod).AsArray();
             }
         }
 

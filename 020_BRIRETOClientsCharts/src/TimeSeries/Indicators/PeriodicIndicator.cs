@@ -1,6 +1,7 @@
 using System.ComponentModel;
 using BRIRETO.Clients.Charts.Utils;
 using BRIRETO.WinForms.Classes;
+using BoolOnOffConverter = BRIRETO.Clients.WinForms.Classes.MultiBracketStrategies.BoolOnOffConverter;
 
 namespace BRIRETO.Clients.Charts.TimeSeries.Indicators
 {

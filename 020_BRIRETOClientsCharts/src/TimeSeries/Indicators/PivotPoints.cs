@@ -8,10 +8,9 @@ using System.Linq;
 using System.Xml.Serialization;
 using BRIRETO.Clients.Charts.Details;
 using BRIRETO.Clients.Charts.Profiles;
-using BRIRETO.Clients.Charts.Serialization.Classes;
-using BRIRETO.Clients.Charts.UITypeEditors;
 using BRIRETO.Clients.Charts.Utils;
 using BRIRETO.WinForms.Classes;
+using BoolOnOffConverter = BRIRETO.Clients.WinForms.Classes.MultiBracketStrategies.BoolOnOffConverter;
 
 namespace BRIRETO.Clients.Charts.TimeSeries.Indicators
 {

@@ -5,8 +5,6 @@ using System.Drawing.Drawing2D;
 using System.Xml.Serialization;
 using BRIRETO.Clients.Charts.Details;
 using BRIRETO.Clients.Charts.Profiles;
-using BRIRETO.Clients.Charts.Serialization.Classes;
-using BRIRETO.Clients.Charts.UITypeEditors;
 using BRIRETO.WinForms.Classes;
 
 namespace BRIRETO.Clients.Charts.TimeSeries.Indicators

@@ -12,7 +12,7 @@ namespace BRIRETO.Clients.Charts.TimeSeries.Indicators
         {
             get
             {
-                return new DataSeries(this, "PVT", Color.DeepPink).ToArray();
+                return new DataSeries(this, "PVT", Color.DeepPink).AsArray();
             }
         }
 

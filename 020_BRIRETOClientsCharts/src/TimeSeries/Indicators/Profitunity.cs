@@ -4,7 +4,6 @@ using System.Xml.Serialization;
 using BRIRETO.Clients.Charts.Custom.Colors;
 using BRIRETO.Clients.Charts.Details;
 using BRIRETO.Clients.Charts.Profiles;
-using BRIRETO.Clients.Charts.Serialization.Classes;
 using BRIRETO.Clients.Charts.Utils;
 
 namespace BRIRETO.Clients.Charts.TimeSeries.Indicators
@@ -20,7 +19,7 @@ namespace BRIRETO.Clients.Charts.TimeSeries.Indicators
         [Browsable(false)]
         protected internal override bool RedrawAll => true;
 
-        private StoredColor _squadColor = Color.Blue;
+        private StoredColor _squadColor = System.Drawing.Color.Blue;
 
         #region Properties
 

@@ -17,7 +17,7 @@ namespace BRIRETO.Clients.Charts.TimeSeries.Indicators
             get
             {
                 return new Details.DataSeries(this, "RoC",
-                    System.Drawing.Color.IndianRed).ToArray();
+                    System.Drawing.Color.IndianRed).AsArray();
             }
         }
 

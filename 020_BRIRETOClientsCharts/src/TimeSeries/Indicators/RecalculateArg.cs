@@ -1,6 +1,5 @@
 using System;
 using BRIRETO.Clients.Charts.Custom;
-using BRIRETO.Clients.Charts.Serialization.Classes;
 using BRIRETO.Clients.Charts.TimeSeries.Simple;
 using BRIRETO.Clients.Charts.Utils;
 using BRIRETO.WinForms.Classes;

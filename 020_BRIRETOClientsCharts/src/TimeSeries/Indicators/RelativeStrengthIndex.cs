@@ -20,7 +20,7 @@ namespace BRIRETO.Clients.Charts.TimeSeries.Indicators
 			get
 			{
 				return new Details.DataSeries(this, "RSI",
-					new Details.ChartStyle(Details.SeriesChartType.Line, System.Drawing.Color.DarkCyan)).ToArray();
+					new Details.ChartStyle(Details.SeriesChartType.Line, System.Drawing.Color.DarkCyan)).AsArray();
 			}
 		}
 

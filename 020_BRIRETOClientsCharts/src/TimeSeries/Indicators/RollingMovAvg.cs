@@ -3,7 +3,6 @@ using System.ComponentModel;
 namespace BRIRETO.Clients.Charts.TimeSeries.Indicators
 {
     using Profiles;
-    using Serialization.Classes;
     using Utils;
     using Details;
     using System.Drawing;
@@ -29,7 +28,7 @@ namespace BRIRETO.Clients.Charts.TimeSeries.Indicators
             }
         }
 
-        protected internal override DataSeries[] DefaultSubseries => new DataSeries(this, "RMA", Color.BlueViolet).ToArray();
+        protected internal override DataSeries[] DefaultSubseries => new DataSeries(this, "RMA", Color.BlueViolet).AsArray();
 
         public override void Recalculate(RecalculateArg arg)
         {

@@ -2,7 +2,6 @@ namespace BRIRETO.Clients.Charts.TimeSeries.Indicators
 {
     using Profiles;
     using Summators;
-    using Serialization.Classes;
     using System.Drawing;
     using BRIRETO.Clients.Charts.Details;
     using BRIRETO.Clients.Charts.Utils;
@@ -14,7 +13,7 @@ namespace BRIRETO.Clients.Charts.TimeSeries.Indicators
 
         public SmoothedMovingAverage() => Window = 14;
 
-        protected internal override DataSeries[] DefaultSubseries => new DataSeries(this, "SMMA", new ChartStyle(SeriesChartType.Line, Color.Red)).ToArray();
+        protected internal override DataSeries[] DefaultSubseries => new DataSeries(this, "SMMA", new ChartStyle(SeriesChartType.Line, Color.Red)).AsArray();
 
         public override void Recalculate(RecalculateArg arg)
         {

@@ -25,7 +25,7 @@ namespace BRIRETO.Clients.Charts.TimeSeries.Indicators
             get
             {
                 return new Details.DataSeries(this, "TRIX",
-                    new Details.ChartStyle(Details.SeriesChartType.Column, System.Drawing.Color.DarkRed)).ToArray();
+                    new Details.ChartStyle(Details.SeriesChartType.Column, System.Drawing.Color.DarkRed)).AsArray();
             }
         }
 

@@ -15,7 +15,7 @@ namespace BRIRETO.Clients.Charts.TimeSeries.Indicators
             get
             {
                 return new Details.DataSeries(this, "TRIMA",
-                    new Details.ChartStyle(Details.SeriesChartType.Line, System.Drawing.Color.Green)).ToArray();
+                    new Details.ChartStyle(Details.SeriesChartType.Line, System.Drawing.Color.Green)).AsArray();
             }
         }
 

@@ -2,7 +2,6 @@ using System.ComponentModel;
 using System.Drawing;
 using BRIRETO.Clients.Charts.Custom.Colors;
 using BRIRETO.Clients.Charts.Details;
-using BRIRETO.Clients.Charts.Serialization.Classes;
 using BRIRETO.Clients.Charts.Utils;
 
 namespace BRIRETO.Clients.Charts.TimeSeries.Indicators

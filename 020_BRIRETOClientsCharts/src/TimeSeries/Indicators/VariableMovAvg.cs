@@ -64,7 +64,7 @@ namespace BRIRETO.Clients.Charts.TimeSeries.Indicators
 			if (arg.Start > 0)
 				prev = arg.RArray[arg.Start - 1, 0];
 			else
-				prev = cur[arg.Start, StockArray.E_Direct.e_Close];
+				prev = cur[arg.Start, StockArray.CloseIndex];
 
 			for (int i = arg.Start; i < arg.End; i++)
 			{
@@ -73,7 +73,7 @@ namespace BRIRETO.Clients.Charts.TimeSeries.Indicators
 				else
 				{
 					double vol = arg.Input[i, SeriesOrder.Direct];
-					double close = cur[i, StockArray.E_Direct.e_Close];
+					double close = cur[i, StockArray.CloseIndex];
 
 					double vma = K * vol * close + (1 - K * vol) * prev;
 

@@ -64,8 +64,8 @@ namespace BRIRETO.Clients.Charts.TimeSeries.Indicators
 			int start = _EMA.Start(arg.Start, AveragePeriod);
 			for (int i = start; i < arg.End; i++)
 			{
-				double hi = arg.Stock[i, StockArray.E_Direct.e_High];
-				double lo = arg.Stock[i, StockArray.E_Direct.e_Low];
+				double hi = arg.Stock[i, StockArray.HighIndex];
+				double lo = arg.Stock[i, StockArray.LowIndex];
 
 				_EMA.Add(i, hi - lo);
 

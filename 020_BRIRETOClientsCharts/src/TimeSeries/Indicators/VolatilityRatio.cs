@@ -20,7 +20,7 @@ namespace BRIRETO.Clients.Charts.TimeSeries.Indicators
             get
             {
                 return new Details.DataSeries(this, "VR",
-                    new Details.ChartStyle(Details.SeriesChartType.Line, System.Drawing.Color.Red)).ToArray();
+                    new Details.ChartStyle(Details.SeriesChartType.Line, System.Drawing.Color.Red)).AsArray();
             }
         }
 

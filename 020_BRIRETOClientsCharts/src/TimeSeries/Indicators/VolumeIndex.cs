@@ -88,10 +88,10 @@ namespace BRIRETO.Clients.Charts.TimeSeries.Indicators
 				{
 					double curr = arg.RArray[i - 1, 0];
 
-					double currentVolume = arg.Stock[i, StockArray.E_Direct.e_Vol];
-					double previousVolume = arg.Stock[i - 1, StockArray.E_Direct.e_Vol];
-					double currentClose = arg.Stock[i, StockArray.E_Direct.e_Close];
-					double previousClose = arg.Stock[i - 1, StockArray.E_Direct.e_Close];
+					double currentVolume = arg.Stock[i, StockArray.VolumeIndex];
+					double previousVolume = arg.Stock[i - 1, StockArray.VolumeIndex];
+					double currentClose = arg.Stock[i, StockArray.CloseIndex];
+					double previousClose = arg.Stock[i - 1, StockArray.CloseIndex];
 
 					if (previousClose != 0)
 					{

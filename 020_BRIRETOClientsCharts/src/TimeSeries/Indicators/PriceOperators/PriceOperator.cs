@@ -13,7 +13,7 @@ namespace BRIRETO.Clients.Charts.TimeSeries.Indicators.PriceOperators
             get
             {
                 return new Details.DataSeries(this, ShortName,
-                    new Details.ChartStyle(Details.SeriesChartType.Line, DefaultColor)).ToArray();
+                    new Details.ChartStyle(Details.SeriesChartType.Line, DefaultColor)).AsArray();
             }
         }
 

@@ -3,12 +3,12 @@ namespace BRIRETO.Clients.Charts.TimeSeries.Indicators.PriceOperators
     [TimeSeries("Typical Price", "Typical", "Prices", Profiles.AreaScale.Price, SourceScale = Profiles.AreaScale.Stock)]
     public class TypicalPrice : PriceOperator
     {
-        protected override double Operation(Simple.StockArray inputArray, int indx)
+        protected override double Operation(StockArray inputArray, int indx)
         {
             return Calculate(inputArray, indx);
         }
 
-        public static double Calculate(Simple.StockArray InputArray, int indx)
+        public static double Calculate(StockArray InputArray, int indx)
         {
             return (InputArray.High[indx, SeriesOrder.Direct] +
                 InputArray.Low[indx, SeriesOrder.Direct] +

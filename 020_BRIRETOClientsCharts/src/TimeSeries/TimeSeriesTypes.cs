@@ -1,5 +1,6 @@
 using System;
 using BRIRETO.Clients.Charts.Details;
+using BRIRETO.Clients.Charts.Utils;
 
 namespace BRIRETO.Clients.Charts.TimeSeries
 {
@@ -10,6 +11,27 @@ namespace BRIRETO.Clients.Charts.TimeSeries
     {
         Direct = 0,
         Back = 1
+    }
+
+    /// <summary>The data of a time series changed (points added, the last one updated or all replaced).</summary>
+    public delegate void TimeSeriesDataEvent(TimeSeriesBase timeSeries, DataChangedMode mode);
+
+    /// <summary>A bar of a stock series was placed on another index of the chart's time axis.</summary>
+    internal delegate void IndexPointChangedEvent(StockPoint point);
+
+    /// <summary>What a volume series counts: traded volume or ticks.</summary>
+    public enum VolumeSeriesType
+    {
+        Volume,
+        Ticks
+    }
+
+    /// <summary>Which part of a bar's volume a volume series shows.</summary>
+    public enum VolumeSeriesDirection
+    {
+        All,
+        Up,
+        Down
     }
 
     /// <summary>
