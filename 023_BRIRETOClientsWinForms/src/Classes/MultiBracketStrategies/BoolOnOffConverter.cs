@@ -3,7 +3,7 @@ using System.ComponentModel;
 using System.Globalization;
 using BRIRETO.WinForms.Classes;
 
-namespace BRIRETO.Clients.WinForms.Classes.MultiBracketStrategies
+namespace BRIRETO.Clients.WinForms.Classes
 {
     public class BoolOnOffConverter : BooleanConverter
     {
