@@ -137,7 +137,7 @@ namespace BRIRETO.Clients.WinForms.Controls
             InitializeComponent();
             // Replaces whatever text the resources gave the cancel label, after the layout has
             // been built.
-            lblCancel.Text = Strings.Cancel_Time;
+            lblCancel.Text = BRIRETO.WinForms.Classes.Resources.Localize("Cancel Time:");
         }
 
         private void cbStopLimit_CheckedChanged(object sender, EventArgs e)

@@ -23,12 +23,12 @@ namespace BRIRETO.Clients.WinForms.Controls
         {
         }
 
-        public void UpdateAssetClass(IContract contract, OrderType[] excludeItems)
+        public void UpdateAssetClass(IContract contract, params OrderType[] excludeItems)
         {
             UpdateAssetClass(AssetClassConditions.GetPolicy(contract), excludeItems);
         }
 
-        public void UpdateAssetClass(IAssetPolicy assetPolicy, OrderType[] excludeItems)
+        public void UpdateAssetClass(IAssetPolicy assetPolicy, params OrderType[] excludeItems)
         {
             this._excludeItems = excludeItems ?? throw new ArgumentNullException(nameof(excludeItems));
             UpdateAssetClass(assetPolicy);

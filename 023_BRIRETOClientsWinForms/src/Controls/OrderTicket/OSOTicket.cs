@@ -94,21 +94,21 @@ namespace BRIRETO.Clients.WinForms.Controls.OrderTicket
         /// built array; any other index throws IndexOutOfRangeException. The other slot accessors
         /// use the same scheme, so OrderTypeCombo(3) reads element 2, which is orderTypeCombo3.
         /// </summary>
-        public BRIRETO.Clients.WinForms.Controls.OrderTicket.OrderTypeCombo OrderTypeCombo(int idx)
+        public BRIRETO.Clients.WinForms.Controls.OrderTypeCombo OrderTypeCombo(int idx)
         {
-            return new BRIRETO.Clients.WinForms.Controls.OrderTicket.OrderTypeCombo[] {
+            return new BRIRETO.Clients.WinForms.Controls.OrderTypeCombo[] {
                                 this.orderTypeCombo1, this.orderTypeCombo2, this.orderTypeCombo3 }[idx - 1];
         }
-        public BRIRETO.Clients.WinForms.Controls.OrderTicket.OrderSideCombo SideCombo(int idx)
+        public BRIRETO.Clients.WinForms.Controls.OrderSideCombo SideCombo(int idx)
         {
-            return new BRIRETO.Clients.WinForms.Controls.OrderTicket.OrderSideCombo[] {
+            return new BRIRETO.Clients.WinForms.Controls.OrderSideCombo[] {
                                 this.cbSellBuy1, this.cbSellBuy2, this.cbSellBuy3 }[idx - 1];
         }
         /// <summary>
         /// Slot 1 gets the first lookup; 2, 3 and any other value, even 0 or a negative one, get
         /// the second, so slots two and three share one contract and this accessor never throws.
         /// </summary>
-        public BRIRETO.Clients.WinForms.Controls.OrderTicket.ContractLookup ContractCombo(int idx)
+        public BRIRETO.Clients.WinForms.Controls.ContractLookup ContractCombo(int idx)
         {
             if(idx == 1)
                 return this.contractCombo1;
@@ -139,9 +139,9 @@ namespace BRIRETO.Clients.WinForms.Controls.OrderTicket
             return new System.Windows.Forms.Label[] {
                                 this.lbFactor1, this.lbFactor2, this.lbFactor3 }[idx - 1];
         }
-        public BRIRETO.Clients.WinForms.Controls.OrderTicket.QuantityEditor QeDripQty(int idx)
+        public BRIRETO.Clients.WinForms.Controls.QuantityEditor QeDripQty(int idx)
         {
-            return new BRIRETO.Clients.WinForms.Controls.OrderTicket.QuantityEditor[] {
+            return new BRIRETO.Clients.WinForms.Controls.QuantityEditor[] {
                                 this.qeDripQty1, this.qeDripQty2, this.qeDripQty3 }[idx - 1];
         }
         public System.Windows.Forms.Label ParamLabel(int idx)
@@ -154,14 +154,14 @@ namespace BRIRETO.Clients.WinForms.Controls.OrderTicket
             return new System.Windows.Forms.Label[] {
                                 this.lbPrice1, this.lbPrice2, this.lbPrice3 }[idx - 1];
         }
-        public BRIRETO.Clients.WinForms.Controls.OrderTicket.ExtFlagsCombo OrderFlagsCombo
+        public BRIRETO.Clients.WinForms.Controls.ExtFlagsCombo OrderFlagsCombo
         {
             get
             {
                 return this.orderFlagsCombo;
             }
         }
-        public BRIRETO.Clients.WinForms.Controls.OrderTicket.OrderTimeEditor OrderTimeEditor
+        public BRIRETO.Clients.WinForms.Controls.OrderTimeEditor OrderTimeEditor
         {
             get
             {
@@ -245,7 +245,7 @@ namespace BRIRETO.Clients.WinForms.Controls.OrderTicket
                 this.commentsTextBox.Text = value;
             }
         }
-        public BRIRETO.Clients.WinForms.Controls.OrderTicket.QuantityEditor QtyEditor
+        public BRIRETO.Clients.WinForms.Controls.QuantityEditor QtyEditor
         {
             get
             {

@@ -31,7 +31,7 @@ namespace BRIRETO.Clients.WinForms.Controls.OrderTicket
         /// </summary>
         private void InitializeComponent()
         {
-            this.pedTarget = new BRIRETO.Clients.WinForms.Controls.OrderTicket.PriceEditBox();
+            this.pedTarget = new BRIRETO.Clients.WinForms.Controls.PriceEditBox();
             this.label3 = new System.Windows.Forms.Label();
             this.SuspendLayout();
             // 

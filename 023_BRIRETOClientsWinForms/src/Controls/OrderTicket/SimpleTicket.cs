@@ -38,7 +38,7 @@ namespace BRIRETO.Clients.WinForms.Controls.OrderTicket
             if (LicenseManager.UsageMode != LicenseUsageMode.Designtime)
                 commentsPanel.Visible = ControlHelper.IsTDM;
 
-            TicketUpdateMonitor = new TicketUpdateMonitor(this);
+            TicketUpdateMonitor = new TicketUpdateMonitor(this, null);
         }
 
         protected void LockOnType(OrderType type)
@@ -106,7 +106,7 @@ namespace BRIRETO.Clients.WinForms.Controls.OrderTicket
                     _draft.SetIcebergData(qeDripQty.Value);
 
                 if (_draft.Type == OrderType.TrailingStop || _draft.Type == OrderType.TrailingStopLimit)
-                    Orders.SetTrailingStopData(_draft, _draft.Contract, pedDelta.Price);
+                    Hub.Orders.SetTrailingStopData(_draft, _draft.Contract, pedDelta.Price);
             }
 
 

@@ -7,6 +7,7 @@ using BRIRETO.Api.Orders.Drafts;
 using BRIRETO.Clients.WinForms.Classes;
 using BRIRETO.Clients.WinForms.Classes.Drafts;
 using BRIRETO.Clients.WinForms.Classes.Global;
+using Global = BRIRETO.Clients.WinForms.Classes.Global;
 
 namespace BRIRETO.Clients.WinForms.Controls.OrderTicket
 {

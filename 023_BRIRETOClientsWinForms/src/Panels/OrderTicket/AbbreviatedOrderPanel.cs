@@ -289,7 +289,7 @@ namespace BRIRETO.Clients.WinForms.Panels.OrderTicket
 
             var contract = SimpleTicket.ContractSelector.SelectedValue;
             if (contract != null)
-                sb.AppendFormat(" ({0})", contract.GetContractTicketHeader());
+                sb.AppendFormat(" ({0})", APITools.GetContractTicketHeader(contract));
 
             return sb;
         }

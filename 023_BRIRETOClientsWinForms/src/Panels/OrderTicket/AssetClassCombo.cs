@@ -5,6 +5,6 @@ namespace BRIRETO.Clients.WinForms.Panels.OrderTicket
 {
     public class AssetClassCombo : EnumExtCombo<AssetPolicyType>
     {
-        public AssetClassCombo() : base(new[] { AssetPolicyType._none }, new UIAssetClassFormatter()) { }
+        public AssetClassCombo() : base(new AssetPolicyType[0], new UIAssetClassFormatter()) { }
     }
 }

@@ -36,7 +36,7 @@ namespace BRIRETO.Clients.WinForms.Panels.OrderTicket
         private IOrder _original;
         private UIOrderDraft _draft;
         private OrderSide _side;
-        private readonly TicketUpdateMonitor _ticketUpdateMonitor = new TicketUpdateMonitor("Compound");
+        private readonly TicketUpdateMonitor _ticketUpdateMonitor;
 
         public override UITicketType TicketType
         {
@@ -44,6 +44,13 @@ namespace BRIRETO.Clients.WinForms.Panels.OrderTicket
         }
 
         internal const string CompoundComments = "Compound";
+
+        public CompoundOrderPanel()
+        {
+            InitializeComponent();
+            _legs = new List<CompoundLegControl>();
+            _ticketUpdateMonitor = new TicketUpdateMonitor(this, TicketChanged);
+        }
         
         public event SendOrderEvent ExtSendOrder;
 

@@ -196,7 +196,7 @@ namespace BRIRETO.Clients.WinForms.Panels.OrderTicket
 		        .ToList();
 		}
 
-		protected bool IsEqualsOrders(OrderDraftSerializable[] orderDraftSpecs, UIOrderDraft[] orderDrafts)
+		protected bool IsEqualsOrders(OrderDraftSerializable[] orderDraftSpecs, params UIOrderDraft[] orderDrafts)
 		{
 		    if (orderDraftSpecs == null)
 		    {

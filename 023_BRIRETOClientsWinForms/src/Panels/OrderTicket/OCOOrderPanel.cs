@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using BRIRETO.Api;
 using BRIRETO.Api.Allocation;
 using BRIRETO.Api.Contracts;
+using BRIRETO.Api.Orders;
 using BRIRETO.Api.Exceptions;
 using BRIRETO.Api.Orders.Drafts.Validation;
 using BRIRETO.Api.Values.Contracts;
@@ -25,6 +26,7 @@ using BRIRETO.WinForms.Docking;
 using JetBrains.Annotations;
 using static BRIRETO.Clients.WinForms.Classes.Tools.APITools;
 using Action = BRIRETO.WinForms.ActionList.Action;
+using Global = BRIRETO.Clients.WinForms.Classes.Global;
 
 namespace BRIRETO.Clients.WinForms.Panels.OrderTicket
 {
@@ -741,7 +743,7 @@ namespace BRIRETO.Clients.WinForms.Panels.OrderTicket
 
 		public static List<ContractKind> GetExcludeOCOContractKinds(IEnumerable<ContractKind> all)
 		{
-			return all.Where(ck => ck.GetPolicy().OCO).ToList();
+			return all.Where(ck => AssetClassConditions.GetPolicy(ck).OCO).ToList();
 		}
 
 		private void LoadDraft(AssetPolicyType _uiAssetClass)

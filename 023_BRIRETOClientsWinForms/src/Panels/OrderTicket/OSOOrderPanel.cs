@@ -1,4 +1,5 @@
 using BRIRETO.Api.Contracts;
+using BRIRETO.Api.Orders;
 using BRIRETO.Api.Orders.Drafts.Validation;
 using BRIRETO.Api.Values.Orders;
 using BRIRETO.Clients.WinForms.Classes;
@@ -21,6 +22,7 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using Action = BRIRETO.WinForms.ActionList.Action;
+using Global = BRIRETO.Clients.WinForms.Classes.Global;
 
 namespace BRIRETO.Clients.WinForms.Panels.OrderTicket
 {

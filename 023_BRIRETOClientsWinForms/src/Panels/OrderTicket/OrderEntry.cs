@@ -27,7 +27,7 @@ using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 using System.Xml;
-using ContractUtils = BRIRETO.Api.Utils.ContractUtils;
+using LanguageExt.UnsafeValueAccess;
 
 namespace BRIRETO.Clients.WinForms.Panels.OrderTicket
 {
@@ -284,7 +284,7 @@ namespace BRIRETO.Clients.WinForms.Panels.OrderTicket
             if (!IsModificationMode)
                 ticketProperty = oldType.Property;
 
-            cbType.Load(availableTypes, CamelFormatter<ExtUITicketType>.Instance);
+            cbType.Load(availableTypes, Singleton<CamelFormatter<ExtUITicketType>>.Instance);
             // set ticket property
             TicketType = new ExtUITicketType
             {

@@ -6,6 +6,7 @@ using BRIRETO.Domain.Strategies;
 using BRIRETO.Domain.Strategies.Values;
 using BRIRETO.Utils;
 using System.Windows.Forms;
+using CustomCompoundLegSerializable = BRIRETO.Clients.WinForms.Classes.OrderDraftSerializable.CustomCompoundSerializable.CustomCompoundLegSerializable;
 
 namespace BRIRETO.Clients.WinForms.Panels.OrderTicket.CustomCompounds
 {

@@ -16,6 +16,7 @@ using BRIRETO.Domain.Strategies;
 using BRIRETO.Domain.Strategies.Values;
 using BRIRETO.Utils;
 using BRIRETO.Utils.Interlocked;
+using CustomCompoundLegSerializable = BRIRETO.Clients.WinForms.Classes.OrderDraftSerializable.CustomCompoundSerializable.CustomCompoundLegSerializable;
 
 
 namespace BRIRETO.Clients.WinForms.Panels.OrderTicket.CustomCompounds
@@ -116,7 +117,7 @@ namespace BRIRETO.Clients.WinForms.Panels.OrderTicket.CustomCompounds
                         contractControl.ToolTip = description.ToString();
                         contractControl.HintText = string.Join(", ", new[]
                         {
-                            optionType.ToDescriptionString(),
+                            BRIRETO.Domain.Common.Tools.GetEnumDescription(optionType),
                             description.StrikeRule
                         }).TrimEnd(", ".ToCharArray());
                         contractControl.ContractKindFilter = new BRIRETO.Api.Values.Contracts.ContractKind[] { description.ContractKind.ToApi() };

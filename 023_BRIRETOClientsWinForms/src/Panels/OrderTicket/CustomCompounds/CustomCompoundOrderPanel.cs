@@ -40,6 +40,7 @@ using LanguageExt.UnsafeValueAccess;
 using Resource = BRIRETO.Clients.WinForms.Properties.Resources;
 using StrategyInfoResource = BRIRETO.Clients.WinForms.Properties.StrategyInfoResources;
 using static LanguageExt.Prelude;
+using CustomCompoundLegSerializable = BRIRETO.Clients.WinForms.Classes.OrderDraftSerializable.CustomCompoundSerializable.CustomCompoundLegSerializable;
 
 namespace BRIRETO.Clients.WinForms.Panels.OrderTicket.CustomCompounds
 {
@@ -243,7 +244,7 @@ namespace BRIRETO.Clients.WinForms.Panels.OrderTicket.CustomCompounds
 
 		internal static string FormatCompoundType(CompoundType c)
 		{
-			return c.ToDescriptionString();
+			return BRIRETO.Domain.Common.Tools.GetEnumDescription(c);
 		}
 
 		#region Event's handlers
@@ -277,8 +278,8 @@ namespace BRIRETO.Clients.WinForms.Panels.OrderTicket.CustomCompounds
 			var controls = new Control[] { orderEntry.cbType, orderEntry.cbOptionType };
 			var sizes = new[]
 			{
-				new w<int, int>(leg1Controls.ContractControl.Left + tlPanelX, leg1Controls.QtyControl.Right - leg1Controls.ContractControl.Left),
-				new w<int, int>(btTransmit.Left, btTransmit.Width)
+				new { Left = leg1Controls.ContractControl.Left + tlPanelX, Width = leg1Controls.QtyControl.Right - leg1Controls.ContractControl.Left },
+				new { Left = btTransmit.Left, Width = btTransmit.Width }
 			};
 			for (var i = 0; i < controls.Length; i++)
 			{
@@ -472,13 +473,13 @@ namespace BRIRETO.Clients.WinForms.Panels.OrderTicket.CustomCompounds
 
 			_legs.UpdateControls(SelectedStrategy);
 			_legs.SetDraftValues(draft.CustomCompoundDefinition.Legs);
-			_legs.SetMode(draft.CustomCompoundDefinition.Legs, draft.IsModifyDraft ? CompoundLeg.Mode.Modify : CompoundLeg.Mode.Ticket);
+			_legs.SetMode(draft.CustomCompoundDefinition.Legs, draft.IsModifyDraft ? CompoundLeg.Mode.Modify : CompoundLeg.Mode.New);
 		}
 
 		private void FillSimpleLeg(OrderDraftSerializable draft, bool useDraftPrice)
 		{
 			_legs.UpdateControls(null);
-			_legs[0].SetMode(draft.IsModifyDraft ? CompoundLeg.Mode.Modify : CompoundLeg.Mode.Ticket);
+			_legs[0].SetMode(draft.IsModifyDraft ? CompoundLeg.Mode.Modify : CompoundLeg.Mode.New);
 			_legs.SetDraftValues(new[]
 			{
 				new OrderDraftSerializable.CustomCompoundSerializable.CustomCompoundLegSerializable
@@ -907,7 +908,7 @@ namespace BRIRETO.Clients.WinForms.Panels.OrderTicket.CustomCompounds
 			if (contractLookup.Request.Criteria.ParentContract != null
 				&& !Equals(contract.ParentContract, contractLookup.Request.Criteria.ParentContract))
 			{
-				_legs.ClearValues(withColor: true);
+				_legs.ClearValues();
 			}
 			_legs[leg].APIContract = contract;
 		}
@@ -1039,9 +1040,9 @@ namespace BRIRETO.Clients.WinForms.Panels.OrderTicket.CustomCompounds
 
 		internal static string GetStrategyFullName(IStrategyPolicy strategy)
 		{
-			var r = Tools.ExpandCamelCasing(FormatCompoundType(strategy.CompoundType.ToApi()));
+			var r = BRIRETO.Domain.Common.Tools.ExpandCamelCasing(FormatCompoundType(strategy.CompoundType.ToApi()));
 			if (strategy.StrategyType != StrategyType.None)
-				r = r + " " + Tools.ExpandCamelCasing(strategy.StrategyType.ToString());
+				r = r + " " + BRIRETO.Domain.Common.Tools.ExpandCamelCasing(strategy.StrategyType.ToString());
 			return r;
 		}
 
