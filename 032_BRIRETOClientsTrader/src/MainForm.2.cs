@@ -441,17 +441,17 @@ namespace BRIRETO.Clients.Trader
 
       private void actAbbrOrder_Click(object sender, EventArgs e)
       {
-         this.ActivateOrderEntry(sender, UITicketType.Single);
+         this.ActivateOrderEntry(sender, UITicketType.Standard);
       }
 
       private void actCompoundOrder_Click(object sender, EventArgs e)
       {
-         this.ActivateOrderEntry(sender, UITicketType.Compound);
+         this.ActivateOrderEntry(sender, UITicketType.Complex);
       }
 
       private void actOptionsOrder_Click(object sender, EventArgs e)
       {
-         this.ActivateOrderEntry(sender, UITicketType.Options);
+         this.ActivateOrderEntry(sender, UITicketType.UDS);
       }
 
       private void ActivateOrderEntry(object sender, UITicketType uITicketType)

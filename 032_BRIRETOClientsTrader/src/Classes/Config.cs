@@ -85,6 +85,6 @@ namespace BRIRETO.Clients.Trader.Classes
 
         public RapidSettings RapidSettings { get; } = new RapidSettings();
 
-        public List<TurboOrder> TurboOrders { get; } = new List<TurboOrder>();
+        public List<TurboOrder> TurboOrders => TurboOrderPanel.Orders;
     }
 }

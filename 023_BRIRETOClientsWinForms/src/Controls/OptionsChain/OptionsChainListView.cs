@@ -277,6 +277,18 @@ namespace BRIRETO.Clients.WinForms.Controls.OptionsChain
             base.OnMouseDown(e);
         }
 
+        /// <summary>A double click on the bid or ask of an option fills an order ticket with it.</summary>
+        protected override void OnMouseDoubleClick(MouseEventArgs e)
+        {
+            base.OnMouseDoubleClick(e);
+            var hit = HitTest(e.X, e.Y);
+            if (ClickedOptionContract == null || hit.Item == null || hit.SubItem == null)
+                return;
+            var title = (Columns[hit.Item.SubItems.IndexOf(hit.SubItem)].Tag as IColumn<ChainItem>)?.Title.Trim();
+            if (title == "Bid" || title == "Ask")
+                ColumnView.RaisePopulate(ClickedOptionContract, title == "Bid");
+        }
+
         private void RedrawItem(int ind)
         {
             if (ind >= 0 && ind < List.Count)

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using BRIRETO.Api.Contracts;
+using BRIRETO.Api.Values.Subscriptions;
 using BRIRETO.Clients.WinForms.Classes.Tools;
 using BRIRETO.Filtering.Fields;
 using BRIRETO.Filtering.Filters;
@@ -34,7 +35,7 @@ namespace BRIRETO.Clients.WinForms.Controls.OptionsChain
         .Concat(new ContractCurrencyColumn(
           "Bid Value",
           new Field<IContract, double>.ReadCallback(c => (c.CurrentPrice?.BidPrice ?? 0) * c.ContractSize))
-          .CreateConditional(c => c?.CurrentPrice != null && c.CurrentPrice.Fields.HasFlag(TradesFields.Bid))
+          .CreateConditional(c => c?.CurrentPrice != null && c.CurrentPrice.Fields.HasFlag(PriceFields.BidPrice))
         )
         .Concat(this["BidIV"])
         .Concat(this["Interpolated BidIV"])
@@ -44,7 +45,7 @@ namespace BRIRETO.Clients.WinForms.Controls.OptionsChain
         .Concat(new ContractCurrencyColumn(
           "Theo Value",
           new Field<IContract, double>.ReadCallback(c => (c.Greeks?.TheoreticalPrice ?? 0) * c.ContractSize))
-          .CreateConditional(c => c?.Greeks != null && c.Greeks.Fields.HasFlag(TradesFields.Theoretical))
+          .CreateConditional(c => c?.Greeks != null && c.Greeks.Fields.HasFlag(GreekFields.TheoreticalPrice))
         )
 
         // ask
@@ -52,7 +53,7 @@ namespace BRIRETO.Clients.WinForms.Controls.OptionsChain
         .Concat(new ContractCurrencyColumn(
           "Ask Value",
           new Field<IContract, double>.ReadCallback(c => (c.CurrentPrice?.AskPrice ?? 0) * c.ContractSize))
-          .CreateConditional(c => c?.CurrentPrice != null && c.CurrentPrice.Fields.HasFlag(TradesFields.Ask))
+          .CreateConditional(c => c?.CurrentPrice != null && c.CurrentPrice.Fields.HasFlag(PriceFields.AskPrice))
         )
         .Concat(this["AskIV"])
         .Concat(this["Interpolated AskIV"])
@@ -62,7 +63,7 @@ namespace BRIRETO.Clients.WinForms.Controls.OptionsChain
         .Concat(new ContractCurrencyColumn(
           "Last Value",
           new Field<IContract, double>.ReadCallback(c => (c.CurrentPrice?.LastPrice ?? 0) * c.ContractSize))
-          .CreateConditional(c => c?.CurrentPrice != null && c.CurrentPrice.Fields.HasFlag(TradesFields.Last))
+          .CreateConditional(c => c?.CurrentPrice != null && c.CurrentPrice.Fields.HasFlag(PriceFields.LastPrice))
         )
 
         // MIV

@@ -556,7 +556,7 @@ namespace BRIRETO.Clients.Trader.Panels.TradeConsole
                 options.StartupAccount = position.Account.Spec;
             }
             options.StartupContract = position.Contract.Symbol;
-            DOMPanel.CreatePopup(options);
+            DOMPanel.CreatePopup(options, false, false);
         }
 
         private void actChart_Click(object sender, EventArgs e)
