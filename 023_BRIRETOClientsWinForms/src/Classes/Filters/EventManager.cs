@@ -6,7 +6,6 @@ using BRIRETO.Clients.WinForms.Classes.Alerts;
 using BRIRETO.Clients.WinForms.Classes.Filters.Events;
 using BRIRETO.Clients.WinForms.Classes.Global;
 using BRIRETO.WinForms.Controls;
-using GFUI;
 
 namespace BRIRETO.Clients.WinForms.Classes.Filters {
     [SuppressMessage("ReSharper", "DelegateSubtraction")]
@@ -64,7 +63,7 @@ namespace BRIRETO.Clients.WinForms.Classes.Filters {
         public void RaiseEvent(Event _event, object subject, bool silent) {
             _event.LastTime = DateTime.UtcNow;
             var alertPresentation = Global.Global.GlobalConfig.AlertPresentations[_event.Name];
-            if (NewEventReceived != null && alertPresentation.Level != PresentationLevel.None) {
+            if (NewEventReceived != null && alertPresentation.Level != PresentationLevel.NoPresentation) {
                 _invokeControl.BeginInvoke(NewEventReceived, _event, subject, alertPresentation.Level);
             }
         }

@@ -6,9 +6,10 @@ using BRIRETO.Clients.WinForms.Classes.Alerts;
 using BRIRETO.Clients.WinForms.Classes.Filters.Events;
 using BRIRETO.WinForms.Docking;
 using BRIRETO.WinForms.ExtList;
+using BRIRETO.Filtering.FilterDescriptions;
+using ListEventActions = BRIRETO.WinForms.ExtList.ListEventActions;
 using BRIRETO.WinForms.Filtering;
 using BRIRETO.WinForms.ExtList.Formats;
-using GFUI;
 
 namespace BRIRETO.Clients.WinForms.Classes.Filters {
     public class EventOnFilter<T> : EventOnFilterBase, IDisposable where T : class {

@@ -6,8 +6,8 @@ using BRIRETO.Api.Values.Contracts;
 using BRIRETO.Api.Values.Orders;
 using BRIRETO.Clients.WinForms.Classes.Drafts;
 using BRIRETO.Clients.WinForms.Classes.Strategy.Management;
-using BRIRETO.Clients.WinForms.Forms.Strategies;
 using BRIRETO.Domain.OrderStrategies;
+using OrderActions = BRIRETO.Domain.OrderStrategies.OrderActions;
 
 namespace BRIRETO.Clients.WinForms.Classes.Strategy {
     public class GLStrategy : OrderStrategy {

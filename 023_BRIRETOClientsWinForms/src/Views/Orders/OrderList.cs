@@ -1,4 +1,3 @@
-using BRIRETO.Clients.WinForms.OrderEntry.Classes;
 using BRIRETO.Api;
 using BRIRETO.Api.Connection;
 using BRIRETO.Api.Orders;

@@ -1,4 +1,3 @@
-using BRIRETO.Clients.WinForms.OrderEntry.Classes;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
