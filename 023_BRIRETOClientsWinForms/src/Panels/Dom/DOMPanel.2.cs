@@ -403,7 +403,7 @@ namespace BRIRETO.Clients.WinForms.Panels.Dom
 
             this.EnvironmentChangedPrice(avgPrice);
 
-            tbPos.Text = pos == 0 ? "0" : $"{pos} @ {GlobalConfig.AvgCustomPriceFormat.PriceToString(Contract, avgPrice)}{this.GetPositionTimeStr(p)}";
+            tbPos.Text = pos == 0 ? "0" : $"{pos} @ {Global.GlobalConfig.AvgCustomPriceFormat.PriceToString(Contract, avgPrice)}{this.GetPositionTimeStr(p)}";
             tbPos.ForeColor = pos >= 0 ? Color.Black : Color.Red;
 
             tbPL.Text = Options.CurrencyPnL ? gain.ToString("#,0.00") + " " + Contract.Currency.Name : MoneyToString(gain);
@@ -673,7 +673,7 @@ namespace BRIRETO.Clients.WinForms.Panels.Dom
 
         private void ModifyOrdersPrice(double price)
         {
-            var confirm = MessageDialog.Confirm(FindForm(), ref GlobalConfig.Alerts.ConfirmationModify,
+            var confirm = MessageDialog.Confirm(FindForm(), ref Global.GlobalConfig.Alerts.ConfirmationModify,
                 Resources.Localize("Are you sure you want to modify {0} order(s) to {1}?", GetSelectedOrdersCount(),
                     Contract.PriceToString(price)), Resources.Localize("Warning!"), true);
             if (!confirm) return;

@@ -54,25 +54,25 @@ namespace BRIRETO.Clients.WinForms.Panels.Dom
         public static bool Confirm(Form owner, int count)
         {
             if (count == 0) return false;
-            return MessageDialog.Confirm(owner, ref GlobalConfig.Alerts.CancelOrder,
+            return MessageDialog.Confirm(owner, ref Global.GlobalConfig.Alerts.CancelOrder,
                 Localize("Are you sure you want to cancel {0} orders?", count),
-                Localize("Warning!"));
+                Localize("Warning!"), true);
         }
 
         public static bool ConfirmExitAtMktandCxl(Form owner, bool cancelWOoonExitAtMkt)
         {
-            return MessageDialog.Confirm(owner, ref GlobalConfig.Alerts.ExitAtMkt,
+            return MessageDialog.Confirm(owner, ref Global.GlobalConfig.Alerts.ExitAtMkt,
                 Localize("Are you sure you want to exit at market{0}?", cancelWOoonExitAtMkt
                     ? Localize(" and cancel working order(s)")
                     : ""),
-                Localize("Warning!"));
+                Localize("Warning!"), true);
         }
 
         public string GetPriceString(double price)
         {
             int index = DOMList.GetPriceIndex(price);
             if (!_prices.ContainsKey(index))
-                _prices[index] = GlobalConfig.QuoteCustomPriceFormat.PriceToString(Contract, price);
+                _prices[index] = Global.GlobalConfig.QuoteCustomPriceFormat.PriceToString(Contract, price);
             return _prices[index];
         }
 
@@ -161,7 +161,7 @@ namespace BRIRETO.Clients.WinForms.Panels.Dom
                     return;
                 if (contract == null)
                 {
-                    Optional(Hub.SelectedContract.Value).IfSome(c => SetContract(c));
+                    Optional(Hub.Instance.SelectedContract.Value).IfSome(c => SetContract(c));
                     return;
                 }
                 SetContract(contract);
@@ -245,9 +245,9 @@ namespace BRIRETO.Clients.WinForms.Panels.Dom
         {
             if (!qty.HasValue || qty == originalQty || qty == -1) // Negative qty can be only by mistake or exploit
                 return;
-            if (!MessageDialog.Confirm(base.FindForm(), ref GlobalConfig.Alerts.ConfirmationModify,
+            if (!MessageDialog.Confirm(base.FindForm(), ref Global.GlobalConfig.Alerts.ConfirmationModify,
                 Localize("Are you sure you want to modify quantity to {0}?", qty.Value),
-                Localize("Warning!")))
+                Localize("Warning!"), true))
                 return;
 
             var cell = (OrderCell)tag;

@@ -126,7 +126,7 @@ namespace BRIRETO.Clients.WinForms.Panels.Dom
 
             SendOrder += Classes.Hub.Orders.SendOrder;
 
-            Hub.SelectedContract.PropertyChanged += SelectedContract_Changed;
+            Hub.Instance.SelectedContract.PropertyChanged += SelectedContract_Changed;
             if (Contract != null)
                 Subscribe();
 
@@ -265,7 +265,7 @@ namespace BRIRETO.Clients.WinForms.Panels.Dom
             Client.Contracts.ContractsChanged -= TalriTia_OnContractsChanged;
             Client.Allocation.AllocationBlocksChanged -= TalriTia_OnAllocationBlocksChanged;
 
-            Hub.SelectedContract.PropertyChanged -= SelectedContract_Changed;
+            Hub.Instance.SelectedContract.PropertyChanged -= SelectedContract_Changed;
             Classes.Hub.Accounts.AllocationBlocks.PropertyChanged -= AllocationBlocksPropertyChanged;
 
             if (Contract != null)

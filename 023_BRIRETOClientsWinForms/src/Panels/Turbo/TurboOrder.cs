@@ -17,7 +17,6 @@ using BRIRETO.WinForms.ExtListView;
 using BRIRETO.WinForms.ExtList.Views;
 using static BRIRETO.WinForms.Classes.Tools;
 using static BRIRETO.WinForms.Classes.Resources;
-using static BRIRETO.Clients.WinForms.Properties.Settings;
 using LanguageExt;
 using BRIRETO.Clients.WinForms.Classes.AllocationBlocks;
 using BRIRETO.Clients.WinForms.Views.Views;
