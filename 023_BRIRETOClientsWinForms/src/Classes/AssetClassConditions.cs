@@ -203,7 +203,7 @@ namespace BRIRETO.Clients.WinForms.Classes
 			return position != null ? GetAssetClass(position.Contract) : AssetClasses.All;
 		}
 
-		public static AssetClasses GetAssetClass(IBaseContract baseContract)
+		public static AssetClasses GetAssetClass(this IBaseContract baseContract)
 		{
 			return baseContract != null ? AssetClasses.Futures : AssetClasses.All;
 		}
@@ -228,7 +228,7 @@ namespace BRIRETO.Clients.WinForms.Classes
 			return GetAssetClass(account.Type);
 		}
 
-		public static AssetClasses GetAssetClass(IAccountOrBlock aOb)
+		public static AssetClasses GetAssetClass(this IAccountOrBlock aOb)
 		{
 			if (aOb.AllocationBlock == null && aOb.Account == null)
 			{

@@ -385,7 +385,7 @@ namespace BRIRETO.Clients.WinForms.Panels
 
             if (fi != null)
             {
-                var valueConstraints = Attribute.GetCustomAttribute(fi, typeof(ValueConstraintsAttribute)) as ValueConstraintsAttribute;
+                var valueConstraints = System.Attribute.GetCustomAttribute(fi, typeof(ValueConstraintsAttribute)) as ValueConstraintsAttribute;
 
                 if (valueConstraints != null)
                 {

@@ -35,6 +35,12 @@ namespace BRIRETO.Clients.WinForms.Panels
             FillColumns();
         }
 
+        static Column<TCol> ColumnOf<TCol>(string title, BRIRETO.Filtering.Fields.Field<TrendTick, TCol>.ReadCallback read) =>
+            new Column<TCol>(title, read);
+
+        static Column<TCol> ColumnOf<TCol>(string title, Formatter<TCol> formatter, BRIRETO.Filtering.Fields.Field<TrendTick, TCol>.ReadCallback read) =>
+            new Column<TCol>(title, formatter, read);
+
         void FillColumns() {
             Columns.Clear();
 

@@ -14,7 +14,7 @@ namespace BRIRETO.Clients.WinForms.News.UI
 		{
 			this.components = new System.ComponentModel.Container();
 			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(FinancialNewsPanel));
-			BRIRETO.Clients.WinForms.News.NewsItemView newsItemView2 = new BRIRETO.Clients.WinForms.News.NewsItemView();
+			NewsItemView newsItemView2 = new NewsItemView();
 			this.contextMenuStrip = new System.Windows.Forms.ContextMenuStrip(this.components);
 			this.miSettings = new System.Windows.Forms.ToolStripMenuItem();
 			this.markAsReadToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
@@ -29,7 +29,7 @@ namespace BRIRETO.Clients.WinForms.News.UI
 			this.labelSource = new System.Windows.Forms.Label();
 			this.labelDate = new System.Windows.Forms.Label();
 			this.panelTop = new System.Windows.Forms.Panel();
-			this.listViewNews = new BRIRETO.Clients.WinForms.News.NewsItemListView();
+			this.listViewNews = new NewsItemListView();
 			this.panelBottom = new System.Windows.Forms.Panel();
 			this.webBrowser = new BRIRETO.WinForms.Controls.BrowserPanel();
 			((System.ComponentModel.ISupportInitialize)(this.actionList)).BeginInit();
@@ -157,7 +157,7 @@ namespace BRIRETO.Clients.WinForms.News.UI
 			this.listViewNews.UseCompatibleStateImageBehavior = false;
 			this.listViewNews.View = System.Windows.Forms.View.Details;
 			this.listViewNews.VirtualMode = true;
-			this.listViewNews.SelectedObjectChanged += new BRIRETO.WinForms.ExtListView.BaseExtListView<BRIRETO.Api.NewsItem, BRIRETO.Api.NewsItemList>.OnSelectedObjectChangedEvent(this.OnNewsSelected);
+			this.listViewNews.SelectedObjectChanged += new BRIRETO.WinForms.ExtListView.BaseExtListView<NewsItem, NewsItemList>.OnSelectedObjectChangedEvent(this.OnNewsSelected);
 			this.listViewNews.ItemActivate += new System.EventHandler(this.listViewNews_ItemActivate);
 			// 
 			// panelBottom
@@ -192,7 +192,7 @@ namespace BRIRETO.Clients.WinForms.News.UI
 			this.panelBottom.PerformLayout();
 			this.ResumeLayout(false);
 		}
-		private BRIRETO.Clients.WinForms.News.NewsItemListView listViewNews;
+		private NewsItemListView listViewNews;
 		private BRIRETO.WinForms.ActionList.ActionGroup actionGroupGeneric;
 		private BRIRETO.WinForms.ActionList.Action actSettings;
 		private System.Windows.Forms.ContextMenuStrip contextMenuStrip;

@@ -111,7 +111,7 @@ namespace BRIRETO.Clients.WinForms.News.UI
                                          var panel = new FinancialNewsPanel(security, symbol);
                                          if (!ViewManager.IsOnScreen(panel))
                                          {
-                                             return ViewManager.Manager.CreateContainer(panel).Popup();
+                                             return ViewManager.Manager.CreateContainer(panel).Popup(true);
                                          }
                                          ViewManager.Manager.Activate(panel);
                                          return Option<DockForm>.None;

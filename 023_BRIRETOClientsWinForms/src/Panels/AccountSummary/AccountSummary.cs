@@ -159,7 +159,7 @@ namespace BRIRETO.Clients.WinForms.Panels.AccountSummary
         internal void SetLastClickedControl(Control control)
         {
             // Any control other than a ListView is treated as a click on the header row.
-            _lastClickedControl = control is ListView ? control : flowHeaderPanel;
+            _lastClickedControl = control is System.Windows.Forms.ListView ? control : flowHeaderPanel;
         }
 
         private void UpdateAccountDisplayName()
@@ -197,7 +197,7 @@ namespace BRIRETO.Clients.WinForms.Panels.AccountSummary
             UpdateAccount();
         }
 
-        public virtual ListView ListView
+        public virtual System.Windows.Forms.ListView ListView
         {
             get { return null; }
         }
@@ -207,7 +207,7 @@ namespace BRIRETO.Clients.WinForms.Panels.AccountSummary
             get { return flowHeaderPanel; }
         }
 
-        protected int GetListViewHeight(ListView lv)
+        protected int GetListViewHeight(System.Windows.Forms.ListView lv)
         {
             if (lv == null) return 10;
             // A null or empty list gets a 10 pixel floor; otherwise every row is taken as tall as

@@ -236,15 +236,15 @@ namespace BRIRETO.Clients.WinForms.Panels.AccountSummary
 
         private void ListView_ColumnWidthChanging(object sender, ColumnWidthChangingEventArgs e)
         {
-            SyncColumns((ListView)sender, e.ColumnIndex);
+            SyncColumns((System.Windows.Forms.ListView)sender, e.ColumnIndex);
         }
 
         private void ListView_ColumnWidthChanged(object sender, ColumnWidthChangedEventArgs e)
         {
-            SyncColumns((ListView)sender, e.ColumnIndex);
+            SyncColumns((System.Windows.Forms.ListView)sender, e.ColumnIndex);
         }
 
-        private void SyncColumns(ListView listView, int colInd)
+        private void SyncColumns(System.Windows.Forms.ListView listView, int colInd)
         {
             if (_isSynchronizingColumns) return;
             _isSynchronizingColumns = true;

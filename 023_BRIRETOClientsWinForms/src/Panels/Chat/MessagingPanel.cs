@@ -252,7 +252,7 @@ namespace BRIRETO.Clients.WinForms.Panels.Chat
 			string senderNameMessageHeader = (timestamp.Date < DateTime.Now.Date ? timestamp.Date.ToShortDateString() + " " : "") +
 			                      timestamp.ToShortTimeString() + " " +
 			                      (isOutgoing ? "to ".Localize() : "") + $"{destination}";
-			tbMessages.AppendText(senderNameMessageHeader, false, color, tbMessage.Font.CreateNewFont(FontStyle.Bold), TimeStampMarker);
+			tbMessages.AppendText(senderNameMessageHeader, false, color, BRIRETO.WinForms.Classes.Tools.CreateNewFont(tbMessage.Font, FontStyle.Bold), TimeStampMarker);
 		}
 
 		protected abstract bool IsReadOnly { get; }
@@ -304,7 +304,7 @@ namespace BRIRETO.Clients.WinForms.Panels.Chat
 			lbDest.Font = newFont;
 			tbMessages.Font = newFont;
 
-			Font smallFont = newFont.CreateNewFont(FontStyle.Bold);
+			Font smallFont = BRIRETO.WinForms.Classes.Tools.CreateNewFont(newFont, FontStyle.Bold);
 
 			tbMessages.BeginUpdate();
 			try

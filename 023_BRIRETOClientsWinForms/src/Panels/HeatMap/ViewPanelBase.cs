@@ -8,6 +8,7 @@ using BRIRETO.Clients.WinForms.Panels.HeatMap.State;
 using BRIRETO.Clients.WinForms.Panels.HeatMap.Views;
 using BRIRETO.WinForms.Docking;
 using BRIRETO.WinForms.ExtList.Views;
+using BRIRETO.WinForms.ExtListView;
 using LanguageExt;
 using LanguageExt.UnsafeValueAccess;
 

@@ -72,7 +72,7 @@ namespace BRIRETO.Clients.WinForms.Panels.HeatMap
 					}
 				}
 
-				ListView.RedrawVisibleItems(forceInvalidate: true);
+				ListView.RedrawVisibleItems(true);
 			}
 
 			base.ReadState(state);

@@ -22,7 +22,7 @@ namespace BRIRETO.Clients.WinForms.Panels.MarginCalculator
 		{
 			if (item is HypoNewItem)
 			{
-				return CheckBoxCellState.NotAllowed;
+				return CheckBoxCellState.Disabled;
 			}
 
 			if (item.Contract == null || item.Qty == 0)
@@ -33,7 +33,7 @@ namespace BRIRETO.Clients.WinForms.Panels.MarginCalculator
 					item.Enabled = false;
 				}
 
-				return CheckBoxCellState.NotAllowed;
+				return CheckBoxCellState.Disabled;
 			}
 
 			if (item.Tag != null)

@@ -56,7 +56,7 @@ namespace BRIRETO.Clients.WinForms.Panels.MarginCalculator
         private HypoOrderExtList    OrderList => lvOrders.List;
 
         // ReSharper disable once InconsistentNaming
-        private ITalriTia Client => Global.Global.Client;
+        private ITalriTia Client => Classes.Global.Global.Client;
 
         protected override void OnShow()
             {
@@ -291,7 +291,7 @@ namespace BRIRETO.Clients.WinForms.Panels.MarginCalculator
                 List.Add(
                     new HypoPosition(contract)
                     {
-                        Qty = Global.Global.GlobalConfig.Favorites.GetDefaultQty(contract, 1),
+                        Qty = Classes.Global.Global.GlobalConfig.Favorites.GetDefaultQty(contract, 1),
                         Enabled = true
                     }
                 );
@@ -304,7 +304,7 @@ namespace BRIRETO.Clients.WinForms.Panels.MarginCalculator
                     new HypoOrder(contract)
                     {
                         Side = OrderSide.Buy,
-                        Qty = Global.Global.GlobalConfig.Favorites.GetDefaultQty(contract, 1),
+                        Qty = Classes.Global.Global.GlobalConfig.Favorites.GetDefaultQty(contract, 1),
                         Enabled = true
                     }
                 );

@@ -15,7 +15,6 @@ using BRIRETO.WinForms.ExtList;
 using BRIRETO.WinForms.ExtListView;
 using LanguageExt;
 using LanguageExt.UnsafeValueAccess;
-using static BRIRETO.WinForms.Utils.ResourceHelper;
 
 
 namespace BRIRETO.Clients.WinForms.Panels.Positions

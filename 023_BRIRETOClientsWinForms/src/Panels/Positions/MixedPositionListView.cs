@@ -13,7 +13,6 @@ using BRIRETO.WinForms.ExtListView;
 using BRIRETO.Filtering.Filters;
 using LanguageExt;
 using Brush = System.Drawing.Brush;
-using Utils = BRIRETO.WinForms.Utils.Utils;
 
 namespace BRIRETO.Clients.WinForms.Panels.Positions
 {

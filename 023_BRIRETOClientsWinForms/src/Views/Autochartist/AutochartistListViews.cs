@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Xml;
 using BRIRETO.Clients.WinForms.Classes.Autochartist;
 using BRIRETO.Clients.WinForms.Web_References.AutochartistService;
 using BRIRETO.WinForms.ExtList;
@@ -21,6 +22,23 @@ namespace BRIRETO.Clients.WinForms.Views.Autochartist
         }
 
         public void LoadItems(IEnumerable<T> items) => List.Load(items);
+
+        /// <summary>The column states go in an element of their own (the control's name), so several lists share one panel state.</summary>
+        public void WriteColumnState(XmlWriter writer, string name)
+        {
+            writer.WriteStartElement(name ?? Name);
+            ColumnStates.WriteState(writer);
+            writer.WriteEndElement();
+        }
+
+        public void ReadColumnStates(XmlElement state, string name)
+        {
+            if ((state.ParentNode ?? state).SelectSingleNode("descendant::" + (name ?? Name)) is XmlElement own && own.FirstChild is XmlElement first)
+            {
+                ColumnStates.ReadState(first);
+                ResetView();
+            }
+        }
     }
 
     public class ChartPatternsListView : AutochartistListView<ChartPatternResult, ChartPatternsView> { }

@@ -1,3 +1,4 @@
+using BRIRETO.Api.Balances;
 using BRIRETO.Clients.WinForms.Views.Views;
 using BRIRETO.WinForms.ExtList;
 using BRIRETO.WinForms.ExtList.Columns;

@@ -59,6 +59,14 @@ namespace BRIRETO.Clients.WinForms.Panels.HeatMap.Views
             }
         }
 
+        /// <summary>Refreshes the item; true with its (new) row when the list shows it.</summary>
+        private bool Changed(VolatilityState item, out int index)
+        {
+            Changed(item);
+            index = IndexOf(item);
+            return index >= 0;
+        }
+
         internal void UpdateAlerted(Action<VolatilityState> beforeUpdateAction = null)
         {
             foreach(var alerted in this.Where(v => v.IsAlerted).ToArray())

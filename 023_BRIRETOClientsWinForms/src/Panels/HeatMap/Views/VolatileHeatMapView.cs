@@ -6,6 +6,7 @@ using BRIRETO.WinForms.ExtList.Colors;
 using BRIRETO.WinForms.ExtList.Columns;
 using BRIRETO.WinForms.ExtList.ListEventActions;
 using BRIRETO.WinForms.ExtList.Styles;
+using BRIRETO.WinForms.ExtListView;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -51,7 +52,7 @@ namespace BRIRETO.Clients.WinForms.Panels.HeatMap.Views
                 case VolatilityAlertState.Muted:
                     return CheckBoxCellState.Unchecked;
                 default:
-                    return CheckBoxCellState.Indeterminate;
+                    return CheckBoxCellState.NotVisible;
             }
         }
 
@@ -145,9 +146,6 @@ namespace BRIRETO.Clients.WinForms.Panels.HeatMap.Views
             {
                 case ListActionType.Reset:
                     UpdateAlertedStates((b, state) => b.UpdateAlertedState(state));
-                    break;
-                case ListActionType.Add:
-                    UpdateBlinkTimerState();
                     break;
                 case ListActionType.Add:
                     UpdateBlinkTimerState();
