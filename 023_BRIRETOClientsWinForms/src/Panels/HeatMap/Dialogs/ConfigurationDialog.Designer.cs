@@ -1,3 +1,4 @@
+using BRIRETO.WinForms.Controls;
 using BRIRETO.WinForms.Classes;
 using BRIRETO.WinForms.Dialogs;
 using Behaviors = BRIRETO.Clients.WinForms.Panels.HeatMap.State.Behaviors;

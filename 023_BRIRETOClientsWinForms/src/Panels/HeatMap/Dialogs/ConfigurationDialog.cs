@@ -157,7 +157,7 @@ namespace BRIRETO.Clients.WinForms.Panels.HeatMap.Dialogs
 
         private Behaviors.IAlertStateBehavior GetAlertStateBehavior() => VolatileViewPanel.Behaviors[cbVolatilityStateBehaviorType.SelectedValue];
 
-        private void OnVolatileListChanged(BaseExtList<VolatilityState> sender, ListEventActions.ListEventArgs<VolatilityState> args)
+        private void OnVolatileListChanged(BaseExtList<VolatilityState> sender, BRIRETO.WinForms.ExtList.ListEventActions.ListEventArgs<VolatilityState> args)
         {
             UpdateVolatilityStateControls();
         }

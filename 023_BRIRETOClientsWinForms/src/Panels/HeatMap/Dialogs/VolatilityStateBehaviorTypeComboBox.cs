@@ -9,7 +9,6 @@ using BRIRETO.WinForms.ExtList.Formats;
 using LanguageExt;
 
 using static BRIRETO.Clients.WinForms.Panels.HeatMap.State.Behaviors.AlertStateBehaviorType;
-using static BRIRETO.Common.Delegates;
 using static LanguageExt.Prelude;
 
 namespace BRIRETO.Clients.WinForms.Panels.HeatMap.Dialogs
@@ -22,7 +21,7 @@ namespace BRIRETO.Clients.WinForms.Panels.HeatMap.Dialogs
         public bool AlwaysShowItemsToolTip { get; set; }
         public ToolTip ToolTip { get; } = new ToolTip();
 
-        public VolatilityStateBehaviorTypeComboBox() : base(EnumFormatter<AlertStateBehaviorType>.Instance)
+        public VolatilityStateBehaviorTypeComboBox() : base(Singleton<EnumFormatter<AlertStateBehaviorType>>.Instance)
         {
             ExcludeItems = Bucket.Yield();
         }
