@@ -13,7 +13,7 @@ using BRIRETO.Api.Messaging.Notifications;
 using BRIRETO.Api.Utils;
 using BRIRETO.Clients.WinForms.Classes;
 using BRIRETO.Clients.WinForms.Classes.Autochartist;
-using BRIRETO.Clients.WinForms.Classes.Hub;
+using Hub = BRIRETO.Clients.WinForms.Classes.Hub;
 using BRIRETO.Clients.WinForms.Views.Autochartist;
 using BRIRETO.Clients.WinForms.Web_References.AutochartistService;
 using BRIRETO.Collections.Lists;
@@ -603,7 +603,7 @@ namespace BRIRETO.Clients.WinForms.Panels
         {
             if (SelectedChartPatterns != null)
             {
-                Lookup.ResolveContract(SelectedChartPatterns.Symbol, null, contract =>
+                Hub.Lookup.ResolveContract(SelectedChartPatterns.Symbol, null, contract =>
                 {
                     if (contract == null)
                     {

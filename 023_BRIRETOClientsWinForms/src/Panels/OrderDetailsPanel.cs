@@ -163,7 +163,7 @@ namespace BRIRETO.Clients.WinForms.Panels
 
         private void actComplete_Click(object sender, EventArgs e)
         {
-            Client.Orders.CompleteOrder(Classes.Hub.Orders.SelectedOrder.Value.ID);
+            Client.Orders.CompleteOrder(Classes.Hub.Orders.SelectedOrder.Value.ID, string.Empty);
         }
 
         private void _ListView_SelectedIndexChanged(object sender, EventArgs e)

@@ -521,7 +521,7 @@ namespace BRIRETO.Clients.WinForms.Panels
             // 
             // actColumnSetup
             // 
-            this.actColumnSetup.Image = Resources.Configuration_Tools;
+            this.actColumnSetup.Image = Properties.Resources.Configuration_Tools;
             // 
             // groupGeneral
             // 
@@ -546,14 +546,14 @@ namespace BRIRETO.Clients.WinForms.Panels
             // 
             // actFind
             // 
-            this.actFind.Image = Resources.Find;
+            this.actFind.Image = Properties.Resources.Find;
             this.actFind.Name = "actFind";
             resources.ApplyResources(this.actFind, "actFind");
             this.actFind.Click += new EventHandler(this.actFind_Click);
             // 
             // actAvgPriceFormat
             // 
-            this.actAvgPriceFormat.Image = Resources.Config;
+            this.actAvgPriceFormat.Image = Properties.Resources.Config;
             this.actAvgPriceFormat.Name = "actAvgPriceFormat";
             resources.ApplyResources(this.actAvgPriceFormat, "actAvgPriceFormat");
             this.actAvgPriceFormat.Click += new EventHandler(this.actAvgPriceFormat_Click);
@@ -581,7 +581,7 @@ namespace BRIRETO.Clients.WinForms.Panels
             // actTimeZone
             // 
             this.actTimeZone.HasCases = true;
-            this.actTimeZone.Image = Resources.Symbol_Clock;
+            this.actTimeZone.Image = Properties.Resources.Symbol_Clock;
             this.actTimeZone.IntroductionDate = new DateTime(2015, 7, 10, 15, 46, 3, 836);
             this.actTimeZone.Name = "actTimeZone";
             resources.ApplyResources(this.actTimeZone, "actTimeZone");

@@ -5,7 +5,7 @@ using BRIRETO.Api.Connection;
 using BRIRETO.Api.Contracts;
 using BRIRETO.Api.Utils;
 using BRIRETO.Clients.WinForms.Classes.Global;
-using BRIRETO.Clients.WinForms.Classes.Hub;
+using Hub = BRIRETO.Clients.WinForms.Classes.Hub;
 using BRIRETO.WinForms.Docking;
 using LanguageExt;
 
@@ -108,7 +108,7 @@ namespace BRIRETO.Clients.WinForms.Panels
             var contract = Client.Contracts.Get(StoredSymbol);
             if (contract == null)
             {
-                Lookup.ResolveContract(StoredSymbol, StoredBaseSymbol, OnContractResolved);
+                Hub.Lookup.ResolveContract(StoredSymbol, StoredBaseSymbol, OnContractResolved);
             }
             else
             {

@@ -321,7 +321,7 @@ namespace BRIRETO.Clients.WinForms.News.UI {
                 wb.Stop();
             });
             
-            status.Text = Resources.Localize("Stopped");
+            status.Text = BRIRETO.WinForms.Classes.Resources.Localize("Stopped");
             progressBar.Value = 0;
         }
 
@@ -356,7 +356,7 @@ namespace BRIRETO.Clients.WinForms.News.UI {
                 return;
 
             actStop.Enabled = true;
-            status.Text = Resources.Localize("Loading...");
+            status.Text = BRIRETO.WinForms.Classes.Resources.Localize("Loading...");
         }
 
         private void webBrowser_StateChanged(object sender, EventArgs e)
@@ -688,7 +688,7 @@ namespace BRIRETO.Clients.WinForms.News.UI {
             // 
             resources.ApplyResources(this.btnGo, "btnGo");
             this.btnGo.FlatAppearance.BorderSize = 0;
-            this.btnGo.Image = NewsResources.GoLtrHS;
+            this.btnGo.Image = Properties.NewsResources.GoLtrHS;
             this.btnGo.Name = "btnGo";
             this.btnGo.UseVisualStyleBackColor = true;
             this.btnGo.Click += new EventHandler(this.btnGo_Click);

@@ -8,7 +8,7 @@
  */
 using BRIRETO.Api.Contracts;
 using BRIRETO.Clients.WinForms.Classes.Global;
-using BRIRETO.Clients.WinForms.Classes.Hub;
+using Hub = BRIRETO.Clients.WinForms.Classes.Hub;
 using System;
 using System.ComponentModel;
 using System.Threading;
@@ -123,7 +123,7 @@ namespace BRIRETO.Clients.WinForms.Panels.MarginCalculator
 
             if (Global.Client != null && Global.Client.Connection.Aggregate.IsConnected)
             {
-                Lookup.ResolveExactContract(_Symbol, (c) =>
+                Hub.Lookup.ResolveExactContract(_Symbol, (c) =>
                 {
                     _Contract = c;
                     // For example, a found contract with Qty 5 keeps 5, and only Qty 0 takes the

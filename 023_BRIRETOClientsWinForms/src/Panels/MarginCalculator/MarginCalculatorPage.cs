@@ -11,6 +11,7 @@
  */
 #region
 
+using BRIRETO.WinForms.ExtList.Formats;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -24,7 +25,7 @@ using BRIRETO.Api.Values.Contracts;
 using BRIRETO.Api.Values.Orders;
 using BRIRETO.Clients.WinForms.Classes;
 using BRIRETO.Clients.WinForms.Classes.Global;
-using BRIRETO.Clients.WinForms.Classes.Hub;
+using Hub = BRIRETO.Clients.WinForms.Classes.Hub;
 using BRIRETO.Clients.WinForms.Controls;
 using BRIRETO.Clients.WinForms.Views.Views;
 using BRIRETO.WinForms.Classes;
@@ -262,7 +263,7 @@ namespace BRIRETO.Clients.WinForms.Panels.MarginCalculator
         /// </summary>
         void actCalculate_Click(object sender, EventArgs e)
         {
-            Accounts.SelectedMultiAssetAob.Value.GetAob(AssetClasses.Futures)
+            Hub.Accounts.SelectedMultiAssetAob.Value.GetAob(AssetClasses.Futures)
                 .Map( aob => aob.Account )
                 .Match(
                 account =>
@@ -382,7 +383,7 @@ namespace BRIRETO.Clients.WinForms.Panels.MarginCalculator
         {
             var isConnected = Connection.Aggregate.IsConnected;
             var hasItems = lvPositions.FilteredList.Any() && isConnected;
-            var hasAccount = (Accounts.SelectedMultiAssetAob.Value?.GetAob(AssetClasses.Futures)).HasValue;
+            var hasAccount = (Hub.Accounts.SelectedMultiAssetAob.Value?.GetAob(AssetClasses.Futures)).HasValue;
 
             lvPositions.Enabled = isConnected;
             actComparePortfolio.Enabled = !_portfolioViewMode;
@@ -412,13 +413,13 @@ namespace BRIRETO.Clients.WinForms.Panels.MarginCalculator
         {
             lvPositions.List.Clear();
 
-            foreach (var pos in Accounts.SelectedMultiAssetAob.Value.AvgPositions)
+            foreach (var pos in Hub.Accounts.SelectedMultiAssetAob.Value.AvgPositions)
             {
                 if (pos.Contract.BaseContract.GetAssetClass() == AssetClasses.Futures)
                     lvPositions.List.Add(new HypoPosition(pos.Contract) { Qty = pos.Net.Volume });
             }
 
-            Accounts.SelectedMultiAssetAob.Value.GetAob(AssetClasses.Futures)
+            Hub.Accounts.SelectedMultiAssetAob.Value.GetAob(AssetClasses.Futures)
                 .Map( aob => aob.Account )
                 .IfSome(account =>
             {

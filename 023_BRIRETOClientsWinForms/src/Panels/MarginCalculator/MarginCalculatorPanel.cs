@@ -1,5 +1,6 @@
 #region
 
+using BRIRETO.WinForms.ExtList.Formats;
 using JetBrains.Annotations;
 using System;
 using System.Collections.Generic;
@@ -210,7 +211,7 @@ namespace BRIRETO.Clients.WinForms.Panels.MarginCalculator
         [NotNull]
         private static string FormatPrice(double price)
             {
-            return MoneyFormatter.Instance.Format(price);
+            return Singleton<MoneyFormatter>.Instance.Format(price);
             }
 
         private void actCalculate_Click(object sender, EventArgs e)
