@@ -25,7 +25,6 @@ using BRIRETO.Api.Values.Contracts;
 using BRIRETO.Api.Values.Orders;
 using BRIRETO.Clients.WinForms.Classes;
 using BRIRETO.Clients.WinForms.Classes.Global;
-using Hub = BRIRETO.Clients.WinForms.Classes.Hub;
 using BRIRETO.Clients.WinForms.Controls;
 using BRIRETO.Clients.WinForms.Views.Views;
 using BRIRETO.WinForms.Classes;
