@@ -1,7 +1,6 @@
 using BRIRETO.Filtering.FilterDescriptions;
 using System.Windows.Forms;
 using BRIRETO.Common;
-using BRIRETO.Common.Utils;
 using BRIRETO.Clients.WinForms.Classes;
 using BRIRETO.Clients.WinForms.Classes.Alerts;
 using BRIRETO.Clients.WinForms.Properties;
