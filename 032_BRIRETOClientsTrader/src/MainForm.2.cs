@@ -1,70 +1,42 @@
 using BRIRETO.Api;
 using BRIRETO.Api.Accounts;
-using BRIRETO.Api.Alerts;
 using BRIRETO.Api.Contracts;
 using BRIRETO.Api.Internal;
-using BRIRETO.Api.Mail;
-using BRIRETO.Api.Messages;
-using BRIRETO.Api.ReportEngine.Interfaces;
-using BRIRETO.Clients.AutoX;
-using BRIRETO.Clients.Charts;
+#if PLUGINS
 using BRIRETO.Clients.DdeApi.Classes;
-using BRIRETO.Clients.MarketReplay;
+#endif
 using BRIRETO.Clients.Trader;
 using BRIRETO.Clients.Trader.Classes;
-using BRIRETO.Clients.Trader.Controls;
 using BRIRETO.Clients.Trader.Dialogs;
-using BRIRETO.Clients.Trader.Dialogs.UrlDialog;
 using BRIRETO.Clients.Trader.Panels;
 using BRIRETO.Clients.WinForms.Classes;
 using BRIRETO.Clients.WinForms.Classes.AccountOrBlocks;
 using BRIRETO.Clients.WinForms.Classes.Alerts;
 using BRIRETO.Clients.WinForms.Classes.AllocationBlocks;
 using BRIRETO.Clients.WinForms.Classes.Global;
-using BRIRETO.Clients.WinForms.Classes.Handlers;
 using BRIRETO.Clients.WinForms.Classes.Strategy.Management;
 using BRIRETO.Clients.WinForms.Controls;
 using BRIRETO.Clients.WinForms.Dialogs;
-using BRIRETO.Clients.WinForms.Dialogs.AccountExposure;
-using BRIRETO.Clients.WinForms.Dialogs.AllocationBlocks;
-using BRIRETO.Clients.WinForms.Dialogs.AlternateAccountPassword;
 using BRIRETO.Clients.WinForms.Dialogs.ContinuousContractRules;
 using BRIRETO.Clients.WinForms.Dialogs.DailyLossLimit;
-using BRIRETO.Clients.WinForms.Dialogs.Indicators;
 using BRIRETO.Clients.WinForms.Dialogs.LoggedInUsers;
 using BRIRETO.Clients.WinForms.Dialogs.Messages;
-using BRIRETO.Clients.WinForms.Dialogs.OCOBatch;
 using BRIRETO.Clients.WinForms.Dialogs.PeriodicMailNotification;
-using BRIRETO.Clients.WinForms.Dialogs.Settings;
 using BRIRETO.Clients.WinForms.Dialogs.SymbolLookup;
-using BRIRETO.Clients.WinForms.Dialogs.Tasks;
 using BRIRETO.Clients.WinForms.Dialogs.TaskManager;
-using BRIRETO.Clients.WinForms.Dialogs.TrailingAndOco;
 using BRIRETO.Clients.WinForms.Panels;
 using BRIRETO.Clients.WinForms.Panels.Dom;
-using BRIRETO.Clients.WinForms.Panels.OptionsChain;
 using BRIRETO.Clients.WinForms.Panels.OrderTicket;
 using BRIRETO.Clients.WinForms.Panels.Positions;
-using BRIRETO.Clients.WinForms.Panels.Screener;
 using BRIRETO.Clients.WinForms.Panels.Turbo;
-using BRIRETO.Clients.WinForms.Panels.WatchList;
 using BRIRETO.Clients.WinForms.Web_References.AutochartistService;
 using BRIRETO.Common;
-using BRIRETO.Common.Globalization;
-using BRIRETO.Common.Logging;
-using BRIRETO.Common.Messages;
 using BRIRETO.Domain.Common;
-using BRIRETO.Domain.Decorators;
-using BRIRETO.Domain.Enums;
-using BRIRETO.Domain.OrderStrategies.Classes;
-using BRIRETO.Domain.OrderStrategies.Enums;
 using BRIRETO.Filtering.Filters;
-using BRIRETO.Filtering.Util;
 using BRIRETO.SimpleInjector;
 using BRIRETO.WinForms;
 using BRIRETO.WinForms.ActionList;
 using BRIRETO.WinForms.Classes;
-using BRIRETO.WinForms.Classes.Globalization;
 using BRIRETO.WinForms.Controls;
 using BRIRETO.WinForms.Dialogs;
 using BRIRETO.WinForms.Dialogs.Messages;
@@ -83,22 +55,12 @@ using Config = BRIRETO.Clients.Trader.Classes.Config;
 
 namespace BRIRETO.Clients.Trader
 {
-   using BRIRETO.Api.Alerts.EventArguments;
-   using BRIRETO.Api.ReportEngine.Enums;
-   using BRIRETO.Clients.Trader.Dialogs.ContractApprovalWizard;
-   using BRIRETO.Clients.WinForms.Dialogs.ContinuousContractRules.Managers;
-   using BRIRETO.Clients.WinForms.Dialogs.ExportSettingsDialogs;
-   using BRIRETO.Clients.WinForms.Dialogs.OrderRules.RulesForNewOrders;
-   using BRIRETO.Clients.WinForms.Panels.Positions.TaskManagerPanel;
-   using BRIRETO.Clients.WinForms.Panels.Researches;
-   using BRIRETO.Common.WaitForEvents;
-   using BRIRETO.Domain.OrderStrategies.Classes.Interfaces;
    using Hub = BRIRETO.Clients.WinForms.Classes.Hub;
+   using Tools = BRIRETO.WinForms.Classes.Tools;
    using Action = BRIRETO.WinForms.ActionList.Action;
 
    using ShowWebPage = BRIRETO.Clients.Trader.Dialogs.ShowWebPage;
    using System.Runtime.InteropServices;
-   using BRIRETO.Clients.Trader.Classes.Keyboard;
 
    public partial class MainForm : Form, IUpdateMinSize
    {
@@ -350,9 +312,11 @@ namespace BRIRETO.Clients.Trader
 
       void actAllowDDE_Click(object sender, EventArgs e)
       {
+#if PLUGINS
          Storage.Get<DDEConfig>().AllowDDE = !Storage.Get<DDEConfig>().AllowDDE;
          _dde.Enabled = Storage.Get<DDEConfig>().AllowDDE;
          actAllowDDE.Checked = _dde.Enabled;
+#endif
       }
 
       void actAllocBlockManager_Click(object sender, EventArgs e)
@@ -384,10 +348,10 @@ namespace BRIRETO.Clients.Trader
          string ico = "red";
          switch (AutoXStub.State.Value)
          {
-            case AutoXStub.StateAutoX.Activating:
+            case AutoXStub.StateAutoX.Connecting:
                ico = "yellow";
                break;
-            case AutoXStub.StateAutoX.Activated:
+            case AutoXStub.StateAutoX.Connected:
                ico = "green";
                break;
          }
@@ -418,11 +382,12 @@ namespace BRIRETO.Clients.Trader
       {
          switch (AutoXStub.State.Value)
          {
-            case AutoXStub.StateAutoX.NotActivated:
-               AutoXStub.State.Value = AutoXStub.StateAutoX.Activated;
+            case AutoXStub.StateAutoX.Disabled:
+            case AutoXStub.StateAutoX.Disconnected:
+               AutoXStub.State.Value = AutoXStub.StateAutoX.Enabled;
                break;
-            case AutoXStub.StateAutoX.Activated:
-               AutoXStub.State.Value = AutoXStub.StateAutoX.NotActivated;
+            case AutoXStub.StateAutoX.Connected:
+               AutoXStub.State.Value = AutoXStub.StateAutoX.Disabled;
                break;
          }
       }
@@ -441,17 +406,17 @@ namespace BRIRETO.Clients.Trader
 
       private void actAbbrOrder_Click(object sender, EventArgs e)
       {
-         this.ActivateOrderEntry(sender, UITicketType.Single);
+         this.ActivateOrderEntry(sender, UITicketType.Standard);
       }
 
       private void actCompoundOrder_Click(object sender, EventArgs e)
       {
-         this.ActivateOrderEntry(sender, UITicketType.Compound);
+         this.ActivateOrderEntry(sender, UITicketType.Complex);
       }
 
       private void actOptionsOrder_Click(object sender, EventArgs e)
       {
-         this.ActivateOrderEntry(sender, UITicketType.Options);
+         this.ActivateOrderEntry(sender, UITicketType.UDS);
       }
 
       private void ActivateOrderEntry(object sender, UITicketType uITicketType)
@@ -495,9 +460,9 @@ namespace BRIRETO.Clients.Trader
 
       void PrepareResearchAndIdeas()
       {
-         actAutochartistCompletedPatterns.Tag = AutochartistRequestType.Details_CompletedPatterns;
-         actAutochartistEmergingPatterns.Tag = AutochartistRequestType.Details_EmergingPatterns;
-         actAutochartistTradeIdeas.Tag = AutochartistRequestType.Details_TradeIdeas;
+         actAutochartistCompletedPatterns.Tag = AutochartistRequestType.CompletedPatterns;
+         actAutochartistEmergingPatterns.Tag = AutochartistRequestType.EmergingPatterns;
+         actAutochartistTradeIdeas.Tag = AutochartistRequestType.TradeIdeas;
       }
 
       void HideActions(ToolStripMenuItem parentItem)
@@ -511,7 +476,7 @@ namespace BRIRETO.Clients.Trader
 
       void actTutorialAction_Click(object sender, EventArgs e)
       {
-         ShowWebPage.Show(url: "https://tutorials.example/video-tutorials", text: ((Action)sender).LocalizedText);
+         ShowWebPage.Show(url: "https://tutorials.example/video-tutorials", caption: ((Action)sender).LocalizedText);
       }
 
       void actRemoteAssistance_Click(object sender, EventArgs e)
@@ -715,7 +680,7 @@ namespace BRIRETO.Clients.Trader
             ViewManager.Manager.CreateNewView(panelType, separately);
       }
 
-      static T NewPanel<T>() where T : BasePanel => ViewManager.Manager.CreateNewView(typeof(T)) as T;
+      static T NewPanel<T>() where T : BasePanel => ViewManager.Manager.CreateNewView(typeof(T), true) as T;
 
       void actSymbolLookup_Click(object sender, EventArgs e)
       {

@@ -1,40 +1,30 @@
 using BRIRETO.Api.Options;
+#if PLUGINS
 using BRIRETO.Clients.Charts.Custom.Migration;
-using BRIRETO.Clients.Trader.Apps;
+#endif
 using BRIRETO.Clients.Trader.Classes;
 using BRIRETO.Clients.Trader.Dialogs;
 using BRIRETO.Clients.Trader.Panels;
-using BRIRETO.Clients.Trader.Panels.BottomTicketPanel;
 using BRIRETO.Clients.WinForms.Classes.Global;
 using BRIRETO.Clients.WinForms.Dialogs;
 using BRIRETO.Clients.WinForms.Panels;
 using BRIRETO.Clients.WinForms.Panels.AccountSummary;
 using BRIRETO.Clients.WinForms.Panels.HeatMap;
-using BRIRETO.Clients.WinForms.Panels.IntMarket;
-using BRIRETO.Clients.WinForms.Panels.Notifications;
 using BRIRETO.Clients.WinForms.Web_References.AutochartistService;
-using BRIRETO.CommonDotNet;
 using BRIRETO.Domain.OrderStrategies;
 using BRIRETO.WinForms.ActionList;
 using BRIRETO.WinForms.Classes;
-using BRIRETO.WinForms.Classes.EditingForm;
 using BRIRETO.WinForms.Docking;
 using BRIRETO.WinForms.Dialogs;
 using BRIRETO.WinForms.Dialogs.Messages;
-using BRIRETO.WinForms.Dialogs.NotifyProperties;
-using BRIRETO.WinForms.Dialogs.Promo;
 using BRIRETO.WinForms.Dialogs.Startup;
-using BRIRETO.WinForms.ThreadFix.SerializationHelpers;
 using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
-using BRIRETO.WinForms.Dialogs.Lookup;
-using CloseDialog = BRIRETO.WinForms.Dialogs.CloseDialog;
 using Action = BRIRETO.WinForms.ActionList.Action;
 using LanguageExt;
-using BRIRETO.Clients.Trader.Tools;
 
 namespace BRIRETO.Clients.Trader
 {
@@ -266,7 +256,9 @@ namespace BRIRETO.Clients.Trader
 
         private void actCustomIndicatorsMigrationNotes_Click(object sender, EventArgs e)
         {
+#if PLUGINS
             ShowMigrationNotes.Show();
+#endif
         }
 
         private void actApiExamples_Click(object sender, EventArgs e)

@@ -1,38 +1,25 @@
 using System;
 using System.Collections.Generic;
-using System.Deployment.Application;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using BRIRETO.Api;
 using BRIRETO.Api.Accounts;
-using BRIRETO.Api.Accounts.Events;
 using BRIRETO.Api.Allocation;
 using BRIRETO.Api.Connection;
 using BRIRETO.Api.Connection.Sessions;
 using BRIRETO.Api.Contracts;
-using BRIRETO.Api.Contracts.Multileg.Compound;
-using BRIRETO.Api.Contracts.Options;
-using BRIRETO.Api.Fields;
 using BRIRETO.Api.Logging;
-using BRIRETO.Api.MarketData;
-using BRIRETO.Api.MarketData.Primitives;
-using BRIRETO.Api.Metadata;
 using BRIRETO.Api.Options;
 using BRIRETO.Api.Orders;
-using BRIRETO.Api.Orders.Primitives.Fields;
 using BRIRETO.Api.Positions;
-using BRIRETO.Api.PropertyAccess;
-using BRIRETO.Api.Risk;
 using BRIRETO.Api.Traders;
 using BRIRETO.Api.Utils;
 using BRIRETO.Api.Values.Contracts;
 using BRIRETO.Api.Values.Users;
-using BRIRETO.Clients.AutoX;
-using BRIRETO.Clients.Charts;
-using BRIRETO.Clients.DdeApi;
+#if PLUGINS
 using BRIRETO.Clients.DdeApi.Classes;
-using BRIRETO.Clients.MarketReplay;
+#endif
 using BRIRETO.Clients.Trader.Classes;
 using BRIRETO.Clients.Trader.Dialogs;
 using BRIRETO.Clients.WinForms.Classes;
@@ -46,24 +33,17 @@ using BRIRETO.Clients.WinForms.Classes.Tools;
 using BRIRETO.Clients.WinForms.Dialogs;
 using BRIRETO.Clients.WinForms.Dialogs.DailyLossLimit;
 using BRIRETO.Clients.WinForms.Dialogs.LoggedInUsers;
+using BRIRETO.Clients.WinForms.Dialogs.Messages;
 using BRIRETO.Clients.WinForms.Panels.OrderTicket.CustomCompounds;
 using BRIRETO.Clients.WinForms.Panels.Positions;
 using BRIRETO.Clients.WinForms.Utils;
 using BRIRETO.Domain.Common.Logging;
-using BRIRETO.Filtering.Api.Value;
 using BRIRETO.WinForms.ActionList;
 using BRIRETO.WinForms.Classes;
-using BRIRETO.WinForms.Classes.SendFeedback;
-using BRIRETO.WinForms.Classes.SerializableTop10LongestFrames;
-using BRIRETO.WinForms.Classes.StreamResources;
 using BRIRETO.WinForms.Docking;
+using BRIRETO.WinForms.Dialogs.Messages;
+using BRIRETO.WinForms.Dialogs.Startup;
 using BRIRETO.WinForms.Docking.ToolStrips;
-using BRIRETO.WinForms.Dssi;
-using BRIRETO.WinForms.Dssi.Null;
-using BRIRETO.WinForms.Dssi.RelogRequesting;
-using BRIRETO.WinForms.Trading.Panels.OptionChainMatrix.Props;
-using BRIRETO.WinForms.Utils;
-using SM;
 using static LanguageExt.Prelude;
 
 namespace BRIRETO.Clients.Trader
@@ -212,7 +192,7 @@ namespace BRIRETO.Clients.Trader
 
         private void TalriTia_OnDisconnected(ITalriTia c, DisconnectedEventArgs eventArgs)
         {
-            if (eventArgs.Reason == DisconnectionReason.AnotherLogin)
+            if (eventArgs.Reason == DisconnectionReason.ByAdmin)
             {
                 BRIRETO.WinForms.Dialogs.Messages.MessageDialog.AlertLocalized(FindForm(), eventArgs.Message);
                 return;
@@ -234,8 +214,10 @@ namespace BRIRETO.Clients.Trader
         {
             Application.Idle += Application_Idle;
             actAllowDDE.Visible =  client.Properties.IsDefined("DDE");
+#if PLUGINS
             _dde.Enabled = actAllowDDE.Visible && Storage.Get<DDEConfig>().AllowDDE;
             actAllowDDE.Checked = _dde.Enabled;
+#endif
             remotingToolStripSeparator.Visible = actAllowDDE.Visible;
             
             BeginInvoke(new System.Action(CheckTSStatus));

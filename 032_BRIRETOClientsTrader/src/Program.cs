@@ -15,12 +15,12 @@ using BRIRETO.Clients.WinForms.Dialogs;
 using BRIRETO.Domain.Common;
 using BRIRETO.WinForms.Classes;
 using BRIRETO.WinForms.Docking;
-using BRIRETO.WinForms.Forms;
 using LanguageExt;
 using SimpleInjector;
 using System;
 using System.Threading;
 using System.Windows.Forms;
+using Tools = BRIRETO.Domain.Common.Tools;
 
 namespace BRIRETO.Clients.Trader
 {
@@ -46,6 +46,12 @@ namespace BRIRETO.Clients.Trader
 			// This must run before the next two lines, because they append paths to _WebServerUrl.
 			// Otherwise they would use whatever value the field held before.
 			Program.InitProd();
+			var cmdLineParams = Tools.CreateCommandLineParameters(args);
+			// "-server host:port" points the client at another trading server (a local one for tests).
+			if (cmdLineParams.TryGetValue("server", out var server))
+			{
+				Program.InitLocal(server);
+			}
 			UIGlobal.PerformanceAnalyzeServiceUrl = LoginSettings._WebServerUrl + "/PerformanceAnalyze/PerformanceAnalyzeService.svc";
 			UIGlobal.AutochartistServiceUrl = LoginSettings._WebServerUrl + "/Autochartist/AutochartistService.svc";
 			// The {0} placeholder is filled with the user name when the link is used.
@@ -61,7 +67,6 @@ namespace BRIRETO.Clients.Trader
 			// launch.
 			CultureManager.RequireRestart = true;
 			CultureManager.SetStoredCulture(Classes.Config.Instance.StorageFilename);
-			var cmdLineParams = Tools.CreateCommandLineParameters(args);
 			// The startup workspace is chosen from the parsed command-line parameters before the
 			// window is created.
 			UIGlobal.StartupWorkspace = WorkspaceHandlers.Instance.ReadWorkspace(cmdLineParams);
@@ -81,6 +86,19 @@ namespace BRIRETO.Clients.Trader
 			LoginSettings._ServerHost = "prod.tradeplatform.example";
 			LoginSettings._WebServerUrl = "https://prod.tradeplatform.example";
 			UIGlobal.TradingEnvironment = "prod";
+		}
+
+		private static void InitLocal(string server)
+		{
+			var hostAndPort = server.Split(':');
+			LoginSettings._ServerHost = hostAndPort[0];
+			if (hostAndPort.Length > 1)
+			{
+				LoginSettings._ServerPort = int.Parse(hostAndPort[1]);
+			}
+			LoginSettings._WebServerUrl = "http://" + hostAndPort[0];
+			DockForm.PlatformTypeHeaderAppendix = " LOCAL";
+			UIGlobal.TradingEnvironment = "local";
 		}
 
 		private static void InitDemo()
@@ -122,9 +140,6 @@ namespace BRIRETO.Clients.Trader
 			client.Connection.SetBrandID(Global.Labeling.BrandID);
 			client.Options.IsGreekCalculationEnabled = true;
 
-            // The same instance is stored in both globals, so code in either namespace reaches one
-            // client.
-            BRIRETO.Common.Global.Client = client;
             Global.Client = client;
 
             // The runner and the P&L subscriptions start only after the globals hold the client.

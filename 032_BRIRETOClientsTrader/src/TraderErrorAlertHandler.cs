@@ -7,7 +7,7 @@ using BRIRETO.WinForms.Classes;
 using System;
 using System.Windows.Forms;
 using Array = System.Array;
-using Global = BRIRETO.Clients.WinForms.Classes.Global.Global;
+using Global = BRIRETO.Clients.WinForms.Classes.Global;
 
 namespace BRIRETO.Clients.Trader
 {

@@ -1,5 +1,7 @@
 using BRIRETO.SimpleInjector;
+#if PLUGINS
 using BRIRETO.Clients.Charts.Composition;
+#endif
 using BRIRETO.Clients.WinForms.Classes;
 using BRIRETO.Clients.WinForms.Dialogs;
 using BRIRETO.WinForms.Dialogs.Messages;
@@ -22,7 +24,9 @@ namespace BRIRETO.Clients.Trader.Composition
 
       RegisterTypes(container);
       ConfigureServices(container);
+#if PLUGINS
       ChartsCompositionRoot.RegisterTypes(container);
+#endif
 
       return container;
     }

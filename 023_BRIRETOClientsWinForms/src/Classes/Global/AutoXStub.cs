@@ -14,8 +14,10 @@ namespace BRIRETO.Clients.WinForms.Classes.Global
         public enum StateAutoX
         {
             Disabled,
-            Starting,
-            Started,
+            Enabled,
+            Connecting,
+            Connected,
+            Disconnected,
         }
 
         public static TrackedProperty<StateAutoX> State = new TrackedProperty<StateAutoX>();

@@ -1,0 +1,250 @@
+/*
+ * Part of the main window: its constructor and state. The constructor registers the panel
+ * categories (the View menu, File > New and the workspace), loads the stored configuration, joins
+ * the plug-ins and hooks the connection's events; the dependencies the container makes reach the
+ * parameterless form through Composition.StaticAccess.
+ */
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using BRIRETO.Api;
+using BRIRETO.Api.Allocation;
+using BRIRETO.Api.Connection;
+using BRIRETO.Api.Internal;
+using BRIRETO.Api.Values.Users;
+using BRIRETO.Clients.Trader.Classes;
+using BRIRETO.Clients.Trader.Composition;
+using BRIRETO.Clients.Trader.Panels;
+using BRIRETO.Clients.Trader.Panels.TradeConsole;
+using BRIRETO.Clients.WinForms.Classes;
+using BRIRETO.Clients.WinForms.Classes.Global;
+using BRIRETO.Clients.WinForms.Dialogs;
+using BRIRETO.Clients.WinForms.Dialogs.Rollbacks;
+using BRIRETO.Clients.WinForms.Panels;
+using BRIRETO.Clients.WinForms.Panels.AccountSummary;
+using BRIRETO.Clients.WinForms.Panels.Chat;
+using BRIRETO.Clients.WinForms.Panels.Dom;
+using BRIRETO.Clients.WinForms.Panels.HeatMap;
+using BRIRETO.Clients.WinForms.Panels.MarginCalculator;
+using BRIRETO.Clients.WinForms.Panels.OrderTicket;
+using BRIRETO.Clients.WinForms.Panels.OrderTicket.CustomCompounds;
+using BRIRETO.Clients.WinForms.Panels.Positions;
+using BRIRETO.Clients.WinForms.Web_References.AutochartistService;
+using BRIRETO.WinForms.ActionList;
+using BRIRETO.WinForms.Classes;
+using BRIRETO.WinForms.Dialogs.Messages;
+using BRIRETO.WinForms.Docking;
+using BRIRETO.WinForms.Storage;
+#if PLUGINS
+using BRIRETO.Clients.AutoX;
+using BRIRETO.Clients.Charts;
+using BRIRETO.Clients.MarketReplay;
+#endif
+
+namespace BRIRETO.Clients.Trader
+{
+    public partial class MainForm
+    {
+        private readonly ApiReconnecter _reconnecter = new ApiReconnecter();
+        private readonly Dictionary<string, MessageDialog> _errors = new Dictionary<string, MessageDialog>();
+        private readonly IRollback _rollback = StaticAccess.Rollback;
+        private readonly ICheckPasswordExpiration _checkPasswordExpiration = StaticAccess.CheckPasswordExpiration;
+        private readonly SimpleEventManager _simpleEventManager = new SimpleEventManager();
+        private ActionGroup _pluginsActionGroup;
+        private bool _firsttime = true;
+#if PLUGINS
+        private readonly IInitializeCharts _initializeCharts = StaticAccess.InitializeCharts;
+        private readonly DdeApi.Manager _dde = new DdeApi.Manager();
+        private readonly MarketReplayPlugin _marketReplay = new MarketReplayPlugin();
+#endif
+
+        /// <summary>Panels the File menu offers as a new window or a new tab.</summary>
+        private static readonly Type[] NewWindowPanels =
+        {
+            typeof(QuoteListPanel), typeof(DOMPanel), typeof(OrderEntry), typeof(TickStreamPanel), typeof(CompletedOrderListPanel),
+            typeof(HistoricalQuotesDialog)
+        };
+
+        private const string ConfigAccessErrorSuffix = "Please ask your system administrator to check the permissions to file/folder.";
+
+        public MainForm()
+        {
+            InitializeComponent();
+            Text = Labeling.AppTitle;
+            Icon = Labeling.Icon;
+            connectionStatus1 = new BRIRETO.Clients.WinForms.Controls.ConnectionStatus(components, Client) { ConnectionItem = lbConnection };
+
+            // the account check runs before the other login handlers
+            ConnectionApi.LoginCompleted += TalriTia_OnLoginCompleted_BeforeAll;
+            _reconnecter.Register(Client, TalriTia_OnLoginFailed);
+
+            RegisterCategories();
+            ViewManager.Manager.Register(workspaceContainer, viewToolStripMenuItem, () => ManifestResourceHelper.DefaultXml,
+                new[] { "Quotes", "Depth of Market", "Order Tickets", "Working Orders", "Completed Orders", "Positions", "Account PL Summary" },
+                recentlyClosedToolStripMenuItem, openWindowsToolStripMenuItem);
+            PrepareNewWindowMenu();
+            PreparePanelActions();
+            PrepareTutorials();
+            PrepareResearchAndIdeas();
+            PrepareToolboxLinks();
+            PreparePlugins();
+
+            actSelectAccount.SetCasesFunc(() => Hub.Accounts.AvailableAccountsSeparated.Cast<object>());
+            actSelectAccount2.SetCasesFunc(() => Hub.Accounts.AvailableAccountsSeparated.Cast<object>());
+
+            Storage.Register(new XmlSerializableWrapper<Config>(Config.Instance));
+            LoadConfiguration();
+            var formStorage = Storage.Get<FormStorage>();
+            if (!formStorage.Bounds.IsEmpty)
+            {
+                Bounds = formStorage.Bounds;
+                WindowState = formStorage.WindowState == FormWindowState.Minimized ? FormWindowState.Normal : formStorage.WindowState;
+            }
+            OnWorkspaceChanged();
+
+            WorkspaceHandlers.Instance.WorkspaceChanged += Instance_WorkspaceChanged;
+            _simpleEventManager.Add(() => WorkspaceHandlers.Instance.WorkspaceChanged -= Instance_WorkspaceChanged);
+            CultureManager.UICultureChanged += OnCultureChangeCommitted;
+            _simpleEventManager.Add(() => CultureManager.UICultureChanged -= OnCultureChangeCommitted);
+            Client.Allocation.AllocationBlocksChanged += TalriTia_OnAllocationBlocksChanged;
+            _simpleEventManager.Add(() => Client.Allocation.AllocationBlocksChanged -= TalriTia_OnAllocationBlocksChanged);
+            if (StaticAccess.UnreadChatMessageCountChangedEvent != null)
+            {
+                System.Action updateChat = () => BeginInvokeIfCreated(UpdateChatStatusImage);
+                StaticAccess.UnreadChatMessageCountChangedEvent.UnreadChatMessageCountChanged += updateChat;
+                StaticAccess.UnreadNotificationCountChangedEvent.UnreadNotificationCountChanged += updateChat;
+                _simpleEventManager.Add(() => StaticAccess.UnreadChatMessageCountChangedEvent.UnreadChatMessageCountChanged -= updateChat);
+                _simpleEventManager.Add(() => StaticAccess.UnreadNotificationCountChangedEvent.UnreadNotificationCountChanged -= updateChat);
+            }
+        }
+
+        private IGFAdminClient Client => Global.Client;
+
+        private IServerConnectionApi ConnectionApi => Client.Connection.Aggregate;
+
+        private static XmlStorage Storage => UIGlobal.Storage;
+
+        private static TraderLabeling Labeling => Config.Instance.Labeling;
+
+        private static GlobalConfig GlobalConfig => Global.GlobalConfig;
+
+        private static LoginSettings LoginSettings => Global.LoginSettings;
+
+        private CurrentUser CurrentUser => ConnectionApi.CurrentUser;
+
+#if PLUGINS
+        private bool MarketReplayEnabled => _marketReplay.Enabled;
+#else
+        private bool MarketReplayEnabled => false;
+#endif
+
+        private void RegisterCategories()
+        {
+            var viewManager = ViewManager.Manager;
+            foreach (var panelType in new[]
+            {
+                typeof(QuoteListPanel), typeof(DOMPanel), typeof(DOMLauncher), typeof(OrderEntry), typeof(AbbreviatedOrderPanel),
+                typeof(OCOOrderPanel), typeof(OSOOrderPanel), typeof(CompoundOrderPanel), typeof(CustomCompoundOrderPanel),
+                typeof(OpenedOrderListPanel), typeof(CompletedOrderListPanel), typeof(OrderDetailsPanel), typeof(OrderDetailListPanel),
+                typeof(PositionsPanel), typeof(AvgPositionListPanel), typeof(DetailedPositionListPanel), typeof(AccountSummaryPanel),
+                typeof(TradeConsolePanel), typeof(ContractListPanel), typeof(OptionsChainPanel), typeof(TickStreamPanel),
+                typeof(HistoricalQuotesDialog), typeof(HeatMapPanel), typeof(PriceAlertsManagerPanel), typeof(EconomicCalendarPanel),
+                typeof(AutochartistPanel), typeof(PerformanceAnalyzePanel), typeof(StrategyManagerPanel), typeof(StrategyOrderListPanel),
+                typeof(MarginCalculatorPanel), typeof(OvernightMarginCalculatorPanel), typeof(ChatPanel), typeof(NotificationPanel),
+                typeof(ChatSchedulePanel)
+            })
+                viewManager.RegisterCategory(panelType);
+            viewManager.RegisterCategory(typeof(SingleChatPanel), false);
+            viewManager.RegisterCategory(typeof(SingleNotificationPanel), false);
+            BRIRETO.Clients.WinForms.Panels.News.Register(viewManager);
+        }
+
+        /// <summary>File > New: one item per panel type (its Tag), opened as a new window or a new tab.</summary>
+        private void PrepareNewWindowMenu()
+        {
+            var index = 0;
+            foreach (var panelType in NewWindowPanels)
+            {
+                var attribute = (BusinessPanelAttribute)Attribute.GetCustomAttribute(panelType, typeof(BusinessPanelAttribute));
+                var item = new ToolStripMenuItem(Resources.LocalizeIf(attribute.Category)) { Tag = panelType };
+                item.DropDownItems.AddRange(new ToolStripItem[] { Item(actNewWindow.Name), Item(actNewTab.Name) });
+                newToolStripMenuItem.DropDownItems.Insert(index++, item);
+            }
+            newToolStripMenuItem.DropDownItems.Insert(index, new ToolStripSeparator());
+        }
+
+        /// <summary>The actions that open a panel by its type (actClick_NewPanel).</summary>
+        private void PreparePanelActions()
+        {
+            actWorkingOrders.Tag = typeof(OpenedOrderListPanel);
+            actCompletedOrders.Tag = typeof(CompletedOrderListPanel);
+            actStrategyManager.Tag = typeof(StrategyManagerPanel);
+            actMarginCalculator.Tag = typeof(OvernightMarginCalculatorPanel);
+            actHypoMarginCalculator.Tag = typeof(MarginCalculatorPanel);
+            actPerformanceAnalyze.Tag = typeof(PerformanceAnalyzePanel);
+            actTradeConsole.Tag = typeof(TradeConsolePanel);
+            actDomLauncher.Tag = typeof(DOMLauncher);
+            actContracts.Tag = typeof(ContractListPanel);
+        }
+
+        private void PreparePlugins()
+        {
+#if PLUGINS
+            InitCharts();
+            _dde.Initialize(Client);
+            _marketReplay.Initialize(Client, () => _reconnecter.ConnectionContext);
+            pluginToolStripMenuItem.DropDownItems.Add(GetMarketReplayMenuItem());
+            var autoX = new AutoXPlugin();
+            autoX.Initialize(Client, ViewManager.Manager);
+            AddPluginSubMenu(autoX.ToString(), autoX.GetActions().ToList());
+#endif
+#else
+            actCustomIndicatorsMigrationNotes.Visible = false;
+#endif
+            pluginToolStripMenuItem.Visible = pluginToolStripMenuItem.DropDownItems.Count > 0;
+        }
+
+        private void LoadAllocationBlocks(IReadOnlyList<AllocationBlockTemplate> templates)
+        {
+            var warnings = templates.SelectMany(template => Client.Allocation.Validate(template)
+                .Select(error => template.Name + ": " + error)).ToList();
+            if (warnings.Any())
+                OnAllocationBlockError(warnings);
+            Hub.Accounts.AllocationBlocks.Value = templates.Select(Client.Allocation.Create).ToList();
+        }
+
+        private void TalriTia_OnAllocationBlocksChanged(ITalriTia client, AllocationBlocksChangedEventArgs e)
+        {
+            LoadAllocationBlocks(e.AllocationBlockTemplates);
+        }
+
+        private void LoadConfiguration(string filename, bool isStartupLoad)
+        {
+            LoadConfiguration(filename, null, trySavedConfigurations: isStartupLoad);
+        }
+
+        /// <summary>The status bar's chat item: the count of unread chat messages and notifications.</summary>
+        private void UpdateChatStatusImage()
+        {
+            var chats = StaticAccess.GetChatMessages?.GetUnread().Count ?? 0;
+            var notifications = StaticAccess.GetNotifications?.GetUnread().Count ?? 0;
+            var unread = chats + notifications;
+            lbChat.Visible = ConnectionApi.IsConnected;
+            lbChat.Text = unread > 0 ? Resources.Localize("Chat ({0})", unread) : Resources.Localize("Chat");
+            lbChat.Image = imgTrafficLights.Images[unread > 0 ? "yellow" : "green"];
+        }
+
+        private void lbChat_Click(object sender, EventArgs e)
+        {
+            StaticAccess.ActivateChatPanel?.Activate();
+        }
+
+        private void BeginInvokeIfCreated(System.Action action)
+        {
+            if (IsHandleCreated && !IsDisposed)
+                BeginInvoke(action);
+        }
+    }
+}
