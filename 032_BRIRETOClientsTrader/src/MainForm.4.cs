@@ -34,7 +34,7 @@ namespace BRIRETO.Clients.Trader
 		private void OnAllocationBlockError(IEnumerable<string> warningMsgs)
 		{
 			// All warnings go into the single {0} slot, one per line.
-			FindForm().AlertLocalized("Allocation blocks warnings:\n{0}", string.Join(Environment.NewLine, warningMsgs));
+			MessageDialog.AlertLocalized(FindForm(), "Allocation blocks warnings:\n{0}", string.Join(Environment.NewLine, warningMsgs));
 		}
 
         internal static ContractKind GetContractKind(IPosition position) => position.Contract.BaseContract.ContractKind;

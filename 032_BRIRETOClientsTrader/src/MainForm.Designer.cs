@@ -29,7 +29,7 @@ namespace BRIRETO.Clients.Trader
             actSymbolLookup, actWorkingOrders, actCompletedOrders, actPositions, actAccountPLSummary, actHeatMap,
             actPositionTasks, actStrategyManager, actDailyLossLimit, actMarginCalculator, actHypoMarginCalculator,
             actPerformanceAnalyze, actAllocBlockManager, actExportABs, actImportABs, actResendABOrders,
-            actContinuousContractRules, actRollConfig, actTradeConsole, actDomLauncher, actContracts;
+            actContinuousContractRules, actRollConfig, actDomLauncher, actContracts;
 
         private Action actFinancialNews, actEconomicCalendar, actAutochartistCompletedPatterns, actAutochartistEmergingPatterns,
             actAutochartistTradeIdeas, actAlertsManager;
@@ -134,7 +134,6 @@ namespace BRIRETO.Clients.Trader
             actResendABOrders = Act(groupTrading, "actResendABOrders", "Suggest to Recreate Block Orders", actResendABOrders_Click);
             actContinuousContractRules = Act(groupTrading, "actContinuousContractRules", "Continuous Contract Rules...", actContinuousContractRules_Click);
             actRollConfig = Act(groupTrading, "actRollConfig", "Roll Settings...", actRollConfig_Click);
-            actTradeConsole = Act(groupTrading, "actTradeConsole", "Trade Console", actClick_NewPanel);
             actDomLauncher = Act(groupTrading, "actDomLauncher", "Depth Of Market Order Entry", actClick_NewPanel);
             actContracts = Act(groupTrading, "actContracts", "Contracts", actClick_NewPanel);
 
@@ -213,7 +212,7 @@ namespace BRIRETO.Clients.Trader
             tradingToolStripMenuItem = Menu("tradingToolStripMenuItem", "&Trading",
                 Item("actAbbrOrder"), Item("actOCOOrder"), Item("actOSOOrder"), Item("actCompoundOrder"), Item("actOptionsOrder"),
                 Item("actTurboOrder"), Item("actNewQuotes"), Item("actNewDOM"), Item("actWorkingOrders"), Item("actCompletedOrders"),
-                Item("actPositions"), Item("actAccountPLSummary"), Item("actTradeConsole"), Item("actDomLauncher"),
+                Item("actPositions"), Item("actAccountPLSummary"), Item("actDomLauncher"),
                 Item("actSymbolLookup"), Item("actContracts"), Item("actHistQuotes"), Item("actHeatMap"), Item("actPositionTasks"),
                 Item("actStrategyManager"), Item("actDailyLossLimit"), Item("actMarginCalculator"), Item("actHypoMarginCalculator"),
                 performanceAnalyzeToolStripMenuItem, allocationBlocksToolStripMenuItem, Item("actContinuousContractRules"),

@@ -13,18 +13,19 @@ using BRIRETO.Api;
 using BRIRETO.Api.Allocation;
 using BRIRETO.Api.Connection;
 using BRIRETO.Api.Internal;
-using BRIRETO.Api.Values.Users;
+using BRIRETO.Api.Users;
 using BRIRETO.Clients.Trader.Classes;
 using BRIRETO.Clients.Trader.Composition;
 using BRIRETO.Clients.Trader.Panels;
-using BRIRETO.Clients.Trader.Panels.TradeConsole;
 using BRIRETO.Clients.WinForms.Classes;
 using BRIRETO.Clients.WinForms.Classes.Global;
+using BRIRETO.Clients.WinForms.Classes.Handlers;
 using BRIRETO.Clients.WinForms.Dialogs;
 using BRIRETO.Clients.WinForms.Dialogs.Rollbacks;
 using BRIRETO.Clients.WinForms.Panels;
 using BRIRETO.Clients.WinForms.Panels.AccountSummary;
 using BRIRETO.Clients.WinForms.Panels.Chat;
+using BRIRETO.Clients.WinForms.Panels.Chat.Schedule;
 using BRIRETO.Clients.WinForms.Panels.Dom;
 using BRIRETO.Clients.WinForms.Panels.HeatMap;
 using BRIRETO.Clients.WinForms.Panels.MarginCalculator;
@@ -37,6 +38,7 @@ using BRIRETO.WinForms.Classes;
 using BRIRETO.WinForms.Dialogs.Messages;
 using BRIRETO.WinForms.Docking;
 using BRIRETO.WinForms.Storage;
+using StaticAccess = BRIRETO.Clients.Trader.Composition.StaticAccess;
 #if PLUGINS
 using BRIRETO.Clients.AutoX;
 using BRIRETO.Clients.Charts;
@@ -51,7 +53,7 @@ namespace BRIRETO.Clients.Trader
         private readonly Dictionary<string, MessageDialog> _errors = new Dictionary<string, MessageDialog>();
         private readonly IRollback _rollback = StaticAccess.Rollback;
         private readonly ICheckPasswordExpiration _checkPasswordExpiration = StaticAccess.CheckPasswordExpiration;
-        private readonly SimpleEventManager _simpleEventManager = new SimpleEventManager();
+        private readonly SimpleEventManager _simpleEventManager;
         private ActionGroup _pluginsActionGroup;
         private bool _firsttime = true;
 #if PLUGINS
@@ -76,6 +78,7 @@ namespace BRIRETO.Clients.Trader
             Icon = Labeling.Icon;
             connectionStatus1 = new BRIRETO.Clients.WinForms.Controls.ConnectionStatus(components, Client) { ConnectionItem = lbConnection };
 
+            _simpleEventManager = new SimpleEventManager(Client);
             // the account check runs before the other login handlers
             ConnectionApi.LoginCompleted += TalriTia_OnLoginCompleted_BeforeAll;
             _reconnecter.Register(Client, TalriTia_OnLoginFailed);
@@ -105,19 +108,8 @@ namespace BRIRETO.Clients.Trader
             OnWorkspaceChanged();
 
             WorkspaceHandlers.Instance.WorkspaceChanged += Instance_WorkspaceChanged;
-            _simpleEventManager.Add(() => WorkspaceHandlers.Instance.WorkspaceChanged -= Instance_WorkspaceChanged);
             CultureManager.UICultureChanged += OnCultureChangeCommitted;
-            _simpleEventManager.Add(() => CultureManager.UICultureChanged -= OnCultureChangeCommitted);
             Client.Allocation.AllocationBlocksChanged += TalriTia_OnAllocationBlocksChanged;
-            _simpleEventManager.Add(() => Client.Allocation.AllocationBlocksChanged -= TalriTia_OnAllocationBlocksChanged);
-            if (StaticAccess.UnreadChatMessageCountChangedEvent != null)
-            {
-                System.Action updateChat = () => BeginInvokeIfCreated(UpdateChatStatusImage);
-                StaticAccess.UnreadChatMessageCountChangedEvent.UnreadChatMessageCountChanged += updateChat;
-                StaticAccess.UnreadNotificationCountChangedEvent.UnreadNotificationCountChanged += updateChat;
-                _simpleEventManager.Add(() => StaticAccess.UnreadChatMessageCountChangedEvent.UnreadChatMessageCountChanged -= updateChat);
-                _simpleEventManager.Add(() => StaticAccess.UnreadNotificationCountChangedEvent.UnreadNotificationCountChanged -= updateChat);
-            }
         }
 
         private IGFAdminClient Client => Global.Client;
@@ -149,7 +141,7 @@ namespace BRIRETO.Clients.Trader
                 typeof(OCOOrderPanel), typeof(OSOOrderPanel), typeof(CompoundOrderPanel), typeof(CustomCompoundOrderPanel),
                 typeof(OpenedOrderListPanel), typeof(CompletedOrderListPanel), typeof(OrderDetailsPanel), typeof(OrderDetailListPanel),
                 typeof(PositionsPanel), typeof(AvgPositionListPanel), typeof(DetailedPositionListPanel), typeof(AccountSummaryPanel),
-                typeof(TradeConsolePanel), typeof(ContractListPanel), typeof(OptionsChainPanel), typeof(TickStreamPanel),
+                typeof(ContractListPanel), typeof(OptionsChainPanel), typeof(TickStreamPanel),
                 typeof(HistoricalQuotesDialog), typeof(HeatMapPanel), typeof(PriceAlertsManagerPanel), typeof(EconomicCalendarPanel),
                 typeof(AutochartistPanel), typeof(PerformanceAnalyzePanel), typeof(StrategyManagerPanel), typeof(StrategyOrderListPanel),
                 typeof(MarginCalculatorPanel), typeof(OvernightMarginCalculatorPanel), typeof(ChatPanel), typeof(NotificationPanel),
@@ -184,7 +176,6 @@ namespace BRIRETO.Clients.Trader
             actMarginCalculator.Tag = typeof(OvernightMarginCalculatorPanel);
             actHypoMarginCalculator.Tag = typeof(MarginCalculatorPanel);
             actPerformanceAnalyze.Tag = typeof(PerformanceAnalyzePanel);
-            actTradeConsole.Tag = typeof(TradeConsolePanel);
             actDomLauncher.Tag = typeof(DOMLauncher);
             actContracts.Tag = typeof(ContractListPanel);
         }
@@ -199,7 +190,6 @@ namespace BRIRETO.Clients.Trader
             var autoX = new AutoXPlugin();
             autoX.Initialize(Client, ViewManager.Manager);
             AddPluginSubMenu(autoX.ToString(), autoX.GetActions().ToList());
-#endif
 #else
             actCustomIndicatorsMigrationNotes.Visible = false;
 #endif
@@ -241,10 +231,5 @@ namespace BRIRETO.Clients.Trader
             StaticAccess.ActivateChatPanel?.Activate();
         }
 
-        private void BeginInvokeIfCreated(System.Action action)
-        {
-            if (IsHandleCreated && !IsDisposed)
-                BeginInvoke(action);
-        }
     }
 }

@@ -53,12 +53,15 @@ namespace BRIRETO.Clients.Trader
 
 		#region Creating tools menu
 
+#if PLUGINS
 		private ToolStripItem GetMarketReplayMenuItem()
 		{
 			ToolStripItem item = new ToolMenuItem(Resources.Localize(_marketReplay.Name));
 			item.Click += delegate { _marketReplay.GetConfigurationForm(this).Show(); };
 			return item;
 		}
+
+#endif
 
 		#endregion Creating tools menu
 
@@ -78,10 +81,12 @@ namespace BRIRETO.Clients.Trader
             }
         }
 
+#if PLUGINS
         private void InitCharts()
         {
 	        _initializeCharts.Initialize(Client, ViewManager.Manager);
         }
+#endif
 
         protected override void OnLoad(EventArgs e)
         {
@@ -279,8 +284,8 @@ namespace BRIRETO.Clients.Trader
             }
 
             var futPosExpList = Client.Accounts.Get()
-                .SelectMany(account => account.AvgPositions.Values).Where(position => (position.Contract.ContractKind().IsFuture() || position.Contract.ContractKind().IsOption())
-                        && (GlobalConfig.OfferRollShortOptions || !position.Contract.ContractKind().IsOption() || position.Net.Volume >= 0)
+                .SelectMany(account => account.AvgPositions.Values).Where(position => (GetContractKind(position).IsFuture() || GetContractKind(position).IsOption())
+                        && (GlobalConfig.OfferRollShortOptions || !GetContractKind(position).IsOption() || position.Net.Volume >= 0)
                         && position.Net.Volume != 0
                         && ((position.Contract.ExpirationDate - DateTime.Now).TotalDays <= GlobalConfig.RollWarningDays)).ToList();
 

@@ -6,6 +6,7 @@ using System.Linq;
 using System.Windows.Forms;
 using BRIRETO.Api.Orders;
 using BRIRETO.Api.Orders.Fills;
+using BRIRETO.Clients.WinForms.Classes.Global;
 using BRIRETO.Clients.WinForms.Views.Positions;
 using BRIRETO.WinForms.Classes;
 using BRIRETO.WinForms.Dialogs;

@@ -57,7 +57,7 @@ namespace BRIRETO.Clients.Trader.Panels
 			}
 		}
 
-		protected override void OnHide()
+		protected internal override void OnHide()
 		{
 			base.OnHide();
 

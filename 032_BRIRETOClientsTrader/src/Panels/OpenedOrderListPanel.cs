@@ -11,7 +11,9 @@ using BRIRETO.Clients.WinForms.Classes;
 using BRIRETO.Clients.WinForms.Classes.Drafts;
 using BRIRETO.Clients.WinForms.Controls;
 using BRIRETO.Clients.WinForms.Dialogs;
+using BRIRETO.Clients.WinForms.Classes.Global;
 using BRIRETO.Clients.WinForms.Panels;
+using BRIRETO.Clients.WinForms.Panels.Dom;
 using BRIRETO.Clients.WinForms.Views.Orders;
 using BRIRETO.Clients.WinForms.Views.Views;
 using BRIRETO.Filtering.Filters;
@@ -40,7 +42,7 @@ namespace BRIRETO.Clients.Trader.Panels
     public OpenedOrderListPanel()
     {
       this.InitializeComponent();
-      this.ListView.ColumnView.AddView(new ExtView<AbstractOrderListItem>.Column<IPrice>("Price", o => o.Contract.CurrentPrice), OrderPriceView.Instance);
+      this.ListView.ColumnView.AddView(new ExtView<AbstractOrderListItem>.Column<IPrice>("Price", o => o.Contract.CurrentPrice), new OrderPriceView());
     }
 
     #endregion Construction
@@ -128,7 +130,7 @@ namespace BRIRETO.Clients.Trader.Panels
         if ((this.ListView.Columns[columnIndex].Name == "Price") && !order.IsMarketOrder)
         {
           var editorOfPrices = new PriceEditor(order.Price.GetValueOrDefault(), order.Price2.GetValueOrDefault(),
-              this.Client.Orders.Drafts.GetPriceCount(order.Type) > 1, order, order.Contract.TickSize, order.Contract, PriceType.Price);
+              this.Client.Orders.Drafts.GetPriceCount(order.Type) > 1, order, order.Contract.TickSize, order.Contract);
           editorOfPrices.Finished += this.PriceEditorFinished;
           this.AdjustEditor(editorOfPrices, e.Location);
           editorOfPrices.Run();
