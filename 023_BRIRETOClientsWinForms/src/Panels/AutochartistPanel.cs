@@ -384,7 +384,7 @@ namespace BRIRETO.Clients.WinForms.Panels
 
             if (fi != null)
             {
-                var valueConstraints = Attribute.GetCustomAttribute(fi, typeof(ValueConstraintsAttribute)) as ValueConstraintsAttribute;
+                var valueConstraints = System.Attribute.GetCustomAttribute(fi, typeof(ValueConstraintsAttribute)) as ValueConstraintsAttribute;
 
                 if (valueConstraints != null)
                 {
@@ -602,7 +602,7 @@ namespace BRIRETO.Clients.WinForms.Panels
         {
             if (SelectedChartPatterns != null)
             {
-                Lookup.ResolveContract(SelectedChartPatterns.Symbol, null, contract =>
+                Hub.Lookup.ResolveContract(SelectedChartPatterns.Symbol, null, contract =>
                 {
                     if (contract == null)
                     {

@@ -124,7 +124,7 @@ namespace BRIRETO.Clients.WinForms.Panels.MarginCalculator
 
             if (Global.Client != null && Global.Client.Connection.Aggregate.IsConnected)
             {
-                Lookup.ResolveExactContract(_Symbol, (c) =>
+                Hub.Lookup.ResolveExactContract(_Symbol, (c) =>
                 {
                     _Contract = c;
                     // For example, a found contract with Qty 5 keeps 5, and only Qty 0 takes the
