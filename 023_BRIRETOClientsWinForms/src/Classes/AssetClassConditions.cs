@@ -204,7 +204,7 @@ namespace BRIRETO.Clients.WinForms.Classes
 			return position != null ? GetAssetClass(position.Contract) : AssetClasses.All;
 		}
 
-		public static AssetClasses GetAssetClass(IBaseContract baseContract)
+		public static AssetClasses GetAssetClass(this IBaseContract baseContract)
 		{
 			return baseContract != null ? AssetClasses.Futures : AssetClasses.All;
 		}

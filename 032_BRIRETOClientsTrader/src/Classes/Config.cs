@@ -83,8 +83,10 @@ namespace BRIRETO.Clients.Trader.Classes
 
         public MailSettings MailSettings { get; } = new MailSettings();
 
+#if PLUGINS
         public RapidSettings RapidSettings { get; } = new RapidSettings();
+#endif
 
-        public List<TurboOrder> TurboOrders { get; } = new List<TurboOrder>();
+        public List<TurboOrder> TurboOrders => TurboOrderPanel.Orders;
     }
 }

@@ -1,5 +1,6 @@
 #region
 
+using BRIRETO.WinForms.ExtList.Formats;
 using JetBrains.Annotations;
 using System;
 using System.Collections.Generic;
@@ -56,7 +57,7 @@ namespace BRIRETO.Clients.WinForms.Panels.MarginCalculator
         private HypoOrderExtList    OrderList => lvOrders.List;
 
         // ReSharper disable once InconsistentNaming
-        private ITalriTia Client => Global.Global.Client;
+        private ITalriTia Client => Classes.Global.Global.Client;
 
         protected override void OnShow()
             {
@@ -210,7 +211,7 @@ namespace BRIRETO.Clients.WinForms.Panels.MarginCalculator
         [NotNull]
         private static string FormatPrice(double price)
             {
-            return MoneyFormatter.Instance.Format(price);
+            return Singleton<MoneyFormatter>.Instance.Format(price);
             }
 
         private void actCalculate_Click(object sender, EventArgs e)
@@ -291,7 +292,7 @@ namespace BRIRETO.Clients.WinForms.Panels.MarginCalculator
                 List.Add(
                     new HypoPosition(contract)
                     {
-                        Qty = Global.Global.GlobalConfig.Favorites.GetDefaultQty(contract, 1),
+                        Qty = Classes.Global.Global.GlobalConfig.Favorites.GetDefaultQty(contract, 1),
                         Enabled = true
                     }
                 );
@@ -304,7 +305,7 @@ namespace BRIRETO.Clients.WinForms.Panels.MarginCalculator
                     new HypoOrder(contract)
                     {
                         Side = OrderSide.Buy,
-                        Qty = Global.Global.GlobalConfig.Favorites.GetDefaultQty(contract, 1),
+                        Qty = Classes.Global.Global.GlobalConfig.Favorites.GetDefaultQty(contract, 1),
                         Enabled = true
                     }
                 );
