@@ -55,7 +55,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.AST
                 case CodeDomPass.Body:
                     g.CtorBody.Add(this);
                     break;
-                case CodeDomPass.TypeReference:
+                case CodeDomPass.VarInitializer:
                     var sizes = _dimensions.Select(s => g.CastedToInt(s)).ToList();
                     if (Initial != null)
                     {

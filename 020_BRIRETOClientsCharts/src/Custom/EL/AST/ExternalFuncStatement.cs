@@ -1,7 +1,6 @@
 using System.CodeDom;
 using System.Collections.Generic;
 using System.Text;
-using ActiproSoftware.SyntaxEditor;
 using BRIRETO.Clients.Charts.Custom.EL.Compiler;
 using BRIRETO.Clients.Charts.Custom.EL.Parser;
 using SourceSpan = BRIRETO.Clients.Charts.Custom.EL.Parser.SourceSpan;
@@ -37,14 +36,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.AST
         {
             switch (et)
             {
-                case ExternalType.IntXXX:
-                case ExternalType.DoubleXXX:
-                case ExternalType.BoolXXX:
-                case ExternalType.StringXXX:
-                case ExternalType.IntXXX1:
-                case ExternalType.DoubleXXX1:
-                case ExternalType.BoolXXX1:
-                case ExternalType.ColorXXX1:
+                case ExternalType.Unknown:
                     return false;
                 default:
                     return true;
@@ -110,10 +102,10 @@ namespace BRIRETO.Clients.Charts.Custom.EL.AST
         {
             StringBuilder builder = new StringBuilder(base.GetQuickInfoText(param));
             builder.Append("<br />");
-            builder.Append("Location: " + IntelliPrompt.EscapeMarkupText(DLL));
+            builder.Append("Location: " + System.Net.WebUtility.HtmlEncode(DLL));
             builder.Append("<img src=\"resource:PublicMethod\" align=\"absbottom\"/> ");
             builder.Append("<span style=\"color: blue;\">function</span> ");
-            builder.Append(string.Format("<span style=\"color: teal;\">{0}</span>", IntelliPrompt.EscapeMarkupText(FunctionName)));
+            builder.Append(string.Format("<span style=\"color: teal;\">{0}</span>", System.Net.WebUtility.HtmlEncode(FunctionName)));
             builder.Append("()");
             return builder.ToString();
         }

@@ -80,7 +80,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.AST
         internal override IEnumerable<CodeStatement> Generate(CodeDomGenerator g)
         {
             Statement assign = new AssignmentStatement(Name, Initial);
-            Statement step = new AssignmentStatement(Name, new BinaryExpression(null, Downto ? BinaryOperation.Minus : BinaryOperation.Plus, Name, new NumericConstExpression(null, 1)));
+            Statement step = new AssignmentStatement(Name, new BinaryExpression(null, Downto ? BinaryOperation.Subtract : BinaryOperation.Add, Name, new NumericConstExpression(null, 1)));
 
             assign.SourceSpan.Start = SourceSpan.Start;
             step.SourceSpan.End = SourceSpan.End;

@@ -225,13 +225,13 @@ namespace BRIRETO.Clients.Charts.Custom.EL.AST
             t.Append("<br />");
             t.Append("<img src=\"resource:PublicMethod\" align=\"absbottom\"/> ");
             t.Append("<span style=\"color: blue;\">function</span> ");
-			t.Append("<span style=\"color: teal;\">" + ActiproSoftware.SyntaxEditor.IntelliPrompt.EscapeMarkupText(_ident.Name) + "</span>");
+			t.Append("<span style=\"color: teal;\">" + System.Net.WebUtility.HtmlEncode(_ident.Name) + "</span>");
 			t.Append("(");
             for (int i = 0; i < Subs.Count; i++)
             {
 				if (i > 0) 
 					t.Append(", ");
-				string tstr = ActiproSoftware.SyntaxEditor.IntelliPrompt.EscapeMarkupText(Subs[i].ToString());
+				string tstr = System.Net.WebUtility.HtmlEncode(Subs[i].ToString());
 				if (param != null && param == Subs[i])
 				{
 					t.Append("<b>");

@@ -38,7 +38,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.AST
             {
                 if (sub == null)
                     continue;
-                if ((g.Pass == CodeDomPass.Constructor || g.Pass == CodeDomPass.ConstructorInputs)
+                if ((g.Pass == CodeDomPass.Constructor || g.Pass == CodeDomPass.VarInitializer)
                     && !(sub.GetType() == typeof(Statement)
                         || sub.GetType() == typeof(VarDeclStatement)
                         || sub.GetType() == typeof(InputDeclStatement)

@@ -74,7 +74,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.AST
                 case CompilePass.TypeAdjustment:
                     if (Symbol != null
                         && Symbol.GetType() == typeof(Variable)
-                        && (Symbol.Type.ComplexType == ComplexType.Simple || Symbol.Type.ComplexType == ComplexType.Undefined)
+                        && (Symbol.Type.ComplexType == ComplexType.Simple || Symbol.Type.ComplexType == ComplexType.None)
                         && !(context.IsAssignedInContext(Symbol as Variable) || Symbol.Type.PrimitiveType == PrimitiveType.Color))
                         EnforceSeries(context, 1);
                     break;

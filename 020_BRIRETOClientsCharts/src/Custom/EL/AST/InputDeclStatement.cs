@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.CodeDom;
 using BRIRETO.Clients.Charts.Custom.EL.Compiler;
 using BRIRETO.Clients.Charts.Custom.EL.Compiler.Symbols;
+using BRIRETO.Clients.Charts.Custom.EL.Runtime;
 using BRIRETO.Clients.Charts.Utils;
 
 namespace BRIRETO.Clients.Charts.Custom.EL.AST
@@ -61,7 +62,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.AST
                             // checking restrictions
                             if (LenVars.Count > 0)
                             {
-                                if (context.Target != CompileTarget.Default)
+                                if (context.Target != CompileTarget.Function)
                                     context.Errors.Add(new EasyLanguageError(SourceSpan.Start, ErrorCode.ArrayInputIsNotAllowed, Ident.Name));
                                 else if(TypeDecl == null || TypeDecl.TypeDef.ComplexType!= ComplexType.Array)
                                     context.Errors.Add(new EasyLanguageError(SourceSpan.Start, ErrorCode.ArrayTypeExpected, Ident.Name));
@@ -83,7 +84,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.AST
 							}
 
 							// restricted check
-							if (context.Target != CompileTarget.Default)
+							if (context.Target != CompileTarget.Function)
                             {
                                 var sym = context.TargetSpecificTable.LookupName(Variable.Name, false, false);
                                 if (sym != null && sym is SpecialVariable && (sym as SpecialVariable).RestrictedAsInputs)
@@ -92,7 +93,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.AST
                         }
                         break;
                     case CompilePass.TypeAdjustment:
-                        if (context.Target == CompileTarget.Default && Variable.Type.PrimitiveType == PrimitiveType.Numeric)
+                        if (context.Target == CompileTarget.Function && Variable.Type.PrimitiveType == PrimitiveType.Numeric)
                         {
                             Variable.EnforceSeries(context, 1);
                         }
@@ -116,12 +117,12 @@ namespace BRIRETO.Clients.Charts.Custom.EL.AST
             if (t.ComplexType == ComplexType.None && !t.ByRef && t.PrimitiveType != PrimitiveType.Color)
                 t = t.Seriesed;
 
-            return context.SymTable.AddInput(Ident.Name, t, Initial, context.CodeSmallUnit.Target != CompileTarget.Default);
+            return context.SymTable.AddInput(Ident.Name, t, Initial, context.CodeSmallUnit.Target != CompileTarget.Function);
         }
 
         internal override IEnumerable<CodeStatement> Generate(CodeDomGenerator g)
         {
-            if (g.Context.Target == CompileTarget.Default && !g.Context.IsSimpleFunction)
+            if (g.Context.Target == CompileTarget.Function && !g.Context.IsSimpleFunction)
                 switch (g.Pass)
                 {
                     case CodeDomPass.Constructor:

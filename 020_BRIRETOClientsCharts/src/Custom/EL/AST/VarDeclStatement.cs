@@ -169,7 +169,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.AST
         {
             switch (g.Pass)
             {
-                case CodeDomPass.Headers:
+                case CodeDomPass.VarInitializer:
                     if (Variable.Type.ComplexType == ComplexType.Series || Variable.Type.ByRef)
                     {
                         CodeExpression ctor = new CodeObjectCreateExpression(Variable.TypeNET.Name);

@@ -3,10 +3,10 @@ using System.CodeDom;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using BRIRETO.Api.Values.Orders;
 using System.Diagnostics;
 using System.ComponentModel;
 using System.Drawing;
-using BRIRETO.Clients.Charts.Common;
 using BRIRETO.Clients.Charts.TimeSeries;
 using BRIRETO.Clients.Charts.Custom.Colors;
 using BRIRETO.Clients.Charts.Custom.EL.Compiler.Symbols;
@@ -160,7 +160,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Compiler
             // not all functions in namespace:
             if (_instantiated.IndexOf(fi) == -1)
             {
-                var fex = fi.GenerateInstance();
+                CodeExpression fex = fi.GenerateInstance();
                 if (fex != null)
                 {
                     _instantiated.Add(fi);

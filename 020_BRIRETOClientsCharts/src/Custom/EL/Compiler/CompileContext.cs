@@ -124,7 +124,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Compiler
 
 		internal void WalkAttribute(AttributeStatement attributeStatement)
 		{
-			if (CompilePass != CompilePass.GenerateCode)
+			if (CompilePass != CompilePass.SymbolLooking)
 				return;
 			switch (attributeStatement.Name.ToLower())
 			{

@@ -250,7 +250,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Compiler
 				        } while (prev != Context.SymTable.ToString());
 				}
 				foreach (var s in Context.SymTable)
-					if (s.IsAssigned == IsAssigned.NotAssigned && s.Used)
+					if (s.IsAssigned == AssignmentStatus.No && s.Used)
 						Context.Errors.Add(new EasyLanguageError(Context.CodeSmallUnit.StartLocation, ErrorCode.UnassignedVariable, s.Name));
 				if (!Context.Errors.HasErrors && returnValue != null)
 				{

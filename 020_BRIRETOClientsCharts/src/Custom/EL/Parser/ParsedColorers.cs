@@ -18,7 +18,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Parser
         public bool IsKeyword(string ident)
         {
             C.TypeDef type;
-            if (C.Compiler.Symbols.LocalSymbolTable.PredefinedVariable(ident, out type))
+            if (C.Symbols.LocalSymbolTable.PredefinedVariable(ident, out type))
                 return true;
             if (OfDataExpression.IsDataStream(ident))
                 return true;

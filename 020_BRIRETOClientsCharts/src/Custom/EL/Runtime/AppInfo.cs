@@ -1,6 +1,5 @@
 namespace BRIRETO.Clients.Charts.Custom.EL.Runtime
 {
-    using BRIRETO.Clients.Charts.Custom.EL.ChartObject;
     using BRIRETO.Clients.Charts.Custom.EL.Compiler;
     using BRIRETO.Clients.Charts.Custom.Strategy;
 

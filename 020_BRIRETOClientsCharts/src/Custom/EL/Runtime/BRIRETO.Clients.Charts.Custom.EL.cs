@@ -44,7 +44,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Runtime
                 Mean = 0;
                 SDev = 0;
                 average_price__length_ = Dependents.Add(new Builtin.Average(Price, Length));
-                standarddev_price__length__2_ = Dependents.Add(new Builtin.StandardDev(Price, Length, 2));
+                standarddev_price__length__2_ = Dependents.Add(new Builtin.StandardDev(Price, Length, (TimeSeries.Series)(2)));
             }
         }
 
@@ -306,7 +306,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Runtime
 
             protected override void Initialize()
             {
-                calctime_sessionendtime_1__1___Minus60_ = Dependents.Add(new Builtin.CalcTime(Indicator.SessionEndTime(1, 1), -60));
+                calctime_sessionendtime_1__1___Minus60_ = Dependents.Add(new Builtin.CalcTime((TimeSeries.Series)(Indicator.SessionEndTime(1, 1)), (TimeSeries.Series)(-60)));
             }
         }
 
@@ -498,7 +498,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Runtime
                 oLRIntercept.Value = 0;
                 oLRValue = Dependents.Add(new numeric());
                 oLRValue.Value = 0;
-                linearreg_price__length__0__olrslope__olrangle__olrintercept__olrvalue_ = Dependents.Add(new Builtin.LinearReg(Price, Length, 0, oLRSlope, oLRAngle, oLRIntercept, oLRValue));
+                linearreg_price__length__0__olrslope__olrangle__olrintercept__olrvalue_ = Dependents.Add(new Builtin.LinearReg(Price, Length, (TimeSeries.Series)(0), oLRSlope, oLRAngle, oLRIntercept, oLRValue));
             }
 
             // Dependencies - objects that are automatically calculated at each bar
@@ -542,7 +542,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Runtime
                 oLRIntercept.Value = 0;
                 oLRValue = Dependents.Add(new numeric());
                 oLRValue.Value = 0;
-                linearregfc_price__length__0__olrslope__olrangle__olrintercept__olrvalue_ = Dependents.Add(new Builtin.LinearRegFC(Price, Length, 0, oLRSlope, oLRAngle, oLRIntercept, oLRValue));
+                linearregfc_price__length__0__olrslope__olrangle__olrintercept__olrvalue_ = Dependents.Add(new Builtin.LinearRegFC(Price, Length, (TimeSeries.Series)(0), oLRSlope, oLRAngle, oLRIntercept, oLRValue));
             }
 
             // Dependencies - objects that are automatically calculated at each bar
@@ -664,7 +664,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Runtime
                 oLRIntercept.Value = 0;
                 oLRValue = Dependents.Add(new numeric());
                 oLRValue.Value = 0;
-                linearreg_price__length__0__olrslope__olrangle__olrintercept__olrvalue_ = Dependents.Add(new Builtin.LinearReg(Price, Length, 0, oLRSlope, oLRAngle, oLRIntercept, oLRValue));
+                linearreg_price__length__0__olrslope__olrangle__olrintercept__olrvalue_ = Dependents.Add(new Builtin.LinearReg(Price, Length, (TimeSeries.Series)(0), oLRSlope, oLRAngle, oLRIntercept, oLRValue));
             }
 
             // Dependencies - objects that are automatically calculated at each bar
@@ -708,7 +708,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Runtime
                 oLRIntercept.Value = 0;
                 oLRValue = Dependents.Add(new numeric());
                 oLRValue.Value = 0;
-                linearregfc_price__length__0__olrslope__olrangle__olrintercept__olrvalue_ = Dependents.Add(new Builtin.LinearRegFC(Price, Length, 0, oLRSlope, oLRAngle, oLRIntercept, oLRValue));
+                linearregfc_price__length__0__olrslope__olrangle__olrintercept__olrvalue_ = Dependents.Add(new Builtin.LinearRegFC(Price, Length, (TimeSeries.Series)(0), oLRSlope, oLRAngle, oLRIntercept, oLRValue));
             }
 
             // Dependencies - objects that are automatically calculated at each bar
@@ -844,7 +844,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Runtime
                 oLRIntercept.Value = 0;
                 oLRValueRaw = Dependents.Add(new numeric());
                 oLRValueRaw.Value = 0;
-                linregarray_pricearray__size__0__olrslope__olrangle__olrintercept__olrvalueraw_ = Dependents.Add(new Builtin.LinRegArray(PriceArray, Size, 0, oLRSlope, oLRAngle, oLRIntercept, oLRValueRaw));
+                linregarray_pricearray__size__0__olrslope__olrangle__olrintercept__olrvalueraw_ = Dependents.Add(new Builtin.LinRegArray(PriceArray, Size, (TimeSeries.Series)(0), oLRSlope, oLRAngle, oLRIntercept, oLRValueRaw));
             }
 
             // Dependencies - objects that are automatically calculated at each bar
@@ -890,7 +890,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Runtime
                 oLRIntercept.Value = 0;
                 oLRValueRaw = Dependents.Add(new numeric());
                 oLRValueRaw.Value = 0;
-                linregarray2_indeparray__deparray__arraysz__0__olrslope__olrangle__olrintercept__olrvalueraw_ = Dependents.Add(new Builtin.LinRegArray2(IndepArray, DepArray, ArraySz, 0, oLRSlope, oLRAngle, oLRIntercept, oLRValueRaw));
+                linregarray2_indeparray__deparray__arraysz__0__olrslope__olrangle__olrintercept__olrvalueraw_ = Dependents.Add(new Builtin.LinRegArray2(IndepArray, DepArray, ArraySz, (TimeSeries.Series)(0), oLRSlope, oLRAngle, oLRIntercept, oLRValueRaw));
             }
 
             // Dependencies - objects that are automatically calculated at each bar

@@ -1,9 +1,6 @@
 using BRIRETO.Clients.Charts.TimeSeries;
-using BRIRETO.Clients.Charts.Settings;
-using BRIRETO.Clients.Charts.Rendering;
 using BRIRETO.Clients.Charts.Custom.EL;
 using BRIRETO.Clients.Charts.Custom.EL.Runtime;
-using BRIRETO.Clients.Charts.Colors;
 
 namespace BRIRETO.Clients.Charts.Custom.EL.Runtime
 {
@@ -151,7 +148,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Runtime
 			}
 			protected override void Initialize()
 			{Divisor = 0;
-				standarddev_price__length__2_ = Dependents.Add(new StandardDev(Price, Length, 2));
+				standarddev_price__length__2_ = Dependents.Add(new StandardDev(Price, Length, (TimeSeries.Series)(2)));
 				average_price__length_ = Dependents.Add(new Average(Price, Length));
 			}
 		}
@@ -201,7 +198,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Runtime
 			}
 			protected override void Initialize()
 			{
-				standarddev_price__length__1_ = Dependents.Add(new StandardDev(Price, Length, 1));
+				standarddev_price__length__1_ = Dependents.Add(new StandardDev(Price, Length, (TimeSeries.Series)(1)));
 			}
 		}
 		
@@ -222,7 +219,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Runtime
 			}
 			protected override void Initialize()
 			{
-				standarddev_price__length__2_ = Dependents.Add(new StandardDev(Price, Length, 2));
+				standarddev_price__length__2_ = Dependents.Add(new StandardDev(Price, Length, (TimeSeries.Series)(2)));
 			}
 		}
 		

@@ -39,7 +39,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Runtime
                 oPivotBar.Value = 0;
 
                 // Initialize dependent functors
-                pivot_price__length__strength__strength__instance__1__opivotprice__opivotbar_ = Dependents.Add(new Pivot(Price, Length, Strength, Strength, Instance, 1, oPivotPrice, oPivotBar));
+                pivot_price__length__strength__strength__instance__1__opivotprice__opivotbar_ = Dependents.Add(new Pivot(Price, Length, Strength, Strength, Instance, (TimeSeries.Series)(1), oPivotPrice, oPivotBar));
 
             }
         }
@@ -86,7 +86,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Runtime
                 oPivotBar.Value = 0;
 
                 // Initialize dependent functors
-                pivot_price__length__strength__strength__instance__1__opivotprice__opivotbar_ = Dependents.Add(new Pivot(Price, Length, Strength, Strength, Instance, 1, oPivotPrice, oPivotBar));
+                pivot_price__length__strength__strength__instance__1__opivotprice__opivotbar_ = Dependents.Add(new Pivot(Price, Length, Strength, Strength, Instance, (TimeSeries.Series)(1), oPivotPrice, oPivotBar));
 
             }
         }
@@ -201,7 +201,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Runtime
                 oPivotBar.Value = 0;
 
                 // Initialize dependent functors
-                pivot_price__length__strength__strength__instance__Minus1__opivotprice__opivotbar_ = Dependents.Add(new Pivot(Price, Length, Strength, Strength, Instance, -1, oPivotPrice, oPivotBar));
+                pivot_price__length__strength__strength__instance__Minus1__opivotprice__opivotbar_ = Dependents.Add(new Pivot(Price, Length, Strength, Strength, Instance, (TimeSeries.Series)(-1), oPivotPrice, oPivotBar));
 
             }
         }
@@ -248,7 +248,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Runtime
                 oPivotBar.Value = 0;
 
                 // Initialize dependent functors
-                pivot_price__length__strength__strength__instance__Minus1__opivotprice__opivotbar_ = Dependents.Add(new Pivot(Price, Length, Strength, Strength, Instance, -1, oPivotPrice, oPivotBar));
+                pivot_price__length__strength__strength__instance__Minus1__opivotprice__opivotbar_ = Dependents.Add(new Pivot(Price, Length, Strength, Strength, Instance, (TimeSeries.Series)(-1), oPivotPrice, oPivotBar));
 
             }
         }
@@ -332,8 +332,8 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Runtime
                         HighestDispValue = Indicator.AppInfo.Get<int>(Indicator.AppInfo.HighestDispValue);
                         LowestDispValue = Indicator.AppInfo.Get<int>(Indicator.AppInfo.LowestDispValue);
                         TextDispValue = LowestDispValue + 0.01 * TextPricePercent * (HighestDispValue - LowestDispValue);
-                        Indicator.DrawingObjects.Text.SetLocation(Convert.ToInt32(TextID), Indicator.Date[Convert.ToInt32(TextBarsBack)], Indicator.Time[Convert.ToInt32(TextBarsBack)], TextDispValue);
-                        Indicator.DrawingObjects.Text.SetStyle(Convert.ToInt32(TextID), 2, 2);
+                        Indicator.DrawingObjects.Text.SetLocation(Convert.ToInt32((double)TextID), Indicator.Date[Convert.ToInt32((double)TextBarsBack)], Indicator.Time[Convert.ToInt32((double)TextBarsBack)], TextDispValue);
+                        Indicator.DrawingObjects.Text.SetStyle(Convert.ToInt32((double)TextID), 2, 2);
                     } else {
                         Builtin.RaiseRunTimeError("TextID does not exist.");
                     }
@@ -668,7 +668,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Runtime
                 // Return a value for this calculation.
                 if ((Base != 0))
                 {
-                    ret_value.Value = (Price[Convert.ToInt32(EndBar)] - Price[Convert.ToInt32(StartBar)]) / Base;
+                    ret_value.Value = (Price[Convert.ToInt32((double)EndBar)] - Price[Convert.ToInt32((double)StartBar)]) / Base;
                 } else {
                     ret_value.Value = 0;
                 }
@@ -755,7 +755,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Runtime
                               // Organize results
 
                 // Return a value for this calculation.
-                ret_value.Value = Price[Convert.ToInt32(StartBar)] + (StartBar - TgtBar) * tlslopeeasy_price__startbar__endbar_;
+                ret_value.Value = Price[Convert.ToInt32((double)StartBar)] + (StartBar - TgtBar) * tlslopeeasy_price__startbar__endbar_;
             }
             protected override void Initialize()
             {
@@ -917,7 +917,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Runtime
                 PriceArray = ArrayEL.Create<double>(1000, 0);
 
                 // Initialize dependent functors
-                sortarray_pricearray__length__Minus1_ = Dependents.Add(new SortArray(PriceArray, Length, -1));
+                sortarray_pricearray__length__Minus1_ = Dependents.Add(new SortArray(PriceArray, Length, (TimeSeries.Series)(-1)));
 
             }
         }
@@ -974,7 +974,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Runtime
                 Sum = 0;
 
                 // Initialize dependent functors
-                sortarray_pricearray__size__Minus1_ = Dependents.Add(new SortArray(PriceArray, Size, -1));
+                sortarray_pricearray__size__Minus1_ = Dependents.Add(new SortArray(PriceArray, Size, (TimeSeries.Series)(-1)));
 
             }
         }

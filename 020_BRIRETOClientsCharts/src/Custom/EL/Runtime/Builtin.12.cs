@@ -1,6 +1,5 @@
 using System.Diagnostics.CodeAnalysis;
 using BRIRETO.Clients.Charts.TimeSeries;
-using BRIRETO.Clients.Charts.TimeSeries.Computation;
 
 namespace BRIRETO.Clients.Charts.Custom.EL.Runtime;
 
@@ -241,7 +240,7 @@ public partial class Builtin {
         protected override void Initialize() {
             K = MathEL.SquareRoot(252);
             standarddev_log__c_Slash_c_1_____numdays__1_ = Dependents.Add(
-                new StandardDev(MathEL.Log(Indicator.Close / Indicator.Close[1]), NumDays, 1));
+                new StandardDev(MathEL.Log(Indicator.Close / Indicator.Close[1]), NumDays, (TimeSeries.Series)(1)));
         }
     }
 

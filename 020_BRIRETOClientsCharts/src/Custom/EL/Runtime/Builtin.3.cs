@@ -281,10 +281,10 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Runtime
                 oSw2Price2.Value = 0;
                 oSwingBar = Dependents.Add(new numeric());
                 oSwingBar.Value = 0;
-                pivot_price1__length__strength__strength__1__hilo__osw1price1__oswingbar_ = Dependents.Add(new Pivot(Price1, Length, Strength, Strength, 1, HiLo, oSw1Price1, oSwingBar));
-                pivot_price2__length__strength__strength__1__hilo__osw1price2__oswingbar_ = Dependents.Add(new Pivot(Price2, Length, Strength, Strength, 1, HiLo, oSw1Price2, oSwingBar));
-                pivot_price1__length__strength__strength__2__hilo__osw2price1__oswingbar_ = Dependents.Add(new Pivot(Price1, Length, Strength, Strength, 2, HiLo, oSw2Price1, oSwingBar));
-                pivot_price2__length__strength__strength__2__hilo__osw2price2__oswingbar_ = Dependents.Add(new Pivot(Price2, Length, Strength, Strength, 2, HiLo, oSw2Price2, oSwingBar));
+                pivot_price1__length__strength__strength__1__hilo__osw1price1__oswingbar_ = Dependents.Add(new Pivot(Price1, Length, Strength, Strength, (TimeSeries.Series)(1), HiLo, oSw1Price1, oSwingBar));
+                pivot_price2__length__strength__strength__1__hilo__osw1price2__oswingbar_ = Dependents.Add(new Pivot(Price2, Length, Strength, Strength, (TimeSeries.Series)(1), HiLo, oSw1Price2, oSwingBar));
+                pivot_price1__length__strength__strength__2__hilo__osw2price1__oswingbar_ = Dependents.Add(new Pivot(Price1, Length, Strength, Strength, (TimeSeries.Series)(2), HiLo, oSw2Price1, oSwingBar));
+                pivot_price2__length__strength__strength__2__hilo__osw2price2__oswingbar_ = Dependents.Add(new Pivot(Price2, Length, Strength, Strength, (TimeSeries.Series)(2), HiLo, oSw2Price2, oSwingBar));
             }
 
         }

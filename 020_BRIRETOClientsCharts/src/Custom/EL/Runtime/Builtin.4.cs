@@ -242,7 +242,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Runtime
                 oLRIntercept.Value = 0;
                 oLRValueRaw = Dependents.Add((new numeric()));
                 oLRValueRaw.Value = 0;
-                linregarray2_indeparray__deparray__arraysz__0__olrslope__olrangle__olrintercept__olrvalueraw_ = Dependents.Add((new LinRegArray2(IndepArray, DepArray, ArraySz, 0, oLRSlope, oLRAngle, oLRIntercept, oLRValueRaw)));
+                linregarray2_indeparray__deparray__arraysz__0__olrslope__olrangle__olrintercept__olrvalueraw_ = Dependents.Add((new LinRegArray2(IndepArray, DepArray, ArraySz, (TimeSeries.Series)(0), oLRSlope, oLRAngle, oLRIntercept, oLRValueRaw)));
             }
         }
 
@@ -282,7 +282,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Runtime
                 oLRIntercept.Value = 0;
                 oLRValueRaw = Dependents.Add((new numeric()));
                 oLRValueRaw.Value = 0;
-                linregarray_pricearray__size__0__olrslope__olrangle__olrintercept__olrvalueraw_ = Dependents.Add((new LinRegArray(PriceArray, Size, 0, oLRSlope, oLRAngle, oLRIntercept, oLRValueRaw)));
+                linregarray_pricearray__size__0__olrslope__olrangle__olrintercept__olrvalueraw_ = Dependents.Add((new LinRegArray(PriceArray, Size, (TimeSeries.Series)(0), oLRSlope, oLRAngle, oLRIntercept, oLRValueRaw)));
             }
         }
 
@@ -322,7 +322,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Runtime
                 oLRIntercept.Value = 0;
                 oLRValueRaw = Dependents.Add((new numeric()));
                 oLRValueRaw.Value = 0;
-                linregarray_pricearray__size__0__olrslope__olrangle__olrintercept__olrvalueraw_ = Dependents.Add((new LinRegArray(PriceArray, Size, 0, oLRSlope, oLRAngle, oLRIntercept, oLRValueRaw)));
+                linregarray_pricearray__size__0__olrslope__olrangle__olrintercept__olrvalueraw_ = Dependents.Add((new LinRegArray(PriceArray, Size, (TimeSeries.Series)(0), oLRSlope, oLRAngle, oLRIntercept, oLRValueRaw)));
             }
         }
 
@@ -364,7 +364,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Runtime
                 oLRIntercept.Value = 0;
                 oLRValueRaw = Dependents.Add((new numeric()));
                 oLRValueRaw.Value = 0;
-                linregarray2_indeparray__deparray__arraysz__0__olrslope__olrangle__olrintercept__olrvalueraw_ = Dependents.Add((new LinRegArray2(IndepArray, DepArray, ArraySz, 0, oLRSlope, oLRAngle, oLRIntercept, oLRValueRaw)));
+                linregarray2_indeparray__deparray__arraysz__0__olrslope__olrangle__olrintercept__olrvalueraw_ = Dependents.Add((new LinRegArray2(IndepArray, DepArray, ArraySz, (TimeSeries.Series)(0), oLRSlope, oLRAngle, oLRIntercept, oLRValueRaw)));
             }
         }
 
@@ -402,7 +402,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Runtime
                 oPeriodLow.Value = 0;
                 oPeriodClose = Dependents.Add((new numeric()));
                 oPeriodClose.Value = 0;
-                ohlcperiodsago_1__periodsago__operiodopen__operiodhigh__operiodlow__operiodclose_ = Dependents.Add((new OHLCPeriodsAgo(1, PeriodsAgo, oPeriodOpen, oPeriodHigh, oPeriodLow, oPeriodClose)));
+                ohlcperiodsago_1__periodsago__operiodopen__operiodhigh__operiodlow__operiodclose_ = Dependents.Add((new OHLCPeriodsAgo((TimeSeries.Series)(1), PeriodsAgo, oPeriodOpen, oPeriodHigh, oPeriodLow, oPeriodClose)));
             }
         }
 
@@ -436,7 +436,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Runtime
                 oExtremeVal.Value = 0;
                 oExtremeBar = Dependents.Add((new numeric()));
                 oExtremeBar.Value = 0;
-                extremes_price__length__Minus1__oextremeval__oextremebar_ = Dependents.Add((new Extremes(Price, Length, (-1), oExtremeVal, oExtremeBar)));
+                extremes_price__length__Minus1__oextremeval__oextremebar_ = Dependents.Add((new Extremes(Price, Length, ((TimeSeries.Series)(-1)), oExtremeVal, oExtremeBar)));
             }
         }
 
@@ -470,7 +470,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Runtime
                 oExtremeVal.Value = 0;
                 oExtremePosRaw = Dependents.Add((new numeric()));
                 oExtremePosRaw.Value = 0;
-                extremesarray_pricearray__size__Minus1__oextremeval__oextremeposraw_ = Dependents.Add((new ExtremesArray(PriceArray, Size, (-1), oExtremeVal, oExtremePosRaw)));
+                extremesarray_pricearray__size__Minus1__oextremeval__oextremeposraw_ = Dependents.Add((new ExtremesArray(PriceArray, Size, ((TimeSeries.Series)(-1)), oExtremeVal, oExtremePosRaw)));
             }
         }
 
@@ -504,7 +504,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Runtime
                 oExtremeVal.Value = 0;
                 oExtremeBar = Dependents.Add((new numeric()));
                 oExtremeBar.Value = 0;
-                extremes_price__length__Minus1__oextremeval__oextremebar_ = Dependents.Add((new Extremes(Price, Length, (-1), oExtremeVal, oExtremeBar)));
+                extremes_price__length__Minus1__oextremeval__oextremebar_ = Dependents.Add((new Extremes(Price, Length, ((TimeSeries.Series)(-1)), oExtremeVal, oExtremeBar)));
             }
         }
 
@@ -538,7 +538,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Runtime
                 oExtremeVal.Value = 0;
                 oExtremeBarRaw = Dependents.Add((new numeric()));
                 oExtremeBarRaw.Value = 0;
-                extremesfc_price__length__Minus1__oextremeval__oextremebarraw_ = Dependents.Add((new ExtremesFC(Price, Length, (-1), oExtremeVal, oExtremeBarRaw)));
+                extremesfc_price__length__Minus1__oextremeval__oextremebarraw_ = Dependents.Add((new ExtremesFC(Price, Length, ((TimeSeries.Series)(-1)), oExtremeVal, oExtremeBarRaw)));
             }
         }
 
@@ -576,7 +576,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Runtime
                 oPeriodLow.Value = 0;
                 oPeriodClose = Dependents.Add((new numeric()));
                 oPeriodClose.Value = 0;
-                ohlcperiodsago_3__periodsago__operiodopen__operiodhigh__operiodlow__operiodclose_ = Dependents.Add((new OHLCPeriodsAgo(3, PeriodsAgo, oPeriodOpen, oPeriodHigh, oPeriodLow, oPeriodClose)));
+                ohlcperiodsago_3__periodsago__operiodopen__operiodhigh__operiodlow__operiodclose_ = Dependents.Add((new OHLCPeriodsAgo((TimeSeries.Series)(3), PeriodsAgo, oPeriodOpen, oPeriodHigh, oPeriodLow, oPeriodClose)));
             }
         }
 
@@ -614,7 +614,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Runtime
                 oPeriodLow.Value = 0;
                 oPeriodClose = Dependents.Add((new numeric()));
                 oPeriodClose.Value = 0;
-                ohlcperiodsago_2__periodsago__operiodopen__operiodhigh__operiodlow__operiodclose_ = Dependents.Add((new OHLCPeriodsAgo(2, PeriodsAgo, oPeriodOpen, oPeriodHigh, oPeriodLow, oPeriodClose)));
+                ohlcperiodsago_2__periodsago__operiodopen__operiodhigh__operiodlow__operiodclose_ = Dependents.Add((new OHLCPeriodsAgo((TimeSeries.Series)(2), PeriodsAgo, oPeriodOpen, oPeriodHigh, oPeriodLow, oPeriodClose)));
             }
         }
 
@@ -652,7 +652,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Runtime
                 oPeriodLow.Value = 0;
                 oPeriodClose = Dependents.Add((new numeric()));
                 oPeriodClose.Value = 0;
-                ohlcperiodsago_4__periodsago__operiodopen__operiodhigh__operiodlow__operiodclose_ = Dependents.Add((new OHLCPeriodsAgo(4, PeriodsAgo, oPeriodOpen, oPeriodHigh, oPeriodLow, oPeriodClose)));
+                ohlcperiodsago_4__periodsago__operiodopen__operiodhigh__operiodlow__operiodclose_ = Dependents.Add((new OHLCPeriodsAgo((TimeSeries.Series)(4), PeriodsAgo, oPeriodOpen, oPeriodHigh, oPeriodLow, oPeriodClose)));
             }
         }
 
@@ -680,7 +680,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Runtime
 
             protected override void Initialize()
             {
-                recentocc_test__length__instance__Minus1_ = Dependents.Add((new RecentOcc(Test, Length, Instance, (-1))));
+                recentocc_test__length__instance__Minus1_ = Dependents.Add((new RecentOcc(Test, Length, Instance, ((TimeSeries.Series)(-1)))));
             }
         }
 

@@ -1,18 +1,9 @@
-using BRIRETO.Api.Transactions;
-using BRIRETO.Api.Interfaces;
-using BRIRETO.Api.Internal.Struct;
 using BRIRETO.Clients.Charts.Custom.EL.Compiler;
-using BRIRETO.Clients.Charts.Custom.VisualTree;
 using BRIRETO.Clients.Charts.TimeSeries;
 using BRIRETO.Clients.Charts.Custom;
-using BRIRETO.Clients.Charts.Custom.Display.Bitmaps;
 using BRIRETO.Clients.Charts.Custom.Colors;
-using BRIRETO.Clients.Charts.Custom.Drawing;
-using BRIRETO.Clients.Charts.Custom.Drawing.Brush;
-using BRIRETO.Clients.Charts.Custom.Drawing.ThreeD;
 using BRIRETO.Clients.Charts.Custom.EL;
 using BRIRETO.Clients.Charts.Custom.EL.Runtime;
-using BRIRETO.Clients.Charts.Custom.EL.Runtime.Flow.ExitCall;
 
 namespace BRIRETO.Clients.Charts.Custom.EL.Runtime
 {
@@ -122,7 +113,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Runtime
                 HalfLength = 0.0;
                 HalfLengthPlus = 0.0;
                 PriceArray = ArrayEL.Create<double>(1000, 0.0);
-                sortarray_pricearray__length__1_ = Dependents.Add(new Builtin.SortArray(PriceArray, Length, 1.0));
+                sortarray_pricearray__length__1_ = Dependents.Add(new Builtin.SortArray(PriceArray, Length, (TimeSeries.Series)(1.0)));
             }
         }
         [ELMutable]
@@ -155,7 +146,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Runtime
             {
                 HalfSize = 0.0;
                 HalfSizePlus = 0.0;
-                sortarray_pricearray__size__1_ = Dependents.Add(new Builtin.SortArray(PriceArray, Size, 1.0));
+                sortarray_pricearray__size__1_ = Dependents.Add(new Builtin.SortArray(PriceArray, Size, (TimeSeries.Series)(1.0)));
             }
         }
         public class MedianPrice : Functor
@@ -328,7 +319,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Runtime
                 CurrentMode = -1.0;
                 Value2 = 0.0;
                 PriceArray = ArrayEL.Create<double>(1000, 0.0);
-                sortarray_pricearray__length__Minus1_ = Dependents.Add(new Builtin.SortArray(PriceArray, Length, -1.0));
+                sortarray_pricearray__length__Minus1_ = Dependents.Add(new Builtin.SortArray(PriceArray, Length, (TimeSeries.Series)(-1.0)));
             }
         }
         [ELMutable]
@@ -381,7 +372,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Runtime
                 Counter = 0.0;
                 ModeSize = 0.0;
                 CurrentMode = -1.0;
-                sortarray_pricearray__size__Minus1_ = Dependents.Add(new Builtin.SortArray(PriceArray, Size, -1.0));
+                sortarray_pricearray__size__Minus1_ = Dependents.Add(new Builtin.SortArray(PriceArray, Size, (TimeSeries.Series)(-1.0)));
             }
         }
         public class Momentum : Functor
@@ -470,7 +461,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Runtime
 
             protected override void Initialize()
             {
-                recentocc_test__length__instance__1_ = Dependents.Add(new Builtin.RecentOcc(Test, Length, Instance, 1.0));
+                recentocc_test__length__instance__1_ = Dependents.Add(new Builtin.RecentOcc(Test, Length, Instance, (TimeSeries.Series)(1.0)));
             }
         }
         public class Next3rdFriday : Functor
@@ -564,7 +555,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Runtime
                 SDev = Dependents.Add(new numeric());
                 SDev.Value = 0.0;
                 average_price__length_ = Dependents.Add(new Builtin.Average(Price, Length));
-                standarddev_price__length__2_ = Dependents.Add(new Builtin.StandardDev(Price, Length, 2.0));
+                standarddev_price__length__2_ = Dependents.Add(new Builtin.StandardDev(Price, Length, (TimeSeries.Series)(2.0)));
                 normscdensity___price_Minus_mean__Slash_sdev__ = Dependents.Add(new Builtin.NormSCDensity(((Price - Mean) / SDev)));
             }
         }
@@ -634,7 +625,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Runtime
                 Mean = 0.0;
                 SDev = 0.0;
                 average_price__length_ = Dependents.Add(new Builtin.Average(Price, Length));
-                standarddev_price__length__2_ = Dependents.Add(new Builtin.StandardDev(Price, Length, 2.0));
+                standarddev_price__length__2_ = Dependents.Add(new Builtin.StandardDev(Price, Length, (TimeSeries.Series)(2.0)));
             }
         }
         [ELMutable]

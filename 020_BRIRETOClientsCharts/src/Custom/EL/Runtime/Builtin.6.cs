@@ -32,7 +32,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Runtime
             protected override void Initialize()
             {
                 this.PriceTimeArray = ArrayEL.Create<double>(2, 100, 0.0);
-                this.sort2darray_pricetimearray__2__length__hilo_ = Dependents.Add<Builtin.Sort2DArray>(new Builtin.Sort2DArray(this.PriceTimeArray, 2.0, this.Length, this.HiLo));
+                this.sort2darray_pricetimearray__2__length__hilo_ = Dependents.Add<Builtin.Sort2DArray>(new Builtin.Sort2DArray(this.PriceTimeArray, (TimeSeries.Series)(2.0), this.Length, this.HiLo));
             }
 
             protected override void PerformCalculations()
@@ -84,7 +84,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Runtime
             protected override void Initialize()
             {
                 this.PriceTimeArray = ArrayEL.Create<double>(2, 100, 0.0);
-                this.sort2darray_pricetimearray__2__size__hilo_ = Dependents.Add<Builtin.Sort2DArray>(new Builtin.Sort2DArray(this.PriceTimeArray, 2.0, this.Size, this.HiLo));
+                this.sort2darray_pricetimearray__2__size__hilo_ = Dependents.Add<Builtin.Sort2DArray>(new Builtin.Sort2DArray(this.PriceTimeArray, (TimeSeries.Series)(2.0), this.Size, this.HiLo));
             }
 
             protected override void PerformCalculations()
@@ -134,7 +134,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Runtime
                 this.oExtremeVal.Value = 0.0;
                 this.oExtremeBar = Dependents.Add<numeric>(new numeric());
                 this.oExtremeBar.Value = 0.0;
-                this.nthextremes_price__length__n__1__oextremeval__oextremebar_ = Dependents.Add<Builtin.NthExtremes>(new Builtin.NthExtremes(this.Price, this.Length, this.N, 1.0, this.oExtremeVal, this.oExtremeBar));
+                this.nthextremes_price__length__n__1__oextremeval__oextremebar_ = Dependents.Add<Builtin.NthExtremes>(new Builtin.NthExtremes(this.Price, this.Length, this.N, (TimeSeries.Series)(1.0), this.oExtremeVal, this.oExtremeBar));
             }
 
             protected override void PerformCalculations()
@@ -168,7 +168,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Runtime
                 this.oExtremeVal.Value = 0.0;
                 this.oExtremePosRaw = Dependents.Add<numeric>(new numeric());
                 this.oExtremePosRaw.Value = 0.0;
-                this.nthextremesarray_pricearray__size__n__1__oextremeval__oextremeposraw_ = Dependents.Add<Builtin.NthExtremesArray>(new Builtin.NthExtremesArray(this.PriceArray, this.Size, this.N, 1.0, this.oExtremeVal, this.oExtremePosRaw));
+                this.nthextremesarray_pricearray__size__n__1__oextremeval__oextremeposraw_ = Dependents.Add<Builtin.NthExtremesArray>(new Builtin.NthExtremesArray(this.PriceArray, this.Size, this.N, (TimeSeries.Series)(1.0), this.oExtremeVal, this.oExtremePosRaw));
             }
 
             protected override void PerformCalculations()
@@ -202,7 +202,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Runtime
                 this.oExtremeVal.Value = 0.0;
                 this.oExtremeBar = Dependents.Add<numeric>(new numeric());
                 this.oExtremeBar.Value = 0.0;
-                this.nthextremes_price__length__n__1__oextremeval__oextremebar_ = Dependents.Add<Builtin.NthExtremes>(new Builtin.NthExtremes(this.Price, this.Length, this.N, 1.0, this.oExtremeVal, this.oExtremeBar));
+                this.nthextremes_price__length__n__1__oextremeval__oextremebar_ = Dependents.Add<Builtin.NthExtremes>(new Builtin.NthExtremes(this.Price, this.Length, this.N, (TimeSeries.Series)(1.0), this.oExtremeVal, this.oExtremeBar));
             }
 
             protected override void PerformCalculations()
@@ -236,7 +236,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Runtime
                 this.oExtremeVal.Value = 0.0;
                 this.oExtremeBar = Dependents.Add<numeric>(new numeric());
                 this.oExtremeBar.Value = 0.0;
-                this.nthextremes_price__length__n__Minus1__oextremeval__oextremebar_ = Dependents.Add<Builtin.NthExtremes>(new Builtin.NthExtremes(this.Price, this.Length, this.N, -1.0, this.oExtremeVal, this.oExtremeBar));
+                this.nthextremes_price__length__n__Minus1__oextremeval__oextremebar_ = Dependents.Add<Builtin.NthExtremes>(new Builtin.NthExtremes(this.Price, this.Length, this.N, (TimeSeries.Series)(-1.0), this.oExtremeVal, this.oExtremeBar));
             }
 
             protected override void PerformCalculations()
@@ -270,7 +270,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Runtime
                 this.oExtremeVal.Value = 0.0;
                 this.oExtremePosRaw = Dependents.Add<numeric>(new numeric());
                 this.oExtremePosRaw.Value = 0.0;
-                this.nthextremesarray_pricearray__size__n__Minus1__oextremeval__oextremeposraw_ = Dependents.Add<Builtin.NthExtremesArray>(new Builtin.NthExtremesArray(this.PriceArray, this.Size, this.N, -1.0, this.oExtremeVal, this.oExtremePosRaw));
+                this.nthextremesarray_pricearray__size__n__Minus1__oextremeval__oextremeposraw_ = Dependents.Add<Builtin.NthExtremesArray>(new Builtin.NthExtremesArray(this.PriceArray, this.Size, this.N, (TimeSeries.Series)(-1.0), this.oExtremeVal, this.oExtremePosRaw));
             }
 
             protected override void PerformCalculations()
@@ -304,7 +304,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Runtime
                 this.oExtremeVal.Value = 0.0;
                 this.oExtremeBar = Dependents.Add<numeric>(new numeric());
                 this.oExtremeBar.Value = 0.0;
-                this.nthextremes_price__length__n__Minus1__oextremeval__oextremebar_ = Dependents.Add<Builtin.NthExtremes>(new Builtin.NthExtremes(this.Price, this.Length, this.N, -1.0, this.oExtremeVal, this.oExtremeBar));
+                this.nthextremes_price__length__n__Minus1__oextremeval__oextremebar_ = Dependents.Add<Builtin.NthExtremes>(new Builtin.NthExtremes(this.Price, this.Length, this.N, (TimeSeries.Series)(-1.0), this.oExtremeVal, this.oExtremeBar));
             }
 
             protected override void PerformCalculations()
@@ -608,7 +608,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Runtime
                 this.oPeriodLow.Value = 0.0;
                 this.oPeriodClose = Dependents.Add<numeric>(new numeric());
                 this.oPeriodClose.Value = 0.0;
-                this.ohlcperiodsago_1__periodsago__operiodopen__operiodhigh__operiodlow__operiodclose_ = Dependents.Add<Builtin.OHLCPeriodsAgo>(new Builtin.OHLCPeriodsAgo(1.0, this.PeriodsAgo, this.oPeriodOpen, this.oPeriodHigh, this.oPeriodLow, this.oPeriodClose));
+                this.ohlcperiodsago_1__periodsago__operiodopen__operiodhigh__operiodlow__operiodclose_ = Dependents.Add<Builtin.OHLCPeriodsAgo>(new Builtin.OHLCPeriodsAgo((TimeSeries.Series)(1.0), this.PeriodsAgo, this.oPeriodOpen, this.oPeriodHigh, this.oPeriodLow, this.oPeriodClose));
             }
 
             protected override void PerformCalculations()
@@ -644,7 +644,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Runtime
                 this.oPeriodLow.Value = 0.0;
                 this.oPeriodClose = Dependents.Add<numeric>(new numeric());
                 this.oPeriodClose.Value = 0.0;
-                this.ohlcperiodsago_3__periodsago__operiodopen__operiodhigh__operiodlow__operiodclose_ = Dependents.Add<Builtin.OHLCPeriodsAgo>(new Builtin.OHLCPeriodsAgo(3.0, this.PeriodsAgo, this.oPeriodOpen, this.oPeriodHigh, this.oPeriodLow, this.oPeriodClose));
+                this.ohlcperiodsago_3__periodsago__operiodopen__operiodhigh__operiodlow__operiodclose_ = Dependents.Add<Builtin.OHLCPeriodsAgo>(new Builtin.OHLCPeriodsAgo((TimeSeries.Series)(3.0), this.PeriodsAgo, this.oPeriodOpen, this.oPeriodHigh, this.oPeriodLow, this.oPeriodClose));
             }
 
             protected override void PerformCalculations()
@@ -680,7 +680,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Runtime
                 this.oPeriodLow.Value = 0.0;
                 this.oPeriodClose = Dependents.Add<numeric>(new numeric());
                 this.oPeriodClose.Value = 0.0;
-                this.ohlcperiodsago_2__periodsago__operiodopen__operiodhigh__operiodlow__operiodclose_ = Dependents.Add<Builtin.OHLCPeriodsAgo>(new Builtin.OHLCPeriodsAgo(2.0, this.PeriodsAgo, this.oPeriodOpen, this.oPeriodHigh, this.oPeriodLow, this.oPeriodClose));
+                this.ohlcperiodsago_2__periodsago__operiodopen__operiodhigh__operiodlow__operiodclose_ = Dependents.Add<Builtin.OHLCPeriodsAgo>(new Builtin.OHLCPeriodsAgo((TimeSeries.Series)(2.0), this.PeriodsAgo, this.oPeriodOpen, this.oPeriodHigh, this.oPeriodLow, this.oPeriodClose));
             }
 
             protected override void PerformCalculations()
@@ -716,7 +716,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Runtime
                 this.oPeriodLow.Value = 0.0;
                 this.oPeriodClose = Dependents.Add<numeric>(new numeric());
                 this.oPeriodClose.Value = 0.0;
-                this.ohlcperiodsago_4__periodsago__operiodopen__operiodhigh__operiodlow__operiodclose_ = Dependents.Add<Builtin.OHLCPeriodsAgo>(new Builtin.OHLCPeriodsAgo(4.0, this.PeriodsAgo, this.oPeriodOpen, this.oPeriodHigh, this.oPeriodLow, this.oPeriodClose));
+                this.ohlcperiodsago_4__periodsago__operiodopen__operiodhigh__operiodlow__operiodclose_ = Dependents.Add<Builtin.OHLCPeriodsAgo>(new Builtin.OHLCPeriodsAgo((TimeSeries.Series)(4.0), this.PeriodsAgo, this.oPeriodOpen, this.oPeriodHigh, this.oPeriodLow, this.oPeriodClose));
             }
 
             protected override void PerformCalculations()

@@ -23,7 +23,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Runtime
                 oPosition.Value = 0;
                 oTransition = Dependents.Add<numeric>(new numeric());
                 oTransition.Value = 0;
-                parabolicsar_afstep__0_2__oparcl__oparop__oposition__otransition_ = Dependents.Add<ParabolicSAR>(new ParabolicSAR(AfStep, 0.2, oParCl, oParOp, oPosition, oTransition));
+                parabolicsar_afstep__0_2__oparcl__oparop__oposition__otransition_ = Dependents.Add<ParabolicSAR>(new ParabolicSAR(AfStep, (TimeSeries.Series)(0.2), oParCl, oParOp, oPosition, oTransition));
             }
         }
 
@@ -415,8 +415,8 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Runtime
                 TrueLow = Dependents.Add<TrueLow>(new TrueLow());
                 lowestfc_truelow__length_ = Dependents.Add<LowestFC>(new LowestFC(TrueLow, Length));
                 avgtruerange_length__1 = Dependents.Add<AvgTrueRange>(new AvgTrueRange(Length));
-                linearreg_high__length__0__olrslopeh__olrangleh__olrintercepth__olrvalueh_ = Dependents.Add<LinearReg>(new LinearReg(Indicator.High, Length, 0, oLRSlopeH, oLRAngleH, oLRInterceptH, oLRValueH));
-                linearreg_low__length__0__olrslopel__olranglel__olrinterceptl__olrvaluel_ = Dependents.Add<LinearReg>(new LinearReg(Indicator.Low, Length, 0, oLRSlopeL, oLRAngleL, oLRInterceptL, oLRValueL));
+                linearreg_high__length__0__olrslopeh__olrangleh__olrintercepth__olrvalueh_ = Dependents.Add<LinearReg>(new LinearReg(Indicator.High, Length, (TimeSeries.Series)(0), oLRSlopeH, oLRAngleH, oLRInterceptH, oLRValueH));
+                linearreg_low__length__0__olrslopel__olranglel__olrinterceptl__olrvaluel_ = Dependents.Add<LinearReg>(new LinearReg(Indicator.Low, Length, (TimeSeries.Series)(0), oLRSlopeL, oLRAngleL, oLRInterceptL, oLRValueL));
             }
         }
 
@@ -495,7 +495,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Runtime
                 CeilingIndex = 0;
                 Fraction = 0;
                 PriceArray = ArrayEL.Create<double>(1000, 0);
-                sortarray_pricearray__length__Minus1_ = Dependents.Add<SortArray>(new SortArray(PriceArray, Length, -1));
+                sortarray_pricearray__length__Minus1_ = Dependents.Add<SortArray>(new SortArray(PriceArray, Length, (TimeSeries.Series)(-1)));
             }
         }
 
@@ -545,7 +545,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Runtime
                 FloorIndex = 0;
                 CeilingIndex = 0;
                 Fraction = 0;
-                sortarray_pricearray__size__Minus1_ = Dependents.Add<SortArray>(new SortArray(PriceArray, Size, -1));
+                sortarray_pricearray__size__Minus1_ = Dependents.Add<SortArray>(new SortArray(PriceArray, Size, (TimeSeries.Series)(-1)));
             }
         }
 
@@ -654,7 +654,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Runtime
                 PriceArray = ArrayEL.Create<double>(1000, 0);
                 lowest_price__length_ = Dependents.Add<Lowest>(new Lowest(Price, Length));
                 highest_price__length_ = Dependents.Add<Highest>(new Highest(Price, Length));
-                sortarray_pricearray__length__Minus1_ = Dependents.Add<SortArray>(new SortArray(PriceArray, Length, -1));
+                sortarray_pricearray__length__Minus1_ = Dependents.Add<SortArray>(new SortArray(PriceArray, Length, (TimeSeries.Series)(-1)));
             }
         }
 

@@ -1,5 +1,5 @@
-using ELInputs = System.Collections.Generic.IEnumerable<ELInput>;
 using System;
+using BRIRETO.Clients.Charts.TimeSeries;
 
 // Disable warnings for Field is never assigned to, ect
 #pragma warning disable 169,414,649
@@ -53,7 +53,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Runtime
                 CeilingPrice = 0.0;
                 lowestarray_pricearray__size_ = Dependents.Add(new LowestArray(PriceArray, Size));
                 highestarray_pricearray__size_ = Dependents.Add(new HighestArray(PriceArray, Size));
-                sortarray_pricearray__size__Minus1_ = Dependents.Add(new SortArray(PriceArray, Size, -1));
+                sortarray_pricearray__size__Minus1_ = Dependents.Add(new SortArray(PriceArray, Size, (TimeSeries.Series)(-1)));
             }
         }
 
@@ -211,7 +211,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Runtime
                 oPivotPrice.Value = 0.0;
                 oPivotBar = Dependents.Add(new numeric());
                 oPivotBar.Value = 0.0;
-                @pivot_price__length__leftstrength__rightstrength__instance__1__opivotprice__opivotbar_ = Dependents.Add(new Pivot(Price, Length, LeftStrength, RightStrength, Instance, 1, oPivotPrice, oPivotBar));
+                @pivot_price__length__leftstrength__rightstrength__instance__1__opivotprice__opivotbar_ = Dependents.Add(new Pivot(Price, Length, LeftStrength, RightStrength, Instance, (TimeSeries.Series)(1), oPivotPrice, oPivotBar));
             }
         }
 
@@ -249,7 +249,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Runtime
                 oPivotPrice.Value = 0.0;
                 oPivotBar = Dependents.Add(new numeric());
                 oPivotBar.Value = 0.0;
-                @pivot_price__length__leftstrength__rightstrength__instance__1__opivotprice__opivotbar_ = Dependents.Add(new Pivot(Price, Length, LeftStrength, RightStrength, Instance, 1, oPivotPrice, oPivotBar));
+                @pivot_price__length__leftstrength__rightstrength__instance__1__opivotprice__opivotbar_ = Dependents.Add(new Pivot(Price, Length, LeftStrength, RightStrength, Instance, (TimeSeries.Series)(1), oPivotPrice, oPivotBar));
             }
         }
 
@@ -287,7 +287,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Runtime
                 oPivotPrice.Value = 0.0;
                 oPivotBar = Dependents.Add(new numeric());
                 oPivotBar.Value = 0.0;
-                @pivot_price__length__leftstrength__rightstrength__instance__Minus1__opivotprice__opivotbar_ = Dependents.Add(new Pivot(Price, Length, LeftStrength, RightStrength, Instance, -1, oPivotPrice, oPivotBar));
+                @pivot_price__length__leftstrength__rightstrength__instance__Minus1__opivotprice__opivotbar_ = Dependents.Add(new Pivot(Price, Length, LeftStrength, RightStrength, Instance, (TimeSeries.Series)(-1), oPivotPrice, oPivotBar));
             }
         }
 
@@ -325,7 +325,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Runtime
                 oPivotPrice.Value = 0.0;
                 oPivotBar = Dependents.Add(new numeric());
                 oPivotBar.Value = 0.0;
-                @pivot_price__length__leftstrength__rightstrength__instance__Minus1__opivotprice__opivotbar_ = Dependents.Add(new Pivot(Price, Length, LeftStrength, RightStrength, Instance, -1, oPivotPrice, oPivotBar));
+                @pivot_price__length__leftstrength__rightstrength__instance__Minus1__opivotprice__opivotbar_ = Dependents.Add(new Pivot(Price, Length, LeftStrength, RightStrength, Instance, (TimeSeries.Series)(-1), oPivotPrice, oPivotBar));
             }
         }
 
@@ -625,11 +625,11 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Runtime
             protected override void Initialize()
             {
                 QRankInt = 0.0;
-                percentile_0__price__length_ = Dependents.Add(new Percentile(0, Price, Length));
-                percentile_0_25__price__length_ = Dependents.Add(new Percentile(0.25, Price, Length));
-                percentile_0_5__price__length_ = Dependents.Add(new Percentile(0.5, Price, Length));
-                percentile_0_75__price__length_ = Dependents.Add(new Percentile(0.75, Price, Length));
-                percentile_1__price__length_ = Dependents.Add(new Percentile(1, Price, Length));
+                percentile_0__price__length_ = Dependents.Add(new Percentile((TimeSeries.Series)(0), Price, Length));
+                percentile_0_25__price__length_ = Dependents.Add(new Percentile((TimeSeries.Series)(0.25), Price, Length));
+                percentile_0_5__price__length_ = Dependents.Add(new Percentile((TimeSeries.Series)(0.5), Price, Length));
+                percentile_0_75__price__length_ = Dependents.Add(new Percentile((TimeSeries.Series)(0.75), Price, Length));
+                percentile_1__price__length_ = Dependents.Add(new Percentile((TimeSeries.Series)(1), Price, Length));
             }
         }
 
@@ -691,11 +691,11 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Runtime
             protected override void Initialize()
             {
                 QRankInt = 0.0;
-                percentilearray_0__pricearray__size_ = Dependents.Add(new PercentileArray(0, PriceArray, Size));
-                percentilearray_0_25__pricearray__size_ = Dependents.Add(new PercentileArray(0.25, PriceArray, Size));
-                percentilearray_0_5__pricearray__size_ = Dependents.Add(new PercentileArray(0.5, PriceArray, Size));
-                percentilearray_0_75__pricearray__size_ = Dependents.Add(new PercentileArray(0.75, PriceArray, Size));
-                percentilearray_1__pricearray__size_ = Dependents.Add(new PercentileArray(1, PriceArray, Size));
+                percentilearray_0__pricearray__size_ = Dependents.Add(new PercentileArray((TimeSeries.Series)(0), PriceArray, Size));
+                percentilearray_0_25__pricearray__size_ = Dependents.Add(new PercentileArray((TimeSeries.Series)(0.25), PriceArray, Size));
+                percentilearray_0_5__pricearray__size_ = Dependents.Add(new PercentileArray((TimeSeries.Series)(0.5), PriceArray, Size));
+                percentilearray_0_75__pricearray__size_ = Dependents.Add(new PercentileArray((TimeSeries.Series)(0.75), PriceArray, Size));
+                percentilearray_1__pricearray__size_ = Dependents.Add(new PercentileArray((TimeSeries.Series)(1), PriceArray, Size));
             }
         }
 

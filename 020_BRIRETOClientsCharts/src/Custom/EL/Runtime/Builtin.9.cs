@@ -3,15 +3,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Runtime
 	using BRIRETO.Collections;
 	using BRIRETO.Common.Utils;
 	using BRIRETO.Domain;
-	using BRIRETO.Domain.Calculations;
-	using BRIRETO.Domain.Charting.Calculations;
-	using BRIRETO.Domain.DataModels;
-	using BRIRETO.Domain.DataProviders;
-	using BRIRETO.Domain.Models;
 	using BRIRETO.Domain.OrderStrategies;
-	using BRIRETO.Domain.ReportRules;
-	using BRIRETO.Domain.Reports;
-	using BRIRETO.Domain.Symbols;
 	using System;
 
     public partial class Builtin
@@ -495,7 +487,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Runtime
                 Sum = 0;
                 Y = 0;
                 average_price__length_ = Dependents.Add(new Average((TimeSeries.Series) Price, (TimeSeries.Series) Length)  );
-		        standarddev_price__length__2_ = Dependents.Add(new StandardDev((TimeSeries.Series) Price, (TimeSeries.Series) Length, 2 ) );
+		        standarddev_price__length__2_ = Dependents.Add(new StandardDev((TimeSeries.Series) Price, (TimeSeries.Series) Length, (TimeSeries.Series)(2) ) );
 		        
             }
             
@@ -639,7 +631,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Runtime
             oSlowD = Dependents.Add( new numeric());
             oSlowD.Value = 0;
             
-                stochasticexp_high__low__close__stochlength__3__3__ofastd__oslowd_ = Dependents.Add(new StochasticExp( Indicator.High, Indicator.Low, Indicator.Close, (TimeSeries.Series) StochLength, 3, 3, oFastD, oSlowD ) );
+                stochasticexp_high__low__close__stochlength__3__3__ofastd__oslowd_ = Dependents.Add(new StochasticExp( Indicator.High, Indicator.Low, Indicator.Close, (TimeSeries.Series) StochLength, (TimeSeries.Series)(3), (TimeSeries.Series)(3), oFastD, oSlowD ) );
             
           
             
@@ -686,7 +678,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Runtime
             oSlowD = Dependents.Add( new numeric());
             oSlowD.Value = 0; 
             
-            stochasticexp_priceh__pricel__pricec__stochlength__3__3__ofastd__oslowd_ = Dependents.Add( new StochasticExp( PriceH, PriceL, PriceC, (TimeSeries.Series) StochLength, 3, 3, oFastD, oSlowD ) );
+            stochasticexp_priceh__pricel__pricec__stochlength__3__3__ofastd__oslowd_ = Dependents.Add( new StochasticExp( PriceH, PriceL, PriceC, (TimeSeries.Series) StochLength, (TimeSeries.Series)(3), (TimeSeries.Series)(3), oFastD, oSlowD ) );
             
             }
             
@@ -762,7 +754,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Runtime
                 oSlowD = Dependents.Add( new numeric());
                 oSlowD.Value = 0;
             
-                stochasticexp_high__low__close__stochlength__3__3__ofastd__oslowd_ =  Dependents.Add(new StochasticExp( Indicator.High, Indicator.Low, Indicator.Close, (TimeSeries.Series) StochLength, 3, 3, oFastD, oSlowD ) );
+                stochasticexp_high__low__close__stochlength__3__3__ofastd__oslowd_ =  Dependents.Add(new StochasticExp( Indicator.High, Indicator.Low, Indicator.Close, (TimeSeries.Series) StochLength, (TimeSeries.Series)(3), (TimeSeries.Series)(3), oFastD, oSlowD ) );
     
             }
             
@@ -804,7 +796,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Runtime
             oSlowD = Dependents.Add( new numeric());
             oSlowD.Value = 0;
             
-            stochasticexp_priceh__pricel__pricec__stochlength__3__3__ofastd__oslowd_ = Dependents.Add(new StochasticExp( PriceH, PriceL, PriceC, (TimeSeries.Series) StochLength, 3, 3, oFastD, oSlowD ) );
+            stochasticexp_priceh__pricel__pricec__stochlength__3__3__ofastd__oslowd_ = Dependents.Add(new StochasticExp( PriceH, PriceL, PriceC, (TimeSeries.Series) StochLength, (TimeSeries.Series)(3), (TimeSeries.Series)(3), oFastD, oSlowD ) );
             }
         }
         

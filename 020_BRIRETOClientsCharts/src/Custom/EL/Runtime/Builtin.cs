@@ -622,7 +622,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Runtime
             }
             protected override void Initialize()
             {
-                divergence_price1__price2__strength__length__1_ = Dependents.Add(new Divergence(Price1, Price2, Strength, Length, 1));
+                divergence_price1__price2__strength__length__1_ = Dependents.Add(new Divergence(Price1, Price2, Strength, Length, (TimeSeries.Series)(1)));
             }
         }
         [ELMutable]
@@ -646,7 +646,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Runtime
             protected override void Initialize()
             {
                 average_price__length_ = Dependents.Add(new Average(Price, Length));
-                standarddev_price__length__1_ = Dependents.Add(new StandardDev(Price, Length, 1));
+                standarddev_price__length__1_ = Dependents.Add(new StandardDev(Price, Length, (TimeSeries.Series)(1)));
             }
         }
         [ELMutable]
@@ -670,7 +670,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Runtime
             }
             protected override void Initialize()
             {
-                divergence_price1__price2__strength__length__Minus1_ = Dependents.Add(new Divergence(Price1, Price2, Strength, Length, -1));
+                divergence_price1__price2__strength__length__Minus1_ = Dependents.Add(new Divergence(Price1, Price2, Strength, Length, (TimeSeries.Series)(-1)));
             }
         }
         public class CalcDate : Functor

@@ -1,5 +1,6 @@
 /*
- * Names what a script compiles to: function 0, indicator 1, strategy 2.
+ * Names what a script compiles to: function 0, indicator 1, strategy 2; Everywhere marks a runtime
+ * member usable from any of them.
  */
 namespace BRIRETO.Clients.Charts.Custom.EL.Runtime;
 
@@ -7,5 +8,6 @@ enum CompileTarget
 {
 	Function = 0,
 	Indicator = 1,
-	Strategy = 2
+	Strategy = 2,
+	Everywhere = 3
 }

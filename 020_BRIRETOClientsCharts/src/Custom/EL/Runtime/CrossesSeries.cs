@@ -1,3 +1,4 @@
+using System;
 using BRIRETO.Clients.Charts.TimeSeries;
 using BRIRETO.Clients.Charts.TimeSeries.Functionals;
 

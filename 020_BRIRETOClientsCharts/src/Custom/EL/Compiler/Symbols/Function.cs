@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.CodeDom;
 using BRIRETO.Clients.Charts.Custom.EL.Runtime;
 using System.Text;
-using BRIRETO.Clients.Charts.Custom.EL.Unit;
 
 namespace BRIRETO.Clients.Charts.Custom.EL.Compiler.Symbols
 {

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using BRIRETO.Clients.Charts.TimeSeries;
+using BRIRETO.Clients.Charts.Custom.EL.Runtime;
 using LanguageExt;
 using LanguageExt.UnsafeValueAccess;
 

@@ -32,7 +32,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Compiler.Symbols
             get
             {
                 return 
-                    Type.ComplexType == ComplexType.Unknown
+                    Type.ComplexType == ComplexType.None
                     && Type.ByRef
                     && Name == "ret_value";
             }

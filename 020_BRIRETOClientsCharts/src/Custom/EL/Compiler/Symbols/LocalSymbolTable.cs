@@ -3,7 +3,6 @@ using System.CodeDom;
 using System.Collections.Generic;
 using System.Linq;
 using BRIRETO.Clients.Charts.Custom.EL.AST;
-using BRIRETO.Clients.Charts.Custom.EL.Compiler.Externals;
 
 namespace BRIRETO.Clients.Charts.Custom.EL.Compiler.Symbols
 {

@@ -15,7 +15,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Compiler.Symbols
 
         internal override CodeExpression GetCodeDomReference(CodeDomGenerator g)
         {
-            return g.Context.Plotters.GenerateSeriesReference(new CodePrimitiveExpression(Index));
+            return g.Context.Plotters.GenerateSeriesReference(new CodePrimitiveExpression(g.Context.Plotters.MapIndex(Index)));
         }
 
         internal override string EnforceSeries(CompileContext context, int depth)

@@ -35,7 +35,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Compiler.Symbols
             if (Type.ComplexType == ComplexType.Array)
                 return "Trying to access to history of array";
             
-            if (Type.ComplexType == ComplexType.Simple || Type.ComplexType == ComplexType.Unknown)
+            if (Type.ComplexType == ComplexType.Simple || Type.ComplexType == ComplexType.None)
                 Type = new TypeDef(Type.PrimitiveType, ComplexType.Series, Type.ByRef, 0);
 
             LookbackDepth = Math.Max(LookbackDepth, depth);

@@ -99,7 +99,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Compiler.Symbols
 										break;
 									}
 
-									if (input.Type.ComplexType == ComplexType.Series && input_.Type.ComplexType != ComplexType.Scalar)
+									if (input.Type.ComplexType == ComplexType.Series && input_.Type.ComplexType != ComplexType.Simple)
 									{
 										SuitableMethodInfo = null;
 										break;
@@ -186,7 +186,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Compiler.Symbols
 					bool fail = false;
 					foreach(Input input in Inputs)
 					{
-						if (input.Type.ComplexType!=ComplexType.Scalar)
+						if (input.Type.ComplexType!=ComplexType.Simple)
 						{
 							fail = true;
 							break;

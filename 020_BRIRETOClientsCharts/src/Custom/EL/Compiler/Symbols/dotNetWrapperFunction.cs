@@ -29,7 +29,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Compiler.Symbols
 		{
 			foreach(Input input in list)
 			{
-				if (input.Type.ComplexType == ComplexType.Scalar  && input.Type.PrimitiveType!=PrimitiveType.String)
+				if (input.Type.ComplexType == ComplexType.Simple  && input.Type.PrimitiveType!=PrimitiveType.String)
 					yield return new Input(input.Name, input.Type.Seriesed, input.Scope, input.IsParams, false);
 				else
 					yield return input;
