@@ -62,7 +62,7 @@ namespace BRIRETO.Clients.Charts.Custom.CIPackages
 			var removeResult = Service.RemovePackage(Username, Password, DBAlias, PackageBrandIDStore.Get(), package.ID, Version46);
 
 			if (!removeResult)
-				Messages.MessageDialog.Alert(Messages.OwnerStyle.MainForm, "No permissions to remove package");
+				BRIRETO.WinForms.Dialogs.Messages.MessageDialog.Alert(BRIRETO.WinForms.Dialogs.Messages.OwnerStyle.MainForm, "No permissions to remove package");
 		}
 
 		internal void UploadPackage(PackageInfo uploadPackage)

@@ -71,7 +71,7 @@ namespace BRIRETO.Clients.Charts.Custom.CIPackages
 
 		class PackageBinder : System.Runtime.Serialization.SerializationBinder
 		{
-			static readonly HashSet<Type> KnownTypes = new HashSet<Type>
+			static readonly System.Collections.Generic.HashSet<Type> KnownTypes = new System.Collections.Generic.HashSet<Type>
 			{
 				typeof(Package),
 				typeof(Package.Entity),

@@ -27,7 +27,7 @@ namespace BRIRETO.Clients.Charts.Custom.IDE
 	/// Implements the editor interface mostly by forwarding to richTextBox; the marks, colorers and
 	/// backup lists are the state shared by the compile, colouring and lookup paths.
 	/// </summary>
-	internal class SourceCodeEditorControl : UserControl, ISourceCodeEditor
+	internal partial class SourceCodeEditorControl : UserControl, ISourceCodeEditor
 	{
         /// <summary>
         /// Dirty flag read by the idle handler; starts true so text present when the control is

@@ -105,7 +105,7 @@ namespace BRIRETO.Clients.Charts.Custom.Utils
 
 			internal void Generate(TextWriter writer, int i, string context)
 			{
-				writer.WriteLine("\t\tprotected {0} {1}", typeof(Series).Name, (Style.Name + "Series").ObfuscatedFormula());
+				writer.WriteLine("\t\tprotected {0} {1}", typeof(Series).Name, Tools.ObfuscatedFormula(Style.Name + "Series"));
 				writer.WriteLine("\t\t{");
 				writer.WriteLine("\t\t\tget");
 				writer.WriteLine("\t\t\t{");

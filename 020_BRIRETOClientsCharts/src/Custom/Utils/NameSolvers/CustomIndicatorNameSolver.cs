@@ -105,7 +105,7 @@ namespace BRIRETO.Clients.Charts.Custom.Utils.NameSolvers
 			TimeSeriesContext tsc = _Formulas[name];
 			if (!_usedFormulas.ContainsKey(name))
 				_usedFormulas.Add(name, tsc);
-			return _rootPrefix + tsc.ShortName.ObfuscatedFormula();
+			return _rootPrefix + Tools.ObfuscatedFormula(tsc.ShortName);
 		}
 
 		public bool KnownName(string name, NameType nameType)
