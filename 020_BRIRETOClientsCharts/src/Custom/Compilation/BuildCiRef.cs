@@ -283,11 +283,11 @@ namespace BRIRETO.Clients.Charts.Custom.Compilation
 
         static LogMessage ToLogMessage(Package package) =>
             new LogMessage(
-                message: $"Cannot load package: {package.Name}",
-                reference: package.Name,
-                warning: true,
-                logTime: DateTime.Now,
-                chartPanel: null
+                $"Cannot load package: {package.Name}",
+                package.Name,
+                true,
+                DateTime.Now,
+                null
             );
 
         internal static bool IsEl(SourceKind kind) =>

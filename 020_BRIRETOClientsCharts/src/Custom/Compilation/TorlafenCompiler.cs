@@ -13,7 +13,6 @@ namespace BRIRETO.Clients.Charts.Custom.Compilation
     using Paths;
     using Utils;
     using BRIRETO.Clients.Charts.Utils;
-    using BRIRETO.Common.Extensions;
     using System.Collections;
     using LanguageExt;
     using LanguageExt.UnsafeValueAccess;

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Xml.Serialization;
 using BRIRETO.Clients.Charts.Converters;
 using BRIRETO.Clients.Charts.Custom.Logs.Storage;
-using BRIRETO.Common.Collections;
 using BRIRETO.WinForms.ExtList;
 using BRIRETO.WinForms.ExtList.ListEventActions;
 

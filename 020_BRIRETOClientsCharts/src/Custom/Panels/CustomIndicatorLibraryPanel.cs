@@ -6,7 +6,6 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
-using BRIRETO.Clients.Charts.Commands.Charts;
 using BRIRETO.Clients.Charts.Composition;
 using BRIRETO.Clients.Charts.Custom.Assemblies;
 using BRIRETO.Clients.Charts.Custom.CIPackages;
@@ -36,7 +35,8 @@ using BRIRETO.WinForms.Dialogs;
 using BRIRETO.Clients.Charts.Profiles;
 using LanguageExt;
 using LanguageExt.SomeHelp;
-using XmlSerializable = BRIRETO.Clients.Charts.Attributes.XmlSerializableAttribute;
+using XmlSerializable = BRIRETO.Clients.Charts.Custom.XmlSerializableAttribute;
+using StaticAccess = BRIRETO.Clients.Charts.Composition.StaticAccess;
 using Action = BRIRETO.WinForms.ActionList.Action;
 
 namespace BRIRETO.Clients.Charts.Custom.Panels

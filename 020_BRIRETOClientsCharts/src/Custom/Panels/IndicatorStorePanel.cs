@@ -11,6 +11,7 @@ using BRIRETO.Clients.Charts.Custom.CustomIndicatorsWebService;
 using BRIRETO.Clients.Charts.Custom.CIPackages;
 using BRIRETO.Clients.Charts.Custom.Utils;
 using BRIRETO.Clients.WinForms.Classes;
+using BRIRETO.Clients.WinForms.Classes.Global;
 using BRIRETO.WinForms.ActionList;
 using BRIRETO.WinForms.Classes;
 using BRIRETO.WinForms.Controls;
@@ -121,7 +122,7 @@ namespace BRIRETO.Clients.Charts.Custom.Panels
                 }
                 catch (Exception ex)
                 {
-                    StaticAccess.FileChartLogStorage.Add(new Logs.LogMessage(ex, "Indicator Store"));
+                    StaticAccess.FileChartLogStorage.Add(new Logs.LogMessage(ex, "Indicator Store", null));
                 }
             } 
         }

@@ -266,13 +266,13 @@ namespace BRIRETO.Clients.Charts.Custom.Panels {
 			Type debugAttrType = typeof(DebugAttribute);
 
 			foreach (PropertyInfo propInfo in indicatorType.GetProperties(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static)) {
-				if (Attribute.IsDefined(propInfo, debugAttrType) && propInfo.CanRead) {
+				if (System.Attribute.IsDefined(propInfo, debugAttrType) && propInfo.CanRead) {
 					yield return IndicatorMemberInfo.Create(inspectedObject, propInfo);
 				}
 			}
 
 			foreach (FieldInfo fieldInfo in indicatorType.GetFields(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic)) {
-				if (Attribute.IsDefined(fieldInfo, debugAttrType)) {
+				if (System.Attribute.IsDefined(fieldInfo, debugAttrType)) {
 					yield return IndicatorMemberInfo.Create(inspectedObject, fieldInfo);
 				}
 			}

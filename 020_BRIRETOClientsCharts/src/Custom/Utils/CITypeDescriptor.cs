@@ -9,15 +9,9 @@ using System.Windows.Forms;
 using Custom = BRIRETO.Clients.Charts.Custom;
 using BRIRETO.Clients.Charts.Custom.EL.Runtime;
 using BRIRETO.Clients.Charts.Custom.NinjaTrader.Indicator;
-using BRIRETO.Clients.Charts.Custom.NinjaTrader.NinjaScript;
-using BRIRETO.Clients.Charts.Details.Axes;
-using BRIRETO.Clients.Charts.Details.Graphs;
 using BRIRETO.Clients.Charts.Utils;
 using BRIRETO.Clients.Charts.Expressions;
-using BRIRETO.Clients.Charts.Forms;
 using BRIRETO.Clients.Charts.Profiles;
-using BRIRETO.Clients.Charts.SourceEditor;
-using BRIRETO.Clients.Charts.Strategies.Placement;
 using BRIRETO.Clients.Charts.TimeSeries;
 
 namespace BRIRETO.Clients.Charts.Custom.Utils

@@ -3,6 +3,8 @@ using BRIRETO.Clients.Charts.Custom.EL.Runtime;
 using BRIRETO.Clients.Charts.Custom.Utils.NameSolvers;
 using BRIRETO.Clients.Charts.Expressions;
 
+using SeriesNameSolver = BRIRETO.Clients.Charts.Custom.Utils.NameSolvers.SeriesNameSolver;
+
 namespace BRIRETO.Clients.Charts.Custom.Utils
 {
 	internal class LibraryIndicatorTranslator : Calculator

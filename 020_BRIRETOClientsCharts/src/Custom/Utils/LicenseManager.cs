@@ -5,7 +5,6 @@ using BRIRETO.Api;
 using BRIRETO.Api.Connection;
 using BRIRETO.Api.Utils;
 using BRIRETO.Clients.WinForms.Classes.Global;
-using BRIRETO.Domain.Extensions;
 using BRIRETO.WinForms.Classes;
 using BRIRETO.WinForms.Dialogs.Messages;
 using LanguageExt;

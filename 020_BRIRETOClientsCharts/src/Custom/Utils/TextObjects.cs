@@ -7,7 +7,6 @@ using System.Drawing.Drawing2D;
 using BRIRETO.Clients.Charts.Profiles;
 using BRIRETO.Clients.Charts.Utils;
 using Graphs = BRIRETO.Clients.Charts.Details.Graphs;
-using BRIRETO.Clients.Charts.Details.Axes;
 using BRIRETO.Clients.Charts.Details;
 using BRIRETO.Clients.Charts.Details.Lines;
 using color = BRIRETO.Clients.Charts.Custom.EL.Runtime.color;

@@ -7,10 +7,8 @@ using System.Drawing.Drawing2D;
 using System.Linq;
 using BRIRETO.Clients.Charts.Profiles;
 using BRIRETO.Clients.Charts.Utils;
-using BRIRETO.Clients.Charts.Custom.Series;
 using BRIRETO.Clients.Charts.Details.Lines;
 using BRIRETO.Clients.Charts.Details;
-using BRIRETO.Clients.Charts.Custom.AL;
 
 namespace BRIRETO.Clients.Charts.Custom.Utils
 {

@@ -1,4 +1,4 @@
-using BRIRETO.Clients.Charts.Custom.Utils.IndicatorPrototype;
+using static BRIRETO.Clients.Charts.Custom.Utils.IndicatorPrototype;
 using BRIRETO.WinForms.ExtListView;
 
 namespace BRIRETO.Clients.Charts.Custom.Dialogs.Rapid

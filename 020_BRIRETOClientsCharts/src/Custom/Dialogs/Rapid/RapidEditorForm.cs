@@ -30,14 +30,15 @@ using BRIRETO.Clients.Charts.Custom.Utils.NameSolvers;
 using BRIRETO.Clients.Charts.Expressions;
 using BRIRETO.Clients.Charts.Details.Lines;
 using BRIRETO.Clients.Charts.Profiles;
-using BRIRETO.Clients.Charts.Galleries.Framework;
 using BRIRETO.Clients.Charts.Custom.Utils.ExpressionParameters;
-using BRIRETO.Clients.Charts.Custom.Utils.ExpressionParameters.Imported;
 using BRIRETO.WinForms.Classes;
 using BRIRETO.WinForms.Dialogs;
 using BRIRETO.WinForms.Dialogs.Messages;
 using BRIRETO.Clients.Charts.Composition;
 using BRIRETO.SimpleInjector;
+
+using StaticAccess = BRIRETO.Clients.Charts.Composition.StaticAccess;
+using SeriesNameSolver = BRIRETO.Clients.Charts.Custom.Utils.NameSolvers.SeriesNameSolver;
 
 namespace BRIRETO.Clients.Charts.Custom.Dialogs.Rapid
 {

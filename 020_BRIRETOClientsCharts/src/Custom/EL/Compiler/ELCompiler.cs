@@ -16,6 +16,7 @@ using BRIRETO.Clients.Charts.IO;
 using BRIRETO.Clients.Charts.TimeSeries;
 using LanguageExt;
 using static LanguageExt.Prelude;
+using Scope = BRIRETO.Clients.Charts.Custom.EL.Compiler.Symbols.Scope;
 
 namespace BRIRETO.Clients.Charts.Custom.EL.Compiler
 {
