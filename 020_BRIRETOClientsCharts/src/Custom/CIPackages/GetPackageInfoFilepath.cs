@@ -3,7 +3,7 @@ using BRIRETO.Clients.Charts.Custom.Paths;
 
 namespace BRIRETO.Clients.Charts.Custom.CIPackages
 {
-	public class GetPackageInfoFilepath : IGetPackageInfoFilepath
+	internal class GetPackageInfoFilepath : IGetPackageInfoFilepath
 	{
 		readonly IGetLibraryPath _getLibraryPath;
 

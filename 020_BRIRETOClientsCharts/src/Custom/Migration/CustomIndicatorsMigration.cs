@@ -6,7 +6,7 @@ using BRIRETO.Clients.Charts.Custom.Paths;
 using BRIRETO.Clients.Charts.Profiles;
 
 namespace BRIRETO.Clients.Charts.Custom.Migration {
-    public class CustomIndicatorsMigration : ICustomIndicatorsMigration {
+    internal class CustomIndicatorsMigration : ICustomIndicatorsMigration {
         private readonly IGetLibraryPath _getLibraryPath;
 
         public CustomIndicatorsMigration(IGetLibraryPath getLibraryPath) {

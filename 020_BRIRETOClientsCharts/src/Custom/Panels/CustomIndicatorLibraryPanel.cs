@@ -35,7 +35,6 @@ using BRIRETO.WinForms.Dialogs;
 using BRIRETO.Clients.Charts.Profiles;
 using LanguageExt;
 using LanguageExt.SomeHelp;
-using XmlSerializable = BRIRETO.Clients.Charts.Custom.XmlSerializableAttribute;
 using StaticAccess = BRIRETO.Clients.Charts.Composition.StaticAccess;
 using Action = BRIRETO.WinForms.ActionList.Action;
 

@@ -880,7 +880,7 @@ namespace BRIRETO.Clients.Charts.Custom.Dialogs.Rapid
             {
                 if (Save())
                 {
-                    _buildTimeSeriesAssemblyAsync.BuildAsync(_ciRef);
+                    _buildTimeSeriesAssemblyAsync.BuildAsync(_ciRef, true);
                 }
             }
         }

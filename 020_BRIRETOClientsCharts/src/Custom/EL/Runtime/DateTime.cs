@@ -57,7 +57,7 @@ public class SimplifiedDateTimeEL {
 
         public override double this[int Index, SeriesOrder SeriesOrder] {
             get {
-                if (SeriesOrder == SeriesOrder.ReverseTimeSeries) {
+                if (SeriesOrder == SeriesOrder.Direct) {
                     Index = Length - Index - 1;
                 }
 
