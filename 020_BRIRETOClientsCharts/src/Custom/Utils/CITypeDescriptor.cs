@@ -129,10 +129,10 @@ namespace BRIRETO.Clients.Charts.Custom.Utils
 			var c = attrs.Length > 0 ? attrs[0] as CategoryAttribute : null;
 			if (c == null)
 				return true;
-			string category = c.GetCategory();
+			string category = SecuritySafeCategoryAttributeExt.GetCategory(c);
 			if (category == "General" || category == "Show Alerts")
 				return false;
-			if (category == CategoryAttribute.Appearance.GetCategory() &&
+			if (category == SecuritySafeCategoryAttributeExt.GetCategory(CategoryAttribute.Appearance) &&
 				pi.DeclaringType != objectType && pi.Name != "Color" && pi.Name != "Width" && pi.Name != "IncludeCandlestickBody" && pi.Name != "PaintBar")
 				return false;
 			if (pi.Name == "Displacement" || pi.Name == "HistoricalPeriod" || pi.Name == "TickByTickUpdate" || pi.Name == "SkipWindowFirstBars")

@@ -18,6 +18,7 @@ using BRIRETO.Clients.Charts.Custom.Utils.ExpressionParameters;
 using BRIRETO.Clients.Charts.Details;
 using BRIRETO.Clients.Charts.TimeSeries;
 using BRIRETO.Clients.Charts.TimeSeries.Indicators;
+using BRIRETO.Clients.Charts.Profiles;
 using BRIRETO.Clients.Charts.Utils;
 
 namespace BRIRETO.Clients.Charts.Custom.Utils

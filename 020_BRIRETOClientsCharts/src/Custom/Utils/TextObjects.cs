@@ -6,10 +6,8 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using BRIRETO.Clients.Charts.Profiles;
 using BRIRETO.Clients.Charts.Utils;
-using Graphs = BRIRETO.Clients.Charts.Details.Graphs;
 using BRIRETO.Clients.Charts.Details;
 using BRIRETO.Clients.Charts.Details.Lines;
-using color = BRIRETO.Clients.Charts.Custom.EL.Runtime.color;
 using numeric = BRIRETO.Clients.Charts.Custom.EL.Runtime.numeric;
 using VerticalAlignment = System.Windows.Forms.VisualStyles.VerticalAlignment;
 using System.Windows.Forms;
@@ -217,7 +215,7 @@ namespace BRIRETO.Clients.Charts.Custom.Utils
 				{
 					return -4;
 				}
-				t.Corner1.X = a;
+				t.Corner1.Timestamp = a;
 				t.Corner1.Y = Price;
 				return 0;
 			}
@@ -311,7 +309,7 @@ namespace BRIRETO.Clients.Charts.Custom.Utils
 			var t = Find(TextID);
 			if (t != null)
 			{
-				return DateTimeEL.ToYMD(t.Corner1.X);
+				return DateTimeEL.ToYMD(t.Corner1.Timestamp);
 			}
 			return -2;
 		}
@@ -327,7 +325,7 @@ namespace BRIRETO.Clients.Charts.Custom.Utils
 			var a = Find(TextID);
 			if (a != null)
 			{
-				return DateTimeEL.ToHM(a.Corner1.X);
+				return DateTimeEL.ToHM(a.Corner1.Timestamp);
 			}
 			return -2;
 		}

@@ -155,7 +155,7 @@ namespace BRIRETO.Clients.Charts.Custom.Utils
                 {
                     return -4;
                 }
-                o.Corner1.X = a;
+                o.Corner1.Timestamp = a;
                 o.Corner1.Y = Price;
                 return 0;
             }
@@ -185,7 +185,7 @@ namespace BRIRETO.Clients.Charts.Custom.Utils
                 {
                     return -4;
                 }
-                o.Corner2.X = a;
+                o.Corner2.Timestamp = a;
                 o.Corner2.Y = Price;
                 return 0;
             }
@@ -298,7 +298,7 @@ namespace BRIRETO.Clients.Charts.Custom.Utils
             var t = Find(TextID);
             if (t != null)
             {
-                return DateTimeEL.ToYMD(t.Corner1.X);
+                return DateTimeEL.ToYMD(t.Corner1.Timestamp);
             }
             return -2;
         }
@@ -314,7 +314,7 @@ namespace BRIRETO.Clients.Charts.Custom.Utils
             var t = Find(TextID);
             if (t != null)
             {
-                return DateTimeEL.ToYMD(t.Corner2.X);
+                return DateTimeEL.ToYMD(t.Corner2.Timestamp);
             }
             return -2;
         }
@@ -330,7 +330,7 @@ namespace BRIRETO.Clients.Charts.Custom.Utils
             var t = Find(TextID);
             if (t != null)
             {
-                return DateTimeEL.ToHM(t.Corner1.X);
+                return DateTimeEL.ToHM(t.Corner1.Timestamp);
             }
             return -2;
         }
@@ -346,7 +346,7 @@ namespace BRIRETO.Clients.Charts.Custom.Utils
             var t = Find(TextID);
             if (t != null)
             {
-                return DateTimeEL.ToHM(t.Corner2.X);
+                return DateTimeEL.ToHM(t.Corner2.Timestamp);
             }
             return -2;
         }
