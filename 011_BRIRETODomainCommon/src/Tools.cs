@@ -156,6 +156,13 @@ namespace BRIRETO.Domain.Common
             return src == null || !src.Any();
         }
 
+        /// <summary>The start of the bar of <paramref name="minutes"/> that holds <paramref name="time"/>, bars counted from <paramref name="start"/>.</summary>
+        public static DateTime AlignTime(DateTime time, int minutes, DateTime start)
+        {
+            var bar = TimeSpan.FromMinutes(minutes).Ticks;
+            return start.AddTicks((long)Math.Floor((double)(time - start).Ticks / bar) * bar);
+        }
+
         public static Range GetLimitedRange(DateTime today, int maxDays)
         {
             var range = new Range(today.AddDays(1), TimeSpan.FromDays(-(maxDays + 1)));

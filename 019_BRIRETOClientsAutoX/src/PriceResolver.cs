@@ -24,6 +24,7 @@ namespace BRIRETO.Clients.AutoX
 
     public class PriceResolver
     {
+        public static readonly PriceResolver Instance = new PriceResolver();
         const int PriceResolverTimeOutSec = 3;
         private static readonly InvokeControl                             _invokeControl = new InvokeControl();
         private readonly Dictionary<int, List<PriceResolverHandler>>      _resolveWaitList = new Dictionary<int, List<PriceResolverHandler>>();

@@ -467,7 +467,7 @@ namespace BRIRETO.Clients.DdeApi
             return _execList[id];
         }
 
-        public object FindOrder(string id, string cmt)
+        public object FindOrder(string id, string cmt = null)
         {
             if (!String.IsNullOrEmpty(id))
             {

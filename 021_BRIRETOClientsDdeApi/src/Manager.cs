@@ -4,7 +4,6 @@ using BRIRETO.Api.Contracts;
 using BRIRETO.Api.Orders;
 using BRIRETO.Api.Orders.Drafts;
 using BRIRETO.Api.Orders.Drafts.Validation;
-using BRIRETO.Api.Profiles.Preferences;
 using BRIRETO.Api.Utils;
 using BRIRETO.Api.Values.Orders;
 using BRIRETO.Clients.DdeApi.Classes;
@@ -14,7 +13,6 @@ using BRIRETO.Clients.DdeApi.Views.Tables.Contracts;
 using BRIRETO.Clients.DdeApi.Views.Tables.Orders;
 using BRIRETO.Clients.WinForms.Classes;
 using BRIRETO.Clients.WinForms.Classes.AccountOrBlocks;
-using BRIRETO.Clients.WinForms.Classes.AccountsManagement;
 using BRIRETO.Clients.WinForms.Classes.Drafts;
 using BRIRETO.Clients.WinForms.Classes.Global;
 using BRIRETO.Clients.WinForms.Classes.PositionWrappers;
@@ -433,7 +431,7 @@ namespace BRIRETO.Clients.DdeApi
             Filter<AbstractOrderListItem> filter = new NoFilter<AbstractOrderListItem>();
 
             if (!string.IsNullOrEmpty(value.Item) && value.Item.ToLower() != "all") {
-                BRIRETO.Filtering.FilterDescriptions.FilterDescription<AbstractOrderListItem> descr = new BRIRETO.WinForms.Filtering.FilterDescription<AbstractOrderListItem>(
+                BRIRETO.Filtering.FilterDescriptions.FilterDescription<AbstractOrderListItem> descr = new SmartFilterDescription<AbstractOrderListItem>(
                                             value.Item, Singleton<StandardOrderView>.Instance, TableOrders.SmartFilter, null);
 
                 filter = descr.CreateFilter();
@@ -445,7 +443,7 @@ namespace BRIRETO.Clients.DdeApi
                 if (!order.IsFinalState && filter.Test(new OrderListItem(order))) {
                     cnt++;
 
-                    Orders.CancelOrder(order.ID, SubmissionType.Instant, null, null);
+                    Orders.CancelOrder(order.ID, null, null);
                 }
             }
 
@@ -682,14 +680,14 @@ namespace BRIRETO.Clients.DdeApi
 
         public void Register<T, TExtList>(BaseExtListView<T, TExtList> listView, Field<T, string>.ReadCallback idField,
                                                                 string handler, params string[] constantFields)
-                            where T : class where TExtList : BaseExtList<T>, new()
+                            where T : class where TExtList : BRIRETO.WinForms.ExtList.BaseExtList<T>, new()
         {
             Register<T, T, TExtList>(listView, idField, handler, null, constantFields);
         }
 
         public void Register<T, TData,  TExtList>(BaseExtListView<T, TExtList> listView, Field<T, string>.ReadCallback idField,
                                                         string handler, Converter<T, IEnumerable<TData>> dataConverter, params string[] constantFields)
-                            where T : class where TExtList : BaseExtList<T>, new()
+                            where T : class where TExtList : BRIRETO.WinForms.ExtList.BaseExtList<T>, new()
         {
             listView.ItemDrag += (a, b) => {
                 try {
@@ -786,7 +784,7 @@ namespace BRIRETO.Clients.DdeApi
 
         public void RegisterInverse<T, TExtList, TView>(InverseListView<T, TExtList, TView> listView, Field<T, string>.ReadCallback idField,
                                                         string handler, params string[] constantFields)
-                            where T : class where TExtList : BaseExtList<T>, new() where TView : ExtView<T>, new()
+                            where T : class where TExtList : BRIRETO.WinForms.ExtList.BaseExtList<T>, new() where TView : ExtView<T>, new()
         {
             listView.ItemDrag += (a, b) => {
                 try {

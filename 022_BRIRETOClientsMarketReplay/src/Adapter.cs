@@ -6,9 +6,6 @@ using BRIRETO.Api.Msgs.Subscriptions;
 using BRIRETO.Api.Values;
 using BRIRETO.Api.Values.Subscriptions;
 using BRIRETO.Clients.MarketReplay.Ticks;
-using BRIRETO.Common.Data;
-using BRIRETO.Common.Diagnostics;
-using BRIRETO.Common.Messaging;
 using BRIRETO.Filtering;
 using LanguageExt;
 using LanguageExt.UnsafeValueAccess;
@@ -110,20 +107,18 @@ namespace BRIRETO.Clients.MarketReplay
     {
         public readonly SubscriptionType Type;
         public readonly int ContractID;
-        public readonly bool IsPit;
 
-        public Key(SubscriptionType type, int contractID, bool isPit)
+        public Key(SubscriptionType type, int contractID)
         {
             Type = type;
             ContractID = contractID;
-            IsPit = isPit;
         }
 
         public IContract Contract
         {
             get
             {
-                return Global.Client.Contracts.Get(new ContractID(ContractID, IsPit));
+                return Global.Client.Contracts.Get(new ContractID(ContractID));
             }
         }
 
@@ -131,10 +126,14 @@ namespace BRIRETO.Clients.MarketReplay
         {
             return obj is Key && GetHashCode() == obj.GetHashCode();
         }
+        public override int GetHashCode()
+        {
+            return (ContractID << 8) ^ (int)Type;
+        }
         public override string ToString()
         {
             string contract = Contract != null ? Adapter.ObfuscateSymbol(Contract.Symbol) : ContractID.ToString();
-            return string.Format("{0}_{1}_{2}", Type, contract, (IsPit ? "pit" : "ele"));
+            return string.Format("{0}_{1}_ele", Type, contract);
         }
     }
 }

@@ -5,7 +5,6 @@ using BRIRETO.Api.Msgs.Price.Sent.Subscriptions;
 using BRIRETO.Api.Msgs.Subscriptions;
 using BRIRETO.Api.Values;
 using BRIRETO.Api.Values.Subscriptions;
-using BRIRETO.Common.Diagnostics;
 using BRIRETO.Clients.MarketReplay.Ticks;
 using LanguageExt;
 using LanguageExt.UnsafeValueAccess;

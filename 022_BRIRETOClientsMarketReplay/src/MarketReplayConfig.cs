@@ -237,7 +237,7 @@ namespace BRIRETO.Clients.MarketReplay
             if (!reader.IsEmptyElement)
             {
                 reader.ReadStartElement();
-                Schedule = Storage.Serializer.Deserialize<Schedule>(reader);
+                Schedule = BRIRETO.WinForms.Storage.Serializer.Deserialize<Schedule>(reader);
                 reader.ReadEndElement();
             }
             else
@@ -256,7 +256,7 @@ namespace BRIRETO.Clients.MarketReplay
             writer.WriteAttributeString("Independent", Independent.ToString());
             writer.WriteAttributeString("Left", Left.ToString());
             writer.WriteAttributeString("Top", Top.ToString());
-            Storage.Serializer.Serialize(writer, Schedule);
+            BRIRETO.WinForms.Storage.Serializer.Serialize(writer, Schedule);
             writer.WriteEndElement();
         }
     }

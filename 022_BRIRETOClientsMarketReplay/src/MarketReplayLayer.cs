@@ -34,7 +34,6 @@ using BRIRETO.Clients.MarketReplay.StoredItems;
 using BRIRETO.Clients.MarketReplay.Ticks;
 using BRIRETO.WinForms.Classes;
 using BRIRETO.WinForms.Dialogs.Messages;
-using BRIRETO.Clients.MarketReplay.Writers;
 
 namespace BRIRETO.Clients.MarketReplay {
 
@@ -280,7 +279,7 @@ public class MarketReplayLayer : MessageLayer {
                 } else if (msg is BarsMsg barsMsg) {
                     CutOff(barsMsg);
                 } else if (!(
-                    msg is IPriceMsg ||
+                    msg is IPriceResponseMsg ||
                     msg is ContractResponseMsg ||
                     msg is SymbolLookupResponseMsg ||
                     msg is OrderAuthChallengeMsg
@@ -472,7 +471,6 @@ public class MarketReplayLayer : MessageLayer {
             State = cancelRequest.State,
             Timestamp = cancelRequest.Timestamp,
             Type = CommandType.Cancel,
-            SubmissionType = cancelRequest.SubmissionType,
         };
         ConfirmCommand(response).IfSome(order => {
             response.State = CommandState.ReceivedFromServer;
@@ -637,10 +635,8 @@ public class MarketReplayLayer : MessageLayer {
         base.SendDownstream(new OrderCreatedMsg {
             OrderID = orderMsg.ID,
             ContractID = orderMsg.ContractID,
-            IsPit = orderMsg.IsPit,
             UserID = orderMsg.UserID,
             AccountID = orderMsg.AccountID,
-            RefOrderID = orderMsg.RefOrderID,
             Side = orderMsg.Side,
             Comments = orderMsg.Comments,
             Timestamp = orderMsg.Timestamp
@@ -657,7 +653,7 @@ public class MarketReplayLayer : MessageLayer {
             return null;
         }
 
-        var contractID = new ContractID(orderMsg.ContractID, orderMsg.IsPit);
+        var contractID = new ContractID(orderMsg.ContractID);
         var order = new Order(orderMsg, createOrderMsg.Version, Client.Contracts.Get(contractID));
 
         if (!AssignOrderTimes(order, ref held)) {
@@ -992,7 +988,7 @@ public class MarketReplayLayer : MessageLayer {
     }
 
     private static IContract GetContract(SubscribeMsg request) {
-        return Client.Contracts.Get(new ContractID(request.ContractID, request.IsPit));
+        return Client.Contracts.Get(new ContractID(request.ContractID));
     }
 
     void ProcessBarSubscribe(SubscribeMsg request) {
@@ -1039,7 +1035,7 @@ public class MarketReplayLayer : MessageLayer {
                     : endDate - reqRange;
             }
             var ticks = PriceStorage.GetTicks(new Key(
-                request.Type, request.ContractID, request.IsPit), request.StartDate, request.EndDate);
+                request.Type, request.ContractID), request.StartDate, request.EndDate);
             var convertedTicks = TickConverter<StoredTick>.Convert(ticks);
             SendDownstream(BarSubscription.GetTicksMsg(convertedTicks, request.SubscriptionID));
         });
@@ -1078,7 +1074,7 @@ public class MarketReplayLayer : MessageLayer {
         response.Bars.RemoveRange(index, response.Bars.Count - index);
 
         if (_subscriptions.TryGetValue(response.SubscriptionID, out BarSubscription subscription) && subscription.LastBar == null) {
-            var key = new Key(SubscriptionType.Tick, subscription.Request.ContractID, subscription.Request.IsPit);
+            var key = new Key(SubscriptionType.Tick, subscription.Request.ContractID);
             subscription.AddTrail(response, TickConverter<StoredTick>.Convert(PriceStorage.GetTicks(key, startTime, endTime)));
             Invoke(() => {
                 SendDownstream(new BarsMsg() { SubscriptionID = response.SubscriptionID, Bars = new List<BarMsg>() });
@@ -1111,7 +1107,9 @@ public class MarketReplayLayer : MessageLayer {
         }
 
         responses.Sort((x, y) => x.Key.Timestamp.CompareTo(y.Key.Timestamp));
-        foreach (var (storedResponse, reader) in responses) {
+        foreach (var pair in responses) {
+            var storedResponse = pair.Key;
+            var reader = pair.Value;
             if (Position == DateTime.MinValue) {
                 Position = storedResponse.Timestamp;
             }
@@ -1199,8 +1197,7 @@ public class MarketReplayLayer : MessageLayer {
 
     private void UpdateBars(Key key, StoredTick tick) {
         foreach (var subscription in _subscriptions.Values) {
-            if (subscription.Request.ContractID == key.ContractID
-                && subscription.Request.IsPit == key.IsPit) {
+            if (subscription.Request.ContractID == key.ContractID) {
 
                 subscription.AddTick(tick);
             }

@@ -3,6 +3,7 @@ using BRIRETO.Api.Contracts;
 using BRIRETO.Api.Msgs.Order.Received.Orders;
 using BRIRETO.Api.Msgs.Orders;
 using BRIRETO.Api.Values.Orders;
+using BRIRETO.Api.Values.Subscriptions;
 
 namespace BRIRETO.Clients.MarketReplay
 {
@@ -41,12 +42,12 @@ namespace BRIRETO.Clients.MarketReplay
                     {
                         if (IsBuy)
                         {
-                            if (Contract.CurrentPrice.Fields.HasFlag(PriceFields.Ask))
+                            if (Contract.CurrentPrice.Fields.HasFlag(PriceFields.AskPrice))
                             {
                                 lastPrice = Contract.CurrentPrice.AskPrice;
                             }
                         }
-                        else if (Contract.CurrentPrice.Fields.HasFlag(PriceFields.Bid))
+                        else if (Contract.CurrentPrice.Fields.HasFlag(PriceFields.BidPrice))
                         {
                             lastPrice = Contract.CurrentPrice.BidPrice;
                         }

@@ -42,7 +42,7 @@ namespace BRIRETO.Clients.MarketReplay
         private Writer GetWriter(SubscriptionID subscriptionID)
         {
             var subscription = Client.Subscriptions.Get(subscriptionID);
-            return subscription == null ? null : GetWriter(new Key(subscription.Description.Type, subscription.Contract.ID.Value, subscription.Contract.IsPit));
+            return subscription == null ? null : GetWriter(new Key(subscription.Description.Type, subscription.Contract.ID.Value));
         }
 
         private Writer GetWriter(Key key)
@@ -146,7 +146,6 @@ namespace BRIRETO.Clients.MarketReplay
                             WriteQuote(new QuoteMsg
                             {
                                 ContractID = clientSubscription.Contract.ID.Value,
-                                Pit = clientSubscription.Contract.IsPit,
                                 LastPrice = lastCurrentPrice.LastPrice,
                                 LastVol = lastCurrentPrice.LastVol,
                                 AskPrice = lastCurrentPrice.AskPrice,
@@ -197,7 +196,7 @@ namespace BRIRETO.Clients.MarketReplay
                     case SubscriptionType.DailyBarBuiltFromMADsReceivedQuotesOnlyDiscardDirtyBars:
                     case SubscriptionType.DailyBarBuiltFromMADsReceivedQuotesOnlyNoHalts:
                     case SubscriptionType.DailyBarBuiltFromMADsReceivedQuotesOnlyNoHaltsDiscardDirtyBars:
-                        if (clientSubscription.Duration.Continuity == Continuity.Current)
+                        if (clientSubscription.Duration.Continuity == Continuity.Continuous)
                         {
                             StartUpdateTicks(clientSubscription);
                         }
@@ -278,7 +277,7 @@ namespace BRIRETO.Clients.MarketReplay
 
         private void Write<T>(Key key, T item) where T : StoredItem
         {
-            GetWriter(key)?.Write(item);
+            GetWriter(key)?.Write(item, false);
         }
 
         [SuppressMessage("ReSharper", "InconsistentlySynchronizedField")]
@@ -302,7 +301,7 @@ namespace BRIRETO.Clients.MarketReplay
                 return;
             }
 
-            writer.Write(new StoredHistogram(histogramMsg));
+            writer.Write(new StoredHistogram(histogramMsg), false);
             _histogramCounter++;
         }
 
@@ -318,7 +317,7 @@ namespace BRIRETO.Clients.MarketReplay
 
         public void ProcessPriceSubscription(SubscribeMsg request)
         {
-            var reader = GetReader<StoredPrice>(new Key(SubscriptionType.Price, request.ContractID, request.IsPit), request.Subscribe == SubscribeType.Subscribe);
+            var reader = GetReader<StoredPrice>(new Key(SubscriptionType.Price, request.ContractID), request.Subscribe == SubscribeType.Subscribe);
             if (reader != null)
             {
                 reader.SubscriptionID = request.Subscribe == SubscribeType.Subscribe ? 1 : -1;
@@ -341,7 +340,7 @@ namespace BRIRETO.Clients.MarketReplay
                 return;
             }
 
-            var reader = GetReader<StoredHistogram>(new Key(SubscriptionType.Histogram, request.ContractID, request.IsPit), true);
+            var reader = GetReader<StoredHistogram>(new Key(SubscriptionType.Histogram, request.ContractID), true);
             if (reader != null)
             {
                 reader.SubscriptionID = request.SubscriptionID;
@@ -350,7 +349,7 @@ namespace BRIRETO.Clients.MarketReplay
 
         public void ProcessTickSubscription(SubscribeMsg request)
         {
-            var reader = GetReader<StoredTick>(new Key(SubscriptionType.Tick, request.ContractID, request.IsPit), true);
+            var reader = GetReader<StoredTick>(new Key(SubscriptionType.Tick, request.ContractID), true);
             if (reader != null)
             {
                 reader.SubscriptionID = int.MaxValue;
@@ -669,7 +668,7 @@ namespace BRIRETO.Clients.MarketReplay
 
         internal bool IsReplayingTicks(int contractID)
         {
-            return GetReader<StoredTick>(new Key(SubscriptionType.Tick, contractID, contractID < 0), false) != null;
+            return GetReader<StoredTick>(new Key(SubscriptionType.Tick, contractID), false) != null;
         }
     }
 }

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using Microsoft.Win32;
-using BRIRETO.Common.Xml;
+using BRIRETO.Filtering.FilterDescriptions;
 using BRIRETO.WinForms.Classes;
 using BRIRETO.WinForms.Classes.Mail;
 using BRIRETO.WinForms.Storage;

@@ -4,7 +4,6 @@
  * attached, and AccTp can look one up by ID.
  */
 using System;
-using BRIRETO.Api.Position;
 using BRIRETO.Clients.WinForms.Classes.AccountOrBlocks;
 using BRIRETO.Clients.WinForms.Classes.PositionWrappers;
 

@@ -1,5 +1,4 @@
 using System;
-using BRIRETO.Api.Log;
 
 namespace BRIRETO.Clients.DdeApi.Classes;
 

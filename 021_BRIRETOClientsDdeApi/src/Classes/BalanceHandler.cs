@@ -1,7 +1,6 @@
 /*
  * Declares a balance handler that adds no fields of its own and always reports valid.
  */
-using BRIRETO.Api.Account;
 
 namespace BRIRETO.Clients.DdeApi.Classes
 {

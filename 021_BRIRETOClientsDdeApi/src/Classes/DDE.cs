@@ -16,6 +16,7 @@ public sealed class DDE
     public const uint XTYPF_ACKREQ = 0x0008;
 
     public const uint DDE_FACK = 0x8000;
+    public const uint TRUE = 1;
 
     public const int CP_WINANSI = 1004;
     public const int CP_WINUNICODE = 1200;

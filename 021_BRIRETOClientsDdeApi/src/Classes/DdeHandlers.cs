@@ -3,7 +3,6 @@ namespace BRIRETO.Clients.DdeApi.Classes;
 using System.Collections;
 using Api;
 using System.Data;
-using Api.Extensions;
 using BRIRETO.WinForms.ExtList.Columns;
 using BRIRETO.WinForms.ExtList.Views;
 

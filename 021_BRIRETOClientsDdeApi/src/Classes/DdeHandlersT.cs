@@ -5,7 +5,6 @@
 using BRIRETO.Api;
 using BRIRETO.Clients.DdeApi.Classes;
 using LanguageExt;
-using BRIRETO.Common.Logging;
 
 namespace BRIRETO.Clients.DdeApi.Classes {
     class DdeHandlersT<Handler> : DdeHandlers {

@@ -169,7 +169,7 @@ namespace BRIRETO.Clients.DdeApi.Classes
             {
                 // Side matching ignores case, while order type and time-in-force must match
                 // exactly.
-                draft.Side = Enum.Parse(typeof(OrderSide), prms[0], true) as OrderSide?;
+                draft.Side = (OrderSide)Enum.Parse(typeof(OrderSide), prms[0], true);
                 BRIRETO.Clients.WinForms.Classes.Hub.Orders.SetAccount(draft);
                 draft.Contract = Def.Api.RawFindContract(prms[2], prms[4]);
             }

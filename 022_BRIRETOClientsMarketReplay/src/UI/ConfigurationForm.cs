@@ -103,10 +103,9 @@ namespace BRIRETO.Clients.MarketReplay.UI
 
         private void chbRecordOnSchedule_Click(object? sender, EventArgs e)
         {
-            // Ticking opens the editor on the current schedule, or on a default of weekends plus
-            // holidays and weekdays with a stop time. If the editor returns null,
+            // Ticking opens the editor on the current schedule, or on a default of every day with a stop time. If the editor returns null,
             // UpdateSchedulerInfo unticks the box again. Unticking clears the schedule.
-            _schedule = chbRecordOnSchedule!.Checked ? Scheduler.GetSchedule(_schedule ?? new Schedule {ScheduleKind = ScheduleKind.Weekends | ScheduleKind.HolidaysAndWeekDays, UseStopTime = true}) : null; // keep active schedule if any
+            _schedule = chbRecordOnSchedule!.Checked ? Scheduler.GetSchedule(_schedule ?? new Schedule {ScheduleKind = ScheduleKind.Daily, UseStopTime = true}) : null; // keep active schedule if any
 
             UpdateSchedulerInfo();
         }

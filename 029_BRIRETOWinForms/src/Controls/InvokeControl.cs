@@ -14,6 +14,9 @@ namespace BRIRETO.WinForms.Controls
         public IAsyncResult BeginInvoke<TDelegate>(TDelegate method) where TDelegate : Delegate =>
             base.BeginInvoke(method);
 
+        public IAsyncResult BeginInvoke<TDelegate>(TDelegate method, params object[] args) where TDelegate : Delegate =>
+            base.BeginInvoke(method, args);
+
         public object Invoke<TDelegate>(TDelegate method) where TDelegate : Delegate =>
             InvokeRequired ? base.Invoke(method) : method.DynamicInvoke();
     }

@@ -1,6 +1,4 @@
 using BRIRETO.Api.Orders;
-using BRIRETO.Filtering.Complex;
-using BRIRETO.WinForms.ExtList.Filters;
 using BRIRETO.WinForms.ExtList.Views;
 using BRIRETO.Filtering.Fields;
 

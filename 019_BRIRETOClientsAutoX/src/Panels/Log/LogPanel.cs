@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using BRIRETO.Common.Xml;
+using BRIRETO.Filtering.FilterDescriptions;
 using BRIRETO.WinForms.Dialogs;
 using BRIRETO.WinForms.Docking;
 using BRIRETO.WinForms.Filtering;

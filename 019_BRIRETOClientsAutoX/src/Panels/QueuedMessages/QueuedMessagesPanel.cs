@@ -9,7 +9,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
 
-using BRIRETO.Api.Dom;
 using BRIRETO.Clients.AutoX.TS;
 using BRIRETO.Filtering.Fields;
 using BRIRETO.WinForms.ActionList;
@@ -17,7 +16,6 @@ using BRIRETO.WinForms.Classes;
 using BRIRETO.WinForms.Dialogs.Messages;
 using BRIRETO.WinForms.Docking;
 using BRIRETO.WinForms.ExtListView;
-using BRIRETO.WinForms.Views;
 
 namespace BRIRETO.Clients.AutoX.Panels.QueuedMessages
 {

@@ -1,10 +1,6 @@
 using BRIRETO.Api.Contracts;
-using BRIRETO.Api.Messages;
 using BRIRETO.Api.Orders;
-using BRIRETO.WinForms.ExtList.Views.ColumnViews;
-using BRIRETO.WinForms.ExtList.Views.ColumnViews.EditViews;
 using BRIRETO.Clients.AutoX.TS;
-using BRIRETO.Filtering.Snippets.Operators;
 using BRIRETO.WinForms.ExtList.Views;
 using BRIRETO.Filtering.Fields;
 

@@ -4,7 +4,6 @@ using BRIRETO.Api.Subscriptions.Doms;
 using BRIRETO.Clients.DdeApi.Classes;
 using BRIRETO.Clients.DdeApi.Classes.Contract;
 using BRIRETO.Clients.WinForms.Views.Contracts;
-using BRIRETO.Clients.WinForms.Views.Controls;
 using LanguageExt;
 using static LanguageExt.Prelude;
 

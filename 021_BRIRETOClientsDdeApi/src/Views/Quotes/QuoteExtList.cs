@@ -2,14 +2,11 @@ using System.Collections.Generic;
 using BRIRETO.Api;
 using BRIRETO.Api.Contracts;
 using BRIRETO.Api.Values;
-using BRIRETO.Common.ComponentModel;
 using BRIRETO.WinForms.ExtList;
 using BRIRETO.Filtering;
-using BRIRETO.WinForms.Tables;
 using BRIRETO.Clients.WinForms.Classes;
 using BRIRETO.Clients.WinForms.Classes.Global;
 using BRIRETO.Clients.WinForms.Views.Views;
-using BRIRETO.Clients.WinForms.Views.Controls;
 using BRIRETO.Clients.WinForms.Views.Contracts;
 
 namespace BRIRETO.Clients.DdeApi.Views.Quotes;
@@ -21,7 +18,7 @@ public class QuoteExtList : ExtList<IContract>
             return;
 
         Client.Subscriptions.Price.PriceChanged += TalriTia_OnPriceChanged;
-        Global.GlobalConfig.QuoteCustomPriceFormat.Changed += QuoteCustomPriceFormat_Changed;
+        BRIRETO.Clients.WinForms.Classes.Global.Global.GlobalConfig.QuoteCustomPriceFormat.Changed += QuoteCustomPriceFormat_Changed;
         Load(Client.Contracts.Get());
     }
 
@@ -37,7 +34,7 @@ public class QuoteExtList : ExtList<IContract>
 	public override void Dispose() {
         if (Client is not null) {
             Client.Subscriptions.Price.PriceChanged -= TalriTia_OnPriceChanged;
-            Global.GlobalConfig.QuoteCustomPriceFormat.Changed -= QuoteCustomPriceFormat_Changed;
+            BRIRETO.Clients.WinForms.Classes.Global.Global.GlobalConfig.QuoteCustomPriceFormat.Changed -= QuoteCustomPriceFormat_Changed;
         }
 
         base.Dispose();

@@ -1,7 +1,5 @@
 using System;
 using BRIRETO.Api.Contracts;
-using BRIRETO.Api.Help;
-using BRIRETO.WinForms.Views.Contracts;
 using BRIRETO.Clients.DdeApi.Classes;
 using LanguageExt;
 using BRIRETO.Clients.DdeApi.Views.Tables;
@@ -30,7 +28,7 @@ class TableNamedQuotes : NamedExtTable<IContract, QuoteList, BaseQuotesView>
         });
 	}
 
-    protected override Option<IContract> Find(string id) => Optional(Global.Client.Contracts.Get(id.ToUpper().CheckOptions()));
+    protected override Option<IContract> Find(string id) => Optional(Global.Client.Contracts.Get(TableContracts.CheckOptions(id.ToUpper())));
 
 	protected override void OnLoginComplete() {
 		List.Clear();

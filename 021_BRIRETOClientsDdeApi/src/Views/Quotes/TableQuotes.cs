@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using BRIRETO.Api;
 using BRIRETO.Api.Contracts;
 using BRIRETO.Filtering;
-using BRIRETO.WinForms.Tables;
 using BRIRETO.Clients.DdeApi.Views.Tables;
 using BRIRETO.Clients.DdeApi.Views.Tables.Contracts;
 using BRIRETO.Clients.WinForms.Views.Views;
@@ -20,10 +19,10 @@ class TableQuotes : FilteredExtTable<IContract, QuoteExtList, BaseQuotesView>
     internal static IEnumerable<string> SmartFilter(string expression) {
         expression = expression.ToUpper();
 
-        if (Client.Contracts.Get(expression.CheckOptions()) != null)
+        if (Client.Contracts.Get(TableContracts.CheckOptions(expression)) != null)
             yield return "Symbol";
 
-        if (Client.Contracts.Base.Get(expression.CheckOptions()) != null)
+        if (Client.Contracts.Base.Get(TableContracts.CheckOptions(expression)) != null)
             yield return "Base.Symbol";
 
         if (Client.Contracts.Groups.Get(expression) != null)

@@ -12,7 +12,7 @@ using BRIRETO.WinForms.Controls;
 
 namespace BRIRETO.Clients.DdeApi.Views.Tables
 {
-	internal class ExtTable<T, ListT, ViewT> : IDisposable, IExtTable where ListT : BaseExtList<T>, new() where ViewT : ExtView<T>, new()
+	internal class ExtTable<T, ListT, ViewT> : IDisposable, IExtTable where ListT : BRIRETO.WinForms.ExtList.BaseExtList<T>, new() where ViewT : ExtView<T>, new()
 	{
 		protected readonly ListT List;
 
@@ -51,9 +51,9 @@ namespace BRIRETO.Clients.DdeApi.Views.Tables
 			_createdList = false;
 		}
 
-		private void OnListChanged(BaseExtList<T> sender, ListEventActions.ListEventArgs<T> args)
+		private void OnListChanged(BRIRETO.WinForms.ExtList.BaseExtList<T> sender, BRIRETO.WinForms.ExtList.ListEventActions.ListEventArgs<T> args)
 		{
-			if (args.ActionType != ListEventActions.ListActionType.Change)
+			if (args.ActionType != BRIRETO.WinForms.ExtList.ListEventActions.ListActionType.Change)
 			{
 				_changedAll = true;
 				PostModifications();
@@ -138,7 +138,7 @@ namespace BRIRETO.Clients.DdeApi.Views.Tables
 		{
 			if (!string.IsNullOrEmpty(filter))
 			{
-				BRIRETO.WinForms.Filtering.FilterDescription<T>? desc = new BRIRETO.WinForms.Filtering.FilterDescription<T>(filter, View, smartFilter, smartPostProcess);
+				SmartFilterDescription<T> desc = new SmartFilterDescription<T>(filter, View, smartFilter, smartPostProcess);
 				List.Filter = desc.CreateFilter();
 			}
 		}

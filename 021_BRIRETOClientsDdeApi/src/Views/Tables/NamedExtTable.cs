@@ -12,7 +12,7 @@ using static LanguageExt.Prelude;
 
 namespace BRIRETO.Clients.DdeApi.Views.Tables
 {
-	internal abstract class NamedExtTable<T, ListT, ViewT> : ExtTable<T, ListT, ViewT> where T : class where ListT : BaseExtList<T>, new() where ViewT : ExtView<T>, new()
+	internal abstract class NamedExtTable<T, ListT, ViewT> : ExtTable<T, ListT, ViewT> where T : class where ListT : BRIRETO.WinForms.ExtList.BaseExtList<T>, new() where ViewT : ExtView<T>, new()
 	{
 		#region Abstract Methods
 		protected abstract Option<T> Find(string id);

@@ -1,7 +1,6 @@
 namespace BRIRETO.Clients.DdeApi.Views.Tables
 {
 	using BRIRETO.Api.Accounts;
-	using BRIRETO.Clients.DdeApi.Classes.Tables;
 	using BRIRETO.Clients.WinForms.Classes;
 	using BRIRETO.Clients.WinForms.Classes.AccountOrBlocks;
 	using BRIRETO.Clients.WinForms.Views.Views;

@@ -1,7 +1,6 @@
 namespace BRIRETO.Clients.DdeApi.Views.Tables
 {
 	using BRIRETO.Api;
-	using BRIRETO.Clients.DdeApi.Classes.Tables;
 	using BRIRETO.Clients.WinForms.Classes;
 	using BRIRETO.Clients.WinForms.Classes.PositionWrappers;
 	using BRIRETO.Clients.WinForms.Views.Views;

@@ -1,11 +1,8 @@
 using System.Windows.Forms;
 using BRIRETO.Api.Contracts;
-using BRIRETO.Clients.WinForms.Classes.ContractInfo;
 using BRIRETO.Clients.WinForms.Classes.Tools.ColumnStyles;
-using BRIRETO.Filtering.DataTypes;
 using BRIRETO.WinForms.ExtList;
 using BRIRETO.WinForms.ExtList.Columns;
-using BRIRETO.WinForms.ExtList.General;
 using BRIRETO.WinForms.ExtList.Views;
 
 namespace BRIRETO.Clients.DdeApi.Views.Tables.Contracts

@@ -1,7 +1,6 @@
 namespace BRIRETO.Clients.DdeApi.Views.Tables.Contracts
 {
 	using BRIRETO.Api.Contracts;
-	using BRIRETO.Clients.DdeApi.Classes.Tables;
 	using BRIRETO.Clients.WinForms.Classes;
 	using BRIRETO.WinForms.ExtList;
 

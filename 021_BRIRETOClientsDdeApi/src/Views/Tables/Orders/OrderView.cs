@@ -15,15 +15,15 @@ namespace BRIRETO.Clients.DdeApi.Views.Tables.Orders
 		{
 			AddColumns( new IColumn<AbstractOrderListItem>[]
 			            {
-				            new Column<Api.Values.Orders.OrderType>( "Type", Formats.Camel, x => x.Type ),
-				            new Column<bool>( "Pending Command", Formats.Boolean, li => li.Commands.Pending != null ),
-				            new Column<int>( "Total Qty", Formats.Integer, x => x.Quantity ),
+				            new Column<Api.Values.Orders.OrderType>( "Type", CamelFormatter<Api.Values.Orders.OrderType>.Instance, x => x.Type ),
+				            new Column<bool>( "Pending Command", new ColumnStyle<bool>(), li => li.Commands.Pending != null ),
+				            new Column<int>( "Total Qty", new ColumnStyle<int>(), x => x.Quantity ),
 				            new CompositeColumn<AbstractOrderListItem, Api.Orders.Fills.IFillList, int>
 				            (
 					            "Filled Qty",
-					            Formats.Integer,
+					            new ColumnStyle<int>(),
 					            Field<AbstractOrderListItem, Api.Orders.Fills.IFillList>.Create( li => li.Fills ),
-					            new Column<Api.Orders.Fills.IFillList, int>( "Filled", Formats.Integer, il => il.TotalQuantity ),
+					            new Column<Api.Orders.Fills.IFillList, int>( "Filled", new ColumnStyle<int>(), il => il.TotalQuantity ),
 					            string.Empty
 				            ),
 				            new Column<Api.Values.Orders.OrderFlags>( "Flags", of => of.Flags ),

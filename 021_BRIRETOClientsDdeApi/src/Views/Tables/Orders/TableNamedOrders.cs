@@ -2,7 +2,6 @@ namespace BRIRETO.Clients.DdeApi.Views.Tables.Orders
 {
 	using BRIRETO.Api;
 	using BRIRETO.Api.Orders;
-	using BRIRETO.Clients.DdeApi.Classes.Tables;
 	using BRIRETO.Clients.WinForms.Classes;
 	using BRIRETO.Clients.WinForms.Panels;
 
