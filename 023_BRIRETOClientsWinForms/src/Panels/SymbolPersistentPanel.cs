@@ -108,7 +108,7 @@ namespace BRIRETO.Clients.WinForms.Panels
             var contract = Client.Contracts.Get(StoredSymbol);
             if (contract == null)
             {
-                Lookup.ResolveContract(StoredSymbol, StoredBaseSymbol, OnContractResolved);
+                Hub.Lookup.ResolveContract(StoredSymbol, StoredBaseSymbol, OnContractResolved);
             }
             else
             {
