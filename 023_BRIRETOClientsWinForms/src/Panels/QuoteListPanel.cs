@@ -740,7 +740,7 @@ namespace BRIRETO.Clients.WinForms.Panels
         {
             var selectedIndices = new int[ListView.SelectedIndices.Count];
             ListView.SelectedIndices.CopyTo(selectedIndices, 0);
-            selectedIndices.Reverse()
+            Enumerable.Reverse(selectedIndices)
                 .Select(index => new { Index = index, Contract = ListView.List[index]?.Contract })
                 .Where(obj => obj.Contract != null)
                 .ForEach(obj => new RollContractTask(Client, isForward, obj.Contract, rc => ReplaceMarket(obj.Index, rc)).Run());

@@ -26,6 +26,13 @@ namespace BRIRETO.Clients.WinForms.Controls.OptionsChain
     /// <summary>The rows shown, in the order added (null rows head the groups).</summary>
     public class OptionsChainList : ExtList<ChainItem>
     {
+        /// <summary>Redraws the rows that show the contract (its price or greeks changed).</summary>
+        public void Changed(IContract contract)
+        {
+            for (var i = 0; i < Count; i++)
+                if (this[i] != null && (Equals(this[i].CallContract, contract) || Equals(this[i].PutContract, contract)))
+                    ChangedAt(i);
+        }
     }
 
     /// <summary>A money amount in the contract's own currency.</summary>
