@@ -9,15 +9,9 @@ using System.Windows.Forms;
 using Custom = BRIRETO.Clients.Charts.Custom;
 using BRIRETO.Clients.Charts.Custom.EL.Runtime;
 using BRIRETO.Clients.Charts.Custom.NinjaTrader.Indicator;
-using BRIRETO.Clients.Charts.Custom.NinjaTrader.NinjaScript;
-using BRIRETO.Clients.Charts.Details.Axes;
-using BRIRETO.Clients.Charts.Details.Graphs;
 using BRIRETO.Clients.Charts.Utils;
 using BRIRETO.Clients.Charts.Expressions;
-using BRIRETO.Clients.Charts.Forms;
 using BRIRETO.Clients.Charts.Profiles;
-using BRIRETO.Clients.Charts.SourceEditor;
-using BRIRETO.Clients.Charts.Strategies.Placement;
 using BRIRETO.Clients.Charts.TimeSeries;
 
 namespace BRIRETO.Clients.Charts.Custom.Utils
@@ -135,10 +129,10 @@ namespace BRIRETO.Clients.Charts.Custom.Utils
 			var c = attrs.Length > 0 ? attrs[0] as CategoryAttribute : null;
 			if (c == null)
 				return true;
-			string category = c.GetCategory();
+			string category = SecuritySafeCategoryAttributeExt.GetCategory(c);
 			if (category == "General" || category == "Show Alerts")
 				return false;
-			if (category == CategoryAttribute.Appearance.GetCategory() &&
+			if (category == SecuritySafeCategoryAttributeExt.GetCategory(CategoryAttribute.Appearance) &&
 				pi.DeclaringType != objectType && pi.Name != "Color" && pi.Name != "Width" && pi.Name != "IncludeCandlestickBody" && pi.Name != "PaintBar")
 				return false;
 			if (pi.Name == "Displacement" || pi.Name == "HistoricalPeriod" || pi.Name == "TickByTickUpdate" || pi.Name == "SkipWindowFirstBars")
