@@ -88,7 +88,7 @@ namespace BRIRETO.Clients.Charts.Custom
 			}
 			catch (Exception ex)
 			{
-				_logStorage.Add(new LogMessage(ex, this));
+				_logStorage.Add(new LogMessage(ex, this, null));
 			}
 
 			return watcher;
@@ -130,7 +130,7 @@ namespace BRIRETO.Clients.Charts.Custom
 
 				if (!isCompiled)
 				{
-					_deleteCiRef.Delete(ciRef, isDeleteCompiledFile: true);
+					_deleteCiRef.Delete(ciRef, true);
 				}
 			}, ciRef);
 		}
@@ -162,7 +162,7 @@ namespace BRIRETO.Clients.Charts.Custom
 
 		private void BuildAsync(CIRef ciRef, bool forceRebuild)
 		{
-			_enqueueCiBuildTask.Enqueue(new BuildTask(ciRef, forceRebuild));
+			_enqueueCiBuildTask.Enqueue(new BuildTask(ciRef, forceRebuild, null, null));
 		}
 
 		private CIRef GetCIRef(FileSystemEventArgs e)

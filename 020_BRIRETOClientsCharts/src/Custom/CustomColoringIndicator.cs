@@ -15,7 +15,7 @@ using BRIRETO.Clients.Charts.Utils;
 using BRIRETO.Common;
 using BRIRETO.Api.Values;
 using BRIRETO.WinForms.Classes;
-using BoolOnOffConverter = BRIRETO.Clients.WinForms.Classes.MultiBracketStrategies.BoolOnOffConverter;
+using BoolOnOffConverter = BRIRETO.Clients.WinForms.Classes.BoolOnOffConverter;
 
 namespace BRIRETO.Clients.Charts.Custom
 {

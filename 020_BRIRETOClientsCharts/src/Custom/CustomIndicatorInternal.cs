@@ -1,4 +1,3 @@
-using StaticAccess = BRIRETO.Clients.Charts.Composition.StaticAccess;
 using LanguageExt;
 using System;
 using System.Collections.Concurrent;
@@ -18,7 +17,7 @@ using BRIRETO.Clients.Charts.Profiles;
 using BRIRETO.Api.Values.Contracts;
 using BRIRETO.Collections.Immutable;
 using System.Security;
-using BoolOnOffConverter = BRIRETO.Clients.WinForms.Classes.MultiBracketStrategies.BoolOnOffConverter;
+using BoolOnOffConverter = BRIRETO.Clients.WinForms.Classes.BoolOnOffConverter;
 
 namespace BRIRETO.Clients.Charts.Custom
 {
@@ -33,6 +32,7 @@ namespace BRIRETO.Clients.Charts.Custom
     using BRIRETO.WinForms.Classes;
     using BRIRETO.WinForms.Controls;
     using BRIRETO.WinForms.Dialogs.Messages;
+    using StaticAccess = BRIRETO.Clients.Charts.Composition.StaticAccess;
 
     [TypeDescriptionProvider(typeof(CITypeDescriptionProvider))]
     public class CustomIndicatorInternal : Indicator, IVerbProvider, IComponent, IDisposable, IHistorical
@@ -182,7 +182,7 @@ namespace BRIRETO.Clients.Charts.Custom
 
         protected virtual void ClearHashTable()
         {
-            List<IndicatorBunch> bunches = _indicatorBunches.Values.ToList();
+            var bunches = _indicatorBunches.Values.ToList();
             _indicatorBunches.Clear();
 
             foreach (IndicatorBunch bunch in bunches)
@@ -215,7 +215,7 @@ namespace BRIRETO.Clients.Charts.Custom
             get
             {
                 ContractKind kind = ContractKind.Future;
-                var infoCast = ContractInfo as Clients.Charts.Utils.ContractInfo;
+                var infoCast = ContractInfo as Clients.Charts.ContractInfo;
 
                 if (infoCast?.Contract is IContract contract)
                 {
@@ -1025,7 +1025,7 @@ namespace BRIRETO.Clients.Charts.Custom
         public double InsideBid => this.ContractInfo.BidPrice;
 
         [Browsable(false)]
-        public IPrice CurrentQuote => (this.ContractInfo as Clients.Charts.Utils.ContractInfo).Contract?.CurrentPrice;
+        public IPrice CurrentQuote => (this.ContractInfo as Clients.Charts.ContractInfo).Contract?.CurrentPrice;
 
         /// <summary>
         /// Trade Volume
@@ -1299,7 +1299,7 @@ namespace BRIRETO.Clients.Charts.Custom
         {
             get
             {
-                if (CurrentTimeframe.Unit == TimeframeUnit.Tick)
+                if (CurrentTimeframe.Unit == BarUnit.Ticks)
                 {
                     return 0;
                 }

@@ -8,12 +8,12 @@ namespace BRIRETO.Clients.Charts.Custom
 
     namespace NinjaTrader.Data
     {
-        internal class LimitedRecalculateArg : GF.Clients.Charts.Custom.LimitedRecalculateArg
+        internal class LimitedRecalculateArg : BRIRETO.Clients.Charts.Custom.LimitedRecalculateArg
         {
             public LimitedRecalculateArg(RecalculateArg arg) : base(
                 new EL.Runtime.LimitedSeries(arg.Input, 0),
                 new LimitedSeriesArray(arg.RArray, 0),
-                new EL.Runtime.LimitedStockSeries(arg.Stock, 0), 0, 1, Utils.DataChangedMode.None)
+                new EL.Runtime.LimitedStockSeries(arg.Stock, 0), 0, 1, Charts.Utils.DataChangedMode.None)
             {
                 
             }

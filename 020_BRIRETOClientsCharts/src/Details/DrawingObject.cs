@@ -15,7 +15,7 @@ using System.Drawing.Drawing2D;
 using System.Drawing.Printing;
 using System.Security;
 using System.Security.Permissions;
-using BoolOnOffConverter = BRIRETO.Clients.WinForms.Classes.MultiBracketStrategies.BoolOnOffConverter;
+using BoolOnOffConverter = BRIRETO.Clients.WinForms.Classes.BoolOnOffConverter;
 
 namespace BRIRETO.Clients.Charts.Details
 {

@@ -59,7 +59,11 @@ namespace BRIRETO.Clients.Charts.Details
         }
 
         [XmlIgnore, Browsable(false)]
-        public DateTime X => Timestamp;
+        public DateTime X
+        {
+            get { return Timestamp; }
+            set { Timestamp = value; }
+        }
 
         [XmlIgnore, Browsable(false)]
         public bool IsUndefined => double.IsNaN(Y);

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 
@@ -56,5 +57,11 @@ namespace BRIRETO.Clients.Charts.Expressions
         string Translate(string name, NameType nameType);
         bool KnownName(string name, NameType nameType);
         void Flush(FlushScope scope, TextWriter writer);
+    }
+
+    /// <summary>Marks a member of an indicator that expressions (custom indicators' formulas) may use.</summary>
+    [AttributeUsage(AttributeTargets.Property | AttributeTargets.Method | AttributeTargets.Field)]
+    public class AccessibleAttribute : Attribute
+    {
     }
 }

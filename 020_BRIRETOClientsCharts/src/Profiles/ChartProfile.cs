@@ -1,4 +1,4 @@
-using BoolOnOffConverter = BRIRETO.Clients.WinForms.Classes.MultiBracketStrategies.BoolOnOffConverter;
+using BoolOnOffConverter = BRIRETO.Clients.WinForms.Classes.BoolOnOffConverter;
 /*
  * Keeps every display setting of one chart, plus the tree of areas and series that the chart
  * draws, and turns each setting change into a notification for the view. Most setters store the
@@ -87,7 +87,7 @@ namespace BRIRETO.Clients.Charts.Profiles
         private AreaProfile _SelectedArea;
 
         [Browsable(false)]
-        internal BackTestMode BackTestMode;
+        internal Custom.Strategy.BackTestMode BackTestMode;
 
         private readonly StoredColor _backGradientEndColor = Color.White;
         /// <summary>

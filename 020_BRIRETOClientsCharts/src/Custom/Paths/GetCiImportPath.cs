@@ -1,6 +1,6 @@
 namespace BRIRETO.Clients.Charts.Custom.Paths
 {
-    internal interface IGetCiImportPath
+    public interface IGetCiImportPath
     {
         string Get();
     }

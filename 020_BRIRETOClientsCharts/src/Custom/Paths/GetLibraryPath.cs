@@ -1,6 +1,6 @@
 namespace BRIRETO.Clients.Charts.Custom.Paths
 {
-    internal interface IGetLibraryPath
+    public interface IGetLibraryPath
     {
         string Get();
     }

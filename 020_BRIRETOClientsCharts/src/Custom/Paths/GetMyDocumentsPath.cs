@@ -2,7 +2,7 @@ using System;
 
 namespace BRIRETO.Clients.Charts.Custom.Paths
 {
-    internal interface IGetMyDocumentsPath
+    public interface IGetMyDocumentsPath
     {
         string Get();
     }

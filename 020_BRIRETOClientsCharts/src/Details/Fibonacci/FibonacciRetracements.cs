@@ -8,7 +8,7 @@ using BRIRETO.Api;
 using BRIRETO.Clients.Charts.Details.Lines;
 using BRIRETO.Clients.Charts.TimeSeries;
 using BRIRETO.Clients.Charts.Utils;
-using BoolOnOffConverter = BRIRETO.Clients.WinForms.Classes.MultiBracketStrategies.BoolOnOffConverter;
+using BoolOnOffConverter = BRIRETO.Clients.WinForms.Classes.BoolOnOffConverter;
 
 namespace BRIRETO.Clients.Charts.Details.Fibonacci
 {

@@ -14,7 +14,7 @@ using BRIRETO.Clients.Charts.Dialogs;
 using BRIRETO.Clients.Charts.Custom;
 using BRIRETO.Domain.Common.Structures;
 using BRIRETO.WinForms.Classes;
-using BoolOnOffConverter = BRIRETO.Clients.WinForms.Classes.MultiBracketStrategies.BoolOnOffConverter;
+using BoolOnOffConverter = BRIRETO.Clients.WinForms.Classes.BoolOnOffConverter;
 
 namespace BRIRETO.Clients.Charts.TimeSeries.Indicators
 {

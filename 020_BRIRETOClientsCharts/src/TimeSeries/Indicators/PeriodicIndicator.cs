@@ -1,7 +1,7 @@
 using System.ComponentModel;
 using BRIRETO.Clients.Charts.Utils;
 using BRIRETO.WinForms.Classes;
-using BoolOnOffConverter = BRIRETO.Clients.WinForms.Classes.MultiBracketStrategies.BoolOnOffConverter;
+using BoolOnOffConverter = BRIRETO.Clients.WinForms.Classes.BoolOnOffConverter;
 
 namespace BRIRETO.Clients.Charts.TimeSeries.Indicators
 {

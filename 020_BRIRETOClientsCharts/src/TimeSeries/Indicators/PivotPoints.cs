@@ -10,7 +10,7 @@ using BRIRETO.Clients.Charts.Details;
 using BRIRETO.Clients.Charts.Profiles;
 using BRIRETO.Clients.Charts.Utils;
 using BRIRETO.WinForms.Classes;
-using BoolOnOffConverter = BRIRETO.Clients.WinForms.Classes.MultiBracketStrategies.BoolOnOffConverter;
+using BoolOnOffConverter = BRIRETO.Clients.WinForms.Classes.BoolOnOffConverter;
 
 namespace BRIRETO.Clients.Charts.TimeSeries.Indicators
 {
