@@ -130,7 +130,7 @@ namespace BRIRETO.WinForms.Classes
             yield return filename;
             yield return alternativeFileName;
 
-            foreach (var folder in versionedConfigFolder)
+            foreach (var folder in versionedConfigFolder.Where(Directory.Exists))
             {
                 foreach (var file in Directory.GetFiles(folder, "*.xml").OrderByDescending(x => x))
                 {

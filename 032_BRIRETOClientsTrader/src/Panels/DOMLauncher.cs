@@ -57,7 +57,7 @@ namespace BRIRETO.Clients.Trader.Panels
 			}
 		}
 
-		protected internal override void OnHide()
+		protected override void OnHide()
 		{
 			base.OnHide();
 
