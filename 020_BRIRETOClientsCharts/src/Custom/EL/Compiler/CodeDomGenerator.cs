@@ -323,7 +323,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Compiler
             }
             CodeMemberMethod mainMethod = new CodeMemberMethod();
             mainMethod.Name = MainMethodName;
-            mainMethod.Attributes = MemberAttributes.Public | MemberAttributes.Override;
+            mainMethod.Attributes = MemberAttributes.Family | MemberAttributes.Override;
             mainMethod.Statements.AddRange(DoBodyPass());
             functorClass.Members.Add(mainMethod);
             _initialization = new CodeMemberMethod();
@@ -536,7 +536,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Compiler
             }
 
             CodeMemberProperty property = new CodeMemberProperty();
-            property.Attributes = MemberAttributes.Public | MemberAttributes.Override;
+            property.Attributes = MemberAttributes.Family | MemberAttributes.Override;
             property.Type = new CodeTypeReference(typeof(DataSeries).MakeArrayType().Name);
             property.Name = "DefaultSubseries";
             property.GetStatements.Add(new CodeMethodReturnStatement(
@@ -546,7 +546,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Compiler
             if (unit.Colorer)
             {
                 CodeMemberProperty isColorerMethod = new CodeMemberProperty();
-                isColorerMethod.Attributes = MemberAttributes.Public | MemberAttributes.Override;
+                isColorerMethod.Attributes = MemberAttributes.Family | MemberAttributes.Override;
                 isColorerMethod.Type = new CodeTypeReference(typeof(bool).Name);
                 isColorerMethod.Name = "IsColorer";
                 isColorerMethod.GetStatements.Add(new CodeMethodReturnStatement(new CodePrimitiveExpression(true)));

@@ -248,6 +248,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Parser
             catch (SyntaxAbort)
             {
                 list.RemoveRange(count, list.Count - count);
+                if (la == start && la.kind != Scanner.EOF) Get();
                 Recover();
                 return;
             }
