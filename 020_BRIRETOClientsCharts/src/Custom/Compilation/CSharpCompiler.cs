@@ -61,7 +61,7 @@ namespace BRIRETO.Clients.Charts.Custom.Compilation
             try
             {
                 ResetCompiler();
-                CompilerParameters.ReferencedAssemblies.AddRange(GetReferencedAssemblyPaths(fileName).ToArray());
+                CompilerParameters.ReferencedAssemblies.AddRange(GetReferencedAssemblyPaths(fileName).Distinct().ToArray());
                 CollectCompilationFiles(fileName);
                 FileNames.Add(assemblyInfoFileName);
                 CompilerParameters.OutputAssembly = binFileName;
@@ -88,6 +88,8 @@ namespace BRIRETO.Clients.Charts.Custom.Compilation
             yield return typeof(System.Windows.Forms.Control).Assembly.Location;
             yield return typeof(ResultArray).Assembly.Location;
             yield return Assembly.GetCallingAssembly().Location;
+            foreach (var location in AssemblyReferences.Of(typeof(ResultArray).Assembly))
+                yield return location;
         }
 
         public List<Assembly> ResolveAssemblyDependencies(string assemblyPath)

@@ -23,7 +23,7 @@ namespace BRIRETO.Clients.Charts.Custom.Utils
         }
 
         protected override string[] AdditionalAssemblies
-            => new[] { "System.Windows.Forms.dll", "System.Drawing.dll", typeof(CustomIndicator).Assembly.Location };
+            => Compilation.AssemblyReferences.Of(typeof(CustomIndicator).Assembly).ToArray();
 
         protected override string RootType => typeof(CustomIndicator).FullName;
 

@@ -74,6 +74,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Compiler
             ReferencedAssemblies.Add(typeof(IComponent).Assembly.Location);
             ReferencedAssemblies.Add(typeof(System.Drawing.Color).Assembly.Location);
             ReferencedAssemblies.Add(typeof(Series).Assembly.Location);
+            ReferencedAssemblies.AddRange(Compilation.AssemblyReferences.Of(typeof(Series).Assembly).Except(ReferencedAssemblies));
         }
 
         private void AddParsed(Parser.Parser p, string sourceFilename)
