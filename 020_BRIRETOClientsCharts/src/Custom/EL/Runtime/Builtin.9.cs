@@ -1,7 +1,6 @@
 namespace BRIRETO.Clients.Charts.Custom.EL.Runtime
 {
 	using BRIRETO.Collections;
-	using BRIRETO.Common.Utils;
 	using BRIRETO.Domain;
 	using BRIRETO.Domain.OrderStrategies;
 	using System;
