@@ -47,7 +47,7 @@ namespace BRIRETO.Clients.WinForms.Panels.Chat
             _tree.AfterSelect += (s, e) => ShowSelected();
             _title.TextChanged += (s, e) => Edited();
             _body.TextChanged += (s, e) => Edited();
-            FormClosed += (s, e) => MessageTemplateFolders.FireChanged();
+            FormClosed += (s, e) => MessageTemplateFolders.OnChanged();
             _tree.SelectedNode = _tree.Nodes[0];
         }
 

@@ -372,7 +372,7 @@ namespace BRIRETO.Clients.WinForms.Panels.Chat
 
 		private void OnTemplateClicked(object sender, EventArgs e)
 		{
-			MessageTemplateFolders.FireSelected((sender as Action).Tag as MessageTemplate);
+			MessageTemplateFolders.OnSelected((sender as Action).Tag as MessageTemplate);
 		}
 		private void lbDest_MouseDoubleClick(object sender, MouseEventArgs e)
 		{
