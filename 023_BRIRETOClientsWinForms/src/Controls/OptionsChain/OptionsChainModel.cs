@@ -26,6 +26,12 @@ namespace BRIRETO.Clients.WinForms.Controls.OptionsChain
     /// <summary>The rows shown, in the order added (null rows head the groups).</summary>
     public class OptionsChainList : ExtList<ChainItem>
     {
+        /// <summary>Redraws the rows that show the contract.</summary>
+        public void Changed(IContract contract)
+        {
+            foreach (var item in this.Where(i => i != null && (i.CallContract == contract || i.PutContract == contract)).ToList())
+                Changed(item);
+        }
     }
 
     /// <summary>A money amount in the contract's own currency.</summary>

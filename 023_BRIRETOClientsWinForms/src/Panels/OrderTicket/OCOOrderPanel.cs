@@ -696,7 +696,7 @@ namespace BRIRETO.Clients.WinForms.Panels.OrderTicket
 		protected override string GetHeaderText()
 		{
 			var contractNamesArr = Enumerable.Range(1, 2)
-					.Select(index => Ticket.ContractCombo(index).SelectedValue).Select(GetContractTicketHeader).Distinct().ToArray();
+					.Select(index => Ticket.ContractCombo(index).SelectedValue).Select(APITools.GetContractTicketHeader).Distinct().ToArray();
 			string contractNames = string.Join(", ", contractNamesArr);
 			if(!string.IsNullOrEmpty(contractNames))
 				contractNames = $" ({contractNames})";
