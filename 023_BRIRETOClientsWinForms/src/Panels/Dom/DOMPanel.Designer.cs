@@ -19,7 +19,7 @@ namespace BRIRETO.Clients.WinForms.Panels.Dom
         private Button btnBuyMKT, btnSellMKT, btnBuyBid, btnSellAsk, btnExitAtMkt, btnReverse, btnCancelAll;
         private Header hdrTop, hdrBottom;
         private Panel pnlDOM;
-        private DOMListBox DOMList;
+        internal DOMListBox DOMList;
         private DOMOptionsControl domOptionsControl;
         private ContextMenuStrip contextMenuStripPnL;
         private AutoWindowController awcNumpad, awcOptions;
