@@ -66,6 +66,7 @@ namespace BRIRETO.Tests.ClientsWinForms
                 Assert.True(DateTime.UtcNow < end, "timed out");
                 Client.Threading.Advance();
                 Application.DoEvents();
+                Application.RaiseIdle(EventArgs.Empty);
                 Thread.Sleep(10);
             }
         }
@@ -95,7 +96,8 @@ namespace BRIRETO.Tests.ClientsWinForms
             var contract = _trader.Contract;
             // a click on a quote's bid fills the standard ticket with a sell limit at the bid
             OrderEntry.PopulateOrder(contract, 3, true);
-            var ticket = Descendants(ViewManager.Manager.GetPanels<OrderEntry>().Single()).OfType<AbbreviatedOrderPanel>().Single();
+            var entry = Assert.Single(ViewManager.Manager.GetPanels<OrderEntry>());
+            var ticket = Assert.Single(Descendants(entry).OfType<AbbreviatedOrderPanel>());
             var draft = ticket.SimpleTicket.GetDraft();
             Assert.Same(contract, draft.Contract);
             Assert.Equal(OrderSide.Sell, draft.Side);

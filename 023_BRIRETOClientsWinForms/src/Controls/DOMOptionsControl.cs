@@ -138,6 +138,26 @@ namespace BRIRETO.Clients.WinForms.Controls
             // Replaces whatever text the resources gave the cancel label, after the layout has
             // been built.
             lblCancel.Text = BRIRETO.WinForms.Classes.Resources.Localize("Cancel Time:");
+
+            // Index 0 is the stop-limit factor and index 1 the trailing delta (see Initialize).
+            _stopPriceTypeSelector.Selectors = new[]
+            {
+                new PriceSelector { CaptionLabel = lbStopLimitFactor, PriceEditor = peFactor, MinValueToTickSize = true },
+                new PriceSelector { CaptionLabel = lbTrailingStopFactor, PriceEditor = peTSDelta, MinValueToTickSize = true },
+            };
+            _stopPriceTypeSelector.FillContextMenu(null);
+            _stopPriceTypeSelector.SetContextMenuHolders(new Control[] { lbStopLimitFactor, lbTrailingStopFactor });
+            _stopPriceTypeSelector.Changed += _stopPriceTypeSelector_Changed;
+            _typeSelector.Selectors = new[]
+            {
+                new PriceSelector { CaptionLabel = label10, PriceEditor = pedXxxBuyFactor, IsLimit = true, IsBuy = true, CanSetExactPrice = true },
+                new PriceSelector { CaptionLabel = label9, PriceEditor = pedXxxSellFactor, IsLimit = true, CanSetExactPrice = true },
+                new PriceSelector { CaptionLabel = label11, PriceEditor = pedXxxStopLmtFactor, MinValueToTickSize = true },
+                new PriceSelector { CaptionLabel = label7, PriceEditor = pedXxxTargetProfit, IsLimit = true },
+                new PriceSelector { CaptionLabel = label8, PriceEditor = pedXxxTargetStopLoss },
+            };
+            _typeSelector.FillContextMenu(XxxPriceTypeMenuItem_Click);
+            _typeSelector.SetContextMenuHolders(new Control[] { gpXXXBrackets, gpProfitLossTargets });
         }
 
         private void cbStopLimit_CheckedChanged(object sender, EventArgs e)

@@ -43,7 +43,7 @@ namespace BRIRETO.Clients.WinForms.Classes.Global
         {
             var orderDefault = this[assetClass];
             if (orderDefault == null)
-                return new UINewOrderDraft { Contract = contract, Quantity = Global.DefaultQuantity };
+                return new UINewOrderDraft { Contract = contract, Quantity = Global.DefaultQuantity, Type = OrderType.Limit };
 
             if (contract == null && !string.IsNullOrEmpty(orderDefault.Symbol))
                 contract = Global.Client?.Contracts.Get(orderDefault.Symbol);

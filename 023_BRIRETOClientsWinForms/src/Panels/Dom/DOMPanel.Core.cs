@@ -83,12 +83,10 @@ namespace BRIRETO.Clients.WinForms.Panels.Dom
             Application.Idle += Application_Idle;
 
             actBreakevenType.Cases = new[] { BracketPriceType.FactorInPoints, BracketPriceType.FactorInCurrency, BracketPriceType.ExactPrice };
-            SetQty(_options.CurrentQuantity);
-            SetScaleQty(Math.Max(0, _options.CurrentScaleQuantity));
         }
 
         /// <summary>The static factory named by the BusinessPanel attribute.</summary>
-        public static DOMPanel CreateNewView() => new DOMPanel();
+        public static BasePanel CreateNewView(BasePanel original) => new DOMPanel();
 
         private IGFAdminClient Client => GUI.Client;
 

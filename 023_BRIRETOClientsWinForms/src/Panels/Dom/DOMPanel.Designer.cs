@@ -205,7 +205,7 @@ namespace BRIRETO.Clients.WinForms.Panels.Dom
                 tblButtons.Controls.Add(buttons[i], i % 2, i / 2);
             }
 
-            domOptionsControl = new DOMOptionsControl { Name = "domOptionsControl", Dock = DockStyle.Fill, AutoSize = true };
+            domOptionsControl = new DOMOptionsControl { Name = "domOptionsControl", Dock = DockStyle.Fill, AutoSize = true, AutoSizeMode = AutoSizeMode.GrowAndShrink, MinimumSize = System.Drawing.Size.Empty };
 
             tblMain = new TableLayoutPanel { Name = "tblMain", Dock = DockStyle.Fill, ColumnCount = 1, RowCount = 10, Margin = new Padding(0) };
             tblMain.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100F));

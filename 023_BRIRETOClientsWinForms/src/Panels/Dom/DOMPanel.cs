@@ -63,6 +63,8 @@ namespace BRIRETO.Clients.WinForms.Panels.Dom
         private void SetOptions(DomOptions newoptions, bool xxxInitializing)
         {
             _options = newoptions;
+            SetQty(Options.CurrentQuantity);
+            SetScaleQty(Math.Max(0, Options.CurrentScaleQuantity));
 
             // Store new default options.
             StoreOptions();
