@@ -7,10 +7,8 @@ using System.Drawing.Drawing2D;
 using System.Linq;
 using BRIRETO.Clients.Charts.Profiles;
 using BRIRETO.Clients.Charts.Utils;
-using BRIRETO.Clients.Charts.Custom.Series;
 using BRIRETO.Clients.Charts.Details.Lines;
 using BRIRETO.Clients.Charts.Details;
-using BRIRETO.Clients.Charts.Custom.AL;
 
 namespace BRIRETO.Clients.Charts.Custom.Utils
 {
@@ -157,7 +155,7 @@ namespace BRIRETO.Clients.Charts.Custom.Utils
                 {
                     return -4;
                 }
-                o.Corner1.X = a;
+                o.Corner1.Timestamp = a;
                 o.Corner1.Y = Price;
                 return 0;
             }
@@ -187,7 +185,7 @@ namespace BRIRETO.Clients.Charts.Custom.Utils
                 {
                     return -4;
                 }
-                o.Corner2.X = a;
+                o.Corner2.Timestamp = a;
                 o.Corner2.Y = Price;
                 return 0;
             }
@@ -300,7 +298,7 @@ namespace BRIRETO.Clients.Charts.Custom.Utils
             var t = Find(TextID);
             if (t != null)
             {
-                return DateTimeEL.ToYMD(t.Corner1.X);
+                return DateTimeEL.ToYMD(t.Corner1.Timestamp);
             }
             return -2;
         }
@@ -316,7 +314,7 @@ namespace BRIRETO.Clients.Charts.Custom.Utils
             var t = Find(TextID);
             if (t != null)
             {
-                return DateTimeEL.ToYMD(t.Corner2.X);
+                return DateTimeEL.ToYMD(t.Corner2.Timestamp);
             }
             return -2;
         }
@@ -332,7 +330,7 @@ namespace BRIRETO.Clients.Charts.Custom.Utils
             var t = Find(TextID);
             if (t != null)
             {
-                return DateTimeEL.ToHM(t.Corner1.X);
+                return DateTimeEL.ToHM(t.Corner1.Timestamp);
             }
             return -2;
         }
@@ -348,7 +346,7 @@ namespace BRIRETO.Clients.Charts.Custom.Utils
             var t = Find(TextID);
             if (t != null)
             {
-                return DateTimeEL.ToHM(t.Corner2.X);
+                return DateTimeEL.ToHM(t.Corner2.Timestamp);
             }
             return -2;
         }

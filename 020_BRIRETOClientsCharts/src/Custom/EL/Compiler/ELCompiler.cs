@@ -16,6 +16,7 @@ using BRIRETO.Clients.Charts.IO;
 using BRIRETO.Clients.Charts.TimeSeries;
 using LanguageExt;
 using static LanguageExt.Prelude;
+using Scope = BRIRETO.Clients.Charts.Custom.EL.Compiler.Symbols.Scope;
 
 namespace BRIRETO.Clients.Charts.Custom.EL.Compiler
 {
@@ -73,6 +74,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Compiler
             ReferencedAssemblies.Add(typeof(IComponent).Assembly.Location);
             ReferencedAssemblies.Add(typeof(System.Drawing.Color).Assembly.Location);
             ReferencedAssemblies.Add(typeof(Series).Assembly.Location);
+            ReferencedAssemblies.AddRange(Compilation.AssemblyReferences.Of(typeof(Series).Assembly).Except(ReferencedAssemblies));
         }
 
         private void AddParsed(Parser.Parser p, string sourceFilename)
@@ -250,7 +252,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Compiler
 				        } while (prev != Context.SymTable.ToString());
 				}
 				foreach (var s in Context.SymTable)
-					if (s.IsAssigned == IsAssigned.NotAssigned && s.Used)
+					if (s.IsAssigned == AssignmentStatus.No && s.Used)
 						Context.Errors.Add(new EasyLanguageError(Context.CodeSmallUnit.StartLocation, ErrorCode.UnassignedVariable, s.Name));
 				if (!Context.Errors.HasErrors && returnValue != null)
 				{
