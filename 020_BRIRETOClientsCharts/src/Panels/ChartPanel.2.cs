@@ -23,6 +23,7 @@ using BRIRETO.WinForms.Classes;
 using BRIRETO.WinForms.Dialogs;
 
 using Action = BRIRETO.WinForms.ActionList.Action;
+using PropertyDialog = BRIRETO.Clients.Charts.Dialogs.PropertyDialog;
 
 namespace BRIRETO.Clients.Charts.Panels {
   /// <summary>Class for displaying of "Charts" panel.</summary>
@@ -407,7 +408,7 @@ namespace BRIRETO.Clients.Charts.Panels {
               failedStep = 3;
               ChartControl.ShowLoadingImage = false;
               _lastSubscription = DateTime.MinValue;
-            } else if (loadingStatus == LoadingStatus.Started) {
+            } else if (loadingStatus == LoadingStatus.Requested) {
               failedStep = 4;
               ChartControl.ShowLoadingImage = true;
             }

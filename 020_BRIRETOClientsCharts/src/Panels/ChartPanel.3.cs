@@ -39,6 +39,7 @@ using BRIRETO.WinForms.Docking;
 using BRIRETO.WinForms.Storage;
 using LanguageExt;
 using Action = BRIRETO.WinForms.ActionList.Action;
+using DrawingObjectList = BRIRETO.Clients.Charts.Profiles.DrawingObjectList;
 
 namespace BRIRETO.Clients.Charts.Panels
 {
@@ -214,7 +215,7 @@ namespace BRIRETO.Clients.Charts.Panels
                     var fromz = rp.Y;
                     var toz = rp.Y2;
                     var dataSeriesTitle = Series.TimeSeries.GetReference(Series.TimeSeries.MainSeries.YValueNames[1]).Title;
-                    alert.Expression.Right = $"{nameof(Strings.Line)}({id})";
+                    alert.Expression.Right = $"Line({id})";
                     if (fromz < linePosition)
                     {
                         alert.Expression.Left = Series.Title;
@@ -226,13 +227,13 @@ namespace BRIRETO.Clients.Charts.Panels
                         alert.Expression.Sign = "<";
                     }
                     else
-                        alert.Expression.Text = $"{Series.Title} < {nameof(Strings.Line)}({dataSeriesTitle}) || {Series.Title} > {nameof(Strings.Line)}({dataSeriesTitle})";
+                        alert.Expression.Text = $"{Series.Title} < Line({dataSeriesTitle}) || {Series.Title} > Line({dataSeriesTitle})";
                 }
                 else
                 {
                     alert.Expression.Left = Series.Title;
                     alert.Expression.Sign = "<";
-                    alert.Expression.Right = $"{nameof(Strings.Line)}({id})";
+                    alert.Expression.Right = $"Line({id})";
 
                     if (value < linePosition)
                         alert.Expression.Sign = ">";
@@ -554,8 +555,8 @@ namespace BRIRETO.Clients.Charts.Panels
                         }
                         catch (ArgumentException ex)
                         {
-                            Log.WriteLine(Domain.Common.Logging.Severity.Error, "{0}\r\nArgEx: seconds={1}; ts.TotalSeconds={2}",
-                                ex, intrad_period, ts.TotalSeconds);
+                            Log.Error(string.Format("{0}\r\nArgEx: seconds={1}; ts.TotalSeconds={2}",
+                                ex, intrad_period, ts.TotalSeconds));
                         }
                     }
                 }
@@ -676,7 +677,7 @@ namespace BRIRETO.Clients.Charts.Panels
                 serializableList.List.ForEach(center =>
                 {
                     center.Locked = false;
-                    (center as BRIRETO.Clients.Charts.Casting.ICloneable)?.Clone(delta);
+                    PasteDrawingObject(center, curArea, delta);
                 });
             }
             catch(NullReferenceException ex)

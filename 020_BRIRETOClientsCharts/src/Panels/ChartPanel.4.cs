@@ -23,6 +23,7 @@ using System.Linq;
 using System.Windows.Forms;
 using BRIRETO.Clients.Charts.TradeMode;
 using Action = BRIRETO.WinForms.ActionList.Action;
+using Resources = BRIRETO.Clients.Charts.Properties.Resources;
 
 namespace BRIRETO.Clients.Charts.Panels;
 
@@ -40,7 +41,7 @@ public partial class ChartPanel : BasePanel, IManualDropView
 
     private void actDefaultChartExecution_CaseDetails(Action sender, ActionCaseDetails details)
     {
-        details.Text = ((object)details.Case).ToString().ExpandCamelCasing();
+        details.Text = BRIRETO.WinForms.Classes.Tools.ExpandCamelCasing(((object)details.Case).ToString());
     }
 
     private void actDefaultChartExecution_Update(object sender, EventArgs e)

@@ -31,8 +31,6 @@ using BRIRETO.Clients.Charts.Controls.Chart.Details;
 using HistoryTimeSeries = BRIRETO.Clients.Charts.TimeSeries.HistoryTimeSeries;
 using TimeSeriesContext = BRIRETO.Clients.Charts.TimeSeries.TimeSeriesContext;
 using Indicator = BRIRETO.Clients.Charts.TimeSeries.Indicators.Indicator;
-using Legend = BRIRETO.Clients.Charts.Details.Legend;
-using LegendCell = BRIRETO.Clients.Charts.Details.LegendCell;
 using PropertyDialog = BRIRETO.Clients.Charts.Dialogs.PropertyDialog;
 using SeriesChartType = BRIRETO.Clients.Charts.Details.SeriesChartType;
 
@@ -476,7 +474,7 @@ namespace BRIRETO.Clients.Charts.Panels
 					Profile.MasterSeries.Symbol = symbol;
 				}
 				ReloadSources();
-				UpdateTradingConfig(writeToProfiles: false);
+				UpdateTradingConfig(false);
 				ChartControl.InvalidateAll();
 				ChartControl.Focus();
 				int widthDelta = ChartControl.WorkingArea.Width - width;
@@ -501,7 +499,7 @@ namespace BRIRETO.Clients.Charts.Panels
 
         private bool SaveProfile()
 		{
-			UpdateTradingConfig(writeToProfiles: true);
+			UpdateTradingConfig(true);
 			List<string> list = ProfileStorage.Instance.List.ConvertAll((ChartProfile cp) => cp.Name);
 			string text = InputBox.ExecuteLocalized("Save Template", "Enter or select name:", Profile.Name, list, false);
 			if (string.IsNullOrEmpty(text))
@@ -654,7 +652,7 @@ namespace BRIRETO.Clients.Charts.Panels
 					}
 				}
 			}
-			series.RequestData((State.Timeframe.IsTimeBased && loadingState.StartDate > DateTime.Now.AddMinutes(-State.Timeframe.Minutes * loadingState.BarsNeeded)) || (!State.Timeframe.IsTimeBased && loadingState.BarsNeeded > 0) ? Utils.ChartContinuesLoadingState.RequestType.rtBars : Utils.ChartContinuesLoadingState.RequestType.rtDateTime);
+			series.RequestData((State.Timeframe.IsTimeBased && loadingState.StartDate > DateTime.Now.AddMinutes(-State.Timeframe.Minutes * loadingState.BarsNeeded)) || (!State.Timeframe.IsTimeBased && loadingState.BarsNeeded > 0) ? Utils.ChartContinuesLoadingState.RequestType.rtBars : Utils.ChartContinuesLoadingState.RequestType.rtTime);
 		}
 		private bool GetDateFromIndicators(Utils.ChartContinuesLoadingState contState)
 		{

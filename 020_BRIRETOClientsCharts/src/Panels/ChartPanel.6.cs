@@ -25,6 +25,7 @@ using BRIRETO.WinForms.ExtList;
 using BRIRETO.WinForms.ExtList.ListEventActions;
 using IStrategyContext = BRIRETO.Domain.OrderStrategies.IStrategyContext;
 using UIResources = BRIRETO.WinForms.Classes.Resources;
+using StrategyOrder = BRIRETO.Clients.WinForms.Classes.Strategy.StrategyOrder;
 
 namespace BRIRETO.Clients.Charts.Panels
 {
@@ -253,7 +254,7 @@ namespace BRIRETO.Clients.Charts.Panels
             DomOptions.Set(DomOptions, true);
             UpdatePosition();
             actPnlMode.SelectedCase = DomOptions.PnLShowMode;
-            tstbPnL.Visible = tslPLCap.Visible = (DomOptions.PnLShowMode != PnLShowMode.Off);
+            tstbPnL.Visible = tslPLCap.Visible = (DomOptions.PnLShowMode != PnLShowMode.Hide);
         }
 
         private void UpdatePosition()
@@ -267,7 +268,7 @@ namespace BRIRETO.Clients.Charts.Panels
             IPositionWrapper ourpos = AccountOrBlock.AvgPositions.GetPosition(Contract.PositionContract);
             if (ourpos != null)
             {
-                pnl = DomOptions.CurrencyPnL || DomOptions.PnLShowMode != PnLShowMode.Default
+                pnl = DomOptions.CurrencyPnL || DomOptions.PnLShowMode != PnLShowMode.Currency
                           ? DomOptions.OpenPnL ? ourpos.CurrencyOTE : ourpos.CurrencyGain
                           : DomOptions.OpenPnL ? ourpos.OTE : ourpos.Gain;
 

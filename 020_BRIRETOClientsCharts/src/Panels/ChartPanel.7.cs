@@ -6,7 +6,6 @@ using BRIRETO.WinForms.Docking;
 
 namespace BRIRETO.Clients.Charts.Panels
 {
-	[BRIRETO.WinForms.Docking.BusinessPanel("Charts", CreateViewMethodName = "CreateNewView", MultipleMode = MultipleMode.MultipleExtendedMenu, ActivateInForm = true, DefaultWidth = 800, DefaultHeight = 500)]
 	public partial class ChartPanel : BRIRETO.WinForms.Docking.BasePanel, BRIRETO.WinForms.Docking.IManualDropView
 	{
 		private void InitializeComponent()
@@ -1091,8 +1090,8 @@ namespace BRIRETO.Clients.Charts.Panels
 			this.ChartControl.ProfileChanged += new System.EventHandler(this.chart_ProfileChanged);
 			this.ChartControl.SelectedObjectChanged += new System.EventHandler(this.chart_SelectedObjectChanged);
 			this.ChartControl.AxisPnLFormatter += new BRIRETO.Clients.Charts.Details.FormatDelegate(this.chart_AxisPnLFormatter);
-			this.ChartControl.CustomMinMax += new BRIRETO.Clients.Charts.Controls.Chart.Details.CustomMinMaxEvent(this.chart_CustomMinMax);
-			this.ChartControl.CustomPaint += new BRIRETO.Clients.Charts.Controls.Chart.Details.CustomPaintEvent(this.chart_CustomPaint);
+			this.ChartControl.CustomMinMax += new BRIRETO.Clients.Charts.CustomMinMaxEvent(this.chart_CustomMinMax);
+			this.ChartControl.CustomPaint += new BRIRETO.Clients.Charts.CustomPaintEvent(this.chart_CustomPaint);
 			this.ChartControl.XViewChanged += new System.EventHandler(this.chart_XViewChanged);
 			this.ChartControl.UpdateLastBar += new System.EventHandler(this.chart_UpdateLastBar);
 			this.ChartControl.DragDrop += new System.Windows.Forms.DragEventHandler(this.chart_DragDrop);

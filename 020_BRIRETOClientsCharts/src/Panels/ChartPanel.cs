@@ -17,7 +17,6 @@ using BRIRETO.Clients.WinForms.Classes.Strategy.Management;
 using BRIRETO.Clients.WinForms.Panels.Dom;
 using BRIRETO.WinForms.Storage;
 using Action = BRIRETO.WinForms.ActionList.Action;
-using ArrangeRefreshStrategy = BRIRETO.Clients.Charts.Overlays.ArrangeRefreshStrategy;
 using Cursor = System.Windows.Forms.Cursor;
 using DataHub = BRIRETO.Clients.Charts.Utils.DataHub;
 using Application = System.Windows.Forms.Application;
@@ -32,7 +31,6 @@ using BRIRETO.WinForms.Dialogs;
 using BRIRETO.Clients.Charts.TradeMode;
 using Color = System.Drawing.Color;
 using Image = System.Drawing.Image;
-using IndicatorId = BRIRETO.Clients.Charts.Custom.Indicators.IndicatorId;
 using Point = System.Drawing.Point;
 using BRIRETO.Api.Orders;
 using BRIRETO.WinForms.Classes;
@@ -137,7 +135,7 @@ namespace BRIRETO.Clients.Charts.Panels
 
         private object SyncRoot => _syncRoot ?? (_syncRoot = new object());
 
-        static IGFAdminClient Client => WinForms.Global.Client;
+        static IGFAdminClient Client => BRIRETO.Clients.WinForms.Classes.Global.Global.Client;
         static IServerConnectionApi ConnectionApi => Client.Connection.Aggregate;
         IOrdersApi Orders => Client.Orders;
 
@@ -157,9 +155,6 @@ namespace BRIRETO.Clients.Charts.Panels
         /// If the actSeriesRemove should be enabled (based on the selected object in the ComboBox).
         /// </summary>
         private bool _actSeriesRemove_Enabled = true;
-
-        private readonly SortedList<SeriesChartType, Image> _typeImages =
-            new SortedList<SeriesChartType, Image>();
         #endregion
 
         #region DataBox

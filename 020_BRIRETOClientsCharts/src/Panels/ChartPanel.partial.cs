@@ -41,6 +41,9 @@ namespace BRIRETO.Clients.Charts.Panels
     using BRIRETO.WinForms.Docking.ToolStrips;
     using BRIRETO.WinForms.Dialogs.Messages;
     using Action = BRIRETO.WinForms.ActionList.Action;
+    using PropertyDialog = BRIRETO.Clients.Charts.Dialogs.PropertyDialog;
+    using StaticAccess = BRIRETO.Clients.Charts.Composition.StaticAccess;
+    using Tools = BRIRETO.WinForms.Classes.Tools;
 
     public partial class ChartPanel : BasePanel, IManualDropView
     {
@@ -420,7 +423,7 @@ namespace BRIRETO.Clients.Charts.Panels
                 series = ChartControl.CurrentProfile.MasterSeries;
             if (series == null)
                 return;
-            var contract = this.Client.Contracts.Get(series.ContractInfo.Symbol);
+            var contract = Client.Contracts.Get(series.ContractInfo.Symbol);
             if (contract == null)
                 return;
             var rollTask = new RollContractTask(Client, isForward, contract, task =>
@@ -612,7 +615,7 @@ namespace BRIRETO.Clients.Charts.Panels
                             SelectedOrder.RollbackModify();
                             return;
                         }
-                        SelectedOrder.InitiateModify();
+                        SelectedOrder.InitiateModify(true);
                         ChartControl.InvalidateAll();
                         return;
                     }

@@ -108,7 +108,7 @@ namespace BRIRETO.Clients.Charts.TradeMode
 
 		private bool _onlySelectedAccount = false;
 
-		private BRIRETO.Api.ITalriTia Client => global::Global.Client;
+		private BRIRETO.Api.ITalriTia Client => BRIRETO.Clients.WinForms.Classes.Global.Global.Client;
 		private bool _hooked;
 
 		public OrderStageAnnotations()

@@ -9,7 +9,7 @@ using BRIRETO.Clients.Charts.Details;
 using BRIRETO.Clients.Charts.Expressions;
 using BRIRETO.Clients.Charts.Profiles;
 using BRIRETO.Clients.WinForms.Classes.Drafts;
-using BRIRETO.Domain.Orders;
+using BRIRETO.Clients.WinForms.Classes.Global;
 using BRIRETO.WinForms.Classes;
 using BRIRETO.WinForms.Dialogs.Messages;
 using LanguageExt;
@@ -186,7 +186,7 @@ namespace BRIRETO.Clients.Charts.TradeMode
 		public void Cancel()
 		{
 			if (Order != null && !Order.IsFinalState)
-				Client.Orders.CancelOrder(Order.ID, Api.Values.Orders.SubmissionType.Single, null, null);
+				Client.Orders.CancelOrder(Order.ID);
 		}
 
 		public void TracePrice(ChartProfile chart)

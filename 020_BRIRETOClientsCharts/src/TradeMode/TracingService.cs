@@ -8,10 +8,9 @@ using BRIRETO.Api.Orders;
 using BRIRETO.Api.Orders.Commands;
 using BRIRETO.Api.Utils;
 using BRIRETO.Api.Values.Orders;
-using BRIRETO.Clients.Charts.Core;
+using BRIRETO.Clients.WinForms.Classes.Global;
 using BRIRETO.Clients.Charts.Panels;
 using BRIRETO.Clients.Charts.Profiles;
-using BRIRETO.Clients.Charts.Profiles.Security;
 using BRIRETO.Clients.Charts.Utils;
 using BRIRETO.WinForms.Classes;
 using BRIRETO.WinForms.ExtList;
@@ -129,7 +128,7 @@ namespace BRIRETO.Clients.Charts.TradeMode
         {
             OrderList.Clear();
 
-            var orders = Client.Orders.Get();
+            IEnumerable<IOrder> orders = Client.Orders.Get();
             orders = orders.Where(order => Filter(order) && IsOrderVisible(order));
 
             foreach (var order in orders)
