@@ -51,9 +51,9 @@ namespace BRIRETO.Clients.WinForms.Classes.Global
         public static event EventHandler Changed;
         public static event EventHandler<MessageTemplateSelectedEventArgs> Selected;
 
-        public static void FireChanged() => Changed?.Invoke(null, EventArgs.Empty);
+        public static void OnChanged() => Changed?.Invoke(null, EventArgs.Empty);
 
-        public static void FireSelected(MessageTemplate template) =>
+        public static void OnSelected(MessageTemplate template) =>
             Selected?.Invoke(null, new MessageTemplateSelectedEventArgs(template));
     }
 }
