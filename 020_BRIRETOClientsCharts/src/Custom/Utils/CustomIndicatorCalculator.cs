@@ -3,6 +3,7 @@
  * colouring conditions) against a CustomIndicator root: its members, the built-in indicators,
  * contract properties, true/false, the chart's indicators and the math functions.
  */
+using System.Linq;
 using BRIRETO.Clients.Charts.Custom.EL.Runtime;
 using BRIRETO.Clients.Charts.Custom.Utils.NameSolvers;
 using BRIRETO.Clients.Charts.Expressions;

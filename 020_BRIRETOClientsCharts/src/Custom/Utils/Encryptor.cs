@@ -5,7 +5,6 @@
  */
 using System;
 using System.IO;
-using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
 
@@ -42,7 +41,7 @@ namespace BRIRETO.Clients.Charts.Custom.Utils
         public static byte[] Decrypt(Stream input)
         {
             var header = ReadExactly(input, Marker.Length + 1);
-            if (!header.Take(Marker.Length).SequenceEqual(Marker) || header[Marker.Length] != Format)
+            if (!IsHeader(header))
                 throw new InvalidDataException("Not an encrypted custom indicator file");
             using (var aes = Aes.Create())
             {
@@ -64,14 +63,20 @@ namespace BRIRETO.Clients.Charts.Custom.Utils
                 using (var fs = new FileStream(filePath, FileMode.Open, FileAccess.Read))
                 {
                     var header = new byte[Marker.Length + 1];
-                    return fs.Read(header, 0, header.Length) == header.Length
-                           && header.Take(Marker.Length).SequenceEqual(Marker) && header[Marker.Length] == Format;
+                    return fs.Read(header, 0, header.Length) == header.Length && IsHeader(header);
                 }
             }
             catch (IOException)
             {
                 return false;
             }
+        }
+
+        private static bool IsHeader(byte[] header)
+        {
+            for (int i = 0; i < Marker.Length; i++)
+                if (header[i] != Marker[i]) return false;
+            return header[Marker.Length] == Format;
         }
 
         private static byte[] ReadExactly(Stream input, int count)

@@ -43,7 +43,7 @@ namespace BRIRETO.Clients.Charts.Custom.Utils.NameSolvers
         }
         #endregion
         #region SubExpression
-        public IEnumerable<ExpressionName> Names => _seriesDefs.Select(s => new ExpressionName(s.Style.Name, s.Style.Properties.Color));
+        public IEnumerable<ExpressionName> Names => _seriesDefs.Select(s => new ExpressionName(s.Style.Name, s.Style.Properties.Color, null));
         public string Namespace => "Series";
         public bool Functional => false;
         #endregion
