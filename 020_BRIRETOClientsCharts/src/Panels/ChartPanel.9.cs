@@ -418,6 +418,10 @@ namespace BRIRETO.Clients.Charts.Panels
 
         #region View
 
+        public override MenuStrip MenuStrip => menuStrip;
+
+        public override ToolStrip HardCodedToolStrip => toolStripTrading;
+
         /// <summary>Moves the view to the bar of the time and the crosshair to the price.</summary>
         public void MoveTo(DateTime time, double price)
         {
