@@ -283,7 +283,9 @@ namespace BRIRETO.WinForms.ExtListView
                 Columns.AddRange(headers.ToArray());
                 if (AutoColumnWidth || Columns.Cast<ColumnHeader>().All(c => c.Width <= EmptyColumnWidth))
                 {
-                    AutoResizeColumns(ColumnHeaderAutoResizeStyle.HeaderSize);
+                    // the headers' widths (as AutoResizeColumns(HeaderSize), whose Mono layout reads every item: a virtual list has none to read)
+                    foreach (ColumnHeader c in Columns)
+                        c.Width = TextRenderer.MeasureText(c.Text, Font).Width + 12;
                 }
                 Columns.RemoveAt(headers.Count - 1);
                 VirtualListSize = count;

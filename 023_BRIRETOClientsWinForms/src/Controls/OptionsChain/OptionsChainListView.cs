@@ -113,7 +113,15 @@ namespace BRIRETO.Clients.WinForms.Controls.OptionsChain
 
         protected override void OnDrawColumnHeader(DrawListViewColumnHeaderEventArgs e)
         {
-            int newLeftOffset = GetScrollPos(Handle, 0);
+            int newLeftOffset;
+            try
+            {
+                newLeftOffset = GetScrollPos(Handle, 0);
+            }
+            catch (Exception ex) when (ex is DllNotFoundException || ex is EntryPointNotFoundException)
+            {
+                newLeftOffset = _leftOffset; // no user32 (Mono): the header keeps its offset
+            }
             if (newLeftOffset != _leftOffset)
             {
                 OnHorizontalScroll(newLeftOffset);
@@ -451,16 +459,16 @@ namespace BRIRETO.Clients.WinForms.Controls.OptionsChain
             for (int i = 0; i < stateList.Count; i++)
                 ColumnStates.Add(stateList[indexTo[i]]);
 
-            ColumnStates.UpdateFlag = false;
-            ResetView();
-            OnColumnWidthChanged(null);
-
             int visibleColumnCount = 1;
             foreach (var vst in availableStatesArr)
                 if (vst.Visible)
                     visibleColumnCount++;
 
             VisibleColumnStatesCount = visibleColumnCount;
+
+            ColumnStates.UpdateFlag = false;
+            ResetView();
+            OnColumnWidthChanged(null);
         }
 
         private List<ColumnState> GetAvailableStates(bool secondSide = false)
