@@ -10,8 +10,6 @@ using BRIRETO.Api.Values;
 using BRIRETO.Api.Values.Orders;
 using BRIRETO.Clients.Charts.Profiles;
 using BRIRETO.Clients.WinForms.Panels.Dom;
-using BRIRETO.Domain.Common.Panels.Book.Export;
-using BRIRETO.WinForms.UI;
 
 namespace BRIRETO.Clients.Charts.TradeMode
 {

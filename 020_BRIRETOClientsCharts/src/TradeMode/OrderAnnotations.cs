@@ -12,7 +12,6 @@ using BRIRETO.Clients.Charts.Details;
 using BRIRETO.Clients.Charts.Profiles;
 using BRIRETO.Clients.Charts.TimeSeries;
 using BRIRETO.Clients.Charts.Utils;
-using BRIRETO.Clients.WinForms.Annotations;
 using BRIRETO.Clients.WinForms.Classes;
 using BRIRETO.Clients.WinForms.Classes.AllocationBlocks;
 using BRIRETO.Clients.WinForms.Classes.Global;

@@ -19,6 +19,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Linq;
 using System.Xml.Serialization;
+using BRIRETO.Clients.WinForms.Classes.Global;
 
 namespace BRIRETO.Clients.Charts.TradeMode
 {
@@ -108,7 +109,7 @@ namespace BRIRETO.Clients.Charts.TradeMode
 
 		private bool _onlySelectedAccount = false;
 
-		private BRIRETO.Api.ITalriTia Client => global::Global.Client;
+		private BRIRETO.Api.ITalriTia Client => Global.Client;
 		private bool _hooked;
 
 		public OrderStageAnnotations()

@@ -9,10 +9,10 @@ using BRIRETO.Clients.Charts.Details;
 using BRIRETO.Clients.Charts.Expressions;
 using BRIRETO.Clients.Charts.Profiles;
 using BRIRETO.Clients.WinForms.Classes.Drafts;
-using BRIRETO.Domain.Orders;
 using BRIRETO.WinForms.Classes;
 using BRIRETO.WinForms.Dialogs.Messages;
 using LanguageExt;
+using BRIRETO.Clients.WinForms.Classes.Global;
 
 namespace BRIRETO.Clients.Charts.TradeMode
 {

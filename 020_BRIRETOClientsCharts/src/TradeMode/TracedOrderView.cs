@@ -2,7 +2,6 @@ using BRIRETO.WinForms.ExtList.Columns;
 using BRIRETO.WinForms.ExtList.Formats;
 using BRIRETO.WinForms.ExtList.Styles;
 using BRIRETO.WinForms.ExtList.Views;
-using BRIRETO.Filtering.Design.LanguagExtInterop;
 
 namespace BRIRETO.Clients.Charts.TradeMode
 {

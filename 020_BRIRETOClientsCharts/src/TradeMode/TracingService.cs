@@ -8,13 +8,12 @@ using BRIRETO.Api.Orders;
 using BRIRETO.Api.Orders.Commands;
 using BRIRETO.Api.Utils;
 using BRIRETO.Api.Values.Orders;
-using BRIRETO.Clients.Charts.Core;
 using BRIRETO.Clients.Charts.Panels;
 using BRIRETO.Clients.Charts.Profiles;
-using BRIRETO.Clients.Charts.Profiles.Security;
 using BRIRETO.Clients.Charts.Utils;
 using BRIRETO.WinForms.Classes;
 using BRIRETO.WinForms.ExtList;
+using BRIRETO.Clients.WinForms.Classes.Global;
 
 namespace BRIRETO.Clients.Charts.TradeMode
 {

@@ -11,16 +11,15 @@ using System.ComponentModel;
 using System.Xml.Serialization;
 using BRIRETO.Clients.Charts.Custom.Strategy.Stats;
 using BRIRETO.Api;
-using BRIRETO.Clients.Charts.TimeSeries.Common;
 using BRIRETO.Api.Utils;
 using BRIRETO.Api.Accounts;
 using BRIRETO.Api.Balances;
 using BRIRETO.Api.Contracts;
 using BRIRETO.Api.Positions;
-using BRIRETO.Api.Utils.LanguageExt;
 using BRIRETO.Clients.Charts.Profiles;
 using LanguageExt.UnsafeValueAccess;
 using System.Linq;
+using BRIRETO.Clients.WinForms.Classes.Global;
 
 namespace BRIRETO.Clients.Charts.Custom.Strategy
 {
@@ -196,12 +195,12 @@ namespace BRIRETO.Clients.Charts.Custom.Strategy
 			switch (completeness)
 			{
 				case Completeness.NewBar:
-					_BarStatus = this.Completeness == Completeness.NewBar ? (int)BarStatus.New : (int)BarStatus.Open;
+					_BarStatus = this.Completeness == Completeness.NewBar ? BarStatus_Opening : BarStatus_Within;
 					
 					break;
 				case Completeness.CompleteSoft:
 				case Completeness.CompleteWithNewBar:
-					_BarStatus = (int)BarStatus.Closed;
+					_BarStatus = BarStatus_Closing;
 					break;
 			}
 

@@ -1,7 +1,12 @@
-using BRIRETO.Api.Internal.NewIndicators.Support.ComputationModel;
-
 namespace BRIRETO.Clients.Charts.Custom.Strategy
 {
+    /// <summary>What a stop/target amount is counted over: the whole position or one contract (SetStopPosition/SetStopContract).</summary>
+    enum StopAmountMode
+    {
+        Position,
+        Contract
+    }
+
     class ExitStrategySettings
     {
         public double BreakEvenFloorAmount = double.NaN;

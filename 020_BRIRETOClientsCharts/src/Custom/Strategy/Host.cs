@@ -1,14 +1,9 @@
 using BRIRETO.Clients.Charts.Controls.Chart;
-using BRIRETO.Clients.Charts.Custom.COM;
 using BRIRETO.Clients.Charts.Custom.EL;
-using BRIRETO.Clients.Charts.Custom.EL.Editor;
 using BRIRETO.Clients.Charts.Custom.EL.Runtime;
-using BRIRETO.Clients.Charts.Custom.EL.Starter;
 using BRIRETO.Clients.Charts.Details;
 using BRIRETO.Clients.Charts.Panels;
 using BRIRETO.Clients.Charts.TimeSeries;
-using BRIRETO.Clients.Charts.TimeSeries.Attributes;
-using BRIRETO.Clients.Charts.TimeSeries.Common;
 using BRIRETO.Clients.Charts.Utils;
 using BRIRETO.WinForms.Storage;
 using System;
@@ -19,7 +14,6 @@ using System.Linq;
 using System.Windows.Forms;
 using delegates = BRIRETO.Clients.Charts.Custom.EL.Runtime.delegates;
 using Serializer = BRIRETO.WinForms.Storage.Serializer;
-using ActiproSoftware.SyntaxEditor.Addons.DotNet;
 
 namespace BRIRETO.Clients.Charts.Custom.Strategy
 {
@@ -177,7 +171,7 @@ namespace BRIRETO.Clients.Charts.Custom.Strategy
 			if (MasterSeries.ContractInfo.Symbol != symbol || MasterSeries.CurrentTimeframe != timeframe)
 				return;
 
-			if (loadingStatus == LoadingStatus.Started)
+			if (loadingStatus == LoadingStatus.Requested)
 			{
 				ClearBackTestSignals();
 			}
@@ -212,7 +206,7 @@ namespace BRIRETO.Clients.Charts.Custom.Strategy
 
 		private void ApplyBackTestSignals(QuickBackTestRunner runner)
 		{
-			SignalAnnotationProvider.AfterBackTest(runner.SentOrders.FindAll(order => order.CurrentState == BRIRETO.Api.Values.Orders.OrderState.LiveUpdate));
+			SignalAnnotationProvider.AfterBackTest(runner.SentOrders.FindAll(order => order.CurrentState == BRIRETO.Api.Values.Orders.OrderState.Filled));
 			CleanDrawings();
 
 			var area = MasterSeries.MainSeries.AssignedArea;

@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using BRIRETO.Clients.Charts.Panels;
 using BRIRETO.Clients.Charts.Profiles;
 using System.Collections.Generic;
+using BRIRETO.Clients.WinForms.Classes.Global;
 
 
 namespace BRIRETO.Clients.Charts.Custom.Strategy
@@ -135,7 +136,7 @@ namespace BRIRETO.Clients.Charts.Custom.Strategy
 
             private DateTime _startDate;
             /// <summary>
-            /// Set by a request and by every Insert notification, and cleared when a Replace
+            /// Set by a request and by every Insert notification, and cleared when an end-of-loading notice
             /// triggers a re-request. HistoryChanged uses it to decide whether loading can stop.
             /// </summary>
             private bool _somethingLoaded;
@@ -300,15 +301,15 @@ namespace BRIRETO.Clients.Charts.Custom.Strategy
             }
 
             /// <summary>
-            /// On Replace, the pool's bars are accepted if they are empty, start before _startDate,
+            /// On the end-of-loading notice (None, an empty portion), the pool's bars are accepted if they are empty, start before _startDate,
             /// or no Insert arrived since the last request. Accepting unsubscribes, copies the bars
             /// in and fires the load callback. Otherwise history is requested again from _startDate
-            /// with the flag cleared, so a later Replace with no Insert in between ends the loop.
+            /// with the flag cleared, so a later notice with no Insert in between ends the loop.
             /// </summary>
             public void HistoryChanged(BarList newBars, DataChangedMode mode, ref bool isProcessed)
             {
                 var intrabarBars = PoolContractInfo.History[_intrabarTimeframe];
-                if (mode == DataChangedMode.Replace)
+                if (mode == DataChangedMode.None)
                 {
                     if (intrabarBars.Count == 0 || intrabarBars.First < _startDate || !_somethingLoaded)
                     {

@@ -5,6 +5,7 @@ using BRIRETO.Api.Orders.Versions;
 using BRIRETO.Api.Values.Orders;
 using BRIRETO.Clients.Charts.Utils;
 using BRIRETO.Clients.WinForms.Classes.Drafts;
+using BRIRETO.Clients.WinForms.Classes.Global;
 using ApiTicketNumber = BRIRETO.Api.Orders.Versions.VersionID;
 
 namespace BRIRETO.Clients.Charts.Custom.Strategy

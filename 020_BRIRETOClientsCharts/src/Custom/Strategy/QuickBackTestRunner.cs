@@ -12,7 +12,6 @@ using BRIRETO.Clients.Charts.TimeSeries;
 using BRIRETO.Clients.Charts.Utils;
 using BRIRETO.Clients.WinForms.Classes;
 using BRIRETO.Clients.WinForms.Classes.Drafts;
-using BRIRETO.Common.Logging;
 using BRIRETO.Common.Utils;
 using BRIRETO.WinForms.Classes;
 using BRIRETO.WinForms.ExtList;
@@ -21,6 +20,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
+using BRIRETO.Clients.WinForms.Classes.Global;
 
 namespace BRIRETO.Clients.Charts.Custom.Strategy
 {
@@ -106,7 +106,7 @@ namespace BRIRETO.Clients.Charts.Custom.Strategy
         }
         private void AddOrder(StrategyOrder order)
         {
-            if (order.CurrentState == OrderState.Open || order.CurrentState == OrderState.Filled)
+            if (order.CurrentState == OrderState.Working || order.CurrentState == OrderState.Filled)
             {
                 _chartControl.BeginInvoke
                     (
@@ -130,7 +130,7 @@ namespace BRIRETO.Clients.Charts.Custom.Strategy
             result.Context = original.Context;
             return result;
         }
-        protected virtual BRIRETO.Clients.Charts.Utils.ContractInfo CreateSimulationContractInfo(HistoryTimeSeries original)
+        protected virtual ContractInfo CreateSimulationContractInfo(HistoryTimeSeries original)
         {
             return new SimContractInfo(original);
         }
@@ -141,11 +141,11 @@ namespace BRIRETO.Clients.Charts.Custom.Strategy
                 return Config.Strategies;
             }
         }
-        public override BRIRETO.Clients.Charts.Utils.ContractInfo ContractInfo
+        public override ContractInfo ContractInfo
         {
             get
             {
-                return MasterSeries.ContractInfo as BRIRETO.Clients.Charts.Utils.ContractInfo;
+                return MasterSeries.ContractInfo as ContractInfo;
             }
         }
 
@@ -240,7 +240,7 @@ namespace BRIRETO.Clients.Charts.Custom.Strategy
         {
             if (Licensed)
             {
-                var ai = MasterSeries?.ContractInfo as BRIRETO.Clients.Charts.Utils.ContractInfo;
+                var ai = MasterSeries?.ContractInfo as ContractInfo;
                 if (ai != null && Global.Client.Contracts.Get(ai.Contract.Symbol) != null)
                 {
                     prev?.Interrupt();

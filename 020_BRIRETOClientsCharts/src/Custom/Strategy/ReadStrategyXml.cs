@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Xml;
 using BRIRETO.Clients.Charts.TimeSeries;
-using BRIRETO.Clients.WinForms.Charts;
 using BRIRETO.WinForms.Storage;
 using JetBrains.Annotations;
 using LanguageExt;

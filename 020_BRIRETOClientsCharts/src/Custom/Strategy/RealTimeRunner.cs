@@ -1,28 +1,20 @@
-using BRIRETO.Api.IntegrationHelpers.Accounts;
-using BRIRETO.Api.IntegrationHelpers.Values.Orders;
-using BRIRETO.Api.IntegrationHelpers.Values.Orders.Simulation;
 using BRIRETO.Api.Positions;
-using BRIRETO.Clients.Charts.Custom.Composition;
 using BRIRETO.Clients.Charts.Custom.Logs.Aspect;
 using BRIRETO.Clients.Charts.Custom.Logs.Storage;
-using BRIRETO.Clients.Charts.Custom.Strategy.Stats.Reports;
-using BRIRETO.Clients.Charts.Independent.Aggregate;
 using BRIRETO.Clients.Charts.Panels;
 using BRIRETO.Clients.Charts.Profiles;
 using BRIRETO.Clients.Charts.TimeSeries;
 using BRIRETO.Clients.Charts.Utils;
-using BRIRETO.Clients.WinForms.Classes.AccountOrBlocks.Implementations;
-using BRIRETO.Domain.Common.Interfaces.Utils.Metrics;
 using BRIRETO.WinForms.Controls;
 using BRIRETO.WinForms.ExtList;
 using BRIRETO.WinForms.ExtList.ListEventActions;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using BRIRETO.Api.ContractInformation;
 using BRIRETO.Api.Orders;
 using BRIRETO.Api.Values.Orders;
 using BRIRETO.Clients.Charts.Composition;
+using BRIRETO.Clients.WinForms.Classes.Global;
 
 namespace BRIRETO.Clients.Charts.Custom.Strategy
 {
@@ -226,7 +218,7 @@ namespace BRIRETO.Clients.Charts.Custom.Strategy
                 Host.StrategyOrders.Changed(order);
             }
 
-            if (order.CurrentState == OrderState.Working)
+            if (order.CurrentState == OrderState.Filled)
             {
                 this._signalAnnotationProvider.AddOrder(order);
 

@@ -3,19 +3,16 @@ using BRIRETO.Api.Accounts;
 using BRIRETO.Api.Allocation;
 using BRIRETO.Api.Connection;
 using BRIRETO.Api.Contracts;
-using BRIRETO.Api.Messages;
 using BRIRETO.Api.Orders;
 using BRIRETO.Api.Orders.Commands;
 using BRIRETO.Api.Orders.ExtendedData;
 using BRIRETO.Api.Utils;
 using BRIRETO.Api.Values.Orders;
 using BRIRETO.Clients.Charts.Composition;
-using BRIRETO.Clients.Charts.Custom.Prices;
 using BRIRETO.Clients.WinForms.Classes.AccountOrBlocks;
 using BRIRETO.Clients.WinForms.Classes.AllocationBlocks;
 using BRIRETO.Clients.WinForms.Classes.Drafts;
 using BRIRETO.Clients.WinForms.Dialogs;
-using BRIRETO.Clients.WinForms.Enums;
 using BRIRETO.Utils;
 using LanguageExt;
 using static LanguageExt.Prelude;
@@ -26,11 +23,12 @@ using System.Text;
 using System.Windows.Forms;
 using BRIRETO.Clients.Charts.Custom.Logs;
 using BRIRETO.Clients.Charts.Custom.Strategy.UI;
-using BRIRETO.Clients.Charts.EX.Util;
 using BRIRETO.Clients.Charts.Panels;
 using BRIRETO.WinForms.Classes;
 using BRIRETO.WinForms.Dialogs.Messages;
+using BRIRETO.Clients.WinForms.Classes.Global;
 using Resources = BRIRETO.WinForms.Classes.Resources;
+using StaticAccess = BRIRETO.Clients.Charts.Composition.StaticAccess;
 
 namespace BRIRETO.Clients.Charts.Custom.Strategy
 {

@@ -8,10 +8,8 @@
  */
 using System;
 using System.ComponentModel;
-using BRIRETO.Clients.Charts.Constants;
 using BRIRETO.Clients.Charts.Custom.Strategy.Stats;
 using BRIRETO.Clients.Charts.Custom.Utils;
-using BRIRETO.Clients.Charts.Global;
 using BRIRETO.Clients.Charts.Profiles;
 using BRIRETO.Clients.Charts.TimeSeries;
 using BRIRETO.Clients.Charts.TimeSeries.Indicators;

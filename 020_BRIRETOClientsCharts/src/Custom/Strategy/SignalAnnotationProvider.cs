@@ -10,14 +10,11 @@ using BRIRETO.Clients.Charts.Panels;
 using BRIRETO.Clients.Charts.Profiles;
 using BRIRETO.Clients.Charts.TimeSeries;
 using BRIRETO.Clients.Charts.TradeMode;
-using BRIRETO.Clients.Charts.UI;
 using BRIRETO.Clients.Charts.Utils;
 using BRIRETO.Clients.WinForms.Classes;
-using BRIRETO.Common.Customization;
 using BRIRETO.WinForms.ExtList;
 using BRIRETO.WinForms.ExtList.ListEventActions;
 using Color=System.Drawing.Color;
-using BRIRETO.Clients.WinForms.SIComponents.CustomUITypeEditors;
 using StoredFont = BRIRETO.Clients.Charts.Details.StoredFont;
 
 namespace BRIRETO.Clients.Charts.Custom.Strategy

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using BRIRETO.Api;
 using BRIRETO.Api.Contracts;
 using BRIRETO.Clients.Charts.Profiles;
-using BRIRETO.Common.Logging;
+using BRIRETO.Clients.WinForms.Classes.Global;
 
 namespace BRIRETO.Clients.Charts.Custom.Strategy
 {

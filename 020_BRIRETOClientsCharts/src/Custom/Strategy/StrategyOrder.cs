@@ -8,7 +8,6 @@ using BRIRETO.Clients.Charts.Panels;
 using BRIRETO.Clients.Charts.Utils;
 using BRIRETO.Clients.WinForms.Classes;
 using BRIRETO.Clients.WinForms.Classes.Drafts;
-using BRIRETO.Common.Attributes;
 using LanguageExt.Common;
 using System;
 using System.Collections.Generic;
@@ -133,7 +132,7 @@ namespace BRIRETO.Clients.Charts.Custom.Strategy
         {
             get
             {
-                return IsLimitOrder(ApiToChartsTransforms.ToCharts(Draft.Type), ApiToChartsTransforms.ToCharts(Draft.Side), LastPrice, Draft.Price);
+                return IsLimitOrder(Draft.Type, Draft.Side, LastPrice, Draft.Price);
             }
         }
 
@@ -144,7 +143,7 @@ namespace BRIRETO.Clients.Charts.Custom.Strategy
         {
             get
             {
-                return IsBuySide(ApiToChartsTransforms.ToCharts(Draft.Side));
+                return IsBuySide(Draft.Side);
             }
         }
 
@@ -196,7 +195,7 @@ namespace BRIRETO.Clients.Charts.Custom.Strategy
         }
         public static bool IsBuySide(OrderSide side)
         {
-            return side.ToApi().IsBuySide();
+            return side.IsBuySide();
         }
         public double PriceDelta
         {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using BRIRETO.Api.Contracts;
 using BRIRETO.Clients.Charts.Panels;
-using BRIRETO.Common.Diagnostics;
 using BRIRETO.WinForms.ExtList;
 using BRIRETO.WinForms.ExtList.ListEventActions;
 

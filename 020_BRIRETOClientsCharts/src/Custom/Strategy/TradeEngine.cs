@@ -12,6 +12,7 @@ namespace BRIRETO.Clients.Charts.Custom.Strategy
     using Utils;
     using Api.Utils;
     using WinForms.Classes.Drafts;
+    using WinForms.Classes.Global;
     public abstract class TradeEngine : IDisposable
     {
         readonly List<StrategyOrder> _preparedOrders = new List<StrategyOrder>();
@@ -76,7 +77,7 @@ namespace BRIRETO.Clients.Charts.Custom.Strategy
 
         public void ExitOrder(OrderSide side, int quantity, OrderType type, double price, string orderName, SignalFlags signalFlags, string entryOrderName, bool total)
         {
-            if (Global.Client.Orders.Drafts.GetPriceCount(type.ToApi()) > 0 && double.IsNaN(price))
+            if (Global.Client.Orders.Drafts.GetPriceCount(type) > 0 && double.IsNaN(price))
                 return;
             if (string.IsNullOrEmpty(orderName))
                 orderName = side == OrderSide.Buy ? "Cover" : side.ToString();
@@ -87,7 +88,7 @@ namespace BRIRETO.Clients.Charts.Custom.Strategy
 
         public void EntryOrder(OrderSide side, int quantity, OrderType type, double price, string orderName, SignalFlags signalFlags)
         {
-            if (Global.Client.Orders.Drafts.GetPriceCount(type.ToApi()) > 0 && double.IsNaN(price))
+            if (Global.Client.Orders.Drafts.GetPriceCount(type) > 0 && double.IsNaN(price))
                 return;
             if (string.IsNullOrEmpty(orderName))
                 orderName = side == OrderSide.Sell ? "Short" : side.ToString();
@@ -213,9 +214,9 @@ namespace BRIRETO.Clients.Charts.Custom.Strategy
         {
             var draft = new UINewOrderDraft
             {
-                Side = side.ToApi(),
+                Side = side,
                 Quantity = quantity,
-                Type = type.ToApi(),
+                Type = type,
                 Contract = ContractInfo.Contract
             };
             double alignedPrice = Math.Truncate((price + GFTools.Eps) / draft.Contract.TickSize) * draft.Contract.TickSize;
@@ -794,7 +795,7 @@ namespace BRIRETO.Clients.Charts.Custom.Strategy
 
         private void SetSessionEnd(IEnumerable<StrategyOrder> orders)
         {
-            var tod = Runner.MasterSeries.Session.Is24hours ? ContractInfo.Contract.StopTime : Runner.MasterSeries.Session.StopTime;
+            var tod = Runner.MasterSeries.Session.Is24hours ? ContractInfo.Contract.StopTime : (TimeSpan)Runner.MasterSeries.Session.StopTime;
             var endTime = Runner.CurrentTime.Date + tod;
             if (endTime < Runner.CurrentTime)
                 endTime = endTime.AddDays(1);

@@ -5,7 +5,6 @@ using System.ComponentModel.Design;
 using System.Drawing;
 using System.Drawing.Design;
 using BRIRETO.Clients.Charts.Composition;
-using BRIRETO.Clients.Charts.Custom.Stocks;
 using BRIRETO.Clients.Charts.Custom.Utils;
 using BRIRETO.Clients.Charts.Details;
 using BRIRETO.Clients.Charts.Details.Lines;
@@ -13,6 +12,7 @@ using BRIRETO.Clients.Charts.TimeSeries;
 using BRIRETO.Clients.Charts.TimeSeries.Indicators;
 using BRIRETO.Clients.Charts.Utils;
 using BRIRETO.WinForms.Classes;
+using StaticAccess = BRIRETO.Clients.Charts.Composition.StaticAccess;
 
 namespace BRIRETO.Clients.Charts.Custom.TALib
 {

@@ -5,14 +5,11 @@ using System.ComponentModel.Design;
 using System.Linq;
 using System.Reflection;
 using BRIRETO.Clients.Charts.Custom.Utils;
-using BRIRETO.Clients.Charts.Custom.VolumeByPrice;
 using BRIRETO.Clients.Charts.Details;
 using BRIRETO.Clients.Charts.Profiles;
 using BRIRETO.Clients.Charts.TimeSeries;
 using BRIRETO.Clients.Charts.TimeSeries.Indicators;
-using BRIRETO.Common.Extensions;
 using BRIRETO.Utils;
-using BRIRETO.Utils.Extensions;    
 
 namespace BRIRETO.Clients.Charts.Custom.TALib
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Xml;
-using BRIRETO.Clients.Charts.Custom.NinjaTrader.Dll;
 using BRIRETO.Clients.Charts.Custom.NinjaTrader.Strategy;
 
 namespace BRIRETO.Clients.Charts.Custom.NinjaTrader.Cbi

@@ -1,4 +1,3 @@
-using BRIRETO.Clients.Charts.Custom.NinjaTrader.Dll;
 
 namespace BRIRETO.Clients.Charts.Custom.NinjaTrader.Cbi
 {

@@ -3,7 +3,6 @@ using System.Collections;
 using System.ComponentModel;
 using System.Xml;
 using BRIRETO.Clients.Charts.Custom.NinjaTrader.Data;
-using BRIRETO.Clients.Charts.Custom.NinjaTrader.Dll;
 
 namespace BRIRETO.Clients.Charts.Custom.NinjaTrader.Cbi
 {

@@ -7,9 +7,7 @@ using BRIRETO.Clients.Charts.TimeSeries;
 using BRIRETO.Clients.Charts.TimeSeries.Indicators;
 using Bitmap = System.Drawing.Bitmap;
 using System.Runtime.CompilerServices;
-using BRIRETO.Clients.Charts.Custom.NinjaTrader.Gui.Chart.GF;
 using BRIRETO.Clients.Charts.Custom.EL;
-using BRIRETO.Clients.Charts.TimeSeries.Stocks;
 using BRIRETO.Clients.Charts.Utils;
 using BRIRETO.Clients.Charts.Custom.EL.Runtime;
 

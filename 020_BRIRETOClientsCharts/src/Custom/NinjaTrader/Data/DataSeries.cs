@@ -5,7 +5,6 @@ using BRIRETO.Clients.Charts.Custom.NinjaTrader.MarketAnalyzer;
 using BRIRETO.Clients.Charts.Custom.NinjaTrader.Indicator;
 using BRIRETO.Clients.Charts.Custom.NinjaTrader.Strategy;
 using BRIRETO.Clients.Charts.Custom.NinjaTrader.Data;
-using BRIRETO.Clients.Charts.Custom.NinjaTrader.Gui.Chart.GF;
 using BRIRETO.Clients.Charts.Utils;
 namespace BRIRETO.Clients.Charts.Custom.NinjaTrader.Data
 {

@@ -3,7 +3,6 @@ using BRIRETO.Clients.Charts.Custom.NinjaTrader.MarketAnalyzer;
 using BRIRETO.Clients.Charts.Custom.NinjaTrader.Indicator;
 using BRIRETO.Clients.Charts.Custom.NinjaTrader.Strategy;
 using BRIRETO.Clients.Charts.Custom.NinjaTrader.Data;
-using BRIRETO.Clients.Charts.Custom.NinjaTrader.ChartingAlert;
 using BRIRETO.Clients.Charts.Custom.NinjaTrader.Gui.Chart
     .GF;
 

@@ -13,7 +13,6 @@ using BRIRETO.Clients.Charts.Custom.Strategy.Stats;
 using BRIRETO.Clients.Charts.Panels;
 using BRIRETO.Clients.Charts.Properties;
 using BRIRETO.Clients.Charts.TimeSeries;
-using BRIRETO.Clients.Charts.UI.ValueProperties;
 using BRIRETO.Clients.Charts.Utils;
 
 using BRIRETO.Clients.WinForms.Classes.PerformanceAnalyze;
@@ -21,7 +20,6 @@ using BRIRETO.Clients.WinForms.Controls;
 
 using BRIRETO.Common;
 using BRIRETO.WinForms.ActionList;
-using BRIRETO.WinForms.ChartForms;
 using BRIRETO.WinForms.Classes;
 using BRIRETO.WinForms.Dialogs;
 using BRIRETO.WinForms.Docking;
@@ -32,6 +30,7 @@ using BRIRETO.WinForms.ExtListView;
 using Action = BRIRETO.WinForms.ActionList.Action;
 using Tools = BRIRETO.WinForms.Classes.Tools;
 using Utils = BRIRETO.Clients.Charts.Custom.Strategy.Utils;
+using Resources = BRIRETO.Clients.Charts.Properties.Resources;
 
 namespace BRIRETO.Clients.Charts.Custom.Strategy.UI
 {

@@ -20,16 +20,14 @@ using System.Linq;
 using System.Windows.Forms;
 using BRIRETO.Clients.Charts.Composition;
 using BRIRETO.Clients.Charts.Custom.Ref;
-using BRIRETO.Clients.Charts.Custom.Strategy.Runtime;
-using BRIRETO.Clients.Charts.Custom.Strategy.UI.Init;
 using BRIRETO.Clients.Charts.Custom.Utils;
-using BRIRETO.Clients.Charts.Utils.Sources;
 using BRIRETO.Clients.WinForms.Classes.AccountOrBlocks;
 using BRIRETO.Clients.WinForms.Controls.Selectors;
-using BRIRETO.Clients.WinForms.Controls.Tables.ListViews;
 using BRIRETO.WinForms.ExtCombo;
 using BRIRETO.WinForms.ExtListView;
 using LanguageExt.UnsafeValueAccess;
+using BRIRETO.Clients.WinForms.Classes.Global;
+using StaticAccess = BRIRETO.Clients.Charts.Composition.StaticAccess;
 
 namespace BRIRETO.Clients.Charts.Custom.Strategy.UI
 {

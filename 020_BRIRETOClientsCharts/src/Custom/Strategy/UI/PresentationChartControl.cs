@@ -13,7 +13,6 @@ using System.Windows.Forms;
 using BRIRETO.Clients.Charts.Custom.Strategy.Stats;
 using BRIRETO.Clients.Charts.Details;
 using BRIRETO.Clients.Charts.Utils;
-using BRIRETO.Clients.Serialization;
 using BRIRETO.Clients.WinForms.Classes.PerformanceAnalyze;
 using BRIRETO.Clients.WinForms.Controls;
 using BRIRETO.WinForms.ActionList;

@@ -2,13 +2,13 @@ using System;
 using System.Drawing;
 using BRIRETO.Api.Contracts;
 using BRIRETO.Filtering.Fields;
-using BRIRETO.WinForms.Classes.Global;
 using BRIRETO.WinForms.ExtList.Colors;
 using BRIRETO.WinForms.ExtList.Columns;
 using BRIRETO.WinForms.ExtList.Formats;
 using BRIRETO.WinForms.ExtList.Views;
 using BRIRETO.Clients.WinForms.Classes;
 using BRIRETO.Clients.WinForms.Views.Positions;
+using BRIRETO.Clients.WinForms.Classes.Global;
 
 #pragma warning disable 659
 

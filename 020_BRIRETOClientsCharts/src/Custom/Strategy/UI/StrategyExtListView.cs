@@ -3,7 +3,6 @@ using BRIRETO.WinForms.ExtList.Formats;
 using BRIRETO.WinForms.ExtList.Views;
 using BRIRETO.WinForms.ExtListView;
 using BRIRETO.WinForms.Classes;
-using BRIRETO.Clients.WinForms.Modals;
 using BRIRETO.Filtering.Fields;
 
 namespace BRIRETO.Clients.Charts.Custom.Strategy.UI

@@ -1,40 +1,21 @@
 using System.Xml.Serialization;
-using BRIRETO.Api.Orders.Trade;
 using BRIRETO.Api.Values.Orders;
 using BRIRETO.Clients.WinForms.Classes;
 using BRIRETO.Clients.WinForms.Classes.Columns;
-using BRIRETO.Clients.WinForms.Classes.Views;
-using BRIRETO.Clients.WinForms.ColumnsUI;
-using BRIRETO.Clients.WinForms.ColumnsUI.Close;
-using BRIRETO.Clients.WinForms.ColumnsUI.Contructors;
-using BRIRETO.Clients.WinForms.ColumnsUI.Modify;
-using BRIRETO.Clients.WinForms.ColumnsUI.OtherInfo;
-using BRIRETO.Clients.WinForms.ColumnsUI.Show;
 using BRIRETO.Filtering;
 using BRIRETO.Filtering.Fields;
-using BRIRETO.Filtering.FilterDescriptor;
 using BRIRETO.Utils;
 using BRIRETO.WinForms.ActionList;
 using BRIRETO.WinForms.Docking;
-using BRIRETO.WinForms.Docking.Windows;
-using BRIRETO.Clients.WinForms.OrdersLists;
 using BRIRETO.Clients.WinForms.Panels;
 using BRIRETO.WinForms.ExtListView;
 using BRIRETO.Clients.WinForms.Panels.Positions;
-using BRIRETO.Clients.WinForms.Panels.Summary;
-using BRIRETO.Clients.WinForms.Panels.Watch;
-using BRIRETO.WinForms.ExtList.Filters;
 using BRIRETO.WinForms.ExtList.Formats;
-using BRIRETO.WinForms.ExtList.GroupBy;
 using BRIRETO.WinForms.ExtList.Styles;
 using BRIRETO.WinForms.ExtList.Views;
-using BRIRETO.WinForms.Util.Formatting;
 using BRIRETO.Clients.WinForms.Classes.Global;
 using System.ComponentModel;
-using BRIRETO.Domain.Common.SymFilters;
-using BRIRETO.Domain.Common.SymManagers;
 using BRIRETO.WinForms.Dialogs;
-using static BRIRETO.Core.Diagnostics.Log.StaticLog;
 
 namespace BRIRETO.Clients.Charts.Custom.Strategy.UI
 {

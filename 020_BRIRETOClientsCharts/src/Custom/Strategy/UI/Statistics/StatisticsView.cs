@@ -1,5 +1,4 @@
 using System.Windows.Forms;
-using BRIRETO.Clients.WinForms.Views.Lists;
 using BRIRETO.WinForms.ExtList.Columns;
 using BRIRETO.WinForms.ExtList.Views;
 using BRIRETO.WinForms.ExtListView;
