@@ -186,7 +186,7 @@ namespace BRIRETO.Clients.Charts.TradeMode
 		public void Cancel()
 		{
 			if (Order != null && !Order.IsFinalState)
-				Client.Orders.CancelOrder(Order.ID, Api.Values.Orders.SubmissionType.Single, null, null);
+				Client.Orders.CancelOrder(Order.ID);
 		}
 
 		public void TracePrice(ChartProfile chart)

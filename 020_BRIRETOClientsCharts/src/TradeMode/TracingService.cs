@@ -128,8 +128,8 @@ namespace BRIRETO.Clients.Charts.TradeMode
         {
             OrderList.Clear();
 
-            var orders = Client.Orders.Get();
-            orders = orders.Where(order => Filter(order) && IsOrderVisible(order));
+            var orders = Client.Orders.Get()
+                .Where(order => Filter(order) && IsOrderVisible(order));
 
             foreach (var order in orders)
             { 

@@ -5,6 +5,7 @@ using BRIRETO.Clients.Charts.Details;
 using BRIRETO.Clients.Charts.Details.Lines;
 using BRIRETO.Clients.Charts.Custom.Colors;
 using BRIRETO.WinForms.Classes;
+using BRIRETO.Clients.WinForms.Classes;
 
 namespace BRIRETO.Clients.Charts.TradeMode
 {

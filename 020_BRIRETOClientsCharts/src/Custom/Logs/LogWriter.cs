@@ -13,7 +13,7 @@ namespace BRIRETO.Clients.Charts.Custom.Logs
 {
     public class LogWriter
     {
-        private readonly ILogWriterAspect _aspect;
+        private ILogWriterAspect _aspect;
         private readonly object _sender;
         private readonly List<string> _pending = new List<string>();
 
@@ -25,7 +25,17 @@ namespace BRIRETO.Clients.Charts.Custom.Logs
             _sender = sender;
         }
 
-        private ChartPanel SourceChart => _sender as ChartPanel;
+        /// <summary>The chart the sender runs on (a strategy's chart), when the sender is no chart itself.</summary>
+        internal ChartPanel _SourceChart;
+
+        /// <summary>Where the messages go: a strategy's back test logs into its own list, or nowhere.</summary>
+        internal ILogWriterAspect Aspect
+        {
+            get => _aspect;
+            set => _aspect = value ?? throw new ArgumentNullException(nameof(value));
+        }
+
+        private ChartPanel SourceChart => _SourceChart ?? _sender as ChartPanel;
 
         public void WriteLine(string text)
         {

@@ -20,6 +20,7 @@ using BRIRETO.Clients.Charts.Profiles;
 using LanguageExt.UnsafeValueAccess;
 using System.Linq;
 using BRIRETO.Clients.WinForms.Classes.Global;
+using BRIRETO.Clients.WinForms.Classes;
 
 namespace BRIRETO.Clients.Charts.Custom.Strategy
 {

@@ -12,7 +12,6 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
-using delegates = BRIRETO.Clients.Charts.Custom.EL.Runtime.delegates;
 using Serializer = BRIRETO.WinForms.Storage.Serializer;
 
 namespace BRIRETO.Clients.Charts.Custom.Strategy
@@ -37,7 +36,7 @@ namespace BRIRETO.Clients.Charts.Custom.Strategy
 			chartPanel.CustomInitialRequest += Chart_CustomInitialRequest;
 			chartPanel.ChartControl.CustomPaint += ChartControl_CustomPaint;
 			ActiveHosts.Add(this);
-			Config = chartPanel.Storage.Get<StrategyHostConfig>();
+			Config = chartPanel.Storage.Get<StrategyHostConfig>(null);
 			RealTimeRunner = new RealTimeRunner(this);
 
 			DataHub.Instance.Loading += Instance_Loading;
@@ -102,7 +101,7 @@ namespace BRIRETO.Clients.Charts.Custom.Strategy
 
 		private void ChartControl_CustomPaint(object sender, CustomPaintArgs e)
 		{
-			if (e.Stage != PaintStage.PostGrid || Config.ExecutionMode != ExecutionMode.Server || RealTimeRunner.State != RealTimeState.Running) return;
+			if (e.Stage != PaintStage.PostGrid || Config.ExecutionMode != ExecutionMode.Server || RealTimeRunner.State != RunnerState.Running) return;
 			var text = RealTimeRunner.TradeEngine is RealTimeTradeEngine ? "AUTO" : "MONITORING";
 			var workingArea = (RectangleF)(sender as ChartControl).WorkingArea;
 			var clientRectangle = (RectangleF)(sender as ChartControl).ClientRectangle;

@@ -234,7 +234,7 @@ namespace BRIRETO.Clients.Charts.Custom.Strategy
             TimeSeriesBase TimeSeries,
             DataChangedMode Mode)
         {
-            if (State != RunState.Notset)
+            if (State != RunnerState.Running)
             {
                 //Ausgabe hängt auch von Aktivitäten im Chart ab (z.B. andere Indikatoren)
                 //Overlay vor Strategy => gleiche Ausgabe

@@ -125,7 +125,7 @@ namespace BRIRETO.Clients.Charts.Custom.Strategy
                 {
                     var order = Client.Orders.Get(orderID);
                     if (order != null && !order.IsFinalState)
-                        Orders.CancelOrder(order.ID, IsManual ? SubmissionType.Manual : SubmissionType.Automatic, null, null);
+                        Orders.CancelOrder(order.ID);
                 }                
             }
             _partiallyTimer.Stop();
@@ -432,7 +432,7 @@ namespace BRIRETO.Clients.Charts.Custom.Strategy
                     WriteLog(order, "Cancel declined, because of failed command");
                     return;
                 }
-                Orders.CancelOrder((order as TORLAFENStrategyOrder).TORLAFENOrder.ID, IsManual ? SubmissionType.Manual : SubmissionType.Automatic, null, null);
+                Orders.CancelOrder((order as TORLAFENStrategyOrder).TORLAFENOrder.ID);
             }
         }
 

@@ -599,4 +599,11 @@ namespace BRIRETO.Clients.Charts.Custom.Strategy
 	}
 
 	#endregion LinkedOrderTriangle
+
+	/// <summary>How fill marks are coloured: by side (buy/sell), or an exit by the trade's profit or loss.</summary>
+	public enum SignalAnnotationColorMode
+	{
+		SellBuy,
+		ProfitLoss
+	}
 }

@@ -12,6 +12,7 @@ using BRIRETO.Clients.Charts.TimeSeries;
 using BRIRETO.Clients.Charts.TimeSeries.Indicators;
 using BRIRETO.Clients.Charts.Utils;
 using BRIRETO.WinForms.Classes;
+using BRIRETO.Clients.WinForms.Classes;
 using StaticAccess = BRIRETO.Clients.Charts.Composition.StaticAccess;
 
 namespace BRIRETO.Clients.Charts.Custom.TALib

@@ -3,6 +3,7 @@
  * at a date/time and price, found by ID, enumerated (drawn by hand, by the script, or both),
  * deleted, and all removed again when the indicator recalculates from the start or is removed.
  * Script objects carry their indicator as Tag (so the area's list does not persist them).
+ * An indicator on no chart (a strategy in a back test) keeps them in its own list.
  */
 using System;
 using System.Collections.Generic;
@@ -40,12 +41,15 @@ namespace BRIRETO.Clients.Charts.Custom
 
         private DrawingObjectList Target => OriginalIndicator.AreaProfile?.DrawingObjects;
 
+        /// <summary>The objects of an indicator on no chart (a strategy in a back test); its chart's host takes them over.</summary>
+        internal readonly List<DrawingObject> List = new List<DrawingObject>();
+
         private List<DrawingObject> Objects
         {
             get
             {
                 var target = Target;
-                if (target == null) return new List<DrawingObject>();
+                if (target == null) lock (List) return List.ToList();
                 lock (target.List.SyncRoot) return target.List.ToList();
             }
         }
@@ -58,11 +62,12 @@ namespace BRIRETO.Clients.Charts.Custom
 
         public T Create<T>(DateTime position, double price) where T : DrawingObject, new()
         {
-            var target = Target ?? throw new InvalidOperationException("The indicator is not on a chart");
+            var target = Target;
             var o = new T { Tag = OriginalIndicator };
             o.Corner1.Timestamp = position;
             o.Corner1.Y = price;
-            target.Add(o);
+            if (target != null) target.Add(o);
+            else lock (List) List.Add(o);
             return o;
         }
 
@@ -93,7 +98,12 @@ namespace BRIRETO.Clients.Charts.Custom
             return 0;
         }
 
-        internal void Remove(DrawingObject o) => Target?.Remove(o);
+        internal void Remove(DrawingObject o)
+        {
+            var target = Target;
+            if (target != null) target.Remove(o);
+            else lock (List) List.Remove(o);
+        }
 
         public void Cleanup()
         {

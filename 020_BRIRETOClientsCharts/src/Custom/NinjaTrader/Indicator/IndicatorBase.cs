@@ -20,6 +20,7 @@ using BRIRETO.WinForms.Classes;
 using Font = System.Drawing.Font;
 using DataSeries = BRIRETO.Clients.Charts.Custom.NinjaTrader.Data.DataSeries;
 using BRIRETO.Clients.Charts.Threading;
+using BRIRETO.Clients.WinForms.Classes;
 using StaticAccess = BRIRETO.Clients.Charts.Composition.StaticAccess;
 
 namespace BRIRETO.Clients.Charts.Custom.NinjaTrader.Indicator

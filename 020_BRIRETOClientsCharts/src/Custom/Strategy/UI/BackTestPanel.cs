@@ -29,7 +29,6 @@ using BRIRETO.WinForms.ExtListView;
 
 using Action = BRIRETO.WinForms.ActionList.Action;
 using Tools = BRIRETO.WinForms.Classes.Tools;
-using Utils = BRIRETO.Clients.Charts.Custom.Strategy.Utils;
 using Resources = BRIRETO.Clients.Charts.Properties.Resources;
 
 namespace BRIRETO.Clients.Charts.Custom.Strategy.UI
@@ -124,7 +123,7 @@ namespace BRIRETO.Clients.Charts.Custom.Strategy.UI
 			tabControl.SelectedIndex = 0;
 		}
 
-		protected override void OnHide()
+		protected internal override void OnHide()
 		{
 			_inProgress?.Interrupt();
 
@@ -261,7 +260,7 @@ namespace BRIRETO.Clients.Charts.Custom.Strategy.UI
 
 			StrategyOrder order = lvOrders.SelectedObject;
 
-			order?.SourceChart?.MoveTo(order.CurrentState == OrderState.Filled ? order.CompleteTime : order.SentTime,
+			order?.SourceChart?.ChartControl.MoveTo(order.CurrentState == OrderState.Filled ? order.CompleteTime : order.SentTime,
 				order.Draft.GetPriceCount() == 0 ? order.AvgFillPrice : order.Draft.Price.GetValueOrDefault());
 		}
 
@@ -274,7 +273,7 @@ namespace BRIRETO.Clients.Charts.Custom.Strategy.UI
 
 			LogMessage logMessage = lvLogs.SelectedObject;
 
-			logMessage?.SourceChart?.MoveTo(logMessage.Timestamp, double.NaN);
+			logMessage?.SourceChart?.ChartControl.MoveTo(logMessage.Timestamp, double.NaN);
 		}
 
 		private void actSyncWithChart_Click(object sender, EventArgs e)
@@ -303,7 +302,7 @@ namespace BRIRETO.Clients.Charts.Custom.Strategy.UI
 			var trade = lvTrades.SelectedObject;
 			if (trade != null)
 			{
-				_chart.MoveTo(
+				_chart.ChartControl.MoveTo(
 					trade.Closed ? trade.CloseTimestamp : trade.OpenTimestamp,
 					trade.Closed ? trade.ExitPrice : trade.EntryPrice);
 			}

@@ -130,7 +130,7 @@ namespace BRIRETO.Clients.Charts.Custom.Strategy.UI
 
             // On a tick chart the minutes resolution is switched off; which radio button ends up
             // checked then depends only on the config value set for ticks below.
-            if (_strategyHost.MasterSeries.CurrentTimeframe.Unit == TimeframeUnit.Tick)
+            if (_strategyHost.MasterSeries.CurrentTimeframe.Unit == BarUnit.Ticks)
             {
                 rbResolutionMinutes.Enabled = false;
                 rbResolutionMinutes.Checked = false;

@@ -58,8 +58,8 @@ namespace BRIRETO.Clients.Charts.Custom.Strategy.UI
                 Hub.Orders.SelectedOrder.Value = torlafenOrder.TORLAFENOrder;
             }
             if( SyncChart && order.SourceChart != null )
-                order.SourceChart.MoveTo(
-                    order.CurrentState == OrderState.Completed ? order.CompleteTime : order.SentTime,
+                order.SourceChart.ChartControl.MoveTo(
+                    order.CurrentState == OrderState.Filled ? order.CompleteTime : order.SentTime,
                     order.Draft.GetPriceCount( ) == 0 ? Double.NaN : order.Draft.Price.GetValueOrDefault( ) );
         }
 
