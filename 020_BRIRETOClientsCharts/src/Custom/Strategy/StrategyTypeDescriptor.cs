@@ -32,10 +32,8 @@ namespace BRIRETO.Clients.Charts.Custom.Strategy
         /// <summary>The strategy's inputs as "Name=Value, ...".</summary>
         public static string GetParametersString(IStrategy strategy)
         {
-            return string.Join(", ", TypeDescriptor.GetProperties(strategy).Cast<PropertyDescriptor>()
-                .Where(p => p.Category == "Data")
-                .Reverse()
-                .Select(p => p.DisplayName + "=" + p.GetValue(strategy)));
+            var inputs = TypeDescriptor.GetProperties(strategy).Cast<PropertyDescriptor>().Where(p => p.Category == "Data");
+            return string.Join(", ", Enumerable.Reverse(inputs).Select(p => p.DisplayName + "=" + p.GetValue(strategy)));
         }
     }
 }

@@ -23,7 +23,7 @@ namespace BRIRETO.Clients.Charts.Custom.NinjaTrader.Data
 			get; private set;
 		}
 
-		public GF.Clients.Charts.Custom.NinjaTrader.Indicator.IndicatorBase Indicator
+		public BRIRETO.Clients.Charts.Custom.NinjaTrader.Indicator.IndicatorBase Indicator
 		{
 			get; private set;
 		}
@@ -33,15 +33,15 @@ namespace BRIRETO.Clients.Charts.Custom.NinjaTrader.Data
 	
 	public abstract class ColorSeries
     {
-        private readonly GF.Clients.Charts.Custom.NinjaTrader.Indicator.IndicatorBase _indicator;
+        private readonly BRIRETO.Clients.Charts.Custom.NinjaTrader.Indicator.IndicatorBase _indicator;
 
-        protected virtual GF.Clients.Charts.TimeSeries.Series RefSeries => ((CustomIndicatorInternal)_indicator).Close;
+        protected virtual BRIRETO.Clients.Charts.TimeSeries.Series RefSeries => ((CustomIndicatorInternal)_indicator).Close;
 
         public abstract Color this[int barsAgo] { get; set; }
 
         public int Count => RefSeries.Length;
 
-        public ColorSeries(GF.Clients.Charts.Custom.NinjaTrader.Indicator.IndicatorBase indicator)
+        public ColorSeries(BRIRETO.Clients.Charts.Custom.NinjaTrader.Indicator.IndicatorBase indicator)
         {
             this._indicator = indicator;
         }
@@ -60,7 +60,7 @@ namespace BRIRETO.Clients.Charts.Custom.NinjaTrader.Data
 	#region Color serieses
 	public class BarColorSeries : ColorSeries
     {
-        public BarColorSeries(GF.Clients.Charts.Custom.NinjaTrader.Indicator.IndicatorBase indicator) : base(indicator)
+        public BarColorSeries(BRIRETO.Clients.Charts.Custom.NinjaTrader.Indicator.IndicatorBase indicator) : base(indicator)
         {
         }
 
@@ -75,14 +75,14 @@ namespace BRIRETO.Clients.Charts.Custom.NinjaTrader.Data
             {
                 if(barsAgo >= 0 && barsAgo < RefSeries.Length)
                     RefSeries[barsAgo].PointStyles.Value.ExternalColor = 
-                        new GF.Clients.Charts.Details.ExternalColoring(value, value != Color.Empty);
+                        new BRIRETO.Clients.Charts.Details.ExternalColoring(value, value != Color.Empty);
             }
         }
     }
 
     public class BarOutlineColorSeries : ColorSeries
     {
-        public BarOutlineColorSeries(GF.Clients.Charts.Custom.NinjaTrader.Indicator.IndicatorBase indicator) : base(indicator)
+        public BarOutlineColorSeries(BRIRETO.Clients.Charts.Custom.NinjaTrader.Indicator.IndicatorBase indicator) : base(indicator)
         {
         }
 

@@ -66,9 +66,9 @@ namespace BRIRETO.Clients.Charts.Custom.NinjaTrader.Data
 
     private Indicator.IndicatorBase Indicator => TimeSeries as Indicator.IndicatorBase;
 
-    public override TimeSeries.PointStyles PointStyles => _limitedSeries.PointStyles;
+    public override Charts.TimeSeries.PointStyles PointStyles => _limitedSeries.PointStyles;
 
-    public override TimeSeries.ITimeArr Timestamps => _limitedSeries.Timestamps;
+    public override Charts.TimeSeries.ITimeArr Timestamps => _limitedSeries.Timestamps;
 
     public override int Length => UnderlyingSeries.Length;
 
@@ -77,7 +77,7 @@ namespace BRIRETO.Clients.Charts.Custom.NinjaTrader.Data
       get => this[index, global::BRIRETO.Clients.Charts.TimeSeries.SeriesOrder.Back];
     }
 
-    public override double this[int Bar, TimeSeries.SeriesOrder SeriesOrder]
+    public override double this[int Bar, Charts.TimeSeries.SeriesOrder SeriesOrder]
     {
       // NaN marks an empty point, so indexer reads of empty bars return 0.
       get => FilterNaN(UnderlyingSeries[Bar, SeriesOrder], 0);
@@ -135,7 +135,7 @@ namespace BRIRETO.Clients.Charts.Custom.NinjaTrader.Data
 
     public override void LocalAlignExt(Details.DataSeries masterSeries) => _series.LocalAlignExt(masterSeries);
 
-    public override Details.DataSeries RecalcClone(TimeSeries.TimeSeriesBase timeSeries)
+    public override Details.DataSeries RecalcClone(Charts.TimeSeries.TimeSeriesBase timeSeries)
     {
       var clone = base.RecalcClone(timeSeries) as DataSeries;
 

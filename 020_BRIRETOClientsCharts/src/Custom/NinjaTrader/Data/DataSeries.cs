@@ -3,7 +3,6 @@ using System.Linq.Expressions;
 using BRIRETO.Clients.Charts.Custom.NinjaTrader.Cbi;
 using BRIRETO.Clients.Charts.Custom.NinjaTrader.MarketAnalyzer;
 using BRIRETO.Clients.Charts.Custom.NinjaTrader.Indicator;
-using BRIRETO.Clients.Charts.Custom.NinjaTrader.Strategy;
 using BRIRETO.Clients.Charts.Custom.NinjaTrader.Data;
 using BRIRETO.Clients.Charts.Utils;
 namespace BRIRETO.Clients.Charts.Custom.NinjaTrader.Data
@@ -173,7 +172,7 @@ namespace BRIRETO.Clients.Charts.Custom.NinjaTrader.Data
 			get; private set;
 		}
 
-		public GF.Clients.Charts.Custom.NinjaTrader.Indicator.IndicatorBase Indicator
+		public BRIRETO.Clients.Charts.Custom.NinjaTrader.Indicator.IndicatorBase Indicator
 		{
 			get; private set;
 		}

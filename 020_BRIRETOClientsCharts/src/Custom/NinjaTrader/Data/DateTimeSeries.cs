@@ -12,7 +12,7 @@ namespace BRIRETO.Clients.Charts.Custom.NinjaTrader.Data
 			get; private set;
 		}
 
-		public GF.Clients.Charts.Custom.NinjaTrader.Indicator.IndicatorBase Indicator
+		public BRIRETO.Clients.Charts.Custom.NinjaTrader.Indicator.IndicatorBase Indicator
 		{
 			get; private set;
 		}

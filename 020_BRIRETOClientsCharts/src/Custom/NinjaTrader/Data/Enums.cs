@@ -74,3 +74,14 @@ namespace BRIRETO.Clients.Charts.Custom.NinjaTrader.Data
 	/// </summary>
 	public enum PriceType{Close,High,Low,Median,Open,Typical,Weighted}
 }
+
+namespace BRIRETO.Clients.Charts.Custom.NinjaTrader.Data
+{
+	/// <summary>The kinds of fundamental data a FundamentalDataEventArgs carries.</summary>
+	public enum FundamentalDataType { AverageDailyVolume, Beta, CalendarYearHigh, CalendarYearHighDate, CalendarYearLow, CalendarYearLowDate, CurrentRatio, DividendAmount, DividendPayDate, DividendYield, EarningsPerShare, FiveYearsGrowthPercentage, High52Weeks, High52WeeksDate, HistoricalVolatility, InsiderOwned, Low52Weeks, Low52WeeksDate, MarketCap, NextYearsEarningsPerShare, PercentHeldByInstitutions, PriceEarningsRatio, RevenuePerShare, SharesOutstanding, ShortInterest, ShortInterestRatio, VWAP }
+
+	public partial class Bar
+	{
+		public bool FirstBarOfSession { get; internal set; }
+	}
+}

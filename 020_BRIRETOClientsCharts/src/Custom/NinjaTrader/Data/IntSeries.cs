@@ -1,7 +1,6 @@
 using BRIRETO.Clients.Charts.Custom.NinjaTrader.Cbi;
 using BRIRETO.Clients.Charts.Custom.NinjaTrader.MarketAnalyzer;
 using BRIRETO.Clients.Charts.Custom.NinjaTrader.Indicator;
-using BRIRETO.Clients.Charts.Custom.NinjaTrader.Strategy;
 using BRIRETO.Clients.Charts.Custom.NinjaTrader.Data;
 
 namespace BRIRETO.Clients.Charts.Custom.NinjaTrader.Data
@@ -16,7 +15,7 @@ namespace BRIRETO.Clients.Charts.Custom.NinjaTrader.Data
 			get; private set;
 		}
 
-		public GF.Clients.Charts.Custom.NinjaTrader.Indicator.IndicatorBase Indicator
+		public BRIRETO.Clients.Charts.Custom.NinjaTrader.Indicator.IndicatorBase Indicator
 		{
 			get; private set;
 		}

@@ -15,7 +15,7 @@ namespace BRIRETO.Clients.Charts.Custom.NinjaTrader.Data
 
         #region Properties
 
-        public GF.Clients.Charts.Custom.NinjaTrader.Cbi.Instrument Instrument
+        public BRIRETO.Clients.Charts.Custom.NinjaTrader.Cbi.Instrument Instrument
 		{
 			get; private set;
 		}
@@ -25,7 +25,7 @@ namespace BRIRETO.Clients.Charts.Custom.NinjaTrader.Data
 
 	#region  MarketDataDictionary
 		
-	public class MarketDataDictionary : NTDictionaryT<GF.Clients.Charts.Custom.NinjaTrader.Cbi.Instrument, MarketData>
+	public class MarketDataDictionary : NTDictionaryT<BRIRETO.Clients.Charts.Custom.NinjaTrader.Cbi.Instrument, MarketData>
 	{
 		#region MarketDataDictionary
         internal override object GetKeyFromValue(MarketData value)
@@ -48,7 +48,7 @@ namespace BRIRETO.Clients.Charts.Custom.NinjaTrader.Data
 
         #region Properties
 
-        public GF.Clients.Charts.Custom.NinjaTrader.Cbi.Instrument Instrument
+        public BRIRETO.Clients.Charts.Custom.NinjaTrader.Cbi.Instrument Instrument
 		{
 			get; private set;
 		}
@@ -58,7 +58,7 @@ namespace BRIRETO.Clients.Charts.Custom.NinjaTrader.Data
 
 	#region  MarketDepthDictionary
 		
-	public class MarketDepthDictionary : NTDictionaryT<GF.Clients.Charts.Custom.NinjaTrader.Cbi.Instrument, MarketDepth>
+	public class MarketDepthDictionary : NTDictionaryT<BRIRETO.Clients.Charts.Custom.NinjaTrader.Cbi.Instrument, MarketDepth>
 	{
 		#region MarketDepthDictionary
         internal override object GetKeyFromValue(MarketDepth value)

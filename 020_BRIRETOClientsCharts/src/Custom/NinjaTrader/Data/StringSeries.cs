@@ -1,7 +1,6 @@
 using System;
 using BRIRETO.Clients.Charts.Custom.NinjaTrader.Indicator;
 using BRIRETO.Clients.Charts.Custom.NinjaTrader.MarketAnalyzer;
-using BRIRETO.Clients.Charts.Custom.NinjaTrader.Strategy;
 
 namespace BRIRETO.Clients.Charts.Custom.NinjaTrader.Data
 {

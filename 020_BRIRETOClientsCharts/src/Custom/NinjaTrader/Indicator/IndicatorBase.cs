@@ -161,14 +161,14 @@ namespace BRIRETO.Clients.Charts.Custom.NinjaTrader.Indicator
 		#region InsertCustomLevels
 		private void InsertCustomLevels()
 		{
-			var myLines = new List<BRIRETO.Clients.Charts.Utils.CustomLevel>(AreaProfile.CustomLevels);
-			var comparer = BRIRETO.Clients.Charts.Utils.CustomLevel.DefaultComparer;
+			var myLines = new List<BRIRETO.Clients.Charts.Details.CustomLevel>(AreaProfile.CustomLevels);
+			var comparer = BRIRETO.Clients.Charts.Details.CustomLevel.DefaultComparer;
 			myLines.Sort(comparer);
 			var changed = false;
 
 			foreach(Line line in Lines)
 			{
-				var idx = myLines.BinarySearch((BRIRETO.Clients.Charts.Utils.CustomLevel) line, comparer);
+				var idx = myLines.BinarySearch((BRIRETO.Clients.Charts.Details.CustomLevel) line, comparer);
 				if(idx >= 0) continue;
 
 				myLines.Insert(~idx, line);
@@ -331,7 +331,7 @@ namespace BRIRETO.Clients.Charts.Custom.NinjaTrader.Indicator
 		[XmlIgnore]
 		public IDataSeries Median
 		{
-			get { return (High + Low) / 2; }
+			get { return (base.High + base.Low) / 2; }
 		}
 		#endregion
 
@@ -358,7 +358,7 @@ namespace BRIRETO.Clients.Charts.Custom.NinjaTrader.Indicator
 		[XmlIgnore]
 		public IDataSeries Typical
 		{
-			get { return (High + Low + Close) / 3; }
+			get { return (base.High + base.Low + base.Close) / 3; }
 		}
 		#endregion
 
@@ -931,7 +931,7 @@ namespace BRIRETO.Clients.Charts.Custom.NinjaTrader.Indicator
 
 		internal override LimitedRecalculateArg CreateArg(RecalculateArg arg)
 		{
-			return new LimitedRecalculateArg(arg);
+			return new NinjaTrader.Data.LimitedRecalculateArg(arg);
 		}
 
 		private void CheckCalculation()

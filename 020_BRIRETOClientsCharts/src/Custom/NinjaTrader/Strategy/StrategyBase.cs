@@ -6,7 +6,7 @@ using System.ComponentModel;
 namespace BRIRETO.Clients.Charts.Custom.NinjaTrader.Strategy
 {
     [TypeConverter(typeof (StrategyDescriptor))]
-    public class StrategyBase : IDisposable, ICloneable
+    public partial class StrategyBase : IDisposable, ICloneable
     {
         public delegate void CustomEvent(object state);
 

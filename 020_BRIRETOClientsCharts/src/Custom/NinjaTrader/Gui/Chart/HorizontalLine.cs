@@ -34,7 +34,7 @@ namespace BRIRETO.Clients.Charts.Custom.NinjaTrader.Gui.Chart
     [TypeConverter]
     [Description]
     [XmlType(TypeName = "NTLine")]
-    public class Line : CustomLevel, ICloneable
+    public class Line : Charts.Details.CustomLevel, ICloneable
     {
         private static string DefaultLineName = "Line";
         private static Color DefaultLineColor = Color.Black;
