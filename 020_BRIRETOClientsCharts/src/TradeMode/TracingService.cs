@@ -8,12 +8,12 @@ using BRIRETO.Api.Orders;
 using BRIRETO.Api.Orders.Commands;
 using BRIRETO.Api.Utils;
 using BRIRETO.Api.Values.Orders;
+using BRIRETO.Clients.WinForms.Classes.Global;
 using BRIRETO.Clients.Charts.Panels;
 using BRIRETO.Clients.Charts.Profiles;
 using BRIRETO.Clients.Charts.Utils;
 using BRIRETO.WinForms.Classes;
 using BRIRETO.WinForms.ExtList;
-using BRIRETO.Clients.WinForms.Classes.Global;
 
 namespace BRIRETO.Clients.Charts.TradeMode
 {
@@ -128,8 +128,8 @@ namespace BRIRETO.Clients.Charts.TradeMode
         {
             OrderList.Clear();
 
-            var orders = Client.Orders.Get()
-                .Where(order => Filter(order) && IsOrderVisible(order));
+            IEnumerable<IOrder> orders = Client.Orders.Get();
+            orders = orders.Where(order => Filter(order) && IsOrderVisible(order));
 
             foreach (var order in orders)
             { 
