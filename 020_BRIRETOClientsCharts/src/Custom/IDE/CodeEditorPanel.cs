@@ -88,10 +88,13 @@ namespace BRIRETO.Clients.Charts.Custom.IDE
             return panel;
         }
 
-        public static CodeEditorPanel EditText(string text, IIde ide)
+        public static CodeEditorPanel EditText(string text, IIde ide) => EditText(text, string.Empty, ide);
+
+        /// <summary>Opens the text (an imported script) as a document to be saved as fileName.</summary>
+        public static CodeEditorPanel EditText(string text, string fileName, IIde ide)
         {
-            ide.Filename = string.Empty;
-            var panel = new CodeEditorPanel(ide) { HeaderText = Resources.Localize("New") + "." + ide.Extension };
+            ide.Filename = fileName;
+            var panel = new CodeEditorPanel(ide) { HeaderText = string.IsNullOrEmpty(fileName) ? Resources.Localize("New") + "." + ide.Extension : Path.GetFileName(fileName) };
             panel._editor.CodeText = text;
             Show(panel);
             return panel;

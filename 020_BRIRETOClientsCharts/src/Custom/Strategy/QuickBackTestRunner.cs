@@ -12,7 +12,6 @@ using BRIRETO.Clients.Charts.TimeSeries;
 using BRIRETO.Clients.Charts.Utils;
 using BRIRETO.Clients.WinForms.Classes;
 using BRIRETO.Clients.WinForms.Classes.Drafts;
-using BRIRETO.Common.Utils;
 using BRIRETO.WinForms.Classes;
 using BRIRETO.WinForms.ExtList;
 using System;

@@ -917,9 +917,9 @@ namespace BRIRETO.Clients.Charts.Custom.NinjaTrader.Indicator
 			get
 			{
 				var type = GetType();
-				foreach(var field in type.GetFields(BindingFlags.NonPublic | BindingFlags.Instance))
-					if(field.Name.StartsWith("cache") && field.FieldType.IsArray)
-						yield return field;
+				foreach(var cacheField in type.GetFields(BindingFlags.NonPublic | BindingFlags.Instance))
+					if(cacheField.Name.StartsWith("cache") && cacheField.FieldType.IsArray)
+						yield return cacheField;
 			}
 		}
 

@@ -123,7 +123,7 @@ namespace BRIRETO.Clients.Charts.Custom.Strategy.UI
 			tabControl.SelectedIndex = 0;
 		}
 
-		protected internal override void OnHide()
+		protected override void OnHide()
 		{
 			_inProgress?.Interrupt();
 
