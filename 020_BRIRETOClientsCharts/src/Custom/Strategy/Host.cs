@@ -1,14 +1,9 @@
 using BRIRETO.Clients.Charts.Controls.Chart;
-using BRIRETO.Clients.Charts.Custom.COM;
 using BRIRETO.Clients.Charts.Custom.EL;
-using BRIRETO.Clients.Charts.Custom.EL.Editor;
 using BRIRETO.Clients.Charts.Custom.EL.Runtime;
-using BRIRETO.Clients.Charts.Custom.EL.Starter;
 using BRIRETO.Clients.Charts.Details;
 using BRIRETO.Clients.Charts.Panels;
 using BRIRETO.Clients.Charts.TimeSeries;
-using BRIRETO.Clients.Charts.TimeSeries.Attributes;
-using BRIRETO.Clients.Charts.TimeSeries.Common;
 using BRIRETO.Clients.Charts.Utils;
 using BRIRETO.WinForms.Storage;
 using System;
@@ -17,9 +12,7 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
-using delegates = BRIRETO.Clients.Charts.Custom.EL.Runtime.delegates;
 using Serializer = BRIRETO.WinForms.Storage.Serializer;
-using ActiproSoftware.SyntaxEditor.Addons.DotNet;
 
 namespace BRIRETO.Clients.Charts.Custom.Strategy
 {
@@ -43,7 +36,7 @@ namespace BRIRETO.Clients.Charts.Custom.Strategy
 			chartPanel.CustomInitialRequest += Chart_CustomInitialRequest;
 			chartPanel.ChartControl.CustomPaint += ChartControl_CustomPaint;
 			ActiveHosts.Add(this);
-			Config = chartPanel.Storage.Get<StrategyHostConfig>();
+			Config = chartPanel.Storage.Get<StrategyHostConfig>(null);
 			RealTimeRunner = new RealTimeRunner(this);
 
 			DataHub.Instance.Loading += Instance_Loading;
@@ -108,7 +101,7 @@ namespace BRIRETO.Clients.Charts.Custom.Strategy
 
 		private void ChartControl_CustomPaint(object sender, CustomPaintArgs e)
 		{
-			if (e.Stage != PaintStage.PostGrid || Config.ExecutionMode != ExecutionMode.Server || RealTimeRunner.State != RealTimeState.Running) return;
+			if (e.Stage != PaintStage.PostGrid || Config.ExecutionMode != ExecutionMode.Server || RealTimeRunner.State != RunnerState.Running) return;
 			var text = RealTimeRunner.TradeEngine is RealTimeTradeEngine ? "AUTO" : "MONITORING";
 			var workingArea = (RectangleF)(sender as ChartControl).WorkingArea;
 			var clientRectangle = (RectangleF)(sender as ChartControl).ClientRectangle;
@@ -177,7 +170,7 @@ namespace BRIRETO.Clients.Charts.Custom.Strategy
 			if (MasterSeries.ContractInfo.Symbol != symbol || MasterSeries.CurrentTimeframe != timeframe)
 				return;
 
-			if (loadingStatus == LoadingStatus.Started)
+			if (loadingStatus == LoadingStatus.Requested)
 			{
 				ClearBackTestSignals();
 			}
@@ -212,7 +205,7 @@ namespace BRIRETO.Clients.Charts.Custom.Strategy
 
 		private void ApplyBackTestSignals(QuickBackTestRunner runner)
 		{
-			SignalAnnotationProvider.AfterBackTest(runner.SentOrders.FindAll(order => order.CurrentState == BRIRETO.Api.Values.Orders.OrderState.LiveUpdate));
+			SignalAnnotationProvider.AfterBackTest(runner.SentOrders.FindAll(order => order.CurrentState == BRIRETO.Api.Values.Orders.OrderState.Filled));
 			CleanDrawings();
 
 			var area = MasterSeries.MainSeries.AssignedArea;

@@ -20,6 +20,8 @@ using BRIRETO.WinForms.Classes;
 using Font = System.Drawing.Font;
 using DataSeries = BRIRETO.Clients.Charts.Custom.NinjaTrader.Data.DataSeries;
 using BRIRETO.Clients.Charts.Threading;
+using BRIRETO.Clients.WinForms.Classes;
+using StaticAccess = BRIRETO.Clients.Charts.Composition.StaticAccess;
 
 namespace BRIRETO.Clients.Charts.Custom.NinjaTrader.Indicator
 {
@@ -159,14 +161,14 @@ namespace BRIRETO.Clients.Charts.Custom.NinjaTrader.Indicator
 		#region InsertCustomLevels
 		private void InsertCustomLevels()
 		{
-			var myLines = new List<BRIRETO.Clients.Charts.Utils.CustomLevel>(AreaProfile.CustomLevels);
-			var comparer = BRIRETO.Clients.Charts.Utils.CustomLevel.DefaultComparer;
+			var myLines = new List<BRIRETO.Clients.Charts.Details.CustomLevel>(AreaProfile.CustomLevels);
+			var comparer = BRIRETO.Clients.Charts.Details.CustomLevel.DefaultComparer;
 			myLines.Sort(comparer);
 			var changed = false;
 
 			foreach(Line line in Lines)
 			{
-				var idx = myLines.BinarySearch((BRIRETO.Clients.Charts.Utils.CustomLevel) line, comparer);
+				var idx = myLines.BinarySearch((BRIRETO.Clients.Charts.Details.CustomLevel) line, comparer);
 				if(idx >= 0) continue;
 
 				myLines.Insert(~idx, line);
@@ -329,7 +331,7 @@ namespace BRIRETO.Clients.Charts.Custom.NinjaTrader.Indicator
 		[XmlIgnore]
 		public IDataSeries Median
 		{
-			get { return (High + Low) / 2; }
+			get { return (base.High + base.Low) / 2; }
 		}
 		#endregion
 
@@ -356,7 +358,7 @@ namespace BRIRETO.Clients.Charts.Custom.NinjaTrader.Indicator
 		[XmlIgnore]
 		public IDataSeries Typical
 		{
-			get { return (High + Low + Close) / 3; }
+			get { return (base.High + base.Low + base.Close) / 3; }
 		}
 		#endregion
 
@@ -915,9 +917,9 @@ namespace BRIRETO.Clients.Charts.Custom.NinjaTrader.Indicator
 			get
 			{
 				var type = GetType();
-				foreach(var field in type.GetFields(BindingFlags.NonPublic | BindingFlags.Instance))
-					if(field.Name.StartsWith("cache") && field.FieldType.IsArray)
-						yield return field;
+				foreach(var cacheField in type.GetFields(BindingFlags.NonPublic | BindingFlags.Instance))
+					if(cacheField.Name.StartsWith("cache") && cacheField.FieldType.IsArray)
+						yield return cacheField;
 			}
 		}
 
@@ -929,7 +931,7 @@ namespace BRIRETO.Clients.Charts.Custom.NinjaTrader.Indicator
 
 		internal override LimitedRecalculateArg CreateArg(RecalculateArg arg)
 		{
-			return new LimitedRecalculateArg(arg);
+			return new NinjaTrader.Data.LimitedRecalculateArg(arg);
 		}
 
 		private void CheckCalculation()
