@@ -46,7 +46,7 @@ namespace BRIRETO.Clients.Charts.TimeSeries
         {
             get
             {
-                var s = new ChartStyle(SeriesChartType.CandleStick, Color.Black);
+                var s = new ChartStyle(SeriesChartType.CandleStick, System.Drawing.Color.Black);
                 return new DataSeries[] { new StockDataSeries(this, "High,Low,Open,Close", s) };
             }
         }

@@ -1,0 +1,147 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.Serialization;
+using BRIRETO.Api.Contracts;
+using BRIRETO.Api.Internal;
+using BRIRETO.Clients.WinForms.Classes.Global;
+using BRIRETO.Api.Values.Orders;
+using BRIRETO.Clients.Charts;
+using BRIRETO.Clients.Charts.Composition;
+using BRIRETO.Clients.Charts.Controls.Chart;
+using BRIRETO.Clients.Charts.Custom.Strategy;
+using BRIRETO.Clients.Charts.Custom.Strategy.Stats;
+using BRIRETO.Clients.Charts.Panels;
+using BRIRETO.Clients.Charts.Profiles;
+using BRIRETO.Clients.Charts.TimeSeries;
+using BRIRETO.Clients.Charts.Utils;
+using Moq;
+using Xunit;
+using Bar = BRIRETO.Clients.Charts.Utils.Bar;
+
+namespace BRIRETO.Tests.Charts
+{
+    // A strategy back-tested over the chart's bars (Custom/Strategy): the runner replays each bar as
+    // ticks (open, extremes, close), the strategy's market orders fill at the next bar's open in the
+    // simulated exchange, and the statistics count the trades.
+    [Collection("WinForms")]
+    public class BackTestTests
+    {
+        /// <summary>Long while the 2-bar average of closes is above the 4-bar one: enters and exits on the crossings.</summary>
+        [Strategy("Crossover")]
+        public class Crossover : CustomStrategy
+        {
+            protected override void Process()
+            {
+                var close = TradeEngine.Runner.History.Close; // [0]: the bar that has just opened
+                if (close.Length < 6) return;
+                bool Above(int from) => Enumerable.Range(from, 2).Average(i => (double)close[i]) > Enumerable.Range(from, 4).Average(i => (double)close[i]);
+                if (Above(1) && !Above(2))
+                    TradeEngine.EntryOrder(OrderSide.Buy, 1, OrderType.Market, 0, "LE", SignalFlags.None);
+                if (!Above(1) && Above(2))
+                    TradeEngine.ExitOrder(OrderSide.Sell, 1, OrderType.Market, 0, "LX", SignalFlags.None, string.Empty, false);
+            }
+        }
+
+        /// <summary>Places a buy stop at 12 when bar 7 (open 11, low 10, high 13) opens.</summary>
+        [Strategy("StopEntry")]
+        public class StopEntry : CustomStrategy
+        {
+            protected override void Process()
+            {
+                if (TradeEngine.Runner.History.Close.Length == 8)
+                    TradeEngine.EntryOrder(OrderSide.Buy, 1, OrderType.Stop, 12, "SE", SignalFlags.None);
+            }
+        }
+
+        private static readonly double[] Closes = { 10, 10, 10, 10, 10, 10, 11, 12, 13, 14, 13, 12, 11, 10, 9, 9, 9, 10, 12, 14, 15, 14, 12, 10, 9 };
+
+        static BackTestTests()
+        {
+            if (Global.Client == null)
+                Global.Client = new Mock<IGFAdminClient> { DefaultValue = DefaultValue.Mock }.Object;
+            var container = ChartsCompositionRoot.Compose();
+            container.GetInstance<StaticAccess>();
+            // registered as the indicator library registers a built strategy (there by the assembly's CI reference)
+            var strategies = typeof(StrategyRegistry).GetField("_strategies", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(container.GetInstance<IGetStrategyContext>());
+            foreach (var type in new[] { typeof(Crossover), typeof(StopEntry) })
+            {
+                var context = StaticAccess.CreateTimeSeriesContext.Create(type).IfNone(() => throw new InvalidOperationException());
+                strategies.GetType().GetMethod("Add").Invoke(strategies, new object[] { context.StrategyAttributeName, context });
+            }
+        }
+
+        private static QuickBackTestRunner RunBackTest(IStrategy strategy)
+        {
+            var contract = new Mock<IContract>();
+            contract.SetupGet(c => c.Symbol).Returns("ESZ9");
+            contract.SetupGet(c => c.BaseSymbol).Returns("ES");
+            contract.SetupGet(c => c.TickSize).Returns(1.0);
+            contract.SetupGet(c => c.ContractSize).Returns(50);
+            var timeframe = new Timeframe(BarUnit.Minutes, 1);
+            var contractInfo = new ContractInfo(contract.Object);
+            var bars = new BarList();
+            var time = new DateTime(2020, 1, 6, 10, 0, 0);
+            var open = Closes[0];
+            foreach (var close in Closes)
+            {
+                bars.Add(new Bar(time, open, 100, 10) { Close = close, High = Math.Max(open, close) + 1, Low = Math.Min(open, close) - 1, CloseTimestamp = time.AddMinutes(1) });
+                open = close;
+                time = time.AddMinutes(1);
+            }
+            contractInfo.Add(bars, timeframe);
+            var master = new HistoryTimeSeries { Profile = new ChartProfile(), CurrentTimeframe = timeframe, ContractInfo = contractInfo };
+
+            var config = new StrategyHostConfig { CustomCommission = true, BackTestPeriodUnit = BackTestPeriodUnit.Bar, BackTestPeriod = Closes.Length };
+            config.Strategies.Add(strategy);
+            // the runner reports its orders to the chart's window; a chart control stands for the chart panel
+            var chart = (ChartPanel)FormatterServices.GetUninitializedObject(typeof(ChartPanel));
+            GC.SuppressFinalize(chart);
+            chart.ChartControl = new ChartControl();
+            chart.ChartControl.CreateControl();
+
+            var runner = QuickBackTestRunner.CreateBackTestRunner(config, master, chart, true);
+            runner.Run();
+            return runner;
+        }
+
+        [Fact]
+        public void CrossoverStrategyTradesAtTheNextBarsOpen()
+        {
+            var runner = RunBackTest(new Crossover());
+            var trades = runner.Statistics.Trades;
+
+            Assert.Equal(new[] { (11.0, 12.0), (10.0, 12.0) }, trades.Select(t => (t.EntryPrice, t.ExitPrice)));
+            Assert.All(trades, t => Assert.True(t.Closed));
+            Assert.Equal(new[] { "LE", "LE" }, trades.Select(t => t.EntrySignal));
+            Assert.Equal(2, runner.Statistics.WinningTrades);
+            Assert.Equal((12 - 11 + 12 - 10) * 50, runner.Statistics.TotalNetProfit, 6);
+            Assert.Equal(RunnerState.Stopped, runner.State);
+        }
+
+        [Fact]
+        public void StopOrderFillsAtItsPriceWhenTheBarPassesThroughIt()
+        {
+            var trade = RunBackTest(new StopEntry()).Statistics.Trades.Single();
+
+            Assert.Equal(12, trade.EntryPrice);
+            Assert.False(trade.Closed);
+        }
+
+        [Fact]
+        public void StatisticsOfANetLiquidationSeriesGiveItsSharpeRatioAndRegressionLine()
+        {
+            var stats = new SubStats("Trades", new double[] { 100, 110, 105, 120, 125 }, 1, SharpeMode.Values);
+
+            // the Sharpe ratio of the changes (10, -5, 15, 5): mean 6.25 over their standard deviation
+            Assert.Equal(6.25, stats.SharpeStats.Mean, 9);
+            Assert.Equal(7.395099729, stats.SharpeStats.SD, 9);
+            Assert.Equal(0.845154255, stats.SharpeStats.Sharpe, 9);
+            // the least-squares line through the values: 112 at the middle, rising 6 a step
+            Assert.Equal(112, stats.LinearRegStats.Mean, 9);
+            Assert.Equal(6, stats.LinearRegStats.Slope, 9);
+            Assert.Equal(Math.Sqrt(14), stats.LinearRegStats.MeanSquareError, 9);
+            Assert.Equal(0.914991422, stats.LinearRegStats.Correlation, 9);
+        }
+    }
+}
