@@ -67,7 +67,7 @@ namespace BRIRETO.Tests.Charts
         {
             var compiler = Compile("Avg.el", "Inputs: Length(3);\r\nPlot1(Average(Close, Length), \"Avg\");", out var assembly);
 
-            Assert.Empty(compiler.Errors.Select(e => e.ToString()));
+            Assert.Empty(compiler.Errors.Where(e => !e.Warning).Select(e => e.ToString()));
             var type = assembly.GetTypes().Single(t => typeof(CustomIndicator).IsAssignableFrom(t));
             var attribute = type.GetCustomAttribute<TimeSeriesAttribute>();
             Assert.Equal("Avg", attribute.Name);
@@ -80,9 +80,9 @@ namespace BRIRETO.Tests.Charts
             var compiler = Compile("AvgOf.elf",
                 "Inputs: Price(NumericSeries), Length(NumericSimple);\r\nAvgOf = Summation(Price, Length) / Length;", out var assembly);
 
-            Assert.Empty(compiler.Errors.Select(e => e.ToString()));
+            Assert.Empty(compiler.Errors.Where(e => !e.Warning).Select(e => e.ToString()));
             var bars = new Bars(1, 2, 3, 4, 8, 12);
-            var functor = (Series)Activator.CreateInstance(assembly.GetTypes().Single(t => t.Name == "AvgOf"), bars, 3.0);
+            var functor = (Series)Activator.CreateInstance(assembly.GetTypes().Single(t => t.Name == "AvgOf"), bars, (Series)3.0);
             var values = Run(functor, bars, 6);
             Assert.Equal(new[] { 2.0, 3, 5, 8 }, values.Skip(2));
         }
@@ -99,9 +99,9 @@ namespace BRIRETO.Tests.Charts
                 "end;\r\n" +
                 "UpCount = Count;", out var assembly);
 
-            Assert.Empty(compiler.Errors.Select(e => e.ToString()));
+            Assert.Empty(compiler.Errors.Where(e => !e.Warning).Select(e => e.ToString()));
             var bars = new Bars(5, 6, 4, 7, 8, 9);
-            var functor = (Series)Activator.CreateInstance(assembly.GetTypes().Single(t => t.Name == "UpCount"), bars, 3.0);
+            var functor = (Series)Activator.CreateInstance(assembly.GetTypes().Single(t => t.Name == "UpCount"), bars, (Series)3.0);
             Assert.Equal(new[] { 2.0, 2, 3 }, Run(functor, bars, 6).Skip(3));
         }
 

@@ -519,7 +519,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Compiler
                         new CodePrimitiveExpression(i.Name),
                         new CodeObjectCreateExpression(typeof(ChartStyle).Name,
                             RTInfo.GetEnum(i.Properties.ChartType),
-                            RTInfo.GetColor(i.Properties.Color.ToString()),
+                            RTInfo.GetColor((Color)i.Properties.Color),
                             new CodePrimitiveExpression(i.Properties.Width),
                             RTInfo.GetEnum(i.Properties.MarkerStyle))
                 );

@@ -26,8 +26,11 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Compiler
                 color = ColorTranslator.FromHtml(value);
             else
                 color = new StoredColor { FullName = value };
-            return new CodeMethodInvokeExpression(new CodeTypeReferenceExpression(typeof(Color)), "FromArgb", new CodePrimitiveExpression(color.ToArgb()));
+            return GetColor(color);
         }
+
+        public static CodeExpression GetColor(Color color)
+            => new CodeMethodInvokeExpression(new CodeTypeReferenceExpression(typeof(Color)), "FromArgb", new CodePrimitiveExpression(color.ToArgb()));
 
         public static CodeExpression ConvertIntToColor(CodeExpression value)
             => new CodeMethodInvokeExpression(new CodeTypeReferenceExpression(typeof(ColorUtils).Name), "FromArgb", value);
