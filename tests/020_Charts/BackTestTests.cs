@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.Serialization;
@@ -56,6 +57,8 @@ namespace BRIRETO.Tests.Charts
 
         private static readonly double[] Closes = { 10, 10, 10, 10, 10, 10, 11, 12, 13, 14, 13, 12, 11, 10, 9, 9, 9, 10, 12, 14, 15, 14, 12, 10, 9 };
 
+        internal static void Compose() { }
+
         static BackTestTests()
         {
             if (Global.Client == null)
@@ -71,7 +74,7 @@ namespace BRIRETO.Tests.Charts
             }
         }
 
-        private static QuickBackTestRunner RunBackTest(IStrategy strategy)
+        internal static HistoryTimeSeries Master()
         {
             var contract = new Mock<IContract>();
             contract.SetupGet(c => c.Symbol).Returns("ESZ9");
@@ -90,7 +93,12 @@ namespace BRIRETO.Tests.Charts
                 time = time.AddMinutes(1);
             }
             contractInfo.Add(bars, timeframe);
-            var master = new HistoryTimeSeries { Profile = new ChartProfile(), CurrentTimeframe = timeframe, ContractInfo = contractInfo };
+            return new HistoryTimeSeries { Profile = new ChartProfile(), CurrentTimeframe = timeframe, ContractInfo = contractInfo };
+        }
+
+        private static QuickBackTestRunner RunBackTest(IStrategy strategy)
+        {
+            var master = Master();
 
             var config = new StrategyHostConfig { CustomCommission = true, BackTestPeriodUnit = BackTestPeriodUnit.Bar, BackTestPeriod = Closes.Length };
             config.Strategies.Add(strategy);
@@ -142,6 +150,49 @@ namespace BRIRETO.Tests.Charts
             Assert.Equal(6, stats.LinearRegStats.Slope, 9);
             Assert.Equal(Math.Sqrt(14), stats.LinearRegStats.MeanSquareError, 9);
             Assert.Equal(0.914991422, stats.LinearRegStats.Correlation, 9);
+        }
+    }
+
+    // A NinjaTrader indicator script (Custom/NinjaTrader, the script compiler): it names the API by the
+    // NinjaTrader namespaces and compiles against the charts' compatibility layer.
+    [Collection("WinForms")]
+    public class NinjaTraderScriptTests
+    {
+        public NinjaTraderScriptTests() => BackTestTests.Compose();
+
+        [Fact]
+        public void IndicatorScriptCompilesIntoAnIndicatorWithItsPlot()
+        {
+            var dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"))).FullName;
+            var script = Path.Combine(dir, "MyAvg.ntcs");
+            File.WriteAllText(script, @"using System;
+using System.Drawing;
+using NinjaTrader.Cbi;
+using NinjaTrader.Data;
+using NinjaTrader.Gui.Chart;
+
+namespace NinjaTrader.Indicator
+{
+    public class MyAvg : Indicator
+    {
+        protected override void Initialize()
+        {
+            Add(new Plot(Color.Orange, PlotStyle.Line, ""Avg""));
+            Overlay = true;
+        }
+
+        protected override void OnBarUpdate()
+        {
+            Value.Set((Close[0] + Close[Math.Min(1, CurrentBar)]) / 2);
+        }
+    }
+}");
+            var errors = StaticAccess.NinjaTraderCompilerFactory.Create().Compile(script, Path.Combine(dir, "MyAvg.dll")).Where(e => !e.IsWarning);
+
+            Assert.Empty(errors.Select(e => e.ToString()));
+            var type = Assembly.Load(File.ReadAllBytes(Path.Combine(dir, "MyAvg.dll"))).GetTypes().Single(t => t.Name == "MyAvg");
+            var indicator = (BRIRETO.Clients.Charts.Custom.NinjaTrader.Indicator.IndicatorBase)Activator.CreateInstance(type);
+            Assert.Equal("Avg", indicator.MainSeries.Name);
         }
     }
 }
