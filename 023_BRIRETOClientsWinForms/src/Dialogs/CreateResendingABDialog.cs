@@ -183,7 +183,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs
             }
             else if (parent.OCO != null)
             {
-                SendOCOOrders(false, new[] { newParentOrder, CreateDraft(parent.OCO, newAb) }.ToList());
+                Hub.Orders.SendOCOOrders(false, new[] { newParentOrder, CreateDraft(parent.OCO, newAb) }.ToList());
             }
             else
                 Hub.Orders.SendOrder(newParentOrder);
