@@ -283,7 +283,9 @@ namespace BRIRETO.WinForms.ExtListView
                 Columns.AddRange(headers.ToArray());
                 if (AutoColumnWidth || Columns.Cast<ColumnHeader>().All(c => c.Width <= EmptyColumnWidth))
                 {
-                    AutoResizeColumns(ColumnHeaderAutoResizeStyle.HeaderSize);
+                    // the header text's width (what HeaderSize gives): Mono measures -1/-2 widths over the items, which a virtual list can't enumerate
+                    foreach (ColumnHeader ch in Columns)
+                        ch.Width = TextRenderer.MeasureText(ch.Text ?? string.Empty, Font).Width + 16;
                 }
                 Columns.RemoveAt(headers.Count - 1);
                 VirtualListSize = count;
@@ -721,7 +723,8 @@ namespace BRIRETO.WinForms.ExtListView
                        Name = ((IFieldWrapper<T>) col).Title,
                        TextAlign = col.Align,
                        Tag = col,
-                       Width = AutoColumnWidth ? EmptyColumnWidth : state.Width
+                       // -1 (size to the items) can't be measured in a virtual list under Mono: the header text's width stands for it
+                       Width = AutoColumnWidth ? EmptyColumnWidth : state.Width > 0 ? state.Width : TextRenderer.MeasureText(col.LocalizedTitle ?? string.Empty, Font).Width + 16
                    };
         }
 
