@@ -283,9 +283,9 @@ namespace BRIRETO.WinForms.ExtListView
                 Columns.AddRange(headers.ToArray());
                 if (AutoColumnWidth || Columns.Cast<ColumnHeader>().All(c => c.Width <= EmptyColumnWidth))
                 {
-                    // the header text's width (what HeaderSize gives): Mono measures -1/-2 widths over the items, which a virtual list can't enumerate
-                    foreach (ColumnHeader ch in Columns)
-                        ch.Width = TextRenderer.MeasureText(ch.Text ?? string.Empty, Font).Width + 16;
+                    // the headers' widths (as AutoResizeColumns(HeaderSize), whose Mono layout reads every item: a virtual list has none to read)
+                    foreach (ColumnHeader c in Columns)
+                        c.Width = TextRenderer.MeasureText(c.Text, Font).Width + 12;
                 }
                 Columns.RemoveAt(headers.Count - 1);
                 VirtualListSize = count;
@@ -724,7 +724,7 @@ namespace BRIRETO.WinForms.ExtListView
                        TextAlign = col.Align,
                        Tag = col,
                        // -1 (size to the items) can't be measured in a virtual list under Mono: the header text's width stands for it
-                       Width = AutoColumnWidth ? EmptyColumnWidth : state.Width > 0 ? state.Width : TextRenderer.MeasureText(col.LocalizedTitle ?? string.Empty, Font).Width + 16
+                       Width = AutoColumnWidth ? EmptyColumnWidth : state.Width > 0 ? state.Width : TextRenderer.MeasureText(col.LocalizedTitle ?? string.Empty, Font).Width + 12
                    };
         }
 

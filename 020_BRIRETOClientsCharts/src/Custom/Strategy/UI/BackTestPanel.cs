@@ -13,7 +13,6 @@ using BRIRETO.Clients.Charts.Custom.Strategy.Stats;
 using BRIRETO.Clients.Charts.Panels;
 using BRIRETO.Clients.Charts.Properties;
 using BRIRETO.Clients.Charts.TimeSeries;
-using BRIRETO.Clients.Charts.UI.ValueProperties;
 using BRIRETO.Clients.Charts.Utils;
 
 using BRIRETO.Clients.WinForms.Classes.PerformanceAnalyze;
@@ -21,7 +20,6 @@ using BRIRETO.Clients.WinForms.Controls;
 
 using BRIRETO.Common;
 using BRIRETO.WinForms.ActionList;
-using BRIRETO.WinForms.ChartForms;
 using BRIRETO.WinForms.Classes;
 using BRIRETO.WinForms.Dialogs;
 using BRIRETO.WinForms.Docking;
@@ -31,7 +29,7 @@ using BRIRETO.WinForms.ExtListView;
 
 using Action = BRIRETO.WinForms.ActionList.Action;
 using Tools = BRIRETO.WinForms.Classes.Tools;
-using Utils = BRIRETO.Clients.Charts.Custom.Strategy.Utils;
+using Resources = BRIRETO.Clients.Charts.Properties.Resources;
 
 namespace BRIRETO.Clients.Charts.Custom.Strategy.UI
 {
@@ -262,7 +260,7 @@ namespace BRIRETO.Clients.Charts.Custom.Strategy.UI
 
 			StrategyOrder order = lvOrders.SelectedObject;
 
-			order?.SourceChart?.MoveTo(order.CurrentState == OrderState.Filled ? order.CompleteTime : order.SentTime,
+			order?.SourceChart?.ChartControl.MoveTo(order.CurrentState == OrderState.Filled ? order.CompleteTime : order.SentTime,
 				order.Draft.GetPriceCount() == 0 ? order.AvgFillPrice : order.Draft.Price.GetValueOrDefault());
 		}
 
@@ -275,7 +273,7 @@ namespace BRIRETO.Clients.Charts.Custom.Strategy.UI
 
 			LogMessage logMessage = lvLogs.SelectedObject;
 
-			logMessage?.SourceChart?.MoveTo(logMessage.Timestamp, double.NaN);
+			logMessage?.SourceChart?.ChartControl.MoveTo(logMessage.Timestamp, double.NaN);
 		}
 
 		private void actSyncWithChart_Click(object sender, EventArgs e)
@@ -304,7 +302,7 @@ namespace BRIRETO.Clients.Charts.Custom.Strategy.UI
 			var trade = lvTrades.SelectedObject;
 			if (trade != null)
 			{
-				_chart.MoveTo(
+				_chart.ChartControl.MoveTo(
 					trade.Closed ? trade.CloseTimestamp : trade.OpenTimestamp,
 					trade.Closed ? trade.ExitPrice : trade.EntryPrice);
 			}
