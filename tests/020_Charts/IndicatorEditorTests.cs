@@ -15,8 +15,11 @@ namespace BRIRETO.Tests.Charts
     // The script editor window with the EasyLanguage IDE: the file opened in the editor is saved and
     // built into the custom indicator library (BuildCiRef), and the build's errors come back listed
     // with their lines.
-    public class IndicatorEditorTests
+    [Collection("WinForms")]
+    public class IndicatorEditorTests : IDisposable
     {
+        public void Dispose() => BRIRETO.WinForms.Docking.ViewManager.Manager.ClearAll();
+
         private class Folder : IGetCompiledCiFolderPath, IGetElLibraryPaths, IGetDependentCiRefs
         {
             public readonly string Path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N"));
