@@ -1,8 +1,9 @@
 /*
  * Joins the chart plug-in to the Trader, which calls Initialize once its main window is up: new
  * charts (File > New, the DOM's and the symbol menus' "Chart"), the strategy result charts of the
- * performance panel, the chart screens in the View menu and in saved workspaces, the indicator
- * library (built-in, compiled and imported indicators) and the watch of its source folder.
+ * performance panel, the chart screens in the View menu and in saved workspaces, the chart settings
+ * and templates kept in the settings file, the indicator library (built-in, compiled and imported
+ * indicators) and the watch of its source folder.
  */
 using System.Linq;
 using BRIRETO.Api.Contracts;
@@ -13,10 +14,14 @@ using BRIRETO.Clients.Charts.Custom.Logs;
 using BRIRETO.Clients.Charts.Custom.Panels;
 using BRIRETO.Clients.Charts.Custom.Strategy.UI;
 using BRIRETO.Clients.Charts.Panels;
+using BRIRETO.Clients.Charts.Profiles;
 using BRIRETO.Clients.WinForms.Classes.Global;
 using BRIRETO.Clients.WinForms.Controls;
 using BRIRETO.Clients.WinForms.Dialogs;
+using BRIRETO.WinForms.Classes;
 using BRIRETO.WinForms.Docking;
+using BRIRETO.WinForms.Storage;
+using StaticAccess = BRIRETO.Clients.Charts.Composition.StaticAccess;
 
 namespace BRIRETO.Clients.Charts
 {
@@ -43,6 +48,8 @@ namespace BRIRETO.Clients.Charts
                 typeof(BackTestPanel), typeof(StrategyOrdersPanel), typeof(StrategyPositionsPanel)
             })
                 viewManager.RegisterCategory(panelType);
+            UIGlobal.Storage.Register(new XmlSerializableWrapper<ChartConfig>(ChartConfig.Instance));
+            UIGlobal.Storage.Register(new XmlSerializableWrapper<ProfileStorage>(ProfileStorage.Instance));
             _initializeIndicators.Initialize();
             _ciFileWatcher.Register();
         }

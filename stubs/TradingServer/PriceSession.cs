@@ -110,6 +110,7 @@ namespace TradingServer
                     break;
                 case SubscriptionType.Tick:
                     Send(new TicksMsg { SubscriptionID = s.SubscriptionID, IsHistorical = true, Ticks = sub.Walk.TicksIn(s.StartDate, s.EndDate, s.Amount) });
+                    Send(new TicksMsg { SubscriptionID = s.SubscriptionID, IsHistorical = true, Ticks = new List<TickMsg>() }); // an empty packet ends the history
                     break;
                 default:
                     sub.Bars = BarBuilder.For(s.Type, s.Interval);
@@ -120,6 +121,7 @@ namespace TradingServer
                     }
 
                     Send(new BarsMsg { SubscriptionID = s.SubscriptionID, Bars = sub.Bars.Build(sub.Walk.Ticks, s.StartDate, s.EndDate, s.Amount) });
+                    Send(new BarsMsg { SubscriptionID = s.SubscriptionID, Bars = new List<BarMsg>() }); // an empty packet ends the history
                     break;
             }
 

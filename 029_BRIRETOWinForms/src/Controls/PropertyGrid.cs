@@ -47,7 +47,8 @@ namespace BRIRETO.WinForms.Controls
         {
             get
             {
-                return Controls.Cast<Control>().FirstOrDefault(control => control.Text == "PropertyGridView");
+                return Controls.Cast<Control>().SelectMany(control => new[] { control }.Concat(control.Controls.Cast<Control>())) // under Mono the view sits in a border control
+                    .FirstOrDefault(control => control.Text == "PropertyGridView" || control.GetType().Name == "PropertyGridView");
             }
         }
 

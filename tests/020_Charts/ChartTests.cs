@@ -1,0 +1,153 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using BRIRETO.Api.Contracts;
+using BRIRETO.Clients.Charts;
+using BRIRETO.Clients.Charts.Composition;
+using BRIRETO.Clients.Charts.Controls.Chart;
+using BRIRETO.Clients.Charts.Panels;
+using BRIRETO.Clients.Charts.Profiles;
+using BRIRETO.Clients.Charts.TimeSeries;
+using BRIRETO.Clients.Charts.TimeSeries.Indicators;
+using BRIRETO.Clients.Charts.Utils;
+using BRIRETO.Clients.WinForms.Classes.Global;
+using BRIRETO.Tests.ClientsWinForms;
+using BRIRETO.WinForms.Classes;
+using StaticAccess = BRIRETO.Clients.Charts.Composition.StaticAccess;
+using BRIRETO.WinForms.Docking;
+using Moq;
+using Xunit;
+using Bar = BRIRETO.Clients.Charts.Utils.Bar;
+
+namespace BRIRETO.Tests.Charts
+{
+    // The chart plug-in joined to the Trader's client logged in to the stand-in server: a chart opens
+    // for a contract and loads its bars, a coarser timeframe brings bars that fold the finer ones, the
+    // built-in indicators calculate over the chart's bars, and templates go to the settings file.
+    [Collection("WinForms")]
+    public class ChartTests : IClassFixture<TraderFixture>
+    {
+        private static bool _joined;
+        private readonly TraderFixture _trader;
+
+        public ChartTests(TraderFixture trader)
+        {
+            _trader = trader;
+            // the data hub is one per process and listens to the client it met first: other tests' clients came before this one
+            typeof(DataHub).GetMethod("Unhook", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(DataHub.Instance, null);
+            DataHub.Instance.Hook();
+            if (_joined) return;
+            _joined = true;
+            ChartConfig.Instance.ChartExecutionMode = ChartExecutionMode.SingleThreading;
+            ChartsCompositionRoot.Compose().GetInstance<IInitializeCharts>().Initialize(trader.Client, ViewManager.Manager);
+        }
+
+        private ChartPanel OpenChart(Timeframe timeframe)
+        {
+            ChartStub.CreateChart(_trader.Contract);
+            var chart = ViewManager.Manager.GetPanels<ChartPanel>().Last();
+            chart.State = new ChartLoadState(timeframe, chart.State);
+            _trader.Pump(() => chart.Profile.MasterSeries.MainSeries.Count > 20);
+            return chart;
+        }
+
+        private static Bar[] Bars(ChartPanel chart) => chart.Profile.MasterSeries.ContractInfo.History.Get(chart.State.Timeframe).ToArray();
+
+        [Fact]
+        public void Chart_opens_for_the_contract_and_a_coarser_timeframe_folds_the_finer_bars()
+        {
+            var minute = OpenChart(new Timeframe(BarUnit.Minutes, 1));
+            Assert.Same(_trader.Contract, minute.Contract);
+            var ones = Bars(minute);
+
+            minute.State = new ChartLoadState(new Timeframe(BarUnit.Minutes, 5), minute.State);
+            _trader.Pump(() => Bars(minute).Length > 10);
+            var fives = Bars(minute);
+            Assert.All(fives, b => Assert.Equal(0, b.Time.Minute % 5));
+            // bars before the last (still open) ones: the 5-minute bar spans the 1-minute bars of its five minutes
+            foreach (var five in fives.Where(b => b.Time.AddMinutes(10) < ones.Last().Time && b.Time >= ones.First().Time))
+            {
+                var part = ones.Where(b => b.Time >= five.Time && b.Time < five.Time.AddMinutes(5)).ToArray();
+                Assert.Equal(part.First().Open, five.Open);
+                Assert.Equal(part.Last().Close, five.Close);
+                Assert.Equal(part.Max(b => b.High), five.High);
+                Assert.Equal(part.Min(b => b.Low), five.Low);
+            }
+        }
+
+        private static HistoryTimeSeries MasterOver(ChartProfile profile, params double[] closes)
+        {
+            var contract = new Mock<IContract>();
+            contract.SetupGet(c => c.Symbol).Returns("TEST");
+            contract.SetupGet(c => c.TickSize).Returns(0.25);
+            var timeframe = new Timeframe(BarUnit.Minutes, 1);
+            var info = new ContractInfo(contract.Object);
+            var bars = new BarList();
+            var time = new DateTime(2021, 3, 1, 10, 0, 0);
+            foreach (var close in closes)
+            {
+                bars.Add(new Bar(time, close, 10, 1) { Close = close, High = close, Low = close, CloseTimestamp = time.AddMinutes(1) });
+                time = time.AddMinutes(1);
+            }
+            info.Add(bars, timeframe);
+            profile.EnsureMasterSeries();
+            var master = profile.MasterSeries;
+            master.CurrentTimeframe = timeframe;
+            master.ContractInfo = info;
+            return master;
+        }
+
+        /// <summary>A built-in indicator as the chart's indicator menu makes it, from its registered description.</summary>
+        private static T Create<T>(ChartProfile profile, HistoryTimeSeries source, int window) where T : PeriodicIndicator
+        {
+            var indicator = (T)StaticAccess.GetTimeSeriesContexts.Get().First(c => c.TimeSeriesType == typeof(T)).CreateInstance();
+            indicator.Window = window;
+            indicator.Profile = profile;
+            indicator.Input = "Close:" + source.Title;
+            return indicator;
+        }
+
+        private static double[] Values(TimeSeriesBase series) =>
+            Enumerable.Range(0, series.MainSeries.Count).Select(i => Math.Round(series.MainSeries[i, SeriesOrder.Direct], 6)).ToArray();
+
+        [Fact]
+        public void Moving_average_and_RSI_added_to_a_chart_calculate_over_its_closes()
+        {
+            var profile = new ChartProfile();
+            var master = MasterOver(profile, 10, 11, 12, 11, 13);
+            var chart = new ChartControl { State = new ChartLoadState(master.CurrentTimeframe) };
+            chart.CreateControl();
+            chart.CurrentProfile = profile;
+            var sma = Create<MovingAverage>(profile, master, 3);
+            var rsi = Create<RelativeStrengthIndex>(profile, master, 3);
+            profile.Areas[0].Add(sma);
+            profile.Areas.CreateNew(AreaScale.Percent).Add(rsi);
+            _trader.Pump(() => sma.MainSeries.Count == 5 && rsi.MainSeries.Count == 5);
+
+            // the first bars average what there is; RSI smooths gains and losses with k = 2 / (3 + 1)
+            Assert.Equal(new[] { 10, 10.5, 11, 11.333333, 12 }, Values(sma));
+            Assert.Equal(new[] { 50, 100, 100, 42.857143, 82.608696 }, Values(rsi));
+        }
+
+        [Fact]
+        public void Template_saved_goes_to_the_settings_file_and_comes_back_with_its_indicators()
+        {
+            var profile = new ChartProfile { Name = "Averages" };
+            var master = MasterOver(profile, 1, 2, 3);
+            profile.Areas[0].Add(Create<MovingAverage>(profile, master, 7));
+            ProfileStorage.Instance.Save(profile);
+            var file = new StringWriter();
+            UIGlobal.Storage.Save(file);
+
+            ProfileStorage.Instance.Remove("Averages");
+            UIGlobal.Storage.Load(() => new MemoryStream(System.Text.Encoding.UTF8.GetBytes(file.ToString())));
+
+            var template = ProfileStorage.Instance.Find("Averages");
+            Assert.NotNull(template);
+            var average = Assert.Single(template.Indicators.OfType<MovingAverage>());
+            Assert.Equal(7, average.Window);
+            Assert.Null(template.MasterSeries.ContractInfo);
+        }
+    }
+}
