@@ -2,6 +2,7 @@ using System;
 using System.CodeDom.Compiler;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Security;
 using System.Security.Permissions;
 using System.Windows.Forms;
@@ -278,9 +279,9 @@ namespace BRIRETO.Clients.Charts.Expressions
             try
             {
                 CompilerResults cr = provider.CompileAssemblyFromSource(cp, new[] {sources});
-                if (cr.Errors.Count > 0)
+                if (cr.Errors.HasErrors)
                 {
-                    throw new CalculatorException(_currentExpression, cr.Errors[0].ErrorText);
+                    throw new CalculatorException(_currentExpression, cr.Errors.Cast<CompilerError>().First(e => !e.IsWarning).ErrorText);
                 }
                 
                 if (cp.GenerateInMemory)

@@ -1,6 +1,9 @@
 /*
  * The assemblies code compiled against the charts assembly needs: it and everything it references,
  * directly or not (its base types and members stand in several parts' assemblies), as file paths.
+ * Left out: the back-ports of types the runtime's own core library already defines (System.Memory's
+ * Span, System.ValueTuple's tuples on Mono): with both referenced the compiler warns that the type
+ * is defined twice, and the expression calculator takes any compiler message for a failure.
  */
 using System;
 using System.Collections.Generic;
@@ -11,7 +14,19 @@ namespace BRIRETO.Clients.Charts.Custom.Compilation
 {
     internal static class AssemblyReferences
     {
+        private static readonly Dictionary<Assembly, IReadOnlyList<string>> Cache = new Dictionary<Assembly, IReadOnlyList<string>>();
+
         public static IReadOnlyList<string> Of(Assembly root)
+        {
+            lock (Cache)
+            {
+                if (!Cache.TryGetValue(root, out var locations))
+                    Cache.Add(root, locations = Find(root));
+                return locations;
+            }
+        }
+
+        private static IReadOnlyList<string> Find(Assembly root)
         {
             var found = new Dictionary<string, Assembly>();
             var pending = new Stack<Assembly>(new[] { root });
@@ -33,7 +48,24 @@ namespace BRIRETO.Clients.Charts.Custom.Compilation
                     }
                 }
             }
-            return found.Values.Where(a => !a.IsDynamic && !string.IsNullOrEmpty(a.Location)).Select(a => a.Location).ToList();
+            return found.Values
+                .Where(a => !a.IsDynamic && !string.IsNullOrEmpty(a.Location) && !RedefinesCoreTypes(a))
+                .Select(a => a.Location)
+                .ToList();
+        }
+
+        private static bool RedefinesCoreTypes(Assembly assembly)
+        {
+            var core = typeof(object).Assembly;
+            if (assembly == core) return false;
+            try
+            {
+                return assembly.GetExportedTypes().Any(t => core.GetType(t.FullName, false) != null);
+            }
+            catch (Exception)
+            {
+                return false;
+            }
         }
     }
 }
