@@ -1,3 +1,4 @@
+using BRIRETO.Api;
 using BRIRETO.Api.Accounts;
 using BRIRETO.Api.Balances;
 using BRIRETO.Api.Contracts.Criteria;
@@ -18,11 +19,13 @@ namespace BRIRETO.Tests.ClientsWinForms
         [Fact]
         public void SymbolLookupSendsTypedTextAsStartsWithSymbolAndDescription()
         {
+            // the lookup reads the client as ITalriTia, whose Connection and Contracts the admin client hides
             var client = new Mock<IGFAdminClient> { DefaultValue = DefaultValue.Mock };
-            client.Setup(c => c.Connection.Aggregate.IsConnected).Returns(true);
+            var api = client.As<ITalriTia>();
+            api.Setup(c => c.Connection.Aggregate.IsConnected).Returns(true);
             SymbolLookupRequest sent = null;
-            client.Setup(c => c.Contracts.Lookup.ByCriteria(It.IsAny<SymbolLookupRequest>()))
-                  .Callback<SymbolLookupRequest>(r => sent = r);
+            api.Setup(c => c.Contracts.Lookup.ByCriteria(It.IsAny<SymbolLookupRequest>()))
+               .Callback<SymbolLookupRequest>(r => sent = r);
             Global.Client = client.Object;
 
             new ContractLookupProvider(20).RequireLookup("ES");
@@ -43,7 +46,7 @@ namespace BRIRETO.Tests.ClientsWinForms
 
             new ContractLookupProvider().RequireLookup("ES");
 
-            client.Verify(c => c.Contracts.Lookup.ByCriteria(It.IsAny<SymbolLookupRequest>()), Times.Never);
+            client.As<ITalriTia>().Verify(c => c.Contracts.Lookup.ByCriteria(It.IsAny<SymbolLookupRequest>()), Times.Never);
         }
 
         [Fact]
