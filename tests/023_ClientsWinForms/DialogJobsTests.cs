@@ -9,13 +9,25 @@ using BRIRETO.Clients.WinForms.Classes.Global;
 using BRIRETO.Clients.WinForms.Dialogs.DailyLossLimit;
 using BRIRETO.Clients.WinForms.Dialogs.SymbolLookup;
 using Moq;
+using System;
+using System.Reflection;
 using Xunit;
 
 namespace BRIRETO.Tests.ClientsWinForms
 {
-    // Both jobs read the client from Global.Client, so they run in one class (not in parallel).
-    public class DialogJobsTests
+    // The jobs read the client from Global.Client: these tests run in the WinForms collection (one at a time) and put
+    // the previous client back; the mock goes into Global's field, as the property's setter would bind the Hub's hubs
+    // to it for good (Hub.Initialize makes them once, for the first client set).
+    [Collection("WinForms")]
+    public class DialogJobsTests : IDisposable
     {
+        private static readonly FieldInfo ClientField = typeof(Global).GetField("_client", BindingFlags.NonPublic | BindingFlags.Static);
+        private readonly object _previous = ClientField.GetValue(null);
+
+        public void Dispose() => ClientField.SetValue(null, _previous);
+
+        private static void Use(Mock<IGFAdminClient> client) => ClientField.SetValue(null, client.Object);
+
         [Fact]
         public void SymbolLookupSendsTypedTextAsStartsWithSymbolAndDescription()
         {
@@ -26,7 +38,7 @@ namespace BRIRETO.Tests.ClientsWinForms
             SymbolLookupRequest sent = null;
             api.Setup(c => c.Contracts.Lookup.ByCriteria(It.IsAny<SymbolLookupRequest>()))
                .Callback<SymbolLookupRequest>(r => sent = r);
-            Global.Client = client.Object;
+            Use(client);
 
             new ContractLookupProvider(20).RequireLookup("ES");
 
@@ -42,7 +54,7 @@ namespace BRIRETO.Tests.ClientsWinForms
         public void SymbolLookupSendsNothingWhileDisconnected()
         {
             var client = new Mock<IGFAdminClient> { DefaultValue = DefaultValue.Mock };
-            Global.Client = client.Object;
+            Use(client);
 
             new ContractLookupProvider().RequireLookup("ES");
 
@@ -57,7 +69,7 @@ namespace BRIRETO.Tests.ClientsWinForms
             account.Setup(a => a.TotalBalance).Returns(balance.Object);
             var client = new Mock<IGFAdminClient> { DefaultValue = DefaultValue.Mock };
             client.Setup(c => c.Accounts.Get("ACC")).Returns(account.Object);
-            Global.Client = client.Object;
+            Use(client);
             var config = new DailyLossConfig("ACC") { CurrentDayNetLiq = 10000 };
             var rule = new DailyLossRule();
             rule.Condition.Add("Daily Losses", ">", "500");
