@@ -48,6 +48,11 @@ namespace BRIRETO.Clients.WinForms.Dialogs
                     ((System.ComponentModel.ISupportInitialize)(this.edDays)).BeginInit();
                     this.SuspendLayout();
                     // 
+                    // btOk, btCancel (the base's buttons, placed for this size: under Mono they don't follow their anchors)
+                    // 
+                    this.btOk.Location = new System.Drawing.Point(52, 81);
+                    this.btCancel.Location = new System.Drawing.Point(133, 81);
+                    // 
                     // label1
                     // 
                     this.label1.AutoSize = true;

@@ -48,6 +48,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs.PeriodicMailNotification
             rbSchedule.Text = Resources.Localize("On schedule:");
             rbSchedule.Location = new Point(10, 178);
             scheduler.SetBounds(20, 200, 339, 272);
+            scheduler.Caption = Resources.Localize("Schedule");
             scheduler.SetSchedule(item.MailSchedule);
             rbSchedule.Checked = item.MailSchedule != null;
             rbImmediate.Checked = !rbSchedule.Checked;
