@@ -213,7 +213,7 @@ namespace BRIRETO.Clients.Charts.Profiles
         }
 
         [XmlSerializable]
-        [DisplayName("Background")]
+        [DisplayName("Background Color")]
         [Description("Background color of the Data Box")]
         [Category("Data Box")]
         [RefreshProperties(RefreshProperties.Repaint)]
