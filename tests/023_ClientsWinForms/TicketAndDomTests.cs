@@ -80,8 +80,8 @@ namespace BRIRETO.Tests.ClientsWinForms
         }
     }
 
-    [Collection("WinForms")]
-    public class TicketAndDomTests : IClassFixture<TraderFixture>
+    [Collection("Trader")]
+    public class TicketAndDomTests
     {
         private readonly TraderFixture _trader;
 

@@ -283,7 +283,11 @@ namespace BRIRETO.WinForms.ExtListView
                 Columns.AddRange(headers.ToArray());
                 if (AutoColumnWidth || Columns.Cast<ColumnHeader>().All(c => c.Width <= EmptyColumnWidth))
                 {
-                    AutoResizeColumns(ColumnHeaderAutoResizeStyle.HeaderSize);
+                    if (Type.GetType("Mono.Runtime") == null)
+                        AutoResizeColumns(ColumnHeaderAutoResizeStyle.HeaderSize);
+                    else // Mono cannot measure the columns of a virtual list: size them to their titles
+                        foreach (ColumnHeader ch in Columns)
+                            ch.Width = TextRenderer.MeasureText(ch.Text ?? string.Empty, Font).Width + ColumnHorizontalPadding;
                 }
                 Columns.RemoveAt(headers.Count - 1);
                 VirtualListSize = count;

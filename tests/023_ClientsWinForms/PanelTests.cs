@@ -1,0 +1,167 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using BRIRETO.Api.Contracts;
+using BRIRETO.Api.Contracts.Lookup.Request;
+using BRIRETO.Api.Contracts.Volatility;
+using BRIRETO.Api.Orders.Drafts;
+using BRIRETO.Api.Values.Contracts.Lookup;
+using BRIRETO.Api.Values.Orders;
+using BRIRETO.Clients.WinForms.Classes.PositionWrappers;
+using BRIRETO.Clients.WinForms.Controls.OptionsChain;
+using BRIRETO.Clients.WinForms.News.UI;
+using BRIRETO.Clients.WinForms.Panels;
+using BRIRETO.Clients.WinForms.Panels.AccountSummary;
+using BRIRETO.Clients.WinForms.Panels.HeatMap;
+using BRIRETO.Clients.WinForms.Panels.HeatMap.State;
+using BRIRETO.Clients.WinForms.Panels.HeatMap.State.Behaviors;
+using BRIRETO.Clients.WinForms.Panels.HeatMap.Views;
+using BRIRETO.Clients.WinForms.Panels.MarginCalculator;
+using BRIRETO.Clients.WinForms.Panels.Positions;
+using BRIRETO.Clients.WinForms.Views.Views;
+using BRIRETO.Filtering.Filters;
+using BRIRETO.WinForms.Docking;
+using BRIRETO.WinForms.ExtList.Columns;
+using LanguageExt;
+using Moq;
+using Xunit;
+
+namespace BRIRETO.Tests.ClientsWinForms
+{
+    /// <summary>One logged-in Trader client for all the 023 screen tests (the Hub follows the first client it sees).</summary>
+    [CollectionDefinition("Trader")]
+    public class TraderCollection : ICollectionFixture<TraderFixture> { }
+
+    [Collection("Trader")]
+    public class PanelTests
+    {
+        private readonly TraderFixture _trader;
+
+        public PanelTests(TraderFixture trader) => _trader = trader;
+
+        private static IEnumerable<Control> Descendants(Control control) =>
+            control.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(Descendants(c)));
+
+        /// <summary>Crude oil's front month: the orders here stay off the fixture's ES, which other tests count orders on.</summary>
+        private IContract FrontCL()
+        {
+            IReadOnlyList<IContract> found = null;
+            _trader.Client.Contracts.Lookup.SymbolLookupReceived += (c, e) => found = found ?? e.Contracts;
+            _trader.Client.Contracts.Lookup.ByCriteria(new SymbolLookupRequestBuilder().WithBaseSymbol("CL", TextSearchMode.Exact).WithResultCount(10).Build());
+            _trader.Pump(() => found != null);
+            var contract = found.OrderBy(c => c.ExpirationDate).First();
+            _trader.Client.Subscriptions.Price.Subscribe(contract.ID);
+            _trader.Pump(() => contract.CurrentPrice != null && contract.CurrentPrice.LastPrice != 0);
+            return contract;
+        }
+
+        private BRIRETO.Api.Orders.IOrder Send(IContract contract, OrderType type, double? price, int qty)
+        {
+            var builder = new OrderDraftBuilder().WithAccountID(_trader.Client.Accounts.Get().Single().ID).WithContractID(contract.ID)
+                .WithSide(OrderSide.Buy).WithOrderType(type).WithQuantity(qty);
+            return _trader.Client.Orders.SendOrder((price.HasValue ? builder.WithPrice(price.Value) : builder).Build());
+        }
+
+        [Theory]
+        [InlineData(typeof(QuoteListPanel))]
+        [InlineData(typeof(OrderListPanel))]
+        [InlineData(typeof(OrderDetailsPanel))]
+        [InlineData(typeof(PositionsPanel))]
+        [InlineData(typeof(AvgPositionListPanel))]
+        [InlineData(typeof(DetailedPositionListPanel))]
+        [InlineData(typeof(AccountSummaryPanel))]
+        [InlineData(typeof(OptionsChainPanel))]
+        [InlineData(typeof(TickStreamPanel))]
+        [InlineData(typeof(HeatMapPanel))]
+        [InlineData(typeof(PriceAlertsManagerPanel))]
+        [InlineData(typeof(FinancialNewsPanel))]
+        [InlineData(typeof(MarginCalculatorPanel))]
+        [InlineData(typeof(StrategyManagerPanel))]
+        public void Panel_opens_in_the_workspace(Type panelType)
+        {
+            var panel = (BasePanel)Activator.CreateInstance(panelType);
+            ViewManager.Manager.Activate(panel);
+            _trader.Pump(() => panel.IsHandleCreated);
+            Assert.True(panel.Visible);
+            Assert.NotEmpty(panel.Controls);
+        }
+
+        /// <summary>A working-orders list as the Trader's builds it: the panel's order filter joins its account and contract filters.</summary>
+        private class WorkingOrderListPanel : OrderListPanel
+        {
+            protected override Filter<AbstractOrderListItem> GetOrderFilter() =>
+                new PredicateFilter<AbstractOrderListItem>(item => item.CurrentState.IsWorking());
+        }
+
+        [Fact]
+        public void Order_list_keeps_working_orders_and_drops_one_when_it_is_cancelled()
+        {
+            var contract = FrontCL();
+            var panel = new WorkingOrderListPanel();
+            ViewManager.Manager.Activate(panel);
+            var limit = Send(contract, OrderType.Limit, contract.CurrentPrice.LastPrice - 5, 1);
+            var market = Send(contract, OrderType.Market, null, 1);
+            _trader.Pump(() => limit.CurrentState == OrderState.Working && market.CurrentState == OrderState.Filled);
+            _trader.Pump(() => panel.ListView.List.Any(i => i.Order == limit));
+            Assert.DoesNotContain(panel.ListView.List, i => i.Order == market);
+
+            _trader.Client.Orders.CancelOrder(limit.ID);
+            _trader.Pump(() => limit.CurrentState == OrderState.Cancelled);
+            _trader.Pump(() => panel.ListView.List.All(i => i.Order != limit));
+        }
+
+        [Fact]
+        public void Position_view_shows_the_open_trade_equity_of_the_fills_at_the_market_price()
+        {
+            var contract = FrontCL();
+            var account = _trader.Client.Accounts.Get().Single();
+            var before = account.AvgPositions.TryGetValue(contract, out var p0) ? p0.Net.Volume : 0;
+            var order = Send(contract, OrderType.Market, null, 2);
+            _trader.Pump(() => order.CurrentState == OrderState.Filled && account.AvgPositions.TryGetValue(contract, out var p) && p.Net.Volume == before + 2);
+
+            var position = new OrdinaryPositionWrapper(account.AvgPositions[contract]);
+            var view = new AvgPositionView();
+            double Value(string column) => ((Column<IPositionWrapper, double>)view[column]).Get(position);
+            Assert.Equal((before + 2).ToString(), view["Net Pos"].GetString(position));
+            Assert.Equal((Value("Market Price") - Value("Avg Price")) * (before + 2) * contract.ContractSize, Value("OTE"), 6);
+            Assert.Equal(order.Fills.Single().Price, account.AvgPositions[contract].Fills.Last().Price);
+        }
+
+        [Fact]
+        public void Option_chain_lists_a_row_per_strike_with_its_call_and_put()
+        {
+            var underlying = _trader.Contract;
+            var panel = new OptionsChainPanel();
+            ViewManager.Manager.Activate(panel);
+            panel.Underlying = Prelude.Optional(underlying);
+            var list = Descendants(panel).OfType<OptionsChainListView>().Single().List;
+            _trader.Pump(() => list.Count(r => r != null) == 2);
+
+            var rows = list.Where(r => r != null).ToList();
+            Assert.Equal(new[] { 5000.0, 5050.0 }, rows.Select(r => r.Strike));
+            Assert.All(rows, r => Assert.True(!r.CallContract.IsPut && r.PutContract.IsPut && r.CallContract.Strike == r.PutContract.Strike));
+            Assert.All(rows, r => Assert.Equal(underlying.ID, r.CallContract.ParentContract.ID));
+        }
+
+        [Theory]
+        [InlineData(-2.5, "Red")]
+        [InlineData(1.25, "Green")]
+        public void Heat_map_colours_an_alerted_contract_by_the_direction_of_its_change(double change, string expected)
+        {
+            var volatility = new Mock<IContractVolatility>();
+            volatility.SetupGet(v => v.Symbol).Returns("CLX");
+            volatility.SetupGet(v => v.PriceChange).Returns(change);
+            var state = new VolatilityState(volatility.Object);
+            var colorer = new AlertedVolatilityColorer();
+            colorer.SetTrendColor(VolatilityTrend.Negative, System.Drawing.Color.Red);
+            colorer.SetTrendColor(VolatilityTrend.Positive, System.Drawing.Color.Green);
+            var plain = colorer.GetBackColor(state);
+
+            AlertStateBehavior.GetDefinedBehaviors().Single(b => b.Type == AlertStateBehaviorType.AnyChange).UpdateAlertedState(state);
+            Assert.Equal(expected, colorer.GetBackColor(state).Name);
+            colorer.IsHighlighted = false;
+            Assert.Equal(plain, colorer.GetBackColor(state));
+        }
+    }
+}
