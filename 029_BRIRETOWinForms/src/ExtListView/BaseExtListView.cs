@@ -283,11 +283,9 @@ namespace BRIRETO.WinForms.ExtListView
                 Columns.AddRange(headers.ToArray());
                 if (AutoColumnWidth || Columns.Cast<ColumnHeader>().All(c => c.Width <= EmptyColumnWidth))
                 {
-                    if (Type.GetType("Mono.Runtime") == null)
-                        AutoResizeColumns(ColumnHeaderAutoResizeStyle.HeaderSize);
-                    else // Mono cannot measure the columns of a virtual list: size them to their titles
-                        foreach (ColumnHeader ch in Columns)
-                            ch.Width = TextRenderer.MeasureText(ch.Text ?? string.Empty, Font).Width + ColumnHorizontalPadding;
+                    // the headers' widths (as AutoResizeColumns(HeaderSize), whose Mono layout reads every item: a virtual list has none to read)
+                    foreach (ColumnHeader c in Columns)
+                        c.Width = TextRenderer.MeasureText(c.Text, Font).Width + 12;
                 }
                 Columns.RemoveAt(headers.Count - 1);
                 VirtualListSize = count;

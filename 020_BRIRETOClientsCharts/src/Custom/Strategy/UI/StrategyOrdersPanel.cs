@@ -14,35 +14,15 @@ using BRIRETO.Clients.WinForms.Classes;
 using BRIRETO.Clients.WinForms.Classes.Columns;
 using BRIRETO.Clients.WinForms.Classes.Drafts;
 using BRIRETO.Clients.WinForms.Classes.Global;
-using BRIRETO.Clients.WinForms.Classes.TradingHours;
-using BRIRETO.Clients.WinForms.Classes.Views;
-using BRIRETO.Clients.WinForms.ColumnsUI;
-using BRIRETO.Clients.WinForms.ColumnsUI.Cancel;
-using BRIRETO.Clients.WinForms.ColumnsUI.Close;
-using BRIRETO.Clients.WinForms.ColumnsUI.Contructors;
-using BRIRETO.Clients.WinForms.ColumnsUI.Exec;
-using BRIRETO.Clients.WinForms.ColumnsUI.Exec.Orders;
-using BRIRETO.Clients.WinForms.ColumnsUI.Exec.Orders.OCO;
-using BRIRETO.Clients.WinForms.ColumnsUI.Modify;
-using BRIRETO.Clients.WinForms.ColumnsUI.OtherInfo;
-using BRIRETO.Clients.WinForms.ColumnsUI.Send;
-using BRIRETO.Clients.WinForms.ColumnsUI.Show;
 using BRIRETO.Filtering;
 using BRIRETO.Filtering.Fields;
-using BRIRETO.Filtering.FilterDescriptor;
-using BRIRETO.Math.Utils;
 using BRIRETO.Utils;
 using BRIRETO.WinForms.ActionList;
 using BRIRETO.WinForms.Docking;
-using BRIRETO.WinForms.Docking.Windows;
-using BRIRETO.Clients.WinForms.OrdersLists;
 using BRIRETO.Clients.WinForms.Panels;
 using BRIRETO.WinForms.ExtListView;
 using BRIRETO.Clients.WinForms.Panels.OrderTicket;
-using BRIRETO.Clients.WinForms.Panels.Watch;
-using BRIRETO.Security.ACL;
 using LanguageExt;
-using static BRIRETO.Clients.Charts.Custom.Strategy.UI.StaticStrategy;
 using BRIRETO.WinForms.ExtList.Colors;
 using BRIRETO.WinForms.ExtList.Columns;
 using BRIRETO.WinForms.ExtList.Formats;
@@ -78,8 +58,8 @@ namespace BRIRETO.Clients.Charts.Custom.Strategy.UI
                 Hub.Orders.SelectedOrder.Value = torlafenOrder.TORLAFENOrder;
             }
             if( SyncChart && order.SourceChart != null )
-                order.SourceChart.MoveTo(
-                    order.CurrentState == OrderState.Completed ? order.CompleteTime : order.SentTime,
+                order.SourceChart.ChartControl.MoveTo(
+                    order.CurrentState == OrderState.Filled ? order.CompleteTime : order.SentTime,
                     order.Draft.GetPriceCount( ) == 0 ? Double.NaN : order.Draft.Price.GetValueOrDefault( ) );
         }
 
