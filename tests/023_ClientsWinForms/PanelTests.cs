@@ -43,12 +43,12 @@ namespace BRIRETO.Tests.ClientsWinForms
         private static IEnumerable<Control> Descendants(Control control) =>
             control.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(Descendants(c)));
 
-        /// <summary>Crude oil's front month: the orders here stay off the fixture's ES, which other tests count orders on.</summary>
-        private IContract FrontCL()
+        /// <summary>A front month off the fixture's ES (other tests count the orders on ES), subscribed to prices.</summary>
+        private IContract Front(string baseSymbol)
         {
             IReadOnlyList<IContract> found = null;
             _trader.Client.Contracts.Lookup.SymbolLookupReceived += (c, e) => found = found ?? e.Contracts;
-            _trader.Client.Contracts.Lookup.ByCriteria(new SymbolLookupRequestBuilder().WithBaseSymbol("CL", TextSearchMode.Exact).WithResultCount(10).Build());
+            _trader.Client.Contracts.Lookup.ByCriteria(new SymbolLookupRequestBuilder().WithBaseSymbol(baseSymbol, TextSearchMode.Exact).WithResultCount(10).Build());
             _trader.Pump(() => found != null);
             var contract = found.OrderBy(c => c.ExpirationDate).First();
             _trader.Client.Subscriptions.Price.Subscribe(contract.ID);
@@ -97,35 +97,36 @@ namespace BRIRETO.Tests.ClientsWinForms
         [Fact]
         public void Order_list_keeps_working_orders_and_drops_one_when_it_is_cancelled()
         {
-            var contract = FrontCL();
+            var contract = Front("CL");
             var panel = new WorkingOrderListPanel();
             ViewManager.Manager.Activate(panel);
             var limit = Send(contract, OrderType.Limit, contract.CurrentPrice.LastPrice - 5, 1);
             var market = Send(contract, OrderType.Market, null, 1);
             _trader.Pump(() => limit.CurrentState == OrderState.Working && market.CurrentState == OrderState.Filled);
-            _trader.Pump(() => panel.ListView.List.Any(i => i.Order == limit));
-            Assert.DoesNotContain(panel.ListView.List, i => i.Order == market);
+            _trader.Pump(() => panel.ListView.List.Any(i => i.ID == limit.ID));
+            Assert.DoesNotContain(panel.ListView.List, i => i.ID == market.ID);
 
             _trader.Client.Orders.CancelOrder(limit.ID);
             _trader.Pump(() => limit.CurrentState == OrderState.Cancelled);
-            _trader.Pump(() => panel.ListView.List.All(i => i.Order != limit));
+            _trader.Pump(() => panel.ListView.List.All(i => i.ID != limit.ID));
         }
 
         [Fact]
-        public void Position_view_shows_the_open_trade_equity_of_the_fills_at_the_market_price()
+        public void Position_view_shows_the_open_trade_equity_of_the_fills_at_the_last_price()
         {
-            var contract = FrontCL();
+            var contract = Front("GC");
             var account = _trader.Client.Accounts.Get().Single();
-            var before = account.AvgPositions.TryGetValue(contract, out var p0) ? p0.Net.Volume : 0;
             var order = Send(contract, OrderType.Market, null, 2);
-            _trader.Pump(() => order.CurrentState == OrderState.Filled && account.AvgPositions.TryGetValue(contract, out var p) && p.Net.Volume == before + 2);
+            _trader.Pump(() => order.CurrentState == OrderState.Filled && account.AvgPositions.TryGetValue(contract, out var p) && p.Net.Volume == 2);
 
             var position = new OrdinaryPositionWrapper(account.AvgPositions[contract]);
             var view = new AvgPositionView();
             double Value(string column) => ((Column<IPositionWrapper, double>)view[column]).Get(position);
-            Assert.Equal((before + 2).ToString(), view["Net Pos"].GetString(position));
-            Assert.Equal((Value("Market Price") - Value("Avg Price")) * (before + 2) * contract.ContractSize, Value("OTE"), 6);
-            Assert.Equal(order.Fills.Single().Price, account.AvgPositions[contract].Fills.Last().Price);
+            Assert.Equal("2", view["Net Pos"].GetString(position));
+            Assert.Equal(order.Fills.Single().Price, Value("Avg Price"));
+            // bought 2 at the fill price, marked at the last price, less the commissions paid on opening
+            Assert.Equal((contract.CurrentPrice.LastPrice - Value("Avg Price")) * 2 * contract.ContractSize - Value("Commissions"), Value("OTE"), 6);
+            Assert.True(Value("Commissions") > 0);
         }
 
         [Fact]

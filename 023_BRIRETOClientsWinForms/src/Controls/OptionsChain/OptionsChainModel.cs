@@ -24,7 +24,7 @@ namespace BRIRETO.Clients.WinForms.Controls.OptionsChain
     }
 
     /// <summary>The rows shown, in the order added (null rows head the groups).</summary>
-    public class OptionsChainList : ExtList<ChainItem>
+    public class OptionsChainList : BaseExtList<ChainItem>
     {
         /// <summary>Redraws the rows that show the contract (its price or greeks changed).</summary>
         public void Changed(IContract contract)
