@@ -29,16 +29,22 @@ using Xunit;
 
 namespace BRIRETO.Tests.ClientsWinForms
 {
-    /// <summary>One logged-in Trader client for all the 023 screen tests (the Hub follows the first client it sees).</summary>
+    /// <summary>One logged-in Trader client (Global.Client) for all the 023 screen tests.</summary>
     [CollectionDefinition("Trader")]
     public class TraderCollection : ICollectionFixture<TraderFixture> { }
 
     [Collection("Trader")]
-    public class PanelTests
+    public class PanelTests : IDisposable
     {
         private readonly TraderFixture _trader;
 
         public PanelTests(TraderFixture trader) => _trader = trader;
+
+        /// <summary>The panels a test opened are closed (the other tests of the client count theirs).</summary>
+        public void Dispose()
+        {
+            ViewManager.Manager.ClearAll();
+        }
 
         private static IEnumerable<Control> Descendants(Control control) =>
             control.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(Descendants(c)));

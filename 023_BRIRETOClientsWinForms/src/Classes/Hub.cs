@@ -34,10 +34,13 @@ namespace BRIRETO.Clients.WinForms.Classes
         public static LookupHub Lookup { get { Initialize(Client); return _lookup; } }
         public static ExitStrategiesHub ExitStrategies { get { Initialize(Client); return _exitStrategies; } }
 
-        /// <summary>Makes the hubs of the client once; Global.Client's setter calls it.</summary>
+        private static IGFAdminClient _hubsClient;
+
+        /// <summary>Makes the hubs of the client once (again when Global.Client is set to another client); Global.Client's setter calls it.</summary>
         public static void Initialize(IGFAdminClient client)
         {
-            if (client == null || _orders != null) return;
+            if (client == null || client == _hubsClient) return;
+            _hubsClient = client;
             _accounts = new AccountsHub(client);
             _orders = new OrdersHub(client);
             _lookup = new LookupHub(client);
