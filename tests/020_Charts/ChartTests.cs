@@ -10,13 +10,16 @@ using BRIRETO.Clients.Charts.Panels;
 using BRIRETO.Clients.Charts.Profiles;
 using BRIRETO.Clients.Charts.TimeSeries;
 using BRIRETO.Clients.Charts.TimeSeries.Indicators;
+using BRIRETO.Clients.Charts.TradeMode;
 using BRIRETO.Clients.Charts.Utils;
 using BRIRETO.Clients.WinForms.Classes.Global;
 using BRIRETO.Tests.ClientsWinForms;
 using BRIRETO.WinForms.Classes;
 using StaticAccess = BRIRETO.Clients.Charts.Composition.StaticAccess;
 using BRIRETO.WinForms.Docking;
+using BRIRETO.Api.Values.Orders;
 using Moq;
+using System.Windows.Forms;
 using Xunit;
 using Bar = BRIRETO.Clients.Charts.Utils.Bar;
 
@@ -74,6 +77,44 @@ namespace BRIRETO.Tests.Charts
                 Assert.Equal(part.Max(b => b.High), five.High);
                 Assert.Equal(part.Min(b => b.Low), five.Low);
             }
+        }
+
+        private static void Mouse(ChartPanel chart, string handler, MouseButtons button, int x, int y) =>
+            typeof(ChartPanel).GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(chart, new object[] { chart.ChartControl, new MouseEventArgs(button, 1, x, y, 0) });
+
+        [Fact]
+        public void Chart_trades_at_market_and_at_a_clicked_price_and_moves_an_order_by_its_line()
+        {
+            var chart = OpenChart(new Timeframe(BarUnit.Minutes, 1));
+            chart.TradingMode = true;
+            Global.GlobalConfig.Alerts.ConfirmationModify = false;
+            var orders = _trader.Client.Orders;
+
+            var count = orders.Get().Count;
+            typeof(ChartPanel).GetMethod("actBuyMKT_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(chart, new object[] { chart, EventArgs.Empty });
+            _trader.Pump(() => orders.Get().Count > count);
+            Assert.Equal((OrderSide.Buy, OrderType.Market), (orders.Get().Last().Side, orders.Get().Last().Type));
+
+            // a left click below the market buys there with a limit order, which the chart then traces
+            var master = chart.Profile.MasterSeries;
+            var price = master.LastClose - 10 * master.ContractInfo.TickSize;
+            var x = chart.ChartControl.WorkingArea.Left + 200;
+            count = orders.Get().Count;
+            Mouse(chart, "chart_MouseUp", MouseButtons.Left, x, (int)master.MainSeries.AxisY.ValueToClient(price));
+            _trader.Pump(() => orders.Get().Count > count);
+            var limit = orders.Get().Last();
+            Assert.Equal((OrderSide.Buy, OrderType.Limit, price), (limit.Side, limit.Type, limit.Price));
+
+            // its price box dragged up modifies the order to a higher price
+            chart.ChartControl.Refresh();
+            var traced = Assert.Single(((TracingService)typeof(ChartPanel).GetField("_tracingService", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(chart))
+                .OrderList.Where(o => Equals(o.Order?.ID, limit.ID)));
+            var box = new System.Drawing.Point(chart.ChartControl.WorkingArea.Left + traced.ModifyRect.X + 2, chart.ChartControl.WorkingArea.Top + traced.ModifyRect.Y + 2);
+            Mouse(chart, "chart_MouseDown", MouseButtons.Left, box.X, box.Y);
+            Mouse(chart, "chart_MouseMove", MouseButtons.Left, box.X, box.Y - 30);
+            Mouse(chart, "chart_MouseUp", MouseButtons.Left, box.X, box.Y - 30);
+            _trader.Pump(() => limit.Price > price);
         }
 
         private static HistoryTimeSeries MasterOver(ChartProfile profile, params double[] closes)
