@@ -107,7 +107,7 @@ namespace BRIRETO.Clients.MarketReplay {
             if (BaseReader != null && BaseReader.BaseStream.Length > 0) {
                 BaseReader.BaseStream.Seek(0, SeekOrigin.Begin);
                 Top = Read();
-                base.MoveTo(dateTime);
+                GetResponses(dateTime);
             }
         }
 
