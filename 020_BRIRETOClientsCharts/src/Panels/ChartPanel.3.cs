@@ -11,48 +11,35 @@ using BRIRETO.Api;
 using BRIRETO.Api.Contracts;
 using BRIRETO.Api.Internal;
 using BRIRETO.Clients.Charts.Alerts;
-using BRIRETO.Clients.Charts.Casting;
-using BRIRETO.Clients.Charts.Containers;
 using BRIRETO.Clients.Charts.Controls;
 using BRIRETO.Clients.Charts.Controls.Chart;
 using BRIRETO.Clients.Charts.Controls.Chart.Details;
 using BRIRETO.Clients.Charts.Details;
-using BRIRETO.Clients.Charts.Details.EventArgs;
 using BRIRETO.Clients.Charts.Details.Lines;
-using BRIRETO.Clients.Charts.Details.ViewModels;
 using BRIRETO.Clients.Charts.Dialogs;
 using BRIRETO.Clients.Charts.Expressions;
 using BRIRETO.Clients.Charts.Profiles;
-using BRIRETO.Clients.Charts.Reports;
-using BRIRETO.Clients.Charts.TemplateImplementations;
-using BRIRETO.Clients.Charts.Templates;
 using BRIRETO.Clients.Charts.TimeSeries;
 using BRIRETO.Clients.Charts.TradeMode;
 using BRIRETO.Clients.Charts.Utils;
 using BRIRETO.Clients.WinForms.Classes;
 using BRIRETO.Clients.WinForms.Classes.AccountOrBlocks;
-using BRIRETO.Clients.WinForms.Classes.OrderList;
 using BRIRETO.Clients.WinForms.Classes.PositionWrappers;
 using BRIRETO.Clients.WinForms.Classes.Strategy.Exit;
 using BRIRETO.Clients.WinForms.Controls;
 using BRIRETO.Clients.WinForms.Dialogs;
-using BRIRETO.Clients.WinForms.DocUtils;
-using BRIRETO.Clients.WinForms.Dom;
 using BRIRETO.Clients.WinForms.Panels.Dom;
 using BRIRETO.Domain.Common.Logging;
 using BRIRETO.Domain.OrderStrategies;
 using BRIRETO.WinForms.ActionList;
-using BRIRETO.WinForms.ActionList.OperationView;
 using BRIRETO.WinForms.Classes;
 using BRIRETO.WinForms.Dialogs;
 using BRIRETO.WinForms.Dialogs.Messages;
 using BRIRETO.WinForms.Docking;
 using BRIRETO.WinForms.Storage;
-using BRIRETO.WinForms.Surfaces;
-using BRIRETO.WinForms.Utils;
-using BRIRETO.Collections.Reporting;
 using LanguageExt;
 using Action = BRIRETO.WinForms.ActionList.Action;
+using DrawingObjectList = BRIRETO.Clients.Charts.Profiles.DrawingObjectList;
 
 namespace BRIRETO.Clients.Charts.Panels
 {
@@ -228,7 +215,7 @@ namespace BRIRETO.Clients.Charts.Panels
                     var fromz = rp.Y;
                     var toz = rp.Y2;
                     var dataSeriesTitle = Series.TimeSeries.GetReference(Series.TimeSeries.MainSeries.YValueNames[1]).Title;
-                    alert.Expression.Right = $"{nameof(Strings.Line)}({id})";
+                    alert.Expression.Right = $"Line({id})";
                     if (fromz < linePosition)
                     {
                         alert.Expression.Left = Series.Title;
@@ -240,13 +227,13 @@ namespace BRIRETO.Clients.Charts.Panels
                         alert.Expression.Sign = "<";
                     }
                     else
-                        alert.Expression.Text = $"{Series.Title} < {nameof(Strings.Line)}({dataSeriesTitle}) || {Series.Title} > {nameof(Strings.Line)}({dataSeriesTitle})";
+                        alert.Expression.Text = $"{Series.Title} < Line({dataSeriesTitle}) || {Series.Title} > Line({dataSeriesTitle})";
                 }
                 else
                 {
                     alert.Expression.Left = Series.Title;
                     alert.Expression.Sign = "<";
-                    alert.Expression.Right = $"{nameof(Strings.Line)}({id})";
+                    alert.Expression.Right = $"Line({id})";
 
                     if (value < linePosition)
                         alert.Expression.Sign = ">";
@@ -490,7 +477,7 @@ namespace BRIRETO.Clients.Charts.Panels
                     return;
 
                 var tftype = Profile.MasterSeries.CurrentTimeframe.Unit;
-                if (tftype == BarUnit.Tick)
+                if (tftype == BarUnit.Ticks)
                 {
                     int remainingTicks = Profile.MasterSeries.CurrentTimeframe.Size - (int)(Profile.MasterSeries.CurrentTimeframe.IsVolumeBased ? bar.Volume : bar.Ticks);
                     if (remainingTicks > 0)
@@ -568,8 +555,8 @@ namespace BRIRETO.Clients.Charts.Panels
                         }
                         catch (ArgumentException ex)
                         {
-                            Log.WriteLine(Domain.Common.Logging.Severity.Error, "{0}\r\nArgEx: seconds={1}; ts.TotalSeconds={2}",
-                                ex, intrad_period, ts.TotalSeconds);
+                            Log.Error(string.Format("{0}\r\nArgEx: seconds={1}; ts.TotalSeconds={2}",
+                                ex, intrad_period, ts.TotalSeconds));
                         }
                     }
                 }
@@ -690,7 +677,7 @@ namespace BRIRETO.Clients.Charts.Panels
                 serializableList.List.ForEach(center =>
                 {
                     center.Locked = false;
-                    (center as BRIRETO.Clients.Charts.Casting.ICloneable)?.Clone(delta);
+                    PasteDrawingObject(center, curArea, delta);
                 });
             }
             catch(NullReferenceException ex)

@@ -1,3 +1,4 @@
+using StaticAccess = BRIRETO.Clients.Charts.Composition.StaticAccess;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -10,30 +11,12 @@ using BRIRETO.Clients.Charts.Controls;
 using BRIRETO.Clients.Charts.Controls.Chart;
 using BRIRETO.Clients.Charts.Custom.Logs;
 using BRIRETO.Clients.Charts.Details;
-using BRIRETO.Clients.Charts.Overlays;
-using BRIRETO.Clients.Charts.Panels.PanelHelpers;
 using BRIRETO.Clients.Charts.Properties;
-using BRIRETO.Clients.Charts.ResultConverters;
-using BRIRETO.Clients.Charts.Series;
-using BRIRETO.Clients.Charts.Series.StackedColumn;
-using BRIRETO.Clients.Charts.Series.Volume;
 using BRIRETO.Clients.Charts.Utils;
-using BRIRETO.Clients.Charts.Utils.ProfileConfiguration;
-using BRIRETO.Clients.Charts.Version2;
-using BRIRETO.Clients.Utils;
 using BRIRETO.Clients.WinForms.Classes.Strategy.Management;
-using BRIRETO.Clients.WinForms.CombinedAction;
 using BRIRETO.Clients.WinForms.Panels.Dom;
-using BRIRETO.Clients.WinForms.Panels.TimeAndSales;
-using BRIRETO.Common.Classes;
-using BRIRETO.Common.Logging;
-using BRIRETO.WinForms.CommonBoxes;
-using BRIRETO.WinForms.LayoutStorage;
 using BRIRETO.WinForms.Storage;
-using BRIRETO.WinForms.TabsDragDrop;
-using BRIRETO.WinForms.Translations;
 using Action = BRIRETO.WinForms.ActionList.Action;
-using ArrangeRefreshStrategy = BRIRETO.Clients.Charts.Overlays.ArrangeRefreshStrategy;
 using Cursor = System.Windows.Forms.Cursor;
 using DataHub = BRIRETO.Clients.Charts.Utils.DataHub;
 using Application = System.Windows.Forms.Application;
@@ -41,31 +24,17 @@ using System.Linq;
 using BRIRETO.WinForms.Docking;
 using BRIRETO.Clients.WinForms.Classes;
 using BRIRETO.WinForms.ActionList;
-using BRIRETO.Utils.Text;
 using BRIRETO.Api.Internal;
 using BRIRETO.Clients.Charts.TimeSeries;
-using BRIRETO.Clients.Charts.Utils.ProfileConfiguration.ChartStreams;
 using BRIRETO.Clients.Charts.Custom.Strategy;
-using BRIRETO.WinForms.ActionList.Attributes;
 using BRIRETO.WinForms.Dialogs;
 using BRIRETO.Clients.Charts.TradeMode;
 using Color = System.Drawing.Color;
 using Image = System.Drawing.Image;
-using IndicatorId = BRIRETO.Clients.Charts.Custom.Indicators.IndicatorId;
 using Point = System.Drawing.Point;
-using BRIRETO.Clients.WinForms.Panels.Alerts;
-using BRIRETO.Clients.WinForms.Panels.Alerts.Models;
-using BRIRETO.Clients.WinForms.Panels.Alerts.Actions;
-using BRIRETO.Clients.WinForms.Classes.Notification;
-using BRIRETO.Clients.WinForms.Classes.MessageBoxes;
-using BRIRETO.Api.Management.Price;
 using BRIRETO.Api.Orders;
-using BRIRETO.Api.Orders.OrderData;
-using BRIRETO.Clients.Charts.Panels.Files;
-using BRIRETO.Clients.WinForms.Windows;
-using BRIRETO.Clients.Charts.Profiles.DisplaySettings;
+using BRIRETO.WinForms.Classes;
 using ToolStripDropDownButton = BRIRETO.WinForms.Docking.ToolStrips.ToolDropDownButton;
-using BRIRETO.Clients.WinForms.Panels.News;
 
 
 namespace BRIRETO.Clients.Charts.Panels
@@ -166,7 +135,7 @@ namespace BRIRETO.Clients.Charts.Panels
 
         private object SyncRoot => _syncRoot ?? (_syncRoot = new object());
 
-        static IGFAdminClient Client => WinForms.Global.Client;
+        static IGFAdminClient Client => BRIRETO.Clients.WinForms.Classes.Global.Global.Client;
         static IServerConnectionApi ConnectionApi => Client.Connection.Aggregate;
         IOrdersApi Orders => Client.Orders;
 
@@ -186,9 +155,6 @@ namespace BRIRETO.Clients.Charts.Panels
         /// If the actSeriesRemove should be enabled (based on the selected object in the ComboBox).
         /// </summary>
         private bool _actSeriesRemove_Enabled = true;
-
-        private readonly SortedList<SeriesChartType, Image> _typeImages =
-            new SortedList<SeriesChartType, Image>();
         #endregion
 
         #region DataBox

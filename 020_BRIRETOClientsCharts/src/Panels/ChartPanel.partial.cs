@@ -30,26 +30,20 @@ namespace BRIRETO.Clients.Charts.Panels
     using BRIRETO.Clients.WinForms.Classes.Common;
     using BRIRETO.Clients.WinForms.Classes.Global;
     using BRIRETO.Clients.WinForms.Classes.PositionWrappers;
-    using BRIRETO.Clients.WinForms.Classes.Preview;
-    using BRIRETO.Clients.WinForms.Classes.Quotes;
     using BRIRETO.Clients.WinForms.Dialogs;
-    using BRIRETO.Clients.WinForms.Dialogs.ReplaySpeedDialog;
     using BRIRETO.Clients.WinForms.Panels.Dom;
     using BRIRETO.Clients.WinForms.Panels.OrderTicket;
-    using BRIRETO.Clients.WinForms.Panels.Quotes;
     using BRIRETO.Common;
-    using BRIRETO.Framework.Settings;
     using BRIRETO.WinForms.ActionList;
     using BRIRETO.WinForms.Classes;
-    using BRIRETO.WinForms.Classes.LanguageSupport;
-    using BRIRETO.WinForms.Classes.UserSettings;
     using BRIRETO.WinForms.Controls;
-    using BRIRETO.WinForms.Controls.Numeric;
     using BRIRETO.WinForms.Docking;
     using BRIRETO.WinForms.Docking.ToolStrips;
-    using BRIRETO.WinForms.Docking.ToolTabs.DockTabs;
     using BRIRETO.WinForms.Dialogs.Messages;
     using Action = BRIRETO.WinForms.ActionList.Action;
+    using PropertyDialog = BRIRETO.Clients.Charts.Dialogs.PropertyDialog;
+    using StaticAccess = BRIRETO.Clients.Charts.Composition.StaticAccess;
+    using Tools = BRIRETO.WinForms.Classes.Tools;
 
     public partial class ChartPanel : BasePanel, IManualDropView
     {
@@ -140,7 +134,7 @@ namespace BRIRETO.Clients.Charts.Panels
         #region Auto zoom orders
         private void chart_CustomMinMax(Area Area, AxisType AxisType, ref double min, ref double max)
         {
-            if (Area != ChartControl.Areas[0] || AxisType != AxisType.Vertical || !TradingChartConfig.AutoZoomOrders)
+            if (Area != ChartControl.Areas[0] || AxisType != AxisType.Left || !TradingChartConfig.AutoZoomOrders)
                 return;
             if (ShowTracedOrders)
             {
@@ -429,7 +423,7 @@ namespace BRIRETO.Clients.Charts.Panels
                 series = ChartControl.CurrentProfile.MasterSeries;
             if (series == null)
                 return;
-            var contract = this.Client.Contracts.Get(series.ContractInfo.Symbol);
+            var contract = Client.Contracts.Get(series.ContractInfo.Symbol);
             if (contract == null)
                 return;
             var rollTask = new RollContractTask(Client, isForward, contract, task =>
@@ -621,7 +615,7 @@ namespace BRIRETO.Clients.Charts.Panels
                             SelectedOrder.RollbackModify();
                             return;
                         }
-                        SelectedOrder.InitiateModify();
+                        SelectedOrder.InitiateModify(true);
                         ChartControl.InvalidateAll();
                         return;
                     }

@@ -8,10 +8,8 @@
  */
 using System;
 using System.ComponentModel;
-using BRIRETO.Clients.Charts.Constants;
 using BRIRETO.Clients.Charts.Custom.Strategy.Stats;
 using BRIRETO.Clients.Charts.Custom.Utils;
-using BRIRETO.Clients.Charts.Global;
 using BRIRETO.Clients.Charts.Profiles;
 using BRIRETO.Clients.Charts.TimeSeries;
 using BRIRETO.Clients.Charts.TimeSeries.Indicators;
@@ -129,7 +127,7 @@ namespace BRIRETO.Clients.Charts.Custom.Strategy {
         protected void Process(IStrategy strategy, Completeness completeness) {
             // Strategies that are not intrabar run only on completed bars; Uncomplete updates are
             // skipped for them.
-            if (strategy.Intrabar || completeness != Completeness.Uncomplete) {
+            if (strategy.Intrabar || completeness != Completeness.Incomplete) {
                 RecalculateArg stepRestoreArg = null;
                 if (completeness == Completeness.CompleteWithNewBar) {
                     var internalStrategy = strategy as CustomIndicatorInternal;
