@@ -259,7 +259,7 @@ namespace BRIRETO.Clients.MarketReplay
             var key = new Key(SubscriptionType.DOM, domMsg.ContractID);
             if (key.Contract != null)
             {
-                Write(key, new StoredDOM(domMsg));
+                Write(key, () => new StoredDOM(domMsg));
             }
         }
 
@@ -275,9 +275,10 @@ namespace BRIRETO.Clients.MarketReplay
             });
         }
 
-        private void Write<T>(Key key, T item) where T : StoredItem
+        // the item is made (and timestamped) once its file is open, after the snapshot a new file starts with
+        private void Write<T>(Key key, Func<T> item) where T : StoredItem
         {
-            GetWriter(key)?.Write(item, false);
+            GetWriter(key)?.Write(item(), false);
         }
 
         [SuppressMessage("ReSharper", "InconsistentlySynchronizedField")]
@@ -310,8 +311,7 @@ namespace BRIRETO.Clients.MarketReplay
             var key = new Key(SubscriptionType.Price, quoteMsg.ContractID);
             if (key.Contract != null)
             {
-                var msg = new StoredPrice(quoteMsg);
-                Write(key, msg);
+                Write(key, () => new StoredPrice(quoteMsg));
             }
         }
 

@@ -94,18 +94,18 @@ namespace BRIRETO.Clients.AutoX.TS {
 					MessageQueue.Clear();
 					if (value) {
 						AddLog(LogLevel.Info, "Starting");
-						AutoXStub.State.Value = Clients.WinForms.Classes.Global.AutoXStub.StateAutoX.Starting;
+						AutoXStub.State.Value = Clients.WinForms.Classes.Global.AutoXStub.StateAutoX.Connecting;
 						SmtpServer.RedirectSettings = Config.RedirectSettings;
 						SmtpServer.Start(Config.ListenPort);
 						if (SmtpServer.Activated) {
-							AutoXStub.State.Value = Clients.WinForms.Classes.Global.AutoXStub.StateAutoX.Started;
+							AutoXStub.State.Value = Clients.WinForms.Classes.Global.AutoXStub.StateAutoX.Connected;
 						} else {
-							AutoXStub.State.Value = Clients.WinForms.Classes.Global.AutoXStub.StateAutoX.Disabled;
+							AutoXStub.State.Value = Clients.WinForms.Classes.Global.AutoXStub.StateAutoX.Disconnected;
 						}
 					} else {
 						AddLog(LogLevel.Info, "Stopping");
 						SmtpServer.Stop();
-						AutoXStub.State.Value = Clients.WinForms.Classes.Global.AutoXStub.StateAutoX.Disabled;
+						AutoXStub.State.Value = Clients.WinForms.Classes.Global.AutoXStub.StateAutoX.Disconnected;
 					}
 					Config.Enabled = value;
 				}

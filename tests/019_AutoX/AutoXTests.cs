@@ -1,0 +1,81 @@
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using BRIRETO.Api.Values.Orders;
+using BRIRETO.Clients.AutoX.Maps.Account;
+using BRIRETO.Clients.AutoX.Maps.Symbol;
+using BRIRETO.Clients.AutoX.TS;
+using Xunit;
+
+namespace BRIRETO.Tests.Plugins
+{
+    [Collection("Plug-ins")]
+    public class AutoXTests
+    {
+        private readonly TraderSession _session;
+
+        public AutoXTests(TraderSession session) => _session = session;
+
+        /// <summary>The charting program's side: one mail over SMTP to the capture listener.</summary>
+        private static void SendMail(int port, string from, params string[] body)
+        {
+            using var client = new TcpClient("127.0.0.1", port);
+            var reader = new StreamReader(client.GetStream());
+            var writer = new StreamWriter(client.GetStream()) { NewLine = "\r\n", AutoFlush = true };
+            void Say(string line)
+            {
+                writer.WriteLine(line);
+                reader.ReadLine();
+            }
+            reader.ReadLine();
+            Say("HELO charting");
+            Say("MAIL FROM:<" + from + ">");
+            Say("RCPT TO:<trader@localhost>");
+            Say("DATA");
+            writer.WriteLine("From: " + from);
+            writer.WriteLine("Subject: " + body[0]);
+            writer.WriteLine();
+            foreach (var line in body)
+                writer.WriteLine(line);
+            Say(".");
+            Say("QUIT");
+        }
+
+        [Fact]
+        public void AnAlertMailToTheListenerBecomesTheOrderItDescribes() => TraderSession.Run(() =>
+        {
+            var contract = _session.ES;
+            var account = _session.Client.Accounts.Get().Single();
+            var config = CaptureManager.Instance.Config;
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            config.ListenPort = ((IPEndPoint)listener.LocalEndpoint).Port; // the default, 25, needs root
+            listener.Stop();
+            config.Confirmation = false;
+            config.SendMode = SendMode.AsIs;
+            var mapping = new AccountMapping("Breakout.tsw", account.Spec);
+            mapping.SymbolMappings.Add(new SymbolMapping("ES") { Continuous = contract.Symbol });
+            config.AccountMappings.Add(mapping);
+            CaptureManager.Instance.Activated = true; // Capture Activated
+            Assert.True(CaptureManager.Instance.Activated);
+
+            SendMail(config.ListenPort, config.FromField,
+                "TradeStation - Strategy Active Order for @ES",
+                "Order: Buy 2 @ES @ 4900 Limit",
+                "Signal: BreakoutLE",
+                "Workspace: Breakout.tsw",
+                "Interval: 5 min.");
+            _session.Pump(() => _session.Client.Orders.Get().Any(o => o.Comments.StartsWith("AutoX") && o.CurrentState == OrderState.Working));
+            var order = _session.Client.Orders.Get().Single(o => o.Comments.StartsWith("AutoX"));
+            Assert.Equal(OrderSide.Buy, order.Side);
+            Assert.Equal(2, order.Quantity);
+            Assert.Equal(OrderType.Limit, order.Type);
+            Assert.Equal(4900, order.Price);
+            Assert.Equal(contract, order.Contract);
+            Assert.Equal(account, order.Account);
+            Assert.Equal("AutoX: BreakoutLE, 5 min., @ES", order.Comments);
+            CaptureManager.Instance.Activated = false;
+        });
+    }
+}
