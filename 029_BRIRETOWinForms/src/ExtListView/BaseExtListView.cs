@@ -723,7 +723,8 @@ namespace BRIRETO.WinForms.ExtListView
                        Name = ((IFieldWrapper<T>) col).Title,
                        TextAlign = col.Align,
                        Tag = col,
-                       Width = AutoColumnWidth ? EmptyColumnWidth : state.Width
+                       // -1 (size to the items) can't be measured in a virtual list under Mono: the header text's width stands for it
+                       Width = AutoColumnWidth ? EmptyColumnWidth : state.Width > 0 ? state.Width : TextRenderer.MeasureText(col.LocalizedTitle ?? string.Empty, Font).Width + 12
                    };
         }
 
