@@ -120,6 +120,7 @@ namespace TradingServer
                     }
 
                     Send(new BarsMsg { SubscriptionID = s.SubscriptionID, Bars = sub.Bars.Build(sub.Walk.Ticks, s.StartDate, s.EndDate, s.Amount) });
+                    if (s.Subscribe == SubscribeType.Load) Send(new BarsMsg { SubscriptionID = s.SubscriptionID, Bars = new List<BarMsg>() }); // an empty batch ends a load
                     break;
             }
 

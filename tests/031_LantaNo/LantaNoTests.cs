@@ -3,6 +3,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using BRIRETO.Tests.ApiLogin;
 using LantaNo.StandIns;
 using Xunit;
 
@@ -36,6 +37,27 @@ namespace BRIRETO.Tests.LantaNo
                 string recap = run.Receive(p => p.StartsWith("Feed=Polygon|Symbol=KO|Type=Feed|Recap=True|") && p.Contains("|Last=61.5|"));
                 Assert.Contains("|Low=61.25|", recap);
                 Assert.Contains("|Open=61.25|High=61.5|Volume=500|", recap);
+            }
+        }
+
+        [Fact]
+        public void GainLogsInToTheTradingServerAndSendsItsQuotes()
+        {
+            using (var server = new TradingServerFixture())
+            using (var run = new LantaNoRun("Gain.ini", "Host=127.0.0.1\nPort=" + server.Server.Port + "\n"))
+            {
+                run.Connect("Gain", "username=lookup", "password=pw");
+                Assert.NotNull(run.Receive(p => p.StartsWith("Feed=Gain|Type=State|") && p.Contains("|Message=Connected|"), 30));
+                Assert.Equal(new[] { "NotReady", "Ready", "Connecting", "Connected" }, States(run, "Gain"));
+
+                string symbol = server.Server.Catalog.Contracts[101].Symbol;
+                run.Send("type=subscribe", "feed=Gain", "symbol=" + symbol);
+                string quote = run.Receive(p => p.StartsWith("Feed=Gain|Symbol=" + symbol + "|Type=Feed|"), 30);
+                Assert.NotNull(quote);
+                Func<string, double> field = f => double.Parse(quote.Split('|').First(x => x.StartsWith(f + "=")).Substring(f.Length + 1), CultureInfo.InvariantCulture);
+                lock (server.Server.Sync)
+                    Assert.Contains(server.Server.Walk(server.Server.Catalog.Contracts[101]).Ticks,
+                        t => t.Price == field("Last") && t.BidPrice == field("Bid") && t.AskPrice == field("Ask"));
             }
         }
 

@@ -187,7 +187,7 @@ namespace LantaNo.Vendors.Gain
 
             Duration duration = null;
             BarDescription barDescription = null;
-            Continuity continuity = Continuity.Linear;
+            Continuity continuity = Continuity.OneTime;
 
             IContract contract = _client.Contracts.Get(_symbol);
             if (contract == null)
@@ -276,7 +276,7 @@ namespace LantaNo.Vendors.Gain
             if (_client == null) return;
 
             var subscriptionTypes1 = new SubscriptionType[] { SubscriptionType.Tick };
-            IEnumerable<ISubscription> onetimeTickSubscriptions = _client.Subscriptions.Get().Where(subscription => subscription.Duration.Continuity == Continuity.Linear
+            IEnumerable<ISubscription> onetimeTickSubscriptions = _client.Subscriptions.Get().Where(subscription => subscription.Duration.Continuity == Continuity.OneTime
             && subscriptionTypes1.Contains(subscription.Description.Type));
 
             var onetimeTickCount = onetimeTickSubscriptions.Count();
