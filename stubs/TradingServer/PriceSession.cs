@@ -110,6 +110,7 @@ namespace TradingServer
                     break;
                 case SubscriptionType.Tick:
                     Send(new TicksMsg { SubscriptionID = s.SubscriptionID, IsHistorical = true, Ticks = sub.Walk.TicksIn(s.StartDate, s.EndDate, s.Amount) });
+                    Send(new TicksMsg { SubscriptionID = s.SubscriptionID, IsHistorical = true, Ticks = new List<TickMsg>() }); // an empty packet ends the history
                     break;
                 default:
                     sub.Bars = BarBuilder.For(s.Type, s.Interval);
@@ -120,7 +121,7 @@ namespace TradingServer
                     }
 
                     Send(new BarsMsg { SubscriptionID = s.SubscriptionID, Bars = sub.Bars.Build(sub.Walk.Ticks, s.StartDate, s.EndDate, s.Amount) });
-                    if (s.Subscribe == SubscribeType.Load) Send(new BarsMsg { SubscriptionID = s.SubscriptionID, Bars = new List<BarMsg>() }); // an empty batch ends a load
+                    Send(new BarsMsg { SubscriptionID = s.SubscriptionID, Bars = new List<BarMsg>() }); // an empty packet ends the history
                     break;
             }
 
