@@ -21,6 +21,8 @@ using BRIRETO.Clients.WinForms.Classes;
 using BRIRETO.Clients.WinForms.Classes.Global;
 using BRIRETO.Clients.WinForms.Classes.Handlers;
 using BRIRETO.Clients.WinForms.Dialogs;
+using BRIRETO.Clients.WinForms.Dialogs.DailyLossLimit;
+using BRIRETO.Clients.WinForms.Dialogs.PeriodicMailNotification;
 using BRIRETO.Clients.WinForms.Dialogs.Rollbacks;
 using BRIRETO.Clients.WinForms.Panels;
 using BRIRETO.Clients.WinForms.Panels.AccountSummary;
@@ -81,6 +83,10 @@ namespace BRIRETO.Clients.Trader
             _simpleEventManager = new SimpleEventManager(Client);
             // the account check runs before the other login handlers
             ConnectionApi.LoginCompleted += TalriTia_OnLoginCompleted_BeforeAll;
+            // the floating windows' status bars follow the connection
+            ConnectionApi.LoginCompleted += (c, e) => DockForm.ConnectionState.Value = ConnectionState.Connected;
+            ConnectionApi.LoginFailed += (c, e) => DockForm.ConnectionState.Value = ConnectionState.Disconnected;
+            ConnectionApi.Disconnected += (c, e) => DockForm.ConnectionState.Value = ConnectionState.Disconnected;
             _reconnecter.Register(Client, TalriTia_OnLoginFailed);
 
             RegisterCategories();
@@ -99,6 +105,8 @@ namespace BRIRETO.Clients.Trader
 
             Storage.Register(new XmlSerializableWrapper<Config>(Config.Instance));
             LoadConfiguration();
+            DailyLossManager.Instance.Initialize(Client, GlobalConfig.DailyLossConfigs, Config.Instance.MailSettings);
+            MailNotificationScheduler.InitializeMailScheduler(Config.Instance.MailSettings);
             var formStorage = Storage.Get<FormStorage>();
             if (!formStorage.Bounds.IsEmpty)
             {
@@ -143,11 +151,17 @@ namespace BRIRETO.Clients.Trader
                 typeof(PositionsPanel), typeof(AvgPositionListPanel), typeof(DetailedPositionListPanel), typeof(AccountSummaryPanel),
                 typeof(ContractListPanel), typeof(OptionsChainPanel), typeof(TickStreamPanel),
                 typeof(HistoricalQuotesDialog), typeof(HeatMapPanel), typeof(PriceAlertsManagerPanel), typeof(EconomicCalendarPanel),
-                typeof(AutochartistPanel), typeof(PerformanceAnalyzePanel), typeof(StrategyManagerPanel), typeof(StrategyOrderListPanel),
+                typeof(AutochartistPanel), typeof(StrategyManagerPanel),
                 typeof(MarginCalculatorPanel), typeof(OvernightMarginCalculatorPanel), typeof(ChatPanel), typeof(NotificationPanel),
                 typeof(ChatSchedulePanel)
             })
                 viewManager.RegisterCategory(panelType);
+#if PLUGINS
+            // its chart is the chart plug-in's (ChartStub.CreateNewPresentationChart)
+            viewManager.RegisterCategory(typeof(PerformanceAnalyzePanel));
+#endif
+            // opened for a strategy by the Strategy Manager, and the chat windows by the chat panel
+            viewManager.RegisterCategory(typeof(StrategyOrderListPanel), false);
             viewManager.RegisterCategory(typeof(SingleChatPanel), false);
             viewManager.RegisterCategory(typeof(SingleNotificationPanel), false);
             BRIRETO.Clients.WinForms.Panels.News.Register(viewManager);

@@ -15,6 +15,7 @@ using BRIRETO.Api.Orders;
 using BRIRETO.Api.Positions;
 using BRIRETO.Api.Traders;
 using BRIRETO.Api.Utils;
+using BRIRETO.Api.Values.Accounts;
 using BRIRETO.Api.Values.Contracts;
 using BRIRETO.Api.Values.Users;
 #if PLUGINS
@@ -195,8 +196,15 @@ namespace BRIRETO.Clients.Trader
             }));
         }
 
+        private static bool ShowMarketDataPage()
+        {
+            BRIRETO.WinForms.Classes.Tools.OpenLink(UIGlobal.DataFeedEntitlementsUrl);
+            return true;
+        }
+
         private void TalriTia_OnDisconnected(ITalriTia c, DisconnectedEventArgs eventArgs)
         {
+            Global.ShowMarketDataPage = Global.MarketDataPageLoginFirstAlert;
             if (eventArgs.Reason == DisconnectionReason.ByAdmin)
             {
                 BRIRETO.WinForms.Dialogs.Messages.MessageDialog.AlertLocalized(FindForm(), eventArgs.Message);
@@ -218,6 +226,13 @@ namespace BRIRETO.Clients.Trader
         private void TalriTia_OnLoginCompleted(ITalriTia client, LoginCompleteEventArgs __)
         {
             Application.Idle += Application_Idle;
+            Global.ShowMarketDataPage = ShowMarketDataPage;
+            // this login's entitlements, kept for the panels of the next start (before its login)
+            AssetClassConditions.ResetEntitledAssetClasses();
+            GlobalConfig.LastEntitledAssetClasses = AssetClassConditions.GetEntitledAssetClasses();
+            GlobalConfig.LastEntitledServerStrategies = client.Properties.IsDefined("ServerStrategies");
+            GlobalConfig.LastEntitledMarginCalculator = client.Properties.IsDefined("MarginCalculator");
+            GlobalConfig.LastEntitledPostAllocation = client.Accounts.Get().Any(a => a.PostAllocationPermission != PostAllocationPermission.None);
             actAllowDDE.Visible =  client.Properties.IsDefined("DDE");
 #if PLUGINS
             _dde.Enabled = actAllowDDE.Visible && Storage.Get<DDEConfig>().AllowDDE;

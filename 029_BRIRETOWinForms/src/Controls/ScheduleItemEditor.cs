@@ -42,8 +42,10 @@ namespace BRIRETO.WinForms.Controls
             _time.ShowUpDown = Interval != IntervalType.OneTime;
         }
 
+        /// <summary>Shows the item; null (nothing selected) shows a new item's defaults.</summary>
         public void Fill(ScheduleItem item)
         {
+            item = item ?? new ScheduleItem();
             _interval.SelectedItem = item.Interval;
             _time.Value = item.Time < _time.MinDate ? DateTime.Today : item.Time;
             for (var i = 0; i < _weekDays.Items.Count; i++)

@@ -723,7 +723,7 @@ namespace BRIRETO.WinForms.ExtListView
                        Name = ((IFieldWrapper<T>) col).Title,
                        TextAlign = col.Align,
                        Tag = col,
-                       Width = AutoColumnWidth ? EmptyColumnWidth : state.Width
+                       Width = AutoColumnWidth || state.Width < 0 ? EmptyColumnWidth : state.Width
                    };
         }
 

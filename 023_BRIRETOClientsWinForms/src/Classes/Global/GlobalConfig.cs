@@ -43,7 +43,7 @@ namespace BRIRETO.Clients.WinForms.Classes.Global
         [XmlSerializable] public bool UseLastOptionsChainSettingsAsDefault;
 
         [XmlSerializable] public List<AutoLiqParam> AutoLiqParams = new List<AutoLiqParam>();
-        [XmlSerializable] public List<DailyLossConfig> DailyLossConfigs = new List<DailyLossConfig>();
+        [XmlSerializable] public DailyLossConfigList DailyLossConfigs = new DailyLossConfigList();
 
         [XmlSerializable] public string SelectedAccount = string.Empty;
         [XmlSerializable] public bool ClearOrder;

@@ -36,12 +36,11 @@ namespace BRIRETO.Clients.WinForms.Classes.Global
         [XmlIgnore]
         public string WebServerUrl => _WebServerUrl;
 
-        /// <summary>Back to the environment's server and no remembered user.</summary>
+        /// <summary>Back to the environment's server (the remembered user stays for the Log On dialog).</summary>
         public void Reset()
         {
             Host = string.Empty;
             Port = 0;
-            LastUserName = string.Empty;
         }
     }
 }

@@ -85,8 +85,8 @@ namespace BRIRETO.Clients.WinForms.Panels.Dom
             actBreakevenType.Cases = new[] { BracketPriceType.FactorInPoints, BracketPriceType.FactorInCurrency, BracketPriceType.ExactPrice };
         }
 
-        /// <summary>The static factory named by the BusinessPanel attribute.</summary>
-        public static BasePanel CreateNewView(BasePanel original) => new DOMPanel();
+        /// <summary>The static factory named by the BusinessPanel attribute: the contract and account are asked first (DOMStartupDialog).</summary>
+        public static BasePanel CreateNewView(BasePanel original) => Create(DomOptions.Get(string.Empty, false), true, false);
 
         private IGFAdminClient Client => GUI.Client;
 
