@@ -104,6 +104,8 @@ namespace BRIRETO.Clients.Trader
             actSelectAccount2.SetCasesFunc(() => Hub.Accounts.AvailableAccountsSeparated.Cast<object>());
 
             Storage.Register(new XmlSerializableWrapper<Config>(Config.Instance));
+            // the workspace layout is a section of the settings file (saved on exit, restored on the next start)
+            Storage.Register(ViewManager.Manager);
             LoadConfiguration();
             DailyLossManager.Instance.Initialize(Client, GlobalConfig.DailyLossConfigs, Config.Instance.MailSettings);
             MailNotificationScheduler.InitializeMailScheduler(Config.Instance.MailSettings);

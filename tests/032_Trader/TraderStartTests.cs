@@ -8,79 +8,62 @@ using System.Threading;
 using System.Windows.Forms;
 using BRIRETO.Clients.Trader.Composition;
 using BRIRETO.Clients.WinForms.Classes.Global;
+using BRIRETO.Clients.WinForms.Dialogs;
 using BRIRETO.WinForms.Dialogs.Startup;
 using Xunit;
 
 namespace BRIRETO.Tests.Trader
 {
-    public class TraderStartTests
+    /// <summary>Program.Main against the stand-in server, logged on through its Log On dialog as demo/demo.</summary>
+    public sealed class TraderProcess : IDisposable
     {
-        [Fact]
-        public void StartPath_ComposesAndVerifiesTheContainer()
-        {
-            var container = TraderCompositionRoot.Compose();
-            container.Verify();
-            Assert.NotNull(StaticAccess.Rollback);
-            Assert.NotNull(StaticAccess.CheckPasswordExpiration);
-        }
+        private readonly TradingServer.Server _server;
+        private readonly Thread _ui;
+        private Exception _failure;
+        internal readonly Form Main;
 
-        /// <summary>Program.Main against the stand-in server: log on through the dialog, then the View menu lists the panel categories.</summary>
-        [Fact]
-        public void MainWindow_LogsInToTheStandIn_AndListsThePanelCategories()
+        public TraderProcess()
         {
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "trader-test-" + Guid.NewGuid().ToString("N"))).FullName);
-            var contracts = Path.Combine(Path.GetDirectoryName(new Uri(typeof(TraderStartTests).Assembly.CodeBase).LocalPath), "contracts.txt");
-            TradingServer.Server server = null;
-            for (var attempt = 0; server == null; attempt++)
+            var home = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "trader-test-" + Guid.NewGuid().ToString("N"))).FullName;
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", home);
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", home);
+            var contracts = Path.Combine(Path.GetDirectoryName(new Uri(typeof(TraderProcess).Assembly.CodeBase).LocalPath), "contracts.txt");
+            for (var attempt = 0; _server == null; attempt++)
             {
-                server = new TradingServer.Server(new Random().Next(20000, 60000), new[] { new KeyValuePair<string, string>("demo", "demo") }.ToList(), contracts, 1) { Log = _ => { } };
-                try { server.Start(); }
-                catch (SocketException) when (attempt < 10) { server.Dispose(); server = null; }
+                _server = new TradingServer.Server(new Random().Next(20000, 60000), new[] { new KeyValuePair<string, string>("demo", "demo") }.ToList(), contracts, 1) { Log = _ => { } };
+                try { _server.Start(); }
+                catch (SocketException) when (attempt < 10) { _server.Dispose(); _server = null; }
             }
 
-            using (server)
+            var main = typeof(TraderCompositionRoot).Assembly.GetType("BRIRETO.Clients.Trader.Program").GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic);
+            _ui = new Thread(() =>
             {
-                var main = typeof(TraderCompositionRoot).Assembly.GetType("BRIRETO.Clients.Trader.Program").GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic);
-                Exception failure = null;
-                var ui = new Thread(() =>
-                {
-                    try { main.Invoke(null, new object[] { new[] { "-do-not-check-update", "-server", "127.0.0.1:" + server.Port } }); }
-                    catch (Exception e) { failure = e; }
-                });
-                ui.SetApartmentState(ApartmentState.STA);
-                ui.Start();
+                try { main.Invoke(null, new object[] { new[] { "-do-not-check-update", "-server", "127.0.0.1:" + _server.Port } }); }
+                catch (Exception e) { _failure = e; }
+            });
+            _ui.SetApartmentState(ApartmentState.STA);
+            _ui.IsBackground = true;
+            _ui.Start();
 
-                var logon = (LogonDialog)WaitFor(() => Application.OpenForms.OfType<LogonDialog>().FirstOrDefault());
-                logon.Invoke(new System.Action(() =>
-                {
-                    var boxes = logon.Controls.OfType<TextBox>().ToList();
-                    boxes[0].Text = "demo";
-                    boxes[1].Text = "demo";
-                    logon.AcceptButton.PerformClick();
-                }));
-                WaitFor(() => Global.Client != null && Global.Client.Connection.Aggregate.IsConnected ? "connected" : null);
-
-                var mainForm = (Form)WaitFor(() => Application.OpenForms.OfType<BRIRETO.Clients.Trader.MainForm>().FirstOrDefault());
-                string[] viewItems = null;
-                mainForm.Invoke(new System.Action(() =>
-                {
-                    var view = (ToolStripMenuItem)mainForm.MainMenuStrip.Items["viewToolStripMenuItem"];
-                    view.ShowDropDown();
-                    viewItems = view.DropDownItems.Cast<ToolStripItem>().Select(i => i.Text).ToArray();
-                    view.HideDropDown();
-                }));
-                Assert.Contains("Quotes", viewItems);
-                Assert.Contains("Positions", viewItems);
-                Assert.Contains("Working Orders", viewItems);
-                Assert.Contains("Order Tickets", viewItems);
-
-                mainForm.Invoke(new System.Action(Application.Exit));
-                Assert.True(ui.Join(TimeSpan.FromSeconds(30)), "the Trader did not exit");
-                Assert.Null(failure);
-            }
+            var logon = (LogonDialog)WaitFor(() => Application.OpenForms.OfType<LogonDialog>().FirstOrDefault());
+            logon.Invoke(new System.Action(() =>
+            {
+                var boxes = logon.Controls.OfType<TextBox>().ToList();
+                boxes[0].Text = "demo";
+                boxes[1].Text = "demo";
+                logon.AcceptButton.PerformClick();
+            }));
+            WaitFor(() => Global.Client != null && Global.Client.Connection.Aggregate.IsConnected ? "connected" : null);
+            Main = (Form)WaitFor(() => Application.OpenForms.OfType<BRIRETO.Clients.Trader.MainForm>().FirstOrDefault());
         }
 
-        private static object WaitFor(Func<object> get)
+        internal T Ui<T>(Func<T> f) => (T)Main.Invoke(f);
+
+        /// <summary>Closes the windows the Trader opened besides the main window (modal questions first: they stop the rest).</summary>
+        internal void CloseOthers(ICollection<Form> keep) =>
+            Ui(() => { foreach (var f in Application.OpenForms.Cast<Form>().Where(f => f != Main && !keep.Contains(f)).Reverse().ToList()) f.Close(); return 0; });
+
+        internal static object WaitFor(Func<object> get)
         {
             var end = DateTime.UtcNow.AddSeconds(60);
             object result;
@@ -90,6 +73,111 @@ namespace BRIRETO.Tests.Trader
                 Thread.Sleep(100);
             }
             return result;
+        }
+
+        public void Dispose()
+        {
+            CloseOthers(new Form[0]);
+            Main.BeginInvoke(new System.Action(Application.Exit));
+            // exiting may ask (save the changed workspace?): the question is closed
+            var end = DateTime.UtcNow.AddSeconds(30);
+            bool exited;
+            while (!(exited = _ui.Join(300)) && DateTime.UtcNow < end)
+                try { CloseOthers(new Form[0]); } catch (Exception e) when (e is ObjectDisposedException || e is InvalidOperationException) { }
+            _server.Dispose();
+            Assert.True(exited, "the Trader did not exit");
+            Assert.Null(_failure);
+        }
+    }
+
+    /// <summary>Program.Main takes over the process-wide globals (client, view manager, message loop): it runs alone.</summary>
+    [CollectionDefinition("Trader start", DisableParallelization = true)]
+    public class TraderStartCollection : ICollectionFixture<TraderProcess> { }
+
+    [Collection("Trader start")]
+    public class TraderStartTests
+    {
+        private readonly TraderProcess _trader;
+
+        public TraderStartTests(TraderProcess trader) => _trader = trader;
+
+        [Fact]
+        public void StartPath_ComposesAndVerifiesTheContainer()
+        {
+            var container = TraderCompositionRoot.Compose();
+            container.Verify();
+            Assert.NotNull(StaticAccess.Rollback);
+            Assert.NotNull(StaticAccess.CheckPasswordExpiration);
+        }
+
+        [Fact]
+        public void MainWindow_ShowsLoggedIn_AndItsViewMenuListsThePanelCategories()
+        {
+            var status = _trader.Ui(() => _trader.Main.Controls.OfType<StatusStrip>().Single().Items["lbConnection"].Text);
+            Assert.Equal("Connected", status);
+            var viewItems = _trader.Ui(() =>
+            {
+                var view = (ToolStripMenuItem)_trader.Main.MainMenuStrip.Items["viewToolStripMenuItem"];
+                view.ShowDropDown();
+                var texts = view.DropDownItems.Cast<ToolStripItem>().Select(i => i.Text).ToArray();
+                view.HideDropDown();
+                return texts;
+            });
+            Assert.Contains("Quotes", viewItems);
+            Assert.Contains("Positions", viewItems);
+            Assert.Contains("Working Orders", viewItems);
+            Assert.Contains("Order Tickets", viewItems);
+        }
+
+        /// <summary>Every enabled item of the main menu (but log on/off, exit and roll back) opens its screen without an error.</summary>
+        [Fact]
+        public void EachMainMenuItem_OpensItsScreenWithoutAnError()
+        {
+            var skip = new[] { "Log On...", "Log Off", "Exit", "Roll Back to the Previous Version..." };
+            var failures = new List<string>();
+            var keep = new Form[0];
+            _trader.CloseOthers(keep);
+            foreach (var (item, path) in Leaves(_trader.Main.MainMenuStrip.Items, ""))
+            {
+                if (skip.Any(path.EndsWith))
+                    continue;
+                var click = _trader.Main.BeginInvoke(new System.Action(() =>
+                {
+                    try { item.PerformClick(); }
+                    catch (Exception e) { failures.Add(path + ": " + e.GetBaseException().Message); }
+                }));
+                // a modal screen holds the click: it is looked at, then closed
+                var end = DateTime.UtcNow.AddSeconds(30);
+                while (!click.IsCompleted && DateTime.UtcNow < end)
+                {
+                    Thread.Sleep(300);
+                    Check(path, failures);
+                    _trader.CloseOthers(keep);
+                }
+                Thread.Sleep(300);
+                Check(path, failures);
+                _trader.CloseOthers(keep);
+            }
+            Assert.Empty(failures);
+        }
+
+        private void Check(string path, List<string> failures) =>
+            failures.AddRange(_trader.Ui(() => Application.OpenForms.OfType<ErrorAlertDialog>()
+                .Select(d => path + ": " + d.Controls.OfType<TextBox>().First().Text).ToList()));
+
+        private IEnumerable<(ToolStripMenuItem, string)> Leaves(ToolStripItemCollection items, string path)
+        {
+            foreach (var item in _trader.Ui(() => items.OfType<ToolStripMenuItem>().Where(i => i.Available && i.Enabled).ToList()))
+            {
+                var name = path + " > " + _trader.Ui(() => item.Text.Replace("&", ""));
+                // drop-downs filled on opening (View) are opened first
+                var children = _trader.Ui(() => { item.ShowDropDown(); var c = item.DropDownItems; item.HideDropDown(); return c; });
+                if (_trader.Ui(() => children.Count) == 0)
+                    yield return (item, name);
+                else
+                    foreach (var leaf in Leaves(children, name))
+                        yield return leaf;
+            }
         }
     }
 }
