@@ -21,6 +21,8 @@ using BRIRETO.Clients.WinForms.Classes;
 using BRIRETO.Clients.WinForms.Classes.Global;
 using BRIRETO.Clients.WinForms.Classes.Handlers;
 using BRIRETO.Clients.WinForms.Dialogs;
+using BRIRETO.Clients.WinForms.Dialogs.DailyLossLimit;
+using BRIRETO.Clients.WinForms.Dialogs.PeriodicMailNotification;
 using BRIRETO.Clients.WinForms.Dialogs.Rollbacks;
 using BRIRETO.Clients.WinForms.Panels;
 using BRIRETO.Clients.WinForms.Panels.AccountSummary;
@@ -81,6 +83,10 @@ namespace BRIRETO.Clients.Trader
             _simpleEventManager = new SimpleEventManager(Client);
             // the account check runs before the other login handlers
             ConnectionApi.LoginCompleted += TalriTia_OnLoginCompleted_BeforeAll;
+            // the floating windows' status bars follow the connection
+            ConnectionApi.LoginCompleted += (c, e) => DockForm.ConnectionState.Value = ConnectionState.Connected;
+            ConnectionApi.LoginFailed += (c, e) => DockForm.ConnectionState.Value = ConnectionState.Disconnected;
+            ConnectionApi.Disconnected += (c, e) => DockForm.ConnectionState.Value = ConnectionState.Disconnected;
             _reconnecter.Register(Client, TalriTia_OnLoginFailed);
 
             RegisterCategories();
@@ -98,7 +104,11 @@ namespace BRIRETO.Clients.Trader
             actSelectAccount2.SetCasesFunc(() => Hub.Accounts.AvailableAccountsSeparated.Cast<object>());
 
             Storage.Register(new XmlSerializableWrapper<Config>(Config.Instance));
+            // the workspace layout is a section of the settings file (saved on exit, restored on the next start)
+            Storage.Register(ViewManager.Manager);
             LoadConfiguration();
+            DailyLossManager.Instance.Initialize(Client, GlobalConfig.DailyLossConfigs, Config.Instance.MailSettings);
+            MailNotificationScheduler.InitializeMailScheduler(Config.Instance.MailSettings);
             var formStorage = Storage.Get<FormStorage>();
             if (!formStorage.Bounds.IsEmpty)
             {
@@ -143,11 +153,17 @@ namespace BRIRETO.Clients.Trader
                 typeof(PositionsPanel), typeof(AvgPositionListPanel), typeof(DetailedPositionListPanel), typeof(AccountSummaryPanel),
                 typeof(ContractListPanel), typeof(OptionsChainPanel), typeof(TickStreamPanel),
                 typeof(HistoricalQuotesDialog), typeof(HeatMapPanel), typeof(PriceAlertsManagerPanel), typeof(EconomicCalendarPanel),
-                typeof(AutochartistPanel), typeof(PerformanceAnalyzePanel), typeof(StrategyManagerPanel), typeof(StrategyOrderListPanel),
+                typeof(AutochartistPanel), typeof(StrategyManagerPanel),
                 typeof(MarginCalculatorPanel), typeof(OvernightMarginCalculatorPanel), typeof(ChatPanel), typeof(NotificationPanel),
                 typeof(ChatSchedulePanel)
             })
                 viewManager.RegisterCategory(panelType);
+#if PLUGINS
+            // its chart is the chart plug-in's (ChartStub.CreateNewPresentationChart)
+            viewManager.RegisterCategory(typeof(PerformanceAnalyzePanel));
+#endif
+            // opened for a strategy by the Strategy Manager, and the chat windows by the chat panel
+            viewManager.RegisterCategory(typeof(StrategyOrderListPanel), false);
             viewManager.RegisterCategory(typeof(SingleChatPanel), false);
             viewManager.RegisterCategory(typeof(SingleNotificationPanel), false);
             BRIRETO.Clients.WinForms.Panels.News.Register(viewManager);
