@@ -114,7 +114,7 @@ namespace BRIRETO.Tests.Plugins
         /// <summary>The hubs are made once, over the first Global.Client: other test classes set theirs before or after this session.</summary>
         private static void ResetHubs()
         {
-            foreach (var hub in typeof(Hub).GetFields(BindingFlags.Static | BindingFlags.NonPublic).Where(f => f.FieldType.Name.EndsWith("Hub")))
+            foreach (var hub in typeof(Hub).GetFields(BindingFlags.Static | BindingFlags.NonPublic).Where(f => f.FieldType.Name.EndsWith("Hub") && f.FieldType != typeof(Hub)))
                 hub.SetValue(null, null);
         }
 
