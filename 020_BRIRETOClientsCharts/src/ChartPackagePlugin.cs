@@ -30,6 +30,9 @@ namespace BRIRETO.Clients.Charts
         private readonly IInitializeIndicators _initializeIndicators;
         private readonly CiFileWatcher _ciFileWatcher;
 
+        /// <remarks>A chart's strategies show their back-tested orders through this annotation, which each chart then creates (once a process).</remarks>
+        static ChartPackagePlugin() => AutoAnnotationStorage.RegisterExternal(typeof(Custom.Strategy.SignalAnnotationProvider));
+
         /// <remarks>StaticAccess is taken so that the charts' shared services are set before any chart is made.</remarks>
         public ChartPackagePlugin(StaticAccess staticAccess, IInitializeIndicators initializeIndicators, CiFileWatcher ciFileWatcher)
         {

@@ -63,14 +63,19 @@ namespace BRIRETO.Tests.Charts
         {
             if (Global.Client == null)
                 Global.Client = new Mock<IGFAdminClient> { DefaultValue = DefaultValue.Mock }.Object;
-            var container = ChartsCompositionRoot.Compose();
-            container.GetInstance<StaticAccess>();
-            // registered as the indicator library registers a built strategy (there by the assembly's CI reference)
-            var strategies = typeof(StrategyRegistry).GetField("_strategies", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(container.GetInstance<IGetStrategyContext>());
+            ChartsCompositionRoot.Compose().GetInstance<StaticAccess>();
+            Register();
+        }
+
+        /// <summary>The test strategies put in the charts' strategy list, as the indicator library registers a built strategy (there by the assembly's CI reference).</summary>
+        internal static void Register()
+        {
+            var strategies = typeof(StrategyRegistry).GetField("_strategies", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(StaticAccess.GetStrategyContext);
             foreach (var type in new[] { typeof(Crossover), typeof(StopEntry) })
             {
                 var context = StaticAccess.CreateTimeSeriesContext.Create(type).IfNone(() => throw new InvalidOperationException());
-                strategies.GetType().GetMethod("Add").Invoke(strategies, new object[] { context.StrategyAttributeName, context });
+                if (!StaticAccess.IsStrategyAvailable.Get(context.StrategyAttributeName))
+                    strategies.GetType().GetMethod("Add").Invoke(strategies, new object[] { context.StrategyAttributeName, context });
             }
         }
 

@@ -6,6 +6,8 @@ using BRIRETO.Api.Contracts;
 using BRIRETO.Clients.Charts;
 using BRIRETO.Clients.Charts.Composition;
 using BRIRETO.Clients.Charts.Controls.Chart;
+using BRIRETO.Clients.Charts.Custom.Strategy;
+using BRIRETO.Clients.Charts.Custom.Strategy.UI;
 using BRIRETO.Clients.Charts.Panels;
 using BRIRETO.Clients.Charts.Profiles;
 using BRIRETO.Clients.Charts.TimeSeries;
@@ -116,6 +118,31 @@ namespace BRIRETO.Tests.Charts
             Mouse(chart, "chart_MouseUp", MouseButtons.Left, box.X, box.Y - 30);
             _trader.Pump(() => limit.Price > price);
         }
+
+        [Fact]
+        public void Back_test_from_the_charts_strategy_menu_shows_the_strategys_trades_in_the_results_panel()
+        {
+            var chart = OpenChart(new Timeframe(BarUnit.Minutes, 1));
+            BackTestTests.Register();
+            // the strategy put on the chart as the Strategies dialog's OK applies it
+            var config = chart.StrategyHost.Config.Clone();
+            config.Strategies.Add(new BackTestTests.Crossover());
+            chart.StrategyHost.ApplySettings(config);
+            var item = (ToolStripMenuItem)typeof(ChartPanel).GetField("backTestToolStripMenuItem", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(chart);
+            _trader.Pump(() => item.Enabled);
+            item.PerformClick();
+
+            var panel = ViewManager.Manager.GetPanels<BackTestPanel>().Single();
+            _trader.Pump(() => Field(panel, "_runner") != null);
+            var trades = ((QuickBackTestRunner)Field(panel, "_runner")).Statistics.Trades;
+            Assert.NotEmpty(trades);
+            Assert.Equal(trades.Count, ((StrategyTradeExtListView)Field(panel, "lvTrades")).List.Count);
+            // market orders fill at a bar's open
+            var opens = Bars(chart).Select(b => b.Open).ToList();
+            Assert.All(trades, t => Assert.Contains(t.EntryPrice, opens));
+        }
+
+        private static object Field(object o, string name) => o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
 
         private static HistoryTimeSeries MasterOver(ChartProfile profile, params double[] closes)
         {
