@@ -79,6 +79,7 @@ namespace BRIRETO.Tests.Plugins
         public TraderSession() => Run(() =>
         {
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", _home);
+            Directory.CreateDirectory(FolderInfo.AppLocalDataFolder); // the data folder the plug-ins log to (with the Trader's subpath once Program.Main ran)
             var contracts = Path.Combine(Path.GetDirectoryName(new Uri(typeof(TraderSession).Assembly.CodeBase).LocalPath), "contracts.txt");
             for (var attempt = 0; Server == null; attempt++)
             {
