@@ -99,6 +99,7 @@ namespace BRIRETO.Tests.Charts
             Assert.Equal((OrderSide.Buy, OrderType.Market), (orders.Get().Last().Side, orders.Get().Last().Type));
 
             // a left click below the market buys there with a limit order, which the chart then traces
+            chart.ChartControl.Refresh(); // the price axis laid out over the bars as they are now
             var master = chart.Profile.MasterSeries;
             var price = master.LastClose - 10 * master.ContractInfo.TickSize;
             var x = chart.ChartControl.WorkingArea.Left + 200;
