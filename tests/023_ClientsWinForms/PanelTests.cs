@@ -8,11 +8,16 @@ using BRIRETO.Api.Contracts.Volatility;
 using BRIRETO.Api.Orders.Drafts;
 using BRIRETO.Api.Values.Contracts.Lookup;
 using BRIRETO.Api.Values.Orders;
+using BRIRETO.Clients.Charts.Custom.Strategy.UI;
+using BRIRETO.Clients.Trader.Composition;
+using BRIRETO.Clients.WinForms.Classes.Global;
 using BRIRETO.Clients.WinForms.Classes.PositionWrappers;
 using BRIRETO.Clients.WinForms.Controls.OptionsChain;
 using BRIRETO.Clients.WinForms.News.UI;
 using BRIRETO.Clients.WinForms.Panels;
 using BRIRETO.Clients.WinForms.Panels.AccountSummary;
+using BRIRETO.Clients.WinForms.Panels.Chat;
+using BRIRETO.Clients.WinForms.Panels.Chat.Schedule;
 using BRIRETO.Clients.WinForms.Panels.HeatMap;
 using BRIRETO.Clients.WinForms.Panels.HeatMap.State;
 using BRIRETO.Clients.WinForms.Panels.HeatMap.State.Behaviors;
@@ -21,6 +26,7 @@ using BRIRETO.Clients.WinForms.Panels.MarginCalculator;
 using BRIRETO.Clients.WinForms.Panels.Positions;
 using BRIRETO.Clients.WinForms.Views.Views;
 using BRIRETO.Filtering.Filters;
+using BRIRETO.WinForms.Classes;
 using BRIRETO.WinForms.Docking;
 using BRIRETO.WinForms.ExtList.Columns;
 using LanguageExt;
@@ -36,6 +42,7 @@ namespace BRIRETO.Tests.ClientsWinForms
     [Collection("Trader")]
     public class PanelTests : IDisposable
     {
+        private static readonly Lazy<global::SimpleInjector.Container> Container = new Lazy<global::SimpleInjector.Container>(TraderCompositionRoot.Compose);
         private readonly TraderFixture _trader;
 
         public PanelTests(TraderFixture trader) => _trader = trader;
@@ -84,9 +91,26 @@ namespace BRIRETO.Tests.ClientsWinForms
         [InlineData(typeof(FinancialNewsPanel))]
         [InlineData(typeof(MarginCalculatorPanel))]
         [InlineData(typeof(StrategyManagerPanel))]
+        [InlineData(typeof(HistoricalQuotesDialog))]
+        [InlineData(typeof(AutochartistPanel))]
+        [InlineData(typeof(PerformanceAnalyzePanel))]
+        [InlineData(typeof(EconomicCalendarPanel))]
+        [InlineData(typeof(NewsBrowserPanel))]
+        [InlineData(typeof(OvernightMarginCalculatorPanel))]
+        [InlineData(typeof(ChatPanel))]
+        [InlineData(typeof(NotificationPanel))]
+        [InlineData(typeof(ChatSchedulePanel))]
         public void Panel_opens_in_the_workspace(Type panelType)
         {
-            var panel = (BasePanel)Activator.CreateInstance(panelType);
+            // the Trader offers the performance analysis only with the chart plug-in, which sets its presentation chart
+            BRIRETO.Tests.Charts.BackTestTests.Compose();
+            var chart = ChartStub.CreateNewPresentationChart;
+            ChartStub.CreateNewPresentationChart = chart ?? PresentationChartControl.Create;
+            BasePanel panel;
+            try { panel = (BasePanel)Activator.CreateInstance(panelType); }
+            finally { ChartStub.CreateNewPresentationChart = chart; }
+            // as the view manager makes a view: its presenter (chat, notifications) from the Trader's container
+            new TryAttachPresenter(Container.Value.GetInstance).TryAttach(panel);
             ViewManager.Manager.Activate(panel);
             _trader.Pump(() => panel.IsHandleCreated);
             Assert.True(panel.Visible);
