@@ -24,6 +24,7 @@ using BRIRETO.Clients.WinForms.Panels.HeatMap.State.Behaviors;
 using BRIRETO.Clients.WinForms.Panels.HeatMap.Views;
 using BRIRETO.Clients.WinForms.Panels.MarginCalculator;
 using BRIRETO.Clients.WinForms.Panels.Positions;
+using BRIRETO.Clients.WinForms.Panels.Turbo;
 using BRIRETO.Clients.WinForms.Views.Views;
 using BRIRETO.Filtering.Filters;
 using BRIRETO.WinForms.Classes;
@@ -100,14 +101,18 @@ namespace BRIRETO.Tests.ClientsWinForms
         [InlineData(typeof(ChatPanel))]
         [InlineData(typeof(NotificationPanel))]
         [InlineData(typeof(ChatSchedulePanel))]
-        public void Panel_opens_in_the_workspace(Type panelType)
+        [InlineData(typeof(StrategyOrderListPanel), "Spread")]
+        [InlineData(typeof(SingleChatPanel), "demo")]
+        [InlineData(typeof(SingleNotificationPanel), "demo")]
+        [InlineData(typeof(TurboOrderPanel))]
+        public void Panel_opens_in_the_workspace(Type panelType, params object[] args)
         {
             // the Trader offers the performance analysis only with the chart plug-in, which sets its presentation chart
             BRIRETO.Tests.Charts.BackTestTests.Compose();
             var chart = ChartStub.CreateNewPresentationChart;
             ChartStub.CreateNewPresentationChart = chart ?? PresentationChartControl.Create;
             BasePanel panel;
-            try { panel = (BasePanel)Activator.CreateInstance(panelType); }
+            try { panel = (BasePanel)Activator.CreateInstance(panelType, args); }
             finally { ChartStub.CreateNewPresentationChart = chart; }
             // as the view manager makes a view: its presenter (chat, notifications) from the Trader's container
             new TryAttachPresenter(Container.Value.GetInstance).TryAttach(panel);

@@ -282,7 +282,9 @@ namespace BRIRETO.Clients.WinForms.Panels.Chat
 
 		private void tbMessage_Enter(object sender, EventArgs e)
 		{
-			tbMessage.Select();
+			// Mono's container raises Enter again from a Select of the control it is activating (its focus may lag under X)
+			if (tbMessage.GetContainerControl()?.ActiveControl != tbMessage)
+				tbMessage.Select();
 		}
 
 		private void SetFont(Font newFont)
