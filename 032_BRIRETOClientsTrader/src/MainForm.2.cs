@@ -2,9 +2,7 @@ using BRIRETO.Api;
 using BRIRETO.Api.Accounts;
 using BRIRETO.Api.Contracts;
 using BRIRETO.Api.Internal;
-#if PLUGINS
 using BRIRETO.Clients.DdeApi.Classes;
-#endif
 using BRIRETO.Clients.Trader;
 using BRIRETO.Clients.Trader.Classes;
 using BRIRETO.Clients.Trader.Dialogs;
@@ -312,11 +310,9 @@ namespace BRIRETO.Clients.Trader
 
       void actAllowDDE_Click(object sender, EventArgs e)
       {
-#if PLUGINS
          Storage.Get<DDEConfig>().AllowDDE = !Storage.Get<DDEConfig>().AllowDDE;
          _dde.Enabled = Storage.Get<DDEConfig>().AllowDDE;
          actAllowDDE.Checked = _dde.Enabled;
-#endif
       }
 
       void actAllocBlockManager_Click(object sender, EventArgs e)

@@ -1,7 +1,5 @@
 using BRIRETO.Api.Options;
-#if PLUGINS
 using BRIRETO.Clients.Charts.Custom.Migration;
-#endif
 using BRIRETO.Clients.Trader.Classes;
 using BRIRETO.Clients.Trader.Dialogs;
 using BRIRETO.Clients.Trader.Panels;
@@ -256,9 +254,7 @@ namespace BRIRETO.Clients.Trader
 
         private void actCustomIndicatorsMigrationNotes_Click(object sender, EventArgs e)
         {
-#if PLUGINS
             ShowMigrationNotes.Show();
-#endif
         }
 
         private void actApiExamples_Click(object sender, EventArgs e)

@@ -41,11 +41,9 @@ using BRIRETO.WinForms.Dialogs.Messages;
 using BRIRETO.WinForms.Docking;
 using BRIRETO.WinForms.Storage;
 using StaticAccess = BRIRETO.Clients.Trader.Composition.StaticAccess;
-#if PLUGINS
 using BRIRETO.Clients.AutoX;
 using BRIRETO.Clients.Charts;
 using BRIRETO.Clients.MarketReplay;
-#endif
 
 namespace BRIRETO.Clients.Trader
 {
@@ -58,11 +56,9 @@ namespace BRIRETO.Clients.Trader
         private readonly SimpleEventManager _simpleEventManager;
         private ActionGroup _pluginsActionGroup;
         private bool _firsttime = true;
-#if PLUGINS
         private readonly IInitializeCharts _initializeCharts = StaticAccess.InitializeCharts;
-        private readonly DdeApi.Manager _dde = new DdeApi.Manager();
+        private DdeApi.Manager _dde;
         private readonly MarketReplayPlugin _marketReplay = new MarketReplayPlugin();
-#endif
 
         /// <summary>Panels the File menu offers as a new window or a new tab.</summary>
         private static readonly Type[] NewWindowPanels =
@@ -136,11 +132,7 @@ namespace BRIRETO.Clients.Trader
 
         private CurrentUser CurrentUser => ConnectionApi.CurrentUser;
 
-#if PLUGINS
-        private bool MarketReplayEnabled => _marketReplay.Enabled;
-#else
-        private bool MarketReplayEnabled => false;
-#endif
+        private bool MarketReplayEnabled => _marketReplay.GetConfiguration().Enabled;
 
         private void RegisterCategories()
         {
@@ -158,10 +150,8 @@ namespace BRIRETO.Clients.Trader
                 typeof(ChatSchedulePanel)
             })
                 viewManager.RegisterCategory(panelType);
-#if PLUGINS
             // its chart is the chart plug-in's (ChartStub.CreateNewPresentationChart)
             viewManager.RegisterCategory(typeof(PerformanceAnalyzePanel));
-#endif
             // opened for a strategy by the Strategy Manager, and the chat windows by the chat panel
             viewManager.RegisterCategory(typeof(StrategyOrderListPanel), false);
             viewManager.RegisterCategory(typeof(SingleChatPanel), false);
@@ -198,17 +188,13 @@ namespace BRIRETO.Clients.Trader
 
         private void PreparePlugins()
         {
-#if PLUGINS
             InitCharts();
-            _dde.Initialize(Client);
+            _dde = new DdeApi.Manager(Client);
             _marketReplay.Initialize(Client, () => _reconnecter.ConnectionContext);
             pluginToolStripMenuItem.DropDownItems.Add(GetMarketReplayMenuItem());
             var autoX = new AutoXPlugin();
             autoX.Initialize(Client, ViewManager.Manager);
             AddPluginSubMenu(autoX.ToString(), autoX.GetActions().ToList());
-#else
-            actCustomIndicatorsMigrationNotes.Visible = false;
-#endif
             pluginToolStripMenuItem.Visible = pluginToolStripMenuItem.DropDownItems.Count > 0;
         }
 

@@ -18,9 +18,7 @@ using BRIRETO.Api.Utils;
 using BRIRETO.Api.Values.Accounts;
 using BRIRETO.Api.Values.Contracts;
 using BRIRETO.Api.Values.Users;
-#if PLUGINS
 using BRIRETO.Clients.DdeApi.Classes;
-#endif
 using BRIRETO.Clients.Trader.Classes;
 using BRIRETO.Clients.Trader.Dialogs;
 using BRIRETO.Clients.WinForms.Classes;
@@ -54,7 +52,6 @@ namespace BRIRETO.Clients.Trader
 
 		#region Creating tools menu
 
-#if PLUGINS
 		private ToolStripItem GetMarketReplayMenuItem()
 		{
 			ToolStripItem item = new ToolMenuItem(Resources.Localize(_marketReplay.Name));
@@ -62,7 +59,6 @@ namespace BRIRETO.Clients.Trader
 			return item;
 		}
 
-#endif
 
 		#endregion Creating tools menu
 
@@ -82,12 +78,10 @@ namespace BRIRETO.Clients.Trader
             }
         }
 
-#if PLUGINS
         private void InitCharts()
         {
 	        _initializeCharts.Initialize(Client, ViewManager.Manager);
         }
-#endif
 
         protected override void OnLoad(EventArgs e)
         {
@@ -234,10 +228,8 @@ namespace BRIRETO.Clients.Trader
             GlobalConfig.LastEntitledMarginCalculator = client.Properties.IsDefined("MarginCalculator");
             GlobalConfig.LastEntitledPostAllocation = client.Accounts.Get().Any(a => a.PostAllocationPermission != PostAllocationPermission.None);
             actAllowDDE.Visible =  client.Properties.IsDefined("DDE");
-#if PLUGINS
             _dde.Enabled = actAllowDDE.Visible && Storage.Get<DDEConfig>().AllowDDE;
             actAllowDDE.Checked = _dde.Enabled;
-#endif
             remotingToolStripSeparator.Visible = actAllowDDE.Visible;
             
             BeginInvoke(new System.Action(CheckTSStatus));

@@ -85,6 +85,8 @@ namespace BRIRETO.Tests.Trader
             while (!(exited = _ui.Join(300)) && DateTime.UtcNow < end)
                 try { CloseOthers(new Form[0]); } catch (Exception e) when (e is ObjectDisposedException || e is InvalidOperationException) { }
             _server.Dispose();
+            // the profile folders Program.Main chose: later tests (plug-ins) keep their own data folder
+            typeof(BRIRETO.WinForms.Classes.FolderInfo).GetField("_appFolderPart", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, string.Empty);
             Assert.True(exited, "the Trader did not exit");
             Assert.Null(_failure);
         }

@@ -2,7 +2,7 @@ namespace BRIRETO.Filtering.Filters
 {
     public class NoFilter<T> : Filter<T>
     {
-        public static readonly NoFilter<T> Instance = Singleton<NoFilter<T>>.Instance;
+        public static NoFilter<T> Instance => Singleton<NoFilter<T>>.Instance;
 
         public NoFilter() { }
 

@@ -83,9 +83,7 @@ namespace BRIRETO.Clients.Trader.Classes
 
         public MailSettings MailSettings { get; } = new MailSettings();
 
-#if PLUGINS
         public RapidSettings RapidSettings { get; } = new RapidSettings();
-#endif
 
         public List<TurboOrder> TurboOrders => TurboOrderPanel.Orders;
     }

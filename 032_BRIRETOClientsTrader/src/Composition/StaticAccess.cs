@@ -1,6 +1,4 @@
-#if PLUGINS
 using BRIRETO.Clients.Charts;
-#endif
 using BRIRETO.WinForms.Dialogs.Messages;
 using BRIRETO.Clients.WinForms.Dialogs;
 using BRIRETO.Clients.WinForms.Dialogs.Rollbacks;
@@ -16,9 +14,7 @@ namespace BRIRETO.Clients.Trader.Composition
     public class StaticAccess
     {
         public StaticAccess(IRollback rollback, ActivateChatPanel activateChatPanel, IUnreadChatMessageCountChangedEvent unreadChatMessageCountChangedEvent, IUnreadNotificationCountChangedEvent unreadNotificationCountChangedEvent, IRegisterNotificationObserver registerNotificationObserver, IRegisterChatMessageObserver registerChatMessageObserver, IGetChatMessages getChatMessages, IGetNotifications getNotifications, ICheckPasswordExpiration checkPasswordExpiration
-#if PLUGINS
             , IInitializeCharts initializeCharts
-#endif
             )
         {
           Rollback = rollback;
@@ -30,9 +26,7 @@ namespace BRIRETO.Clients.Trader.Composition
           GetChatMessages = getChatMessages;
           GetNotifications = getNotifications;
           CheckPasswordExpiration = checkPasswordExpiration;
-#if PLUGINS
           InitializeCharts = initializeCharts;
-#endif
         }
 
         public static IRollback Rollback { get; private set; }
@@ -44,8 +38,6 @@ namespace BRIRETO.Clients.Trader.Composition
         public static IGetChatMessages GetChatMessages { get; private set; }
         public static IGetNotifications GetNotifications { get; private set; }
         public static ICheckPasswordExpiration CheckPasswordExpiration { get; private set; }
-#if PLUGINS
         public static IInitializeCharts InitializeCharts { get; private set; }
-#endif
     }
 }

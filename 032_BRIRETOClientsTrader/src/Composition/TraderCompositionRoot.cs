@@ -1,7 +1,5 @@
 using BRIRETO.SimpleInjector;
-#if PLUGINS
 using BRIRETO.Clients.Charts.Composition;
-#endif
 using BRIRETO.Clients.WinForms.Classes;
 using BRIRETO.Clients.WinForms.Dialogs;
 using BRIRETO.WinForms.Dialogs.Messages;
@@ -24,9 +22,7 @@ namespace BRIRETO.Clients.Trader.Composition
 
       RegisterTypes(container);
       ConfigureServices(container);
-#if PLUGINS
       ChartsCompositionRoot.RegisterTypes(container);
-#endif
 
       return container;
     }
