@@ -131,7 +131,7 @@ namespace BRIRETO.Tests.Trader
             Assert.Contains("Order Tickets", viewItems);
         }
 
-        /// <summary>Every enabled item of the main menu (but log on/off, exit and roll back) opens its screen without an error.</summary>
+        /// <summary>Every enabled item of the main menu (but log on/off, exit and roll back), the plug-ins' ones too, opens its screen without an error.</summary>
         [Fact]
         public void EachMainMenuItem_OpensItsScreenWithoutAnError()
         {
@@ -139,8 +139,10 @@ namespace BRIRETO.Tests.Trader
             var failures = new List<string>();
             var keep = new Form[0];
             _trader.CloseOthers(keep);
+            var walked = new List<string>();
             foreach (var (item, path) in Leaves(_trader.Main.MainMenuStrip.Items, ""))
             {
+                walked.Add(path);
                 if (skip.Any(path.EndsWith))
                     continue;
                 var click = _trader.Main.BeginInvoke(new System.Action(() =>
@@ -161,6 +163,9 @@ namespace BRIRETO.Tests.Trader
                 _trader.CloseOthers(keep);
             }
             Assert.Empty(failures);
+            // the plug-ins' menus are among them (AutoX, Market Replay, DDE, charts)
+            foreach (var plugin in new[] { "Plug-ins > AutoX > Capture Settings...", "Plug-ins > AutoX > Log", "Plug-ins > Market Replay", "Tools > Allow DDE", "View > AutoX > AutoX Log", "File > New > Chart", "View > Custom Indicators > Custom Indicator Library" })
+                Assert.Contains(walked, p => p.EndsWith(plugin));
         }
 
         private void Check(string path, List<string> failures) =>
