@@ -48,6 +48,7 @@ namespace BRIRETO.Tests.Plugins
             var contract = _session.ES;
             var account = _session.Client.Accounts.Get().Single();
             var config = CaptureManager.Instance.Config;
+            var port = config.ListenPort;
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
             config.ListenPort = ((IPEndPoint)listener.LocalEndpoint).Port; // the default, 25, needs root
@@ -76,6 +77,9 @@ namespace BRIRETO.Tests.Plugins
             Assert.Equal(account, order.Account);
             Assert.Equal("AutoX: BreakoutLE, 5 min., @ES", order.Comments);
             CaptureManager.Instance.Activated = false;
+            // the settings are process-wide (the Trader's settings form takes ports up to 16000)
+            config.ListenPort = port;
+            config.AccountMappings.Remove(mapping);
         });
     }
 }

@@ -22,8 +22,12 @@ namespace BRIRETO.Tests.Trader
         private Exception _failure;
         internal readonly Form Main;
 
+        /// <summary>The settings store (UIGlobal.Storage) takes each settings type once: the Trader and the plug-in tests register the same.</summary>
+        private static void FreshStorage() => typeof(BRIRETO.WinForms.Classes.UIGlobal).GetField("_storage", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+
         public TraderProcess()
         {
+            FreshStorage();
             var home = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "trader-test-" + Guid.NewGuid().ToString("N"))).FullName;
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", home);
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", home);
@@ -85,8 +89,9 @@ namespace BRIRETO.Tests.Trader
             while (!(exited = _ui.Join(300)) && DateTime.UtcNow < end)
                 try { CloseOthers(new Form[0]); } catch (Exception e) when (e is ObjectDisposedException || e is InvalidOperationException) { }
             _server.Dispose();
-            // the profile folders Program.Main chose: later tests (plug-ins) keep their own data folder
+            // the profile folders and stored settings Program.Main chose: later tests (plug-ins) keep their own
             typeof(BRIRETO.WinForms.Classes.FolderInfo).GetField("_appFolderPart", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, string.Empty);
+            FreshStorage();
             Assert.True(exited, "the Trader did not exit");
             Assert.Null(_failure);
         }
