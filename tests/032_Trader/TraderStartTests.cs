@@ -22,8 +22,12 @@ namespace BRIRETO.Tests.Trader
         private Exception _failure;
         internal readonly Form Main;
 
+        /// <summary>The settings store (UIGlobal.Storage) takes each settings type once: the Trader and the plug-in tests register the same.</summary>
+        private static void FreshStorage() => typeof(BRIRETO.WinForms.Classes.UIGlobal).GetField("_storage", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+
         public TraderProcess()
         {
+            FreshStorage();
             var home = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "trader-test-" + Guid.NewGuid().ToString("N"))).FullName;
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", home);
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", home);
@@ -85,8 +89,9 @@ namespace BRIRETO.Tests.Trader
             while (!(exited = _ui.Join(300)) && DateTime.UtcNow < end)
                 try { CloseOthers(new Form[0]); } catch (Exception e) when (e is ObjectDisposedException || e is InvalidOperationException) { }
             _server.Dispose();
-            // the profile folders Program.Main chose: later tests (plug-ins) keep their own data folder
+            // the profile folders and stored settings Program.Main chose: later tests (plug-ins) keep their own
             typeof(BRIRETO.WinForms.Classes.FolderInfo).GetField("_appFolderPart", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, string.Empty);
+            FreshStorage();
             Assert.True(exited, "the Trader did not exit");
             Assert.Null(_failure);
         }
@@ -131,7 +136,7 @@ namespace BRIRETO.Tests.Trader
             Assert.Contains("Order Tickets", viewItems);
         }
 
-        /// <summary>Every enabled item of the main menu (but log on/off, exit and roll back) opens its screen without an error.</summary>
+        /// <summary>Every enabled item of the main menu (but log on/off, exit and roll back), the plug-ins' ones too, opens its screen without an error.</summary>
         [Fact]
         public void EachMainMenuItem_OpensItsScreenWithoutAnError()
         {
@@ -139,8 +144,10 @@ namespace BRIRETO.Tests.Trader
             var failures = new List<string>();
             var keep = new Form[0];
             _trader.CloseOthers(keep);
+            var walked = new List<string>();
             foreach (var (item, path) in Leaves(_trader.Main.MainMenuStrip.Items, ""))
             {
+                walked.Add(path);
                 if (skip.Any(path.EndsWith))
                     continue;
                 var click = _trader.Main.BeginInvoke(new System.Action(() =>
@@ -161,6 +168,9 @@ namespace BRIRETO.Tests.Trader
                 _trader.CloseOthers(keep);
             }
             Assert.Empty(failures);
+            // the plug-ins' menus are among them (AutoX, Market Replay, DDE, charts)
+            foreach (var plugin in new[] { "Plug-ins > AutoX > Capture Settings...", "Plug-ins > AutoX > Log", "Plug-ins > Market Replay", "Tools > Allow DDE", "View > AutoX > AutoX Log", "File > New > Chart", "View > Custom Indicators > Custom Indicator Library" })
+                Assert.Contains(walked, p => p.EndsWith(plugin));
         }
 
         private void Check(string path, List<string> failures) =>
