@@ -11,6 +11,9 @@ using BRIRETO.Clients.WinForms.Classes.Global;
 using BRIRETO.Clients.WinForms.Dialogs;
 using BRIRETO.WinForms.Dialogs.Startup;
 using Xunit;
+using Xunit.Abstractions;
+
+[assembly: TestCollectionOrderer("BRIRETO.Tests.Trader.TraderStartLast", "BRIRETO.Tests")]
 
 namespace BRIRETO.Tests.Trader
 {
@@ -70,13 +73,19 @@ namespace BRIRETO.Tests.Trader
         internal static object WaitFor(Func<object> get)
         {
             var end = DateTime.UtcNow.AddSeconds(60);
-            object result;
-            while ((result = get()) == null)
+            object result = null;
+            // another thread's forms are read while the Trader opens or closes one: a changed list is read again
+            while ((result = Read(get)) == null)
             {
                 Assert.True(DateTime.UtcNow < end, "timed out");
                 Thread.Sleep(100);
             }
             return result;
+        }
+
+        private static object Read(Func<object> get)
+        {
+            try { return get(); } catch (InvalidOperationException) { return null; }
         }
 
         public void Dispose()
@@ -100,6 +109,13 @@ namespace BRIRETO.Tests.Trader
     /// <summary>Program.Main takes over the process-wide globals (client, view manager, message loop): it runs alone.</summary>
     [CollectionDefinition("Trader start", DisableParallelization = true)]
     public class TraderStartCollection : ICollectionFixture<TraderProcess> { }
+
+    /// <summary>Runs the Trader's collection last: the plug-ins it joins keep process-wide singletons (AutoX's capture manager) bound to its client.</summary>
+    public class TraderStartLast : ITestCollectionOrderer
+    {
+        public IEnumerable<ITestCollection> OrderTestCollections(IEnumerable<ITestCollection> collections) =>
+            collections.OrderBy(c => c.DisplayName.Contains("Trader start") ? 1 : 0).ToList();
+    }
 
     [Collection("Trader start")]
     public class TraderStartTests
