@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using BRIRETO.Api.Accounts;
+using BRIRETO.Api.Allocation;
 using BRIRETO.Api.Contracts;
 using BRIRETO.Api.Impl.Accounts;
 using BRIRETO.Api.Msgs.Accounts;
@@ -8,6 +9,7 @@ using BRIRETO.Api.Msgs.Order.Received.Orders;
 using BRIRETO.Api.Msgs.Order.Sent.Orders;
 using BRIRETO.Api.Orders.Drafts;
 using BRIRETO.Api.Values.Accounts;
+using BRIRETO.Api.Values.AllocBlock;
 using BRIRETO.Api.Values.Orders;
 using Xunit;
 
@@ -59,6 +61,16 @@ namespace BRIRETO.Tests.ApiImpl
             order = Client.Orders.Get(order.ID);
             Assert.Equal((2, OrderState.Filled), (order.Fills.TotalQuantity, order.CurrentState));
             Assert.Equal(4990.5, order.Fills.AvgPrice);
+        }
+
+        // A block over the account listens to fills and balances through the weak event store (no WPF WeakEventManager<,> under Mono).
+        [Fact]
+        public void AllocationBlockIsCreatedAndHearsFills()
+        {
+            var block = Client.Allocation.Create(new AllocationBlockTemplate("B", AllocationRule.Fixed, new[] { new AllocationBlockItemTemplate(AccountID.Create(5), 2) }));
+            Assert.Equal((2, 0), (block.TotalLots, block.DetailedPositions.Count));
+            OrderGoesThroughConfirmationModifyAndFills();
+            Assert.NotNull(block.DetailedPositions);
         }
 
         private static OrderFillMsg Fill(int id, int quantity, bool active) => new OrderFillMsg

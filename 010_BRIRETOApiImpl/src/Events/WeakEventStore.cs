@@ -1,5 +1,5 @@
 using System;
-using System.Windows;
+using System.Collections.Generic;
 using BRIRETO.Api.Accounts;
 using BRIRETO.Api.Positions;
 using BRIRETO.Api.Orders;
@@ -24,25 +24,25 @@ namespace BRIRETO.Api.Impl.Events
 
         public event EventHandler<PositionChangedEventArgs> AvgPositionChanged
         {
-            add { WeakEventManager<AvgPositionChangedEventWrapper, PositionChangedEventArgs>.AddHandler(_avgPositionChangedEvent, "AvgPositionChanged", value); }
-            remove { WeakEventManager<AvgPositionChangedEventWrapper, PositionChangedEventArgs>.RemoveHandler(_avgPositionChangedEvent, "AvgPositionChanged", value); }
+            add { _avgPositionChangedEvent.AvgPositionChanged.Add(value); }
+            remove { _avgPositionChangedEvent.AvgPositionChanged.Remove(value); }
         }
 
         public event EventHandler<AccountSummaryChangedEventArgs> AccountSummaryChanged
         {
-            add { WeakEventManager<AccountSummaryChangedEventWrapper, AccountSummaryChangedEventArgs>.AddHandler(_accountSummaryChangedEvent, "AccountSummaryChanged", value); }
-            remove { WeakEventManager<AccountSummaryChangedEventWrapper, AccountSummaryChangedEventArgs>.RemoveHandler(_accountSummaryChangedEvent, "AccountSummaryChanged", value); }
+            add { _accountSummaryChangedEvent.AccountSummaryChanged.Add(value); }
+            remove { _accountSummaryChangedEvent.AccountSummaryChanged.Remove(value); }
         } 
         
         public event EventHandler<OrderFilledEventArgs> OrderFilled
         {
-            add { WeakEventManager<OrderFilledEventWrapper, OrderFilledEventArgs>.AddHandler(_orderFilledEvent, "OrderFilled", value); }
-            remove { WeakEventManager<OrderFilledEventWrapper, OrderFilledEventArgs>.RemoveHandler(_orderFilledEvent, "OrderFilled", value); }
+            add { _orderFilledEvent.OrderFilled.Add(value); }
+            remove { _orderFilledEvent.OrderFilled.Remove(value); }
         }
 
         private class AvgPositionChangedEventWrapper
         {
-            public event EventHandler<PositionChangedEventArgs> AvgPositionChanged;
+            public readonly WeakHandlers<PositionChangedEventArgs> AvgPositionChanged = new WeakHandlers<PositionChangedEventArgs>();
 
             public AvgPositionChangedEventWrapper(IAvgPositionChangedEvent avgPositionChangedEvent)
             {
@@ -51,13 +51,13 @@ namespace BRIRETO.Api.Impl.Events
 
             private void OnAvgPositionChanged(ITalriTia client, PositionChangedEventArgs e)
             {
-                AvgPositionChanged?.Invoke(this, e);
+                AvgPositionChanged.Invoke(this, e);
             }
         }
 
         private class AccountSummaryChangedEventWrapper
         {
-            public event EventHandler<AccountSummaryChangedEventArgs> AccountSummaryChanged;
+            public readonly WeakHandlers<AccountSummaryChangedEventArgs> AccountSummaryChanged = new WeakHandlers<AccountSummaryChangedEventArgs>();
 
             public AccountSummaryChangedEventWrapper(IAccountSummaryChangedEvent accountSummaryChangedEvent)
             {
@@ -66,13 +66,13 @@ namespace BRIRETO.Api.Impl.Events
 
             private void OnAccountSummaryChanged(ITalriTia client, AccountSummaryChangedEventArgs e)
             {
-                AccountSummaryChanged?.Invoke(this, e);
+                AccountSummaryChanged.Invoke(this, e);
             }
         }
 
         private class OrderFilledEventWrapper
         {
-            public event EventHandler<OrderFilledEventArgs> OrderFilled;
+            public readonly WeakHandlers<OrderFilledEventArgs> OrderFilled = new WeakHandlers<OrderFilledEventArgs>();
 
             public OrderFilledEventWrapper(IOrderFilledEvent orderFilledEvent)
             {
@@ -81,7 +81,39 @@ namespace BRIRETO.Api.Impl.Events
 
             private void OnOrderFilled(ITalriTia client, OrderFilledEventArgs e)
             {
-                OrderFilled?.Invoke(this, e);
+                OrderFilled.Invoke(this, e);
+            }
+        }
+
+        /// <summary>Handlers whose targets are held weakly, so a listener that is not unsubscribed can still be collected.</summary>
+        private class WeakHandlers<TArgs>
+        {
+            private readonly List<(WeakReference Target, System.Reflection.MethodInfo Method)> _handlers = new List<(WeakReference, System.Reflection.MethodInfo)>();
+
+            public void Add(EventHandler<TArgs> handler)
+            {
+                lock (_handlers) _handlers.Add((handler.Target == null ? null : new WeakReference(handler.Target), handler.Method));
+            }
+
+            public void Remove(EventHandler<TArgs> handler)
+            {
+                lock (_handlers) _handlers.RemoveAll(h => h.Method == handler.Method && h.Target?.Target == handler.Target);
+            }
+
+            public void Invoke(object sender, TArgs e)
+            {
+                var live = new List<EventHandler<TArgs>>();
+                lock (_handlers)
+                {
+                    _handlers.RemoveAll(h => h.Target != null && !h.Target.IsAlive);
+                    foreach (var h in _handlers)
+                    {
+                        var target = h.Target?.Target;
+                        if (h.Target == null || target != null)
+                            live.Add((EventHandler<TArgs>)Delegate.CreateDelegate(typeof(EventHandler<TArgs>), target, h.Method));
+                    }
+                }
+                live.ForEach(handler => handler(sender, e));
             }
         }
     }
