@@ -1,6 +1,7 @@
 /*
  * Stand-in for Windows' DDEML (user32.dll), which 021's Classes/DDE.cs calls and no machine here has:
- * compiled into 021 in place of DDE.cs off Windows (see its csproj). The same members, kept in this
+ * compiled into 021 off Windows, where DDE.cs keeps its constants and leaves out its user32 imports
+ * (DDEML_STANDIN, see 021's csproj). The same functions, kept in this
  * process: string handles are a case-insensitive table, DdeNameService registers a server's service
  * name, DdeConnect opens a conversation with it (XTYP_CONNECT, XTYP_CONNECT_CONFIRM), a client's
  * DdeClientTransaction hands XTYP_REQUEST, XTYP_ADVSTART and XTYP_ADVSTOP to the server's callback,
@@ -14,42 +15,8 @@ using System.Text;
 
 namespace BRIRETO.Clients.DdeApi.Classes;
 
-public sealed class DDE
+public sealed partial class DDE
 {
-    public const uint XCLASS_BOOL = 0x1000;
-    public const uint XCLASS_DATA = 0x2000;
-    public const uint XCLASS_FLAGS = 0x4000;
-    public const uint XCLASS_NOTIFICATION = 0x8000;
-
-    public const uint XTYPF_NOBLOCK = 0x0002;
-    public const uint XTYPF_NODATA = 0x0004;
-    public const uint XTYPF_ACKREQ = 0x0008;
-
-    public const uint DDE_FACK = 0x8000;
-    public const uint TRUE = 1;
-
-    public const int CP_WINANSI = 1004;
-    public const int CP_WINUNICODE = 1200;
-
-    public const uint CF_TEXT = 1;
-
-    public const uint XTYP_ADVDATA = 0x4010;
-    public const uint XTYP_ADVREQ = 0x2022;
-    public const uint XTYP_ADVSTART = 0x1030;
-    public const uint XTYP_ADVSTOP = 0x8040;
-    public const uint XTYP_CONNECT = 0x1062;
-    public const uint XTYP_CONNECT_CONFIRM = 0x8072;
-    public const uint XTYP_REGISTER = 0x80a2;
-    public const uint XTYP_REQUEST = 0x20b0;
-    public const uint XTYP_DISCONNECT = 0x80c2;
-    public const uint XTYP_UNREGISTER = 0x80d2;
-
-    public const uint DNS_REGISTER = 0x0001;
-    public const uint DNS_UNREGISTER = 0x0002;
-    public const uint DNS_FILTEROFF = 0x0008;
-
-    public const uint APPCMD_FILTERINITS = 0x0020;
-
     private sealed class Conversation
     {
         public uint Client, Server;

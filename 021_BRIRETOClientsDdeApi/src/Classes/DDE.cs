@@ -4,7 +4,7 @@ namespace BRIRETO.Clients.DdeApi.Classes;
 
 using System;
 
-public sealed class DDE
+public sealed partial class DDE
 {
     public const uint XCLASS_BOOL = 0x1000;
     public const uint XCLASS_DATA = 0x2000;
@@ -42,6 +42,7 @@ public sealed class DDE
 
 
 
+#if !DDEML_STANDIN
     [DllImport("user32.dll", CharSet = CharSet.Ansi)]
     internal static extern uint DdeInitialize(
         ref uint pidInst, DDECallBackDelegate pfnCallback,
@@ -93,4 +94,5 @@ public sealed class DDE
 
     [DllImport("user32.dll", CharSet = CharSet.Ansi)]
     internal static extern uint DdeKeepStringHandle(uint idInst, IntPtr hsz);
+#endif
 }
