@@ -59,7 +59,7 @@ namespace BRIRETO.WinForms.Classes
             }
             else if (changed)
             {
-                MessageBox.Show(Resources.Localize("The language will change after the program is restarted."));
+                MessageBox.Show(Resources.Localize("Selected language will be applied after application restart."));
             }
         }
 

@@ -255,7 +255,7 @@ namespace BRIRETO.WinForms.Docking
                 menu.Items.Add(new ToolStripMenuItem(Resources.Localize("Lock Toolbars"), null, (s, e) => LockToolBars = !LockToolBars) { Checked = LockToolBars });
                 menu.Items.Add(new CustomizeToolMenuItem(this));
             }
-            menu.Items.Add(new ToolStripMenuItem(Resources.Localize("Header on Top"), null, (s, e) => TopHeader = !TopHeader) { Checked = TopHeader });
+            menu.Items.Add(new ToolStripMenuItem(Resources.Localize("Top Header"), null, (s, e) => TopHeader = !TopHeader) { Checked = TopHeader });
             menu.Closed += (s, e) => BeginInvoke(new Action(menu.Dispose));
             return menu;
         }

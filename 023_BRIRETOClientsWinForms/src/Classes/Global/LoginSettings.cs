@@ -36,7 +36,7 @@ namespace BRIRETO.Clients.WinForms.Classes.Global
         [XmlIgnore]
         public string WebServerUrl => _WebServerUrl;
 
-        /// <summary>Back to the environment's server (the remembered user stays for the Log On dialog).</summary>
+        /// <summary>Back to the environment's server (the remembered user stays for the Logon dialog).</summary>
         public void Reset()
         {
             Host = string.Empty;

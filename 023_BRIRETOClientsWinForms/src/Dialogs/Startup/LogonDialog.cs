@@ -25,7 +25,7 @@ namespace BRIRETO.WinForms.Dialogs.Startup
         public LogonDialog(ApiReconnecter reconnecter)
         {
             _reconnecter = reconnecter ?? throw new ArgumentNullException(nameof(reconnecter));
-            Text = Resources.Localize("Log On") + " - " + UIGlobal.Labeling?.AppTitle;
+            Text = Resources.Localize("Logon") + " - " + UIGlobal.Labeling?.AppTitle;
             FormBorderStyle = FormBorderStyle.FixedDialog;
             MaximizeBox = false;
             ClientSize = new Size(330, 170);
@@ -39,7 +39,7 @@ namespace BRIRETO.WinForms.Dialogs.Startup
             chbForceLogin.Location = new Point(110, 72);
             chbAutoReconnect.Text = Resources.Localize("Reconnect automatically");
             chbAutoReconnect.Location = new Point(110, 96);
-            btOk.Text = Resources.Localize("Log On");
+            btOk.Text = Resources.Localize("Logon");
             btOk.SetBounds(159, 132, 75, 25);
             btOk.Click += btOk_Click;
             var btCancel = new Button { Text = Resources.Localize("Cancel"), DialogResult = DialogResult.Cancel };
@@ -62,7 +62,7 @@ namespace BRIRETO.WinForms.Dialogs.Startup
             var userName = tbUserName.Text.Trim();
             if (userName.Length == 0 || tbPassword.Text.Length == 0)
             {
-                Messages.MessageDialog.Alert(this, Resources.Localize("Please enter the user name and password."));
+                Messages.MessageDialog.Alert(this, Resources.Localize(userName.Length == 0 ? "Please enter Username field" : "Please enter Password field"));
                 return;
             }
 
