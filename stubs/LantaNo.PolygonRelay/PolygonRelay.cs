@@ -1,6 +1,7 @@
-// Loopback stand-in for the Polygon relay ("T2") server that LantaNo's SSPolygonClass streams from
-// (IniFiles\Polygon.ini RelayHost/RelayPort point LantaNo at it). A plain ws:// server written from
-// the requests LantaNo sends: {"Action":n,"params":..} with the SSPolygonCommon actions
+// Loopback stand-in for the Polygon credential server and the relay ("T2") server that LantaNo's
+// SSPolygonClass streams from (IniFiles\Polygon.ini AuthUrl=http://127.0.0.1:PORT/authorize.php points
+// LantaNo at it): a POST with a Username answers the relay list, this server alone (401 without one).
+// A plain ws:// server written from the requests LantaNo sends: {"Action":n,"params":..} with the SSPolygonCommon actions
 // Authorization ("Software=..,Username=.."), Subscribe and Unsubscribe (a symbol). To each
 // authorized session it sends, for the symbols it subscribed, a Trade frame and a PriceTick frame
 // (the day's open/high/low/last/volume so far) for every trade given to Trade(), and Heartbeat
@@ -23,14 +24,21 @@ namespace LantaNo.StandIns
     public class PolygonRelay : IDisposable
     {
         public const string ServerName = "T2-Loopback";
-        readonly WebSocketServer _server;
+        readonly HttpServer _server;
         readonly List<RelaySession> _sessions = new List<RelaySession>();
         readonly Dictionary<string, double[]> _days = new Dictionary<string, double[]>();   // open, high, low, last, volume
 
         public PolygonRelay(int APort)
         {
-            _server = new WebSocketServer(IPAddress.Loopback, APort);
+            _server = new HttpServer(IPAddress.Loopback, APort);
             _server.AddWebSocketService<RelaySession>("/", s => s.Relay = this);
+            _server.OnPost += (s, e) =>
+            {
+                string form = new System.IO.StreamReader(e.Request.InputStream).ReadToEnd();
+                bool user = form.Split('&').Any(f => f.StartsWith("Username=") && f.Length > 9);
+                e.Response.StatusCode = user ? 200 : 401;
+                e.Response.WriteContent(System.Text.Encoding.UTF8.GetBytes(user ? new JArray(new JObject { ["ip"] = "127.0.0.1", ["port"] = Port, ["name"] = ServerName }).ToString() : ""));
+            };
             _server.Start();
         }
 
@@ -88,7 +96,7 @@ namespace LantaNo.StandIns
         {
             int port = args.Length > 0 ? int.Parse(args[0]) : 8085;
             var relay = new PolygonRelay(port);
-            Console.WriteLine("Polygon relay stand-in on ws://127.0.0.1:{0}", relay.Port);
+            Console.WriteLine("Polygon relay stand-in on ws://127.0.0.1:{0} (AuthUrl=http://127.0.0.1:{0}/authorize.php)", relay.Port);
             var price = new Dictionary<string, double>();
             var random = new Random(1);
             for (int tick = 1; ; tick++)

@@ -21,7 +21,7 @@ namespace BRIRETO.Tests.LantaNo
         public void ConnectAndSubscribeStreamQuotesFromTheRelaysTrades()
         {
             using (var relay = new PolygonRelay(LantaNoRun.FreeTcpPort()))
-            using (var run = new LantaNoRun("Polygon.ini", "RelayHost=127.0.0.1\nRelayPort=" + relay.Port + "\n"))
+            using (var run = new LantaNoRun("Polygon.ini", "AuthUrl=http://127.0.0.1:" + relay.Port + "/authorize.php\n"))
             {
                 run.Connect("Polygon", "enabled=true", "username=tester", "software=Tests");
                 Assert.NotNull(run.Receive(p => p.StartsWith("Feed=Polygon|Type=State|") && p.Contains("|Message=Connected|")));

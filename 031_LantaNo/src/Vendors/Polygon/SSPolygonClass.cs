@@ -123,6 +123,9 @@ namespace LantaNo.Vendors.Polygon
           url = "https://auth.example/polygon/client_authorize.php";
         }
 
+        // Setting (IniFiles\Polygon.ini): AuthUrl names the credential server that hands out the relay servers.
+        url = new GarvaNor.SSIniFile(GarvaNor.SSLibrary.GetFilename("IniFiles", "Polygon.ini")).ReadString("AuthUrl", url);
+
       }
       catch (Exception ex)
       {
@@ -324,14 +327,7 @@ namespace LantaNo.Vendors.Polygon
           return;
         }
 
-        // Settings (IniFiles\Polygon.ini): RelayHost/RelayPort name the relay server to use instead
-        // of the list the credential server hands out.
-        var ini = new GarvaNor.SSIniFile(GarvaNor.SSLibrary.GetFilename("IniFiles", "Polygon.ini"));
-        string relayHost = ini.ReadString("RelayHost", "");
-        if (relayHost.Length > 0)
-          Servers = new List<ServerParams> { new ServerParams { ip = relayHost, port = ini.ReadInt("RelayPort", 0), name = "Relay" } };
-        else
-          await SetCredentialsAsync();
+        await SetCredentialsAsync();
 
         Connect();
       }
