@@ -141,7 +141,7 @@ public class Trie<T>
         {
             IEnumerable<Chunk.ChunkListItem> enu = _root.GetList(words[0], mode);
 
-            // In PrefixOnly mode the first word is also looked up with a leading space, so it
+            // In StartsWithOnly mode the first word is also looked up with a leading space, so it
             // matches later keywords as well as leading ones.
             if (mode == TrieSearchMode.StartsWithOnly)
                 enu = enu.Concat(_root.GetList(" " + words[0], mode));
