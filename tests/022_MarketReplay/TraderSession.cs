@@ -79,6 +79,7 @@ namespace BRIRETO.Tests.Plugins
         public TraderSession() => Run(() =>
         {
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", _home);
+            Directory.CreateDirectory(FolderInfo.AppLocalDataFolder); // made by the Trader's storage at its start (the AutoX log goes there)
             var contracts = Path.Combine(Path.GetDirectoryName(new Uri(typeof(TraderSession).Assembly.CodeBase).LocalPath), "contracts.txt");
             for (var attempt = 0; Server == null; attempt++)
             {
