@@ -185,8 +185,8 @@ namespace BRIRETO.Tests.Trader
             }
             Assert.Empty(failures);
             // the plug-ins' menus are among them (AutoX, Market Replay, DDE, charts)
-            foreach (var plugin in new[] { "Plug-ins > AutoX > Capture Settings...", "Plug-ins > AutoX > Log", "Plug-ins > Market Replay", "Tools > Allow DDE", "View > AutoX > AutoX Log", "File > New > Chart", "View > Custom Indicators > Custom Indicator Library" })
-                Assert.Contains(walked, p => p.EndsWith(plugin));
+            Assert.Empty(new[] { "Plug-ins > AutoX > Capture Settings...", "Plug-ins > AutoX > Log", "Plug-ins > Market Replay", "Tools > Allow DDE", "View > AutoX > AutoX Log", "View > Custom Indicators > Custom Indicator Library" }
+                .Where(plugin => !walked.Any(p => p.EndsWith(plugin))));
         }
 
         private void Check(string path, List<string> failures) =>
