@@ -63,7 +63,9 @@ namespace BRIRETO.Tests.Charts
         {
             if (Global.Client == null)
                 Global.Client = new Mock<IGFAdminClient> { DefaultValue = DefaultValue.Mock }.Object;
-            ChartsCompositionRoot.Compose().GetInstance<StaticAccess>();
+            // composed once a process: composing again would point the charts' services at an uninitialized container
+            if (StaticAccess.GetStrategyContext == null)
+                ChartsCompositionRoot.Compose().GetInstance<StaticAccess>();
             Register();
         }
 

@@ -6,9 +6,16 @@ using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using BRIRETO.Api.Contracts;
+using BRIRETO.Clients.Charts.Panels;
+using BRIRETO.Clients.Charts.TimeSeries;
+using BRIRETO.Clients.Charts.TimeSeries.Indicators;
+using BRIRETO.Clients.Charts.Utils;
 using BRIRETO.Clients.Trader.Composition;
 using BRIRETO.Clients.WinForms.Classes.Global;
 using BRIRETO.Clients.WinForms.Dialogs;
+using BRIRETO.Clients.WinForms.Dialogs.SymbolLookup;
+using BRIRETO.WinForms.Docking;
 using BRIRETO.WinForms.Dialogs.Startup;
 using Xunit;
 using Xunit.Abstractions;
@@ -62,6 +69,8 @@ namespace BRIRETO.Tests.Trader
             }));
             WaitFor(() => Global.Client != null && Global.Client.Connection.Aggregate.IsConnected ? "connected" : null);
             Main = (Form)WaitFor(() => Application.OpenForms.OfType<BRIRETO.Clients.Trader.MainForm>().FirstOrDefault());
+            // the main window is listed while its thread still joins the plug-ins: that thread answers once it is done
+            Ui(() => 0);
         }
 
         internal T Ui<T>(Func<T> f) => (T)Main.Invoke(f);
@@ -70,14 +79,14 @@ namespace BRIRETO.Tests.Trader
         internal void CloseOthers(ICollection<Form> keep) =>
             Ui(() => { foreach (var f in Application.OpenForms.Cast<Form>().Where(f => f != Main && !keep.Contains(f)).Reverse().ToList()) f.Close(); return 0; });
 
-        internal static object WaitFor(Func<object> get)
+        internal static object WaitFor(Func<object> get, string what = null)
         {
             var end = DateTime.UtcNow.AddSeconds(60);
             object result = null;
             // another thread's forms are read while the Trader opens or closes one: a changed list is read again
             while ((result = Read(get)) == null)
             {
-                Assert.True(DateTime.UtcNow < end, "timed out");
+                Assert.True(DateTime.UtcNow < end, "timed out" + (what == null ? "" : " waiting for " + what));
                 Thread.Sleep(100);
             }
             return result;
@@ -114,16 +123,12 @@ namespace BRIRETO.Tests.Trader
     public class TraderStartLast : ITestCollectionOrderer
     {
         public IEnumerable<ITestCollection> OrderTestCollections(IEnumerable<ITestCollection> collections) =>
-            collections.OrderBy(c => c.DisplayName.Contains("Trader start") ? 1 : 0).ToList();
+            collections.OrderBy(c => c.DisplayName.Contains("TraderCompositionTests") ? -1 : c.DisplayName.Contains("Trader start") ? 1 : 0).ToList();
     }
 
-    [Collection("Trader start")]
-    public class TraderStartTests
+    /// <summary>Composes as Program.Main does, before (not beside) the Trader's run: composing sets the charts' and the Trader's process-wide services anew.</summary>
+    public class TraderCompositionTests
     {
-        private readonly TraderProcess _trader;
-
-        public TraderStartTests(TraderProcess trader) => _trader = trader;
-
         [Fact]
         public void StartPath_ComposesAndVerifiesTheContainer()
         {
@@ -132,6 +137,14 @@ namespace BRIRETO.Tests.Trader
             Assert.NotNull(StaticAccess.Rollback);
             Assert.NotNull(StaticAccess.CheckPasswordExpiration);
         }
+    }
+
+    [Collection("Trader start")]
+    public class TraderStartTests
+    {
+        private readonly TraderProcess _trader;
+
+        public TraderStartTests(TraderProcess trader) => _trader = trader;
 
         [Fact]
         public void MainWindow_ShowsLoggedIn_AndItsViewMenuListsThePanelCategories()
@@ -152,11 +165,11 @@ namespace BRIRETO.Tests.Trader
             Assert.Contains("Order Tickets", viewItems);
         }
 
-        /// <summary>Every enabled item of the main menu (but log on/off, exit and roll back), the plug-ins' ones too, opens its screen without an error.</summary>
+        /// <summary>Every enabled item of the main menu (but log on/off, exit, roll back and New Chart, walked by its own test), the plug-ins' ones too, opens its screen without an error.</summary>
         [Fact]
         public void EachMainMenuItem_OpensItsScreenWithoutAnError()
         {
-            var skip = new[] { "Log On...", "Log Off", "Exit", "Roll Back to the Previous Version..." };
+            var skip = new[] { "Log On...", "Log Off", "Exit", "Roll Back to the Previous Version...", "File > New > Chart" };
             var failures = new List<string>();
             var keep = new Form[0];
             _trader.CloseOthers(keep);
@@ -188,6 +201,50 @@ namespace BRIRETO.Tests.Trader
             Assert.Empty(new[] { "Plug-ins > AutoX > Capture Settings...", "Plug-ins > AutoX > Log", "Plug-ins > Market Replay", "Tools > Allow DDE", "View > AutoX > AutoX Log", "View > Custom Indicators > Custom Indicator Library" }
                 .Where(plugin => !walked.Any(p => p.EndsWith(plugin))));
         }
+
+        /// <summary>File > New > Chart: the symbol lookup finds ES, its OK opens the contract's chart with the server's bars, and a moving average added from the chart's indicator menu (its settings dialog confirmed) is plotted over them.</summary>
+        [Fact]
+        public void FileNewChart_OpensTheLookedUpContractsChartWithBars_AndTakesAnIndicator()
+        {
+            // the charts' data hub is one per process and listens to the client it met first: the chart tests' clients came before this one
+            _trader.Ui(() => { foreach (var hook in new[] { "Unhook", "Hook" }) typeof(DataHub).GetMethod(hook, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(DataHub.Instance, null); return 0; });
+            _trader.CloseOthers(new Form[0]);
+            var item = Leaves(_trader.Main.MainMenuStrip.Items, "").FirstOrDefault(l => l.Item2 == " > File > New > Chart").Item1;
+            Assert.True(item != null, "File > New > Chart is not enabled");
+            _trader.Main.BeginInvoke(new System.Action(item.PerformClick));
+
+            var lookup = (SymbolLookupForm)TraderProcess.WaitFor(() => Application.OpenForms.OfType<SymbolLookupForm>().FirstOrDefault(), "the symbol lookup");
+            lookup.Invoke(new System.Action(() =>
+            {
+                Field<Control>(lookup, "edSearchText").Text = "ES";
+                Field<Button>(lookup, "btGo").PerformClick();
+            }));
+            // the first found row is selected: OK takes it
+            var contract = (IContract)TraderProcess.WaitFor(() => _trader.Ui(() => Field<LookupSymbolListView>(lookup, "lvContracts").SelectedObjects.FirstOrDefault()), "a found contract");
+            Assert.StartsWith("ES", contract.Symbol);
+            lookup.Invoke(new System.Action(Field<Button>(lookup, "btOk").PerformClick));
+
+            var chart = (ChartPanel)TraderProcess.WaitFor(() => _trader.Ui(() => ViewManager.Manager.GetPanels<ChartPanel>().FirstOrDefault(c => c.Profile.MasterSeries.MainSeries.Count > 20)), "the chart's bars");
+            Assert.Equal(contract, chart.Contract);
+
+            var add = Field<BRIRETO.WinForms.ActionList.Action>(chart, "actIndicatorAdd");
+            var average = _trader.Ui(() => add.Cases.Cast<object>().First(c => Field<TimeSeriesContext>(c, "TimeSeriesContext")?.TimeSeriesType == typeof(MovingAverage)));
+            _trader.Main.BeginInvoke(new System.Action(() => typeof(BRIRETO.WinForms.ActionList.Action).GetMethod("OnCaseClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(add, new[] { add, average })));
+            var settings = (Form)TraderProcess.WaitFor(() => Application.OpenForms.OfType<BRIRETO.Clients.Charts.Dialogs.PropertyDialog>().FirstOrDefault(), "the indicator's settings");
+            settings.Invoke(new System.Action(settings.AcceptButton.PerformClick));
+
+            var plotted = (MovingAverage)TraderProcess.WaitFor(() => _trader.Ui(() => chart.Profile.Indicators.OfType<MovingAverage>().FirstOrDefault(a => a.MainSeries.Count == chart.Profile.MasterSeries.MainSeries.Count)), "the average's values");
+            Assert.NotNull(plotted.MainSeries.AssignedArea);
+
+            // closed without the question whether to keep it as a template (its "do not ask again")
+            Global.GlobalConfig.Alerts.ConfirmationSaveChartTemplate = false;
+            var window = (DockForm)_trader.Ui(() => chart.FindForm());
+            window.BeginInvoke(new System.Action(window.Close));
+            TraderProcess.WaitFor(() => _trader.Ui(() => ViewManager.Manager.GetPanels<ChartPanel>().Contains(chart) ? null : "closed"), "the chart to close");
+        }
+
+        private static T Field<T>(object o, string name) where T : class =>
+            o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)?.GetValue(o) as T;
 
         private void Check(string path, List<string> failures) =>
             failures.AddRange(_trader.Ui(() => Application.OpenForms.OfType<ErrorAlertDialog>()
