@@ -50,7 +50,9 @@ namespace BRIRETO.Tests.Plugins
         {
             var ui = new Thread(() =>
             {
-                while (true) // the message loop goes on between the tests: later ones may post to controls made here
+                // the message loop goes on between the tests: later ones may post to controls made here. It ends with the
+                // session: a second thread reading the display's events takes ones that the Trader's thread waits for
+                while (!Work.IsCompleted)
                 {
                     if (Work.TryTake(out var action, 10))
                         action();
@@ -140,6 +142,7 @@ namespace BRIRETO.Tests.Plugins
             UIGlobal.OptimizedEvents = true;
             if (Directory.Exists(_home))
                 Directory.Delete(_home, true);
+            Work.CompleteAdding();
         });
     }
 }

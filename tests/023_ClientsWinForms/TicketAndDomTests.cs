@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -26,7 +27,7 @@ namespace BRIRETO.Tests.ClientsWinForms
     /// <summary>The Trader's client (as Global.Client) logged in to the stand-in trading server, with a main window and workspace.</summary>
     public sealed class TraderFixture : IDisposable
     {
-        private readonly TradingServer.Server _server;
+        private TradingServer.Server _server;
         private readonly Form _main = new Form { Size = new System.Drawing.Size(1000, 800) };
         internal readonly IGFAdminClient Client;
         internal readonly IContract Contract;
@@ -34,8 +35,12 @@ namespace BRIRETO.Tests.ClientsWinForms
         public TraderFixture()
         {
             var contracts = Path.Combine(Path.GetDirectoryName(new Uri(typeof(TraderFixture).Assembly.CodeBase).LocalPath), "contracts.txt");
-            _server = new TradingServer.Server(new Random().Next(20000, 60000), new[] { new KeyValuePair<string, string>("trader", "pw") }, contracts, 1) { Log = _ => { } };
-            _server.Start();
+            for (var attempt = 0; _server == null; attempt++)
+            {
+                _server = new TradingServer.Server(new Random().Next(20000, 60000), new[] { new KeyValuePair<string, string>("trader", "pw") }, contracts, 1) { Log = _ => { } };
+                try { _server.Start(); }
+                catch (SocketException) when (attempt < 10) { _server.Dispose(); _server = null; }
+            }
             Client = GFAdminApi.CreateAdminClient();
             Global.Client = Client;
             Global.GlobalConfig.Alerts.ConfirmationOrder = false;
