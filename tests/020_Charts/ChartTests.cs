@@ -29,7 +29,8 @@ namespace BRIRETO.Tests.Charts
 {
     // The chart plug-in joined to the Trader's client logged in to the stand-in server: a chart opens
     // for a contract and loads its bars, a coarser timeframe brings bars that fold the finer ones, the
-    // built-in indicators calculate over the chart's bars, and templates go to the settings file.
+    // built-in indicators calculate over the chart's bars, the line tool draws where the mouse is dragged,
+    // and templates go to the settings file.
     [Collection("WinForms")]
     public class ChartTests : IClassFixture<TraderFixture>
     {
@@ -118,6 +119,37 @@ namespace BRIRETO.Tests.Charts
             Mouse(chart, "chart_MouseMove", MouseButtons.Left, box.X, box.Y - 30);
             Mouse(chart, "chart_MouseUp", MouseButtons.Left, box.X, box.Y - 30);
             _trader.Pump(() => limit.Price > price);
+        }
+
+        [Fact]
+        public void Line_tool_draws_a_line_from_where_the_mouse_is_pressed_to_where_it_is_released()
+        {
+            var chart = OpenChart(new Timeframe(BarUnit.Minutes, 1));
+            var control = chart.ChartControl;
+            control.Refresh();
+            // the line tool, chosen, waits for its placement
+            ((BRIRETO.WinForms.ActionList.Action)typeof(ChartPanel).GetField("actLine", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(chart)).Execute();
+            var area = control.Areas[0];
+            var from = new System.Drawing.Point(control.WorkingArea.Left + 100, (int)area.PhysicalY + 50);
+            var to = new System.Drawing.Point(from.X + 200, from.Y + 80);
+            void Send(string handler, System.Drawing.Point at) => typeof(Control).GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(control, new object[] { new MouseEventArgs(MouseButtons.Left, 1, at.X, at.Y, 0) });
+            // the left button held while the mouse moves, as the display tells the window system
+            var held = typeof(Form).Assembly.GetType("System.Windows.Forms.XplatUIX11").GetField("MouseState", BindingFlags.Static | BindingFlags.NonPublic);
+            held.SetValue(null, MouseButtons.Left);
+            try
+            {
+                Send("OnMouseDown", from);
+                Send("OnMouseMove", to);
+            }
+            finally { held.SetValue(null, MouseButtons.None); }
+            Send("OnMouseUp", to);
+
+            var line = Assert.Single(area.DrawingObjects.List.ToList().OfType<BRIRETO.Clients.Charts.Details.Lines.Line>());
+            Assert.Equal(control.AxisX.PixelsToPosition(from.X), line.Corner1.IndexX);
+            var bars = control.AxisX.PixelsToPosition(to.X) - control.AxisX.PixelsToPosition(from.X);
+            Assert.InRange(line.Corner2.IndexX - line.Corner1.IndexX, bars - 1, bars + 1);
+            Assert.True(line.Corner2.Y < line.Corner1.Y, "dragged down, the line ends at a lower price");
         }
 
         [Fact]

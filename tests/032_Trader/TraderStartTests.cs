@@ -202,9 +202,9 @@ namespace BRIRETO.Tests.Trader
                 .Where(plugin => !walked.Any(p => p.EndsWith(plugin))));
         }
 
-        /// <summary>File > New > Chart: the symbol lookup finds ES, its OK opens the contract's chart with the server's bars, and a moving average added from the chart's indicator menu (its settings dialog confirmed) is plotted over them.</summary>
+        /// <summary>File > New > Chart: the symbol lookup finds ES, its OK opens the contract's chart with the server's bars, and a moving average added from the chart's indicator menu (its settings dialog confirmed) is plotted over them, then removed.</summary>
         [Fact]
-        public void FileNewChart_OpensTheLookedUpContractsChartWithBars_AndTakesAnIndicator()
+        public void FileNewChart_OpensTheLookedUpContractsChartWithBars_AndTakesAndDropsAnIndicator()
         {
             // the charts' data hub is one per process and listens to the client it met first: the chart tests' clients came before this one
             _trader.Ui(() => { foreach (var hook in new[] { "Unhook", "Hook" }) typeof(DataHub).GetMethod(hook, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(DataHub.Instance, null); return 0; });
@@ -235,6 +235,13 @@ namespace BRIRETO.Tests.Trader
 
             var plotted = (MovingAverage)TraderProcess.WaitFor(() => _trader.Ui(() => chart.Profile.Indicators.OfType<MovingAverage>().FirstOrDefault(a => a.MainSeries.Count == chart.Profile.MasterSeries.MainSeries.Count)), "the average's values");
             Assert.NotNull(plotted.MainSeries.AssignedArea);
+
+            // the average selected, Remove (its question answered yes) takes it off the chart
+            _trader.Ui(() => { typeof(BRIRETO.Clients.Charts.Controls.Chart.ChartControl).GetProperty("SelectedSeries").SetValue(chart.ChartControl, plotted.MainSeries); return 0; });
+            _trader.Main.BeginInvoke(new System.Action(Field<BRIRETO.WinForms.ActionList.Action>(chart, "actRemove").Execute));
+            var question = (Form)TraderProcess.WaitFor(() => Application.OpenForms.OfType<BRIRETO.WinForms.Dialogs.Messages.MessageDialog>().FirstOrDefault(), "the removal's question");
+            question.Invoke(new System.Action(Field<Button>(question, "btnOK").PerformClick));
+            TraderProcess.WaitFor(() => _trader.Ui(() => chart.Profile.Indicators.Contains(plotted) ? null : "removed"), "the average's removal");
 
             // closed without the question whether to keep it as a template (its "do not ask again")
             Global.GlobalConfig.Alerts.ConfirmationSaveChartTemplate = false;

@@ -519,7 +519,7 @@ namespace BRIRETO.Clients.Charts.Panels
             if (ChartControl.SelectedDrawingTool != null && ChartControl.SelectedDrawingTool.Owner == null)
                 ChartControl.SelectedDrawingTool = null;
             if (create && action.Tag is Type type)
-                ChartControl.SelectedDrawingTool = (DrawingObject)Activator.CreateInstance(type);
+                ChartControl.BeginPlacement((DrawingObject)Activator.CreateInstance(type));
             ChartControl.Focus();
         }
 
