@@ -209,8 +209,8 @@ namespace BRIRETO.Tests.Trader
             // the charts' data hub is one per process and listens to the client it met first: the chart tests' clients came before this one
             _trader.Ui(() => { foreach (var hook in new[] { "Unhook", "Hook" }) typeof(DataHub).GetMethod(hook, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(DataHub.Instance, null); return 0; });
             _trader.CloseOthers(new Form[0]);
-            var item = Leaves(_trader.Main.MainMenuStrip.Items, "").FirstOrDefault(l => l.Item2 == " > File > New > Chart").Item1;
-            Assert.True(item != null, "File > New > Chart is not enabled");
+            // enabled once the logged-in user's properties allow charts
+            var item = (ToolStripItem)TraderProcess.WaitFor(() => Leaves(_trader.Main.MainMenuStrip.Items, "").FirstOrDefault(l => l.Item2 == " > File > New > Chart").Item1, "File > New > Chart to be enabled");
             _trader.Main.BeginInvoke(new System.Action(item.PerformClick));
 
             var lookup = (SymbolLookupForm)TraderProcess.WaitFor(() => Application.OpenForms.OfType<SymbolLookupForm>().FirstOrDefault(), "the symbol lookup");
