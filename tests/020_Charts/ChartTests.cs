@@ -67,7 +67,10 @@ namespace BRIRETO.Tests.Charts
             Assert.Same(_trader.Contract, minute.Contract);
             var ones = Bars(minute);
 
-            minute.State = new ChartLoadState(new Timeframe(BarUnit.Minutes, 5), minute.State);
+            // 5 minutes chosen from the chart's timeframe menu
+            var periods = (BRIRETO.WinForms.ActionList.Action)typeof(ChartPanel).GetField("actPeriods", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(minute);
+            typeof(BRIRETO.WinForms.ActionList.Action).GetMethod("OnCaseClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(periods, new object[] { periods, new Timeframe(BarUnit.Minutes, 5) });
+            Assert.Equal(new Timeframe(BarUnit.Minutes, 5), minute.State.Timeframe);
             _trader.Pump(() => Bars(minute).Length > 10);
             var fives = Bars(minute);
             Assert.All(fives, b => Assert.Equal(0, b.Time.Minute % 5));
