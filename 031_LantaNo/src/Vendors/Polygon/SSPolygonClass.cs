@@ -597,6 +597,8 @@ namespace LantaNo.Vendors.Polygon
       try
       {
         string url = "https://api.polygon.io/v2/aggs/ticker";
+        // Setting (IniFiles\Polygon.ini): HistoryUrl names the aggregates (bars) server the history is asked from.
+        url = new GarvaNor.SSIniFile(GarvaNor.SSLibrary.GetFilename("IniFiles", "Polygon.ini")).ReadString("HistoryUrl", url);
 
         var worker = new PolygonHistoryWorker(AList);
 

@@ -1,0 +1,42 @@
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using LantaNo.StandIns;
+using Xunit;
+
+namespace BRIRETO.Tests.LantaNo
+{
+    public class HistoryTests
+    {
+        [Fact]
+        public void PolygonHistoryWritesTheBarsOfTheRelaysTrades()
+        {
+            using (var relay = new PolygonRelay(LantaNoRun.FreeTcpPort()))
+            using (var run = new LantaNoRun("Polygon.ini", "AuthUrl=http://127.0.0.1:" + relay.Port + "/authorize.php\nHistoryUrl=http://127.0.0.1:" + relay.Port + "/v2/aggs/ticker\n"))
+            {
+                run.Connect("Polygon", "enabled=true", "username=tester", "software=Tests");
+                Assert.NotNull(run.Receive(p => p.StartsWith("Feed=Polygon|Type=State|") && p.Contains("|Message=Connected|")));
+                relay.Trade("KO", 61.25, 300);
+                relay.Trade("KO", 61.75, 200);
+                relay.Trade("KO", 61.5, 100);
+                relay.Trade("PEP", 170.5, 400);
+
+                foreach (string symbol in new[] { "KO", "PEP" })
+                    run.Send("type=history", "feed=Polygon", "symbol=" + symbol, "interval=1");
+                foreach (string symbol in new[] { "KO", "PEP" })
+                {
+                    string notice = "Type=History|Feed=Polygon|Symbol=" + symbol + "|Filename=" + Path.Combine(run.Dir, "Downloads", "Polygon", symbol + ".1") + "|";
+                    Assert.True(run.Received.Contains(notice) || run.Receive(p => p == notice) != null);   // the two come in either order
+                }
+
+                // O|H|L|C|V of each minute's bar; the trades may fall into two minutes
+                double[][] bars = File.ReadAllLines(Path.Combine(run.Dir, "Downloads", "Polygon", "KO.1"))
+                    .Select(l => l.Split('|').Take(5).Select(f => double.Parse(f, CultureInfo.InvariantCulture)).ToArray()).ToArray();
+                Assert.Equal(new[] { 61.25, 61.75, 61.25, 61.5, 600 }, new[] { bars.First()[0], bars.Max(b => b[1]), bars.Min(b => b[2]), bars.Last()[3], bars.Sum(b => b[4]) });
+                Assert.StartsWith("170.5|170.5|170.5|170.5|400|", File.ReadAllText(Path.Combine(run.Dir, "Downloads", "Polygon", "PEP.1")));
+            }
+        }
+
+    }
+}
