@@ -38,5 +38,22 @@ namespace BRIRETO.Tests.LantaNo
             }
         }
 
+        [Fact]
+        public void TradovateHistoryAsksAndWritesTheCommandsSymbolAndInterval()
+        {
+            using (var api = new TradovateApi(LantaNoRun.FreeTcpPort()))
+            using (var run = new LantaNoRun("Tradovate.ini", "AuthUrl=" + api.AuthUrl + "\nWebSocketUrl=" + api.WebSocketUrl + "\n"))
+            {
+                run.Connect("Tradovate", "username=tester", "password=pw");
+                Assert.NotNull(run.Receive(p => p.StartsWith("Feed=Tradovate|Type=State|") && p.Contains("|Message=Connected|")));
+                run.Send("type=history", "feed=Tradovate", "symbol=NQZ6", "interval=5");
+
+                string notice = run.Receive(p => p.StartsWith("Type=History|"));
+                Assert.StartsWith("Type=History|Feed=Tradovate|Symbol=NQZ6|", notice);
+                Assert.EndsWith(@"\Tradovate\History\NQZ6.5|", notice);
+                // the stand-in answers one bar per elementSize minutes of the hour asked for
+                Assert.Equal(12, File.ReadAllLines(Path.Combine(run.Dir, "Tradovate", "History", "NQZ6.5")).Length);
+            }
+        }
     }
 }

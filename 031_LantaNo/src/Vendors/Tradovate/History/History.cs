@@ -63,6 +63,8 @@ namespace LantaNo.Vendors.Tradovate.History
     {
         private SSTradovateClass Parent { get; set; } = null;
         private WebSocket4Net.WebSocket FeedSocket { get; set; } = null;
+        private string FeedSymbol { get; set; } = "";
+        private string Interval { get; set; } = "";
         public HistoryWorker(SSTradovateClass AParent, WebSocket4Net.WebSocket AFeedSocket)
         {
             try
@@ -96,10 +98,11 @@ namespace LantaNo.Vendors.Tradovate.History
 
                 int RequestId = Parent.RequestId++;
 
-                history.symbol = "ESZ2";
+                history.symbol = FeedSymbol = SSLibrary.GetValue("symbol", AList);
+                Interval = SSLibrary.GetValue("interval", AList);
 
                 history.chartDescription.underlyingType = "MinuteBar";
-                history.chartDescription.elementSize = 1;
+                history.chartDescription.elementSize = SSLibrary.StrToInt(Interval);
                 history.chartDescription.elementSizeUnit = "UnderlyingUnits";
                 history.chartDescription.withHistogram = false;
 
@@ -128,8 +131,6 @@ namespace LantaNo.Vendors.Tradovate.History
 
                 int Count = 0;
 
-                string FeedSymbol = "ESZ2";
-                string Interval = "1";
                 string HistoryName = FeedSymbol + "." + Interval;
 
                 StringBuilder Builder = new StringBuilder();
