@@ -146,7 +146,7 @@ namespace LantaNo.StandIns
         {
             int port = args.Length > 0 ? int.Parse(args[0]) : 8085;
             var relay = new PolygonRelay(port);
-            Console.WriteLine("Polygon relay stand-in on ws://127.0.0.1:{0} (AuthUrl=http://127.0.0.1:{0}/authorize.php)", relay.Port);
+            Console.WriteLine("Polygon relay stand-in on ws://127.0.0.1:{0} (AuthUrl=http://127.0.0.1:{0}/authorize.php, HistoryUrl=http://127.0.0.1:{0}/v2/aggs/ticker)", relay.Port);
             var price = new Dictionary<string, double>();
             var random = new Random(1);
             for (int tick = 1; ; tick++)
