@@ -81,7 +81,7 @@ namespace BRIRETO.Api.Impl.Positions
 		public Fill SourceFill { get; }
 
 		public FillPositionFill(Fill fill)
-			: this((fill.Order.IsBuySide ? 1 : -1) * (fill.Type == Values.Orders.FillType.Sell ? -1 : 1) * fill.Quantity, fill.Price, fill)
+			: this((fill.Order.IsBuySide ? 1 : -1) * (fill.Type == Values.Orders.FillType.CompoundLegSell ? -1 : 1) * fill.Quantity, fill.Price, fill)
 		{
 
 		}

@@ -3,11 +3,6 @@ namespace BRIRETO.Api.Values.Orders
     public enum FillType
     {
         Regular,
-        Buy,
-        Sell,
-        Liquidate,
-        LiquidateBuy,
-        LiquidateSell,
         CompoundLegBuy,
         CompoundLegSell
     }

@@ -144,7 +144,7 @@ namespace BRIRETO.Api.Impl.Orders.Fills
             foreach (Fill x in fills.Where(f => f.IsActive))
             {
                 double q = x.Quantity*x.Price;
-                if (x.Type == FillType.Liquidate)
+                if (x.Type == FillType.CompoundLegSell)
                     q = -q;
                 activeQty += x.Quantity;
                 sum += q;
@@ -170,17 +170,17 @@ namespace BRIRETO.Api.Impl.Orders.Fills
                 if (!qtyPerContract.ContainsKey(fill.Contract.ID.Value))
                     qtyPerContract[fill.Contract.ID.Value] = 0;
 
-                qtyPerContract[fill.Contract.ID.Value] += fill.Quantity*(fill.Type == FillType.Liquidate ? -1 : 1);
+                qtyPerContract[fill.Contract.ID.Value] += fill.Quantity*(fill.Type == FillType.CompoundLegSell ? -1 : 1);
 
                 switch (fill.Type)
                 {
-                    case FillType.LiquidateSell:
+                    case FillType.CompoundLegBuy:
                         buyQty += fill.Quantity;
                         break;
-                    case FillType.LiquidateBuy:
+                    case FillType.Regular:
                         sellQty += fill.Quantity;
                         break;
-                    case FillType.Liquidate:
+                    case FillType.CompoundLegSell:
                         cancelQty += fill.Quantity;
                         break;
                 }

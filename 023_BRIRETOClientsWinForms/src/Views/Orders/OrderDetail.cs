@@ -59,7 +59,7 @@ namespace BRIRETO.Clients.WinForms.Views.Orders
             var pis = fill.Contract ?? order.Contract;
             Description = fill.Quantity + "@" + pis.PriceToString(fill.Price);
             if (fill.Type != FillType.Regular)
-                Description = ((fill.Type == FillType.Buy) ^ ! order.IsBuySide ? "+" : "-") + Description;
+                Description = ((fill.Type == FillType.CompoundLegBuy) ^ ! order.IsBuySide ? "+" : "-") + Description;
 
             string s = "";
             if (fill.Contract != null && fill.Contract.ID != order.Contract.ID)
