@@ -97,7 +97,7 @@ namespace TradingServer
                 Exchanges = catalog.Exchanges, Currencies = catalog.Currencies, ContractGroups = catalog.Groups,
                 BaseContracts = catalog.Bases.Values.ToList(), Contracts = Catalog.WithParents(used.Select(id => catalog.Contracts[id])),
                 ClearingHouses = new List<ClearingHouseMsg> { new ClearingHouseMsg { ID = 1, Name = "Stand-in Clearing" } },
-                Accounts = Accounts.Select(a => a.Msg).ToList(), UserProperties = catalog.Properties,
+                Accounts = Accounts.Select(a => a.Msg).ToList(), UserProperties = catalog.Properties, Margins = catalog.Margins,
                 Orders = Orders.Values.Select(o => o.Created).ToList(),
                 Versions = Orders.Values.SelectMany(o => o.Versions).ToList(),
                 Commands = Orders.Values.SelectMany(o => o.Commands).ToList(),
