@@ -141,7 +141,7 @@ namespace BRIRETO.Clients.Trader
             {
                 typeof(QuoteListPanel), typeof(DOMPanel), typeof(DOMLauncher), typeof(OrderEntry), typeof(AbbreviatedOrderPanel),
                 typeof(OCOOrderPanel), typeof(OSOOrderPanel), typeof(CompoundOrderPanel), typeof(CustomCompoundOrderPanel),
-                typeof(OpenedOrderListPanel), typeof(CompletedOrderListPanel), typeof(OrderDetailsPanel), typeof(OrderDetailListPanel),
+                typeof(OpenedOrderListPanel), typeof(CompletedOrderListPanel), typeof(OrderDetailsPanel),
                 typeof(PositionsPanel), typeof(AvgPositionListPanel), typeof(DetailedPositionListPanel), typeof(AccountSummaryPanel),
                 typeof(ContractListPanel), typeof(OptionsChainPanel), typeof(TickStreamPanel),
                 typeof(HistoricalQuotesDialog), typeof(HeatMapPanel), typeof(PriceAlertsManagerPanel), typeof(EconomicCalendarPanel),
