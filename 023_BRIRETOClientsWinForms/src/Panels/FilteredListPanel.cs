@@ -222,10 +222,6 @@ namespace BRIRETO.Clients.WinForms.Panels
 
         private void List_ListChanged(BaseExtList<T> sender, ListEventArgs<T> args)
         {
-            // если событие сброса - выходим
-            if (args.ActionType == ListActionType.Reset)
-                return;
-            
             // Only count changes matter. For example, ten quick additions to a created panel queue
             // one UpdateTitle; the other nine see the flag and skip, and the title reads the count
             // at the moment the call runs.
