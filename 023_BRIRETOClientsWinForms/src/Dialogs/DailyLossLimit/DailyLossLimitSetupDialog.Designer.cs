@@ -294,6 +294,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs.DailyLossLimit
             resources.ApplyResources(this.cbField, "cbField");
             this.cbField.Name = "cbField";
             this.cbField.TextChanged += new System.EventHandler(this.cbField_TextChanged);
+            this.cbField.SelectedIndexChanged += new System.EventHandler(this.cbField_TextChanged);
             // 
             // cbOperand
             // 
@@ -304,6 +305,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs.DailyLossLimit
             resources.ApplyResources(this.cbOperand, "cbOperand");
             this.cbOperand.Name = "cbOperand";
             this.cbOperand.TextChanged += new System.EventHandler(this.cbField_TextChanged);
+            this.cbOperand.SelectedIndexChanged += new System.EventHandler(this.cbField_TextChanged);
             // 
             // edValue
             // 
