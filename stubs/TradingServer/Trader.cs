@@ -170,6 +170,7 @@ namespace TradingServer
                 Check(o.Version, 0);
             Command(o, id, CommandType.Create, refusal, m.Command);
             SetState(o, refusal == null ? OrderState.Working : OrderState.Rejected, refusal);
+            Print("Order", o, refusal ?? "working");
             if (refusal == null) TryFill(o);
         }
 
@@ -180,6 +181,7 @@ namespace TradingServer
             var refusal = o.IsWorking ? Check(version, o.Filled) : "Order is not working";
             if (refusal == null) o.Versions.Add(version);
             Command(o, id, CommandType.Modify, refusal, m.Command);
+            Print("Modify", o, refusal ?? "modified");
             if (refusal == null) TryFill(o);
         }
 
@@ -189,6 +191,15 @@ namespace TradingServer
             var refusal = o.IsWorking ? null : "Order is not working";
             Command(o, id, CommandType.Cancel, refusal, new OrderCommandMsg { SenderLocation = m.SenderLocation, Tag50 = m.Tag50 });
             if (refusal == null) SetState(o, OrderState.Cancelled, null);
+            Print("Cancel", o, refusal ?? "cancelled");
+        }
+
+        /// <summary>One line of the server's output for an order received, modified, cancelled or filled.</summary>
+        private void Print(string what, Order o, string result)
+        {
+            var v = o.Version;
+            var contract = _server.Catalog.Contracts.TryGetValue(o.Created.ContractID, out var c) ? c.Symbol : o.Created.ContractID.ToString();
+            _server.Log($"{what} {o.ID} of {Self.Name}: {o.Created.Side} {v.Quantity} {contract} {v.Type}{(v.Price != null ? " " + v.Price : "")}{(v.Price2 != null ? " " + v.Price2 : "")}: {result}");
         }
 
         /// <summary>Gives a command of the client (local id) its server id.</summary>
@@ -254,6 +265,7 @@ namespace TradingServer
             o.Fills.Add(fill);
             Send(fill);
             SetState(o, OrderState.Filled, null);
+            Print("Fill", o, $"{qty} at {price}");
 
             var account = Accounts.First(a => a.Msg.ID == o.Created.AccountID);
             if (!account.Positions.TryGetValue(contract.Msg.ID, out var position)) account.Positions.Add(contract.Msg.ID, position = new Position());
