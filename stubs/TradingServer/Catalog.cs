@@ -38,6 +38,7 @@ namespace TradingServer
         public readonly Dictionary<int, BaseContractMsg> Bases = new Dictionary<int, BaseContractMsg>();
         public readonly Dictionary<int, Listed> Contracts = new Dictionary<int, Listed>();
         public readonly List<UserPropertyMsg> Properties = new List<UserPropertyMsg>();
+        public readonly List<string[]> Accounts = new List<string[]>();
         public readonly List<BRIRETO.Api.Msgs.Risk.MarginMsg> Margins = new List<BRIRETO.Api.Msgs.Risk.MarginMsg>();
         private readonly Dictionary<int, double> _commissions = new Dictionary<int, double>();
 
@@ -78,6 +79,9 @@ namespace TradingServer
                     };
                     Bases.Add(b.ID, b);
                     _commissions.Add(b.ID, D(f[10]));
+                    break;
+                case "account":
+                    Accounts.Add(f);
                     break;
                 case "margin":
                     Margins.Add(new BRIRETO.Api.Msgs.Risk.MarginMsg { BaseContractID = int.Parse(f[1]), Initial = D(f[2]), Maintenance = D(f[3]) });

@@ -97,10 +97,15 @@ namespace TradingServer
                     });
                     break;
                 case CreateSingleOrderMsg c:
-                    Trader.Submit(c.Single);
+                    Trader.Submit(c.Single, c.AllocBlock);
                     break;
                 case ModifyOrderMsg c:
                     Trader.Modify(c);
+                    break;
+                case BRIRETO.Api.Msgs.Order.Sent.Allocation.AllocationBlocksMsg b:
+                    Trader.Blocks = b.AllocationBlocks ?? Trader.Blocks;
+                    Send(new BRIRETO.Api.Msgs.Order.Received.Accounts.AllocationBlockDescsMsg { AllocationBlocks = Trader.Blocks });
+                    Server.Log($"Allocation blocks of {Trader.Self.Name}: {string.Join(", ", Trader.Blocks.Select(x => x.Name))}");
                     break;
                 case CancelOrderMsg c:
                     Trader.Cancel(c);

@@ -11,6 +11,7 @@ using BRIRETO.Api.Msgs.Order.Received.Orders;
 using BRIRETO.Api.Msgs.Order.Sent.Orders;
 using BRIRETO.Api.Msgs.Users;
 using BRIRETO.Api.Values.Accounts;
+using BRIRETO.Api.Values.AllocBlock;
 using BRIRETO.Api.Values.Orders;
 
 namespace TradingServer
@@ -23,6 +24,9 @@ namespace TradingServer
         public readonly List<OrderStateMsg> States = new List<OrderStateMsg>();
         public readonly List<OrderFillMsg> Fills = new List<OrderFillMsg>();
         public bool Triggered;
+        /// <summary>The orders an allocation block's order (on a wash account) gives its accounts: filled with it.</summary>
+        public readonly List<Order> Children = new List<Order>();
+        public bool IsChild;
 
         public int ID => Created.OrderID;
         public NewOrderVersionMsg Version => Versions[Versions.Count - 1];
@@ -68,6 +72,8 @@ namespace TradingServer
         public readonly string Password;
         public readonly List<Account> Accounts = new List<Account>();
         public readonly Dictionary<int, Order> Orders = new Dictionary<int, Order>();
+        /// <summary>The allocation blocks the user's Allocation Block Manager submitted last.</summary>
+        public List<BRIRETO.Api.Msgs.Allocation.Desc.AllocationBlockDescMsg> Blocks = new List<BRIRETO.Api.Msgs.Allocation.Desc.AllocationBlockDescMsg>();
         public OrderSession Session;
 
         public Trader(Server server, int n, string name, string password)
@@ -80,6 +86,20 @@ namespace TradingServer
                 Cash = StartingCash,
                 Msg = new AccountMsg { ID = 100 + n, Spec = name.ToUpperInvariant() + "-1", Type = AccountType.Customer, ClearingID = 1, BaseCurrencyID = _server.Catalog.Currencies[0].ID }
             });
+            // the file's further accounts of this user (a wash account takes allocation blocks' orders; their children need its post-allocation permission)
+            foreach (var f in _server.Catalog.Accounts.Where(f => f[1] == name))
+            {
+                var type = (AccountType)Enum.Parse(typeof(AccountType), f[3]);
+                Accounts.Add(new Account
+                {
+                    Cash = type == AccountType.Wash ? 0 : StartingCash,
+                    Msg = new AccountMsg
+                    {
+                        ID = 100 * (Accounts.Count + 1) + n, Spec = name.ToUpperInvariant() + "-" + f[2], Type = type, ClearingID = 1, BaseCurrencyID = _server.Catalog.Currencies[0].ID,
+                        PostAllocationPermission = (PostAllocationPermission)Enum.Parse(typeof(PostAllocationPermission), f[4])
+                    }
+                });
+            }
         }
 
         private void Send(IOrderResponseMsg msg)
@@ -97,7 +117,7 @@ namespace TradingServer
                 Exchanges = catalog.Exchanges, Currencies = catalog.Currencies, ContractGroups = catalog.Groups,
                 BaseContracts = catalog.Bases.Values.ToList(), Contracts = Catalog.WithParents(used.Select(id => catalog.Contracts[id])),
                 ClearingHouses = new List<ClearingHouseMsg> { new ClearingHouseMsg { ID = 1, Name = "Stand-in Clearing" } },
-                Accounts = Accounts.Select(a => a.Msg).ToList(), UserProperties = catalog.Properties, Margins = catalog.Margins,
+                Accounts = Accounts.Select(a => a.Msg).ToList(), UserProperties = catalog.Properties, Margins = catalog.Margins, AllocationBlocks = Blocks,
                 Orders = Orders.Values.Select(o => o.Created).ToList(),
                 Versions = Orders.Values.SelectMany(o => o.Versions).ToList(),
                 Commands = Orders.Values.SelectMany(o => o.Commands).ToList(),
@@ -147,7 +167,7 @@ namespace TradingServer
         };
 
         /// <summary>Confirms the order under a server id (its first command and version take that id too), then works, fills or rejects it.</summary>
-        public void Submit(CreateOrderMsg m)
+        public void Submit(CreateOrderMsg m, AllocationBlockMsg block = null)
         {
             var now = DateTime.UtcNow;
             var id = _server.NextId();
@@ -171,7 +191,41 @@ namespace TradingServer
             Command(o, id, CommandType.Create, refusal, m.Command);
             SetState(o, refusal == null ? OrderState.Working : OrderState.Rejected, refusal);
             Print("Order", o, refusal ?? "working");
+            if (refusal == null && block != null) Allocate(o, block);
             if (refusal == null) TryFill(o);
+        }
+
+        /// <summary>An allocation block's order: one working child order a member account, its quantity by the block's rule (the rest to the first ones).</summary>
+        private void Allocate(Order root, AllocationBlockMsg block)
+        {
+            var members = block.AllocationMap.Where(p => Accounts.Any(a => a.Msg.ID == p.AccountID)).ToList();
+            var qty = root.Version.Quantity;
+            var total = block.AllocationRule == AllocationRule.AssignEqually ? members.Count : members.Sum(p => p.Weight);
+            var shares = members.Select(p => block.AllocationRule == AllocationRule.Fixed ? p.Weight :
+                qty * (block.AllocationRule == AllocationRule.AssignEqually ? 1 : p.Weight) / Math.Max(total, 1)).ToList();
+            for (var i = 0; block.AllocationRule != AllocationRule.Fixed && shares.Sum() < qty; i = (i + 1) % shares.Count) shares[i]++;
+            for (var i = 0; i < members.Count; i++)
+            {
+                if (shares[i] <= 0) continue;
+                var id = _server.NextId();
+                var child = new Order { IsChild = true, Created = new OrderCreatedMsg
+                {
+                    OrderID = id, RefOrderID = id, RootABOrderID = root.ID, ContractID = root.Created.ContractID, UserID = Self.ID,
+                    AccountID = members[i].AccountID, Side = root.Created.Side, Comments = root.Created.Comments, Timestamp = DateTime.UtcNow
+                } };
+                var version = ToVersion(_server.NextId(), id, null);
+                version.Quantity = shares[i]; version.Type = root.Version.Type; version.Price = root.Version.Price; version.Price2 = root.Version.Price2;
+                child.Versions.Add(version);
+                Orders.Add(id, child);
+                root.Children.Add(child);
+                Send(child.Created);
+                Send(version);
+                SetState(child, OrderState.Working, null);
+                members[i].ChildOrderID = id;
+            }
+
+            block.OrderID = root.ID;
+            Send(block);
         }
 
         public void Modify(ModifyOrderMsg m)
@@ -191,6 +245,7 @@ namespace TradingServer
             var refusal = o.IsWorking ? null : "Order is not working";
             Command(o, id, CommandType.Cancel, refusal, new OrderCommandMsg { SenderLocation = m.SenderLocation, Tag50 = m.Tag50 });
             if (refusal == null) SetState(o, OrderState.Cancelled, null);
+            if (refusal == null) o.Children.Where(c => c.IsWorking).ToList().ForEach(c => SetState(c, OrderState.Cancelled, null));
             Print("Cancel", o, refusal ?? "cancelled");
         }
 
@@ -239,7 +294,7 @@ namespace TradingServer
 
         public void OnPrice(Walk walk)
         {
-            foreach (var o in Orders.Values.Where(o => o.IsWorking && o.Created.ContractID == walk.Contract.Msg.ID).ToList()) TryFill(o);
+            foreach (var o in Orders.Values.Where(o => o.IsWorking && !o.IsChild && o.Created.ContractID == walk.Contract.Msg.ID).ToList()) TryFill(o);
         }
 
         /// <summary>Fills the whole open quantity at the ask (buy) or bid (sell) when the order is marketable there.</summary>
@@ -256,7 +311,12 @@ namespace TradingServer
                              v.Type == OrderType.Stop && o.Triggered || v.Type == OrderType.StopLimit && o.Triggered && Within(v.Price2);
             if (!marketable) return;
 
-            var qty = v.Quantity - o.Filled;
+            Fill(o, v.Quantity - o.Filled, price, contract);
+            o.Children.Where(c => c.IsWorking).ToList().ForEach(c => Fill(c, c.Version.Quantity - c.Filled, price, contract));
+        }
+
+        private void Fill(Order o, int qty, double price, Listed contract)
+        {
             var fill = new OrderFillMsg
             {
                 ID = _server.NextId(), OrderID = o.ID, Quantity = qty, Price = price, FillType = FillType.Regular, ContractID = contract.Msg.ID,
@@ -266,6 +326,7 @@ namespace TradingServer
             Send(fill);
             SetState(o, OrderState.Filled, null);
             Print("Fill", o, $"{qty} at {price}");
+            if (o.Children.Count > 0) return; // an allocation block's order: its children hold the positions
 
             var account = Accounts.First(a => a.Msg.ID == o.Created.AccountID);
             if (!account.Positions.TryGetValue(contract.Msg.ID, out var position)) account.Positions.Add(contract.Msg.ID, position = new Position());
