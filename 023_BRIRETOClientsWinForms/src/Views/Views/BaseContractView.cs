@@ -14,6 +14,20 @@ namespace BRIRETO.Clients.WinForms.Views.Views
 {
 	public class BaseContractView : ExtView<IBaseContract>
 	{
+		public BaseContractView()
+			: base(ThisColumn,
+				new Column<string>("Symbol", bc => bc.Symbol),
+				new Column<string>("Description", bc => bc.Description),
+				new Column<string>("Currency", bc => bc.Currency?.Name),
+				new Column<Exchange>("Exchange", bc => bc.Exchange),
+				new Column<string>("Group", bc => bc.ContractGroup?.Name),
+				new Column<ContractType>("Type", Singleton<ContractTypeStyle>.Instance, bc => bc.Type),
+				new Column<System.TimeSpan>("Start Time", bc => bc.StartTime),
+				new Column<System.TimeSpan>("Stop Time", bc => bc.StopTime),
+				new TickColumn())
+		{
+		}
+
 		public class ContractTypeStyle : ColumnStyle<ContractType>
 		{
 			private static readonly SortedList<ContractType, string> ContractTypeNames = new SortedList<ContractType, string>()

@@ -148,6 +148,7 @@ namespace BRIRETO.Clients.WinForms.Views.Views
 
 			if (col.FullTitle == "Base.Symbol") return null;
 			if (col.FullTitle == "Base.Description") return null;
+			if (col.FullTitle == "Base.Tick Size") return null;
 			if (col.Title == "Symbols") return null;
 
 			return col;

@@ -1,0 +1,43 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using BRIRETO.Api.Values.Subscriptions;
+using BRIRETO.Clients.Trader.Panels;
+using BRIRETO.Clients.WinForms.Controls.OptionsChain;
+using BRIRETO.Clients.WinForms.Panels;
+using BRIRETO.Clients.WinForms.Panels.HeatMap;
+using BRIRETO.Clients.WinForms.Views.Contracts;
+using BRIRETO.WinForms.Docking;
+using Xunit;
+
+namespace BRIRETO.Tests.ClientsWinForms
+{
+    /// <summary>The market-data screens on the stand-in's walks: contracts, option chain greeks, heat map, daily history, quote figures.</summary>
+    [Collection("Trader")]
+    public class MarketDataJobsTests : IDisposable
+    {
+        private readonly TraderFixture _trader;
+
+        public MarketDataJobsTests(TraderFixture trader) => _trader = trader;
+
+        public void Dispose() => ViewManager.Manager.ClearAll();
+
+        private static IEnumerable<Control> Descendants(Control control) =>
+            control.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(Descendants(c)));
+
+        [Fact]
+        public void Contracts_view_lists_the_base_contracts_with_their_symbols_exchange_and_tick()
+        {
+            var panel = new ContractListPanel();
+            ViewManager.Manager.Activate(panel);
+            var es = Assert.Single(panel.ListView.List.Where(b => b.ID == _trader.Contract.BaseContract.ID));
+            var view = panel.ListView.ColumnView;
+            Assert.All(panel.ListView.List, b => Assert.Equal(b.Symbol, view["Symbol"].GetString(b)));
+            Assert.Equal("ES", view["Symbol"].GetString(es));
+            Assert.Equal("E-mini S&P 500", view["Description"].GetString(es));
+            Assert.Equal("CME", view["Exchange"].GetString(es));
+            Assert.Equal("0.25", view["Tick Size"].GetString(es));
+        }
+    }
+}
