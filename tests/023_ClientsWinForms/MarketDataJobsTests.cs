@@ -39,5 +39,15 @@ namespace BRIRETO.Tests.ClientsWinForms
             Assert.Equal("CME", view["Exchange"].GetString(es));
             Assert.Equal("0.25", view["Tick Size"].GetString(es));
         }
+
+        [Fact]
+        public void Option_chain_looks_its_stored_underlying_up_by_symbol()
+        {
+            // as restored from a saved workspace: the chain looks its underlying up by symbol
+            var panel = new OptionsChainPanel { UnderlyingSymbol = _trader.Contract.Symbol };
+            ViewManager.Manager.Activate(panel);
+            _trader.Pump(() => panel.Underlying.IsSome);
+            Assert.Equal(_trader.Contract.ID, panel.Underlying.Map(u => u.ID).IfNone(() => null));
+        }
     }
 }

@@ -69,6 +69,7 @@ namespace BRIRETO.Api.Impl.Contracts.Lookup
                 TextSearchMode.Contains => text.Contains(searchText),
                 TextSearchMode.StartsWith => text.StartsWith(searchText),
                 TextSearchMode.Exact => text == searchText,
+                TextSearchMode.Synonym => text == searchText,
                 _ => throw new ArgumentOutOfRangeException(),
             };
         }
