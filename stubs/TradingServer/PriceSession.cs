@@ -10,6 +10,7 @@ using BRIRETO.Api.Msgs.Price.Sent.Subscriptions;
 using BRIRETO.Api.Msgs.Subscriptions;
 using BRIRETO.Api.Values.Subscriptions;
 using BRIRETO.Domain.Common;
+using BRIRETO.Domain.Options.Greeks;
 using BRIRETO.Net;
 using BRIRETO.ProtoSharp.Serialization;
 
@@ -18,7 +19,7 @@ namespace TradingServer
     /// <summary>
     /// OpenSession -> AuthChallenge; AuthResponse carries the logon request serialized and RSA-encrypted in chunks (the link stays
     /// in clear) -> LoginResponse or Disconnect; then subscriptions: quotes and DOM by contract, ticks and bars by subscription,
-    /// the history first, then each step of the walk while the subscription is live.
+    /// the history first, then each step of the walk while the subscription is live; an option's implied volatility with each step.
     /// </summary>
     internal sealed class PriceSession : Session<IPriceResponseMsg, IPriceRequestMsg>
     {
@@ -32,6 +33,7 @@ namespace TradingServer
         }
 
         private readonly Dictionary<int, Subscription> _subscriptions = new Dictionary<int, Subscription>();
+        private static readonly OptionModel Black = new BlackScholes(true);
 
         public PriceSession(Server server, Socket socket) : base(server, socket, Types)
         {
@@ -108,6 +110,9 @@ namespace TradingServer
                 case SubscriptionType.DOM:
                     Send(sub.Walk.Dom(s.SubscriptionID));
                     break;
+                case SubscriptionType.ImpliedVolatility when contract.Parent != null:
+                    Send(ImpliedVolatility(sub.Walk));
+                    break;
                 case SubscriptionType.Tick:
                     Send(new TicksMsg { SubscriptionID = s.SubscriptionID, IsHistorical = true, Ticks = sub.Walk.TicksIn(s.StartDate, s.EndDate, s.Amount) });
                     Send(new TicksMsg { SubscriptionID = s.SubscriptionID, IsHistorical = true, Ticks = new List<TickMsg>() }); // an empty packet ends the history
@@ -128,6 +133,26 @@ namespace TradingServer
             if (s.Subscribe == SubscribeType.Subscribe) _subscriptions[s.SubscriptionID] = sub;
         }
 
+        /// <summary>
+        /// An option's implied volatility: the volatility at which Black's model (options on futures) prices the option at its walk's
+        /// last price, its underlying at that one's walk; none (cleared) where no volatility gives that price.
+        /// </summary>
+        private ImpliedVolatilityMsg ImpliedVolatility(Walk option)
+        {
+            var data = new OptionData
+            {
+                Strike = option.Contract.Msg.Strike, IsPut = option.Contract.Msg.IsPut, ExpirationUtc = option.Contract.Msg.ExpirationTime,
+                UnderlyingPrice = Server.Walk(option.Contract.Parent).Last
+            };
+            Black.CalculateMarketImpliedVolatility(data, option.Last, 0, 0);
+            var valid = !double.IsNaN(data.Volatility);
+            return new ImpliedVolatilityMsg
+            {
+                ContractID = option.Contract.Msg.ID, Model = ImpliedVolatilityModel.BlackScholesFutures, Market = valid ? data.Volatility : (double?)null,
+                MarketTimestamp = option.Ticks[option.Ticks.Count - 1].TimestampUtc, Cleared = valid ? ImpliedVolatilityFields.None : ImpliedVolatilityFields.Market
+            };
+        }
+
         public void OnTick(Walk walk, TickMsg tick)
         {
             foreach (var sub in _subscriptions.Values)
@@ -141,6 +166,9 @@ namespace TradingServer
                         break;
                     case SubscriptionType.DOM:
                         Send(walk.Dom(id));
+                        break;
+                    case SubscriptionType.ImpliedVolatility:
+                        Send(ImpliedVolatility(walk));
                         break;
                     case SubscriptionType.Tick:
                         Send(new TicksMsg { SubscriptionID = id, Ticks = new List<TickMsg> { tick } });

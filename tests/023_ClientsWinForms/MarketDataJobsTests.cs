@@ -41,13 +41,20 @@ namespace BRIRETO.Tests.ClientsWinForms
         }
 
         [Fact]
-        public void Option_chain_looks_its_stored_underlying_up_by_symbol()
+        public void Option_chain_of_the_stored_underlying_computes_a_call_delta_from_the_servers_implied_volatility()
         {
             // as restored from a saved workspace: the chain looks its underlying up by symbol
             var panel = new OptionsChainPanel { UnderlyingSymbol = _trader.Contract.Symbol };
             ViewManager.Manager.Activate(panel);
             _trader.Pump(() => panel.Underlying.IsSome);
             Assert.Equal(_trader.Contract.ID, panel.Underlying.Map(u => u.ID).IfNone(() => null));
+
+            var list = Descendants(panel).OfType<OptionsChainListView>().Single().List;
+            _trader.Pump(() => list.Any(r => r?.CallContract.Greeks != null && (r.CallContract.Greeks.Fields & GreekFields.Delta) != 0));
+            var greeks = list.First(r => r?.CallContract.Greeks != null && (r.CallContract.Greeks.Fields & GreekFields.Delta) != 0).CallContract.Greeks;
+            Assert.InRange(greeks.MarketImpliedVolatility, 0.01, 2);
+            Assert.InRange(greeks.Delta, 0.0001, 0.9999);
+            Assert.True(greeks.Gamma > 0 && greeks.Vega > 0 && greeks.Theta < 0);
         }
     }
 }

@@ -42,6 +42,7 @@ namespace BRIRETO.Tests.ClientsWinForms
                 catch (SocketException) when (attempt < 10) { _server.Dispose(); _server = null; }
             }
             Client = GFAdminApi.CreateAdminClient();
+            Client.Options.IsGreekCalculationEnabled = true; // as the Trader's start sets it
             Global.Client = Client;
             Global.GlobalConfig.Alerts.ConfirmationOrder = false;
             Client.Connection.Aggregate.Connect(new ConnectionContextBuilder()
