@@ -1,6 +1,7 @@
 // Part of the plain stand-in for the trading server, which can't be had here (see Program.cs): the price link.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Net.Sockets;
 using BRIRETO.Api.Msgs.Price;
 using BRIRETO.Api.Msgs.Price.Received.Connection;
@@ -8,6 +9,7 @@ using BRIRETO.Api.Msgs.Price.Received.Subscriptions;
 using BRIRETO.Api.Msgs.Price.Sent.Connection;
 using BRIRETO.Api.Msgs.Price.Sent.Subscriptions;
 using BRIRETO.Api.Msgs.Subscriptions;
+using BRIRETO.Api.Values.Contracts;
 using BRIRETO.Api.Values.Subscriptions;
 using BRIRETO.Domain.Common;
 using BRIRETO.Domain.Options.Greeks;
@@ -19,7 +21,8 @@ namespace TradingServer
     /// <summary>
     /// OpenSession -> AuthChallenge; AuthResponse carries the logon request serialized and RSA-encrypted in chunks (the link stays
     /// in clear) -> LoginResponse or Disconnect; then subscriptions: quotes and DOM by contract, ticks and bars by subscription,
-    /// the history first, then each step of the walk while the subscription is live; an option's implied volatility with each step.
+    /// the history first, then each step of the walk while the subscription is live; an option's implied volatility with each step;
+    /// the heat map's volatilities (VolatilityRequestMsg) of the futures and the contracts asked for, with each step of their walks.
     /// </summary>
     internal sealed class PriceSession : Session<IPriceResponseMsg, IPriceRequestMsg>
     {
@@ -34,6 +37,7 @@ namespace TradingServer
 
         private readonly Dictionary<int, Subscription> _subscriptions = new Dictionary<int, Subscription>();
         private static readonly OptionModel Black = new BlackScholes(true);
+        private Dictionary<int, bool> _volatilities; // the heat map's contracts (true: a default one), while subscribed
 
         public PriceSession(Server server, Socket socket) : base(server, socket, Types)
         {
@@ -85,6 +89,18 @@ namespace TradingServer
                     break;
                 case UnsubscribeAllMsg _:
                     _subscriptions.Clear();
+                    break;
+                case VolatilityRequestMsg v:
+                    var asked = v.ContractIDs ?? new List<int>();
+                    _volatilities = v.IsSubscribe
+                        ? Server.Catalog.Contracts.Values.Where(c => c.Parent == null && c.Base.ContractKind == ContractKind.Future || asked.Contains(c.Msg.ID))
+                            .ToDictionary(c => c.Msg.ID, c => !asked.Contains(c.Msg.ID))
+                        : null;
+                    Send(new VolatilityResponseMsg
+                    {
+                        IsSubscribed = v.IsSubscribe, IsFullUpdate = true,
+                        ContractsVolatility = _volatilities?.Select(c => Server.Walk(Server.Catalog.Contracts[c.Key]).Volatility(c.Value)).ToList() ?? new List<ContractVolatilityMsg>()
+                    });
                     break;
                 default:
                     Server.Log($"{msg.GetType().Name} from {Trader.Self.Name} is not served by the stand-in");
@@ -155,6 +171,8 @@ namespace TradingServer
 
         public void OnTick(Walk walk, TickMsg tick)
         {
+            if (_volatilities != null && _volatilities.TryGetValue(walk.Contract.Msg.ID, out var isDefault))
+                Send(new VolatilityResponseMsg { IsSubscribed = true, ContractsVolatility = new List<ContractVolatilityMsg> { walk.Volatility(isDefault) } });
             foreach (var sub in _subscriptions.Values)
             {
                 if (sub.Walk != walk) continue;

@@ -73,6 +73,26 @@ namespace TradingServer
             };
         }
 
+        /// <summary>
+        /// The heat map's figures: the move of the last hour (a fraction of the price it started at) and, as the threshold of the range it
+        /// stays in, the standard deviation of the walk's hourly moves; the change from the settlement as in the quote.
+        /// </summary>
+        public ContractVolatilityMsg Volatility(bool isDefault)
+        {
+            var period = TimeSpan.FromHours(1);
+            var t = Ticks[Ticks.Count - 1];
+            var hourly = Ticks.Where((x, i) => i == 0 || x.TimestampUtc.Ticks / period.Ticks != Ticks[i - 1].TimestampUtc.Ticks / period.Ticks).Select(x => (double)x.Price).ToList();
+            var moves = hourly.Zip(hourly.Skip(1), (a, b) => (b - a) / a).ToList();
+            var mean = moves.Average();
+            var start = (double)(Ticks.LastOrDefault(x => x.TimestampUtc <= t.TimestampUtc - period) ?? Ticks[0]).Price;
+            return new ContractVolatilityMsg
+            {
+                EleSymbol = Contract.Symbol, IsDefault = isDefault, IsValid = true, LastUpdate = t.TimestampUtc, Period = (int)period.TotalMinutes,
+                Volatility = (Last - start) / start, Threshold = Math.Sqrt(moves.Sum(m => (m - mean) * (m - mean)) / moves.Count),
+                PriceChange = Last - _settlement ?? 0, PriceChangePercent = (Last - _settlement) / _settlement ?? 0
+            };
+        }
+
         /// <summary>Five levels a side, the best at the bid and ask.</summary>
         public DomMsg Dom(int subscriptionID)
         {

@@ -56,5 +56,21 @@ namespace BRIRETO.Tests.ClientsWinForms
             Assert.InRange(greeks.Delta, 0.0001, 0.9999);
             Assert.True(greeks.Gamma > 0 && greeks.Vega > 0 && greeks.Theta < 0);
         }
+
+        [Fact]
+        public void Heat_map_lists_the_futures_with_their_volatility_and_range()
+        {
+            var panel = new HeatMapPanel();
+            ViewManager.Manager.Activate(panel);
+            var lists = Descendants(panel).OfType<InRangeViewPanel>().Select(p => p.ListView.List.AsEnumerable())
+                .Concat(Descendants(panel).OfType<VolatileViewPanel>().Select(p => p.ListView.List.AsEnumerable())).ToList();
+            Assert.Equal(2, lists.Count);
+            _trader.Pump(() => lists.Any(l => l.Any(s => s.Symbol == _trader.Contract.Symbol)));
+
+            var es = lists.SelectMany(l => l).Single(s => s.Symbol == _trader.Contract.Symbol).ContractVolatility;
+            Assert.True(es.IsDefault && es.IsValid);
+            Assert.True(es.Threshold > 0 && es.Threshold < 0.05);
+            Assert.InRange(es.Volatility, -0.05, 0.05);
+        }
     }
 }
