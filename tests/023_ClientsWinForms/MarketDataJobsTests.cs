@@ -72,5 +72,19 @@ namespace BRIRETO.Tests.ClientsWinForms
             Assert.True(es.Threshold > 0 && es.Threshold < 0.05);
             Assert.InRange(es.Volatility, -0.05, 0.05);
         }
+
+        [Fact]
+        public void Daily_history_shows_a_bar_a_day_for_the_front_future()
+        {
+            HistoricalQuotesDialog.Execute(_trader.Contract);
+            var panel = ViewManager.Manager.GetPanels<HistoricalQuotesDialog>().Single();
+            var list = Descendants(panel).OfType<HistoricalPricesListView>().Single().List;
+            _trader.Pump(() => list.Count() >= 7);
+
+            var bars = list.ToList();
+            Assert.Equal(bars.Count, bars.Select(b => b.CloseTimestamp.Date).Distinct().Count());
+            Assert.All(bars, b => Assert.True(b.Low <= b.Open && b.Open <= b.High && b.Low <= b.Close && b.Close <= b.High));
+            Assert.Contains(_trader.Contract.Symbol, panel.HeaderText);
+        }
     }
 }

@@ -34,7 +34,7 @@ namespace BRIRETO.Clients.WinForms.Panels
             //
             InitializeComponent();
 
-            todaysActivity.ContractSelector.ContractKindFilter = new[] { ContractKind.Regular };
+            todaysActivity.ContractSelector.ContractKindFilter = new[] { ContractKind.Future };
         }
 
         private Api.ITalriTia Client { get { return Classes.Global.Global.Client; } }
