@@ -69,7 +69,7 @@ namespace TradingServer
                 ContractID = Contract.Msg.ID, LastPrice = Last, LastVol = (int)t.Volume, LastDateTime = t.TimestampUtc, TotalVol = _totalVol,
                 BidPrice = Bid, BidVol = 1 + (int)(t.Volume * 3 % 20), AskPrice = Ask, AskVol = 1 + (int)(t.Volume * 7 % 20),
                 OpenPrice = _open, HighPrice = _high, LowPrice = _low, Settlement = _settlement,
-                Change = Last - _settlement, ChangePercent = (Last - _settlement) / _settlement * 100
+                Change = Last - _settlement, ChangePercent = (Last - _settlement) / _settlement
             };
         }
 

@@ -86,5 +86,22 @@ namespace BRIRETO.Tests.ClientsWinForms
             Assert.All(bars, b => Assert.True(b.Low <= b.Open && b.Open <= b.High && b.Low <= b.Close && b.Close <= b.High));
             Assert.Contains(_trader.Contract.Symbol, panel.HeaderText);
         }
+
+        [Fact]
+        public void Quotes_show_the_change_from_the_prior_settlement_and_its_percentage()
+        {
+            var contract = _trader.Contract;
+            var panel = new QuoteListPanel();
+            ViewManager.Manager.Activate(panel);
+            panel.InsertContract(contract, false);
+            var row = panel.ListView.List.Cast<ContractOrHeader>().Single(r => r.Contract?.ID == contract.ID);
+            var view = panel.ListView.ColumnView;
+            _trader.Pump(() => view["Chg"].GetString(row) != "");
+
+            var price = contract.CurrentPrice;
+            Assert.Equal(contract.PriceToString(price.Settlement), view["Prior Settle"].GetString(row));
+            Assert.Equal(contract.PriceToString(price.LastPrice - price.Settlement), view["Chg"].GetString(row));
+            Assert.Equal(((price.LastPrice - price.Settlement) / price.Settlement).ToString("0.##%"), view["Chg%"].GetString(row));
+        }
     }
 }

@@ -62,7 +62,7 @@ namespace BRIRETO.Clients.WinForms.Views.Views
                        .RightAligned()
                        .Build(),
                    new ColumnBuilder<IPrice, double>("Chg")
-                       .WithCondition(p => PriceFieldCondition(p, PriceFields.Close))
+                       .WithCondition(p => PriceFieldCondition(p, PriceFields.Change))
                        .Read(p => p.Change)
                        .RightAligned()
                        .WithColorer(ColorerFuncs.GetMoneyColor)
@@ -86,12 +86,12 @@ namespace BRIRETO.Clients.WinForms.Views.Views
                        .RightAligned()
                        .Build(),
                    new ColumnBuilder<IPrice, double>("Prior Settle")
-                       .WithCondition(p => PriceFieldCondition(p, PriceFields.OfficialSettlement))
+                       .WithCondition(p => PriceFieldCondition(p, PriceFields.Settlement))
                        .Read(p => p.Settlement)
                        .RightAligned()
                        .Build(),
                    new ColumnBuilder<IPrice, double>("Prelim Settle")
-                       .WithCondition(p => PriceFieldCondition(p, PriceFields.Settlement))
+                       .WithCondition(p => PriceFieldCondition(p, PriceFields.PendingSettlement))
                        .Read(p => p.PendingSettlement)
                        .RightAligned()
                        .Build(),
