@@ -1,6 +1,7 @@
 // Part of the plain stand-in for the trading server, which can't be had here (see Program.cs): the price link.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Net.Sockets;
 using BRIRETO.Api.Msgs.Price;
 using BRIRETO.Api.Msgs.Price.Received.Connection;
@@ -8,8 +9,10 @@ using BRIRETO.Api.Msgs.Price.Received.Subscriptions;
 using BRIRETO.Api.Msgs.Price.Sent.Connection;
 using BRIRETO.Api.Msgs.Price.Sent.Subscriptions;
 using BRIRETO.Api.Msgs.Subscriptions;
+using BRIRETO.Api.Values.Contracts;
 using BRIRETO.Api.Values.Subscriptions;
 using BRIRETO.Domain.Common;
+using BRIRETO.Domain.Options.Greeks;
 using BRIRETO.Net;
 using BRIRETO.ProtoSharp.Serialization;
 
@@ -18,7 +21,8 @@ namespace TradingServer
     /// <summary>
     /// OpenSession -> AuthChallenge; AuthResponse carries the logon request serialized and RSA-encrypted in chunks (the link stays
     /// in clear) -> LoginResponse or Disconnect; then subscriptions: quotes and DOM by contract, ticks and bars by subscription,
-    /// the history first, then each step of the walk while the subscription is live.
+    /// the history first, then each step of the walk while the subscription is live; an option's implied volatility with each step;
+    /// the heat map's volatilities (VolatilityRequestMsg) of the futures and the contracts asked for, with each step of their walks.
     /// </summary>
     internal sealed class PriceSession : Session<IPriceResponseMsg, IPriceRequestMsg>
     {
@@ -32,6 +36,8 @@ namespace TradingServer
         }
 
         private readonly Dictionary<int, Subscription> _subscriptions = new Dictionary<int, Subscription>();
+        private static readonly OptionModel Black = new BlackScholes(true);
+        private Dictionary<int, bool> _volatilities; // the heat map's contracts (true: a default one), while subscribed
 
         public PriceSession(Server server, Socket socket) : base(server, socket, Types)
         {
@@ -84,6 +90,18 @@ namespace TradingServer
                 case UnsubscribeAllMsg _:
                     _subscriptions.Clear();
                     break;
+                case VolatilityRequestMsg v:
+                    var asked = v.ContractIDs ?? new List<int>();
+                    _volatilities = v.IsSubscribe
+                        ? Server.Catalog.Contracts.Values.Where(c => c.Parent == null && c.Base.ContractKind == ContractKind.Future || asked.Contains(c.Msg.ID))
+                            .ToDictionary(c => c.Msg.ID, c => !asked.Contains(c.Msg.ID))
+                        : null;
+                    Send(new VolatilityResponseMsg
+                    {
+                        IsSubscribed = v.IsSubscribe, IsFullUpdate = true,
+                        ContractsVolatility = _volatilities?.Select(c => Server.Walk(Server.Catalog.Contracts[c.Key]).Volatility(c.Value)).ToList() ?? new List<ContractVolatilityMsg>()
+                    });
+                    break;
                 default:
                     Server.Log($"{msg.GetType().Name} from {Trader.Self.Name} is not served by the stand-in");
                     break;
@@ -108,6 +126,9 @@ namespace TradingServer
                 case SubscriptionType.DOM:
                     Send(sub.Walk.Dom(s.SubscriptionID));
                     break;
+                case SubscriptionType.ImpliedVolatility when contract.Parent != null:
+                    Send(ImpliedVolatility(sub.Walk));
+                    break;
                 case SubscriptionType.Tick:
                     Send(new TicksMsg { SubscriptionID = s.SubscriptionID, IsHistorical = true, Ticks = sub.Walk.TicksIn(s.StartDate, s.EndDate, s.Amount) });
                     Send(new TicksMsg { SubscriptionID = s.SubscriptionID, IsHistorical = true, Ticks = new List<TickMsg>() }); // an empty packet ends the history
@@ -128,8 +149,30 @@ namespace TradingServer
             if (s.Subscribe == SubscribeType.Subscribe) _subscriptions[s.SubscriptionID] = sub;
         }
 
+        /// <summary>
+        /// An option's implied volatility: the volatility at which Black's model (options on futures) prices the option at its walk's
+        /// last price, its underlying at that one's walk; none (cleared) where no volatility gives that price.
+        /// </summary>
+        private ImpliedVolatilityMsg ImpliedVolatility(Walk option)
+        {
+            var data = new OptionData
+            {
+                Strike = option.Contract.Msg.Strike, IsPut = option.Contract.Msg.IsPut, ExpirationUtc = option.Contract.Msg.ExpirationTime,
+                UnderlyingPrice = Server.Walk(option.Contract.Parent).Last
+            };
+            Black.CalculateMarketImpliedVolatility(data, option.Last, 0, 0);
+            var valid = !double.IsNaN(data.Volatility);
+            return new ImpliedVolatilityMsg
+            {
+                ContractID = option.Contract.Msg.ID, Model = ImpliedVolatilityModel.BlackScholesFutures, Market = valid ? data.Volatility : (double?)null,
+                MarketTimestamp = option.Ticks[option.Ticks.Count - 1].TimestampUtc, Cleared = valid ? ImpliedVolatilityFields.None : ImpliedVolatilityFields.Market
+            };
+        }
+
         public void OnTick(Walk walk, TickMsg tick)
         {
+            if (_volatilities != null && _volatilities.TryGetValue(walk.Contract.Msg.ID, out var isDefault))
+                Send(new VolatilityResponseMsg { IsSubscribed = true, ContractsVolatility = new List<ContractVolatilityMsg> { walk.Volatility(isDefault) } });
             foreach (var sub in _subscriptions.Values)
             {
                 if (sub.Walk != walk) continue;
@@ -141,6 +184,9 @@ namespace TradingServer
                         break;
                     case SubscriptionType.DOM:
                         Send(walk.Dom(id));
+                        break;
+                    case SubscriptionType.ImpliedVolatility:
+                        Send(ImpliedVolatility(walk));
                         break;
                     case SubscriptionType.Tick:
                         Send(new TicksMsg { SubscriptionID = id, Ticks = new List<TickMsg> { tick } });

@@ -69,7 +69,27 @@ namespace TradingServer
                 ContractID = Contract.Msg.ID, LastPrice = Last, LastVol = (int)t.Volume, LastDateTime = t.TimestampUtc, TotalVol = _totalVol,
                 BidPrice = Bid, BidVol = 1 + (int)(t.Volume * 3 % 20), AskPrice = Ask, AskVol = 1 + (int)(t.Volume * 7 % 20),
                 OpenPrice = _open, HighPrice = _high, LowPrice = _low, Settlement = _settlement,
-                Change = Last - _settlement, ChangePercent = (Last - _settlement) / _settlement * 100
+                Change = Last - _settlement, ChangePercent = (Last - _settlement) / _settlement
+            };
+        }
+
+        /// <summary>
+        /// The heat map's figures: the move of the last hour (a fraction of the price it started at) and, as the threshold of the range it
+        /// stays in, the standard deviation of the walk's hourly moves; the change from the settlement as in the quote.
+        /// </summary>
+        public ContractVolatilityMsg Volatility(bool isDefault)
+        {
+            var period = TimeSpan.FromHours(1);
+            var t = Ticks[Ticks.Count - 1];
+            var hourly = Ticks.Where((x, i) => i == 0 || x.TimestampUtc.Ticks / period.Ticks != Ticks[i - 1].TimestampUtc.Ticks / period.Ticks).Select(x => (double)x.Price).ToList();
+            var moves = hourly.Zip(hourly.Skip(1), (a, b) => (b - a) / a).ToList();
+            var mean = moves.Average();
+            var start = (double)(Ticks.LastOrDefault(x => x.TimestampUtc <= t.TimestampUtc - period) ?? Ticks[0]).Price;
+            return new ContractVolatilityMsg
+            {
+                EleSymbol = Contract.Symbol, IsDefault = isDefault, IsValid = true, LastUpdate = t.TimestampUtc, Period = (int)period.TotalMinutes,
+                Volatility = (Last - start) / start, Threshold = Math.Sqrt(moves.Sum(m => (m - mean) * (m - mean)) / moves.Count),
+                PriceChange = Last - _settlement ?? 0, PriceChangePercent = (Last - _settlement) / _settlement ?? 0
             };
         }
 
