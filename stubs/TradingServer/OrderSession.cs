@@ -56,6 +56,7 @@ namespace TradingServer
                     Trader = trader;
                     trader.Session?.Close("logged in again");
                     trader.Session = this;
+                    trader.Login = new BRIRETO.Api.Msgs.Connection.LoggedInUserSessionMsg { ApplicationName = r.ClientVersion, LoginTime = DateTime.UtcNow, Host = r.MachineId, AppID = r.AppID };
                     Send(trader.LoginResponse());
                     Server.Log($"Order login of {r.UserName}");
                     return;
@@ -104,6 +105,15 @@ namespace TradingServer
                     break;
                 case CancelOrderMsg c:
                     Trader.Cancel(c);
+                    break;
+                case BRIRETO.Api.Msgs.Order.Sent.Messages.SendChatMsg c:
+                    Trader.Chat(c);
+                    break;
+                case BRIRETO.Api.Msgs.Order.Sent.Messages.SendNotificationMsg n:
+                    Trader.Notify(n);
+                    break;
+                case BRIRETO.Api.Msgs.Order.Sent.Risk.MarginCalculatorMsg m:
+                    Send(Margins.Calculate(Server, m));
                     break;
                 default:
                     Server.Log($"{msg.GetType().Name} from {Trader.Self.Name} is not served by the stand-in");

@@ -4,6 +4,8 @@ using System.Collections.Generic;
 using System.Linq;
 using BRIRETO.Api.Msgs.Accounts;
 using BRIRETO.Api.Msgs.ClearingHouses;
+using BRIRETO.Api.Msgs.Connection;
+using BRIRETO.Api.Msgs.Messaging;
 using BRIRETO.Api.Msgs.Order;
 using BRIRETO.Api.Msgs.Order.Received.Accounts;
 using BRIRETO.Api.Msgs.Order.Received.Connection;
@@ -60,7 +62,7 @@ namespace TradingServer
     }
 
     /// <summary>A user of the stand-in: one account with a starting cash balance; orders fill at the walk's bid or ask when marketable.</summary>
-    internal sealed class Trader
+    internal sealed partial class Trader
     {
         public const double StartingCash = 100000;
         private readonly Server _server;
@@ -104,7 +106,9 @@ namespace TradingServer
                 OrderStates = Orders.Values.SelectMany(o => o.States).ToList(),
                 Fills = Orders.Values.SelectMany(o => o.Fills).ToList(),
                 Positions = Accounts.SelectMany(a => a.Positions.Where(p => p.Value.Net != 0).Select(p => ToMsg(a, p.Key, p.Value))).ToList(),
-                CashHistory = Accounts.Select(Balance).ToList()
+                CashHistory = Accounts.Select(Balance).ToList(),
+                Relations = Relations(), ReadChannels = Channels(), WriteChannels = new List<NotificationChannelMsg> { Channel },
+                NotificationMessages = Notifications(), ChatMessages = Chats, LoggedUserClients = new List<LoggedInUserSessionMsg> { Login }
             };
         }
 
