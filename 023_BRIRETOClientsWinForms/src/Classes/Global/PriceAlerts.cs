@@ -2,7 +2,8 @@
  * Price alerts set from the quote board, the DOM or the alerts manager: each watches one contract
  * for a price at or above (Sign > 0) or at or below (Sign < 0) its level. The global list fires an
  * alert once, on the first price that reaches it (Check, fed by the client's price updates),
- * removes it and plays the Price Alert sound unless that alert is switched off.
+ * removes it and tells AlertTriggered: the Trader hands it on to its alerts (SimpleEventManager),
+ * which present it as the Price Alert event is set up (sound, event list or message).
  */
 using System;
 using System.Collections;
@@ -10,7 +11,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Serialization;
 using BRIRETO.Api.Contracts;
-using BRIRETO.Clients.WinForms.Classes.Alerts;
 using BRIRETO.WinForms.Classes;
 
 namespace BRIRETO.Clients.WinForms.Classes.Global
@@ -108,7 +108,6 @@ namespace BRIRETO.Clients.WinForms.Classes.Global
             {
                 Remove(alert);
                 AlertTriggered?.Invoke(this, new EventArgs<PriceAlert>(alert));
-                Hub.PlaySound(EventType.PriceAlert.ToString());
             }
         }
 

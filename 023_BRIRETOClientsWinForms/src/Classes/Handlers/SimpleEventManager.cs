@@ -1,5 +1,5 @@
 /*
- * Turns the client's order events into the alerts the user set up (GlobalConfig.AlertPresentations,
+ * Turns the client's order events and the triggered price alerts into the alerts the user set up (GlobalConfig.AlertPresentations,
  * edited in the sound alerts and confirm-and-notify dialogs). For an event the first of its
  * presentation's configurations (the extra ones before the first) whose text filter, time range and
  * subject field match decides: nothing at NoPresentation, else its sound plays, and at PopupMessage or
@@ -13,6 +13,7 @@ using BRIRETO.Api.Orders.Commands;
 using BRIRETO.Api.Values.Orders;
 using BRIRETO.Clients.WinForms.Classes.Alerts;
 using BRIRETO.Clients.WinForms.Classes.Filters.Events;
+using BRIRETO.Clients.WinForms.Classes.Global;
 using BRIRETO.WinForms.Classes;
 using BRIRETO.WinForms.Dialogs.Messages;
 
@@ -74,6 +75,10 @@ namespace BRIRETO.Clients.WinForms.Classes.Handlers
                     break;
             }
         }
+
+        /// <summary>A triggered price alert (PriceAlertList.AlertTriggered of the loaded settings' list).</summary>
+        public void OnPriceAlertTriggered(object sender, EventArgs<PriceAlert> e) =>
+            Raise(EventType.PriceAlert, $"{Event.EventText(EventType.PriceAlert)}: {e.Value}", e.Value);
 
         private void OnOrderFilled(ITalriTia client, OrderFilledEventArgs e) => Raise(EventType.FillReceived, e.Order);
 
