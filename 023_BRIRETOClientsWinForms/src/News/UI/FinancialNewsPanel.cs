@@ -149,7 +149,9 @@ namespace BRIRETO.Clients.WinForms.News.UI
 
         private void OnNewsSelected(NewsItem newsItem)
         {
-            ShowNews(newsItem);
+            // Clearing the selection (a click on the selected item, a right-click) leaves the shown item as it was.
+            if (newsItem != null)
+                ShowNews(newsItem);
             ActiveControl = listViewNews;
         }
 

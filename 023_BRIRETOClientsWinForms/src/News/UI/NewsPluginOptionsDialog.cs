@@ -13,7 +13,7 @@ namespace BRIRETO.Clients.WinForms.News.UI
 {
     public class NewsPluginOptionsDialog : DialogBase
     {
-        private readonly CheckedListBox _feeds = new CheckedListBox { Dock = DockStyle.Fill, CheckOnClick = true };
+        private readonly CheckedListBox _feeds = new CheckedListBox { Dock = DockStyle.Fill, CheckOnClick = true, FormattingEnabled = true };
         private readonly NumericUpDown _interval = new NumericUpDown { Minimum = 1, Maximum = 1440, Width = 70 };
         private readonly NumericUpDown _days = new NumericUpDown { Minimum = 1, Maximum = 365, Width = 70 };
 
