@@ -81,9 +81,11 @@ namespace BRIRETO.WinForms.Storage
                 if (el.Attributes[ExpirationDateAttribute] != null)
                     newEl.SetAttribute(ExpirationDateAttribute, el.Attributes[ExpirationDateAttribute].Value);
                 el.ParentNode.ReplaceChild(newEl, el);
+                // The live object stays cached under the element that now holds it, so it is
+                // handed out and saved again after this save.
+                _usedElements.Remove(el);
+                _usedElements[newEl] = values[i];
             }
-            // RemoveExpired also clears the cache, whose keys are now the replaced, detached
-            // elements.
             RemoveExpired();
         }
 
@@ -389,8 +391,6 @@ namespace BRIRETO.WinForms.Storage
         {
             if (Data == null)
                 return;
-
-            _usedElements.Clear();
 
             // Only direct children of Data are checked; going backwards keeps the indexes of
             // unvisited children valid while removing.

@@ -81,7 +81,10 @@ namespace BRIRETO.Clients.Trader.Classes
         /// </summary>
         public List<DomOptions> DOMs { get; } = new List<DomOptions>();
 
-        public MailSettings MailSettings { get; } = new MailSettings();
+        /// <summary>
+        /// Settable: the serializer writes and reads a class-typed property only through its setter.
+        /// </summary>
+        public MailSettings MailSettings { get; set; } = new MailSettings();
 
         public RapidSettings RapidSettings { get; } = new RapidSettings();
 
