@@ -169,7 +169,7 @@ namespace BRIRETO.WinForms.Controls {
         protected override void OnLostFocus(EventArgs e) {
             base.OnLostFocus(e);
             if (!Focused &&
-                (_dropDownForm == null || _dropDownForm != null && !_dropDownForm.Focused && !_listView.Focused)) {
+                (_dropDownForm == null || _dropDownForm != null && !_dropDownForm.ContainsFocus && !_listView.Focused)) {
                 if (_dropDownForm != null)
                     DropDownHide(PopulateOnLostFocus);
                 UpdateHighlightForeColor();
@@ -410,6 +410,7 @@ namespace BRIRETO.WinForms.Controls {
             _dropDownForm?.Close();
             _dropDownForm?.Dispose();
             _dropDownForm = null;
+            _listView = null;
             if (isSelectionCommited && selectedLookJob != null)
                 SelectedObject = selectedLookJob;
         }

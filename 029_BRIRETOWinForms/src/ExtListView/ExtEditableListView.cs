@@ -49,13 +49,13 @@ namespace BRIRETO.WinForms.ExtListView {
 				AssignEditor(ColumnView.Columns.IndexOf(column), editor);
 			}
 		}
-		protected bool IsInWmPaintMsg;
+		protected bool IsInWmPaintMsg = InversedExtListView<T, TList, TView>.PaintsInChild;
 		protected override void WndProc(ref Message m) {
 			switch(m.Msg) {
 				case Win32.MessageCodes.WM_PAINT: {
 					IsInWmPaintMsg = true;
 					base.WndProc(ref m);
-					IsInWmPaintMsg = false;
+					IsInWmPaintMsg = InversedExtListView<T, TList, TView>.PaintsInChild;
 					break;
 				}
 				default: {

@@ -17,7 +17,9 @@ namespace BRIRETO.WinForms.ExtListView
         where TList : BaseExtList<T>, new()
         where TView : ExtView<T>, new()
     {
-        protected bool IsInWmPaintMsg;
+        // Mono's ListView paints its rows from a child control, whose WM_PAINT never reaches the list view: there each owner draw is a paint
+        internal static readonly bool PaintsInChild = Type.GetType("Mono.Runtime") != null;
+        protected bool IsInWmPaintMsg = PaintsInChild;
         protected bool HeaderRedrawing;
         public readonly SelectionList<int> SelectedIndices = new SelectionList<int>();
         private readonly Brush _selItemBrush;
@@ -174,7 +176,7 @@ namespace BRIRETO.WinForms.ExtListView
             {
                 IsInWmPaintMsg = true;
                 base.WndProc(ref m);
-                IsInWmPaintMsg = false;
+                IsInWmPaintMsg = PaintsInChild;
             }
             else
             {

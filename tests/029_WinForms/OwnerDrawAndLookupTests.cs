@@ -1,0 +1,92 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using BRIRETO.Api.Contracts;
+using BRIRETO.Api.Contracts.Lookup.Request;
+using BRIRETO.Api.Values.Contracts.Lookup;
+using BRIRETO.Clients.WinForms.Classes;
+using BRIRETO.Clients.WinForms.Dialogs.SymbolLookup;
+using BRIRETO.Clients.WinForms.Panels;
+using BRIRETO.Clients.WinForms.Views.Contracts;
+using BRIRETO.Tests.ClientsWinForms;
+using BRIRETO.WinForms.Docking;
+using Xunit;
+
+namespace BRIRETO.Tests.WinForms
+{
+    /// <summary>The owner-drawn grids and the lookup box of 029 as the Trader's screens use them (under Mono).</summary>
+    [Collection("Trader")]
+    public class OwnerDrawAndLookupTests
+    {
+        private readonly TraderFixture _trader;
+
+        public OwnerDrawAndLookupTests(TraderFixture trader) => _trader = trader;
+
+        [Fact]
+        public void Quotes_grid_paints_the_rows_of_its_contracts_with_their_bid()
+        {
+            IReadOnlyList<IContract> found = null;
+            _trader.Client.Contracts.Lookup.SymbolLookupReceived += (c, e) => found = found ?? e.Contracts;
+            _trader.Client.Contracts.Lookup.ByCriteria(new SymbolLookupRequestBuilder().WithBaseSymbol("GC", TextSearchMode.Exact).WithResultCount(10).Build());
+            _trader.Pump(() => found != null);
+            var panel = new QuoteListPanel();
+            ViewManager.Manager.Activate(panel);
+            try
+            {
+                // plain cells (no grid lines, no tick highlight): the grid draws them through its DrawSubItem
+                var settings = (QuotesDisplayConfig)panel.DisplaySettings.Clone();
+                settings.ShowHorizontalGrid = settings.ShowVerticalGrid = false;
+                settings.HighlightMethod = HighlightMethod.None;
+                panel.DisplaySettings = settings;
+                panel.InsertContract(_trader.Contract, false);
+                panel.InsertContract(found.First(), false);
+                var painted = new List<(IContract contract, string bid, string shown)>();
+                panel.ListView.DrawSubItem += (s, e) =>
+                {
+                    if (panel.ListView.Columns[e.ColumnIndex].Name == "Bid" && e.Item.Tag is ContractOrHeader row && row.Contract != null)
+                        painted.Add((row.Contract, e.SubItem.Text, panel.ListView.ColumnView["Bid"].GetString(row)));
+                };
+                _trader.Pump(() =>
+                {
+                    panel.ListView.Refresh();
+                    return painted.Any(p => p.contract.ID == _trader.Contract.ID && p.contract.CurrentPrice.BidPrice != 0);
+                });
+                var cell = painted.Last(p => p.contract.ID == _trader.Contract.ID);
+                Assert.False(string.IsNullOrEmpty(cell.bid));
+                Assert.Equal(cell.shown, cell.bid);
+            }
+            finally { ViewManager.Manager.ClearAll(); }
+        }
+
+        [Fact]
+        public void Typing_into_a_lookup_box_lists_the_matching_contracts()
+        {
+            var box = new SymbolLookupControl();
+            var form = new Form();
+            form.Controls.Add(box);
+            form.Show();
+            try
+            {
+                box.Focus();
+                var picked = new List<IContract>();
+                box.SelectedObjectChanged += (s, e) => { if (e.Value != null) picked.Add(e.Value); };
+                box.SelectedText = "E";
+                _trader.Pump(() => box.IsDroppedDown);
+                box.SelectedText = "S";
+                _trader.Pump(() => box.IsDroppedDown && box.ColumnView != null);
+                var list = (ListView)box.GetType().BaseType.GetField("_listView", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box);
+                _trader.Pump(() => list.Items.Count > 0 && list.SelectedIndices.Count == 1);
+                Assert.All(Enumerable.Range(0, list.Items.Count), i => Assert.StartsWith("ES", list.Items[i].Text));
+
+                // Enter as the application's message loop hands it on (through the box's key filter)
+                var enter = Message.Create(box.Handle, 0x0100, (System.IntPtr)Keys.Return, System.IntPtr.Zero);
+                Application.FilterMessage(ref enter);
+                _trader.Pump(() => picked.Count > 0);
+                Assert.StartsWith("ES", picked.Single().Symbol);
+                Assert.False(box.IsDroppedDown);
+            }
+            finally { form.Close(); }
+        }
+    }
+}
