@@ -40,6 +40,12 @@ namespace BRIRETO.Tests.Charts
         public ChartTests(TraderFixture trader)
         {
             _trader = trader;
+            Join(trader);
+        }
+
+        /// <summary>The chart plug-in joined once a process to the fixture's client (composing again would re-point the charts' services).</summary>
+        internal static void Join(TraderFixture trader)
+        {
             // the data hub is one per process and listens to the client it met first: other tests' clients came before this one
             typeof(DataHub).GetMethod("Unhook", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(DataHub.Instance, null);
             DataHub.Instance.Hook();

@@ -243,7 +243,7 @@ namespace BRIRETO.Clients.Charts.Threading
                     foreach (var dependent in task.GetDependents(dep => dep.PreferredExecutionMode != ChartExecutionMode.Auto))
                         _defaultPool.Add(dependent);
 
-                    foreach (var dependent in task.GetDependents(dep => dep.PreferredExecutionMode == ChartExecutionMode.SingleThreading))
+                    foreach (var dependent in task.GetDependents(dep => dep.PreferredExecutionMode == ChartExecutionMode.Auto))
                         Execute(dependent);
                 }
                 else
