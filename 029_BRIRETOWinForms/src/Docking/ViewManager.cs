@@ -305,7 +305,7 @@ namespace BRIRETO.WinForms.Docking
                 ul[cnt] = mi1;
                 var action = actionList.GetAction(miold);
                 actionList.SetAction(mi1, action);
-                if (miold.DropDownItems.Count > 0)
+                if (miold.DropDownItems.Count > 0 && actionList.Find(action)?.HasCases != true) // an action's cases fill its item themselves
                     RefillMergedMenu(mi1, miold.DropDownItems, actionList);
             }
             mi.DropDownItems.AddRange(ul);

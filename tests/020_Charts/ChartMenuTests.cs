@@ -1,0 +1,47 @@
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using BRIRETO.Clients.Charts.Panels;
+using BRIRETO.Clients.WinForms.Classes.Global;
+using BRIRETO.Tests.ClientsWinForms;
+using BRIRETO.WinForms.Docking;
+using Xunit;
+using Action = BRIRETO.WinForms.ActionList.Action;
+
+namespace BRIRETO.Tests.Charts
+{
+    // The chart's menus as its window shows them (the window's menu bar, merged from the chart's menu).
+    [Collection("WinForms")]
+    public class ChartMenuTests : IClassFixture<TraderFixture>
+    {
+        private readonly TraderFixture _trader;
+
+        public ChartMenuTests(TraderFixture trader)
+        {
+            _trader = trader;
+            ChartTests.Join(trader);
+        }
+
+        private static ToolStripMenuItem Open(ToolStripItemCollection items, string text)
+        {
+            var item = items.OfType<ToolStripMenuItem>().Single(i => i.Text.Replace("&", "") == text);
+            item.ShowDropDown();
+            return item;
+        }
+
+        [Fact]
+        public void Drawing_tools_submenu_lists_each_tool_once_and_its_line_entry_chooses_the_line_tool()
+        {
+            ChartStub.CreateChart(_trader.Contract);
+            var chart = ViewManager.Manager.GetPanels<ChartPanel>().Last();
+            _trader.Pump(() => chart.Profile.MasterSeries.MainSeries.Count > 20 && chart.FindForm()?.MainMenuStrip?.Items.Count > 0);
+            var tools = Open(Open(chart.FindForm().MainMenuStrip.Items, "Insert").DropDownItems, "Drawing Tools");
+            var names = tools.DropDownItems.Cast<ToolStripItem>().Select(i => i.Text).ToList();
+            Assert.Equal(names.Distinct(), names);
+
+            tools.DropDownItems.Cast<ToolStripItem>().First(i => i.Text == "Line").PerformClick();
+            Assert.True(((Action)typeof(ChartPanel).GetField("actLine", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(chart)).Checked);
+            chart.FindForm().Close();
+        }
+    }
+}
