@@ -433,7 +433,7 @@ namespace BRIRETO.Clients.Charts.Expressions
         return ident;
       bool flag = true;
       int level = 0;
-      for (int i = charIndex; i >= 0; i--) {
+      for (int i = Math.Min(charIndex, richTextBox.TextLength - 1); i >= 0; i--) {
         char ch = richTextBox.Text[i];
         if (withBrackets) {
           if ((ch == ')') || (ch == ']')) {

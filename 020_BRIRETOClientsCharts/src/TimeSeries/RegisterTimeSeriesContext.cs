@@ -25,7 +25,7 @@ namespace BRIRETO.Clients.Charts.TimeSeries
         {
             bool raiseIndicatorListChanged = false;
 
-            if (context.IsInternal)
+            if (!context.IsInternal)
             {
                 _removeTimeSeriesContext.Remove(context);
                 raiseIndicatorListChanged = true;

@@ -69,9 +69,9 @@ namespace BRIRETO.Clients.Charts.Custom.Compilation
                 var compilerResults = CompileAssembly();
                 return ProcessErrors(fileName, compilerResults);
             }
-            catch
+            catch (Exception e)
             {
-                return Enumerable.Empty<CompilerError>();
+                return new[] { new CompilerError(fileName, 0, 0, null, e.Message) };
             }
         }
 

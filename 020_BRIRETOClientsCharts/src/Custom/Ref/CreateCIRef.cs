@@ -28,7 +28,7 @@ namespace BRIRETO.Clients.Charts.Custom.Ref
 
     public CIRef Create(string sourceFilePath)
     {
-      var ciPath = sourceFilePath.ToLower();
+      var ciPath = sourceFilePath;
 
       var kind = GetKind(ciPath);
 

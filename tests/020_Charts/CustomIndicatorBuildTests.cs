@@ -1,0 +1,79 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using BRIRETO.Clients.Charts.Custom.Utils;
+using BRIRETO.Clients.Charts.Details;
+using BRIRETO.Clients.Charts.Expressions;
+using BRIRETO.Clients.Charts.Panels;
+using BRIRETO.Clients.Charts.TimeSeries;
+using BRIRETO.Clients.WinForms.Classes.Global;
+using BRIRETO.Tests.ClientsWinForms;
+using BRIRETO.WinForms.Docking;
+using Xunit;
+using StaticAccess = BRIRETO.Clients.Charts.Composition.StaticAccess;
+using Action = BRIRETO.WinForms.ActionList.Action;
+
+namespace BRIRETO.Tests.Charts
+{
+    // Custom indicators built from their sources in the library (Custom/Compilation) while a chart is
+    // open, and the code editor's identifier lookup under the mouse.
+    [Collection("WinForms")]
+    public class CustomIndicatorBuildTests : IClassFixture<TraderFixture>
+    {
+        private readonly TraderFixture _trader;
+
+        public CustomIndicatorBuildTests(TraderFixture trader)
+        {
+            _trader = trader;
+            ChartTests.Join(trader);
+        }
+
+        private static string[] CustomIndicators(ChartPanel chart) =>
+            ((Action)typeof(ChartPanel).GetField("actCustomIndicators", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(chart)).Cases.Cast<object>()
+                .Select(c => ((TimeSeriesContext)c.GetType().GetField("TimeSeriesContext").GetValue(c)).Name).ToArray();
+
+        [Fact]
+        public void Indicator_built_while_a_chart_is_open_is_listed_in_its_custom_indicators()
+        {
+            ChartStub.CreateChart(_trader.Contract);
+            var chart = ViewManager.Manager.GetPanels<ChartPanel>().Last();
+            var name = "Avg" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            var file = Path.Combine(Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"))).FullName, name + ".el");
+            File.WriteAllText(file, "Inputs: Length(3);\r\nPlot1(Average(Close, Length), \"Avg\");");
+            Assert.DoesNotContain(name, CustomIndicators(chart));
+
+            var error = StaticAccess.BuildCiRef.Build(StaticAccess.CreateCiRef.Create(file), true);
+
+            Assert.True(error.IsNone, error.Map(e => e.ToString()).IfNone(""));
+            Assert.Contains(name, CustomIndicators(chart));
+            chart.FindForm().Close();
+        }
+
+        [Fact]
+        public void CSharp_indicator_from_its_template_saved_in_a_mixed_case_folder_builds_and_is_registered()
+        {
+            // as the library's New > C# Indicator writes it
+            var name = "MyInd" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            var def = new IndicatorPrototype { Category = "My Indicators", Formula = name, Kind = CodeKind.Expression, Name = name };
+            var param = new IndicatorPrototype.Parameter();
+            def.Parameters.Add(param);
+            def.Series.Add(new IndicatorPrototype.SeriesDef(new SubseriesDef("Value", new ChartStyle(SeriesChartType.Line, System.Drawing.Color.Red)), "SMA(Close, " + param.Name + ")"));
+            var file = Path.Combine(Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "My Indicators " + Guid.NewGuid())).FullName, name + ".cs");
+            GeneratePrototypeCS.Generate(file, def);
+
+            var error = StaticAccess.BuildCiRef.Build(StaticAccess.CreateCiRef.Create(file), true);
+
+            Assert.True(error.IsNone, error.Map(e => e.ToString()).IfNone(""));
+            Assert.Contains(StaticAccess.GetTimeSeriesContexts.Get(), c => c.Name == name);
+        }
+
+        [Fact]
+        public void Identifier_under_the_mouse_past_the_texts_end_is_the_last_one()
+        {
+            var text = new RichTextBox { Text = "Plot1(Average" };
+            Assert.Equal("Average", ExpressionControl.GetIdent(text, text.TextLength, true, false, true));
+        }
+    }
+}
