@@ -77,6 +77,9 @@ namespace BRIRETO.Clients.Trader
             connectionStatus1 = new BRIRETO.Clients.WinForms.Controls.ConnectionStatus(components, Client) { ConnectionItem = lbConnection };
 
             _simpleEventManager = new SimpleEventManager(Client);
+            // the chat and notification stores take the client's messages from the first login on (the chat panels and the status bar read them)
+            StaticAccess.RegisterChatMessageObserver?.Register();
+            StaticAccess.RegisterNotificationObserver?.Register();
             // the account check runs before the other login handlers
             ConnectionApi.LoginCompleted += TalriTia_OnLoginCompleted_BeforeAll;
             // the floating windows' status bars follow the connection

@@ -104,63 +104,6 @@ namespace BRIRETO.Tests.ClientsWinForms
             news.SelectedObject = news.List.First(i => i.Title != "Gold flat");
             _trader.Pump(() => title.Text == "ES rallies on rate hopes");
         }
-
-        /// <summary>The stand-in's second user logs on beside the first: a chat message of the one arrives at the other, from its sender.</summary>
-        [Fact]
-        public void A_chat_message_of_one_logged_on_user_arrives_at_the_other()
-        {
-            TradingServer.Server server = null;
-            var contracts = Path.Combine(Path.GetDirectoryName(new Uri(typeof(OtherScreensTests).Assembly.CodeBase).LocalPath), "contracts.txt");
-            for (var attempt = 0; server == null; attempt++)
-            {
-                server = new TradingServer.Server(new Random().Next(20000, 60000),
-                    new[] { new KeyValuePair<string, string>("demo", "demo"), new KeyValuePair<string, string>("desk", "pw") }, contracts, 1) { Log = _ => { } };
-                try { server.Start(); }
-                catch (SocketException) when (attempt < 10) { server.Dispose(); server = null; }
-            }
-
-            var demo = BRIRETO.Api.Impl.GFApi.CreateClient();
-            var desk = BRIRETO.Api.Impl.GFApi.CreateClient();
-            try
-            {
-                void Pump(Func<bool> until)
-                {
-                    var end = DateTime.UtcNow.AddSeconds(30);
-                    while (!until())
-                    {
-                        Assert.True(DateTime.UtcNow < end, "timed out");
-                        demo.Threading.Advance();
-                        desk.Threading.Advance();
-                        Thread.Sleep(10);
-                    }
-                }
-
-                foreach (var (client, user, password) in new[] { (demo, "demo", "demo"), (desk, "desk", "pw") })
-                    client.Connection.Aggregate.Connect(new ConnectionContextBuilder()
-                        .WithHost("127.0.0.1").WithPort(server.Port).WithUserName(user).WithPassword(password).WithUUID("chat-" + user).Build());
-                Pump(() => demo.Connection.Aggregate.IsConnected && desk.Connection.Aggregate.IsConnected);
-                var received = new List<ChatMessage>();
-                desk.Messaging.Chat.ChatMessageReceived += (c, e) => received.Add(e.ChatMessage);
-
-                // the other user is the demo user's relation, online: the chat's addressee
-                var addressee = demo.Users.Get().Single(u => u.Name == "desk");
-                Assert.True(addressee.IsOnline);
-                demo.Messaging.Chat.SendMessage(addressee.ID, "lunch at noon?");
-                Pump(() => received.Count > 0);
-
-                Assert.Equal("lunch at noon?", received.Single().Message);
-                Assert.Equal("demo", received.Single().FromUser.Name);
-                // one notification channel each (the user's own to write), and the user's logged-in session
-                Assert.Equal("desk", desk.Messaging.Notifications.Channels.Get().Single(ch => ch.Name == "desk").Name);
-                Assert.Single(desk.Connection.Sessions.GetLoggedInUserSessions());
-            }
-            finally
-            {
-                demo.Connection.Aggregate.Disconnect();
-                desk.Connection.Aggregate.Disconnect();
-                server.Dispose();
-            }
-        }
     }
 
     [Collection("WinForms")]
@@ -206,14 +149,53 @@ namespace BRIRETO.Tests.ClientsWinForms
 
 namespace BRIRETO.Tests.Trader
 {
+    using BRIRETO.Clients.Trader.Composition;
     using BRIRETO.Clients.WinForms.Classes.Handlers;
 
     [Collection("Trader start")]
-    public class PriceAlertEventTests
+    public class OtherScreensTraderTests
     {
         private readonly TraderProcess _trader;
 
-        public PriceAlertEventTests(TraderProcess trader) => _trader = trader;
+        public OtherScreensTraderTests(TraderProcess trader) => _trader = trader;
+
+        /// <summary>The stand-in's second user logs on beside the running Trader (demo): its chat message arrives in the Trader's chat messages
+        /// (what the chat panel and the status bar's Chat item show), from its sender; each sees the other as an online relation.</summary>
+        [Fact]
+        public void A_chat_message_of_another_logged_on_user_arrives_at_the_Trader()
+        {
+            var desk = BRIRETO.Api.Impl.GFApi.CreateClient();
+            void Pump(Func<bool> until)
+            {
+                var end = DateTime.UtcNow.AddSeconds(60);
+                while (!until())
+                {
+                    Assert.True(DateTime.UtcNow < end, "timed out");
+                    desk.Threading.Advance();
+                    Thread.Sleep(10);
+                }
+            }
+
+            try
+            {
+                desk.Connection.Aggregate.Connect(new ConnectionContextBuilder()
+                    .WithHost("127.0.0.1").WithPort(_trader.ServerPort).WithUserName("desk").WithPassword("pw").WithUUID("chat-desk").Build());
+                Pump(() => desk.Connection.Aggregate.IsConnected);
+                Assert.Single(desk.Connection.Sessions.GetLoggedInUserSessions());
+                var demo = desk.Users.Get().Single(u => u.Name == "demo");
+                Assert.True(demo.IsOnline);
+                Assert.True(_trader.Ui(() => Global.Client.Users.Get().Single(u => u.Name == "desk").IsOnline));
+
+                desk.Messaging.Chat.SendMessage(demo.ID, "lunch at noon?");
+                var received = (ChatMessage)TraderProcess.WaitFor(() => _trader.Ui(() => StaticAccess.GetChatMessages.GetAll().FirstOrDefault(m => m.Message == "lunch at noon?")), "the chat message");
+                Assert.Equal("desk", received.FromUser.Name);
+                Assert.Equal("demo", received.ToUser.Name);
+            }
+            finally
+            {
+                desk.Connection.Aggregate.Disconnect();
+            }
+        }
 
         /// <summary>A price alert of the running Trader that the price has crossed is handed to its alerts, as the Price Alert event.</summary>
         [Fact]
