@@ -376,7 +376,8 @@ namespace BRIRETO.Clients.Trader
                 ConfigurationLoader.DeleteHigherConfigs(Config.Instance.VersionedConfigFolder, Config.Instance.VersionedConfigFile);
             }
             GlobalConfig.AfterStorageLoad();
-            // the loaded settings bring their own price alert list
+            // the loaded settings bring their own price alert list (a load that kept the list keeps one hook)
+            GlobalConfig.PriceAlerts.AlertTriggered -= _simpleEventManager.OnPriceAlertTriggered;
             GlobalConfig.PriceAlerts.AlertTriggered += _simpleEventManager.OnPriceAlertTriggered;
 
             BRIRETO.WinForms.Classes.ShortcutManager.Instance.ReadShortcuts("Main", this.actionList);
