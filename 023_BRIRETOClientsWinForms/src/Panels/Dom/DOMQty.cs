@@ -17,11 +17,13 @@ namespace BRIRETO.Clients.WinForms.Panels.Dom
 
         private readonly QuantityEditor _editor;
         private readonly int _originalQty;
+        private readonly int _minQty;
         private bool _finished;
 
-        public DOMQty(int qty, object tag, int multiplier, int maxQty)
+        public DOMQty(int qty, object tag, int multiplier, int maxQty, int minQty = 0)
         {
             _originalQty = qty;
+            _minQty = minQty;
             Tag = tag;
             FormBorderStyle = FormBorderStyle.FixedToolWindow;
             ShowInTaskbar = false;
@@ -48,7 +50,7 @@ namespace BRIRETO.Clients.WinForms.Panels.Dom
         {
             base.OnKeyDown(e);
             if (e.KeyCode == Keys.Enter)
-                Finish(_editor.Value);
+                Finish(Math.Max(_editor.Value, _minQty));
             else if (e.KeyCode == Keys.Escape)
                 Finish(null);
         }

@@ -45,7 +45,7 @@ namespace BRIRETO.Clients.Trader.Panels.TradeConsole {
 			string colname = _listView.Columns[e.ColumnIndex].Name;
 
 			var highlight = (colname == "Ask") || (colname == "Bid") || (colname == "Last");
-			highlight = highlight && DisplaySettings.HighlightMethod != HighlightMethod.Nothing;
+			highlight = highlight && DisplaySettings.HighlightMethod != HighlightMethod.None;
 
 			if (DisplaySettings.SelectedRowColor.Color == SystemColors.Highlight && !highlight && 
 			    !DisplaySettings.ShowVerticalGrid && !DisplaySettings.ShowHorizontalGrid) {
@@ -57,7 +57,7 @@ namespace BRIRETO.Clients.Trader.Panels.TradeConsole {
 				Color hc = GetHighlightCellColor(e.ItemIndex, colname, selected);
 
 				if (hc == Color.Transparent ||
-					DisplaySettings.HighlightMethod != HighlightMethod.Background) {
+					DisplaySettings.HighlightMethod != HighlightMethod.Cell) {
 					FillCell(e, bc);
 				}
 
@@ -127,15 +127,15 @@ namespace BRIRETO.Clients.Trader.Panels.TradeConsole {
 
 		public void HighlightCell(Graphics g, Rectangle r, Color c) {
 			HighlightMethod method = DisplaySettings.HighlightMethod;
-			if (c != Color.Transparent && method != HighlightMethod.Nothing) {
-				if (method == HighlightMethod.Border) {
+			if (c != Color.Transparent && method != HighlightMethod.None) {
+				if (method == HighlightMethod.Outlining) {
 					using (Pen p = new Pen(c, 2.0f)) {
 						Rectangle r1 = new Rectangle(r.Location, r.Size);
 						r1.Location.Offset(1, 1);
 						r1.Inflate(-2, -2);
 						g.DrawRectangle(p, r1);
 					}
-				} else if (method == HighlightMethod.Background) {
+				} else if (method == HighlightMethod.Cell) {
 					FillCell(g, r, c);
 				}
 			}

@@ -6,9 +6,7 @@ using System.Windows.Forms;
 using BRIRETO.Api.Contracts;
 using BRIRETO.Api.Positions;
 using BRIRETO.Clients.WinForms.Classes;
-using BRIRETO.Common.Collections;
 using BRIRETO.WinForms.ExtListView;
-using BRIRETO.WinForms.ExtListView.ViewChooser;
 
 namespace BRIRETO.Clients.Trader.Panels.TradeConsole
 {

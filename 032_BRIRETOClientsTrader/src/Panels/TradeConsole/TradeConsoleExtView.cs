@@ -3,7 +3,6 @@ using BRIRETO.Api.Positions;
 using BRIRETO.Clients.WinForms.Classes;
 using BRIRETO.Clients.WinForms.Classes.PositionWrappers;
 using BRIRETO.Clients.WinForms.Views.Views;
-using BRIRETO.Common.Diagnostics;
 using BRIRETO.WinForms.ExtList.Columns;
 using BRIRETO.WinForms.ExtList.Views;
 using LanguageExt;

@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using BRIRETO.Api.Values.Orders;
 using BRIRETO.Clients.WinForms.Panels.Dom;
-using BRIRETO.Clients.WinForms.Panels.TimeSales;
 
 namespace BRIRETO.Clients.Trader.Panels.TradeConsole
 {
@@ -37,4 +36,10 @@ namespace BRIRETO.Clients.Trader.Panels.TradeConsole
         [DisplayName("Trailing Stop Factor")]
         public double TrailingStopFactor { get; set; }
     }
+
+    public enum ExitLevelDisplayStyle { Price, Ticks, PnL }
+
+    public enum LimitLevelOrderType { Limit, Iceberg, MIT }
+
+    public enum StopLevelOrderType { Stop, TrailingStop }
 }

@@ -14,6 +14,7 @@ using BRIRETO.Api.Values.Contracts;
 using BRIRETO.Api.Values.Orders;
 using BRIRETO.Clients.WinForms.Classes;
 using BRIRETO.Clients.WinForms.Classes.Drafts;
+using BRIRETO.Clients.WinForms.Classes.Global;
 using BRIRETO.Clients.WinForms.Classes.PositionWrappers;
 using BRIRETO.Clients.WinForms.Classes.Strategy;
 using BRIRETO.Clients.WinForms.Classes.Strategy.Exit;
@@ -31,6 +32,7 @@ using BRIRETO.Domain.OrderStrategies.OrderActions;
 using BRIRETO.WinForms.Dialogs;
 using BRIRETO.WinForms.Docking;
 using BRIRETO.WinForms.Filtering;
+using BRIRETO.Filtering.FilterDescriptions;
 using LanguageExt;
 
 namespace BRIRETO.Clients.Trader.Panels.TradeConsole
@@ -281,13 +283,13 @@ namespace BRIRETO.Clients.Trader.Panels.TradeConsole
 
         private void AssignBracketLegs(PositionState state, int delta, double cur_price, List<UINewOrderDraft> linked)
         {
-            if ((Options.AutoBracketLegs & BracketLegs.TakeProfit) != 0)
+            if ((Options.AutoBracketLegs & BracketLegs.Limit) != 0)
             {
                 var take_profit = CreateBracketLimitOrder(state, delta, cur_price);
                 if (take_profit != null) linked.Add(take_profit);
             }
 
-            if ((Options.AutoBracketLegs & BracketLegs.StopLoss) != 0)
+            if ((Options.AutoBracketLegs & BracketLegs.Stop) != 0)
             {
                 var stopLoss = CreateBracketStopOrder(state, delta, cur_price);
                 if (stopLoss != null) linked.Add(stopLoss);
@@ -443,7 +445,7 @@ namespace BRIRETO.Clients.Trader.Panels.TradeConsole
                     // there is no need in checking for 0, since in this case editor would not be enabled
                     offset = offset / Math.Abs(ExitLevel.PositionState.Position.ContractSize * ExitLevel.PositionState.Position.Net.Volume);
                     break;
-                case ExitLevelDisplayStyle.Points:
+                case ExitLevelDisplayStyle.Price:
                     break;
             }
             offset = Math.Round(offset / ExitLevel.PositionState.Position.Contract.TickSize) * ExitLevel.PositionState.Position.Contract.TickSize;
@@ -550,7 +552,7 @@ namespace BRIRETO.Clients.Trader.Panels.TradeConsole
         private void actDOM_Click(object sender, EventArgs e)
         {
             var position = ListView.SelectedObject.Position;
-            DomOptions options = DomOptions.Get(position.Contract.Symbol);
+            DomOptions options = DomOptions.Get(position.Contract.Symbol, false);
             if (position.Account != null)
             {
                 options.StartupAccount = position.Account.Spec;
@@ -561,7 +563,7 @@ namespace BRIRETO.Clients.Trader.Panels.TradeConsole
 
         private void actChart_Click(object sender, EventArgs e)
         {
-            var data = Global.ChartStub.CreateChart(ListView.SelectedObject.Position.Contract);
+            var data = ChartStub.CreateChart(ListView.SelectedObject.Position.Contract);
             if (data != null)
             {
                 data.MenuBar = true;
