@@ -147,7 +147,7 @@ namespace BRIRETO.Clients.Trader
                 typeof(HistoricalQuotesDialog), typeof(HeatMapPanel), typeof(PriceAlertsManagerPanel), typeof(EconomicCalendarPanel),
                 typeof(AutochartistPanel), typeof(StrategyManagerPanel),
                 typeof(MarginCalculatorPanel), typeof(OvernightMarginCalculatorPanel), typeof(ChatPanel), typeof(NotificationPanel),
-                typeof(ChatSchedulePanel)
+                typeof(ChatSchedulePanel), typeof(Panels.TradeConsole.TradeConsolePanel)
             })
                 viewManager.RegisterCategory(panelType);
             // its chart is the chart plug-in's (ChartStub.CreateNewPresentationChart)

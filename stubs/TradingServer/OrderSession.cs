@@ -99,6 +99,9 @@ namespace TradingServer
                 case CreateSingleOrderMsg c:
                     Trader.Submit(c.Single);
                     break;
+                case CreateOsoOrderMsg c:
+                    Trader.SubmitOso(c);
+                    break;
                 case ModifyOrderMsg c:
                     Trader.Modify(c);
                     break;

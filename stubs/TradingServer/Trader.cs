@@ -23,10 +23,13 @@ namespace TradingServer
         public readonly List<OrderStateMsg> States = new List<OrderStateMsg>();
         public readonly List<OrderFillMsg> Fills = new List<OrderFillMsg>();
         public bool Triggered;
+        public readonly List<Order> Linked = new List<Order>();
+        public Order Oco;
 
         public int ID => Created.OrderID;
         public NewOrderVersionMsg Version => Versions[Versions.Count - 1];
         public bool IsWorking => States[States.Count - 1].NewState == OrderState.Working;
+        public bool IsHeld => States[States.Count - 1].NewState == OrderState.Held;
         public int Filled => Fills.Sum(f => f.Quantity);
         public bool IsBuy => Created.Side == OrderSide.Buy || Created.Side == OrderSide.BuyToCover;
     }
@@ -146,8 +149,20 @@ namespace TradingServer
             DeltaTicks = v?.DeltaTicks, DeltaTicks2 = v?.DeltaTicks2
         };
 
-        /// <summary>Confirms the order under a server id (its first command and version take that id too), then works, fills or rejects it.</summary>
-        public void Submit(CreateOrderMsg m)
+        /// <summary>An OSO: the first order works; the other (with its OCO partner) is held until the first fills; a fill of one of the pair cancels the other.</summary>
+        public void SubmitOso(CreateOsoOrderMsg m)
+        {
+            var main = Submit(m.Main);
+            var other = Submit(m.Other, main);
+            if (m.Oco == null) return;
+            var oco = Submit(m.Oco, main);
+            other.Oco = oco;
+            oco.Oco = other;
+        }
+
+        /// <summary>Confirms the order under a server id (its first command and version take that id too), then works (or is held until the
+        /// order that triggers it fills), fills or rejects it.</summary>
+        public Order Submit(CreateOrderMsg m, Order trigger = null)
         {
             var now = DateTime.UtcNow;
             var id = _server.NextId();
@@ -169,8 +184,11 @@ namespace TradingServer
                 o.Created.Side == OrderSide.None || o.Created.Side == OrderSide.Invalid ? "No side" :
                 Check(o.Version, 0);
             Command(o, id, CommandType.Create, refusal, m.Command);
-            SetState(o, refusal == null ? OrderState.Working : OrderState.Rejected, refusal);
-            if (refusal == null) TryFill(o);
+            var held = refusal == null && trigger != null && trigger.Filled == 0;
+            if (held) trigger.Linked.Add(o);
+            SetState(o, refusal != null ? OrderState.Rejected : held ? OrderState.Held : OrderState.Working, refusal);
+            if (refusal == null && !held) TryFill(o);
+            return o;
         }
 
         public void Modify(ModifyOrderMsg m)
@@ -186,7 +204,7 @@ namespace TradingServer
         public void Cancel(CancelOrderMsg m)
         {
             if (!Confirm(m.ID, m.OrderID, out var o, out var id)) return;
-            var refusal = o.IsWorking ? null : "Order is not working";
+            var refusal = o.IsWorking || o.IsHeld ? null : "Order is not working";
             Command(o, id, CommandType.Cancel, refusal, new OrderCommandMsg { SenderLocation = m.SenderLocation, Tag50 = m.Tag50 });
             if (refusal == null) SetState(o, OrderState.Cancelled, null);
         }
@@ -260,6 +278,12 @@ namespace TradingServer
             account.Cash += position.Apply(o.IsBuy ? qty : -qty, price, contract.Msg.ContractSize) - fill.Commission;
             Send(ToMsg(account, contract.Msg.ID, position));
             Send(Balance(account));
+            if (o.Oco != null && (o.Oco.IsWorking || o.Oco.IsHeld)) SetState(o.Oco, OrderState.Cancelled, "Its OCO partner filled");
+            foreach (var linked in o.Linked.Where(l => l.IsHeld))
+            {
+                SetState(linked, OrderState.Working, null);
+                TryFill(linked);
+            }
         }
     }
 }

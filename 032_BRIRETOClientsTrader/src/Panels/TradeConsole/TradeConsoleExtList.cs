@@ -71,6 +71,7 @@ namespace BRIRETO.Clients.Trader.Panels.TradeConsole {
 			}
 
 			Insert(index, CreatePositionState(contract));
+			Client.Subscriptions.Price.Subscribe(contract.ID);
 			return true;
 		}
 
