@@ -69,7 +69,8 @@ namespace BRIRETO.WinForms.ExtListView {
 			base.OnDrawColumnHeader(e);
 		}
 		protected override void OnDrawSubItem(DrawListViewSubItemEventArgs e) {
-			if(!IsInWmPaintMsg) {
+			// Mono paints the items from its item control, not in the list view's WM_PAINT
+			if(!IsInWmPaintMsg && Environment.OSVersion.Platform == PlatformID.Win32NT) {
 				return;
 			}
 		    if (e.SubItem.Tag is IExtColumn<T> column) {

@@ -38,7 +38,7 @@ namespace BRIRETO.Clients.Trader.Panels.TradeConsole {
 		}
 
 		public void OnDrawSubItem(DrawListViewSubItemEventArgs e, Action<DrawListViewSubItemEventArgs> defaultPainter) {
-			if (!InWmPaintMsg) {
+			if (!InWmPaintMsg && Environment.OSVersion.Platform == PlatformID.Win32NT) {
 				return;
 			}
 
