@@ -98,7 +98,10 @@ namespace TradingServer
                     });
                     break;
                 case CreateSingleOrderMsg c:
-                    Trader.Submit(c.Single, c.AllocBlock);
+                    Trader.Submit(c.Single, block: c.AllocBlock);
+                    break;
+                case CreateOsoOrderMsg c:
+                    Trader.SubmitOso(c);
                     break;
                 case ModifyOrderMsg c:
                     Trader.Modify(c);

@@ -7,12 +7,12 @@ using BRIRETO.Clients.WinForms.Classes.AccountOrBlocks;
 using BRIRETO.Clients.WinForms.Classes.Global;
 using BRIRETO.Clients.WinForms.Classes.PositionWrappers;
 using BRIRETO.Clients.WinForms.Views.Orders;
-using BRIRETO.Domain.Common.Helper;
 using BRIRETO.WinForms.ExtList;
 using LanguageExt;
 using System.Collections.Generic;
 using System.Linq;
 using LanguageExt.UnsafeValueAccess;
+using BRIRETO.Api;
 using BRIRETO.Api.Accounts;
 using BRIRETO.Api.Connection;
 using BRIRETO.Api.Utils;
@@ -71,6 +71,7 @@ namespace BRIRETO.Clients.Trader.Panels.TradeConsole {
 			}
 
 			Insert(index, CreatePositionState(contract));
+			Client.Subscriptions.Price.Subscribe(contract.ID);
 			return true;
 		}
 
