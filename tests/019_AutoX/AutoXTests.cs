@@ -18,7 +18,7 @@ namespace BRIRETO.Tests.Plugins
         public AutoXTests(TraderSession session) => _session = session;
 
         /// <summary>The charting program's side: one mail over SMTP to the capture listener.</summary>
-        private static void SendMail(int port, string from, params string[] body)
+        internal static void SendMail(int port, string from, params string[] body)
         {
             using var client = new TcpClient("127.0.0.1", port);
             var reader = new StreamReader(client.GetStream());
@@ -67,8 +67,8 @@ namespace BRIRETO.Tests.Plugins
                 "Signal: BreakoutLE",
                 "Workspace: Breakout.tsw",
                 "Interval: 5 min.");
-            _session.Pump(() => _session.Client.Orders.Get().Any(o => o.Comments.StartsWith("AutoX") && o.CurrentState == OrderState.Working));
-            var order = _session.Client.Orders.Get().Single(o => o.Comments.StartsWith("AutoX"));
+            _session.Pump(() => _session.Client.Orders.Get().Any(o => o.Comments.StartsWith("AutoX: BreakoutLE") && o.CurrentState == OrderState.Working));
+            var order = _session.Client.Orders.Get().Single(o => o.Comments.StartsWith("AutoX: BreakoutLE"));
             Assert.Equal(OrderSide.Buy, order.Side);
             Assert.Equal(2, order.Quantity);
             Assert.Equal(OrderType.Limit, order.Type);

@@ -6,6 +6,19 @@ namespace BRIRETO.Clients.AutoX.Panels.Log
 {
     public class LogExtView: ExtView<AutoX.Log>
     {
+        public LogExtView()
+        {
+            AddColumns(new Column<System.DateTime>("Timespan", l => l.Timespan),
+                new Column<LogLevel>("Level", l => l.Level),
+                new Column<string>("Message", l => l.Message),
+                new OrderIDColumn(),
+                new Column<string>("Contract", l => l.Contract),
+                new Column<string>("Signal", l => l.Signal),
+                new Column<string>("Interval", l => l.Interval),
+                new ReportColumn(),
+                new Column<string>("Workspace", l => l.Workspace));
+        }
+
         private class OrderIDColumn : Column<OrderID>
         {
             public OrderIDColumn()

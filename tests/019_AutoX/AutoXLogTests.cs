@@ -1,0 +1,65 @@
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using BRIRETO.Clients.AutoX;
+using BRIRETO.Clients.AutoX.Maps.Account;
+using BRIRETO.Clients.AutoX.Maps.Symbol;
+using BRIRETO.Clients.AutoX.Panels.Log;
+using BRIRETO.Clients.AutoX.TS;
+using Xunit;
+
+namespace BRIRETO.Tests.Plugins
+{
+    [Collection("Plug-ins")]
+    public class AutoXLogTests
+    {
+        private readonly TraderSession _session;
+
+        public AutoXLogTests(TraderSession session) => _session = session;
+
+        [Fact]
+        public void LogPanelListsTheReceivedMailWithItsSignalAndWhatWasDone() => TraderSession.Run(() =>
+        {
+            var config = CaptureManager.Instance.Config;
+            var port = config.ListenPort;
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            config.ListenPort = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            config.Confirmation = false;
+            config.SendMode = SendMode.AsIs;
+            var mapping = new AccountMapping("Swing.tsw", _session.Client.Accounts.Get().Single().Spec);
+            mapping.SymbolMappings.Add(new SymbolMapping("ES") { Continuous = _session.ES.Symbol });
+            config.AccountMappings.Add(mapping);
+            CaptureManager.Instance.Activated = true;
+            try
+            {
+                AutoXTests.SendMail(config.ListenPort, config.FromField,
+                    "TradeStation - Strategy Active Order for @ES",
+                    "Order: Sell 1 @ES @ 5100 Limit",
+                    "Signal: SwingSE",
+                    "Workspace: Swing.tsw",
+                    "Interval: 15 min.");
+                _session.Pump(() => CaptureManager.Instance.Logs.Any(l => l.Signal == "SwingSE" && l.Message == "Sent"));
+
+                // the panel View > AutoX > AutoX Log opens
+                var panel = new LogPanel { Dock = System.Windows.Forms.DockStyle.Fill };
+                var form = new System.Windows.Forms.Form();
+                form.Controls.Add(panel);
+                form.Show();
+                var list = panel.ListView;
+                Assert.Contains("Signal", list.ColumnView.Columns.Select(c => c.Title));
+                var row = list.List.Cast<Log>().Single(l => l.Signal == "SwingSE" && l.Message == "Sent");
+                Assert.Equal("Swing.tsw", list.ColumnView["Workspace"].GetString(row));
+                Assert.Equal(row.Order.ID.ToString(), list.ColumnView["Order #"].GetString(row));
+                form.Close();
+            }
+            finally
+            {
+                CaptureManager.Instance.Activated = false;
+                config.ListenPort = port;
+                config.AccountMappings.Remove(mapping);
+            }
+        });
+    }
+}
