@@ -43,5 +43,23 @@ namespace BRIRETO.Tests.Charts
             Assert.True(((Action)typeof(ChartPanel).GetField("actLine", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(chart)).Checked);
             chart.FindForm().Close();
         }
+
+        [Fact]
+        public void Trade_tool_bar_shows_in_trade_mode_and_its_Buy_MKT_sends_a_market_order()
+        {
+            ChartStub.CreateChart(_trader.Contract);
+            var chart = ViewManager.Manager.GetPanels<ChartPanel>().Last();
+            _trader.Pump(() => chart.Profile.MasterSeries.MainSeries.Count > 20);
+            chart.TradingMode = true;
+            var bar = (ToolStrip)typeof(ChartPanel).GetField("toolStripTrading", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(chart);
+            _trader.Pump(() => bar.Visible);
+
+            var orders = _trader.Client.Orders;
+            var count = orders.Get().Count;
+            bar.Items.Cast<ToolStripItem>().Single(i => i.Name == "tsbBuyMKT").PerformClick();
+            _trader.Pump(() => orders.Get().Count > count);
+            Assert.Equal((BRIRETO.Api.Values.Orders.OrderSide.Buy, BRIRETO.Api.Values.Orders.OrderType.Market), (orders.Get().Last().Side, orders.Get().Last().Type));
+            chart.FindForm().Close();
+        }
     }
 }

@@ -39,7 +39,7 @@ using ToolStripDropDownButton = BRIRETO.WinForms.Docking.ToolStrips.ToolDropDown
 
 namespace BRIRETO.Clients.Charts.Panels
 {
-	[BusinessPanel("Charts", CreateViewMethodName = "CreateNewView", MultipleMode = MultipleMode.MultipleExtendedMenu, ActivateInForm = true, DefaultWidth = 800, DefaultHeight = 500)]
+	[BusinessPanel("Charts", CreateViewMethodName = "CreateNewView", MultipleMode = MultipleMode.MultipleExtendedMenu, ActivateInForm = true, DefaultWidth = 800, DefaultHeight = 500, DefaultShowTools = true)]
     public partial class ChartPanel : BasePanel, IManualDropView
     {
         private static TimeSeries.ICreateHistoryTimeSeries _createHistoryTimeSeries;
