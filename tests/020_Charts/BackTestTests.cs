@@ -103,7 +103,7 @@ namespace BRIRETO.Tests.Charts
             return new HistoryTimeSeries { Profile = new ChartProfile(), CurrentTimeframe = timeframe, ContractInfo = contractInfo };
         }
 
-        private static QuickBackTestRunner RunBackTest(IStrategy strategy)
+        internal static QuickBackTestRunner RunBackTest(IStrategy strategy)
         {
             var master = Master();
 

@@ -1,4 +1,6 @@
 using System;
+using System.IO;
+using BRIRETO.Clients.Charts.Custom.Strategy;
 using System.Linq;
 using System.Reflection;
 using BRIRETO.Clients.Charts;
@@ -76,6 +78,48 @@ namespace BRIRETO.Tests.Charts
                 ChartConfig.Instance.ChartExecutionMode = ChartExecutionMode.SingleThreading;
                 Pool.Reset();
             }
+        }
+    
+        /// <summary>An EasyLanguage crossover strategy saved in the library's import folder (where the strategy editor saves) and built.</summary>
+        private static (string Name, string Bin) BuildCrossover()
+        {
+            var name = "Cross" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            var folder = Directory.CreateDirectory(Path.Combine(StaticAccess.GetLibraryPath.Get(), "import")).FullName;
+            var file = Path.Combine(folder, name + ".elts");
+            File.WriteAllText(file, "Inputs: Fast(2), Slow(4);\r\n" +
+                "If Average(Close, Fast) crosses above Average(Close, Slow) then Buy next bar at market;\r\n" +
+                "If Average(Close, Fast) crosses below Average(Close, Slow) then Sell next bar at market;");
+            var ciRef = StaticAccess.CreateCiRef.Create(file);
+            var error = StaticAccess.BuildCiRef.Build(ciRef, true);
+            Assert.True(error.IsNone, error.Map(e => e.ToString()).IfNone(""));
+            return (name, ciRef.BinFilePath);
+        }
+
+        [Fact]
+        public void Back_test_of_a_built_EL_crossover_lists_its_trades_over_known_bars()
+        {
+            var (name, _) = BuildCrossover();
+            var strategy = (IStrategy)StaticAccess.GetStrategyContext.GetByStrategyName(name).IfNone(() => throw new InvalidOperationException()).CreateInstance();
+
+            var runner = BackTestTests.RunBackTest(strategy);
+
+            // the 2-bar average of closes crosses above the 4-bar one at bars 6 and 17: bought at the next bars' opens
+            Assert.Equal(new[] { 11.0, 10.0 }, runner.Statistics.Trades.Select(t => t.EntryPrice));
+            Assert.All(runner.Statistics.Trades, t => Assert.True(t.Closed));
+            Assert.Equal(new DateTime(2020, 1, 6), runner.Statistics.FromDate.Date);
+        }
+
+        [Fact]
+        public void Built_strategy_is_kept_and_registered_when_the_bin_folder_is_loaded_at_the_next_start()
+        {
+            var (name, bin) = BuildCrossover();
+            // the next start loads each file the bin folder lists
+            var listed = Directory.GetFiles(StaticAccess.GetCompiledCiFolderPath.Get(), "*.ind").Single(f => Path.GetFileNameWithoutExtension(f) == name);
+
+            StaticAccess.LoadCiFromPath.Load(listed);
+
+            Assert.True(File.Exists(bin));
+            Assert.True(StaticAccess.IsStrategyAvailable.Get(name));
         }
     }
 }

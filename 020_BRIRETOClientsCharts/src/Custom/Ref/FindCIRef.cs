@@ -37,9 +37,10 @@ namespace BRIRETO.Clients.Charts.Custom.Ref
     public Option<CIRef> Find(string binFile, string errorFile = null)
     {
       binFile = binFile.ToLower();
+      var binPath = binFile.Replace('\\', '/').Replace("//", "/"); // the bin folder (named with '\') lists its files as "...\/name"
       foreach (var ciRef in _getCiRefs.Get())
       {
-        if (ciRef.BinFilePath.ToLower() == binFile)
+        if (ciRef.BinFilePath.ToLower().Replace('\\', '/') == binPath)
         {
           return ciRef;
         }

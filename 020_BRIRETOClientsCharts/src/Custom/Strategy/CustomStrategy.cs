@@ -191,7 +191,7 @@ namespace BRIRETO.Clients.Charts.Custom.Strategy
 			
 		
 
-			var candidate = completeness == Completeness.CompleteWithNewBar || this.Completeness == Completeness.CompleteSoft;
+			var candidate = completeness == Completeness.CompleteWithNewBar || completeness == Completeness.WholeBar || this.Completeness == Completeness.CompleteSoft;
 
 			switch (completeness)
 			{
