@@ -27,6 +27,8 @@ namespace TradingServer
         public string Symbol;
         public double StartPrice;
         public double Commission;
+        /// <summary>A calendar spread's legs (the leg quantities in Msg.Compound): its fills go to them.</summary>
+        public List<Listed> Legs;
     }
 
     /// <summary>The contracts file: currencies, exchanges, groups, base contracts, contracts (expiration in months from today), user properties.</summary>
@@ -83,6 +85,27 @@ namespace TradingServer
                 case "account":
                     Accounts.Add(f);
                     break;
+                case "spread":
+                    var legs = new[] { Contracts[int.Parse(f[3])], Contracts[int.Parse(f[4])] }.ToList();
+                    var spreadBase = Bases[int.Parse(f[2])];
+                    var spread = new Listed
+                    {
+                        Base = spreadBase, StartPrice = D(f[5]), Commission = _commissions[spreadBase.ID], Legs = legs,
+                        Symbol = spreadBase.Symbol + ContractMonthYear.ExpirationMonthToStringMYY(legs[0].Msg.ExpirationMonth),
+                        Msg = new ContractMsg
+                        {
+                            ID = int.Parse(f[1]), BaseContractID = spreadBase.ID, TickSize = legs[0].Msg.TickSize, ContractSize = legs[0].Msg.ContractSize,
+                            ExpirationDate = legs[0].Msg.ExpirationDate, ExpirationTime = legs[0].Msg.ExpirationTime, ExpirationMonth = legs[0].Msg.ExpirationMonth,
+                            ContractKind = ContractKind.Spread, IsSubscribable = true,
+                            Compound = new CompoundMsg
+                            {
+                                CompoundType = CompoundType.CommonLegCalendarSpread,
+                                Legs = new List<CompoundLegMsg> { new CompoundLegMsg { ContractID = legs[0].Msg.ID, Quantity = 1, Weight = 1 }, new CompoundLegMsg { ContractID = legs[1].Msg.ID, Quantity = -1, Weight = 1 } }
+                            }
+                        }
+                    };
+                    Contracts.Add(spread.Msg.ID, spread);
+                    break;
                 case "margin":
                     Margins.Add(new BRIRETO.Api.Msgs.Risk.MarginMsg { BaseContractID = int.Parse(f[1]), Initial = D(f[2]), Maintenance = D(f[3]) });
                     break;
@@ -124,10 +147,10 @@ namespace TradingServer
             return first.AddDays(((int)DayOfWeek.Friday - (int)first.DayOfWeek + 7) % 7 + 14);
         }
 
-        /// <summary>The contracts with the parents of the options among them, parents first, as the client adds them.</summary>
+        /// <summary>The contracts with the parents of the options and the legs of the spreads among them, parents and legs first, as the client adds them.</summary>
         public static List<ContractMsg> WithParents(IEnumerable<Listed> contracts) =>
-            contracts.SelectMany(c => c.Parent == null ? new[] { c } : new[] { c.Parent, c })
-                .Distinct().OrderBy(c => c.Parent != null).Select(c => c.Msg).ToList();
+            contracts.SelectMany(c => c.Parent == null ? (c.Legs ?? new List<Listed>()).Concat(new[] { c }) : new[] { c.Parent, c })
+                .Distinct().OrderBy(c => c.Parent != null || c.Legs != null).Select(c => c.Msg).ToList();
 
         // Symbol lookup: a text criterion must match (symbol or description or base symbol), then the expression, as the client evaluates it.
         public IEnumerable<Listed> Lookup(BRIRETO.Api.Msgs.Order.Sent.Contracts.SymbolLookupRequestMsg r) =>
@@ -180,8 +203,8 @@ namespace TradingServer
                     return (m.MinStrikePrice == null || c.Msg.Strike >= m.MinStrikePrice - 1e-9) && (m.MaxStrikePrice == null || c.Msg.Strike <= m.MaxStrikePrice + 1e-9);
                 case ExchangeIDCriterionMsg m: return c.Base.ExchangeID == m.ExchangeID;
                 case ContractGroupIDCriterionMsg m: return c.Base.GroupID == m.ContractGroupID;
-                case CompoundTypeCriterionMsg m: return m.CompoundType == CompoundType.Unknown; // the file holds no compounds
-                case LegIDCriterionMsg _: return false;
+                case CompoundTypeCriterionMsg m: return m.CompoundType == (c.Msg.Compound?.CompoundType ?? CompoundType.Unknown);
+                case LegIDCriterionMsg m: return c.Legs?.Any(l => l.Msg.ID == m.LegID) == true;
                 case LockingTypeCriterionMsg m: return m.LockingType != SymbolLookupCriteriaLockingType.Locked; // nothing is locked here
                 default: return true; // ContractTypeCriterionMsg: every contract is a normal one
             }

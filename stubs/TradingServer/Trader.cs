@@ -31,7 +31,7 @@ namespace TradingServer
         public int ID => Created.OrderID;
         public NewOrderVersionMsg Version => Versions[Versions.Count - 1];
         public bool IsWorking => States[States.Count - 1].NewState == OrderState.Working;
-        public int Filled => Fills.Sum(f => f.Quantity);
+        public int Filled => Fills.Where(f => f.ContractID == Created.ContractID).Sum(f => f.Quantity);
         public bool IsBuy => Created.Side == OrderSide.Buy || Created.Side == OrderSide.BuyToCover;
     }
 
@@ -317,20 +317,36 @@ namespace TradingServer
 
         private void Fill(Order o, int qty, double price, Listed contract)
         {
+            if (contract.Legs != null)
+            {
+                // leg by leg: the first at its last price, the second at the price that makes up the spread's
+                var q = contract.Msg.Compound.Legs;
+                var first = _server.Walk(contract.Legs[0]).Last;
+                for (var i = 0; i < 2; i++)
+                    FillLeg(o, qty * Math.Abs(q[i].Quantity), i == 0 ? first : Math.Round((price - q[0].Quantity * first) / q[1].Quantity, 8), contract.Legs[i],
+                        q[i].Quantity > 0 ? FillType.CompoundLegBuy : FillType.CompoundLegSell);
+            }
+            else FillLeg(o, qty, price, contract, FillType.Regular);
+
+            SetState(o, OrderState.Filled, null);
+            Print("Fill", o, $"{qty} at {price}");
+        }
+
+        /// <summary>A fill in one contract (a spread's leg: in the order's direction or against it), with the account's position and balance.</summary>
+        private void FillLeg(Order o, int qty, double price, Listed contract, FillType type)
+        {
             var fill = new OrderFillMsg
             {
-                ID = _server.NextId(), OrderID = o.ID, Quantity = qty, Price = price, FillType = FillType.Regular, ContractID = contract.Msg.ID,
+                ID = _server.NextId(), OrderID = o.ID, Quantity = qty, Price = price, FillType = type, ContractID = contract.Msg.ID,
                 Commission = contract.Commission * qty, CommissionCurrencyID = contract.Base.CurrencyID, IsActive = true, Timestamp = DateTime.UtcNow
             };
             o.Fills.Add(fill);
             Send(fill);
-            SetState(o, OrderState.Filled, null);
-            Print("Fill", o, $"{qty} at {price}");
             if (o.Children.Count > 0) return; // an allocation block's order: its children hold the positions
 
             var account = Accounts.First(a => a.Msg.ID == o.Created.AccountID);
             if (!account.Positions.TryGetValue(contract.Msg.ID, out var position)) account.Positions.Add(contract.Msg.ID, position = new Position());
-            account.Cash += position.Apply(o.IsBuy ? qty : -qty, price, contract.Msg.ContractSize) - fill.Commission;
+            account.Cash += position.Apply(o.IsBuy ^ type == FillType.CompoundLegSell ? qty : -qty, price, contract.Msg.ContractSize) - fill.Commission;
             Send(ToMsg(account, contract.Msg.ID, position));
             Send(Balance(account));
         }

@@ -49,7 +49,7 @@ namespace BRIRETO.Tests.ClientsWinForms
             // (a panel's own lookup of one contract may answer meanwhile)
             List<IContract> found = null;
             _trader.Client.Contracts.Lookup.SymbolLookupReceived += (c, e) =>
-                found = found ?? Prelude.Some(e.Contracts.Where(f => f.BaseSymbol == baseSymbol && !f.IsOption).ToList()).Filter(l => l.Count > 1).IfNoneUnsafe(() => null);
+                found = found ?? Prelude.Some(e.Contracts.Where(f => f.BaseSymbol == baseSymbol && !f.IsOption && f.Legs.Count == 0).ToList()).Filter(l => l.Count > 1).IfNoneUnsafe(() => null);
             _trader.Client.Contracts.Lookup.ByCriteria(new SymbolLookupRequestBuilder().WithBaseSymbol(baseSymbol, TextSearchMode.Exact).WithResultCount(10).Build());
             _trader.Pump(() => found != null);
             var contract = found.OrderBy(c => c.ExpirationDate).Skip(1).First();
@@ -172,6 +172,34 @@ namespace BRIRETO.Tests.ClientsWinForms
             {
                 config.IsMonitoring = false;
             }
+        }
+
+        [Fact]
+        public void Calendar_spread_order_fills_leg_by_leg_into_the_legs_positions()
+        {
+            // the stand-in's CL calendar spread (contracts.txt): buys the second month, sells the front month
+            var back = Back("CL");
+            var front = _trader.Client.Contracts.Get().Single(c => c.BaseSymbol == "CL" && c.ExpirationDate < back.ExpirationDate);
+            _trader.Client.Subscriptions.Price.Subscribe(front.ID);
+            IReadOnlyList<IContract> found = null;
+            _trader.Client.Contracts.Lookup.SymbolLookupReceived += (c, e) => found = found ?? (e.Contracts.Any(f => f.BaseSymbol == "CLS") ? e.Contracts : null);
+            _trader.Client.Contracts.Lookup.ByCriteria(new SymbolLookupRequestBuilder().WithBaseSymbol("CLS", TextSearchMode.Exact).WithResultCount(10).Build());
+            _trader.Pump(() => found != null);
+            var spread = found.Single();
+            _trader.Client.Subscriptions.Price.Subscribe(spread.ID);
+            _trader.Pump(() => spread.CurrentPrice != null && spread.CurrentPrice.AskPrice != 0);
+            var account = _trader.Client.Accounts.Get().Single();
+            int Net(IContract c) => account.AvgPositions.TryGetValue(c, out var p) ? p.Net.Volume : 0;
+            var before = new[] { Net(back), Net(front) };
+
+            var order = Send(spread, OrderSide.Buy, OrderType.Market, null, 2);
+            _trader.Pump(() => order.CurrentState == OrderState.Filled && Net(back) == before[0] + 2 && Net(front) == before[1] - 2);
+            var legs = new[] { back, front }.Select(l => order.Fills.Single(f => f.Contract.ID == l.ID)).ToList();
+            Assert.Equal(new[] { "CompoundLegBuy", "CompoundLegSell" }, legs.Select(f => f.Type.ToString()));
+            Assert.All(legs, f => Assert.Equal(2, f.Quantity));
+            // the legs' prices make up the spread's: bought at its ask
+            Assert.InRange(legs[0].Price - legs[1].Price, spread.CurrentPrice.BidPrice - 0.1, spread.CurrentPrice.AskPrice + 0.1);
+            Send(spread, OrderSide.Sell, OrderType.Market, null, 2);
         }
 
         [Fact]
