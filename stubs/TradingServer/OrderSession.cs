@@ -107,6 +107,9 @@ namespace TradingServer
                     Send(new BRIRETO.Api.Msgs.Order.Received.Accounts.AllocationBlockDescsMsg { AllocationBlocks = Trader.Blocks });
                     Server.Log($"Allocation blocks of {Trader.Self.Name}: {string.Join(", ", Trader.Blocks.Select(x => x.Name))}");
                     break;
+                case BRIRETO.Api.Msgs.Order.Sent.Allocation.PostAllocationRequest r:
+                    Trader.PostAllocate(r);
+                    break;
                 case CancelOrderMsg c:
                     Trader.Cancel(c);
                     break;

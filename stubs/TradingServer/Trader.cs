@@ -12,6 +12,7 @@ using BRIRETO.Api.Msgs.Order.Sent.Orders;
 using BRIRETO.Api.Msgs.Users;
 using BRIRETO.Api.Values.Accounts;
 using BRIRETO.Api.Values.AllocBlock;
+using BRIRETO.Api.Values.PostAlloc;
 using BRIRETO.Api.Values.Orders;
 
 namespace TradingServer
@@ -191,21 +192,28 @@ namespace TradingServer
             Command(o, id, CommandType.Create, refusal, m.Command);
             SetState(o, refusal == null ? OrderState.Working : OrderState.Rejected, refusal);
             Print("Order", o, refusal ?? "working");
-            if (refusal == null && block != null) Allocate(o, block);
+            if (refusal == null && block != null)
+            {
+                var members = block.AllocationMap.Where(p => Accounts.Any(a => a.Msg.ID == p.AccountID)).ToList();
+                var children = Allocate(o, block.AllocationRule, members.Select(p => (p.AccountID, p.Weight)).ToList());
+                for (var i = 0; i < members.Count; i++) members[i].ChildOrderID = children[i];
+                block.OrderID = o.ID;
+                Send(block);
+            }
             if (refusal == null) TryFill(o);
         }
 
-        /// <summary>An allocation block's order: one working child order a member account, its quantity by the block's rule (the rest to the first ones).</summary>
-        private void Allocate(Order root, AllocationBlockMsg block)
+        /// <summary>An allocation block's order: one working child order a member account, its quantity by the block's rule (the rest to the first ones); the children's ids.</summary>
+        private List<int> Allocate(Order root, AllocationRule rule, List<(int AccountID, int Weight)> members)
         {
-            var members = block.AllocationMap.Where(p => Accounts.Any(a => a.Msg.ID == p.AccountID)).ToList();
             var qty = root.Version.Quantity;
-            var total = block.AllocationRule == AllocationRule.AssignEqually ? members.Count : members.Sum(p => p.Weight);
-            var shares = members.Select(p => block.AllocationRule == AllocationRule.Fixed ? p.Weight :
-                qty * (block.AllocationRule == AllocationRule.AssignEqually ? 1 : p.Weight) / Math.Max(total, 1)).ToList();
-            for (var i = 0; block.AllocationRule != AllocationRule.Fixed && shares.Sum() < qty; i = (i + 1) % shares.Count) shares[i]++;
+            var total = rule == AllocationRule.AssignEqually ? members.Count : members.Sum(p => p.Weight);
+            var shares = members.Select(p => rule == AllocationRule.Fixed ? p.Weight : qty * (rule == AllocationRule.AssignEqually ? 1 : p.Weight) / Math.Max(total, 1)).ToList();
+            for (var i = 0; rule != AllocationRule.Fixed && shares.Sum() < qty; i = (i + 1) % shares.Count) shares[i]++;
+            var ids = new List<int>();
             for (var i = 0; i < members.Count; i++)
             {
+                ids.Add(0);
                 if (shares[i] <= 0) continue;
                 var id = _server.NextId();
                 var child = new Order { IsChild = true, Created = new OrderCreatedMsg
@@ -221,11 +229,43 @@ namespace TradingServer
                 Send(child.Created);
                 Send(version);
                 SetState(child, OrderState.Working, null);
-                members[i].ChildOrderID = id;
+                ids[i] = id;
             }
 
-            block.OrderID = root.ID;
-            Send(block);
+            return ids;
+        }
+
+        /// <summary>Post-allocation of an order's fills (on an account with the permission) to the user's accounts: a filled child order each, at the allocation price, out of the order's account.</summary>
+        public void PostAllocate(BRIRETO.Api.Msgs.Order.Sent.Allocation.PostAllocationRequest r)
+        {
+            var block = r.Instruction?.AllocationBlock;
+            var result = !Orders.TryGetValue(r.OrderID, out var o) || o.Children.Count > 0 || block?.AllocationMap == null ? PostAllocationValidationResult.E05_InvalidParameters :
+                o.Filled == 0 ? PostAllocationValidationResult.E08_MayBeAppliedToFilledOrders :
+                Accounts.First(a => a.Msg.ID == o.Created.AccountID).Msg.PostAllocationPermission == PostAllocationPermission.None ? PostAllocationValidationResult.E13_NoPAPermitionAccount :
+                block.AllocationMap.Any(p => p.AccountID == null || Accounts.All(a => a.Msg.ID != p.AccountID)) ? PostAllocationValidationResult.E06_NoPostAllocationAccount :
+                block.AllocationMap.Sum(p => p.Weight) != o.Filled ? PostAllocationValidationResult.E02_QuantityMismatch :
+                PostAllocationValidationResult.Success;
+            if (result == PostAllocationValidationResult.Success)
+            {
+                var children = Allocate(o, AllocationRule.Fixed, block.AllocationMap.Select(p => (p.AccountID.Value, p.Weight)).ToList()); // the lots of each account
+                var contract = _server.Catalog.Contracts[o.Created.ContractID];
+                var price = o.Fills.Last().Price;
+                for (var i = 0; i < children.Count; i++)
+                {
+                    block.AllocationMap[i].ChildOrderID = children[i];
+                    var p = block.AllocationMap[i].AllocationPrice;
+                    Fill(Orders[children[i]], block.AllocationMap[i].Weight, p != 0 ? p : price, contract);
+                }
+
+                // the allocated fills leave the order's account
+                var account = Accounts.First(a => a.Msg.ID == o.Created.AccountID);
+                account.Cash += account.Positions[contract.Msg.ID].Apply(o.IsBuy ? -o.Filled : o.Filled, price, contract.Msg.ContractSize);
+                Send(ToMsg(account, contract.Msg.ID, account.Positions[contract.Msg.ID]));
+                Send(Balance(account));
+            }
+
+            Send(new PostAllocationResponse { OrderID = r.OrderID, Instruction = r.Instruction, ValidationResult = result });
+            _server.Log($"Post-allocation of order {r.OrderID} of {Self.Name}: {result}");
         }
 
         public void Modify(ModifyOrderMsg m)
