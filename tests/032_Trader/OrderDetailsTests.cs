@@ -36,7 +36,7 @@ namespace BRIRETO.Tests.Trader
             {
                 var es = found.First(c => !c.IsOption);
                 return Global.Client.Orders.SendOrder(new OrderDraftBuilder().WithAccountID(Global.Client.Accounts.Get().Single().ID).WithContractID(es.ID)
-                    .WithSide(OrderSide.Buy).WithOrderType(OrderType.Market).WithQuantity(1).Build());
+                    .WithSide(OrderSide.Buy).WithOrderType(OrderType.Market).WithQuantity(1).WithComments("").Build()); // with comments: AutoX's capture settings read every order's
             });
             TraderProcess.WaitFor(() => _trader.Ui(() => order.CurrentState == OrderState.Filled ? "filled" : null), "the order's fill");
 
@@ -57,6 +57,8 @@ namespace BRIRETO.Tests.Trader
             _trader.Ui(() => Hub.Orders.SelectedOrder.Value = order);
             TraderProcess.WaitFor(() => _trader.Ui(() => panel.ListView.List.Any(d => d.Action == DetailAction.Fill) ? "listed" : null), "the order's details");
             Assert.Contains(_trader.Ui(() => panel.ListView.List.ToList()), d => d.Action == DetailAction.Fill && d.Description.StartsWith("1@"));
+            // closed as its close button does (the menu walk that follows works beside an empty workspace)
+            _trader.Ui(() => typeof(BasePanel).GetMethod("Close", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(panel, new object[] { false }));
         }
     }
 }
