@@ -14,6 +14,7 @@ using BRIRETO.Api.Msgs.Order.Sent.Orders;
 using BRIRETO.Api.Msgs.Users;
 using BRIRETO.Api.Values.Accounts;
 using BRIRETO.Api.Values.AllocBlock;
+using BRIRETO.Api.Values.PostAlloc;
 using BRIRETO.Api.Values.Orders;
 
 namespace TradingServer
@@ -36,7 +37,7 @@ namespace TradingServer
         public NewOrderVersionMsg Version => Versions[Versions.Count - 1];
         public bool IsWorking => States[States.Count - 1].NewState == OrderState.Working;
         public bool IsHeld => States[States.Count - 1].NewState == OrderState.Held;
-        public int Filled => Fills.Sum(f => f.Quantity);
+        public int Filled => Fills.Where(f => f.ContractID == Created.ContractID).Sum(f => f.Quantity);
         public bool IsBuy => Created.Side == OrderSide.Buy || Created.Side == OrderSide.BuyToCover;
     }
 
@@ -212,22 +213,29 @@ namespace TradingServer
             if (held) trigger.Linked.Add(o);
             SetState(o, refusal != null ? OrderState.Rejected : held ? OrderState.Held : OrderState.Working, refusal);
             Print("Order", o, refusal ?? (held ? "held" : "working"));
-            if (refusal == null && block != null) Allocate(o, block);
+            if (refusal == null && block != null)
+            {
+                var members = block.AllocationMap.Where(p => Accounts.Any(a => a.Msg.ID == p.AccountID)).ToList();
+                var children = Allocate(o, block.AllocationRule, members.Select(p => (p.AccountID, p.Weight)).ToList());
+                for (var i = 0; i < members.Count; i++) members[i].ChildOrderID = children[i];
+                block.OrderID = o.ID;
+                Send(block);
+            }
             if (refusal == null && !held) TryFill(o);
             return o;
         }
 
-        /// <summary>An allocation block's order: one working child order a member account, its quantity by the block's rule (the rest to the first ones).</summary>
-        private void Allocate(Order root, AllocationBlockMsg block)
+        /// <summary>An allocation block's order: one working child order a member account, its quantity by the block's rule (the rest to the first ones); the children's ids.</summary>
+        private List<int> Allocate(Order root, AllocationRule rule, List<(int AccountID, int Weight)> members)
         {
-            var members = block.AllocationMap.Where(p => Accounts.Any(a => a.Msg.ID == p.AccountID)).ToList();
             var qty = root.Version.Quantity;
-            var total = block.AllocationRule == AllocationRule.AssignEqually ? members.Count : members.Sum(p => p.Weight);
-            var shares = members.Select(p => block.AllocationRule == AllocationRule.Fixed ? p.Weight :
-                qty * (block.AllocationRule == AllocationRule.AssignEqually ? 1 : p.Weight) / Math.Max(total, 1)).ToList();
-            for (var i = 0; block.AllocationRule != AllocationRule.Fixed && shares.Sum() < qty; i = (i + 1) % shares.Count) shares[i]++;
+            var total = rule == AllocationRule.AssignEqually ? members.Count : members.Sum(p => p.Weight);
+            var shares = members.Select(p => rule == AllocationRule.Fixed ? p.Weight : qty * (rule == AllocationRule.AssignEqually ? 1 : p.Weight) / Math.Max(total, 1)).ToList();
+            for (var i = 0; rule != AllocationRule.Fixed && shares.Sum() < qty; i = (i + 1) % shares.Count) shares[i]++;
+            var ids = new List<int>();
             for (var i = 0; i < members.Count; i++)
             {
+                ids.Add(0);
                 if (shares[i] <= 0) continue;
                 var id = _server.NextId();
                 var child = new Order { IsChild = true, Created = new OrderCreatedMsg
@@ -243,11 +251,43 @@ namespace TradingServer
                 Send(child.Created);
                 Send(version);
                 SetState(child, OrderState.Working, null);
-                members[i].ChildOrderID = id;
+                ids[i] = id;
             }
 
-            block.OrderID = root.ID;
-            Send(block);
+            return ids;
+        }
+
+        /// <summary>Post-allocation of an order's fills (on an account with the permission) to the user's accounts: a filled child order each, at the allocation price, out of the order's account.</summary>
+        public void PostAllocate(BRIRETO.Api.Msgs.Order.Sent.Allocation.PostAllocationRequest r)
+        {
+            var block = r.Instruction?.AllocationBlock;
+            var result = !Orders.TryGetValue(r.OrderID, out var o) || o.Children.Count > 0 || block?.AllocationMap == null ? PostAllocationValidationResult.E05_InvalidParameters :
+                o.Filled == 0 ? PostAllocationValidationResult.E08_MayBeAppliedToFilledOrders :
+                Accounts.First(a => a.Msg.ID == o.Created.AccountID).Msg.PostAllocationPermission == PostAllocationPermission.None ? PostAllocationValidationResult.E13_NoPAPermitionAccount :
+                block.AllocationMap.Any(p => p.AccountID == null || Accounts.All(a => a.Msg.ID != p.AccountID)) ? PostAllocationValidationResult.E06_NoPostAllocationAccount :
+                block.AllocationMap.Sum(p => p.Weight) != o.Filled ? PostAllocationValidationResult.E02_QuantityMismatch :
+                PostAllocationValidationResult.Success;
+            if (result == PostAllocationValidationResult.Success)
+            {
+                var children = Allocate(o, AllocationRule.Fixed, block.AllocationMap.Select(p => (p.AccountID.Value, p.Weight)).ToList()); // the lots of each account
+                var contract = _server.Catalog.Contracts[o.Created.ContractID];
+                var price = o.Fills.Last().Price;
+                for (var i = 0; i < children.Count; i++)
+                {
+                    block.AllocationMap[i].ChildOrderID = children[i];
+                    var p = block.AllocationMap[i].AllocationPrice;
+                    Fill(Orders[children[i]], block.AllocationMap[i].Weight, p != 0 ? p : price, contract);
+                }
+
+                // the allocated fills leave the order's account
+                var account = Accounts.First(a => a.Msg.ID == o.Created.AccountID);
+                account.Cash += account.Positions[contract.Msg.ID].Apply(o.IsBuy ? -o.Filled : o.Filled, price, contract.Msg.ContractSize);
+                Send(ToMsg(account, contract.Msg.ID, account.Positions[contract.Msg.ID]));
+                Send(Balance(account));
+            }
+
+            Send(new PostAllocationResponse { OrderID = r.OrderID, Instruction = r.Instruction, ValidationResult = result });
+            _server.Log($"Post-allocation of order {r.OrderID} of {Self.Name}: {result}");
         }
 
         public void Modify(ModifyOrderMsg m)
@@ -339,20 +379,36 @@ namespace TradingServer
 
         private void Fill(Order o, int qty, double price, Listed contract)
         {
+            if (contract.Legs != null)
+            {
+                // leg by leg: the first at its last price, the second at the price that makes up the spread's
+                var q = contract.Msg.Compound.Legs;
+                var first = _server.Walk(contract.Legs[0]).Last;
+                for (var i = 0; i < 2; i++)
+                    FillLeg(o, qty * Math.Abs(q[i].Quantity), i == 0 ? first : Math.Round((price - q[0].Quantity * first) / q[1].Quantity, 8), contract.Legs[i],
+                        q[i].Quantity > 0 ? FillType.CompoundLegBuy : FillType.CompoundLegSell);
+            }
+            else FillLeg(o, qty, price, contract, FillType.Regular);
+
+            SetState(o, OrderState.Filled, null);
+            Print("Fill", o, $"{qty} at {price}");
+        }
+
+        /// <summary>A fill in one contract (a spread's leg: in the order's direction or against it), with the account's position and balance.</summary>
+        private void FillLeg(Order o, int qty, double price, Listed contract, FillType type)
+        {
             var fill = new OrderFillMsg
             {
-                ID = _server.NextId(), OrderID = o.ID, Quantity = qty, Price = price, FillType = FillType.Regular, ContractID = contract.Msg.ID,
+                ID = _server.NextId(), OrderID = o.ID, Quantity = qty, Price = price, FillType = type, ContractID = contract.Msg.ID,
                 Commission = contract.Commission * qty, CommissionCurrencyID = contract.Base.CurrencyID, IsActive = true, Timestamp = DateTime.UtcNow
             };
             o.Fills.Add(fill);
             Send(fill);
-            SetState(o, OrderState.Filled, null);
-            Print("Fill", o, $"{qty} at {price}");
             if (o.Children.Count > 0) return; // an allocation block's order: its children hold the positions
 
             var account = Accounts.First(a => a.Msg.ID == o.Created.AccountID);
             if (!account.Positions.TryGetValue(contract.Msg.ID, out var position)) account.Positions.Add(contract.Msg.ID, position = new Position());
-            account.Cash += position.Apply(o.IsBuy ? qty : -qty, price, contract.Msg.ContractSize) - fill.Commission;
+            account.Cash += position.Apply(o.IsBuy ^ type == FillType.CompoundLegSell ? qty : -qty, price, contract.Msg.ContractSize) - fill.Commission;
             Send(ToMsg(account, contract.Msg.ID, position));
             Send(Balance(account));
             if (o.Oco != null && (o.Oco.IsWorking || o.Oco.IsHeld)) SetState(o.Oco, OrderState.Cancelled, "Its OCO partner filled");
