@@ -4,6 +4,7 @@
  * command to its action list and a menu item for it to its context menu.
  */
 using System;
+using System.Linq;
 using System.Windows.Forms;
 using BRIRETO.Api;
 using BRIRETO.Api.Contracts;
@@ -40,6 +41,7 @@ namespace BRIRETO.Clients.WinForms.News
 
         public void AddToToolStrip(ToolStrip menu, int index, ActionList actionList)
         {
+            if (menu.Items.Cast<ToolStripItem>().Any(i => actionList.GetAction(i) == _actNews.Name)) return; // the container filled it from the action list
             var item = new ToolStripMenuItem(_actNews.Text);
             menu.Items.Insert(Math.Max(0, Math.Min(index, menu.Items.Count)), item);
             actionList.SetAction(item, _actNews.Name);

@@ -99,6 +99,7 @@ namespace BRIRETO.WinForms.Docking
                 _contained = value;
                 if (value != null)
                 {
+                    ConfigureContextMenu();
                     value.Dock = DockStyle.Fill;
                     value.Parent = ContentParent;
                     value.TextChanged += Contained_TextChanged;
@@ -496,6 +497,27 @@ namespace BRIRETO.WinForms.Docking
                 s.Items.Add(new ExtenderToolMenuItem());
             UpdateGripStyle();
             UpdateMinSize();
+        }
+
+        /// <summary> Fills the view's context menu from its action groups, as AutoConfigure builds the tool bars from them (actions already there stay as they are) </summary>
+        private void ConfigureContextMenu()
+        {
+            var menu = BasePanel?.ContextMenu;
+            if (menu == null) return;
+            var actions = ActionList;
+            foreach (var group in actions.ActionGroups)
+            {
+                var configurable = group.Actions.Where(a => a.Configurable && !menu.Items.Cast<ToolStripItem>().Any(i => actions.GetAction(i) == a.Name)).ToList();
+                if (configurable.Count == 0) continue;
+                if (menu.Items.Count > 0)
+                    menu.Items.Add(new ToolStripSeparator());
+                foreach (var action in configurable)
+                {
+                    var item = StripConfigureForm.CreateMenuItemFor(action);
+                    menu.Items.Add(item);
+                    actions.SetAction(item, action.Name);
+                }
+            }
         }
 
         /// <summary> Leaves one empty tool bar, to be filled by the view or the user </summary>
