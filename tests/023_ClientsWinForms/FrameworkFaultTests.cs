@@ -8,6 +8,8 @@ using BRIRETO.Api.Values.Contracts.Lookup;
 using BRIRETO.Api.Values.Orders;
 using BRIRETO.Clients.Trader.Panels;
 using BRIRETO.Clients.WinForms.Classes.Global;
+using BRIRETO.Clients.WinForms.Controls.OrderTicket;
+using BRIRETO.Clients.WinForms.Panels.OrderTicket;
 using BRIRETO.WinForms.Docking;
 using Xunit;
 
@@ -58,6 +60,31 @@ namespace BRIRETO.Tests.ClientsWinForms
                 Global.GlobalConfig.Alerts.CancelOrder = confirm;
                 ViewManager.Manager.ClearAll();
             }
+        }
+        private static IEnumerable<Control> Descendants(Control control) =>
+            control.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(Descendants(c)));
+
+        [Fact]
+        public void Oco_ticket_shows_transmit_below_its_ticket_within_its_own_size_on_the_screen()
+        {
+            var entry = ViewManager.Manager.Activate<OrderEntry>();
+            try
+            {
+                entry.SetActiveTicket(UITicketType.OCO);
+                var panel = Descendants(entry).OfType<OCOOrderPanel>().Single();
+                _trader.Pump(() => panel.IsHandleCreated);
+                var ticket = Descendants(panel).OfType<OCOTicket>().Single();
+                var transmit = Descendants(panel).OfType<Button>().Single(b => b.Text == "Transmit");
+                System.Drawing.Rectangle In(Control c) => panel.RectangleToClient(c.RectangleToScreen(c.ClientRectangle));
+
+                // as the standard ticket: the order's fields, then the buttons under them, all within the ticket's own size
+                var size = new OCOOrderPanel().Size;
+                Assert.True(ticket.Visible && transmit.Visible);
+                Assert.True(In(transmit).Top >= In(ticket).Bottom, $"Transmit {In(transmit)} over the ticket {In(ticket)}");
+                Assert.True(In(transmit).Bottom <= size.Height, $"Transmit {In(transmit)} below the ticket's {size}");
+                Assert.True(size.Height < Screen.PrimaryScreen.WorkingArea.Height - 100, $"the ticket's {size} does not fit the screen");
+            }
+            finally { ViewManager.Manager.ClearAll(); }
         }
     }
 }
