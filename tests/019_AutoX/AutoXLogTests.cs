@@ -59,6 +59,7 @@ namespace BRIRETO.Tests.Plugins
                 CaptureManager.Instance.Activated = false;
                 config.ListenPort = port;
                 config.AccountMappings.Remove(mapping);
+                CaptureManager.Instance.Logs.Clear(); // as AutoXTests leaves it
             }
         });
     }

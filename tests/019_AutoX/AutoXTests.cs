@@ -80,6 +80,7 @@ namespace BRIRETO.Tests.Plugins
             // the settings are process-wide (the Trader's settings form takes ports up to 16000)
             config.ListenPort = port;
             config.AccountMappings.Remove(mapping);
+            CaptureManager.Instance.Logs.Clear(); // its rows name this session's orders, which the Trader's log panel would read from its own thread
         });
     }
 }

@@ -32,7 +32,7 @@ namespace BRIRETO.Tests.Charts
     // built-in indicators calculate over the chart's bars, the line tool draws where the mouse is dragged,
     // and templates go to the settings file.
     [Collection("WinForms")]
-    public class ChartTests : IClassFixture<TraderFixture>
+    public partial class ChartTests : IClassFixture<TraderFixture>
     {
         private static bool _joined;
         private readonly TraderFixture _trader;

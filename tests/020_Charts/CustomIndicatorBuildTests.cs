@@ -7,6 +7,7 @@ using BRIRETO.Clients.Charts.Custom.Utils;
 using BRIRETO.Clients.Charts.Details;
 using BRIRETO.Clients.Charts.Expressions;
 using BRIRETO.Clients.Charts.Panels;
+using BRIRETO.Clients.Charts.Utils;
 using BRIRETO.Clients.Charts.TimeSeries;
 using BRIRETO.Clients.WinForms.Classes.Global;
 using BRIRETO.Tests.ClientsWinForms;
@@ -19,17 +20,8 @@ namespace BRIRETO.Tests.Charts
 {
     // Custom indicators built from their sources in the library (Custom/Compilation) while a chart is
     // open, and the code editor's identifier lookup under the mouse.
-    [Collection("WinForms")]
-    public class CustomIndicatorBuildTests : IClassFixture<TraderFixture>
+    public partial class ChartTests
     {
-        private readonly TraderFixture _trader;
-
-        public CustomIndicatorBuildTests(TraderFixture trader)
-        {
-            _trader = trader;
-            ChartTests.Join(trader);
-        }
-
         private static string[] CustomIndicators(ChartPanel chart) =>
             ((Action)typeof(ChartPanel).GetField("actCustomIndicators", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(chart)).Cases.Cast<object>()
                 .Select(c => ((TimeSeriesContext)c.GetType().GetField("TimeSeriesContext").GetValue(c)).Name).ToArray();
@@ -37,8 +29,7 @@ namespace BRIRETO.Tests.Charts
         [Fact]
         public void Indicator_built_while_a_chart_is_open_is_listed_in_its_custom_indicators()
         {
-            ChartStub.CreateChart(_trader.Contract);
-            var chart = ViewManager.Manager.GetPanels<ChartPanel>().Last();
+            var chart = OpenChart(new Timeframe(BarUnit.Minutes, 1));
             var name = "Avg" + Guid.NewGuid().ToString("N").Substring(0, 8);
             var file = Path.Combine(Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"))).FullName, name + ".el");
             File.WriteAllText(file, "Inputs: Length(3);\r\nPlot1(Average(Close, Length), \"Avg\");");
@@ -48,7 +39,6 @@ namespace BRIRETO.Tests.Charts
 
             Assert.True(error.IsNone, error.Map(e => e.ToString()).IfNone(""));
             Assert.Contains(name, CustomIndicators(chart));
-            chart.FindForm().Close();
         }
 
         [Fact]

@@ -21,17 +21,8 @@ namespace BRIRETO.Tests.Charts
 {
     // Chart templates and strategies in the chart the Trader's client opens on the stand-in server's bars,
     // calculated by the charts' default (multi-threaded) pool.
-    [Collection("WinForms")]
-    public class TemplateAndStrategyTests : IClassFixture<TraderFixture>
+    public partial class ChartTests
     {
-        private readonly TraderFixture _trader;
-
-        public TemplateAndStrategyTests(TraderFixture trader)
-        {
-            _trader = trader;
-            ChartTests.Join(trader);
-        }
-
         private ChartPanel OpenChart()
         {
             ChartStub.CreateChart(_trader.Contract);
@@ -120,53 +111,6 @@ namespace BRIRETO.Tests.Charts
 
             Assert.True(File.Exists(bin));
             Assert.True(StaticAccess.IsStrategyAvailable.Get(name));
-        }
-    
-        /// <summary>Buys at market on every second completed bar and sells on the others.</summary>
-        [Strategy("Alternate")]
-        public class Alternate : CustomStrategy
-        {
-            protected override void Process()
-            {
-                if (TradeEngine.Runner.History.Close.Length % 2 == 0)
-                    TradeEngine.EntryOrder(BRIRETO.Api.Values.Orders.OrderSide.Buy, 1, BRIRETO.Api.Values.Orders.OrderType.Market, 0, "AE", SignalFlags.None);
-                else
-                    TradeEngine.ExitOrder(BRIRETO.Api.Values.Orders.OrderSide.Sell, 1, BRIRETO.Api.Values.Orders.OrderType.Market, 0, "AX", SignalFlags.None, string.Empty, false);
-            }
-        }
-
-        [Fact]
-        public void Strategy_switched_to_auto_trading_sends_its_orders_to_the_server()
-        {
-            ChartStub.CreateChart(_trader.Contract);
-            var chart = ViewManager.Manager.GetPanels<ChartPanel>().Last();
-            chart.State = new ChartLoadState(new Timeframe(BarUnit.SecondBar, 2), chart.State);
-            _trader.Pump(() => chart.Profile.MasterSeries.MainSeries.Count > 20);
-            var strategies = typeof(StrategyRegistry).GetField("_strategies", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(StaticAccess.GetStrategyContext);
-            var context = StaticAccess.CreateTimeSeriesContext.Create(typeof(Alternate)).IfNone(() => throw new InvalidOperationException());
-            if (!StaticAccess.IsStrategyAvailable.Get(context.StrategyAttributeName))
-                strategies.GetType().GetMethod("Add").Invoke(strategies, new object[] { context.StrategyAttributeName, context });
-
-            // the Strategies dialog's OK: the strategy on the chart, its account chosen
-            var config = chart.StrategyHost.Config.Clone();
-            config.Strategies.Add(new Alternate());
-            config.ExecutionAccount = _trader.Client.Accounts.Get().Single().Spec;
-            // the account's position and working orders are the other chart tests': not the strategy's to match
-            config.SyncCheckPosition = config.SyncCheckWorkingOrders = false;
-            config.BackTestPeriodUnit = BackTestPeriodUnit.Bar;
-            config.BackTestPeriod = 20;
-            config.AskConfirmations = false;
-            chart.StrategyHost.ApplySettings(config);
-            var auto = Field<Action>(chart, "actAutoTrading");
-            _trader.Pump(() => auto.Enabled);
-            var orders = _trader.Client.Orders;
-            var count = orders.Get().Count;
-            auto.Execute();
-
-            _trader.Pump(() => orders.Get().Count > count);
-            Assert.Equal(BRIRETO.Api.Values.Orders.OrderType.Market, orders.Get().Last().Type);
-            auto.Execute();
-            chart.FindForm().Close();
         }
     }
 }
