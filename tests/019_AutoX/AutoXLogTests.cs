@@ -42,17 +42,12 @@ namespace BRIRETO.Tests.Plugins
                     "Interval: 15 min.");
                 _session.Pump(() => CaptureManager.Instance.Logs.Any(l => l.Signal == "SwingSE" && l.Message == "Sent"));
 
-                // the panel View > AutoX > AutoX Log opens
-                var panel = new LogPanel { Dock = System.Windows.Forms.DockStyle.Fill };
-                var form = new System.Windows.Forms.Form();
-                form.Controls.Add(panel);
-                form.Show();
-                var list = panel.ListView;
+                // the list the AutoX Log panel (View > AutoX > AutoX Log) shows; the panel itself would keep its filter process-wide
+                using var list = new LogListView();
                 Assert.Contains("Signal", list.ColumnView.Columns.Select(c => c.Title));
                 var row = list.List.Cast<Log>().Single(l => l.Signal == "SwingSE" && l.Message == "Sent");
                 Assert.Equal("Swing.tsw", list.ColumnView["Workspace"].GetString(row));
                 Assert.Equal(row.Order.ID.ToString(), list.ColumnView["Order #"].GetString(row));
-                form.Close();
             }
             finally
             {
