@@ -21,17 +21,8 @@ namespace BRIRETO.Tests.Charts
 {
     // Chart templates and strategies in the chart the Trader's client opens on the stand-in server's bars,
     // calculated by the charts' default (multi-threaded) pool.
-    [Collection("WinForms")]
-    public class TemplateAndStrategyTests : IClassFixture<TraderFixture>
+    public partial class ChartTests
     {
-        private readonly TraderFixture _trader;
-
-        public TemplateAndStrategyTests(TraderFixture trader)
-        {
-            _trader = trader;
-            ChartTests.Join(trader);
-        }
-
         private ChartPanel OpenChart()
         {
             ChartStub.CreateChart(_trader.Contract);
