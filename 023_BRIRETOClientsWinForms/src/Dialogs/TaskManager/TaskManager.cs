@@ -161,6 +161,9 @@ namespace BRIRETO.Clients.WinForms.Dialogs.TaskManager
 
         private void TaskManager_Load(object sender, EventArgs e)
         {
+            // The designer's Market is set before the combo holds items (they load with its
+            // handle), so it is chosen again here, where the flags can follow it.
+            cbOrderType.SelectedValue = OrderType.Market;
             ReloadManager();
         }
 
