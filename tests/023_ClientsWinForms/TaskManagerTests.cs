@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Windows.Forms;
 using BRIRETO.Api.Contracts;
 using BRIRETO.Api.Contracts.Lookup.Request;
 using BRIRETO.Api.Values.Contracts.Lookup;
@@ -23,22 +24,27 @@ namespace BRIRETO.Tests.ClientsWinForms
             (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
 
         [Fact]
-        public void Choosing_a_market_fills_the_order_types_with_Market_chosen_and_its_flags()
+        public void Choosing_a_market_fills_the_order_types_with_Market_chosen_and_its_flags_and_a_task_can_be_added()
         {
             IReadOnlyList<IContract> found = null;
             _trader.Client.Contracts.Lookup.SymbolLookupReceived += (c, e) => found = found ?? (e.Contracts.Any(f => f.BaseSymbol == "GC") ? e.Contracts : null);
             _trader.Client.Contracts.Lookup.ByCriteria(new SymbolLookupRequestBuilder().WithBaseSymbol("GC", TextSearchMode.Exact).WithResultCount(10).Build());
             _trader.Pump(() => found != null);
 
-            using (var manager = new TaskManager())
+            // as Trading > Task Manager opens it: with the selected account
+            TaskManager.ShowManager(_trader.Client.Accounts.Get().Single(), null, 0);
+            using (var manager = (TaskManager)typeof(TaskManager).GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null))
             {
-                manager.Show();
                 Field<ContractLookup>(manager, "cbMarket").SelectedValue = found.First();
                 var types = Field<OrderTypeCombo>(manager, "cbOrderType");
                 var flags = Field<OrderFlagsCombo>(manager, "cbOrderFlags");
                 Assert.Equal(OrderType.Market, types.SelectedValue);
                 Assert.Contains(OrderType.Limit, types.Items.Cast<OrderType>());
                 Assert.Equal(new[] { OrderFlags.Day, OrderFlags.IOC, OrderFlags.FillOrKill }, flags.Items.Cast<OrderFlags>().ToArray());
+                // a send-order task with a quantity can be added
+                Field<RadioButton>(manager, "rbSendOrder").Checked = true;
+                Field<QuantityEditor>(manager, "edSendOrderQty").Text = "2";
+                Assert.True(Field<Button>(manager, "btAdd").Enabled);
                 manager.Close();
             }
         }

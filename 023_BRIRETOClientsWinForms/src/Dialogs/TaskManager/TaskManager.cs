@@ -913,6 +913,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs.TaskManager
             this.edSendOrderQty.MaxValue = 100;
             this.edSendOrderQty.Name = "edSendOrderQty";
             this.edSendOrderQty.Value = 0;
+            this.edSendOrderQty.TextChanged += new System.EventHandler(this.edSendOrderQty_ValueChanged);
             // 
             // lblVolume
             // 
