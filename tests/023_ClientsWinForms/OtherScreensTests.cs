@@ -44,18 +44,6 @@ namespace BRIRETO.Tests.ClientsWinForms
 
         public void Dispose() => ViewManager.Manager.ClearAll();
 
-        private IContract Front(string baseSymbol)
-        {
-            IReadOnlyList<IContract> found = null;
-            _trader.Client.Contracts.Lookup.SymbolLookupReceived += (c, e) => found = found ?? e.Contracts;
-            _trader.Client.Contracts.Lookup.ByCriteria(new SymbolLookupRequestBuilder().WithBaseSymbol(baseSymbol, TextSearchMode.Exact).WithResultCount(10).Build());
-            _trader.Pump(() => found != null);
-            var contract = found.OrderBy(c => c.ExpirationDate).First();
-            _trader.Client.Subscriptions.Price.Subscribe(contract.ID);
-            _trader.Pump(() => contract.CurrentPrice != null && contract.CurrentPrice.LastPrice != 0);
-            return contract;
-        }
-
         /// <summary>The amount of a money text ("$35,597.50").</summary>
         private static double Money(string text) => double.Parse(text.TrimStart('$'), NumberStyles.Any, CultureInfo.InvariantCulture);
 
@@ -64,8 +52,8 @@ namespace BRIRETO.Tests.ClientsWinForms
         public void Margin_calculator_shows_the_margin_of_two_contracts()
         {
             Assert.True(_trader.Client.Properties.ContainsKey("MarginCalculator"));
-            var es = Front("ES");
-            var cl = Front("CL");
+            var es = _trader.Front("ES");
+            var cl = _trader.Front("CL");
             var panel = new MarginCalculatorPanel();
             ViewManager.Manager.Activate(panel);
             var list = Fields.Get<HypoPositionExtListView>(panel, "lvPositions").List;

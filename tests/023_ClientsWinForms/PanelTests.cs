@@ -57,19 +57,6 @@ namespace BRIRETO.Tests.ClientsWinForms
         private static IEnumerable<Control> Descendants(Control control) =>
             control.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(Descendants(c)));
 
-        /// <summary>A front month off the fixture's ES (other tests count the orders on ES), subscribed to prices.</summary>
-        private IContract Front(string baseSymbol)
-        {
-            IReadOnlyList<IContract> found = null;
-            _trader.Client.Contracts.Lookup.SymbolLookupReceived += (c, e) => found = found ?? e.Contracts;
-            _trader.Client.Contracts.Lookup.ByCriteria(new SymbolLookupRequestBuilder().WithBaseSymbol(baseSymbol, TextSearchMode.Exact).WithResultCount(10).Build());
-            _trader.Pump(() => found != null);
-            var contract = found.OrderBy(c => c.ExpirationDate).First();
-            _trader.Client.Subscriptions.Price.Subscribe(contract.ID);
-            _trader.Pump(() => contract.CurrentPrice != null && contract.CurrentPrice.LastPrice != 0);
-            return contract;
-        }
-
         private BRIRETO.Api.Orders.IOrder Send(IContract contract, OrderType type, double? price, int qty)
         {
             var builder = new OrderDraftBuilder().WithAccountID(_trader.Client.Accounts.Get().Single().ID).WithContractID(contract.ID)
@@ -132,7 +119,7 @@ namespace BRIRETO.Tests.ClientsWinForms
         [Fact]
         public void Order_list_keeps_working_orders_and_drops_one_when_it_is_cancelled()
         {
-            var contract = Front("CL");
+            var contract = _trader.Front("CL");
             var panel = new WorkingOrderListPanel();
             ViewManager.Manager.Activate(panel);
             var limit = Send(contract, OrderType.Limit, contract.CurrentPrice.LastPrice - 5, 1);
@@ -149,7 +136,7 @@ namespace BRIRETO.Tests.ClientsWinForms
         [Fact]
         public void Position_view_shows_the_open_trade_equity_of_the_fills_at_the_last_price()
         {
-            var contract = Front("GC");
+            var contract = _trader.Front("GC");
             var account = _trader.Client.Accounts.Get().Single();
             var order = Send(contract, OrderType.Market, null, 2);
             _trader.Pump(() => order.CurrentState == OrderState.Filled && account.AvgPositions.TryGetValue(contract, out var p) && p.Net.Volume == 2);

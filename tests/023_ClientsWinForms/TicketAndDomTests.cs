@@ -64,6 +64,19 @@ namespace BRIRETO.Tests.ClientsWinForms
         }
 
         /// <summary>Runs the client's thread and the window messages (as the Trader's timer and loop do) until the condition holds.</summary>
+        /// <summary>A front month off the fixture's ES (other tests count the orders on ES), subscribed to prices.</summary>
+        internal IContract Front(string baseSymbol)
+        {
+            IReadOnlyList<IContract> found = null;
+            Client.Contracts.Lookup.SymbolLookupReceived += (c, e) => found = found ?? e.Contracts;
+            Client.Contracts.Lookup.ByCriteria(new SymbolLookupRequestBuilder().WithBaseSymbol(baseSymbol, TextSearchMode.Exact).WithResultCount(10).Build());
+            Pump(() => found != null);
+            var contract = found.OrderBy(c => c.ExpirationDate).First();
+            Client.Subscriptions.Price.Subscribe(contract.ID);
+            Pump(() => contract.CurrentPrice != null && contract.CurrentPrice.LastPrice != 0);
+            return contract;
+        }
+
         internal void Pump(Func<bool> until)
         {
             var end = DateTime.UtcNow.AddSeconds(30);
