@@ -55,6 +55,19 @@ namespace BRIRETO.Tests.Charts
             }
         }
 
+        /// <summary>Buys at market on every second completed bar and sells on the others.</summary>
+        [Strategy("Alternate")]
+        public class Alternate : CustomStrategy
+        {
+            protected override void Process()
+            {
+                if (TradeEngine.Runner.History.Close.Length % 2 == 0)
+                    TradeEngine.EntryOrder(OrderSide.Buy, 1, OrderType.Market, 0, "AE", SignalFlags.None);
+                else
+                    TradeEngine.ExitOrder(OrderSide.Sell, 1, OrderType.Market, 0, "AX", SignalFlags.None, string.Empty, false);
+            }
+        }
+
         private static readonly double[] Closes = { 10, 10, 10, 10, 10, 10, 11, 12, 13, 14, 13, 12, 11, 10, 9, 9, 9, 10, 12, 14, 15, 14, 12, 10, 9 };
 
         internal static void Compose() { }
@@ -73,7 +86,7 @@ namespace BRIRETO.Tests.Charts
         internal static void Register()
         {
             var strategies = typeof(StrategyRegistry).GetField("_strategies", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(StaticAccess.GetStrategyContext);
-            foreach (var type in new[] { typeof(Crossover), typeof(StopEntry) })
+            foreach (var type in new[] { typeof(Crossover), typeof(StopEntry), typeof(Alternate) })
             {
                 var context = StaticAccess.CreateTimeSeriesContext.Create(type).IfNone(() => throw new InvalidOperationException());
                 if (!StaticAccess.IsStrategyAvailable.Get(context.StrategyAttributeName))

@@ -112,5 +112,37 @@ namespace BRIRETO.Tests.Charts
             Assert.True(File.Exists(bin));
             Assert.True(StaticAccess.IsStrategyAvailable.Get(name));
         }
+
+        [Fact]
+        public void Strategy_switched_to_auto_trading_sends_its_orders_to_the_server()
+        {
+            ChartStub.CreateChart(_trader.Contract);
+            var chart = ViewManager.Manager.GetPanels<ChartPanel>().Last();
+            chart.State = new ChartLoadState(new Timeframe(BarUnit.SecondBar, 2), chart.State);
+            _trader.Pump(() => chart.Profile.MasterSeries.MainSeries.Count > 20);
+            BackTestTests.Register();
+
+            // the Strategies dialog's OK: the strategy on the chart, its account chosen
+            var config = chart.StrategyHost.Config.Clone();
+            config.Strategies.Add(new BackTestTests.Alternate());
+            config.ExecutionAccount = _trader.Client.Accounts.Get().Single().Spec;
+            // the account's position and working orders are the other chart tests': not the strategy's to match
+            config.SyncCheckPosition = config.SyncCheckWorkingOrders = false;
+            config.BackTestPeriodUnit = BackTestPeriodUnit.Bar;
+            config.BackTestPeriod = 20;
+            config.AskConfirmations = false;
+            chart.StrategyHost.ApplySettings(config);
+            var auto = Field<Action>(chart, "actAutoTrading");
+            _trader.Pump(() => auto.Enabled);
+            var orders = _trader.Client.Orders;
+            var count = orders.Get().Count;
+            auto.Execute();
+
+            _trader.Pump(() => orders.Get().Count > count);
+            var sent = orders.Get().Last();
+            Assert.Equal(BRIRETO.Api.Values.Orders.OrderType.Market, sent.Type);
+            _trader.Pump(() => sent.CurrentState == BRIRETO.Api.Values.Orders.OrderState.Filled); // filled by the server
+            auto.Execute(); // back to simulation: the other tests' account takes no more of its orders
+        }
     }
 }

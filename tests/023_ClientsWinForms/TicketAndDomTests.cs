@@ -63,7 +63,6 @@ namespace BRIRETO.Tests.ClientsWinForms
             _main.Show();
         }
 
-        /// <summary>Runs the client's thread and the window messages (as the Trader's timer and loop do) until the condition holds.</summary>
         /// <summary>A front month off the fixture's ES (other tests count the orders on ES), subscribed to prices.</summary>
         internal IContract Front(string baseSymbol)
         {
@@ -77,6 +76,7 @@ namespace BRIRETO.Tests.ClientsWinForms
             return contract;
         }
 
+        /// <summary>Runs the client's thread and the window messages (as the Trader's timer and loop do) until the condition holds.</summary>
         internal void Pump(Func<bool> until)
         {
             var end = DateTime.UtcNow.AddSeconds(30);
