@@ -20,7 +20,7 @@ namespace TradingServer
 {
     /// <summary>
     /// OpenSession -> AuthChallenge; AuthResponse carries the logon request serialized and RSA-encrypted in chunks (the link stays
-    /// in clear) -> LoginResponse or Disconnect; then subscriptions: quotes and DOM by contract, ticks and bars by subscription,
+    /// in clear) -> LoginResponse or Disconnect; then subscriptions: quotes and DOM by contract, ticks, bars and the day's volume at price (histogram) by subscription,
     /// the history first, then each step of the walk while the subscription is live; an option's implied volatility with each step;
     /// the heat map's volatilities (VolatilityRequestMsg) of the futures and the contracts asked for, with each step of their walks.
     /// </summary>
@@ -126,6 +126,9 @@ namespace TradingServer
                 case SubscriptionType.DOM:
                     Send(sub.Walk.Dom(s.SubscriptionID));
                     break;
+                case SubscriptionType.Histogram:
+                    Send(sub.Walk.Histogram(s.SubscriptionID));
+                    break;
                 case SubscriptionType.ImpliedVolatility when contract.Parent != null:
                     Send(ImpliedVolatility(sub.Walk));
                     break;
@@ -184,6 +187,9 @@ namespace TradingServer
                         break;
                     case SubscriptionType.DOM:
                         Send(walk.Dom(id));
+                        break;
+                    case SubscriptionType.Histogram:
+                        Send(walk.Histogram(id, tick));
                         break;
                     case SubscriptionType.ImpliedVolatility:
                         Send(ImpliedVolatility(walk));

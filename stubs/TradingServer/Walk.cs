@@ -106,6 +106,17 @@ namespace TradingServer
             };
         }
 
+        /// <summary>The day's volume at each price traded (the DOM's volume column); after a tick, its price's level alone.</summary>
+        public HistogramMsg Histogram(int subscriptionID, TickMsg tick = null)
+        {
+            var ticks = Ticks.Where(t => t.TimestampUtc.Date == _day && (tick == null || t.Price == tick.Price));
+            return new HistogramMsg
+            {
+                SubscriptionID = subscriptionID, Timestamp = Ticks[Ticks.Count - 1].TimestampUtc,
+                Levels = ticks.GroupBy(t => t.Price).Select(g => new PriceLevelMsg { Price = g.Key, Size = (uint)g.Sum(t => t.Volume) }).ToList()
+            };
+        }
+
         /// <summary>The ticks from start to end; with no start, the last count of those up to end.</summary>
         public List<TickMsg> TicksIn(DateTime start, DateTime end, int count)
         {

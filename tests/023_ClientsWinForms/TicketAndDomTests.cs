@@ -133,7 +133,7 @@ namespace BRIRETO.Tests.ClientsWinForms
         }
 
         [Fact]
-        public void Dom_ladder_centers_the_last_price_and_a_click_on_a_bid_level_sends_a_buy_limit_there()
+        public void Dom_ladder_centers_the_last_price_shows_the_volume_at_price_and_a_click_on_a_bid_level_sends_a_buy_limit_there()
         {
             var contract = _trader.Contract;
             var form = DOMPanel.CreatePopup(new DomOptions
@@ -145,6 +145,9 @@ namespace BRIRETO.Tests.ClientsWinForms
             var dom = ViewManager.Manager.GetPanels<DOMPanel>().Single();
             form.Size = new System.Drawing.Size(400, 700);
             _trader.Pump(() => dom.Contract != null && dom.DOMList.LastPrice != 0);
+            // its volume column: the day's volume at each traded price, which add up to the quote's day volume
+            _trader.Pump(() => contract.Histogram != null && contract.Histogram.TotalVolume == contract.CurrentPrice.TotalVol);
+            Assert.True(contract.Histogram.GetVolumeAtPrice((float)contract.CurrentPrice.LastPrice) > 0);
 
             var ladder = dom.DOMList;
             double last = ladder.LastPrice, step = contract.TickSize;
