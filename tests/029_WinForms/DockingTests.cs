@@ -160,5 +160,26 @@ namespace BRIRETO.Tests.WinForms
             Assert.Equal("Short", chosen);
             Assert.Equal("actBuy", list.GetAction(item));
         }
+
+        [Fact]
+        public void Confirmation_shows_each_line_of_its_text_above_its_buttons()
+        {
+            System.Drawing.Rectangle text = default, buttons = default;
+            void Measure(object sender, EventArgs e)
+            {
+                var dialog = Application.OpenForms.OfType<BRIRETO.WinForms.Dialogs.Messages.MessageDialog>().FirstOrDefault(d => d.Visible);
+                if (dialog == null) return;
+                Application.Idle -= Measure;
+                text = dialog.RectangleToClient(dialog.lText.RectangleToScreen(dialog.lText.ClientRectangle));
+                buttons = dialog.RectangleToClient(dialog.panel3.RectangleToScreen(dialog.panel3.ClientRectangle));
+                dialog.Close();
+            }
+            Application.Idle += Measure;
+            var confirm = true;
+
+            BRIRETO.WinForms.Dialogs.Messages.MessageDialog.Confirm((Form)null, ref confirm, "Send the following order(s)?\n\nBuy 1 ESF27 MKT", "Order Confirmation", true);
+
+            Assert.True(text.Height > 0 && text.Bottom <= buttons.Top, $"text {text}, buttons {buttons}");
+        }
     }
 }

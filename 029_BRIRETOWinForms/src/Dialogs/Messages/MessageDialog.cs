@@ -562,7 +562,7 @@ namespace BRIRETO.WinForms.Dialogs.Messages
 
             AdjustLabelSize();
 
-            var heightAdjust = (pnlSupress.Visible ? pnlSupress.Height : 0);
+            var heightAdjust = (_Supress ? pnlSupress.Height : 0);
 
             int newWidth = Math.Max(300, mdIcon.Width + lText.Right + pRight.Width + 10 + SystemInformation.VerticalResizeBorderThickness * 2);
             int newHeight = Math.Max(lText.Top + lText.Height, mdIcon.Height) + pnlButtons.Height + heightAdjust + (this.Height - this.ClientRectangle.Height);
