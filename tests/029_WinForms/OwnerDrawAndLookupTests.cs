@@ -60,6 +60,38 @@ namespace BRIRETO.Tests.WinForms
         }
 
         [Fact]
+        public void Quotes_grid_with_grid_lines_paints_the_change_in_its_colour_on_the_rows_background()
+        {
+            var panel = new QuoteListPanel();
+            ViewManager.Manager.Activate(panel);
+            try
+            {
+                panel.InsertContract(_trader.Contract, false); // the default settings: grid lines on
+                var list = panel.ListView;
+                var column = list.Columns.Cast<ColumnHeader>().Single(c => c.Name == "Chg");
+                ListViewItem item = null;
+                _trader.Pump(() =>
+                {
+                    list.Refresh();
+                    item = list.Items.Count > 0 ? list.Items[0] : null;
+                    return item != null && item.SubItems.Count > column.Index && item.SubItems[column.Index].ForeColor != list.ForeColor;
+                });
+                var cell = item.SubItems[column.Index];
+
+                using (var bitmap = new System.Drawing.Bitmap(column.Width, 20))
+                using (var graphics = System.Drawing.Graphics.FromImage(bitmap))
+                {
+                    typeof(ListView).GetMethod("OnDrawSubItem", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(list, new object[]
+                    {
+                        new DrawListViewSubItemEventArgs(graphics, new System.Drawing.Rectangle(0, 0, bitmap.Width, bitmap.Height), item, cell, 0, column.Index, column, ListViewItemStates.Default)
+                    });
+                    Assert.NotEqual(cell.ForeColor.ToArgb(), bitmap.GetPixel(3, 3).ToArgb()); // the text's colour is not the cell's
+                }
+            }
+            finally { ViewManager.Manager.ClearAll(); }
+        }
+
+        [Fact]
         public void Typing_into_a_lookup_box_lists_the_matching_contracts()
         {
             var box = new SymbolLookupControl();

@@ -350,7 +350,7 @@ namespace BRIRETO.Clients.WinForms.Views.Quotes
             ContractOrHeader coh = List[rowindex];
             IColumn<ContractOrHeader> column = ColumnView[colname];
 
-            if (CustomColor == BRIRETO.WinForms.ExtListView.CustomColor.Fore)
+            if (CustomColor == BRIRETO.WinForms.ExtListView.CustomColor.Back)
             {
                 backgroundColor = column.GetColor(coh);
                 if (backgroundColor == Color.Empty)
@@ -358,7 +358,7 @@ namespace BRIRETO.Clients.WinForms.Views.Quotes
                     backgroundColor = ColumnView.DefaultColumn.GetColor(coh);
                 }
             }
-            else if (CustomColor == BRIRETO.WinForms.ExtListView.CustomColor.Back)
+            else if (CustomColor == BRIRETO.WinForms.ExtListView.CustomColor.BackAndFore)
             {
                 backgroundColor = column.GetBackColor(coh);
 
