@@ -36,7 +36,7 @@ namespace BRIRETO.Tests.Trader
             {
                 var es = found.First(c => !c.IsOption);
                 return Global.Client.Orders.SendOrder(new OrderDraftBuilder().WithAccountID(Global.Client.Accounts.Get().Single().ID).WithContractID(es.ID)
-                    .WithSide(OrderSide.Buy).WithOrderType(OrderType.Market).WithQuantity(1).WithComments("").Build()); // with comments: AutoX's capture settings read every order's
+                    .WithSide(OrderSide.Buy).WithOrderType(OrderType.Market).WithQuantity(1).Build());
             });
             TraderProcess.WaitFor(() => _trader.Ui(() => order.CurrentState == OrderState.Filled ? "filled" : null), "the order's fill");
 

@@ -199,7 +199,7 @@ namespace BRIRETO.Tests.Trader
                 Check(path, failures);
                 _trader.CloseOthers(keep);
             }
-            Assert.Empty(failures);
+            Assert.True(failures.Count == 0, string.Join("\n", failures));
             // the plug-ins' menus are among them (AutoX, Market Replay, DDE, charts)
             Assert.Empty(new[] { "Plug-ins > AutoX > Capture Settings...", "Plug-ins > AutoX > Log", "Plug-ins > Market Replay", "Tools > Allow DDE", "View > AutoX > AutoX Log", "View > Custom Indicators > Custom Indicator Library" }
                 .Where(plugin => !walked.Any(p => p.EndsWith(plugin))));

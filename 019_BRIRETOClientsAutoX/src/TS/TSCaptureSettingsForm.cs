@@ -113,7 +113,7 @@ namespace BRIRETO.Clients.AutoX.TS {
         /// <summary>
         /// Scans existing orders for comments of the form "AutoX: &lt;symbol&gt;,...", e.g. "AutoX:
         /// ES(short),x" gives "ES(short)", and the 7-character "(short)" suffix is cut to leave
-        /// "ES"; "(to cover)" is 10 characters. Orders without a comma are skipped, and nothing is
+        /// "ES"; "(to cover)" is 10 characters. Orders without comments or a comma are skipped, and nothing is
         /// gathered while disconnected.
         /// </summary>
         private void GatherSignalHistory() {
@@ -121,7 +121,7 @@ namespace BRIRETO.Clients.AutoX.TS {
                 return;
             }
             foreach(IOrder order in Client.Orders.Get()) {
-                if(order.Comments.StartsWith("AutoX: ")) {
+                if(order.Comments != null && order.Comments.StartsWith("AutoX: ")) {
                     int ind = order.Comments.IndexOf(',');
                     if(ind > -1) {
                         string sTSSymbol = order.Comments.Substring("AutoX: ".Length, ind - "AutoX: ".Length);
