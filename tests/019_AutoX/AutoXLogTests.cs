@@ -5,6 +5,7 @@ using BRIRETO.Clients.AutoX;
 using BRIRETO.Clients.AutoX.Maps.Account;
 using BRIRETO.Clients.AutoX.Maps.Symbol;
 using BRIRETO.Clients.AutoX.Panels.Log;
+using BRIRETO.Clients.AutoX.Panels.QueuedMessages;
 using BRIRETO.Clients.AutoX.TS;
 using Xunit;
 
@@ -56,6 +57,22 @@ namespace BRIRETO.Tests.Plugins
                 config.AccountMappings.Remove(mapping);
                 CaptureManager.Instance.Logs.Clear(); // as AutoXTests leaves it
             }
+        });
+
+        [Fact]
+        public void QueuedOrdersListTheQueuedMailsSymbolOrderAndSignal() => TraderSession.Run(() =>
+        {
+            // a mail that came while the Trader was off line waits in the queue that Plug-ins > AutoX > Queued Orders shows
+            CaptureManager.Instance.MessageQueue.Add(TSMessage.Parse(new[]
+                { "TradeStation - Strategy Active Order for @ES", "Order: Sell 1 @ES @ 5100 Limit", "Signal: SwingSE", "Workspace: Swing.tsw", "Interval: 15 min." }));
+            try
+            {
+                using var list = new TSMessageListView();
+                var row = list.List.Cast<TSMessage>().Single();
+                Assert.Equal(new[] { "@ES", "Sell 1 @ES @ 5100 Limit", "SwingSE", "Swing.tsw" },
+                    new[] { "Symbol", "Order", "Signal", "Workspace" }.Select(c => list.ColumnView[c].GetString(row)));
+            }
+            finally { CaptureManager.Instance.MessageQueue.Clear(); }
         });
     }
 }
