@@ -1,3 +1,4 @@
+using System;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -53,6 +54,22 @@ namespace BRIRETO.Tests.LantaNo
                 Assert.EndsWith(@"\Tradovate\History\NQZ6.5|", notice);
                 // the stand-in answers one bar per elementSize minutes of the hour asked for
                 Assert.Equal(12, File.ReadAllLines(Path.Combine(run.Dir, "Tradovate", "History", "NQZ6.5")).Length);
+            }
+        }
+
+        [Fact]
+        public void TDAmeritradeHistoryNoticeNamesTheSymbolAndEachBarItsTime()
+        {
+            using (var api = new TDAmeritradeApi(LantaNoRun.FreeTcpPort()))
+            using (var run = new LantaNoRun("TDAmeritrade.ini", "ApiUrl=" + api.ApiUrl + "\n"))
+            {
+                run.Connect("Ameritrade", "apiKey=KEY");
+                run.Send("type=history", "feed=Ameritrade", "symbol=KO", "interval=5");
+
+                Assert.StartsWith("Type=History|Feed=Ameritrade|Symbol=KO|Filename=", run.Receive(p => p.StartsWith("Type=History|")));
+                // the last column: the candle's time (epoch milliseconds) as local time
+                var expected = api.LastCandles.Select(c => DateTimeOffset.FromUnixTimeMilliseconds((long)c["datetime"]).LocalDateTime.ToString("yyyy-MM-dd HH:mm:ss"));
+                Assert.Equal(expected, File.ReadAllLines(Path.Combine(run.Dir, "Ameritrade", "History", "KO.5")).Select(l => l.Split('|')[6]));
             }
         }
     }

@@ -52,7 +52,7 @@ namespace LantaNo.Vendors.TDAmeritrade
 
                     DateTime eastern = LocalTime( datetime );
 
-                    DateTime local = new DateTime(b.datetime);
+                    DateTime local = LocalTime(datetime);
 
                     if (AInterval == "D")
                     {
@@ -81,6 +81,10 @@ namespace LantaNo.Vendors.TDAmeritrade
                 SSHistoryClass temp = new SSHistoryClass();
 
                 temp.Feed = SSEnums.Vendors.Ameritrade.ToString();
+
+                temp.Symbol = ASymbol;
+
+                temp.Interval = AInterval;
 
                 temp.Filename = fullname;
 
