@@ -8,7 +8,8 @@
 //       "subscriptionId"}}], then a[{"e":"md","d":{"quotes":[..]}}] for each trade given to Trade();
 //       md/getChart {symbol,chartDescription,timeRange} -> a[{"s":200,"i":id,..}] and a[{"e":"chart",
 //       "d":{"charts":[{"id":..,"bars":[..]}]}}] with one bar per elementSize minutes of the range
-//       (at most 60); "[]" heartbeats are taken silently. Requests before authorize get s=401.
+//       (DailyBar: days, from the range's first midnight; at most 400); "[]" heartbeats are taken
+//       silently. Requests before authorize get s=401.
 // Run alone (mono LantaNo.TradovateApi.exe [port]) it makes one trade a second per subscribed
 // symbol, the price walking from 4000.
 using System;
@@ -193,11 +194,12 @@ namespace LantaNo.StandIns
         static JArray Bars(JObject ARequest)
         {
             int size = Math.Max(1, (int?)ARequest["chartDescription"]?["elementSize"] ?? 1);
+            bool daily = (string)ARequest["chartDescription"]?["underlyingType"] == "DailyBar";
             DateTime from = DateTime.Parse((string)ARequest["timeRange"]["asFarAsTimestamp"]);
             DateTime to = DateTime.Parse((string)ARequest["timeRange"]["closestTimestamp"]);
             var bars = new JArray();
             double price = 4000.0;
-            for (DateTime t = from; t < to && bars.Count < 60; t = t.AddMinutes(size))
+            for (DateTime t = daily ? from.Date : from; t < to && bars.Count < 400; t = daily ? t.AddDays(size) : t.AddMinutes(size))
             {
                 double close = price + (bars.Count % 5 - 2) * 0.25;
                 bars.Add(new JObject { ["timestamp"] = t.ToString("yyyy-MM-ddTHH:mm:ssZ"), ["open"] = price, ["high"] = Math.Max(price, close) + 0.25, ["low"] = Math.Min(price, close) - 0.25, ["close"] = close, ["upVolume"] = 10, ["downVolume"] = 5, ["upTicks"] = 4, ["downTicks"] = 2, ["bidVolume"] = 6, ["offerVolume"] = 9 });

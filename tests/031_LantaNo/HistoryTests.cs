@@ -54,6 +54,13 @@ namespace BRIRETO.Tests.LantaNo
                 Assert.EndsWith(@"\Tradovate\History\NQZ6.5|", notice);
                 // the stand-in answers one bar per elementSize minutes of the hour asked for
                 Assert.Equal(12, File.ReadAllLines(Path.Combine(run.Dir, "Tradovate", "History", "NQZ6.5")).Length);
+
+                // the daily interval asks for daily bars: one a day
+                run.Send("type=history", "feed=Tradovate", "symbol=ESZ6", "interval=D");
+                Assert.EndsWith(@"\Tradovate\History\ESZ6.D|", run.Receive(p => p.StartsWith("Type=History|Feed=Tradovate|Symbol=ESZ6|")));
+                DateTime[] times = File.ReadAllLines(Path.Combine(run.Dir, "Tradovate", "History", "ESZ6.D")).Select(l => DateTime.Parse(l.Split('|')[5])).ToArray();
+                Assert.True(times.Length > 1);
+                Assert.All(times.Skip(1).Zip(times, (b, a) => b - a), d => Assert.Equal(TimeSpan.FromDays(1), d));
             }
         }
 

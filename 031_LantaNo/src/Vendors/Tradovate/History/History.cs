@@ -101,13 +101,15 @@ namespace LantaNo.Vendors.Tradovate.History
                 history.symbol = FeedSymbol = SSLibrary.GetValue("symbol", AList);
                 Interval = SSLibrary.GetValue("interval", AList);
 
-                history.chartDescription.underlyingType = "MinuteBar";
-                history.chartDescription.elementSize = SSLibrary.StrToInt(Interval);
+                bool daily = Interval == "D";
+
+                history.chartDescription.underlyingType = daily ? "DailyBar" : "MinuteBar";
+                history.chartDescription.elementSize = daily ? 1 : SSLibrary.StrToInt(Interval);
                 history.chartDescription.elementSizeUnit = "UnderlyingUnits";
                 history.chartDescription.withHistogram = false;
 
                 history.timeRange.closestTimestamp = DateTime.UtcNow.AddMinutes(-60.0).ToString("yyyy-MM-ddTHH:mm");
-                history.timeRange.asFarAsTimestamp = DateTime.UtcNow.AddMinutes(-120.0).ToString("yyyy-MM-ddTHH:mm");
+                history.timeRange.asFarAsTimestamp = (daily ? DateTime.UtcNow.AddDays(-365.0) : DateTime.UtcNow.AddMinutes(-120.0)).ToString("yyyy-MM-ddTHH:mm");
 
                 string jsonHistory = JsonConvert.SerializeObject(history);
                 string text = string.Format("md/getChart\n{0}\n\n{1}", RequestId, jsonHistory);
