@@ -103,6 +103,9 @@ namespace TradingServer
                 case CreateOsoOrderMsg c:
                     Trader.SubmitOso(c);
                     break;
+                case CreateOcoOrderMsg c:
+                    Trader.SubmitOco(c);
+                    break;
                 case ModifyOrderMsg c:
                     Trader.Modify(c);
                     break;

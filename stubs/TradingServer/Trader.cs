@@ -129,6 +129,8 @@ namespace TradingServer
                 Commands = Orders.Values.SelectMany(o => o.Commands).ToList(),
                 OrderStates = Orders.Values.SelectMany(o => o.States).ToList(),
                 Fills = Orders.Values.SelectMany(o => o.Fills).ToList(),
+                OrderLinks = Orders.Values.SelectMany(o => o.Linked.Select(l => new BRIRETO.Api.Msgs.Orders.OrderLinkMsg { ParentID = o.ID, ChildID = l.ID })).ToList(),
+                OCOOrderLinks = Orders.Values.Where(o => o.Oco != null && o.ID < o.Oco.ID).Select(o => new BRIRETO.Api.Msgs.Orders.OcoOrderLinkMsg { FirstOrderID = o.ID, SecondOrderID = o.Oco.ID }).ToList(),
                 Positions = Accounts.SelectMany(a => a.Positions.Where(p => p.Value.Net != 0).Select(p => ToMsg(a, p.Key, p.Value))).ToList(),
                 CashHistory = Accounts.Select(Balance).ToList(),
                 Relations = Relations(), ReadChannels = Channels(), WriteChannels = new List<NotificationChannelMsg> { Channel },
@@ -174,20 +176,27 @@ namespace TradingServer
             DeltaTicks = v?.DeltaTicks, DeltaTicks2 = v?.DeltaTicks2
         };
 
-        /// <summary>An OSO: the first order works; the other (with its OCO partner) is held until the first fills; a fill of one of the pair cancels the other.</summary>
+        /// <summary>An OSO: the first order works; the other (with its OCO partner) is held, linked from the start, until the first fills; a fill or
+        /// cancel of one of the pair cancels the other.</summary>
         public void SubmitOso(CreateOsoOrderMsg m)
         {
-            var main = Submit(m.Main);
+            var main = Submit(m.Main, fill: false);
             var other = Submit(m.Other, main);
-            if (m.Oco == null) return;
-            var oco = Submit(m.Oco, main);
-            other.Oco = oco;
-            oco.Oco = other;
+            if (m.Oco != null) Submit(m.Oco, main, oco: other);
+            if (main.IsWorking) TryFill(main);
+        }
+
+        /// <summary>An OCO: both orders work, linked before either can fill; a fill or cancel of one cancels the other.</summary>
+        public void SubmitOco(CreateOcoOrderMsg m)
+        {
+            var first = Submit(m.Leg1, fill: false);
+            var second = Submit(m.Leg2, oco: first, fill: false);
+            foreach (var o in new[] { first, second }.Where(o => o.IsWorking)) TryFill(o);
         }
 
         /// <summary>Confirms the order under a server id (its first command and version take that id too), then works (or is held until the
-        /// order that triggers it fills), fills or rejects it.</summary>
-        public Order Submit(CreateOrderMsg m, Order trigger = null, AllocationBlockMsg block = null)
+        /// order that triggers it fills), fills (unless told not to yet) or rejects it; linked to its trigger and OCO partner before it works.</summary>
+        public Order Submit(CreateOrderMsg m, Order trigger = null, AllocationBlockMsg block = null, Order oco = null, bool fill = true)
         {
             var now = DateTime.UtcNow;
             var id = _server.NextId();
@@ -197,12 +206,14 @@ namespace TradingServer
                 {
                     OrderID = id, RefOrderID = id, ContractID = m.Order.ContractID, UserID = Self.ID, AccountID = m.Order.AccountID,
                     Side = m.Order.Side, Comments = m.Order.Comments, Timestamp = now
-                }
+                },
+                Oco = oco
             };
+            if (oco != null) oco.Oco = o;
             o.Versions.Add(ToVersion(id, id, m.Version));
             o.States.Add(new OrderStateMsg { ID = _server.NextId(), OrderID = id, NewState = OrderState.Submitted, Timestamp = now });
             Orders.Add(id, o);
-            Send(new OrderConfirmedMsg { ReplaceLocalID = m.Order.ID, OrderID = id, StateID = o.States[0].ID, Timestamp = now });
+            Send(new OrderConfirmedMsg { ReplaceLocalID = m.Order.ID, OrderID = id, StateID = o.States[0].ID, ParentOrderID = trigger?.ID, OcoFirstOrderID = oco?.ID, Timestamp = now });
 
             var refusal = Accounts.All(a => a.Msg.ID != o.Created.AccountID) ? "Unknown account" :
                 !_server.Catalog.Contracts.ContainsKey(o.Created.ContractID) ? "Unknown contract" :
@@ -221,7 +232,7 @@ namespace TradingServer
                 block.OrderID = o.ID;
                 Send(block);
             }
-            if (refusal == null && !held) TryFill(o);
+            if (refusal == null && !held && fill) TryFill(o);
             return o;
         }
 
@@ -309,6 +320,7 @@ namespace TradingServer
             if (refusal == null) SetState(o, OrderState.Cancelled, null);
             if (refusal == null) o.Children.Where(c => c.IsWorking).ToList().ForEach(c => SetState(c, OrderState.Cancelled, null));
             Print("Cancel", o, refusal ?? "cancelled");
+            if (refusal == null) o.Linked.Concat(new[] { o.Oco }).ToList().ForEach(l => CancelLinked(l, "Its linked order was cancelled"));
         }
 
         /// <summary>One line of the server's output for an order received, modified, cancelled or filled.</summary>
@@ -354,9 +366,18 @@ namespace TradingServer
             Send(s);
         }
 
+        /// <summary>Cancels a linked order (an OCO partner, or one held by a cancelled order) while it works or is held.</summary>
+        private void CancelLinked(Order o, string comments)
+        {
+            if (o == null || !o.IsWorking && !o.IsHeld) return;
+            SetState(o, OrderState.Cancelled, comments);
+            Print("Cancel", o, comments);
+        }
+
         public void OnPrice(Walk walk)
         {
-            foreach (var o in Orders.Values.Where(o => o.IsWorking && !o.IsChild && o.Created.ContractID == walk.Contract.Msg.ID).ToList()) TryFill(o);
+            // (a fill of one of an OCO pair cancels the other meanwhile)
+            foreach (var o in Orders.Values.Where(o => o.IsWorking && !o.IsChild && o.Created.ContractID == walk.Contract.Msg.ID).ToList()) if (o.IsWorking) TryFill(o);
         }
 
         /// <summary>Fills the whole open quantity at the ask (buy) or bid (sell) when the order is marketable there.</summary>
@@ -411,7 +432,7 @@ namespace TradingServer
             account.Cash += position.Apply(o.IsBuy ^ type == FillType.CompoundLegSell ? qty : -qty, price, contract.Msg.ContractSize) - fill.Commission;
             Send(ToMsg(account, contract.Msg.ID, position));
             Send(Balance(account));
-            if (o.Oco != null && (o.Oco.IsWorking || o.Oco.IsHeld)) SetState(o.Oco, OrderState.Cancelled, "Its OCO partner filled");
+            CancelLinked(o.Oco, "Its OCO partner filled");
             foreach (var linked in o.Linked.Where(l => l.IsHeld))
             {
                 SetState(linked, OrderState.Working, null);

@@ -1,0 +1,92 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using BRIRETO.Api.Contracts;
+using BRIRETO.Api.Contracts.Lookup.Request;
+using BRIRETO.Api.Values.Contracts.Lookup;
+using BRIRETO.Api.Orders;
+using BRIRETO.Api.Orders.Drafts;
+using BRIRETO.Api.Values.Orders;
+using BRIRETO.Clients.WinForms.Classes;
+using BRIRETO.Clients.WinForms.Classes.Drafts;
+using BRIRETO.Clients.WinForms.Classes.MultiBracketStrategies;
+using BRIRETO.Clients.WinForms.Panels.Dom;
+using BRIRETO.WinForms.Docking;
+using BRIRETO.WinForms.Classes;
+using LanguageExt;
+using LanguageExt.UnsafeValueAccess;
+using Xunit;
+using Action = BRIRETO.WinForms.ActionList.Action;
+
+namespace BRIRETO.Tests.ClientsWinForms
+{
+    /// <summary>Linked orders (OCO, OSO, the DOM's Multi Bracket strategy) as the Trader's tickets and DOM send them, at the stand-in server.</summary>
+    [Collection("Trader")]
+    public class LinkedOrderTests : IDisposable
+    {
+        private readonly TraderFixture _trader;
+
+        public LinkedOrderTests(TraderFixture trader) => _trader = trader;
+
+        public void Dispose() => ViewManager.Manager.ClearAll();
+
+        private UINewOrderDraft Draft(IContract contract, OrderSide side, OrderType type, double? price) => new UINewOrderDraft
+        {
+            Account = Prelude.Some(_trader.Client.Accounts.Get().Single()), Contract = contract, Side = side, Type = type, Quantity = 1, Price = price
+        };
+
+        private void Reprice(IOrder order, double price) => _trader.Client.Orders.ModifyOrder(new ModifyOrderDraftBuilder().FromOrder(order).WithPrice(price).Build());
+
+        /// <summary>The second month of a base symbol (the other tests count the front month's orders and positions), subscribed to prices.</summary>
+        private IContract Back(string baseSymbol)
+        {
+            IContract back = null;
+            _trader.Client.Contracts.Lookup.SymbolLookupReceived += (c, e) => back = back ?? e.Contracts.Where(f => f.BaseSymbol == baseSymbol && !f.IsOption).OrderBy(f => f.ExpirationDate).Skip(1).FirstOrDefault();
+            _trader.Client.Contracts.Lookup.ByCriteria(new SymbolLookupRequestBuilder().WithBaseSymbol(baseSymbol, TextSearchMode.Exact).WithResultCount(10).Build());
+            _trader.Pump(() => back != null);
+            _trader.Client.Subscriptions.Price.Subscribe(back.ID);
+            _trader.Pump(() => back.CurrentPrice != null && back.CurrentPrice.BidPrice != 0);
+            return back;
+        }
+
+        private int Net(IContract c) => _trader.Client.Accounts.Get().Single().AvgPositions.TryGetValue(c, out var p) ? p.Net.Volume : 0;
+
+        [Fact]
+        public void Oco_places_both_orders_linked_and_a_fill_of_one_cancels_the_other()
+        {
+            var contract = _trader.Front("CL");
+            var (bid, ask, tick) = (contract.CurrentPrice.BidPrice, contract.CurrentPrice.AskPrice, contract.TickSize);
+            // as the OCO ticket sends them: a Buy limit below the market and a Buy stop above it
+            var orders = Hub.Orders.SendOCOOrders(false, new[] { Draft(contract, OrderSide.Buy, OrderType.Limit, bid - 50 * tick), Draft(contract, OrderSide.Buy, OrderType.Stop, ask + 50 * tick) }).ValueUnsafe();
+            _trader.Pump(() => orders.All(o => o.CurrentState == OrderState.Working));
+            Assert.Equal(orders[1].ID, orders[0].OCO?.ID);
+
+            // the limit raised above the ask fills; the stop is cancelled
+            Reprice(orders[0], ask + 20 * tick);
+            _trader.Pump(() => orders[0].CurrentState == OrderState.Filled && orders[1].IsFinalState);
+            Assert.Equal(OrderState.Cancelled, orders[1].CurrentState);
+            _trader.Client.Orders.SendOrder(Draft(contract, OrderSide.Sell, OrderType.Market, null).ToApiUnsafe());
+        }
+
+        [Fact]
+        public void Oso_holds_its_exits_until_the_market_entry_fills_and_a_fill_of_one_exit_cancels_the_other()
+        {
+            var contract = _trader.Front("CL");
+            var (bid, tick) = (contract.CurrentPrice.BidPrice, contract.TickSize);
+            var before = Net(contract);
+            // the OSO ticket's Buy Bracket: a market entry, a Sell limit at the bid (marketable once it works) and a Sell stop below
+            var orders = Hub.Orders.SendLinkedOrders(Draft(contract, OrderSide.Buy, OrderType.Market, null),
+                Draft(contract, OrderSide.Sell, OrderType.Limit, bid - 20 * tick), Draft(contract, OrderSide.Sell, OrderType.Stop, bid - 100 * tick)).ValueUnsafe();
+            _trader.Pump(() => orders.All(o => o.IsFinalState));
+
+            Assert.Equal(new[] { OrderState.Filled, OrderState.Filled, OrderState.Cancelled }, orders.Select(o => o.CurrentState).ToArray());
+            // the exits were held, linked to the entry and to each other, until it filled
+            Assert.All(orders.Skip(1), o => Assert.Contains(OrderState.Held, o.States.Select(s => s.OrderState)));
+            Assert.Equal(orders[0].ID, orders[1].Parent?.ID);
+            Assert.Equal(orders[2].ID, orders[1].OCO?.ID);
+            _trader.Pump(() => Net(contract) == before);
+        }
+    }
+}
