@@ -88,5 +88,45 @@ namespace BRIRETO.Tests.ClientsWinForms
             Assert.Equal(orders[2].ID, orders[1].OCO?.ID);
             _trader.Pump(() => Net(contract) == before);
         }
+
+        [Fact]
+        public void Multi_bracket_on_the_dom_works_its_exits_on_the_other_side_and_one_filling_cancels_the_other()
+        {
+            var contract = Back("ES");
+            var config = new MultiBracketConfig();
+            config.Bracket1.Quantity = 1;
+            config.Bracket1.Limit.Factor = 6;
+            config.Bracket1.Stop.Factor = 8;
+            var configs = UIGlobal.Storage.Get<MultiBracketConfigList>("MultiBrackets");
+            configs["6/8"] = config;
+            var form = DOMPanel.CreatePopup(new DomOptions { StartupContract = contract.Symbol, StartupAccount = _trader.Client.Accounts.Get().Single().Spec, CurrentQuantity = 1 }, false, false);
+            var dom = ViewManager.Manager.GetPanels<DOMPanel>().Single();
+            Action Act(string name) => (Action)typeof(DOMPanel).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dom);
+            var strategy = Act("actStrategy");
+            _trader.Pump(() => dom.Contract != null && dom.DOMList.LastPrice != 0 && strategy.Enabled);
+
+            // the strategy's drop-down: the saved Multi Bracket (one bracket, target 6 ticks, stop 8 ticks), then the button turns it on
+            var item = strategy.Cases.Cast<object>().Single(c => c?.ToString() == "6/8");
+            typeof(Action).GetMethod("OnCaseClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(strategy, new[] { null, item });
+            strategy.Execute();
+            var before = _trader.Client.Orders.Get().Select(o => o.ID).ToList();
+            var net = Net(contract);
+            Act("actBuyMKT").Execute();
+
+            IOrder[] New() => _trader.Client.Orders.Get().Where(o => o.Contract.ID == contract.ID && !before.Contains(o.ID)).ToArray();
+            _trader.Pump(() => New().Length == 3 && New().Count(o => o.CurrentState == OrderState.Working) == 2);
+            var fill = New().Single(o => o.Side == OrderSide.Buy).Fills.Single().Price;
+            var target = New().Single(o => o.Type == OrderType.Limit);
+            var stop = New().Single(o => o.Type == OrderType.Stop);
+            Assert.Equal(new[] { OrderSide.Sell, OrderSide.Sell }, new[] { target.Side, stop.Side });
+            Assert.Equal(fill + 6 * contract.TickSize, target.Price.Value, 6);
+            Assert.Equal(fill - 8 * contract.TickSize, stop.Price.Value, 6);
+
+            // the target lowered to the market fills: the stop is cancelled, the position flat again
+            Reprice(target, contract.CurrentPrice.BidPrice - 20 * contract.TickSize);
+            _trader.Pump(() => target.CurrentState == OrderState.Filled && stop.CurrentState == OrderState.Cancelled && Net(contract) == net);
+            configs.Remove("6/8");
+            form.Close();
+        }
     }
 }

@@ -103,7 +103,7 @@ namespace BRIRETO.Clients.WinForms.Classes.MultiBracketStrategies {
         return cancelledStrategyContext;
       }
 
-      var side = initialOrder.Side.IsBuySide() ? Api.Values.Orders.OrderSide.Buy : Api.Values.Orders.OrderSide.Sell;
+      var side = initialOrder.Side.IsBuySide() ? Api.Values.Orders.OrderSide.Sell : Api.Values.Orders.OrderSide.Buy;
       var sign = initialOrder.Side.IsBuySide() ? 1 : -1;
 
       var priceFactor = initialOrder.Contract.TickSize * sign;
