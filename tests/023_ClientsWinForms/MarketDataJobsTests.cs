@@ -74,6 +74,27 @@ namespace BRIRETO.Tests.ClientsWinForms
         }
 
         [Fact]
+        public void Heat_map_figures_follow_the_stand_ins_steps_and_a_contract_moves_between_its_lists()
+        {
+            var panel = new HeatMapPanel();
+            ViewManager.Manager.Activate(panel);
+            var volatileView = Descendants(panel).OfType<VolatileViewPanel>().Single().ListView;
+            var inRange = Descendants(panel).OfType<InRangeViewPanel>().Single().ListView.List;
+            _trader.Pump(() => inRange.Union(volatileView.List).Any(s => s.Symbol == _trader.Contract.Symbol));
+            var listed = inRange.Union(volatileView.List).ToList();
+            var wasVolatile = volatileView.List.ToList();
+            var es = listed.Single(s => s.Symbol == _trader.Contract.Symbol);
+            string Chg() => volatileView.ColumnView["Chg"].GetString(es);
+            string QuotesChg() => _trader.Contract.PriceToString(_trader.Contract.CurrentPrice.LastPrice - _trader.Contract.CurrentPrice.Settlement);
+            var (chg, volatility) = (Chg(), es.ContractVolatility.Volatility);
+
+            // another Chg, the Quotes' of the same step, and another volatility; then a contract crosses its threshold
+            _trader.Pump(() => Chg() != chg && Chg() == QuotesChg() && es.ContractVolatility.Volatility != volatility);
+            _trader.Pump(() => listed.Any(s => volatileView.List.Contains(s) != wasVolatile.Contains(s)));
+            Assert.All(listed, s => Assert.Equal((s.IsVolatile, !s.IsVolatile), (volatileView.List.Contains(s), inRange.Contains(s))));
+        }
+
+        [Fact]
         public void Daily_history_shows_a_bar_a_day_for_the_front_future()
         {
             HistoricalQuotesDialog.Execute(_trader.Contract);

@@ -1,10 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using BRIRETO.Api.Msgs.Price.Received.Subscriptions;
 
 namespace BRIRETO.Api.Impl.Contracts.Volatilities
 {
-    /// <summary>The latest volatility of each symbol, in arrival order, and whether the client is subscribed.</summary>
+    /// <summary>One volatility per symbol, in arrival order, updated in place by each message; and whether the client is subscribed.</summary>
     internal class ContractVolatilitiesStore : IContractVolatilities
     {
         private readonly Dictionary<string, ContractVolatility> _volatilities =
@@ -15,12 +16,15 @@ namespace BRIRETO.Api.Impl.Contracts.Volatilities
 
         public IReadOnlyList<ContractVolatility> Get() => _order.Select(s => _volatilities[s]).ToList();
 
-        public ContractVolatility AddOrUpdate(ContractVolatility volatility)
+        public ContractVolatility AddOrUpdate(ContractVolatilityMsg msg)
         {
-            if (!_volatilities.ContainsKey(volatility.Symbol))
-                _order.Add(volatility.Symbol);
-            _volatilities[volatility.Symbol] = volatility;
-            return volatility;
+            if (_volatilities.TryGetValue(msg.EleSymbol, out var volatility))
+            {
+                volatility.Update(msg);
+                return volatility;
+            }
+            _order.Add(msg.EleSymbol);
+            return _volatilities[msg.EleSymbol] = new ContractVolatility(msg);
         }
     }
 }

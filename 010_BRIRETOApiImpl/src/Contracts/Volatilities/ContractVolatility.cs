@@ -4,10 +4,15 @@ using BRIRETO.Api.Msgs.Price.Received.Subscriptions;
 
 namespace BRIRETO.Api.Impl.Contracts.Volatilities
 {
-    /// <summary>The volatility quote of one symbol (heat map), as the price server sends it.</summary>
+    /// <summary>The volatility quote of one symbol (heat map), as the price server last sent it.</summary>
     internal class ContractVolatility : IContractVolatility
     {
         public ContractVolatility(ContractVolatilityMsg msg)
+        {
+            Update(msg);
+        }
+
+        internal void Update(ContractVolatilityMsg msg)
         {
             Symbol = msg.EleSymbol;
             IsDefault = msg.IsDefault;
@@ -20,14 +25,14 @@ namespace BRIRETO.Api.Impl.Contracts.Volatilities
             IsValid = msg.IsValid;
         }
 
-        public string Symbol { get; }
-        public bool IsDefault { get; }
-        public int CalculationPeriod { get; }
-        public double Volatility { get; }
-        public double Threshold { get; }
-        public double PriceChange { get; }
-        public double PriceChangePercent { get; }
-        public DateTime LastUpdate { get; }
-        public bool IsValid { get; }
+        public string Symbol { get; private set; }
+        public bool IsDefault { get; private set; }
+        public int CalculationPeriod { get; private set; }
+        public double Volatility { get; private set; }
+        public double Threshold { get; private set; }
+        public double PriceChange { get; private set; }
+        public double PriceChangePercent { get; private set; }
+        public DateTime LastUpdate { get; private set; }
+        public bool IsValid { get; private set; }
     }
 }

@@ -1,4 +1,5 @@
 using BRIRETO.Api.Contracts;
+using BRIRETO.Api.Msgs.Price.Received.Subscriptions;
 using System.Collections.Generic;
 
 namespace BRIRETO.Api.Impl.Contracts.Volatilities
@@ -8,6 +9,6 @@ namespace BRIRETO.Api.Impl.Contracts.Volatilities
         bool IsSubscribed { get; set; }
         IReadOnlyList<ContractVolatility> Get();
 
-        ContractVolatility AddOrUpdate(ContractVolatility volatility);
+        ContractVolatility AddOrUpdate(ContractVolatilityMsg msg);
     }
 }

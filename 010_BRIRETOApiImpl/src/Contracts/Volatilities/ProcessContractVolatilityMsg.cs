@@ -28,7 +28,7 @@ namespace BRIRETO.Api.Impl.Contracts.Volatilities
             var subscriptionChanged = _volatilities.IsSubscribed != msg.IsSubscribed;
             _volatilities.IsSubscribed = msg.IsSubscribed;
             var updated = (msg.ContractsVolatility ?? Enumerable.Empty<ContractVolatilityMsg>())
-                .Select(m => _volatilities.AddOrUpdate(new ContractVolatility(m)))
+                .Select(_volatilities.AddOrUpdate)
                 .ToList();
 
             if (msg.IsFullUpdate || subscriptionChanged)
