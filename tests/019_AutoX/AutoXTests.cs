@@ -82,5 +82,45 @@ namespace BRIRETO.Tests.Plugins
             config.AccountMappings.Remove(mapping);
             CaptureManager.Instance.Logs.Clear(); // its rows name this session's orders, which the Trader's log panel would read from its own thread
         });
+
+        [Fact]
+        public void MailsQueuedWhileLoggedOffAreSentAsOrdersAfterLoggingOnAgain() => TraderSession.Run(() =>
+        {
+            var config = CaptureManager.Instance.Config;
+            var port = config.ListenPort;
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            config.ListenPort = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            config.Confirmation = false;
+            config.SendMode = SendMode.AsIs;
+            var mapping = new AccountMapping("Queued.tsw", _session.Client.Accounts.Get().Single().Spec);
+            mapping.SymbolMappings.Add(new SymbolMapping("ES") { Continuous = _session.ES.Symbol });
+            config.AccountMappings.Add(mapping);
+            CaptureManager.Instance.Activated = true;
+            try
+            {
+                _session.Client.Connection.Aggregate.Disconnect(); // File > Logoff
+                foreach (var signal in new[] { "QueuedLE", "QueuedSE" })
+                    SendMail(config.ListenPort, config.FromField, "TradeStation - Strategy Active Order for @ES",
+                        signal == "QueuedLE" ? "Order: Buy 1 @ES @ 4800 Limit" : "Order: Sell 1 @ES @ 5200 Limit",
+                        "Signal: " + signal, "Workspace: Queued.tsw", "Interval: 5 min.");
+                _session.Pump(() => CaptureManager.Instance.MessageQueue.Count == 2);
+
+                _session.LogOnAgain();
+                var orders = _session.Server.Traders["trader"].Orders.Values;
+                _session.Pump(() => { lock (_session.Server.Sync) return orders.Count(o => o.Created.Comments.StartsWith("AutoX: Queued")) == 2; });
+                Assert.True(CaptureManager.Instance.MessageQueue.Empty);
+                Assert.Contains(CaptureManager.Instance.Logs, l => l.Message == "Queued messages have been pushed");
+                Assert.Equal(new[] { "QueuedLE", "QueuedSE" }, CaptureManager.Instance.Logs.Where(l => l.Message == "Sent").Select(l => l.Signal).OrderBy(s => s));
+            }
+            finally
+            {
+                CaptureManager.Instance.Activated = false;
+                config.ListenPort = port;
+                config.AccountMappings.Remove(mapping);
+                CaptureManager.Instance.Logs.Clear();
+            }
+        });
     }
 }

@@ -114,6 +114,18 @@ namespace BRIRETO.Tests.Plugins
             ES = found.First();
         });
 
+        /// <summary>Logs on again after a test logged off, and looks the front ES up anew: the client loads its contracts afresh at each log on.</summary>
+        internal void LogOnAgain()
+        {
+            Client.Connection.Aggregate.Connect(Context);
+            Pump(() => Client.Connection.Aggregate.IsConnected);
+            IReadOnlyList<IContract> found = null;
+            Client.Contracts.Lookup.SymbolLookupReceived += (c, e) => found = e.Contracts;
+            Client.Contracts.Lookup.ByCriteria(new SymbolLookupRequestBuilder().WithBaseSymbol("ES", TextSearchMode.Exact).WithResultCount(10).Build());
+            Pump(() => found != null);
+            ES = found.First();
+        }
+
         /// <summary>The hubs are made once, over the first Global.Client: other test classes set theirs before or after this session.</summary>
         private static void ResetHubs()
         {

@@ -128,6 +128,10 @@ namespace BRIRETO.Clients.AutoX.TS {
 		public CaptureManager() {
 			SmtpServer.IncomingLetter += SmtpServer_IncomingLetter;
 			SmtpServer.InternalError += SmtpServer_InternalError;
+		}
+
+		/// <summary>Joins the client's events, once the plug-in has the Trader's client (Instance is built before it).</summary>
+		internal void JoinClient() {
 			if (Client != null) {
 				Client.Orders.CommandUpdated += TalriTia_OnCommandUpdated;
 				Client.Orders.OrderFilled += TalriTia_OnOrderFilled;
