@@ -100,7 +100,7 @@ namespace BRIRETO.Clients.WinForms.Panels.HeatMap
 		{
 			var state = Optional(SelectedVolatilityState);
 
-			return state.Map(s => BRIRETO.Clients.WinForms.Classes.Global.Global.Client.Contracts.Get(s.Symbol)).ValueUnsafe();
+			return state.Bind(s => Optional(BRIRETO.Clients.WinForms.Classes.Global.Global.Client.Contracts.Get(s.Symbol))).ValueUnsafe();
 		}
 
         private Func<IViewPanel> _getActionsSource;
