@@ -97,6 +97,9 @@ namespace TradingServer
                             .ToList()
                     });
                     break;
+                case CreateSingleOrderMsg c when c.Single.Order.CustomCompound != null:
+                    Trader.SubmitCustomCompound(c);
+                    break;
                 case CreateSingleOrderMsg c:
                     Trader.Submit(c.Single, block: c.AllocBlock);
                     break;

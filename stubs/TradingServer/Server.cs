@@ -96,7 +96,8 @@ namespace TradingServer
         public Walk Walk(Listed contract)
         {
             if (!_walks.TryGetValue(contract.Msg.ID, out var walk))
-                _walks.Add(contract.Msg.ID, walk = new Walk(contract, _seed, DateTime.UtcNow));
+                _walks.Add(contract.Msg.ID, walk = new Walk(contract, _seed, DateTime.UtcNow,
+                    contract.Msg.ContractKind == BRIRETO.Api.Values.Contracts.ContractKind.CustomCompound ? contract.Legs.Select(Walk).ToList() : null));
             return walk;
         }
 

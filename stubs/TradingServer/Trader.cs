@@ -202,7 +202,8 @@ namespace TradingServer
             o.Versions.Add(ToVersion(id, id, m.Version));
             o.States.Add(new OrderStateMsg { ID = _server.NextId(), OrderID = id, NewState = OrderState.Submitted, Timestamp = now });
             Orders.Add(id, o);
-            Send(new OrderConfirmedMsg { ReplaceLocalID = m.Order.ID, OrderID = id, StateID = o.States[0].ID, Timestamp = now });
+            Send(new OrderConfirmedMsg { ReplaceLocalID = m.Order.ID, OrderID = id, StateID = o.States[0].ID, Timestamp = now,
+                CustomCompoundContractID = m.Order.CustomCompound != null && m.Order.ContractID != 0 ? m.Order.ContractID : (int?)null });
 
             var refusal = Accounts.All(a => a.Msg.ID != o.Created.AccountID) ? "Unknown account" :
                 !_server.Catalog.Contracts.ContainsKey(o.Created.ContractID) ? "Unknown contract" :
@@ -381,12 +382,12 @@ namespace TradingServer
         {
             if (contract.Legs != null)
             {
-                // leg by leg: the first at its last price, the second at the price that makes up the spread's
+                // leg by leg: each but the last at its last price, the last at the price that makes up the spread's
                 var q = contract.Msg.Compound.Legs;
-                var first = _server.Walk(contract.Legs[0]).Last;
-                for (var i = 0; i < 2; i++)
-                    FillLeg(o, qty * Math.Abs(q[i].Quantity), i == 0 ? first : Math.Round((price - q[0].Quantity * first) / q[1].Quantity, 8), contract.Legs[i],
-                        q[i].Quantity > 0 ? FillType.CompoundLegBuy : FillType.CompoundLegSell);
+                var prices = contract.Legs.Select(l => _server.Walk(l).Last).ToList();
+                prices[q.Count - 1] = Math.Round((price - q.Take(q.Count - 1).Select((l, i) => l.Quantity * prices[i]).Sum()) / q[q.Count - 1].Quantity, 8);
+                for (var i = 0; i < q.Count; i++)
+                    FillLeg(o, qty * Math.Abs(q[i].Quantity), prices[i], contract.Legs[i], q[i].Quantity > 0 ? FillType.CompoundLegBuy : FillType.CompoundLegSell);
             }
             else FillLeg(o, qty, price, contract, FillType.Regular);
 

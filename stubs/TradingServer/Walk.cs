@@ -25,10 +25,13 @@ namespace TradingServer
         private DateTime _day;
         private double? _open, _high, _low, _settlement;
         private int _totalVol;
+        /// <summary>A user-defined strategy's legs (CustomCompounds.cs): its price is theirs by the leg quantities, at each step of its own.</summary>
+        private readonly List<Walk> _legs;
 
-        public Walk(Listed contract, int seed, DateTime now)
+        public Walk(Listed contract, int seed, DateTime now, List<Walk> legs = null)
         {
             Contract = contract;
+            _legs = legs;
             _tick = contract.Msg.TickSize;
             _rnd = new Random(seed * 7919 + contract.Msg.ID);
             _last = Math.Max(1, (long)Math.Round(contract.StartPrice / _tick));
@@ -40,9 +43,24 @@ namespace TradingServer
         public double Bid => Price(_last - 1);
         public double Ask => Price(_last + 1);
 
+        /// <summary>The last price at the time: the history's, or the live one.</summary>
+        private double PriceAt(DateTime time)
+        {
+            int lo = 0, hi = Ticks.Count - 1;
+            while (lo < hi)
+            {
+                var mid = (lo + hi + 1) / 2;
+                if (Ticks[mid].TimestampUtc <= time) lo = mid;
+                else hi = mid - 1;
+            }
+
+            return lo == Ticks.Count - 1 ? Last : Ticks[lo].Price;
+        }
+
         public TickMsg Step(DateTime time)
         {
-            _last = Math.Max(2, _last + _rnd.Next(3) - 1);
+            _last = _legs == null ? Math.Max(2, _last + _rnd.Next(3) - 1)
+                : (long)Math.Round(_legs.Select((l, i) => Contract.Msg.Compound.Legs[i].Quantity * l.PriceAt(time)).Sum() / _tick);
             var vol = 1 + _rnd.Next(10);
             if (time.Date != _day)
             {
