@@ -251,6 +251,14 @@ namespace BRIRETO.Clients.WinForms.Panels.OrderTicket.CustomCompounds
 
 		protected override void OnLoad(EventArgs e)
 		{
+			// opened on its own (View > Order Tickets), no Order Entry shows it: it takes the first strategy, as an Order Entry does (before
+			// its legs' lookups are taken for the price subscriptions), and sets up its legs and account selector as OnTicketShow does
+			if (OrderEntry == null && TicketProperty == null)
+			{
+				TicketProperty = AvailableTicketProperties.FirstOrDefault();
+				_legs.InitializeControls(AssetPolicyType.Futures, GetSymbolColor);
+				accountSelector.AssetPolicyType = UIAssetClass;
+			}
 			base.OnLoad(e);
 			InitializeControls();
 		}
@@ -1679,10 +1687,12 @@ namespace BRIRETO.Clients.WinForms.Panels.OrderTicket.CustomCompounds
 			tblDisclaimer.ResumeLayout(false);
 			tblDisclaimer.PerformLayout();
 			tlPanel.ResumeLayout(false);
+			tlPanel.PerformLayout();
 			commentsPanel.ResumeLayout(false);
 			commentsPanel.PerformLayout();
 			gbSide.ResumeLayout(false);
 			pnlSide.ResumeLayout(false);
+			pnlSide.PerformLayout();
 			ResumeLayout(false);
 			PerformLayout();
 		}
