@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using BRIRETO.Clients.Charts.Custom.Panels;
 using BRIRETO.Clients.Charts.Custom.Utils;
 using BRIRETO.Clients.Charts.Details;
 using BRIRETO.Clients.Charts.Expressions;
@@ -57,6 +58,33 @@ namespace BRIRETO.Tests.Charts
 
             Assert.True(error.IsNone, error.Map(e => e.ToString()).IfNone(""));
             Assert.Contains(StaticAccess.GetTimeSeriesContexts.Get(), c => c.Name == name);
+        }
+
+        [Fact]
+        public void Indicator_built_in_the_library_is_added_to_the_open_library_view()
+        {
+            var panel = new CustomIndicatorLibraryPanel();
+            ViewManager.Manager.Activate(panel);
+            var name = "MidUp" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            // where the library's Add puts an EasyLanguage file
+            var file = Path.Combine(Directory.CreateDirectory(StaticAccess.GetCiImportPath.Get()).FullName, name + ".el");
+            File.WriteAllText(file, "Plot1((High + Low) / 2, \"Mid\");");
+            try
+            {
+                var error = StaticAccess.BuildCiRef.Build(StaticAccess.CreateCiRef.Create(file), true);
+
+                Assert.True(error.IsNone, error.Map(e => e.ToString()).IfNone(""));
+                _trader.Pump(() => panel.ListView.List.Any(c => c.Name == name));
+                // the build's own file events name the same indicator: its row stays one
+                var until = DateTime.UtcNow.AddSeconds(2);
+                _trader.Pump(() => DateTime.UtcNow > until);
+                Assert.Single(panel.ListView.List, c => c.Name == name);
+            }
+            finally
+            {
+                File.Delete(file);
+                ViewManager.Manager.ClearAll();
+            }
         }
 
         [Fact]

@@ -120,6 +120,7 @@ namespace BRIRETO.Clients.Charts.Composition
             IGetCiRefs getCiRefs,
             IBuildCiRef buildCiRef,
             IGetRapidPath getRapidPath,
+            IGetCiImportPath getCiImportPath,
             IGetElLibraryPaths getElLibraryPaths, 
             IGetLibraryPath getLibraryPath, 
             IStorePackage storePackage, 
@@ -170,6 +171,7 @@ namespace BRIRETO.Clients.Charts.Composition
             GetCiRefs = getCiRefs;
             BuildCiRef = buildCiRef;
             GetRapidPath = getRapidPath;
+            GetCiImportPath = getCiImportPath;
             GetElLibraryPaths = getElLibraryPaths;
             GetLibraryPath = getLibraryPath;
             StorePackage = storePackage;

@@ -51,16 +51,19 @@ namespace BRIRETO.Clients.Charts.Custom
 			_logStorage = logStorage;
 		}
 
-		private string LibraryPath => _getLibraryPath.Get();
-		private string ImportPath => _getCiImportPath.Get();
-		private string RapidPath => _getRapidPath.Get();
-		private string CompiledCiPath => _getCompiledCiFolderPath.Get();
+		private string LibraryPath => Local(_getLibraryPath.Get());
+		private string ImportPath => Local(_getCiImportPath.Get());
+		private string RapidPath => Local(_getRapidPath.Get());
+		private string CompiledCiPath => Local(_getCompiledCiFolderPath.Get());
 		private string ELExt => ".el";
 		private string ELExtStrategy => ".elts";
 		private string RapidExt => ".ci.xml";
 		private string PackageExt => ".cilib";
 		private string CSharpExt => ".cs";
 		private string CompiledDllExt => ".ind";
+
+		/// <summary>The folder as the file system names it: the library's paths are written with '\', no separator off Windows (a watcher there sees nothing).</summary>
+		private static string Local(string path) => path.Replace('\\', Path.DirectorySeparatorChar);
 
 		public void Register()
 		{
@@ -172,8 +175,8 @@ namespace BRIRETO.Clients.Charts.Custom
 
 		private CIRef GetCIRef(string fullPath, string name)
 		{
-			// gets the folder name of the changed file, converted to lower case and with a trailing backslash
-			string folder = (Path.GetDirectoryName(fullPath) ?? string.Empty).ToLower() + "\\";
+			// gets the folder name of the changed file, converted to lower case and with a trailing separator
+			string folder = (Path.GetDirectoryName(fullPath) ?? string.Empty).ToLower() + Path.DirectorySeparatorChar;
 			// gets the extension of the changed file, converted to lower case
 			string ext = (Path.GetExtension(name) ?? string.Empty).ToLower();
 

@@ -39,13 +39,16 @@ namespace BRIRETO.Clients.Charts.Custom.Ref
 
     public override bool Equals(object obj)
     {
-      return obj is CIRef && FilePath.ToLower() == (obj as CIRef).FilePath.ToLower();
+      return obj is CIRef && PathKey == (obj as CIRef).PathKey;
     }
 
     public override int GetHashCode()
     {
-      return FilePath.GetHashCode();
+      return PathKey.GetHashCode();
     }
+
+    /// <summary>The path as compared: the library lists its files in folders named with '\' ("...\/name" off Windows), the file watcher with the system's separator.</summary>
+    private string PathKey => FilePath.ToLower().Replace('\\', '/').Replace("//", "/");
 
     public int CompareTo(CIRef other)
     {
