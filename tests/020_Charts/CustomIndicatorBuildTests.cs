@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using BRIRETO.Clients.Charts.Custom.Logs;
 using BRIRETO.Clients.Charts.Custom.Panels;
 using BRIRETO.Clients.Charts.Custom.Utils;
 using BRIRETO.Clients.Charts.Details;
@@ -84,6 +85,35 @@ namespace BRIRETO.Tests.Charts
             {
                 File.Delete(file);
                 ViewManager.Manager.ClearAll();
+            }
+        }
+
+        [Fact]
+        public void Log_panel_lists_the_print_lines_of_two_indicators_on_a_chart()
+        {
+            var panel = new OutputPanel();
+            ViewManager.Manager.Activate(panel);
+            var chart = OpenChart(new Timeframe(BarUnit.Minutes, 1));
+            var names = new[] { "PrintA", "PrintB" }.Select(n => n + Guid.NewGuid().ToString("N").Substring(0, 8)).ToArray();
+            foreach (var name in names)
+            {
+                var file = Path.Combine(Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"))).FullName, name + ".el");
+                File.WriteAllText(file, "Print(\"" + name + " close \", Close);\r\nPlot1(Close, \"Close\");");
+                var error = StaticAccess.BuildCiRef.Build(StaticAccess.CreateCiRef.Create(file), true);
+                Assert.True(error.IsNone, error.Map(e => e.ToString()).IfNone(""));
+                // as the chart's Custom Indicators menu adds it, past its properties dialog
+                typeof(ChartPanel).GetMethod("AddIndicator", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(chart,
+                    new object[] { StaticAccess.GetTimeSeriesContexts.Get().Single(c => c.Name == name), chart.Profile.Areas[0], chart.Profile.MasterSeries, false });
+            }
+
+            var view = panel.ListView.ColumnView;
+            var rows = panel.ListView.List;
+            _trader.Pump(() => names.All(n => rows.Any(m => view["Message"].GetString(m).StartsWith(n + " close "))));
+            foreach (var name in names)
+            {
+                var row = rows.First(m => view["Message"].GetString(m).StartsWith(name));
+                Assert.StartsWith(name, view["Sender"].GetString(row));
+                Assert.NotEmpty(view["Time"].GetString(row));
             }
         }
 
