@@ -3,6 +3,7 @@ using System.IO;
 using BRIRETO.Clients.Charts.Custom.Strategy;
 using System.Linq;
 using System.Reflection;
+using BRIRETO.Api.Contracts;
 using BRIRETO.Clients.Charts;
 using BRIRETO.Clients.Charts.TimeSeries;
 using BRIRETO.Clients.WinForms.Classes.Global;
@@ -23,9 +24,9 @@ namespace BRIRETO.Tests.Charts
     // calculated by the charts' default (multi-threaded) pool.
     public partial class ChartTests
     {
-        private ChartPanel OpenChart()
+        private ChartPanel OpenChart(IContract contract = null)
         {
-            ChartStub.CreateChart(_trader.Contract);
+            ChartStub.CreateChart(contract ?? _trader.Contract);
             var chart = ViewManager.Manager.GetPanels<ChartPanel>().Last();
             chart.State = new ChartLoadState(new Timeframe(BarUnit.Minutes, 1), chart.State);
             _trader.Pump(() => chart.Profile.MasterSeries.MainSeries.Count > 20);
@@ -53,8 +54,8 @@ namespace BRIRETO.Tests.Charts
                 first.Profile.Name = "Three-bar average";
                 ProfileStorage.Instance.Save(first.Profile);
 
-                // the second chart takes the template from its Apply Template menu
-                var second = OpenChart();
+                // a chart of another contract takes the template from its Apply Template menu
+                var second = OpenChart(_trader.Front("GC"));
                 var template = Field<Action>(second, "actApplyTemplate").Cases.Cast<ChartProfile>().Single(p => p.Name == "Three-bar average");
                 CaseClick(Field<Action>(second, "actApplyTemplate"), template);
                 var master = second.Profile.MasterSeries;
@@ -62,6 +63,11 @@ namespace BRIRETO.Tests.Charts
                 _trader.Pump(() => master.MainSeries.Count > 20 && plotted.MainSeries.Count == master.MainSeries.Count && !double.IsNaN(plotted.MainSeries[master.MainSeries.Count - 1, SeriesOrder.Direct]));
                 var closes = Enumerable.Range(8, 3).Select(i => master.MainSeries[i, SeriesOrder.Direct]);
                 Assert.Equal(closes.Average(), plotted.MainSeries[10, SeriesOrder.Direct], 6);
+                // its price axis, laid out as the chart is drawn, spans its own prices and not the first contract's
+                second.ChartControl.Refresh();
+                var axis = master.MainSeries.AxisY;
+                Assert.InRange(master.LastClose, axis.Minimum, axis.Maximum);
+                Assert.True(axis.Maximum < first.Profile.MasterSeries.LastClose, $"{axis.Minimum}..{axis.Maximum}");
                 ProfileStorage.Instance.Remove("Three-bar average");
             }
             finally
