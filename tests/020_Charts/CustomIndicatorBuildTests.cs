@@ -3,6 +3,8 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using BRIRETO.Clients.Charts.Custom.Logs;
+using BRIRETO.Clients.Charts.Custom.Panels;
 using BRIRETO.Clients.Charts.Custom.Utils;
 using BRIRETO.Clients.Charts.Details;
 using BRIRETO.Clients.Charts.Expressions;
@@ -57,6 +59,62 @@ namespace BRIRETO.Tests.Charts
 
             Assert.True(error.IsNone, error.Map(e => e.ToString()).IfNone(""));
             Assert.Contains(StaticAccess.GetTimeSeriesContexts.Get(), c => c.Name == name);
+        }
+
+        [Fact]
+        public void Indicator_built_in_the_library_is_added_to_the_open_library_view()
+        {
+            var panel = new CustomIndicatorLibraryPanel();
+            ViewManager.Manager.Activate(panel);
+            var name = "MidUp" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            // where the library's Add puts an EasyLanguage file
+            var file = Path.Combine(Directory.CreateDirectory(StaticAccess.GetCiImportPath.Get()).FullName, name + ".el");
+            File.WriteAllText(file, "Plot1((High + Low) / 2, \"Mid\");");
+            try
+            {
+                var error = StaticAccess.BuildCiRef.Build(StaticAccess.CreateCiRef.Create(file), true);
+
+                Assert.True(error.IsNone, error.Map(e => e.ToString()).IfNone(""));
+                _trader.Pump(() => panel.ListView.List.Any(c => c.Name == name));
+                // the build's own file events name the same indicator: its row stays one
+                var until = DateTime.UtcNow.AddSeconds(2);
+                _trader.Pump(() => DateTime.UtcNow > until);
+                Assert.Single(panel.ListView.List, c => c.Name == name);
+            }
+            finally
+            {
+                File.Delete(file);
+                ViewManager.Manager.ClearAll();
+            }
+        }
+
+        [Fact]
+        public void Log_panel_lists_the_print_lines_of_two_indicators_on_a_chart()
+        {
+            var panel = new OutputPanel();
+            ViewManager.Manager.Activate(panel);
+            var chart = OpenChart(new Timeframe(BarUnit.Minutes, 1));
+            var names = new[] { "PrintA", "PrintB" }.Select(n => n + Guid.NewGuid().ToString("N").Substring(0, 8)).ToArray();
+            foreach (var name in names)
+            {
+                var file = Path.Combine(Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"))).FullName, name + ".el");
+                File.WriteAllText(file, "Print(\"" + name + " close \", Close);\r\nPlot1(Close, \"Close\");");
+                var error = StaticAccess.BuildCiRef.Build(StaticAccess.CreateCiRef.Create(file), true);
+                Assert.True(error.IsNone, error.Map(e => e.ToString()).IfNone(""));
+                // as the chart's Custom Indicators menu adds it, past its properties dialog
+                typeof(ChartPanel).GetMethod("AddIndicator", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(chart,
+                    new object[] { StaticAccess.GetTimeSeriesContexts.Get().Single(c => c.Name == name), chart.Profile.Areas[0], chart.Profile.MasterSeries, false });
+            }
+
+            var view = panel.ListView.ColumnView;
+            var rows = panel.ListView.List;
+            _trader.Pump(() => names.All(n => rows.Any(m => view["Message"].GetString(m).StartsWith(n + " close "))));
+            foreach (var name in names)
+            {
+                var row = rows.First(m => view["Message"].GetString(m).StartsWith(name));
+                Assert.StartsWith(name, view["Sender"].GetString(row));
+                Assert.NotEmpty(view["Time"].GetString(row));
+            }
         }
 
         [Fact]
