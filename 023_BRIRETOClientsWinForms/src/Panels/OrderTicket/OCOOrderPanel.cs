@@ -465,13 +465,7 @@ namespace BRIRETO.Clients.WinForms.Panels.OrderTicket
 				auxLabel.Text = string.Empty;
 
 			if((Ticket.OrderTypeCombo(idx).SelectedValue == OrderType.TrailingStopLimit) || (Ticket.OrderTypeCombo(idx).SelectedValue == OrderType.TrailingStopMarket))
-			{
-				if(Ticket.OrderTypeCombo(idx).SelectedValue == OrderType.TrailingStopMarket)
-					Ticket.GetFactor(idx).Left = Ticket.GetFactorLabel(idx).Left = Ticket.PedAux(idx).Left;
-				else
-					Ticket.GetFactor(idx).Left = Ticket.GetFactorLabel(idx).Left = Ticket.PedAux(idx).Right + 3;
 				Ticket.GetFactor(idx).Visible = Ticket.GetFactorLabel(idx).Visible = true;
-			}
 			else
 				Ticket.GetFactor(idx).Visible = Ticket.GetFactorLabel(idx).Visible = false;
 		}

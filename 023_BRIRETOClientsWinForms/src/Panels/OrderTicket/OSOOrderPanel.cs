@@ -473,13 +473,7 @@ namespace BRIRETO.Clients.WinForms.Panels.OrderTicket
                 label.Text = string.Empty;
 
             if (Ticket.OrderTypeCombo(idx).SelectedValue == OrderType.TrailingMarket || Ticket.OrderTypeCombo(idx).SelectedValue == OrderType.TrailingStop)
-            {
-                if (Ticket.OrderTypeCombo(idx).SelectedValue == OrderType.TrailingStop)
-                    Ticket.GetFactor(idx).Left = Ticket.GetFactorLabel(idx).Left = Ticket.PedAux(idx).Left;
-                else
-                    Ticket.GetFactor(idx).Left = Ticket.GetFactorLabel(idx).Left = Ticket.PedAux(idx).Right + 3;
                 Ticket.GetFactor(idx).Visible = Ticket.GetFactorLabel(idx).Visible = true;
-            }
             else
                 Ticket.GetFactor(idx).Visible = Ticket.GetFactorLabel(idx).Visible = false;
         }
