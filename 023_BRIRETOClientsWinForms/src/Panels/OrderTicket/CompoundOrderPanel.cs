@@ -366,7 +366,7 @@ namespace BRIRETO.Clients.WinForms.Panels.OrderTicket
             {
                 _draft.Side = OrderSide;
                 _draft.Contract = SelectedContract;
-                Classes.Hub.Orders.SetAccount(_draft, OrderEntry?.AccountOrBlock);
+                Classes.Hub.Orders.SetAccount(_draft, MultiAssetAccountOrBlock.Get(OrderEntry?.AccountOrBlock) ?? Classes.Hub.Accounts.SelectedMultiAssetAob.Value);
             }
             _draft.Quantity = OrderQty;
             _draft.Type = orderTypeCombo.SelectedValue;

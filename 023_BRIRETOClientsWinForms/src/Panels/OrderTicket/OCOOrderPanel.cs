@@ -489,7 +489,7 @@ namespace BRIRETO.Clients.WinForms.Panels.OrderTicket
 				};
 
 			Ticket.OrderFlagsCombo.FillOrder(result);
-			Hub.Orders.SetAccount(result, this.OrderEntry?.AccountOrBlock);
+			Hub.Orders.SetAccount(result, MultiAssetAccountOrBlock.Get(this.OrderEntry?.AccountOrBlock) ?? Hub.Accounts.SelectedMultiAssetAob.Value);
 
 			switch(type)
 			{

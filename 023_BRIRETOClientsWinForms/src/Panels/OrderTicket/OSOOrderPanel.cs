@@ -493,7 +493,7 @@ namespace BRIRETO.Clients.WinForms.Panels.OrderTicket
                 Price2 = orderType.GetPriceCount() > 1 ? Ticket.PedAux(idx).Price : (double?)null,
             };
             Ticket.OrderFlagsCombo.FillOrder(draft);
-            Classes.Hub.Orders.SetAccount(draft, OrderEntry?.AccountOrBlock);
+            Classes.Hub.Orders.SetAccount(draft, MultiAssetAccountOrBlock.Get(OrderEntry?.AccountOrBlock) ?? Classes.Hub.Accounts.SelectedMultiAssetAob.Value);
 
             switch (orderType)
             {
