@@ -96,7 +96,7 @@ namespace TradingServer
                         {
                             ID = int.Parse(f[1]), BaseContractID = spreadBase.ID, TickSize = legs[0].Msg.TickSize, ContractSize = legs[0].Msg.ContractSize,
                             ExpirationDate = legs[0].Msg.ExpirationDate, ExpirationTime = legs[0].Msg.ExpirationTime, ExpirationMonth = legs[0].Msg.ExpirationMonth,
-                            ContractKind = ContractKind.Spread, IsSubscribable = true,
+                            ContractKind = spreadBase.ContractKind, IsSubscribable = true,
                             Compound = new CompoundMsg
                             {
                                 CompoundType = CompoundType.CommonLegCalendarSpread,

@@ -1,13 +1,17 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using BRIRETO.Api.Contracts;
 using BRIRETO.Api.Orders;
 using BRIRETO.Api.Orders.Drafts;
+using BRIRETO.Api.Values.Contracts;
 using BRIRETO.Api.Values.Orders;
+using BRIRETO.Clients.WinForms.Controls;
 using BRIRETO.Clients.WinForms.Controls.OrderTicket;
+using BRIRETO.Clients.WinForms.Dialogs.SymbolLookup;
 using BRIRETO.Clients.WinForms.Panels.OrderTicket;
 using BRIRETO.WinForms.Docking;
 using Xunit;
@@ -137,6 +141,70 @@ namespace BRIRETO.Tests.ClientsWinForms
                 _trader.Client.Orders.SendOrder(new OrderDraftBuilder().WithAccountID(_trader.Client.Accounts.Get().Single().ID)
                     .WithContractID(contract.ID).WithSide(OrderSide.Sell).WithOrderType(OrderType.Market).WithQuantity(1).Build());
             }
+        }
+
+        [Fact]
+        public void Spread_ticket_docked_scrolls_to_its_fields_finds_the_calendar_spread_among_strategies_and_sends_it()
+        {
+            // View > Order Tickets > Strategy Order Entry, docked in the fixture's 800-pixel workspace
+            var panel = ViewManager.Manager.Activate<CompoundOrderPanel>();
+            _trader.Pump(() => panel.IsHandleCreated);
+            var contractBox = Field<ContractLookup>(panel, "contractCombo");
+            Rectangle Shown(Control c) => panel.RectangleToClient(c.RectangleToScreen(c.ClientRectangle));
+            _trader.Pump(() => panel.VerticalScroll.Visible);
+            Assert.False(panel.ClientRectangle.Contains(Shown(contractBox)));
+            panel.AutoScrollPosition = new Point(0, panel.VerticalScroll.Maximum); // the scroll bar dragged down
+            Assert.True(panel.ClientRectangle.Contains(Shown(contractBox)), $"{Shown(contractBox)} out of {panel.ClientRectangle}");
+
+            // the contract box's search button opens Symbol Lookup: Strategies only, "CLS", Go, then OK on the spread
+            var end = DateTime.UtcNow.AddSeconds(30);
+            var timer = new Timer { Interval = 50 };
+            timer.Tick += (s, e) =>
+            {
+                _trader.Client.Threading.Advance();
+                var form = Application.OpenForms.OfType<SymbolLookupForm>().FirstOrDefault();
+                if (form == null) return;
+                var list = Field<LookupSymbolListView>(form, "lvContracts");
+                if (timer.Tag == null)
+                {
+                    timer.Tag = form;
+                    Field<ContractKindFilter>(form, "contractKindFilters").SetSelectedContractKinds(new[] { ContractKind.FutureCompound });
+                    Field<SymbolLookupControl>(form, "edSearchText").Text = "CLS";
+                    Field<Button>(form, "btGo").PerformClick();
+                }
+                else if (list.List.Any() && list.List.All(c => c.IsCompound) || DateTime.UtcNow > end)
+                {
+                    list.SelectedObject = list.List.FirstOrDefault(c => c.BaseSymbol == "CLS");
+                    timer.Stop();
+                    Field<Button>(form, "btOk").PerformClick();
+                }
+            };
+            timer.Start();
+            Field<Button>(contractBox, "btSearch").PerformClick();
+            timer.Dispose();
+            var spread = contractBox.SelectedValue;
+            Assert.Equal("CLS", spread?.BaseSymbol);
+            var legs = spread.Legs.Select(l => l.Contract).ToList();
+            Assert.Equal(2, legs.Count);
+
+            var account = _trader.Client.Accounts.Get().Single();
+            int Net(IContract c) => account.AvgPositions.TryGetValue(c, out var p) ? p.Net.Volume : 0;
+            var netBefore = legs.Select(Net).ToList();
+            _trader.Client.Subscriptions.Price.Subscribe(spread.ID); // its quote, to price a limit over the ask
+            _trader.Pump(() => spread.CurrentPrice != null && spread.CurrentPrice.AskPrice != 0);
+            Field<RadioButton>(panel, "rbBuy").PerformClick();
+            Field<QuantityEditor>(panel, "qtyCombo").Value = 1;
+            Field<PriceEditBox>(panel, "pedPrice").Price = spread.CurrentPrice.AskPrice + 10 * spread.TickSize;
+            var transmit = Field<Action>(panel, "actTransmit");
+            _trader.Pump(() => transmit.Enabled);
+            var before = _trader.Client.Orders.Get().Select(o => o.ID).ToList();
+            transmit.Execute();
+            // bought at a limit over the ask: filled leg by leg, the second month bought and the front month sold
+            _trader.Pump(() => NewOrders(before, spread).Any(o => o.CurrentState == OrderState.Filled) && Net(legs[0]) == netBefore[0] + 1 && Net(legs[1]) == netBefore[1] - 1);
+            var order = NewOrders(before, spread).Single();
+            Assert.Equal((OrderSide.Buy, OrderType.Limit, 1), (order.Side, order.Type, order.Quantity));
+            _trader.Client.Orders.SendOrder(new OrderDraftBuilder().WithAccountID(account.ID)
+                .WithContractID(spread.ID).WithSide(OrderSide.Sell).WithOrderType(OrderType.Market).WithQuantity(1).Build());
         }
     }
 }
