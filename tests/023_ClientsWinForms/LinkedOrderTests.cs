@@ -43,7 +43,7 @@ namespace BRIRETO.Tests.ClientsWinForms
         private IContract Back(string baseSymbol)
         {
             IContract back = null;
-            _trader.Client.Contracts.Lookup.SymbolLookupReceived += (c, e) => back = back ?? e.Contracts.Where(f => f.BaseSymbol == baseSymbol && !f.IsOption).OrderBy(f => f.ExpirationDate).Skip(1).FirstOrDefault();
+            _trader.Client.Contracts.Lookup.SymbolLookupReceived += (c, e) => back = back ?? e.Contracts.Where(f => f.BaseSymbol == baseSymbol && f.IsFuture).OrderBy(f => f.ExpirationDate).Skip(1).FirstOrDefault();
             _trader.Client.Contracts.Lookup.ByCriteria(new SymbolLookupRequestBuilder().WithBaseSymbol(baseSymbol, TextSearchMode.Exact).WithResultCount(10).Build());
             _trader.Pump(() => back != null);
             _trader.Client.Subscriptions.Price.Subscribe(back.ID);
