@@ -1,14 +1,24 @@
+using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using BRIRETO.Api.Contracts;
 using BRIRETO.Api.Contracts.Lookup.Request;
+using BRIRETO.Api.Orders;
+using BRIRETO.Api.Orders.Drafts;
 using BRIRETO.Api.Values.Contracts.Lookup;
 using BRIRETO.Api.Values.Orders;
+using BRIRETO.Clients.WinForms.Classes;
 using BRIRETO.Clients.WinForms.Controls;
+using BRIRETO.Clients.WinForms.Controls.Scheduler;
+using BRIRETO.Clients.WinForms.Controls.Selectors;
 using BRIRETO.Clients.WinForms.Dialogs.TaskManager;
+using BRIRETO.Clients.WinForms.Panels.Positions;
+using BRIRETO.WinForms.Docking;
 using Xunit;
+using Action = BRIRETO.WinForms.ActionList.Action;
 
 namespace BRIRETO.Tests.ClientsWinForms
 {
@@ -22,6 +32,88 @@ namespace BRIRETO.Tests.ClientsWinForms
 
         private static T Field<T>(object o, string name) =>
             (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
+
+        private static TaskManager Open() => (TaskManager)typeof(TaskManager).GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+
+        /// <summary>A Send Order task (Buy 1 of the contract, sent without asking) added in the Task Manager, due in 3 s on a weekly schedule with today ticked; the order it sends.</summary>
+        private IOrder FireTask(IContract contract, OrderType type, double price)
+        {
+            var known = _trader.Client.Orders.Get().ToList();
+            TaskManager.ShowManager(_trader.Client.Accounts.Get().Single(), contract, 0);
+            using (var manager = Open())
+            {
+                Field<RadioButton>(manager, "rbSendOrder").Checked = true;
+                Field<RadioButton>(manager, "rbBuy").Checked = true;
+                Field<QuantityEditor>(manager, "edSendOrderQty").Text = "1";
+                Field<OrderTypeCombo>(manager, "cbOrderType").SelectedValue = type;
+                Field<PriceEditBox>(manager, "edPrice").Price = price;
+                Field<RadioButton>(manager, "rbSendAutomatically").Checked = true;
+                var due = DateTime.Now.AddSeconds(3);
+                var today = new BitArray(7);
+                today[(int)due.DayOfWeek] = true;
+                Field<Scheduler>(manager, "scheduler").SetSchedule(new Schedule { ScheduleKind = ScheduleKind.Weekly, PeriodItems = 1, ActiveWeekDays = today, StartDate = due.Date, StartTime = due });
+                Field<Button>(manager, "btAdd").PerformClick();
+
+                IOrder sent = null;
+                _trader.Pump(() => (sent = _trader.Client.Orders.Get().FirstOrDefault(o => !known.Contains(o) && o.Comments == "Scheduled Order")) != null);
+                // the task off the list again (next week's run)
+                var tasks = Field<TaskListView>(manager, "lvTasks");
+                tasks.SelectedObject = tasks.List.Single();
+                Field<Button>(manager, "btDelete").PerformClick();
+                manager.Close();
+                return sent;
+            }
+        }
+
+        [Fact]
+        public void A_market_send_order_task_fires_at_its_time_and_its_order_fills()
+        {
+            var contract = _trader.Front("GC");
+            var order = FireTask(contract, OrderType.Market, 0);
+            _trader.Pump(() => order.CurrentState == OrderState.Filled);
+            Assert.Equal(OrderSide.Buy, order.Side);
+            Assert.Equal(1, order.Fills.TotalQuantity);
+            _trader.Client.Orders.SendOrder(new OrderDraftBuilder().WithAccountID(order.Account.ID).WithContractID(contract.ID)
+                .WithSide(OrderSide.Sell).WithOrderType(OrderType.Market).WithQuantity(1).Build());
+        }
+
+        [Fact]
+        public void A_limit_send_order_task_below_the_market_fires_and_leaves_a_working_limit_order()
+        {
+            var contract = _trader.Front("GC");
+            var price = contract.CurrentPrice.BidPrice - 20 * contract.TickSize;
+            var order = FireTask(contract, OrderType.Limit, price);
+            _trader.Pump(() => order.CurrentState == OrderState.Working);
+            Assert.Equal(OrderType.Limit, order.Type);
+            Assert.Equal(price, order.Price.Value, 6);
+            _trader.Client.Orders.CancelOrder(order.ID);
+        }
+
+        [Fact]
+        public void Pos_Task_from_a_positions_row_opens_the_Task_Manager_with_its_account_contract_and_quantity()
+        {
+            var contract = _trader.Front("GC");
+            var account = _trader.Client.Accounts.Get().Single();
+            var buy = _trader.Client.Orders.SendOrder(new OrderDraftBuilder().WithAccountID(account.ID).WithContractID(contract.ID)
+                .WithSide(OrderSide.Buy).WithOrderType(OrderType.Market).WithQuantity(1).Build());
+            var positions = new PositionsPanel();
+            ViewManager.Manager.Activate(positions);
+            _trader.Pump(() => buy.CurrentState == OrderState.Filled && positions.ListView.List.Any(p => p.Contract.ID == contract.ID));
+
+            positions.ListView.SelectedObject = positions.ListView.List.First(p => p.Contract.ID == contract.ID);
+            Field<Action>(positions, "actPosTask").Execute();
+            using (var manager = Open())
+            {
+                _trader.Pump(() => manager.Visible);
+                Assert.Equal(account, Field<AccountCombo>(manager, "cbAccount").SelectedValue);
+                Assert.Equal(contract, Field<ContractLookup>(manager, "cbMarket").SelectedValue);
+                Assert.Equal(1, Field<NumericUpDown>(manager, "edTakePosQty").Value);
+                manager.Close();
+            }
+            ViewManager.Manager.ClearAll();
+            _trader.Client.Orders.SendOrder(new OrderDraftBuilder().WithAccountID(account.ID).WithContractID(contract.ID)
+                .WithSide(OrderSide.Sell).WithOrderType(OrderType.Market).WithQuantity(1).Build());
+        }
 
         [Fact]
         public void Choosing_a_market_fills_the_order_types_with_Market_chosen_and_its_flags_and_a_task_can_be_added()

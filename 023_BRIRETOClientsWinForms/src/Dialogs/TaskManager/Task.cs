@@ -219,8 +219,8 @@ namespace BRIRETO.Clients.WinForms.Dialogs.TaskManager
             {
                 orderDraft.Flags = OrderFlag;
                 orderDraft.Type = OrderType;
-                orderDraft.Price = Price;
-                orderDraft.Price2 = PriceAux;
+                orderDraft.Price = OrderType.GetPriceCount() > 0 ? Price : (double?)null;
+                orderDraft.Price2 = OrderType.GetPriceCount() > 1 ? PriceAux : (double?)null;
                 switch (OrderType)
                 {
                     case OrderType.Iceberg:

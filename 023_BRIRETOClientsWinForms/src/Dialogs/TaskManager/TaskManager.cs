@@ -125,9 +125,13 @@ namespace BRIRETO.Clients.WinForms.Dialogs.TaskManager
             if (_instance == null || _instance.IsDisposed)
             {
                 TaskManager manager = new TaskManager();
-                manager.cbAccount.SelectedValue = account;
-                manager.cbMarket.SelectedValue = contract;
-                manager.edTakePosQty.Value = qty;
+                // once loaded: the order-type combo, which the market's flags read, fills with its handle
+                manager.Load += (sender, e) =>
+                {
+                    manager.cbAccount.SelectedValue = account;
+                    manager.cbMarket.SelectedValue = contract;
+                    manager.edTakePosQty.Value = qty;
+                };
                 _instance = manager;
                 _instance.Show();
             }
