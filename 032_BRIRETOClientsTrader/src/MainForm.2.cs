@@ -537,7 +537,7 @@ namespace BRIRETO.Clients.Trader
          DailyLossManager.Instance.ShowDailyLossForm(
              Prelude.Optional(Hub.Accounts.SelectedMultiAssetAob.Value)
              .Bind(maAob => maAob.First)
-             .Map(aob => aob.Account)
+             .Bind(aob => Prelude.Optional(aob.Account))
              .ValueUnsafe());
       }
 

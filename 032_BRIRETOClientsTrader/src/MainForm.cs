@@ -226,7 +226,7 @@ namespace BRIRETO.Clients.Trader
             GlobalConfig.LastEntitledAssetClasses = AssetClassConditions.GetEntitledAssetClasses();
             GlobalConfig.LastEntitledServerStrategies = client.Properties.IsDefined("ServerStrategies");
             GlobalConfig.LastEntitledMarginCalculator = client.Properties.IsDefined("MarginCalculator");
-            GlobalConfig.LastEntitledPostAllocation = client.Accounts.Get().Any(a => a.PostAllocationPermission != PostAllocationPermission.None);
+            GlobalConfig.LastEntitledPostAllocation = client.Accounts.Get().Concat(client.Accounts.Wash.Get()).Any(a => a.PostAllocationPermission != PostAllocationPermission.None);
             actAllowDDE.Visible =  client.Properties.IsDefined("DDE");
             _dde.Enabled = actAllowDDE.Visible && Storage.Get<DDEConfig>().AllowDDE;
             actAllowDDE.Checked = _dde.Enabled;
@@ -491,7 +491,7 @@ namespace BRIRETO.Clients.Trader
             actSelectAccount2.SelectedCase = Hub.Accounts.SelectedMultiAssetAob.Value;
 
             actDailyLossLimit.Enabled = GlobalConfig.DailyLossConfigs.Any() || Optional(Hub.Accounts.SelectedMultiAssetAob.Value)
-                .Bind(maAob => maAob.First).Map(aob => aob.Account).IsSome;
+                .Bind(maAob => maAob.First).Bind(aob => Optional(aob.Account)).IsSome;
 
             var name = actSelectAccount.SelectedCase == null ? "?" : MultiassetAccountToString((IMultiAssetAccountOrBlock)actSelectAccount.SelectedCase);
             actSelectAccount.Text = Resources.Localize("&Account: {0}", name);

@@ -44,7 +44,7 @@ namespace BRIRETO.Tests.Trader
             var contracts = Path.Combine(Path.GetDirectoryName(new Uri(typeof(TraderProcess).Assembly.CodeBase).LocalPath), "contracts.txt");
             for (var attempt = 0; _server == null; attempt++)
             {
-                _server = new TradingServer.Server(new Random().Next(20000, 60000), new[] { new KeyValuePair<string, string>("demo", "demo"), new KeyValuePair<string, string>("desk", "pw") }.ToList(), contracts, 1) { Log = _ => { } };
+                _server = new TradingServer.Server(new Random().Next(20000, 60000), new[] { new KeyValuePair<string, string>("demo", "demo"), new KeyValuePair<string, string>("desk", "pw"), new KeyValuePair<string, string>("manager", "pw") }.ToList(), contracts, 1) { Log = _ => { } };
                 try { _server.Start(); }
                 catch (SocketException) when (attempt < 10) { _server.Dispose(); _server = null; }
             }

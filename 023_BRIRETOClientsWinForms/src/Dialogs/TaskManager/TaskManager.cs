@@ -140,9 +140,9 @@ namespace BRIRETO.Clients.WinForms.Dialogs.TaskManager
         public static void ShowManager()
         {
             // Takes the account of the first entry in the selected multi-asset AOB. When there is
-            // none, ValueUnsafe yields null and the window opens with no account, no contract and
-            // zero quantity.
-            ShowManager(Prelude.Optional(Accounts.SelectedMultiAssetAob.Value).Bind(maAob => maAob.First).Map(aob => aob.Account).ValueUnsafe(), null, 0);
+            // none (or it is an allocation block), ValueUnsafe yields null and the window opens with
+            // no account, no contract and zero quantity.
+            ShowManager(Prelude.Optional(Accounts.SelectedMultiAssetAob.Value).Bind(maAob => maAob.First).Bind(aob => Prelude.Optional(aob.Account)).ValueUnsafe(), null, 0);
         }
 
         public TaskManager()

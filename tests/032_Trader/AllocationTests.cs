@@ -1,0 +1,155 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using BRIRETO.Api.Allocation;
+using BRIRETO.Api.Contracts;
+using BRIRETO.Api.Contracts.Lookup.Request;
+using BRIRETO.Api.Orders;
+using BRIRETO.Api.Orders.Drafts;
+using BRIRETO.Api.Values.Accounts;
+using BRIRETO.Api.Values.AllocBlock;
+using BRIRETO.Api.Values.Contracts.Lookup;
+using BRIRETO.Api.Values.Orders;
+using BRIRETO.Clients.Trader.Dialogs;
+using BRIRETO.Clients.Trader.Panels;
+using BRIRETO.Clients.WinForms.Classes;
+using BRIRETO.Clients.WinForms.Classes.Drafts;
+using BRIRETO.Clients.WinForms.Classes.Global;
+using BRIRETO.Clients.WinForms.Dialogs;
+using BRIRETO.Clients.WinForms.Panels;
+using BRIRETO.WinForms.Dialogs.Startup;
+using BRIRETO.WinForms.Docking;
+using Xunit;
+
+namespace BRIRETO.Tests.Trader
+{
+    /// <summary>The Trader logged on again as the stand-in's "manager" (two segregated accounts and a wash account with post-allocation permission); demo again afterwards.</summary>
+    public sealed class ManagerLogOn : IDisposable
+    {
+        private TraderProcess _trader;
+
+        internal void Ensure(TraderProcess trader)
+        {
+            if (_trader == null) LogOn(_trader = trader, "manager", "pw");
+        }
+
+        public void Dispose()
+        {
+            if (_trader != null && _trader.Main.BeginInvoke(new System.Action(() => { })).AsyncWaitHandle.WaitOne(10000)) LogOn(_trader, "demo", "demo");
+        }
+
+        internal static ToolStripMenuItem Item(TraderProcess trader, string top, string text) => trader.Ui(() =>
+        {
+            var menu = trader.Main.MainMenuStrip.Items.OfType<ToolStripMenuItem>().First(i => i.Text.Replace("&", "").StartsWith(top));
+            menu.ShowDropDown();
+            var item = menu.DropDownItems.OfType<ToolStripMenuItem>().FirstOrDefault(i => i.Text.Replace("&", "") == text);
+            menu.HideDropDown();
+            return item;
+        });
+
+        /// <summary>File > Log Off (its question answered), then File > Log On... as the user.</summary>
+        private static void LogOn(TraderProcess trader, string user, string password)
+        {
+            trader.CloseOthers(new Form[0]);
+            var logOff = Item(trader, "File", "Log Off");
+            trader.Main.BeginInvoke(new System.Action(logOff.PerformClick));
+            var question = (Form)TraderProcess.WaitFor(() => Application.OpenForms.OfType<ExitConfirmationDialog>().FirstOrDefault(), "the log-off question");
+            question.Invoke(new System.Action(() => question.DialogResult = DialogResult.Yes));
+            TraderProcess.WaitFor(() => Global.Client.Connection.Aggregate.IsClosed ? "off" : null, "the log-off");
+
+            var logOn = Item(trader, "File", "Log On...");
+            trader.Main.BeginInvoke(new System.Action(logOn.PerformClick));
+            var logon = (LogonDialog)TraderProcess.WaitFor(() => Application.OpenForms.OfType<LogonDialog>().FirstOrDefault(), "the Log On dialog");
+            logon.Invoke(new System.Action(() =>
+            {
+                var boxes = logon.Controls.OfType<TextBox>().ToList();
+                boxes[0].Text = user;
+                boxes[1].Text = password;
+                logon.AcceptButton.PerformClick();
+            }));
+            TraderProcess.WaitFor(() => Global.Client.Connection.Aggregate.IsConnected && Global.Client.Accounts.Get().Any(a => a.Spec.StartsWith(user.ToUpperInvariant())) ? "on" : null, "the log-on of " + user);
+            trader.CloseOthers(new Form[0]);
+        }
+    }
+
+    [Collection("Trader start")]
+    public class AllocationTests : IClassFixture<ManagerLogOn>
+    {
+        private readonly TraderProcess _trader;
+
+        public AllocationTests(TraderProcess trader, ManagerLogOn manager)
+        {
+            _trader = trader;
+            manager.Ensure(trader);
+        }
+
+        private IContract FrontES()
+        {
+            IReadOnlyList<IContract> found = null;
+            _trader.Ui(() =>
+            {
+                Global.Client.Contracts.Lookup.SymbolLookupReceived += (c, e) => found = found ?? e.Contracts;
+                Global.Client.Contracts.Lookup.ByCriteria(new SymbolLookupRequestBuilder().WithBaseSymbol("ES", TextSearchMode.Exact).WithResultCount(10).Build());
+                return 0;
+            });
+            TraderProcess.WaitFor(() => found, "the looked-up ES");
+            var es = found.Where(c => !c.IsOption).OrderBy(c => c.ExpirationDate).First();
+            _trader.Ui(() => { Global.Client.Subscriptions.Price.Subscribe(es.ID); return 0; });
+            TraderProcess.WaitFor(() => _trader.Ui(() => es.CurrentPrice != null && es.CurrentPrice.BidPrice != 0 ? "quoted" : null), "ES's quote");
+            return es;
+        }
+
+        /// <summary>A block of the two segregated accounts chosen in the Account menu: the main window takes it (its menu names it, no error),
+        /// and a Buy 2 MKT on it, sent as the order tickets send, gives each member account its child order, filled.</summary>
+        [Fact]
+        public void A_block_chosen_in_the_Account_menu_sends_its_order_as_child_orders_of_its_accounts()
+        {
+            var es = FrontES();
+            var members = _trader.Ui(() => Global.Client.Accounts.Get().Where(a => a.Type == AccountType.Segregated).ToList());
+            // as the Allocation Blocks dialog submits it
+            _trader.Ui(() =>
+            {
+                Global.Client.Allocation.SubmitBlocks(new[] { new AllocationBlockTemplate("Pair", AllocationRule.AssignEqually, members.Select(a => new AllocationBlockItemTemplate(a.ID, 1)).ToList()) });
+                return 0;
+            });
+            var pair = (ToolStripMenuItem)TraderProcess.WaitFor(() => ManagerLogOn.Item(_trader, "Account", "Pair"), "the block in the Account menu");
+            _trader.Ui(() => { pair.PerformClick(); return 0; });
+            // read from here: a main window whose update fails answers no more
+            TraderProcess.WaitFor(() => _trader.Main.MainMenuStrip.Items.OfType<ToolStripMenuItem>().Any(i => i.Text.Replace("&", "") == "Account: Pair") ? "named" : null, "the Account menu to name the block");
+            Assert.Empty(_trader.Ui(() => Application.OpenForms.OfType<ErrorAlertDialog>().ToList()));
+
+            var order = _trader.Ui(() =>
+            {
+                var draft = new UINewOrderDraft { Contract = es, Side = OrderSide.Buy, Type = OrderType.Market, Quantity = 2 };
+                Hub.Orders.SetAccount(draft);
+                return Hub.Orders.SendOrder(draft, false);
+            });
+            TraderProcess.WaitFor(() => _trader.Ui(() => order.CurrentState == OrderState.Filled && order.ABChildren.Count == 2 && order.ABChildren.All(c => c.IsFilled) ? "filled" : null), "the children's fills");
+            Assert.Equal(members.Select(a => a.ID).OrderBy(id => id.Value), _trader.Ui(() => order.ABChildren.Select(c => c.Account.ID).OrderBy(id => id.Value).ToList()));
+        }
+
+        /// <summary>Working Orders offers Allocation Instructions in its menu for a working order on the wash account.</summary>
+        [Fact]
+        public void Working_orders_offer_Allocation_Instructions_for_a_working_order_on_the_wash_account()
+        {
+            var es = FrontES();
+            var panel = _trader.Ui(() =>
+            {
+                var p = new OpenedOrderListPanel();
+                ViewManager.Manager.Activate(p);
+                return p;
+            });
+            var order = _trader.Ui(() => Global.Client.Orders.SendOrder(new OrderDraftBuilder().WithAccountID(Global.Client.Accounts.Wash.Get().Single().ID).WithContractID(es.ID)
+                .WithSide(OrderSide.Buy).WithOrderType(OrderType.Limit).WithPrice(es.CurrentPrice.BidPrice - 20 * es.TickSize).WithQuantity(1).Build()));
+            var item = (AbstractOrderListItem)TraderProcess.WaitFor(() => _trader.Ui(() => panel.ListView.List.FirstOrDefault(i => i.ID == order.ID && i.CurrentState == OrderState.Working)), "the working order's row");
+            _trader.Ui(() => { panel.ListView.SelectedObject = item; return 0; });
+
+            var allocation = (BRIRETO.WinForms.ActionList.Action)typeof(OrderListPanel)
+                .GetField("actAllocationInstructions", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(panel);
+            TraderProcess.WaitFor(() => _trader.Ui(() => allocation.Visible ? "offered" : null), "Allocation Instructions in the menu");
+            _trader.Ui(() => { Global.Client.Orders.CancelOrder(order.ID); ViewManager.Manager.ClearAll(); return 0; });
+        }
+    }
+}
