@@ -125,9 +125,13 @@ namespace BRIRETO.Clients.WinForms.Dialogs.TaskManager
             if (_instance == null || _instance.IsDisposed)
             {
                 TaskManager manager = new TaskManager();
-                manager.cbAccount.SelectedValue = account;
-                manager.cbMarket.SelectedValue = contract;
-                manager.edTakePosQty.Value = qty;
+                // once loaded: the order-type combo, which the market's flags read, fills with its handle
+                manager.Load += (sender, e) =>
+                {
+                    manager.cbAccount.SelectedValue = account;
+                    manager.cbMarket.SelectedValue = contract;
+                    manager.edTakePosQty.Value = qty;
+                };
                 _instance = manager;
                 _instance.Show();
             }
@@ -136,9 +140,9 @@ namespace BRIRETO.Clients.WinForms.Dialogs.TaskManager
         public static void ShowManager()
         {
             // Takes the account of the first entry in the selected multi-asset AOB. When there is
-            // none, ValueUnsafe yields null and the window opens with no account, no contract and
-            // zero quantity.
-            ShowManager(Prelude.Optional(Accounts.SelectedMultiAssetAob.Value).Bind(maAob => maAob.First).Map(aob => aob.Account).ValueUnsafe(), null, 0);
+            // none (or it is an allocation block), ValueUnsafe yields null and the window opens with
+            // no account, no contract and zero quantity.
+            ShowManager(Prelude.Optional(Accounts.SelectedMultiAssetAob.Value).Bind(maAob => maAob.First).Bind(aob => Prelude.Optional(aob.Account)).ValueUnsafe(), null, 0);
         }
 
         public TaskManager()
