@@ -10,6 +10,7 @@ using BRIRETO.Api.Values.Contracts.Lookup;
 using BRIRETO.Api.Values.Orders;
 using BRIRETO.Clients.WinForms.Classes.Global;
 using BRIRETO.Clients.WinForms.Controls;
+using BRIRETO.Clients.WinForms.Dialogs;
 using BRIRETO.Clients.WinForms.Panels.OrderTicket.CustomCompounds;
 using BRIRETO.WinForms.Docking;
 using Xunit;
@@ -31,7 +32,7 @@ namespace BRIRETO.Tests.ClientsWinForms
             (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
 
         [Fact]
-        public void Strategy_of_two_legs_is_sent_from_the_ticket_and_filled_leg_by_leg_into_the_legs_positions()
+        public void Strategy_of_two_legs_is_sent_from_the_ticket_through_its_preview_and_filled_leg_by_leg_into_the_legs_positions()
         {
             // the ES calls of the stand-in's option series: buy the lower strike, sell the higher (the ticket's first strategy, Call Vertical)
             IReadOnlyList<IContract> found = null;
@@ -55,7 +56,21 @@ namespace BRIRETO.Tests.ClientsWinForms
             Field<PriceEditBox>(ticket, "pedLimit").Price = pricer.Ask;
             var transmit = Field<Action>(ticket, "actTransmit");
             _trader.Pump(() => transmit.Enabled);
-            Global.GlobalConfig.Alerts.ConfirmationCustomCompoundOrder = false;
+            // the preview (confirmation on): its legs, and Submit and Edit within its client area; Submit sends
+            Global.GlobalConfig.Alerts.ConfirmationCustomCompoundOrder = true;
+            string[] shown = null;
+            var buttonsInside = false;
+            void Preview(object sender, EventArgs e)
+            {
+                var dialog = Application.OpenForms.OfType<CompoundOrderPreviewDialog>().FirstOrDefault(d => d.Visible);
+                var legLabels = dialog == null ? null : Field<TableLayoutPanel>(dialog, "tlpLegsDescription").Controls;
+                if (legLabels == null || legLabels.Count < 2) return;
+                Application.Idle -= Preview;
+                shown = legLabels.Cast<Control>().Select(l => l.Text).ToArray();
+                buttonsInside = new Control[] { dialog.btnSubmit, dialog.btnEdit }.All(b => dialog.ClientRectangle.Contains(dialog.RectangleToClient(b.RectangleToScreen(b.ClientRectangle))));
+                dialog.btnSubmit.PerformClick();
+            }
+            Application.Idle += Preview;
             var account = _trader.Client.Accounts.Get().Single();
             int Net(IContract c) => account.AvgPositions.TryGetValue(c, out var p) ? p.Net.Volume : 0;
             var before = calls.Take(2).Select(Net).ToList();
@@ -63,6 +78,8 @@ namespace BRIRETO.Tests.ClientsWinForms
             transmit.Execute();
 
             _trader.Pump(() => _trader.Client.Orders.Get().Any(o => !sent.Contains(o.ID) && o.CurrentState == OrderState.Filled));
+            Assert.Equal(new[] { $"+1 {calls[0]}", $"-1 {calls[1]}" }, shown);
+            Assert.True(buttonsInside);
             var order = _trader.Client.Orders.Get().Single(o => !sent.Contains(o.ID));
             // the stand-in's contract of the strategy, its legs' fills and positions
             Assert.True(order.Contract.IsCustomCompound);

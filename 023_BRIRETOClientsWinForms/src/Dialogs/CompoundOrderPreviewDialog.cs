@@ -254,9 +254,9 @@ namespace BRIRETO.Clients.WinForms.Dialogs
 												   Resources.Localize(Classes.OrderTypeExtensions.ToFormat(_draft.Type), "");
 
 					var labelLeg = tlpLegsDescription.GetControlFromPosition(0, i);
-                    // A leg of 1 on a sell order of 5 gives -5. The format prints "+5" for
-                    // positives and "0" for zero.
-                    var totalQty = qty * priceMultiplier * _draft.Quantity;
+                    // A buy leg of 1 on a sell order of 5 gives -5, a sell leg of 1 on it +5. The
+                    // format prints "+5" for positives and "0" for zero.
+                    var totalQty = (side.IsBuySide() ? 1 : -1) * Math.Abs(qty) * priceMultiplier * _draft.Quantity;
                     labelLeg.Text = $"{totalQty:+#;-#;0} {leg}{price2}";
 				}
 			}
