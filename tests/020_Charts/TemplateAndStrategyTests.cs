@@ -52,6 +52,10 @@ namespace BRIRETO.Tests.Charts
                 average.Input = "Close:" + first.Profile.MasterSeries.Title;
                 first.Profile.Areas[0].Add(average);
                 first.Profile.Name = "Three-bar average";
+                // its price axis frozen (Area > Freeze) at the first contract's prices, as laid out when drawn
+                first.ChartControl.Refresh();
+                first.ChartControl.SelectedArea = first.ChartControl.Areas[0];
+                Field<Action>(first, "actFreeze").Execute();
                 ProfileStorage.Instance.Save(first.Profile);
 
                 // a chart of another contract takes the template from its Apply Template menu
@@ -68,6 +72,7 @@ namespace BRIRETO.Tests.Charts
                 var axis = master.MainSeries.AxisY;
                 Assert.InRange(master.LastClose, axis.Minimum, axis.Maximum);
                 Assert.True(axis.Maximum < first.Profile.MasterSeries.LastClose, $"{axis.Minimum}..{axis.Maximum}");
+                Assert.False(double.IsNaN(first.Profile.Areas[0].PrimaryAxis.UpperBound)); // the first chart keeps its frozen axis
                 ProfileStorage.Instance.Remove("Three-bar average");
             }
             finally

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;
+using BRIRETO.Clients.Charts.Details;
 
 namespace BRIRETO.Clients.Charts.Profiles
 {
@@ -48,6 +49,8 @@ namespace BRIRETO.Clients.Charts.Profiles
             foreach (var source in profile.Sources)
             {
                 source.ContractInfo = null;
+                var axis = source.AxisType == AxisType.Left ? source.AreaProfile.PrimaryAxis : source.AreaProfile.SecondaryAxis;
+                axis.LowerBound = axis.UpperBound = double.NaN;
             }
         }
 
