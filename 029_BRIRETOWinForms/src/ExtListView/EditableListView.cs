@@ -13,6 +13,7 @@ namespace BRIRETO.WinForms.ExtListView {
 		where TList : BaseExtList<T>, new() {
 
 		const int LVM_SCROLL = 0x1014;
+		static readonly bool OffWindows = Environment.OSVersion.Platform != PlatformID.Win32NT;
 
 		public ListViewItem EditItem;
 		protected ListViewItem CursorItem;
@@ -132,6 +133,10 @@ namespace BRIRETO.WinForms.ExtListView {
 					if(CurrentEditor is ComboBox) {
 						((ComboBox)CurrentEditor).DroppedDown = false;
 					}
+					if(OffWindows && CurrentEditor is NumericUpDown upDown && decimal.TryParse(upDown.Text, out var typed)) {
+						// Mono's NumericUpDown misses the first key typed after its value was set to the one it showed: the text typed is its value
+						upDown.Value = Math.Min(upDown.Maximum, Math.Max(upDown.Minimum, typed));
+					}
 					EditorHidden?.Invoke(_oldItem, OldColumnIndex, CurrentEditor);
 					if(List.Count > _oldItem.Index) {
 						List.Changed(((BaseExtList<T>) List)[_oldItem.Index]);
@@ -206,6 +211,14 @@ namespace BRIRETO.WinForms.ExtListView {
 					editor.Text = EditItem.SubItems[EditSubItemIndex].Text;
 				}
 				editor.Visible = true;
+				if(OffWindows) {
+					// Mono stacks the editor under the list view's own item area; a child added anew is raised over it
+					// (a focused editor leaves the list on the way: that hides nothing)
+					_stopEvents = true;
+					Controls.Remove(editor);
+					Controls.Add(editor);
+					_stopEvents = false;
+				}
 				editor.Focus();
 				editor.Select();
 			} else {
