@@ -515,13 +515,14 @@ namespace BRIRETO.Clients.WinForms.Panels.MarginCalculator
         }
 
         /// <summary>
-        /// Positions allow outrights and strategies; orders also allow intermarket spreads, leg
-        /// spreads and synthetic assets.
+        /// Positions allow outrights (the contracts' kinds: futures and options) and strategies
+        /// (spreads); orders also allow intermarket spreads, leg spreads and synthetic assets.
         /// </summary>
         IEnumerable<ContractKind> GetContractKinds(ListViewItem ListItem)
         {
-            yield return ContractKind.Outright;
-            yield return ContractKind.Strategy;
+            yield return ContractKind.Future;
+            yield return ContractKind.Option;
+            yield return ContractKind.Spread;
 
             if (ListItem.Tag is HypoOrder)
             {

@@ -1,0 +1,159 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using BRIRETO.Api;
+using BRIRETO.Api.Connection;
+using BRIRETO.Api.Contracts;
+using BRIRETO.Api.Internal.Impl;
+using BRIRETO.Api.Values.Orders;
+using BRIRETO.Clients.Trader.Panels.TradeConsole;
+using BRIRETO.Clients.WinForms.Classes.Global;
+using BRIRETO.Clients.WinForms.Dialogs;
+using BRIRETO.Clients.WinForms.Controls;
+using BRIRETO.Clients.WinForms.Panels.MarginCalculator;
+using BRIRETO.Tests.WinForms;
+using BRIRETO.WinForms.Docking;
+using Xunit;
+using Action = BRIRETO.WinForms.ActionList.Action;
+
+namespace BRIRETO.Tests.ClientsWinForms
+{
+    /// <summary>The Trader's jobs done in the in-place editors of its lists, typed as a user types them, against the stand-in server.</summary>
+    [Collection("Trader")]
+    public class ListEditorJobsTests : IDisposable
+    {
+        private readonly TraderFixture _trader;
+
+        public ListEditorJobsTests(TraderFixture trader) => _trader = trader;
+
+        public void Dispose() => ViewManager.Manager.ClearAll();
+
+        private static void Mouse(Control control, string on, MouseButtons button, Point at) =>
+            typeof(Control).GetMethod(on, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { new MouseEventArgs(button, 1, at.X, at.Y, 0) });
+
+        private static double Money(string text) => double.Parse(text.TrimStart('$'), NumberStyles.Any, CultureInfo.InvariantCulture);
+
+        /// <summary>Margin Calculator: "+ Add", the contract typed into the row's Product editor and picked, Tab, the quantity typed, Tab; then Calculate.</summary>
+        [Fact]
+        public void Margin_calculator_totals_two_contracts_entered_through_the_editor()
+        {
+            var es = _trader.Front("ES");
+            var cl = _trader.Front("CL");
+            var panel = new OvernightMarginCalculatorPanel();
+            ViewManager.Manager.Activate(panel);
+            var page = Fields.Get<MarginCalculatorPage>(panel, "mcpCalculator");
+            var list = Fields.Get<HypoPositionsExtListView>(page, "lvPositions");
+            var total = Fields.Get<TextBox>(page, "tbTotalInit");
+            _trader.Pump(() => list.IsHandleCreated);
+
+            double Calculate()
+            {
+                Fields.Get<Action>(page, "actRequestCalculations").Execute();
+                _trader.Pump(() => total.Text.Any(char.IsDigit));
+                return Money(total.Text);
+            }
+            void Add(IContract contract, int qty)
+            {
+                Fields.Get<Action>(page, "actAddPos").Execute();
+                var lookup = Assert.IsType<ContractLookup>(list.CurrentEditor);
+                Assert.True(EditableListViewTests.PointerLandsOn(lookup, list.EditItem.SubItems[1]));
+                Keyboard.Type(contract.Symbol);
+                _trader.Pump(() => lookup.Controls.OfType<BRIRETO.Clients.WinForms.Dialogs.SymbolLookup.SymbolLookupControl>().Single().IsDroppedDown);
+                Keyboard.Type("\r");
+                Assert.Equal(contract, lookup.SelectedValue);
+                Keyboard.Type("\t" + qty + "\t");
+            }
+            double Margin(IContract c, int qty) => qty * c.ContractSize * c.CurrentPrice.LastPrice * 0.05;
+
+            Add(es, 2);
+            Assert.Equal(new[] { es.Symbol + " 2" }, list.FilteredList.Select(p => p.Symbol + " " + p.Qty));
+            var first = Calculate();
+            Assert.InRange(first, Margin(es, 2) * 0.95, Margin(es, 2) * 1.05); // the walks may step between
+            Add(cl, 1);
+            Assert.InRange(Calculate() - first, Margin(cl, 1) * 0.9, Margin(cl, 1) * 1.1);
+        }
+
+        /// <summary>Trade Console: a left click on the row's Net Pos opens its editor over the cell with the net position; a new one typed with Enter is sent.</summary>
+        [Fact]
+        public void Trade_console_sends_the_net_position_typed_into_its_cell()
+        {
+            var contract = _trader.Front("GC");
+            var panel = new TradeConsolePanel();
+            ViewManager.Manager.Activate(panel);
+            _trader.Pump(() => panel.IsHandleCreated);
+            Assert.True(panel.ListView.List.AddContract(contract));
+            var net = panel.ListView.List.Single().Position.Net.Volume;
+            var sent = _trader.Client.Orders.Get().Count;
+
+            panel.ListView.SelectedIndices.Add(0);
+            var cell = panel.ListView.Items[0].SubItems[panel.ListView.GetColumnIndex("Net Pos")];
+            var middle = new Point(cell.Bounds.X + cell.Bounds.Width / 2, cell.Bounds.Y + cell.Bounds.Height / 2);
+            Mouse(panel.ListView, "OnMouseMove", MouseButtons.None, middle);
+            Mouse(panel.ListView, "OnMouseClick", MouseButtons.Left, middle);
+            var editor = Assert.IsType<KiloNumberEditor>(panel.ListView.CurrentEditor);
+            Assert.Equal(net, editor.Value);
+            Assert.True(EditableListViewTests.PointerLandsOn(editor, cell));
+
+            Keyboard.Type(net + 2 + "\r");
+            _trader.Pump(() => _trader.Client.Orders.Get().Count > sent);
+            var order = _trader.Client.Orders.Get().Skip(sent).First(o => o.Contract.ID == contract.ID);
+            Assert.Equal((OrderType.Market, OrderSide.Buy, 2), (order.Type, order.Side, order.Quantity));
+        }
+
+        /// <summary>Allocation Blocks, as the stand-in's manager: a new block, two accounts added, the lots of each typed into its Lots editor; OK submits the block.</summary>
+        [Fact]
+        public void Allocation_block_of_two_accounts_takes_their_lots_through_the_editor()
+        {
+            var contracts = Path.Combine(Path.GetDirectoryName(new Uri(typeof(ListEditorJobsTests).Assembly.CodeBase).LocalPath), "contracts.txt");
+            var server = new TradingServer.Server(new Random().Next(20000, 60000), new[] { new KeyValuePair<string, string>("manager", "pw") }.ToList(), contracts, 1) { Log = _ => { } };
+            server.Start();
+            var client = GFAdminApi.CreateAdminClient();
+            void Pump(Func<bool> until) => _trader.Pump(() => { client.Threading.Advance(); return until(); });
+            var field = typeof(Global).GetField("_client", BindingFlags.NonPublic | BindingFlags.Static);
+            var previous = field.GetValue(null);
+            try
+            {
+                client.Connection.Aggregate.Connect(new ConnectionContextBuilder()
+                    .WithHost("127.0.0.1").WithPort(server.Port).WithUserName("manager").WithPassword("pw").WithUUID("tests").Build());
+                Pump(() => client.Connection.Aggregate.IsConnected);
+                field.SetValue(null, client);
+                Global.GlobalConfig.ShowAllocBlockExternalTradesWarning = false;
+                using (var dialog = new AllocationBlocksDialog())
+                {
+                    dialog.Show();
+                    Fields.Get<Button>(dialog, "btnNew").PerformClick();
+                    Keyboard.Type("PAIR");
+                    var accounts = Fields.Get<AccountListView>(dialog, "lvAccounts");
+                    accounts.Focus();
+                    var items = Fields.Get<AllocBlockItemsListView>(dialog, "lvItems");
+                    foreach (var lots in new[] { 3, 2 })
+                    {
+                        accounts.SelectedIndices.Add(0);
+                        Fields.Get<Button>(dialog, "btnAddItem").PerformClick();
+                        var editor = items.CurrentEditor;
+                        Assert.True(EditableListViewTests.PointerLandsOn(editor, items.EditItem.SubItems[1]));
+                        Keyboard.Type(lots.ToString());
+                        Mouse(items, "OnMouseDown", MouseButtons.Left, new Point(items.Width / 2, items.Height - 10)); // a click on the list's blank part
+                        Assert.Null(items.CurrentEditor);
+                    }
+                    Fields.Get<Button>(dialog, "btnOK").PerformClick();
+                }
+                Pump(() => client.Allocation.Get().Any(b => b.Name == "PAIR"));
+                Assert.Equal(new[] { 3, 2 }, client.Allocation.Get().Single(b => b.Name == "PAIR").Items.OrderBy(i => i.AccountID.Value).Select(i => i.Lots));
+            }
+            finally
+            {
+                field.SetValue(null, previous);
+                client.Connection.Aggregate.Disconnect();
+                server.Dispose();
+            }
+        }
+    }
+}
+
+
