@@ -14,10 +14,13 @@ using BRIRETO.Api.Values.Orders;
 using BRIRETO.Clients.Trader.Panels.TradeConsole;
 using BRIRETO.Clients.WinForms.Classes.Global;
 using BRIRETO.Clients.WinForms.Dialogs;
+using BRIRETO.Clients.WinForms.Dialogs.DailyLossLimit;
 using BRIRETO.Clients.WinForms.Controls;
 using BRIRETO.Clients.WinForms.Panels.MarginCalculator;
 using BRIRETO.Tests.WinForms;
+using BRIRETO.WinForms.Classes.Mail;
 using BRIRETO.WinForms.Docking;
+using BRIRETO.WinForms.Dialogs;
 using Xunit;
 using Action = BRIRETO.WinForms.ActionList.Action;
 
@@ -153,7 +156,61 @@ namespace BRIRETO.Tests.ClientsWinForms
                 server.Dispose();
             }
         }
+
+        /// <summary>Daily Loss Limit over a short main window: the setup dialog opens within the screen; two rules added are listed with their
+        /// field, operation, value and action; one unchecked stays unchecked after OK and reopening.</summary>
+        [Fact]
+        public void Daily_loss_rules_are_listed_and_an_unchecked_one_is_kept()
+        {
+            var manager = DailyLossManager.Instance;
+            manager.Initialize(_trader.Client, new DailyLossConfigList(), new MailSettings());
+            var config = manager.GetOrCreateDailyLossConfig(_trader.Client.Accounts.Get().Single());
+            DailyLossRuleListView Rules(Form dialog) => Fields.Get<DailyLossRuleListView>(dialog, "lvdailyLossRules");
+            var top = int.MinValue;
+            var rows = new List<string[]>();
+            try
+            {
+                using (var owner = new Form { StartPosition = FormStartPosition.Manual, Bounds = new Rectangle(100, 100, 600, 300) })
+                using (var dialog = new DailyLossLimitSetupDialog(config, c => { }))
+                {
+                    owner.Show();
+                    dialog.Shown += (s, e) =>
+                    {
+                        top = dialog.Top;
+                        Fields.Get<CheckBox>(dialog, "chbMonitoringEnabled").Checked = true;
+                        var field = Fields.Get<CaseBox>(dialog, "cbField");
+                        var operation = Fields.Get<ComboBox>(dialog, "cbOperand");
+                        // limits the fixture's account is far from: the rules never fire
+                        foreach (var (name, op, value, action) in new[] { ("Open P/L", "<", -1000000m, DailyLossAction.Exit), ("Daily Losses", ">", 1000000m, DailyLossAction.LiquidationOnly) })
+                        {
+                            field.SelectedIndex = field.Items.Cast<object>().Select(i => i.ToString()).ToList().IndexOf(name);
+                            operation.SelectedIndex = operation.Items.IndexOf(op);
+                            Fields.Get<NumericUpDown>(dialog, "edValue").Value = value;
+                            Fields.Get<CaseBox>(dialog, "cbActions").SelectedItem = action;
+                            Fields.Get<Button>(dialog, "btAdd").PerformClick();
+                        }
+                        var list = Rules(dialog);
+                        _trader.Pump(() => list.Items.Count == 2);
+                        rows.AddRange(Enumerable.Range(0, 2).Select(i => list.Items[i].SubItems.Cast<ListViewItem.ListViewSubItem>().Skip(1).Take(4).Select(c => c.Text).ToArray()));
+                        var second = list.Items[1].GetBounds(ItemBoundsPortion.Entire);
+                        Mouse(list, "OnMouseDown", MouseButtons.Left, new Point(second.X + 8, second.Y + second.Height / 2)); // on its check box
+                        dialog.DialogResult = DialogResult.OK;
+                    };
+                    dialog.ShowDialog(owner);
+                    Assert.InRange(top, Screen.FromControl(owner).WorkingArea.Top, Screen.FromControl(owner).WorkingArea.Bottom - dialog.Height);
+                }
+                Assert.Equal(new[] { new[] { "Open P/L", "<", "-1000000", "Exit" }, new[] { "Daily Losses", ">", "1000000", "Liquidation Only" } }, rows);
+                using (var reopened = new DailyLossLimitSetupDialog(config, c => { }))
+                {
+                    reopened.Show();
+                    Assert.Equal(new[] { true, false }, Enumerable.Range(0, 2).Select(i => Rules(reopened).Items[i].Checked));
+                }
+            }
+            finally
+            {
+                config.IsMonitoring = false;
+            }
+        }
     }
 }
-
 

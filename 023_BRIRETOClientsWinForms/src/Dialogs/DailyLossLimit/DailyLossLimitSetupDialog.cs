@@ -168,6 +168,12 @@ namespace BRIRETO.Clients.WinForms.Dialogs.DailyLossLimit {
       Client.Accounts.AccountSummaryChanged += TalriTia_OnAccountSummaryChanged;
     }
 
+    protected override void OnShown(EventArgs e) {
+      // Centred over a main window shorter than itself, its top was off the screen.
+      Location = Tools.FitToScreen(Bounds).Location;
+      base.OnShown(e);
+    }
+
     private void DailyLossLimitSetupDialog_FormClosing(object sender, FormClosingEventArgs e) {
       Client.Accounts.AccountSummaryChanged -= TalriTia_OnAccountSummaryChanged;
       // Cancel or closing the window leaves the config as it was after the last Apply.

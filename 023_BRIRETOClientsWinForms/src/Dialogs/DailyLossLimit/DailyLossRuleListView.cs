@@ -42,6 +42,18 @@ namespace BRIRETO.Clients.WinForms.Dialogs.DailyLossLimit
             edValue.Minimum = -1000000000000;
         }
 
+        protected override ListViewItem CreateItem(int index)
+        {
+            CheckObject(List[index], List[index].Enabled);
+            return base.CreateItem(index);
+        }
+
+        protected override void OnItemCheck(ItemCheckEventArgs ice)
+        {
+            List[ice.Index].Enabled = ice.NewValue == CheckState.Checked;
+            base.OnItemCheck(ice);
+        }
+
         private void actionCombo_VisibleChanged(object sender, EventArgs e)
         {
             cbAction.SelectedValue = cbAction.SelectedValue;
