@@ -9,7 +9,9 @@ using System.Windows.Forms;
 using BRIRETO.Api;
 using BRIRETO.Api.Connection;
 using BRIRETO.Api.Contracts;
+using BRIRETO.Api.Contracts.Lookup.Request;
 using BRIRETO.Api.Internal.Impl;
+using BRIRETO.Api.Values.Contracts.Lookup;
 using BRIRETO.Api.Values.Orders;
 using BRIRETO.Clients.Trader.Panels.TradeConsole;
 using BRIRETO.Clients.WinForms.Classes.Global;
@@ -85,7 +87,13 @@ namespace BRIRETO.Tests.ClientsWinForms
         [Fact]
         public void Trade_console_sends_the_net_position_typed_into_its_cell()
         {
-            var contract = _trader.Front("GC");
+            // an ES option: no other test trades it
+            IContract contract = null;
+            _trader.Client.Contracts.Lookup.SymbolLookupReceived += (c, e) => contract = contract ?? e.Contracts.FirstOrDefault(f => f.IsOption);
+            _trader.Client.Contracts.Lookup.ByCriteria(new SymbolLookupRequestBuilder().WithBaseSymbol("ES", TextSearchMode.Exact).WithResultCount(20).Build());
+            _trader.Pump(() => contract != null);
+            _trader.Client.Subscriptions.Price.Subscribe(contract.ID);
+            _trader.Pump(() => contract.CurrentPrice != null && contract.CurrentPrice.LastPrice != 0);
             var panel = new TradeConsolePanel();
             ViewManager.Manager.Activate(panel);
             _trader.Pump(() => panel.IsHandleCreated);
