@@ -66,6 +66,15 @@ namespace BRIRETO.Tests.WinForms
         }
 
         [Fact]
+        public void Sorted_list_added_to_a_list_lands_after_its_items_in_order()
+        {
+            var sorted = new SortedExtList<int> { 3, 1, 2 };
+            var all = new List<int> { 9 };
+            all.AddRange(sorted); // ICollection<T>.CopyTo at index 1
+            Assert.Equal(new[] { 9, 1, 2, 3 }, all);
+        }
+
+        [Fact]
         public void ExtTreeList_groups_children_under_their_parent_and_collapses_them()
         {
             var p1 = new Row { Name = "p1", Qty = 1 };

@@ -104,8 +104,7 @@ namespace BRIRETO.WinForms.ExtList
             var i = 0;
             foreach (var item in this)
             {
-                if (i >= arrayIndex)
-                    array[i] = item;
+                array[arrayIndex + i] = item;
                 i++;
             }
         }
