@@ -29,6 +29,8 @@ namespace TradingServer
         public bool Triggered;
         /// <summary>The orders an allocation block's order (on a wash account) gives its accounts: filled with it.</summary>
         public readonly List<Order> Children = new List<Order>();
+        /// <summary>An allocation block's order: its working children fill with it and hold the positions (a post-allocated order's children are filled).</summary>
+        public bool FillsChildren => Children.Any(c => c.IsWorking);
         public bool IsChild;
         public readonly List<Order> Linked = new List<Order>();
         public Order Oco;
@@ -381,7 +383,8 @@ namespace TradingServer
             foreach (var o in Orders.Values.Where(o => o.IsWorking && !o.IsChild && o.Created.ContractID == walk.Contract.Msg.ID).ToList()) if (o.IsWorking) TryFill(o);
         }
 
-        /// <summary>Fills the whole open quantity at the ask (buy) or bid (sell) when the order is marketable there.</summary>
+        /// <summary>Fills the open quantity at the ask (buy) or bid (sell) when the order is marketable there: a limit order (but an allocation
+        /// block's and a spread's) at most the size the DOM shows there, its rest working on.</summary>
         private void TryFill(Order o)
         {
             var contract = _server.Catalog.Contracts[o.Created.ContractID];
@@ -395,11 +398,13 @@ namespace TradingServer
                              v.Type == OrderType.Stop && o.Triggered || v.Type == OrderType.StopLimit && o.Triggered && Within(v.Price2);
             if (!marketable) return;
 
-            Fill(o, v.Quantity - o.Filled, price, contract);
+            var open = v.Quantity - o.Filled;
+            var qty = v.Type == OrderType.Limit && !o.FillsChildren && contract.Legs == null ? Math.Min(open, walk.Size(0)) : open;
+            Fill(o, qty, price, contract, qty == open);
             o.Children.Where(c => c.IsWorking).ToList().ForEach(c => Fill(c, c.Version.Quantity - c.Filled, price, contract));
         }
 
-        private void Fill(Order o, int qty, double price, Listed contract)
+        private void Fill(Order o, int qty, double price, Listed contract, bool whole = true)
         {
             if (contract.Legs != null)
             {
@@ -412,8 +417,8 @@ namespace TradingServer
             }
             else FillLeg(o, qty, price, contract, FillType.Regular);
 
-            SetState(o, OrderState.Filled, null);
-            Print("Fill", o, $"{qty} at {price}");
+            if (whole) SetState(o, OrderState.Filled, null);
+            Print("Fill", o, $"{qty} at {price}{(whole ? "" : ", the rest working")}");
         }
 
         /// <summary>A fill in one contract (a spread's leg: in the order's direction or against it), with the account's position and balance.</summary>
@@ -426,7 +431,7 @@ namespace TradingServer
             };
             o.Fills.Add(fill);
             Send(fill);
-            if (o.Children.Count > 0) return; // an allocation block's order: its children hold the positions
+            if (o.FillsChildren) return; // an allocation block's order: its children hold the positions
 
             var account = Accounts.First(a => a.Msg.ID == o.Created.AccountID);
             if (!account.Positions.TryGetValue(contract.Msg.ID, out var position)) account.Positions.Add(contract.Msg.ID, position = new Position());

@@ -111,12 +111,15 @@ namespace TradingServer
             };
         }
 
+        /// <summary>The size the DOM shows at a level (0: the bid and the ask).</summary>
+        public int Size(int level) => 1 + (int)((Ticks[Ticks.Count - 1].Volume * (level + 3) + level * 11) % 40);
+
         /// <summary>Five levels a side, the best at the bid and ask.</summary>
         public DomMsg Dom(int subscriptionID)
         {
             var t = Ticks[Ticks.Count - 1];
             List<PriceLevelMsg> Levels(long from, int dir) => Enumerable.Range(0, 5)
-                .Select(i => new PriceLevelMsg { Price = (float)Price(from + dir * i), Size = (uint)(1 + (t.Volume * (i + 3) + i * 11) % 40) }).ToList();
+                .Select(i => new PriceLevelMsg { Price = (float)Price(from + dir * i), Size = (uint)Size(i) }).ToList();
             return new DomMsg
             {
                 SubscriptionID = subscriptionID, ContractID = Contract.Msg.ID, Timestamp = t.TimestampUtc,

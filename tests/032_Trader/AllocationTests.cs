@@ -18,6 +18,7 @@ using BRIRETO.Clients.WinForms.Classes;
 using BRIRETO.Clients.WinForms.Classes.Drafts;
 using BRIRETO.Clients.WinForms.Classes.Global;
 using BRIRETO.Clients.WinForms.Dialogs;
+using BRIRETO.Clients.WinForms.Dialogs.PostAllocation;
 using BRIRETO.Clients.WinForms.Panels;
 using BRIRETO.WinForms.Dialogs.Startup;
 using BRIRETO.WinForms.Docking;
@@ -25,7 +26,7 @@ using Xunit;
 
 namespace BRIRETO.Tests.Trader
 {
-    /// <summary>The Trader logged on again as the stand-in's "manager" (two segregated accounts and a wash account with post-allocation permission); demo again afterwards.</summary>
+    /// <summary>The Trader logged on again as the stand-in's "manager" (two segregated accounts, a wash and a combination account with post-allocation permission); demo again afterwards.</summary>
     public sealed class ManagerLogOn : IDisposable
     {
         private TraderProcess _trader;
@@ -130,25 +131,71 @@ namespace BRIRETO.Tests.Trader
             Assert.Equal(members.Select(a => a.ID).OrderBy(id => id.Value), _trader.Ui(() => order.ABChildren.Select(c => c.Account.ID).OrderBy(id => id.Value).ToList()));
         }
 
-        /// <summary>Working Orders offers Allocation Instructions in its menu for a working order on the wash account.</summary>
+        private static T Field<T>(object o, string name) => (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
+
+        /// <summary>A Buy limit over the ask on the post-allocation account, larger than the size there, is part filled; its rest parked below the
+        /// market, Working Orders' right-click > Allocation Instructions gives its fills' lots to the two segregated accounts (ticked, lots and
+        /// price entered, Submit): the server accepts them and the accounts hold their lots.</summary>
         [Fact]
-        public void Working_orders_offer_Allocation_Instructions_for_a_working_order_on_the_wash_account()
+        public void A_part_filled_working_order_on_the_post_allocation_account_gets_allocation_instructions_through_the_order_list_menu()
         {
             var es = FrontES();
+            var account = _trader.Ui(() => Global.Client.Accounts.Get().Single(a => a.Type == AccountType.Combination));
+            var members = _trader.Ui(() => Global.Client.Accounts.Get().Where(a => a.Type == AccountType.Segregated).ToList());
+            int Net(BRIRETO.Api.Accounts.IAccount a) => a.AvgPositions.TryGetValue(es, out var p) ? p.Net.Volume : 0;
+            var before = _trader.Ui(() => members.Concat(new[] { account }).Select(Net).ToList());
             var panel = _trader.Ui(() =>
             {
                 var p = new OpenedOrderListPanel();
                 ViewManager.Manager.Activate(p);
                 return p;
             });
-            var order = _trader.Ui(() => Global.Client.Orders.SendOrder(new OrderDraftBuilder().WithAccountID(Global.Client.Accounts.Wash.Get().Single().ID).WithContractID(es.ID)
-                .WithSide(OrderSide.Buy).WithOrderType(OrderType.Limit).WithPrice(es.CurrentPrice.BidPrice - 20 * es.TickSize).WithQuantity(1).Build()));
-            var item = (AbstractOrderListItem)TraderProcess.WaitFor(() => _trader.Ui(() => panel.ListView.List.FirstOrDefault(i => i.ID == order.ID && i.CurrentState == OrderState.Working)), "the working order's row");
-            _trader.Ui(() => { panel.ListView.SelectedObject = item; return 0; });
+            var order = _trader.Ui(() => Global.Client.Orders.SendOrder(new OrderDraftBuilder().WithAccountID(account.ID).WithContractID(es.ID)
+                .WithSide(OrderSide.Buy).WithOrderType(OrderType.Limit).WithPrice(es.CurrentPrice.AskPrice + 4 * es.TickSize).WithQuantity(200).Build()));
+            TraderProcess.WaitFor(() => _trader.Ui(() => order.ID.IsWorkingID && order.Fills.Count > 0 ? "part filled" : null), "the first fill");
+            var parked = _trader.Ui(() => es.CurrentPrice.BidPrice - 20 * es.TickSize);
+            _trader.Ui(() => Global.Client.Orders.ModifyOrder(new ModifyOrderDraftBuilder().FromOrder(order).WithPrice(parked).Build()));
+            var item = (AbstractOrderListItem)TraderProcess.WaitFor(() => _trader.Ui(() =>
+                panel.ListView.List.FirstOrDefault(i => i.ID == order.ID && i.CurrentState == OrderState.Working && Math.Abs(i.Price.Value - parked) < es.TickSize / 2)), "the parked order's row");
 
-            var allocation = (BRIRETO.WinForms.ActionList.Action)typeof(OrderListPanel)
-                .GetField("actAllocationInstructions", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(panel);
-            TraderProcess.WaitFor(() => _trader.Ui(() => allocation.Visible ? "offered" : null), "Allocation Instructions in the menu");
+            // the row selected, a right click on the list opens its menu; the user picks Allocation Instructions
+            var menu = _trader.Ui(() =>
+            {
+                panel.ListView.SelectedObject = item;
+                panel.ListView.ContextMenuStrip.Show(panel.ListView, new System.Drawing.Point(20, 30));
+                return panel.ListView.ContextMenuStrip;
+            });
+            var menuItem = _trader.Ui(() => menu.Items.OfType<ToolStripMenuItem>().Single(i => i.Text == "Allocation Instructions"));
+            TraderProcess.WaitFor(() => _trader.Ui(() => menuItem.Enabled ? "enabled" : null), "Allocation Instructions enabled");
+            _trader.Main.BeginInvoke(new System.Action(() => { menu.Close(); menuItem.PerformClick(); }));
+            var dialog = (AllocationInstructionsDialog)TraderProcess.WaitFor(() => _trader.Ui(() => Application.OpenForms.OfType<AllocationInstructionsDialog>()
+                .FirstOrDefault(d => Field<InstructionListView>(d, "lvAllocations").List.Count(x => members.Contains(x.Account)) == 2)), "the Allocation Instructions dialog with the accounts");
+
+            // the two accounts ticked, their lots and price entered: one fill split between them, or a fill each (a price step came before the parking)
+            var lots = (List<(int Qty, double Price)>)dialog.Invoke(new Func<List<(int, double)>>(() =>
+            {
+                var fills = Field<FillListView>(dialog, "lvFills").List.Where(f => !(f is SummaryFill)).ToList();
+                var entered = fills.Count == 1 ? new List<(int, double)> { (fills[0].Qty / 2, fills[0].Price), (fills[0].Qty - fills[0].Qty / 2, fills[0].Price) }
+                    : fills.Select(f => (f.Qty, f.Price)).ToList();
+                var allocations = Field<InstructionListView>(dialog, "lvAllocations");
+                for (var i = 0; i < members.Count; i++)
+                {
+                    var instruction = allocations.List.Single(x => x.Account?.ID == members[i].ID);
+                    allocations.CheckObject(instruction, true);
+                    instruction.Qty = entered[i].Item1;
+                    instruction.Price = entered[i].Item2;
+                    allocations.List.Changed(instruction);
+                }
+                return entered;
+            }));
+            dialog.BeginInvoke(new System.Action(Field<Button>(dialog, "btCommit").PerformClick));
+            var answer = (string)TraderProcess.WaitFor(() => _trader.Ui(() => Application.OpenForms.OfType<BRIRETO.WinForms.Dialogs.Messages.MessageDialog>()
+                .Select(d => d.lText.Text).FirstOrDefault(t => t != "")), "the server's answer");
+            _trader.CloseOthers(new Form[0]);
+            Assert.StartsWith("Post-allocation accepted", answer);
+
+            TraderProcess.WaitFor(() => _trader.Ui(() => Net(members[0]) == before[0] + lots[0].Qty && Net(members[1]) == before[1] + lots[1].Qty
+                && Net(account) == before[2] ? "allocated" : null), "the accounts' lots");
             _trader.Ui(() => { Global.Client.Orders.CancelOrder(order.ID); ViewManager.Manager.ClearAll(); return 0; });
         }
     }
