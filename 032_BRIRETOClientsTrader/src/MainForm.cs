@@ -226,7 +226,7 @@ namespace BRIRETO.Clients.Trader
             GlobalConfig.LastEntitledAssetClasses = AssetClassConditions.GetEntitledAssetClasses();
             GlobalConfig.LastEntitledServerStrategies = client.Properties.IsDefined("ServerStrategies");
             GlobalConfig.LastEntitledMarginCalculator = client.Properties.IsDefined("MarginCalculator");
-            GlobalConfig.LastEntitledPostAllocation = client.Accounts.Get().Concat(client.Accounts.Wash.Get()).Any(a => a.PostAllocationPermission != PostAllocationPermission.None);
+            GlobalConfig.LastEntitledPostAllocation = client.Accounts.Get().Any(a => a.PostAllocationPermission != PostAllocationPermission.None);
             actAllowDDE.Visible =  client.Properties.IsDefined("DDE");
             _dde.Enabled = actAllowDDE.Visible && Storage.Get<DDEConfig>().AllowDDE;
             actAllowDDE.Checked = _dde.Enabled;
