@@ -225,9 +225,9 @@ namespace BRIRETO.Tests.ClientsWinForms
             Field<Action>(dom, "actBuyMKT").Execute();
 
             IOrder[] New() => _trader.Client.Orders.Get().Where(o => o.Contract.ID == contract.ID && !before.Contains(o.ID)).ToArray();
-            _trader.Pump(() => New().Length == 4);
+            // the exits go out on the entry's fill report, which may come before its Filled state
+            _trader.Pump(() => New().Length == 4 && New().Single(o => o.Side == OrderSide.Buy).CurrentState == OrderState.Filled);
             var entry = New().Single(o => o.Side == OrderSide.Buy);
-            Assert.Equal(OrderState.Filled, entry.CurrentState);
             var fill = entry.Fills.Single().Price;
             var exits = New().Where(o => o.Side == OrderSide.Sell).ToList();
             var tick = contract.TickSize;
