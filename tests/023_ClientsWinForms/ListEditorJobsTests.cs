@@ -219,6 +219,27 @@ namespace BRIRETO.Tests.ClientsWinForms
                 config.IsMonitoring = false;
             }
         }
+
+        /// <summary>Daily Loss Limit: OK twice, the second time without a change, keeps the Date To picked, and the interval still ends
+        /// with the last tick of that day.</summary>
+        [Fact]
+        public void Daily_loss_date_to_stays_the_day_picked_over_two_oks()
+        {
+            var manager = DailyLossManager.Instance;
+            manager.Initialize(_trader.Client, new DailyLossConfigList(), new MailSettings());
+            var config = manager.GetOrCreateDailyLossConfig(_trader.Client.Accounts.Get().Single());
+            var day = DateTime.Today.AddYears(1);
+            for (int i = 0; i < 2; i++)
+                using (var dialog = new DailyLossLimitSetupDialog(config, c => { }))
+                {
+                    dialog.Shown += (s, e) =>
+                    {
+                        if (i == 0) Fields.Get<DateTimePicker>(dialog, "cbDateTo").Value = day;
+                        dialog.DialogResult = DialogResult.OK;
+                    };
+                    dialog.ShowDialog();
+                }
+            Assert.Equal(day.AddDays(1).AddTicks(-1), config.DateInterval.End);
+        }
     }
 }
-

@@ -67,16 +67,30 @@ namespace BRIRETO.Tests.LantaNo
         [Fact]
         public void TDAmeritradeHistoryNoticeNamesTheSymbolAndEachBarItsTime()
         {
-            using (var api = new TDAmeritradeApi(LantaNoRun.FreeTcpPort()))
-            using (var run = new LantaNoRun("TDAmeritrade.ini", "ApiUrl=" + api.ApiUrl + "\n"))
+            // LantaNo runs in a zone outside UTC
+            string zone = Environment.GetEnvironmentVariable("TZ");
+            Environment.SetEnvironmentVariable("TZ", "America/New_York");
+            try
             {
-                run.Connect("Ameritrade", "apiKey=KEY");
-                run.Send("type=history", "feed=Ameritrade", "symbol=KO", "interval=5");
+                using (var api = new TDAmeritradeApi(LantaNoRun.FreeTcpPort()))
+                using (var run = new LantaNoRun("TDAmeritrade.ini", "ApiUrl=" + api.ApiUrl + "\n"))
+                {
+                    run.Connect("Ameritrade", "apiKey=KEY");
+                    long asked = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+                    run.Send("type=history", "feed=Ameritrade", "symbol=KO", "interval=5");
 
-                Assert.StartsWith("Type=History|Feed=Ameritrade|Symbol=KO|Filename=", run.Receive(p => p.StartsWith("Type=History|")));
-                // the last column: the candle's time (epoch milliseconds) as local time
-                var expected = api.LastCandles.Select(c => DateTimeOffset.FromUnixTimeMilliseconds((long)c["datetime"]).LocalDateTime.ToString("yyyy-MM-dd HH:mm:ss"));
-                Assert.Equal(expected, File.ReadAllLines(Path.Combine(run.Dir, "Ameritrade", "History", "KO.5")).Select(l => l.Split('|')[6]));
+                    Assert.StartsWith("Type=History|Feed=Ameritrade|Symbol=KO|Filename=", run.Receive(p => p.StartsWith("Type=History|")));
+                    // the history ends now (the stand-in's last candle is at the request's end)
+                    Assert.InRange((long)api.LastCandles.Last["datetime"], asked - 1000, DateTimeOffset.UtcNow.ToUnixTimeMilliseconds());
+                    // the last column: the candle's time (epoch milliseconds) as LantaNo's local time
+                    var newYork = TimeZoneInfo.FindSystemTimeZoneById("America/New_York");
+                    var expected = api.LastCandles.Select(c => TimeZoneInfo.ConvertTime(DateTimeOffset.FromUnixTimeMilliseconds((long)c["datetime"]), newYork).ToString("yyyy-MM-dd HH:mm:ss"));
+                    Assert.Equal(expected, File.ReadAllLines(Path.Combine(run.Dir, "Ameritrade", "History", "KO.5")).Select(l => l.Split('|')[6]));
+                }
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("TZ", zone);
             }
         }
     }

@@ -188,9 +188,9 @@ namespace BRIRETO.Clients.WinForms.Dialogs.DailyLossLimit {
       // Intervals with both boxes unchecked are saved as always active.
       _dailyLossConfig.IsAlwaysActive = rbAlways.Checked || (!_dailyLossConfig.UseDateInterval && !_dailyLossConfig.UseTimeInterval);
       _dailyLossConfig.DateInterval.Start = cbDateFrom.Value;
-      // Adds one day minus one tick, so a picked midnight of day D becomes the last tick of D and
-      // the whole end day is included.
-      _dailyLossConfig.DateInterval.End = cbDateTo.Value.AddDays(1).AddTicks(-1);
+      // The last tick of the picked day D (the picker holds the time of the stored end), so the
+      // whole end day is included.
+      _dailyLossConfig.DateInterval.End = cbDateTo.Value.Date.AddDays(1).AddTicks(-1);
       _dailyLossConfig.TimeInterval.Start = cbTimeFrom.Value;
       _dailyLossConfig.TimeInterval.End = cbTimeTo.Value;
       // The list's own rule objects go into the config, so after this the config and the list

@@ -160,7 +160,7 @@ namespace LantaNo.Vendors.TDAmeritrade
                     }
 
 
-                    long epochMilliseconds = DateTimeToEpoch( DateTime.Now) * 1000L;
+                    long epochMilliseconds = DateTimeToEpoch( DateTime.UtcNow) * 1000L;
 
 
                     string interval = SSLibrary.GetValue("interval", AList);
