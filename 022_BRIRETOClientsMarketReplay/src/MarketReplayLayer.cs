@@ -106,7 +106,7 @@ public class MarketReplayLayer : MessageLayer {
         _scheduler.Stop();
         if (Config.Schedule is null) return;
 
-        var now = DateTime.Now + TimeSpan.FromSeconds(1);
+        var now = DateTime.Now;
 
         if (!Config.RecordingEnabled) {
             var start = Config.Schedule.GetNextFireTime();
@@ -116,9 +116,9 @@ public class MarketReplayLayer : MessageLayer {
                 return;
             }
         } else {
-            var stop = Config.Schedule.UseStopTime ? now.Date + Config.Schedule.StopTime.TimeOfDay : DateTime.MinValue;
+            var stop = now.Date + (Config.Schedule.UseStopTime ? Config.Schedule.StopTime.TimeOfDay : TimeSpan.Zero);
             if (stop < now) {
-                stop = now.Date + TimeSpan.FromDays(1);
+                stop += TimeSpan.FromDays(1);
             }
             StartScheduler(now, stop, false);
         }

@@ -1,12 +1,15 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
 using BRIRETO.Api.Internal.Layers;
 using BRIRETO.Api.Msgs;
 using BRIRETO.Api.Msgs.Price.Received.Subscriptions;
 using BRIRETO.Api.Values.Subscriptions;
 using BRIRETO.Clients.MarketReplay;
 using BRIRETO.Clients.MarketReplay.StoredItems;
+using BRIRETO.Clients.MarketReplay.UI;
 using Xunit;
 
 namespace BRIRETO.Tests.Plugins
@@ -32,14 +35,16 @@ namespace BRIRETO.Tests.Plugins
             }
         }
 
+        private static T Field<T>(object o, string name) => (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
+
         [Fact]
         public void RecordsTheStandInsQuotesAndReadsThemBackEqual() => TraderSession.Run(() =>
         {
             var contract = _session.ES;
             var spy = new QuoteSpy();
-            _session.Client.Connection.AddLayer(spy);
             _session.Client.Subscriptions.Price.Subscribe(contract.ID);
             _session.Pump(() => contract.CurrentPrice != null);
+            _session.Client.Connection.AddLayer(spy); // after the quote that gave the price (the session's snapshot)
             var (bid, ask) = (contract.CurrentPrice.BidPrice, contract.CurrentPrice.AskPrice);
             var config = _session.MarketReplay.GetConfiguration();
             config.RecordingEnabled = true;
@@ -54,6 +59,42 @@ namespace BRIRETO.Tests.Plugins
             // the first quote opens the session: the price the contract had then comes first, as its snapshot
             Assert.Equal((bid, ask), (stored[0].BidPrice, stored[0].AskPrice));
             Assert.Equal(spy.Quotes.Select(BRIRETO.Net.Serializer.Serialize), stored.Skip(1).Select(BRIRETO.Net.Serializer.Serialize));
+        });
+
+        [Fact]
+        public void RecordsOnScheduleFromItsStartToItsStopTime() => TraderSession.Run(() =>
+        {
+            _session.Client.Subscriptions.Price.Subscribe(_session.ES.ID);
+            var config = _session.MarketReplay.GetConfiguration();
+            var (start, stop) = (DateTime.Now.AddSeconds(5), DateTime.Now.AddSeconds(10));
+            // the player's Configuration: Record on schedule opens the schedule dialog (every day, with a stop time): start and stop times, OK; then OK
+            var timer = new Timer { Interval = 50 };
+            timer.Tick += (s, e) =>
+            {
+                if (!(Application.OpenForms.OfType<Scheduler>().FirstOrDefault() is { } dialog)) return;
+                timer.Stop(); // the control's own layout hides Every, its period and Stop time (issue 40): set through its fields
+                var control = Field<Control>(dialog, "schedulerControl");
+                Field<DateTimePicker>(control, "dtpStartTime").Value = start;
+                Field<DateTimePicker>(control, "dtpStopTime").Value = stop;
+                Field<Button>(dialog, "btOk").PerformClick();
+            };
+            timer.Start();
+            using var form = new ConfigurationForm(config);
+            form.Show();
+            typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Field<CheckBox>(form, "chbRecordOnSchedule"), new object[] { EventArgs.Empty });
+            Field<Button>(form, "btnOK").PerformClick();
+            timer.Dispose();
+
+            Assert.False(config.Schedule.IsOnceRunSchedule);
+            _session.Pump(() => config.RecordingEnabled);
+            Assert.True(DateTime.Now >= start);
+            _session.Pump(() => !config.RecordingEnabled);
+            Assert.True(DateTime.Now >= stop);
+            var session = config.Sessions.Single(s => s.Timestamp >= start.AddSeconds(-6));
+            Assert.InRange(session.Timestamp, start.AddSeconds(-1), stop);
+            Assert.InRange(session.Timestamp + session.Range, start, stop.AddSeconds(1));
+            Assert.Contains(_session.ES.Symbol, session.Prices);
+            config.Schedule = null;
         });
     }
 }

@@ -105,7 +105,7 @@ namespace BRIRETO.Clients.MarketReplay.UI
         {
             // Ticking opens the editor on the current schedule, or on a default of every day with a stop time. If the editor returns null,
             // UpdateSchedulerInfo unticks the box again. Unticking clears the schedule.
-            _schedule = chbRecordOnSchedule!.Checked ? Scheduler.GetSchedule(_schedule ?? new Schedule {ScheduleKind = ScheduleKind.Daily, UseStopTime = true}) : null; // keep active schedule if any
+            _schedule = chbRecordOnSchedule!.Checked ? Scheduler.GetSchedule(_schedule ?? new Schedule {IsOnceRunSchedule = false, ScheduleKind = ScheduleKind.Daily, UseStopTime = true}) : null; // keep active schedule if any
 
             UpdateSchedulerInfo();
         }
