@@ -106,7 +106,7 @@ public class MarketReplayLayer : MessageLayer {
         _scheduler.Stop();
         if (Config.Schedule is null) return;
 
-        var now = DateTime.Now;
+        var now = DateTime.Now + TimeSpan.FromSeconds(1);
 
         if (!Config.RecordingEnabled) {
             var start = Config.Schedule.GetNextFireTime();
@@ -116,9 +116,9 @@ public class MarketReplayLayer : MessageLayer {
                 return;
             }
         } else {
-            var stop = now.Date + (Config.Schedule.UseStopTime ? Config.Schedule.StopTime.TimeOfDay : TimeSpan.Zero);
+            var stop = Config.Schedule.UseStopTime ? now.Date + Config.Schedule.StopTime.TimeOfDay : DateTime.MinValue;
             if (stop < now) {
-                stop += TimeSpan.FromDays(1);
+                stop = now.Date + TimeSpan.FromDays(1);
             }
             StartScheduler(now, stop, false);
         }

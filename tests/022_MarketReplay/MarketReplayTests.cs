@@ -72,7 +72,7 @@ namespace BRIRETO.Tests.Plugins
             timer.Tick += (s, e) =>
             {
                 if (!(Application.OpenForms.OfType<Scheduler>().FirstOrDefault() is { } dialog)) return;
-                timer.Stop(); // the control's own layout hides Every, its period and Stop time (issue 40): set through its fields
+                timer.Stop();
                 var control = Field<Control>(dialog, "schedulerControl");
                 Field<DateTimePicker>(control, "dtpStartTime").Value = start;
                 Field<DateTimePicker>(control, "dtpStopTime").Value = stop;
@@ -86,12 +86,13 @@ namespace BRIRETO.Tests.Plugins
             timer.Dispose();
 
             Assert.False(config.Schedule.IsOnceRunSchedule);
+            // the layer's timer runs a second ahead of the schedule
             _session.Pump(() => config.RecordingEnabled);
-            Assert.True(DateTime.Now >= start);
+            Assert.True(DateTime.Now >= start.AddSeconds(-1));
             _session.Pump(() => !config.RecordingEnabled);
-            Assert.True(DateTime.Now >= stop);
+            Assert.True(DateTime.Now >= stop.AddSeconds(-1));
             var session = config.Sessions.Single(s => s.Timestamp >= start.AddSeconds(-6));
-            Assert.InRange(session.Timestamp, start.AddSeconds(-1), stop);
+            Assert.InRange(session.Timestamp, start.AddSeconds(-2), stop);
             Assert.InRange(session.Timestamp + session.Range, start, stop.AddSeconds(1));
             Assert.Contains(_session.ES.Symbol, session.Prices);
             config.Schedule = null;
