@@ -6,11 +6,16 @@ using BRIRETO.Api.Contracts.Lookup.Request;
 using BRIRETO.Api.Values.Contracts.Lookup;
 using BRIRETO.Api.Internal;
 using BRIRETO.Clients.WinForms.Classes.Global;
+using BRIRETO.Clients.WinForms.Controls.Scheduler;
 using BRIRETO.Clients.WinForms.Dialogs.DailyLossLimit;
+using BRIRETO.Clients.WinForms.Dialogs.PeriodicMailNotification;
 using BRIRETO.Clients.WinForms.Dialogs.SymbolLookup;
 using Moq;
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
+using System.Windows.Forms;
 using Xunit;
 
 namespace BRIRETO.Tests.ClientsWinForms
@@ -27,6 +32,22 @@ namespace BRIRETO.Tests.ClientsWinForms
         public void Dispose() => ClientField.SetValue(null, _previous);
 
         private static void Use(Mock<IGFAdminClient> client) => ClientField.SetValue(null, client.Object);
+
+        private static T Field<T>(object o, string name) => (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
+
+        /// <summary>Opens the mail notification editor on the item (as the list's Add and Modify do) and acts on it once shown.</summary>
+        private static bool EditMailNotification(MailNotification item, Action<Form, Scheduler> act)
+        {
+            void Shown(object sender, EventArgs e)
+            {
+                var dialog = Application.OpenForms.OfType<MailNotificationDialog>().FirstOrDefault(d => d.Visible);
+                if (dialog == null) return;
+                Application.Idle -= Shown;
+                act(dialog, Field<Scheduler>(dialog, "scheduler"));
+            }
+            Application.Idle += Shown;
+            return MailNotificationDialog.EditNotificationItem(item);
+        }
 
         [Fact]
         public void SymbolLookupSendsTypedTextAsStartsWithSymbolAndDescription()
@@ -59,6 +80,34 @@ namespace BRIRETO.Tests.ClientsWinForms
             new ContractLookupProvider().RequireLookup("ES");
 
             client.As<ITalriTia>().Verify(c => c.Contracts.Lookup.ByCriteria(It.IsAny<SymbolLookupRequest>()), Times.Never);
+        }
+
+        [Fact]
+        public void MailNotificationKeepsAnEveryDayScheduleWithAStopTimeWhenReopened()
+        {
+            var item = new MailNotification { MailNotificationGroup = "Desk", MailNotificationTypes = new List<NotificationType> { NotificationType.PnL } };
+            var stop = DateTime.Today.AddHours(17);
+            Assert.True(EditMailNotification(item, (dialog, scheduler) =>
+            {
+                Field<RadioButton>(dialog, "rbSchedule").Checked = true;
+                Field<RadioButton>(scheduler, "rbEvery").Checked = true;
+                Field<ComboBox>(scheduler, "cbPeriod").SelectedIndex = (int)ScheduleKind.Daily;
+                Field<CheckBox>(scheduler, "chbStopTime").Checked = true;
+                Field<DateTimePicker>(scheduler, "dtpStopTime").Value = stop;
+                Field<Button>(dialog, "btOk").PerformClick();
+            }));
+
+            // reopened: the schedule shown, its stop time picker in sight within the Scheduler
+            object[] shown = null;
+            EditMailNotification(item, (dialog, scheduler) =>
+            {
+                var picker = Field<DateTimePicker>(scheduler, "dtpStopTime");
+                var inSight = picker.Visible && scheduler.ClientRectangle.Contains(scheduler.RectangleToClient(picker.RectangleToScreen(picker.ClientRectangle)));
+                shown = new object[] { Field<RadioButton>(dialog, "rbSchedule").Checked, Field<RadioButton>(scheduler, "rbEvery").Checked,
+                    Field<ComboBox>(scheduler, "cbPeriod").Text, Field<CheckBox>(scheduler, "chbStopTime").Checked, picker.Value, inSight };
+                dialog.Close();
+            });
+            Assert.Equal(new object[] { true, true, "Daily", true, stop, true }, shown);
         }
 
         [Fact]

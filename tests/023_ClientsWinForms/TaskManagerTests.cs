@@ -35,8 +35,11 @@ namespace BRIRETO.Tests.ClientsWinForms
 
         private static TaskManager Open() => (TaskManager)typeof(TaskManager).GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
 
-        /// <summary>A Send Order task (Buy 1 of the contract, sent without asking) added in the Task Manager, due in 3 s on a weekly schedule with today ticked; the order it sends.</summary>
-        private IOrder FireTask(IContract contract, OrderType type, double price)
+        private DateTime _next;
+
+        /// <summary>A Send Order task (Buy 1 of the contract, sent without asking) added in the Task Manager, due in 3 s on a weekly schedule with today ticked
+        /// (or as <paramref name="schedule"/> sets the Scheduler's controls); the order it sends (and the task's next execution time then in <see cref="_next"/>).</summary>
+        private IOrder FireTask(IContract contract, OrderType type, double price, Action<Scheduler, DateTime> schedule = null)
         {
             var known = _trader.Client.Orders.Get().ToList();
             TaskManager.ShowManager(_trader.Client.Accounts.Get().Single(), contract, 0);
@@ -51,13 +54,16 @@ namespace BRIRETO.Tests.ClientsWinForms
                 var due = DateTime.Now.AddSeconds(3);
                 var today = new BitArray(7);
                 today[(int)due.DayOfWeek] = true;
-                Field<Scheduler>(manager, "scheduler").SetSchedule(new Schedule { ScheduleKind = ScheduleKind.Weekly, PeriodItems = 1, ActiveWeekDays = today, StartDate = due.Date, StartTime = due });
+                if (schedule == null)
+                    Field<Scheduler>(manager, "scheduler").SetSchedule(new Schedule { ScheduleKind = ScheduleKind.Weekly, PeriodItems = 1, ActiveWeekDays = today, StartDate = due.Date, StartTime = due });
+                else schedule(Field<Scheduler>(manager, "scheduler"), due);
                 Field<Button>(manager, "btAdd").PerformClick();
 
                 IOrder sent = null;
                 _trader.Pump(() => (sent = _trader.Client.Orders.Get().FirstOrDefault(o => !known.Contains(o) && o.Comments == "Scheduled Order")) != null);
                 // the task off the list again (next week's run)
                 var tasks = Field<TaskListView>(manager, "lvTasks");
+                _next = tasks.List.Single().Schedule.GetNextFireTime();
                 tasks.SelectedObject = tasks.List.Single();
                 Field<Button>(manager, "btDelete").PerformClick();
                 manager.Close();
@@ -73,6 +79,23 @@ namespace BRIRETO.Tests.ClientsWinForms
             _trader.Pump(() => order.CurrentState == OrderState.Filled);
             Assert.Equal(OrderSide.Buy, order.Side);
             Assert.Equal(1, order.Fills.TotalQuantity);
+            _trader.Client.Orders.SendOrder(new OrderDraftBuilder().WithAccountID(order.Account.ID).WithContractID(contract.ID)
+                .WithSide(OrderSide.Sell).WithOrderType(OrderType.Market).WithQuantity(1).Build());
+        }
+
+        [Fact]
+        public void An_every_day_task_set_in_the_Schedulers_controls_sends_its_order_and_is_next_due_a_day_later()
+        {
+            var contract = _trader.Front("GC");
+            var due = DateTime.MinValue;
+            var order = FireTask(contract, OrderType.Market, 0, (scheduler, at) =>
+            {
+                Field<RadioButton>(scheduler, "rbEvery").Checked = true;
+                Field<ComboBox>(scheduler, "cbPeriod").SelectedIndex = (int)ScheduleKind.Daily;
+                Field<DateTimePicker>(scheduler, "dtpStartTime").Value = due = at;
+            });
+            _trader.Pump(() => order.CurrentState == OrderState.Filled);
+            Assert.Equal(due.AddDays(1), _next);
             _trader.Client.Orders.SendOrder(new OrderDraftBuilder().WithAccountID(order.Account.ID).WithContractID(contract.ID)
                 .WithSide(OrderSide.Sell).WithOrderType(OrderType.Market).WithQuantity(1).Build());
         }

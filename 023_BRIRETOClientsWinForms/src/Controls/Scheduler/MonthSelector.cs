@@ -32,6 +32,7 @@ namespace BRIRETO.Clients.WinForms.Controls.Scheduler
             InitCheckBox(this.checkBox10, i++);
             InitCheckBox(this.checkBox11, i++);
             InitCheckBox(this.checkBox12, i++);
+            UpdatePattern();
         }
 
         private void InitCheckBox(CheckBox checkBox, int monthNo)

@@ -67,8 +67,10 @@ namespace BRIRETO.Clients.WinForms.Controls.Scheduler
             // Only bit 5 of the weekday pattern is left set as the default selection.
             this.weekDaySelector.SelectedWeekdaysPattern.Set(5, true);
             this.weekDaySelector.UpdatePattern();
+            m_schedule.ActiveWeekDays = this.weekDaySelector.SelectedWeekdaysPattern;
 
             this.cdMonthConcreteWeekNumber.SelectedIndex = 0;
+            this.rbOnce.Checked = m_schedule.IsOnceRunSchedule;
             // Setting the index fires cbPeriod_SelectedIndexChanged outside init mode, so
             // ScheduleChanged can already fire from the constructor.
             this.InitialScheduleKind = ScheduleKind.Daily;

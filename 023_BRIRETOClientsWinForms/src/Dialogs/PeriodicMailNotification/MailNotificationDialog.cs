@@ -49,6 +49,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs.PeriodicMailNotification
             rbSchedule.Location = new Point(10, 178);
             scheduler.SetBounds(20, 200, 339, 272);
             scheduler.Caption = Resources.Localize("Schedule");
+            scheduler.ShowStopTime = true;
             scheduler.SetSchedule(item.MailSchedule);
             rbSchedule.Checked = item.MailSchedule != null;
             rbImmediate.Checked = !rbSchedule.Checked;
