@@ -81,6 +81,32 @@ namespace BRIRETO.Tests.Charts
                 Pool.Reset();
             }
         }
+
+        [Fact]
+        public void Template_applied_to_a_chart_keeps_its_bar_count_and_the_chart_comes_back_with_its_bars_after_a_restart()
+        {
+            ViewManager.Manager.ClearAll();
+            var chart = OpenChart();
+            var bars = chart.ChartControl.AxisX.ViewSize;
+            chart.Profile.Name = "Own bars";
+            ProfileStorage.Instance.Save(chart.Profile);
+            var apply = Field<Action>(chart, "actApplyTemplate");
+            CaseClick(apply, apply.Cases.Cast<ChartProfile>().Single(p => p.Name == "Own bars"));
+            ProfileStorage.Instance.Remove("Own bars");
+            _trader.Pump(() => chart.Profile.MasterSeries.MainSeries.Count > bars);
+            // give or take the bars the price axis's width takes or leaves while the bars load
+            Assert.InRange(chart.ChartControl.AxisX.ViewSize, bars - 5, bars + 5);
+
+            // File > Exit saves the workspace, the next start restores it
+            ViewManager.Manager.Shutdown();
+            var layout = ViewManager.Manager.Layout;
+            ViewManager.Manager.ClearAll();
+            ViewManager.Manager.Layout = layout;
+            ViewManager.Manager.ShowAllWindows();
+            var restored = ViewManager.Manager.GetPanels<ChartPanel>().Single();
+            _trader.Pump(() => restored.Profile.MasterSeries.MainSeries.Count > bars);
+            Assert.InRange(restored.ChartControl.AxisX.ViewSize, bars - 5, bars + 5);
+        }
     
         /// <summary>An EasyLanguage crossover strategy saved in the library's import folder (where the strategy editor saves) and built.</summary>
         private static (string Name, string Bin) BuildCrossover()

@@ -459,8 +459,10 @@ namespace BRIRETO.Clients.Charts.Panels
 				string symbol = Profile.MasterSeries.Symbol;
 				Utils.GeneralContractInfo contractInfo = Profile.MasterSeries.ContractInfo;
 				int viewPosition = ChartControl.AxisX.ViewPosition;
+				int viewSize = State.ViewSize;
 				int width = ChartControl.WorkingArea.Width;
 				Profile = newProfile;
+				State.ViewSize = viewSize;
 				foreach (HistoryTimeSeries source in Profile.Sources)
 				{
 					source.CurrentTimeframe = State.Timeframe;
@@ -478,7 +480,7 @@ namespace BRIRETO.Clients.Charts.Panels
 				ChartControl.InvalidateAll();
 				ChartControl.Focus();
 				int widthDelta = ChartControl.WorkingArea.Width - width;
-				int numberOfBars = newProfile.NumberOfBars;
+				int numberOfBars = newProfile.NumberOfBars > 0 ? newProfile.NumberOfBars : viewSize;
 				if (newProfile.KeepBarSize && widthDelta > 0)
 				{
 					numberOfBars += (int)Math.Truncate((double)widthDelta / ((double)width / (double)numberOfBars));

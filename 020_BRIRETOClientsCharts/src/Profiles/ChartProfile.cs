@@ -679,6 +679,7 @@ namespace BRIRETO.Clients.Charts.Profiles
         [DisplayName("Number of Bars")]
         [Category("Time Axis")]
         [Description("Number of bars displayed in the chart view. Minimum value is 10.")]
+        [XmlSerializable]
         public int NumberOfBars
         {
             get { return _numberOfBars;}
