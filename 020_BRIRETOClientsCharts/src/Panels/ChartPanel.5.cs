@@ -480,7 +480,7 @@ namespace BRIRETO.Clients.Charts.Panels
 				ChartControl.InvalidateAll();
 				ChartControl.Focus();
 				int widthDelta = ChartControl.WorkingArea.Width - width;
-				int numberOfBars = newProfile.NumberOfBars > 0 ? newProfile.NumberOfBars : viewSize;
+				int numberOfBars = newProfile.NumberOfBars;
 				if (newProfile.KeepBarSize && widthDelta > 0)
 				{
 					numberOfBars += (int)Math.Truncate((double)widthDelta / ((double)width / (double)numberOfBars));
