@@ -459,8 +459,10 @@ namespace BRIRETO.Clients.Charts.Panels
 				string symbol = Profile.MasterSeries.Symbol;
 				Utils.GeneralContractInfo contractInfo = Profile.MasterSeries.ContractInfo;
 				int viewPosition = ChartControl.AxisX.ViewPosition;
+				int viewSize = State.ViewSize;
 				int width = ChartControl.WorkingArea.Width;
 				Profile = newProfile;
+				State.ViewSize = viewSize;
 				foreach (HistoryTimeSeries source in Profile.Sources)
 				{
 					source.CurrentTimeframe = State.Timeframe;
