@@ -107,6 +107,30 @@ namespace BRIRETO.Tests.Charts
             _trader.Pump(() => restored.Profile.MasterSeries.MainSeries.Count > bars);
             Assert.InRange(restored.ChartControl.AxisX.ViewSize, bars - 5, bars + 5);
         }
+
+        /// <summary>Chart menu > New Chart, a contract picked in the Symbol Lookup: the new chart, drawn once and laid out again wider
+        /// before its bars come, opens at the first chart's timeframe and view size and gets its bars.</summary>
+        [Fact]
+        public void New_chart_from_a_charts_menu_opens_at_its_timeframe_and_view_size_and_gets_its_bars()
+        {
+            var first = OpenChart();
+            var chart = (ChartPanel)typeof(ChartPanel).GetMethod("CreateNewViewForContract", BindingFlags.Static | BindingFlags.NonPublic)
+                .Invoke(null, new object[] { first, _trader.Front("CL") }); // a contract no other chart test loads: its bars still to come
+            ViewManager.Manager.Activate(chart, true); // as actNewChart_Click
+            var control = chart.ChartControl;
+            Assert.Equal(0, chart.Profile.MasterSeries.MainSeries.Count);
+            foreach (var width in new[] { 200, 200, 900 })
+            {
+                control.Width = width;
+                control.RefreshBuffer(true);
+            }
+            // the empty chart rescaled itself to 10 bars on each refresh and asked for the next one without end
+            Assert.Equal(first.State.ViewSize, chart.State.ViewSize);
+            _trader.Pump(() => chart.Profile.MasterSeries.MainSeries.Count > 20);
+            Assert.Equal(first.State.Timeframe, chart.State.Timeframe);
+            // give or take the bars the price axis's width takes or leaves
+            Assert.InRange(control.AxisX.ViewSize, first.State.ViewSize - 5, first.State.ViewSize + 5);
+        }
     
         /// <summary>An EasyLanguage crossover strategy saved in the library's import folder (where the strategy editor saves) and built.</summary>
         private static (string Name, string Bin) BuildCrossover()

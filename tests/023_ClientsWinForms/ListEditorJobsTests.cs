@@ -7,6 +7,7 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using BRIRETO.Api;
+using BRIRETO.Api.Accounts;
 using BRIRETO.Api.Connection;
 using BRIRETO.Api.Contracts;
 using BRIRETO.Api.Contracts.Lookup.Request;
@@ -23,6 +24,7 @@ using BRIRETO.Tests.WinForms;
 using BRIRETO.WinForms.Classes.Mail;
 using BRIRETO.WinForms.Docking;
 using BRIRETO.WinForms.Dialogs;
+using Moq;
 using Xunit;
 using Action = BRIRETO.WinForms.ActionList.Action;
 
@@ -240,6 +242,32 @@ namespace BRIRETO.Tests.ClientsWinForms
                     dialog.ShowDialog();
                 }
             Assert.Equal(day.AddDays(1).AddTicks(-1), config.DateInterval.End);
+        }
+
+        /// <summary>Daily Loss Limit: the date and time range set for one account, OK, leaves another account's ranges at their defaults
+        /// (every account's config began on the same two range objects, which the dialog's OK writes into).</summary>
+        [Fact]
+        public void Daily_loss_range_set_for_one_account_leaves_another_accounts_range()
+        {
+            var manager = DailyLossManager.Instance;
+            manager.Initialize(_trader.Client, new DailyLossConfigList(), new MailSettings());
+            var config = manager.GetOrCreateDailyLossConfig(_trader.Client.Accounts.Get().Single());
+            var other = manager.GetOrCreateDailyLossConfig(Mock.Of<IAccount>(a => a.Spec == "OTHER-1"));
+            var day = DateTime.Today.AddDays(90);
+            using (var dialog = new DailyLossLimitSetupDialog(config, c => { }))
+            {
+                dialog.Shown += (s, e) =>
+                {
+                    Fields.Get<CheckBox>(dialog, "chbDateInterval").Checked = true;
+                    Fields.Get<DateTimePicker>(dialog, "cbDateTo").Value = day;
+                    Fields.Get<DateTimePicker>(dialog, "cbTimeFrom").Value = DateTime.Today.AddHours(9);
+                    dialog.DialogResult = DialogResult.OK;
+                };
+                dialog.ShowDialog();
+            }
+            Assert.Equal(day.AddDays(1).AddTicks(-1), config.DateInterval.End);
+            Assert.Equal(DateTime.Today.AddYears(1), other.DateInterval.End);
+            Assert.Equal(DateTime.Today, other.TimeInterval.Start);
         }
     }
 }

@@ -800,8 +800,11 @@ namespace BRIRETO.Clients.Charts.Controls.Chart
             if (!force && !double.IsNaN(_oldWorkingAreaWidth))
                 return;
 
+            // A chart without bars has no bar size to keep (its view size is 1). Measured then, a resize
+            // before its bars came rescaled it to 10 bars, which its labels set back to 1, on every
+            // refresh without end.
             int workAreaWidth = _workingArea.Width;
-            if (workAreaWidth <= 0)
+            if (workAreaWidth <= 0 || AxisX.MasterSeries.Count == 0)
                 return;
 
             _oldViewSize = AxisX.ViewSize;

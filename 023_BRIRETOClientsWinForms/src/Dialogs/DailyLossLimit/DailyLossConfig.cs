@@ -25,8 +25,9 @@ namespace BRIRETO.Clients.WinForms.Dialogs.DailyLossLimit
 
         public string AccountKey { get; set; } = string.Empty;
         public List<DailyLossRule> Rules { get; set; } = new List<DailyLossRule>();
-        public SimpleTimeRange TimeInterval { get; set; } = DefaultTimeInterval;
-        public SimpleTimeRange DateInterval { get; set; } = DefaultDateInterval;
+        // Each config its own copy of the defaults: the dialog's Apply writes into these ranges.
+        public SimpleTimeRange TimeInterval { get; set; } = new SimpleTimeRange(DefaultTimeInterval.Start, DefaultTimeInterval.End);
+        public SimpleTimeRange DateInterval { get; set; } = new SimpleTimeRange(DefaultDateInterval.Start, DefaultDateInterval.End);
 
         internal StringBuilder LogBoard { get; } = new StringBuilder();
 
