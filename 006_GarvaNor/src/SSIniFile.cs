@@ -13,8 +13,8 @@ namespace GarvaNor
 	/// </summary>
 	public class SSIniFile
 	{
-		private static List<string> ItemList { get; set; } = new List<string>();
-		private static string Filename;
+		private List<string> ItemList { get; set; } = new List<string>();
+		private string Filename;
 
 		public SSIniFile(string AFilename)
 		{
@@ -24,7 +24,7 @@ namespace GarvaNor
 			//If there isn't an ini file directory, create it
 			string path = Path.GetDirectoryName(Filename);
 
-			if ( !Directory.Exists(path) )
+			if ( !string.IsNullOrEmpty(path) && !Directory.Exists(path) )
 			{
 				Directory.CreateDirectory(path);
 			}
@@ -311,7 +311,9 @@ namespace GarvaNor
 		{
 
 			int rowcount = this.ReadInt("RowCount", 5);
-			AGrid.Rows.Add(rowcount - 1);
+			int rowsToAdd = rowcount - (AGrid.AllowUserToAddRows ? 1 : 0);
+			if (rowsToAdd > 0)
+				AGrid.Rows.Add(rowsToAdd);
 			for (int row = 0; row < rowcount; row++)
 			{
 				string rowname = "Row_" + row.ToString();
@@ -350,7 +352,7 @@ namespace GarvaNor
 
 				if (col >= AGrid.Columns.Count)
 				{
-					DataGridViewColumn newColumn = new DataGridViewColumn();
+					DataGridViewColumn newColumn = new DataGridViewTextBoxColumn();
 					AGrid.Columns.Add(newColumn);
 				}
 
