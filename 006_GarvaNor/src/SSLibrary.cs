@@ -142,7 +142,7 @@ namespace GarvaNor
 
 			try
 			{     
-				Int32.TryParse(AStringValue, out result);
+				if (!Int32.TryParse(AStringValue, out result)) result = ADefault;
 			}
 			catch
 			{
@@ -163,7 +163,7 @@ namespace GarvaNor
 
 			try
 			{
-				long.TryParse(AStringValue, out result);
+				if (!long.TryParse(AStringValue, out result)) result = ADefault;
 			}
 			catch
 			{
@@ -199,7 +199,7 @@ namespace GarvaNor
 
 			try
 			{
-				float.TryParse(AStringValue, out result);
+				if (!float.TryParse(AStringValue, out result)) result = ADefault;
 			}
 			catch
 			{
