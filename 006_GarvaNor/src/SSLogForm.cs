@@ -3,8 +3,8 @@
  * out as JSON through the optional SSUdpClient and is raised on LogEvent, while the text reaches
  * the window only when the Enabled box is ticked. Every public severity method funnels into Add
  * with a MethodBase that supplies the sender name, and each swallows any error, so logging never
- * throws into the caller. The form hides itself instead of closing, so one instance serves for the
- * program's lifetime.
+ * throws into the caller. The form hides itself instead of closing (short of an application
+ * exit), so one instance serves for the program's lifetime.
  */
 using System;
 using System.Collections.Generic;
@@ -123,9 +123,12 @@ namespace GarvaNor
       finally
       {
 
-        e.Cancel = true;
-        Owner = null;
-        Visible = false;
+        if (e.CloseReason != CloseReason.ApplicationExitCall && e.CloseReason != CloseReason.WindowsShutDown && e.CloseReason != CloseReason.TaskManagerClosing)
+        {
+          e.Cancel = true;
+          Owner = null;
+          Visible = false;
+        }
       }
     }
     #endregion ***** Form Events *****
@@ -222,10 +225,17 @@ namespace GarvaNor
           return;
         }
         // From another thread the line is appended through Invoke, which waits for the UI thread;
-        // only the UI-thread path below trims the box and makes it visible again.
+        // both paths trim the box, but only the UI-thread path below makes it visible again.
         if (LogTextBox.InvokeRequired)
         {
-          LogTextBox.Invoke(new AppendTextHandler(LogTextBox.AppendText), S);
+          LogTextBox.Invoke(new AppendTextHandler(AText =>
+          {
+            if (LogTextBox.Lines.Length > 5000)
+            {
+              LogTextBox.Clear();
+            }
+            LogTextBox.AppendText(AText);
+          }), S);
         }
         else
         {

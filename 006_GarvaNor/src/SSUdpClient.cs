@@ -138,9 +138,12 @@ namespace GarvaNor
     }
     private void FXUdp_FormClosing(object sender, FormClosingEventArgs e)
     {
-      e.Cancel = true;
-      Owner = null;
-      Visible = false;
+      if (e.CloseReason != CloseReason.ApplicationExitCall && e.CloseReason != CloseReason.WindowsShutDown && e.CloseReason != CloseReason.TaskManagerClosing)
+      {
+        e.Cancel = true;
+        Owner = null;
+        Visible = false;
+      }
     }
     /// <summary>
     /// Each target is parsed from its list entry on every call. _done is checked before the loop

@@ -160,11 +160,15 @@ namespace GarvaNor
       try
       {
         SaveIni();
-        // Cancelling the close keeps the form and its listener thread alive; the window is only
-        // hidden and detached from its owner, so it can be shown again.
-        e.Cancel = true;
-        Owner = null;
-        Visible = false;
+        // Short of an application exit, cancelling the close keeps the form and its listener
+        // thread alive; the window is only hidden and detached from its owner, so it can be shown
+        // again.
+        if (e.CloseReason != CloseReason.ApplicationExitCall && e.CloseReason != CloseReason.WindowsShutDown && e.CloseReason != CloseReason.TaskManagerClosing)
+        {
+          e.Cancel = true;
+          Owner = null;
+          Visible = false;
+        }
       }
       catch (Exception E)
       {
