@@ -50,7 +50,7 @@ namespace GarvaNor
 			{
 				if (_textBox.InvokeRequired)
 				{
-					_textBox.Invoke(new AppendTextHandler(_textBox.AppendText), new object[] { tmpMsg + '\n' });
+					_textBox.Invoke(new AppendTextHandler(_textBox.AppendText), new object[] { tmpMsg });
 				}
 				else
 				{
