@@ -29,6 +29,7 @@ namespace GarvaNor
     volatile bool _done = false; 
     UdpClient _udpClient = null;
     ulong     _byteCount = 0;      // Running count of all byted sent
+    readonly object _byteCountLock = new object();
     #endregion ***** Fields *****
 
     #region Constructor Formalities *******************************************
@@ -167,10 +168,13 @@ namespace GarvaNor
           var Components = Item.ToString().Split(':');
           var Host = Components[0];
           var Port = Convert.ToInt32(Components[1]);
-          if (Port <= 0) return;
+          if (Port <= 0) continue;
 
-          _byteCount += (uint)APacket.Length;
           _udpClient.Send(APacket, APacket.Length, Host, Port);
+          lock (_byteCountLock)
+          {
+            _byteCount += (uint)APacket.Length;
+          }
         }
         catch (Exception E)
         {
