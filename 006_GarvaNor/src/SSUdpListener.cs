@@ -92,7 +92,7 @@ namespace GarvaNor
     public SSUdpListener(int APort, SSLogForm ALog)
     {
       Log = ALog;
-      Port = APort;
+      OverridePort = APort;
       Initialize();
     }
 
@@ -259,22 +259,24 @@ namespace GarvaNor
     {
       try
       {
-        // Returns when no socket or thread has been created yet, because then there is nothing to
-        // stop.
-        if (UdpListener == null)
-          return;
+        // Returns when no thread has been created yet, because then there is nothing to stop.
         if (UdpServerThread == null)
           return;
 
         // Done is set before the socket is closed, so the exception thrown out of the blocked
         // Receive is not logged.
         Done = true;
-        if (UdpServerThread.ThreadState == ThreadState.Running)
-        {
-          // Closing the socket unblocks the pending Receive, and Abort then ends the thread.
+        // Closing the socket unblocks the pending Receive, Abort then ends the thread, and Join
+        // waits until it has let go of the port.
+        if (UdpListener != null)
           UdpListener.Close();
+        if (UdpServerThread.IsAlive)
+        {
           UdpServerThread.Abort();
+          UdpServerThread.Join();
         }
+        if (UdpListener != null)
+          UdpListener.Close();
         Application.DoEvents();
       }
       catch (Exception E)
@@ -313,14 +315,25 @@ namespace GarvaNor
       }
     }
     /// <summary>
-    /// The thread creates and binds the UdpClient itself, so UdpListener stays null until the
-    /// thread runs, and a Disconnect before that returns early. Datagrams are decoded as ASCII, so
+    /// The thread creates and binds the UdpClient itself, so UdpListener is not set until the
+    /// thread runs; a failed bind is logged and ends the thread. Datagrams are decoded as ASCII, so
     /// any byte above 127 becomes '?'.
     /// </summary>
     public void UDPListenerThread()
     {
-      RemoteEndPoint = new IPEndPoint(IPAddress.Any, Port);
-      UdpListener = new UdpClient(RemoteEndPoint);
+      try
+      {
+        RemoteEndPoint = new IPEndPoint(IPAddress.Any, Port);
+        UdpListener = new UdpClient(RemoteEndPoint);
+      }
+      catch (Exception E)
+      {
+        if (!Done)
+        {
+          Log.Exception(MethodBase.GetCurrentMethod(), E);
+        }
+        return;
+      }
       while (!Done)
       {
         if (UdpServerThread.ThreadState == ThreadState.AbortRequested)
