@@ -21,6 +21,10 @@ namespace BRIRETO.Collections.Dictionaries {
       // other; both Add overloads and TryAdd route through here.
       set{
         lock(SyncRoot) {
+          TRight oldRight;
+          if(this._right.TryGetValue(left, out oldRight)) this._left.Remove(oldRight);
+          TLeft oldLeft;
+          if(this._left.TryGetValue(value, out oldLeft)) this._right.Remove(oldLeft);
           this._right[left] = value;
           this._left[value] = left;
         }
