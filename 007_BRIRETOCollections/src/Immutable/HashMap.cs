@@ -28,6 +28,11 @@ namespace BRIRETO.Collections.Immutable
         public static HashMap<TKey, TValue> Create(IEnumerable<KeyValuePair<int,KeyValuePair<TKey, TValue>>> items, int level)
         {
             var entries = ToArray(items);
+            if (entries.Length == 0)
+            {
+                return Empty;
+            }
+
             if (entries.Length == 1)
             {
                 return Create(entries[0].Value.Key, entries[0].Value.Value);
@@ -35,7 +40,7 @@ namespace BRIRETO.Collections.Immutable
 
             if (entries.Length == 2)
             {
-                return Create(entries[0].Value.Key, entries[0].Value.Value, entries[1].Value.Key, entries[1].Value.Value);
+                return Create(entries[0].Value.Key, entries[0].Value.Value).UpdateInternal(entries[1].Value.Key, entries[1].Value.Value, entries[1].Key, level);
             }
 
             HashMap<TKey, TValue> hashMap = new HashTrieMap<TKey, TValue>(entries[0].Value.Key, entries[0].Value.Value, entries[0].Key >> level);
