@@ -33,9 +33,19 @@ namespace BRIRETO.Collections.Immutable
 
             public override List<B> Map<B>(System.Func<T, B> func)
             {
-                // Maps the head, then recurses into the tail once per node, and stops at the empty
-                // list's Map.
-                return List<B>.Create(func(Head), Tail.Map(func));
+                // Maps each node in order while walking to the empty list, then builds the result
+                // from the last mapped value back to the first.
+                var mapped = new System.Collections.Generic.List<B>();
+                List<T> lst = this;
+                while (!lst.IsEmpty)
+                {
+                    mapped.Add(func(lst.Head));
+                    lst = lst.Tail;
+                }
+                var result = List<B>.Empty;
+                for (int i = mapped.Count - 1; i >= 0; i--)
+                    result = List<B>.Create(mapped[i], result);
+                return result;
             }
         }
 
