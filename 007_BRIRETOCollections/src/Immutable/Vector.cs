@@ -259,11 +259,12 @@ namespace BRIRETO.Collections.Immutable
 
 			public override Vector<T> Prepend(IEnumerable<T> items)
 			{
-				var enumerator = items.GetEnumerator();
-				if (enumerator.MoveNext())
+				var arr = items.ToArray();
+				if (arr.Length > 0)
 				{
 					var head = _head;
 					var body = _body;
+					var end = arr.Length;
 					do
 					{
 						if (head.IsFull)
@@ -271,8 +272,12 @@ namespace BRIRETO.Collections.Immutable
 							body = body.Prepend(head);
 							head = Finger.Empty;
 						}
+						var take = Math.Min(_chunkSize - head.Length, end);
+						var enumerator = arr.Skip(end - take).Take(take).GetEnumerator();
+						enumerator.MoveNext();
 						head = head.Prepend(enumerator);
-					} while (head.IsFull && enumerator.MoveNext());
+						end -= take;
+					} while (end > 0);
 					return new VectorImpl(head, body, _tail);
 				}
 				return this;
