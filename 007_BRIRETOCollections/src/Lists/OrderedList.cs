@@ -27,7 +27,22 @@ namespace BRIRETO.Collections.Lists
 
         public new bool Contains(T item) => BinarySearch(item, this) >= 0;
 
-        public new int IndexOf(T item) => BinarySearch(item, this);
+        public new int IndexOf(T item)
+        {
+            var index = BinarySearch(item, this);
+
+            if (index < 0)
+            {
+                return index;
+            }
+
+            while (index > 0 && Compare(this[index - 1], item) == 0)
+            {
+                index--;
+            }
+
+            return index;
+        }
 
         public new void AddRange(IEnumerable<T> items)
         {
