@@ -88,10 +88,10 @@ public class RangeMap<T>
 				if (index > 0)
 				{
 					r = _ranges[index - 1];
-					if (Equals(r.Value, value))
+					if (Equals(r.Value, value) && r.EndRange == key - 1)
 					{
-						// This extends the preceding range up to key whenever the values match, so
-						// any keys between its old end and key become covered too.
+						// This extends the preceding range up to key when the values match and it
+						// ends right before key.
 						r.EndRange = key;
 						return;
 					}
@@ -100,7 +100,7 @@ public class RangeMap<T>
 				if (index < _ranges.Count)
 				{
 					r = _ranges[index];
-					if (Equals(r.Value, value))
+					if (Equals(r.Value, value) && r.StartRange == key + 1)
 					{
 						r.StartRange = key;
 						return;
