@@ -72,7 +72,7 @@ namespace BRIRETO.Collections {
 		public List<T> ToList() {lock (SyncRoot) return new List<T>(_set); }
     }
 
-    public class SafeSet<T, Container> where Container : IDictionary<T, byte>, new()
+    public class SafeSet<T, Container> where Container : class, IDictionary<T, byte>, new()
     {
 	    private readonly Container _data = new();
 
