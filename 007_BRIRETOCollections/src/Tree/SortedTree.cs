@@ -707,6 +707,9 @@ namespace BRIRETO.Collections.Tree {
 			    !ReferenceEquals(node.parent.right, node)) {
 				throw new Exception("tree unsync");
 			}
+
+			TraverseCheck(node.left, ref cnt);
+			TraverseCheck(node.right, ref cnt);
 		}
 
 		/// <summary>
