@@ -137,7 +137,7 @@ namespace BRIRETO.Collections.Tree
                     text = _preFormatter(text.ToUpper());
                     first = first.Where(x => string.Join(" ", GetWords(x.Item)).Contains(text));
                 }
-                return first;
+                return first.ToList();
             }
         }
 
@@ -146,11 +146,12 @@ namespace BRIRETO.Collections.Tree
             lock (_root)
             {
                 var words = GetWords(item);
-                foreach (var w in words)
+                for (int i = 0; i < words.Length; i++)
                 {
+                    var w = words[i];
                     if (!string.IsNullOrEmpty(w))
                     {
-                        _root.Remove(item, w);
+                        _root.Remove(item, i > 0 && _splitText ? " " + w : w);
                     }
                 }
             }
