@@ -151,11 +151,11 @@ public class Trie<T>
             // substring.
             if (words.Length > 1)
             {
-                text = _preFormatter(text);
+                text = _preFormatter(text.ToUpper());
                 enu = enu.Where(x => string.Join(" ", GetWords(x.Item)).Contains(text));
             }
 
-            return enu;
+            return enu.ToList();
         }
     }
 
@@ -163,11 +163,13 @@ public class Trie<T>
     {
         lock (_root)
         {
-            foreach (var word in GetWords(item))
+            var words = GetWords(item);
+            for (var index = 0; index < words.Length; index++)
             {
+                var word = words[index];
                 // Emptied chunks stay in the tree; only RemoveIf prunes them.
                 if (!string.IsNullOrEmpty(word))
-                    _root.Remove(item, word);
+                    _root.Remove(item, index > 0 && _splitText ? " " + word : word);
             }
         }
     }
