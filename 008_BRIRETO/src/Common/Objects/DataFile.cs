@@ -118,6 +118,7 @@ namespace BRIRETO.Common.Objects
             writer.WriteStartElement ( "File" );
 
             // Write Accounts Collection Element
+            writer.WriteStartElement ( "Accounts" );
             string tempString = null;
             foreach ( Account tempAccount in _Accounts )
             {
@@ -149,6 +150,9 @@ namespace BRIRETO.Common.Objects
                     writer.WriteRaw ( tempString );
                 }
             }
+            writer.WriteEndElement ();
+
+            // END File Level element
             writer.WriteEndElement ();
 
             writer.Flush ();
@@ -232,6 +236,12 @@ namespace BRIRETO.Common.Objects
                         transfer.RelatedTransferTransaction = null;
                         transfer.RelatedTransferTransactionId = Guid.Empty;
                     }
+                }
+                else if ( transfer.TransactionType == TransactionType.TransferIn && !transfers.Exists ( delegate ( Transaction t ) { return t.TransactionType == TransactionType.TransferOut && t.RelatedTransferTransactionId.Equals ( transfer.Id ); } ) )
+                {
+                    transfer.TransactionType = TransactionType.Credit;
+                    transfer.RelatedTransferTransaction = null;
+                    transfer.RelatedTransferTransactionId = Guid.Empty;
                 }
             }
         }
