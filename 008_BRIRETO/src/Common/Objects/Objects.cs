@@ -149,7 +149,7 @@ namespace BRIRETO.Common.Objects
 
         public bool IsDebitOrTransferOut()
         {
-            if (this.TransactionType == TransactionType.Credit || this.TransactionType == TransactionType.TransferOut)
+            if (this.TransactionType == TransactionType.Debit || this.TransactionType == TransactionType.TransferOut)
                 return true;
             else
                 return false;
@@ -337,7 +337,7 @@ namespace BRIRETO.Common.Objects
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return this.Id.GetHashCode();
         }
     }
 
