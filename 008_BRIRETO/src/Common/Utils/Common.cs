@@ -42,7 +42,7 @@ namespace BRIRETO.Common.Utils
         /// <returns></returns>
         public static string CapitalizeFirstLetter(string s)
         {
-            if (s.Length > 2)
+            if (s.Length > 0)
             {
                 return string.Format("{0}{1}", Char.ToUpper(s[0]), s.Substring(1));
             }
@@ -157,11 +157,12 @@ namespace BRIRETO.Common.Utils
         {
             List<T> listRef = this.Items as List<T>;
 
+            sortPropertyValue = prop;
+            sortDirectionValue = direction;
+            isSortedValue = true;
+
             Comparison<T> comparison = delegate(T t1, T t2)
             {
-                sortPropertyValue = prop;
-                sortDirectionValue = direction;
-                isSortedValue = true;
 
                 int mod = direction == ListSortDirection.Ascending ? 1 : -1;
                 object value1 = prop.GetValue(t1);
