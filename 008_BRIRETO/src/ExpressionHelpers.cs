@@ -42,8 +42,8 @@ namespace BRIRETO
                 case ExpressionType.ArrayIndex:
                     var be = (BinaryExpression)expression;
                     var idx = (int)Evaluate(be.Right);
-                    var ary = (object[])Evaluate(be.Left);
-                    return ary[idx];
+                    var ary = (Array)Evaluate(be.Left);
+                    return ary.GetValue(idx);
                 case ExpressionType.Call:
                     var mce = (MethodCallExpression)expression;
                     var instance = Evaluate(mce.Object);
