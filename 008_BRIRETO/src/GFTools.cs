@@ -22,7 +22,7 @@ namespace BRIRETO
 
         public static bool EqualFloat(float a, float b, double precision) => (float.IsNaN(a) && float.IsNaN(b)) || (Math.Abs(a - b) < precision);
 
-        public static bool IsZero(this double value) => Math.Abs(value) < double.Epsilon;
+        public static bool IsZero(this double value) => Math.Abs(value) < Eps;
         public static bool IsNullOrZero(this double? value) => value == null || value.GetValueOrDefault().IsZero();
         public static bool IsGreaterThanZero(this double? value) => value.HasValue && value.Value > Eps;
     }
