@@ -15,7 +15,7 @@ namespace BRIRETO.Timing
     {
         private readonly DateTime _reference;
 
-        public DateTime Now => _reference.ToLocalTime();
+        public DateTime Now => _reference.Kind == DateTimeKind.Unspecified ? DateTime.SpecifyKind(_reference, DateTimeKind.Local) : _reference.ToLocalTime();
         public DateTime UtcNow => _reference.ToUniversalTime();
 
         public StaticTimeProvider(DateTime reference)
