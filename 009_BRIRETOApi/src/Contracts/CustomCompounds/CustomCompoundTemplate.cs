@@ -16,11 +16,11 @@ namespace BRIRETO.Api.Contracts.CustomCompounds
         /// Constructor
         /// </summary>
         /// <param name="contractID">ID of the contract of the leg, prefer using <see cref="IClient.ContractManager"/>'s #GetContract methods to obtain a contract</param>
-        /// <param name="side">Side of the leg, must be valid and not Unknown</param>
+        /// <param name="side">Side of the leg, must be valid and not None</param>
         /// <param name="quantity">Quantity of the leg, must be at least 1</param>
         public CustomCompoundLegTemplate(ContractID contractID, OrderSide side, Int32 quantity)
         {
-            if (!GFEnum.IsDefined(side))
+            if (!GFEnum.IsDefined(side) || side == OrderSide.None)
                 throw new InvalidEnumArgumentException(nameof(side), (Int32) side, typeof(OrderSide));
             if (quantity <= 0)
                 throw new ArgumentOutOfRangeException(nameof(quantity));
