@@ -45,7 +45,7 @@ namespace BRIRETO.Api.Impl.Allocation
 			return new AllocationBlock(
 				template.Name,
 				template.Rule,
-				template.Items.Select(item => new AllocationBlockItem(_accounts.Get(item.AccountID).ValueUnsafe(), item.Lots)).ToList(),
+				template.Items.Choose(item => _accounts.Get(item.AccountID).Map(account => new AllocationBlockItem(account, item.Lots))).ToList(),
 				_currencies.Default,
 				() => _positionRevisionStore.CurrentAvgPositionRevision,
 				_weakAvgPositionChangedEvent,
