@@ -63,9 +63,11 @@ namespace BRIRETO.Api.Impl.Connection
 
 			_isConnecting = true;
 
+			IProtoClient<TRequestMsg, TResponseMsg> protoClient = null;
+
 			try
 			{
-				var protoClient = _connectProtoClient.Connect<TRequestMsg, TResponseMsg>(GetTypeFromTag, host, port);
+				protoClient = _connectProtoClient.Connect<TRequestMsg, TResponseMsg>(GetTypeFromTag, host, port);
 
 				lock (_connectionLock)
 				{
@@ -85,6 +87,27 @@ namespace BRIRETO.Api.Impl.Connection
 			catch (Exception ex)
 			{
 				LogTransport("Connect Failed: " + ex.Message);
+
+				if (protoClient != null)
+				{
+					protoClient.NewMessageReceived -= RaiseNewMessageReceivedEvent;
+					protoClient.Disconnected -= StreamDisconnected;
+
+					lock (_connectionLock)
+					{
+						ProtoClient = None;
+					}
+
+					try
+					{
+						protoClient.Close("Connect Failed");
+						protoClient.Dispose();
+					}
+					catch (Exception e)
+					{
+						LogTransport($"Close: {e}");
+					}
+				}
 
 				_isConnecting = false;
 
