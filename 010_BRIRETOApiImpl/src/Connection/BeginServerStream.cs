@@ -27,9 +27,11 @@ namespace BRIRETO.Api.Impl.Connection
 			}, null);
 
 			gate.Wait();
+			gate.Dispose();
 
 			if (error != null)
 			{
+				tcl.Client.Close();
 				throw error;
 			}
 
