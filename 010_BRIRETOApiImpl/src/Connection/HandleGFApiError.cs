@@ -30,7 +30,10 @@ namespace BRIRETO.Api.Impl.Connection
         public void Handle(string error)
         {
             _log.LogCore(error);
-            _sendExceptionMsg.Send(error);
+            if (_isExceptionReportingEnabled.Get())
+            {
+                _sendExceptionMsg.Send(error);
+            }
             _raiseApiErrorEvent.Raise(new GFException(error));
         }
 
