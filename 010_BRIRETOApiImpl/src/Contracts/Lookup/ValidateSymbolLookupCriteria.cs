@@ -20,6 +20,11 @@ namespace BRIRETO.Api.Impl.Contracts.Lookup
 				return new InvalidExpressionTypeError(expression.GetType()).Yield();
 			}
 
+			if (expression is SymbolLookupExpressionNode node)
+			{
+				return EvaluateTypes(node.Left).Concat(EvaluateTypes(node.Right));
+			}
+
 			return Enumerable.Empty<SymbolLookupCriteriaValidationError>();
 		}
 
