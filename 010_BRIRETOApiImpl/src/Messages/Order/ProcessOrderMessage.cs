@@ -91,6 +91,7 @@ namespace BRIRETO.Api.Impl.Messages.Order
         {
           _apiLog.LogCore("Processing " + orderResponseMsg.GetType().Name +
                           " in UninitializedProcessOrderMessage while connected");
+          _initializedProcessOrderMessage.Process(orderResponseMsg);
         }
         break;
       }
