@@ -50,7 +50,7 @@ namespace BRIRETO.Api.Impl.Messaging.Notifications
                 .Match(notification => !msg.IsDeleted
                            ? UpdateNotification(msg, notification)
                            : DeleteNotification(notification)
-                     , () => AddNotification(channel, msg));
+                     , () => msg.IsDeleted ? Option<string>.None : AddNotification(channel, msg));
         }
 
         private Option<string> AddNotification(NotificationChannel channel, NotificationStatusMsg msg)
