@@ -183,6 +183,9 @@ namespace BRIRETO.Api.Impl.Options
 		
 		void UpdateImpliedVolatility(Contract contract, double volatility)
 		{
+			if (_optionsToCalculate.Lookup(contract.ID).IsNone)
+				return;
+
 			_optionsToCalculate[contract.ID] = DateTime.UtcNow;
 			_storeContractImpliedVolatility.StoreImpliedVolatility(
 				contract, new ImpliedVolatilityMsg
