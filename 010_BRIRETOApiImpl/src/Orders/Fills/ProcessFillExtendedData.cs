@@ -46,9 +46,10 @@ namespace BRIRETO.Api.Impl.Orders.Fills
                 order.Fills
                      .Lookup(FillID.Create(response.FillID))
                      .ToValidation($"Fill {response.FillID} not found in order {response.OrderID} for fill extended data")
-                         .IfSuccess(fill =>
+                         .Map(fill =>
                                     {
                                         Process(response, isInit, defer, order, fill);
+                                        return Unit.Default;
                                     });
         }
 
