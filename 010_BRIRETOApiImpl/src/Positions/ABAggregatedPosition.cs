@@ -22,12 +22,12 @@ namespace BRIRETO.Api.Impl.Positions
         private readonly IReadOnlyDictionary<AccountID, AllocationBlockItem> _blockLookup;
         private readonly Func<long> _getCurrentAvgPositionRevision;
         private readonly IWeakAvgPositionChangedEvent _weakAvgPositionChangedEvent;
-        private readonly Lazy<double> _costBasis;
-        private readonly Lazy<double> _currencyCostBasis;
-        private readonly Lazy<double> _hypoPnL;
-        private readonly Lazy<double> _currencyHypoPnL;
-        private readonly Lazy<double> _currencyMarketValue;
-        private readonly Lazy<double> _marketValue;
+        private readonly LazyValue<double> _costBasis;
+        private readonly LazyValue<double> _currencyCostBasis;
+        private readonly LazyValue<double> _hypoPnL;
+        private readonly LazyValue<double> _currencyHypoPnL;
+        private readonly LazyValue<double> _currencyMarketValue;
+        private readonly LazyValue<double> _marketValue;
         private readonly LazyValue<double> _currencyGain;
         private readonly LazyValue<double> _currencyInitialMargin;
         private readonly LazyValue<double> _currencyMaintenanceMargin;
@@ -294,13 +294,13 @@ namespace BRIRETO.Api.Impl.Positions
             _getCurrentAvgPositionRevision = getCurrentAvgPositionRevision;
             _weakAvgPositionChangedEvent = weakAvgPositionChangedEvent;
 
-            _hypoPnL = new Lazy<double>(() => CalculateSum(x => x.HypoPnL));
-            _currencyHypoPnL = new Lazy<double>(() => CalculateSum(x => x.CurrencyHypoPnL));
+            _hypoPnL = new LazyValue<double>(() => CalculateSum(x => x.HypoPnL));
+            _currencyHypoPnL = new LazyValue<double>(() => CalculateSum(x => x.CurrencyHypoPnL));
 
-            _currencyCostBasis = new Lazy<double>(() => CalculateSum(x => x.CurrencyCostBasis));
-            _costBasis = new Lazy<double>(() => CalculateSum(x => x.CostBasis));
-            _currencyMarketValue = new Lazy<double>(() => CalculateSum(x => x.CurrencyMarketValue));
-            _marketValue = new Lazy<double>(() => CalculateSum(x => x.MarketValue));
+            _currencyCostBasis = new LazyValue<double>(() => CalculateSum(x => x.CurrencyCostBasis));
+            _costBasis = new LazyValue<double>(() => CalculateSum(x => x.CostBasis));
+            _currencyMarketValue = new LazyValue<double>(() => CalculateSum(x => x.CurrencyMarketValue));
+            _marketValue = new LazyValue<double>(() => CalculateSum(x => x.MarketValue));
 
             _currencyGain = new LazyValue<double>(() => CalculateSum(x => x.CurrencyGain));
             _currencyInitialMargin = new LazyValue<double>(() => CalculateSum(x => x.CurrencyInitialMargin));
@@ -384,7 +384,7 @@ namespace BRIRETO.Api.Impl.Positions
             }
             catch
             {
-                return null;
+                return VolPriceFactory.Create(0, 0);
             }
         }
 
@@ -404,6 +404,12 @@ namespace BRIRETO.Api.Impl.Positions
             _ote.Reset();
             _realizedCommissions.Reset();
             _settlePnL.Reset();
+            _costBasis.Reset();
+            _currencyCostBasis.Reset();
+            _hypoPnL.Reset();
+            _currencyHypoPnL.Reset();
+            _currencyMarketValue.Reset();
+            _marketValue.Reset();
 
             _long.Reset();
             _short.Reset();
