@@ -28,6 +28,8 @@ namespace BRIRETO.Api.Impl.PostAllocation.Blocks
 
 		private int _cacheSupportID = -1;
 
+		private OrderID _cacheOrderID;
+
 		public PostAllocationBlockStore(IValidatePostAllocationInstructions validatePostAllocationInstructions,
 			IOrders orders)
 		{
@@ -69,12 +71,13 @@ namespace BRIRETO.Api.Impl.PostAllocation.Blocks
 				orderIDValue = Math.Max(orderIDValue, order.States.Values.Last().ID.Value);
 			}
 
-			if (_cacheSupportID >= orderIDValue)
+			if (_cacheSupportID >= orderIDValue && Equals(_cacheOrderID, order.ID))
 			{
 				return _state;
 			}
 
 			_cacheSupportID = orderIDValue;
+			_cacheOrderID = order.ID;
 			_state = GetState(order);
 
 			return _state;
