@@ -120,7 +120,7 @@ namespace BRIRETO.Api.Impl.PostAllocation
 
         private void AssignABOrderLinks(PostAllocationInstructionMsg instructionMsg, Order order)
         {
-            Allocation.AssignABOrderLinks.Assign(_orders, order, instructionMsg.AllocationBlock.AllocationMap.Select(am => OrderID.Create(am.ChildOrderID)).ToList(),
+            Allocation.AssignABOrderLinks.Assign(_orders, order, instructionMsg.AllocationBlock.AllocationMap.NotNull().Select(am => OrderID.Create(am.ChildOrderID)).ToList(),
                                       id => { _apiLog.LogCore($"Child Order {id} for post allocation block (ord: {order.ID}) not found"); },
                                       () => { _apiLog.LogCore($"Root order {order.ID} account {order.Account} incompatible with AB orders"); });
         }
