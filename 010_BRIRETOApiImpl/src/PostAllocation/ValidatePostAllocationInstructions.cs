@@ -197,9 +197,8 @@ namespace BRIRETO.Api.Impl.PostAllocation
         // Avaliable only for clearinghouse accounts
         private static bool IsValidAbItemAccount(Order order, IPostAllocationBlock block)
         {
-            return block.Items.Find(i => i.Account != null)
-                .Where(item => item.Account.ClearingHouse.ID != order.Account.ClearingHouse.ID)
-                .IsNone;
+            return !block.Items.Any(i => i.Account != null
+                && i.Account.ClearingHouse.ID != order.Account.ClearingHouse.ID);
         }
 
         private bool IsValidAccountTypes(IPostAllocationBlock block)
