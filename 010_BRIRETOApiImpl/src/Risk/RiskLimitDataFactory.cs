@@ -20,7 +20,7 @@ namespace BRIRETO.Api.Impl.Risk
             var approveLimt = approveLimit
                 .Where(l => !l.IsDeleted);
 
-            var updatedBy = limit
+            var updatedBy = activeLimit
                 .OrElse(() => newLimit
                     .Where(l => !l.IsDeleted))
                 .OrElse(() => approveLimit
