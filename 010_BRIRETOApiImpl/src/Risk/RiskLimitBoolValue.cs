@@ -42,7 +42,7 @@ namespace BRIRETO.Api.Impl.Risk
 
         public override IRiskLimitValue Clone()
         {
-            return new RiskLimitBoolValue(BoolValue);
+            return new RiskLimitBoolValue(IsDeleted, BoolValue, Submitter);
         }
 
         public override int CompareTo(IRiskLimitValue other)

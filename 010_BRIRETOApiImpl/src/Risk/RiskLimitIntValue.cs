@@ -46,7 +46,7 @@ namespace BRIRETO.Api.Impl.Risk
 
         public override IRiskLimitValue Clone()
         {
-            return new RiskLimitIntValue(IntValue);
+            return new RiskLimitIntValue(IsDeleted, IntValue, Submitter);
         }
 
         public override int CompareTo(IRiskLimitValue other)

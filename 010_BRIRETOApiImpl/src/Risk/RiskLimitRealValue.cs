@@ -47,7 +47,7 @@ namespace BRIRETO.Api.Impl.Risk
 
         public override IRiskLimitValue Clone()
         {
-            return new RiskLimitRealValue(RealValue);
+            return new RiskLimitRealValue(IsDeleted, RealValue, Submitter);
         }
 
         public override int CompareTo(IRiskLimitValue other) => RealValue?.CompareTo((other as RiskLimitRealValue)?.RealValue) ?? RealValue.HasValue.CompareTo((other as RiskLimitRealValue)?.RealValue.HasValue);
