@@ -45,7 +45,10 @@ namespace BRIRETO.Api.Impl.Risk
 
         public override IRiskLimitValue Clone()
         {
-            return new RiskLimitMarginLevels(_levels.Values.Select(l => new RiskLimitMarginLevel(l.Value, l.Absolute, l.PositionLimit, false))) { IsDeleted = IsDeleted, Submitter = Submitter };
+            var retVal = new RiskLimitMarginLevels(Submitter) { IsDeleted = IsDeleted, Submitter = Submitter };
+            foreach (var pair in _levels)
+                retVal._levels[pair.Key] = new RiskLimitMarginLevel(pair.Value.Value, pair.Value.Absolute, pair.Value.PositionLimit, false);
+            return retVal;
         }
 
         public override IRiskLimitValue MergeWith(IRiskLimitValue value)
@@ -102,13 +105,17 @@ namespace BRIRETO.Api.Impl.Risk
             res = cnt.CompareTo(other?.Count);
             if (res != 0) return res;
 
+            var keys = _levels.Keys.OrderBy(k => k).ToList();
+            var otherKeys = other?._levels.Keys.OrderBy(k => k).ToList();
             for (var i = 0; i < Count; i++)
             {
-                res = _levels[i].Absolute.CompareTo(other?._levels[i].Absolute);
+                var level = _levels[keys[i]];
+                var otherLevel = other?._levels[otherKeys[i]];
+                res = level.Absolute.CompareTo(otherLevel?.Absolute);
                 if (res != 0) return res;
-                res = _levels[i].PositionLimit.CompareTo(other?._levels[i].PositionLimit);
+                res = level.PositionLimit.CompareTo(otherLevel?.PositionLimit);
                 if (res != 0) return res;
-                res = _levels[i].Value.CompareTo(other?._levels[i].Value);
+                res = level.Value.CompareTo(otherLevel?.Value);
                 if (res != 0) return res;
             }
 
