@@ -13,12 +13,12 @@ namespace BRIRETO.Api.Impl.Risk
         public static RiskLimitsType GetLimitType(IEnumerable<RiskLimitMsg> limitMsgs, bool isAccountCheck)
         {
             var approved = limitMsgs.Where(d => d.Status == RiskLimitStatus.Approved && !d.IsDeleted).ToList();
-            if (IsLimitTypesOf(approved, LockedLimitTypes, 0, isAccountCheck))
+            if (IsLimitTypesOf(approved, LockedLimitTypes, 1, isAccountCheck))
             {
                 return RiskLimitsType.Locked;
             }
 
-            if (IsLimitTypesOf(approved, LiqOnlyLimitTypes, 0, isAccountCheck))
+            if (IsLimitTypesOf(approved, LiqOnlyLimitTypes, 1, isAccountCheck))
             {
                 return RiskLimitsType.LiquidationOnly;
             }
