@@ -23,7 +23,7 @@ namespace BRIRETO.Api.Impl.Strategies.Params
 
         public IStrategyParamTemplate Get(string paramName)
         {
-            return _params[paramName];
+            return _params[StrategyParam.NormalizeName(paramName)];
         }
 
         public IEnumerator<IStrategyParamTemplate> GetEnumerator()
