@@ -111,6 +111,7 @@ namespace BRIRETO.Api.Impl.Strategies.Processing
                         if (responseMsg.LocalID == 0)
                         {
                             _log.LogCore("Ignoring Strategy: no local ID. " + responseMsg.Strategy.Fields());
+                            return None;
                         }
 
                         var updatedStrategy = new Strategy(
