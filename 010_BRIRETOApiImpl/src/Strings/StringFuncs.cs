@@ -16,9 +16,9 @@ namespace BRIRETO.Api.Impl.Strings
                 var priceIntern = new PriceIntern(priceFormat, 0, tickSize, 0);
                 return priceIntern.GetPriceMask();
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                return e.Message;
+                return Empty;
             }
         }
 
