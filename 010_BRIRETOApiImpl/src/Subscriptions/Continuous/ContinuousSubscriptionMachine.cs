@@ -109,7 +109,7 @@ namespace BRIRETO.Api.Impl.Subscriptions.Continuous
                     requestCalendar(subscription, baseContract);
                 }
 
-                if (needsOffsets(baseContract))
+                else if (needsOffsets(baseContract))
                 {
                     requestOffsets(subscription, continuousContract);
                 }
@@ -223,6 +223,7 @@ namespace BRIRETO.Api.Impl.Subscriptions.Continuous
             CleanPendingItem(subscription.ID, new PendingKey(subscription.PendingOffsetsID, PendingKeyType.Offsets));
 
             subscription.SubContract.IfSome(subcontract => { subscription.Unsubscribe(subcontract); });
+            subscription.SubContract = None;
         }
 
         private void CleanPendingItem(SubscriptionID subscriptionID, PendingKey key)
