@@ -44,10 +44,11 @@ namespace BRIRETO.Api.Impl.Subscriptions
 				throw new Exceptions.GFException($"Cannot subscribe to {Values.Contracts.ContractKind.Continuous}");
 
 			var subscriptionContext = _contractSubscriptions.GetContext(contract.ID);
-			subscriptionContext.Price.Increment();
-
-			if (subscriptionContext.Price.Counter > 1)
+			if (subscriptionContext.Price.Counter > 0)
+			{
+				subscriptionContext.Price.Increment();
 				return subscriptionContext.Price.Subscription.ValueUnsafe();
+			}
 
 			if (contract.IsContinuous)
 			{
@@ -55,6 +56,7 @@ namespace BRIRETO.Api.Impl.Subscriptions
 				subscriptionContext.Price.Subscription = subscription;
 				AddSubscription(subscription);
 				_continuousSubscriptionMachine.Subscribe(subscription);
+				subscriptionContext.Price.Increment();
 				return subscription;
 
 			}
@@ -64,6 +66,7 @@ namespace BRIRETO.Api.Impl.Subscriptions
 			var sub = _createSubscription.CreatePrice(contract);
 			subscriptionContext.Price.Subscription = sub;
 			Subscribe(sub);
+			subscriptionContext.Price.Increment();
 
 			return sub;
 		}
@@ -74,10 +77,11 @@ namespace BRIRETO.Api.Impl.Subscriptions
 				throw new Exceptions.GFException($"Cannot subscribe to {Values.Contracts.ContractKind.Continuous}");
 
 			var subscriptionContext = _contractSubscriptions.GetContext(contract.ID);
-			subscriptionContext.Dom.Increment();
-
-			if (subscriptionContext.Dom.Counter > 1)
+			if (subscriptionContext.Dom.Counter > 0)
+			{
+				subscriptionContext.Dom.Increment();
 				return subscriptionContext.Dom.Subscription.ValueUnsafe();
+			}
 
 			if (contract.IsContinuous)
 			{
@@ -87,6 +91,7 @@ namespace BRIRETO.Api.Impl.Subscriptions
 				AddSubscription(subscription);
 				_continuousSubscriptionMachine.Subscribe(subscription);
 
+				subscriptionContext.Dom.Increment();
 				return subscription;
 			}
 
@@ -95,6 +100,7 @@ namespace BRIRETO.Api.Impl.Subscriptions
 
 			Subscribe(sub);
 
+			subscriptionContext.Dom.Increment();
 			return sub;
 		}
 
@@ -104,10 +110,11 @@ namespace BRIRETO.Api.Impl.Subscriptions
 				throw new Exceptions.GFException($"Cannot subscribe to {Values.Contracts.ContractKind.Continuous}");
 
 			var subscriptionContext = _contractSubscriptions.GetContext(contract.ID);
-			subscriptionContext.Histogram.Increment();
-
-			if (subscriptionContext.Histogram.Counter > 1)
+			if (subscriptionContext.Histogram.Counter > 0)
+			{
+				subscriptionContext.Histogram.Increment();
 				return subscriptionContext.Histogram.Subscription.ValueUnsafe();
+			}
 
 			contract.ClearHistogram();
 
@@ -118,6 +125,7 @@ namespace BRIRETO.Api.Impl.Subscriptions
 				AddSubscription(subscription);
 				_continuousSubscriptionMachine.Subscribe(subscription);
 
+				subscriptionContext.Histogram.Increment();
 				return subscription;
 			}
 
@@ -126,6 +134,7 @@ namespace BRIRETO.Api.Impl.Subscriptions
 
 			Subscribe(sub);
 
+			subscriptionContext.Histogram.Increment();
 			return sub;
 		}
 
@@ -135,10 +144,11 @@ namespace BRIRETO.Api.Impl.Subscriptions
 				throw new Exceptions.GFException("Cannot subscribe to non-Options");
 
 			var subscriptionContext = _contractSubscriptions.GetContext(contract.ID);
-			subscriptionContext.ImpliedVolatility.Increment();
-
-			if (subscriptionContext.ImpliedVolatility.Counter > 1)
+			if (subscriptionContext.ImpliedVolatility.Counter > 0)
+			{
+				subscriptionContext.ImpliedVolatility.Increment();
 				return subscriptionContext.ImpliedVolatility.Subscription.ValueUnsafe();
+			}
 
 			var sub = _createSubscription.CreateImpliedVolatility(contract);
 			subscriptionContext.ImpliedVolatility.Subscription = sub;
@@ -146,6 +156,7 @@ namespace BRIRETO.Api.Impl.Subscriptions
 			_clientVolatilityCalculator.Subscribe(sub, priceSub);
 			Subscribe(sub);
 
+			subscriptionContext.ImpliedVolatility.Increment();
 			return sub;
 		}
 
