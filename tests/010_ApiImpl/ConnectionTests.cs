@@ -1,4 +1,7 @@
+using System;
 using System.Collections.Generic;
+using System.Threading;
+using System.Threading.Tasks;
 using BRIRETO.Api.Msgs.Connection;
 using BRIRETO.Api.Msgs.Order.Received.Connection;
 using BRIRETO.Api.Values.Users;
@@ -60,6 +63,21 @@ namespace BRIRETO.Tests.ApiImpl
             Price.Drop();
             Assert.Equal(new[] { "login", "disconnected SocketError Socket error" }, Events);
             Assert.True(Client.Connection.Aggregate.IsClosed);
+        }
+
+        // An action that throws under Invoke still lets the calling thread go on; the error goes to the client's error handler.
+        [Fact]
+        public void InvokeOfAFailingActionReturnsToTheCaller()
+        {
+            LogIn();
+            var call = Task.Run(() => Client.Threading.Invoke(() => throw new InvalidOperationException("fails")));
+            var until = DateTime.UtcNow.AddSeconds(5);
+            while (!call.IsCompleted && DateTime.UtcNow < until)
+            {
+                Client.Threading.Advance();
+                Thread.Sleep(10);
+            }
+            Assert.True(call.IsCompleted, "Invoke did not return");
         }
     }
 }

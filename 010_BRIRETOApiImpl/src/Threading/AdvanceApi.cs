@@ -76,8 +76,14 @@ namespace BRIRETO.Api.Impl.Threading
 			var gate = new ManualResetEventSlim();
 			BeginInvoke(()=>
 			{
-				action();
-				gate.Set();
+				try
+				{
+					action();
+				}
+				finally
+				{
+					gate.Set();
+				}
 			});
 
 			gate.Wait();
@@ -90,8 +96,14 @@ namespace BRIRETO.Api.Impl.Threading
 			result = default(T);
 			BeginInvoke(()=>
 			{
-				result = func();
-				gate.Set();
+				try
+				{
+					result = func();
+				}
+				finally
+				{
+					gate.Set();
+				}
 			});
 
 			gate.Wait();
