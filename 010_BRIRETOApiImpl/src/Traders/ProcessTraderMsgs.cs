@@ -90,7 +90,11 @@ namespace BRIRETO.Api.Impl.Traders
 				});
 			}
 
-			Process(msg.Trader.AsList()).ToList();
+			var errors = Process(msg.Trader.AsList()).ToList();
+			if(errors.Any())
+			{
+				throw new InvalidOperationException(string.Join(Environment.NewLine, errors));
+			}
 			_orders.Get().ForEach(order =>
 			{
 				order.Trader.Map(orderTrader => orderTrader.ID)
@@ -142,6 +146,13 @@ namespace BRIRETO.Api.Impl.Traders
 		 
 		private Trader RenameTrader(Trader t, string newName)
 		{
+			_traders.Get(newName).Filter(other => !other.ID.Equals(t.ID)).IfSome(other =>
+			{
+				var prefix = string.Empty;
+				while(_traders.Get(prefix+newName).IsSome)
+					{prefix += "_";}
+				RenameTrader(other, prefix + other.Name);
+			});
 			var renamedTrader = new Trader(t.ID, newName, t.Category, t.Contact, t.Properties, t.Accounts,
 				t.Orders);
 			_traders.Remove(t.ID);
