@@ -34,11 +34,10 @@ namespace BRIRETO.Api.Impl.Users
 
         public Validation<string, Unit> DoProcess(IReadOnlyList<UserMsg> relations)
         {
-            _userRelations.Clear();
             return relations.Map(Validate)
                 .Sequence()
                 .Map(userMsgs => userMsgs.Select(MessageToDomainTransforms.ToDomain))
-                .Do(users => { users.ForEach(_userRelations.Set); })
+                .Do(users => { _userRelations.Clear(); users.ForEach(_userRelations.Set); })
                 .ToUnit();
         }
 
