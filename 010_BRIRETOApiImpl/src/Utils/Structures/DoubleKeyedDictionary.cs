@@ -15,6 +15,8 @@ namespace BRIRETO.Api.Impl.Utils.Structures
     {
         private readonly IDictionary<TPrimaryKey, TValue> _primaryMap = new Dictionary<TPrimaryKey, TValue>();
         private readonly IDictionary<TSecondaryKey, TValue> _secondaryMap = new Dictionary<TSecondaryKey, TValue>();
+        private readonly IDictionary<TPrimaryKey, TSecondaryKey> _primaryToSecondary = new Dictionary<TPrimaryKey, TSecondaryKey>();
+        private readonly IDictionary<TSecondaryKey, TPrimaryKey> _secondaryToPrimary = new Dictionary<TSecondaryKey, TPrimaryKey>();
 
         public IEnumerable<TValue> Values => _primaryMap.Values;
         public int Count => _primaryMap.Count;
@@ -31,8 +33,17 @@ namespace BRIRETO.Api.Impl.Utils.Structures
 
         public void Set(TPrimaryKey primaryKey, TSecondaryKey secondaryKey, TValue value)
         {
+            if (_primaryToSecondary.TryGetValue(primaryKey, out var oldSecondaryKey)
+                && _secondaryToPrimary.TryGetValue(oldSecondaryKey, out var owner) && Equals(owner, primaryKey))
+            {
+                _secondaryMap.Remove(oldSecondaryKey);
+                _secondaryToPrimary.Remove(oldSecondaryKey);
+            }
+
             _primaryMap[primaryKey] = value;
             _secondaryMap[secondaryKey] = value;
+            _primaryToSecondary[primaryKey] = secondaryKey;
+            _secondaryToPrimary[secondaryKey] = primaryKey;
         }
 
         public void Add(TPrimaryKey primaryKey, TSecondaryKey secondaryKey, TValue value)
@@ -45,12 +56,16 @@ namespace BRIRETO.Api.Impl.Utils.Structures
 
             _primaryMap.Add(primaryKey, value);
             _secondaryMap.Add(secondaryKey, value);
+            _primaryToSecondary[primaryKey] = secondaryKey;
+            _secondaryToPrimary[secondaryKey] = primaryKey;
         }
 
         public void Remove(TPrimaryKey primaryKey, TSecondaryKey secondaryKey)
         {
             _primaryMap.Remove(primaryKey);
             _secondaryMap.Remove(secondaryKey);
+            _primaryToSecondary.Remove(primaryKey);
+            _secondaryToPrimary.Remove(secondaryKey);
         }
 
         public bool ContainsKey(TPrimaryKey id)
@@ -62,6 +77,8 @@ namespace BRIRETO.Api.Impl.Utils.Structures
         {
             _primaryMap.Clear();
             _secondaryMap.Clear();
+            _primaryToSecondary.Clear();
+            _secondaryToPrimary.Clear();
         }
     }
 }
