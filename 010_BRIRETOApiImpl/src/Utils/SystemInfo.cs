@@ -38,13 +38,15 @@ namespace BRIRETO.Api.Impl.Utils
 
         private static string GetHighestVersion()
         {
-            RegistryKey bdp = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\Active Setup\Installed Components");
+            using (RegistryKey bdp = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\Active Setup\Installed Components"))
+            {
             string[] sdp = bdp.GetSubKeyNames();
             int[] vers = null;
 
             foreach (string key in sdp)
             {
-                RegistryKey datakey = bdp.OpenSubKey(key);
+                using (RegistryKey datakey = bdp.OpenSubKey(key))
+                {
                 string name = (string)datakey.GetValue(null);
                 if (name == null || name.IndexOf(".NET Framework") < 0)
                     continue;
@@ -62,9 +64,11 @@ namespace BRIRETO.Api.Impl.Utils
                 if (!IsNewVersionHigher(subKeys, vers))
                     continue;
                 vers = subKeys;
+                }
             }
 
             return String.Join(".",vers.Select(i => i.ToString()));
+            }
         }
 
         private static string GetOSVersion()
