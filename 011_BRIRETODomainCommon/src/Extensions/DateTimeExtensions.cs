@@ -11,10 +11,15 @@ namespace BRIRETO.Domain.Common.Extensions
 
 			int sign = Math.Sign(days);
 
-			var result = date.AddDays(days);
-			while (result.DayOfWeek == DayOfWeek.Sunday || result.DayOfWeek == DayOfWeek.Saturday)
+			var result = date;
+			int remaining = Math.Abs(days);
+			while (remaining > 0)
 			{
 				result = result.AddDays(sign);
+				if (result.DayOfWeek != DayOfWeek.Sunday && result.DayOfWeek != DayOfWeek.Saturday)
+				{
+					remaining--;
+				}
 			}
 
 			return result;
