@@ -217,6 +217,7 @@ namespace BRIRETO.Domain.Common {
                 if (_writer != null) {
                     _writer.Flush();
                     _writer.Close();
+                    _writer = null;
                 }
             }
             public void WriteLine(Severity severity, string format, params object[] args) {
@@ -292,6 +293,7 @@ namespace BRIRETO.Domain.Common {
 
         public static DateTime  Now {
             get {
+              lock (sw) {
                if (sw.Elapsed > TimeSpan.FromMinutes(1)){
                	  _reftime =  DateTime.Now;
                   sw.Reset();
@@ -299,6 +301,7 @@ namespace BRIRETO.Domain.Common {
                   return _reftime;
                }
                return _reftime + sw.Elapsed;
+              }
             }
         }
     }
