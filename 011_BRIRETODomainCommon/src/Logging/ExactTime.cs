@@ -7,6 +7,7 @@ namespace BRIRETO.Domain.Common.Logging
     {
         private static DateTime _reftime;
         private static readonly Stopwatch sw;
+        private static readonly object _sync = new object();
         static ExactTime()
         {
             sw = new Stopwatch();
@@ -17,14 +18,17 @@ namespace BRIRETO.Domain.Common.Logging
         {
             get
             {
-                if (sw.Elapsed > TimeSpan.FromMinutes(1))
+                lock (_sync)
                 {
-                    _reftime = DateTime.Now;
-                    sw.Reset();
-                    sw.Start();
-                    return _reftime;
+                    if (sw.Elapsed > TimeSpan.FromMinutes(1))
+                    {
+                        _reftime = DateTime.Now;
+                        sw.Reset();
+                        sw.Start();
+                        return _reftime;
+                    }
+                    return _reftime + sw.Elapsed;
                 }
-                return _reftime + sw.Elapsed;
             }
         }
     }
