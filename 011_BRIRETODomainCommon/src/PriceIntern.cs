@@ -69,8 +69,8 @@ namespace BRIRETO.Domain.Common
             if (Mode.COMMON == mode)
             {
                 // With fractional cents the first group may carry up to two decimals ("99.01 18");
-                // otherwise it is a bare integer ("99 16"). Dot and comma are both accepted, and
-                // Double.Parse later applies the culture.
+                // otherwise it is a bare integer ("99 16"). Dot and comma are both accepted as the
+                // decimal point.
                 return HasFractionalCents(priceFormat, tickSize)
                     ? new Regex(@"^(-?\d{1,15}(?:(?:\.|,)\d{1,2})?) (\d{1,15}(?:(?:\.|,)\d{1,15})?)$")
                     : new Regex(@"^(-?\d{1,15}) (\d{1,15}(?:(?:\.|,)\d{1,15})?)$");
@@ -155,8 +155,8 @@ namespace BRIRETO.Domain.Common
 
             if (Mode.COMMON == _mode)
             {
-                var fractPart = Math.Abs(Double.Parse(match.Groups[1].Value, culture));
-                var ticks = Double.Parse(match.Groups[2].Value, culture);
+                var fractPart = Math.Abs(Double.Parse(match.Groups[1].Value.Replace(',', '.').Replace(".", culture.NumberFormat.NumberDecimalSeparator), NumberStyles.Float, culture));
+                var ticks = Double.Parse(match.Groups[2].Value.Replace(',', '.').Replace(".", culture.NumberFormat.NumberDecimalSeparator), NumberStyles.Float, culture);
                 // Ticks at or above the denominator are replaced by one tick below it: with -32
                 // and tickSize 1/32 that is 32 − 1 = 31, so "99 40" reads as 99 31/32.
                 if (ticks >= -_priceFormat)//not nice but can happen while editing
@@ -175,7 +175,7 @@ namespace BRIRETO.Domain.Common
                 return true;
             }
 
-            Value = Double.Parse(value, culture) / MultiplierPower;
+            Value = Double.Parse(value.Replace(',', '.').Replace(".", culture.NumberFormat.NumberDecimalSeparator), NumberStyles.Float, culture) / MultiplierPower;
             return true;
         }
 
@@ -346,7 +346,7 @@ namespace BRIRETO.Domain.Common
             }
             else
             {
-                mask = "{1:#.".PadRight(_priceFormat + 1, '0') + "}";
+                mask = "{1:#" + ".".PadRight(_priceFormat + 1, '0') + "}";
             }
             return "{0:0}" + mask;
         }

@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
+using BRIRETO.Domain.Common;
 using BRIRETO.Domain.Common.Contracts;
 using BRIRETO.Domain.Common.Structures;
 using LanguageExt;
@@ -58,6 +60,19 @@ namespace BRIRETO.Tests.DomainCommon
             Assert.Equal(default(Left), EnumMap<Left, Right>.Map(Right.D));   // no such name on the left
             Assert.Equal(RightFlags.X | RightFlags.Y, EnumMap<LeftFlags, RightFlags>.Map(LeftFlags.X | LeftFlags.Y));
             Assert.Equal(LeftFlags.Y, EnumMap<LeftFlags, RightFlags>.Map(RightFlags.Y));
+        }
+
+        [Fact]
+        public void TypedPriceTakesACommaAsTheDecimalPoint()
+        {
+            var us = CultureInfo.GetCultureInfo("en-US");
+            var decimals = new PriceIntern(2, 0, 0.01, null);
+            Assert.True(decimals.FromString("1,25", us));
+            Assert.Equal(1.25, decimals.Value.Value, 6);
+            // 1/3200ths with cents: "99,01 18" is 99.01 and 18/3200
+            var fractional = new PriceIntern(-3200, 0, 1.0 / 3200, null);
+            Assert.True(fractional.FromString("99,01 18", us));
+            Assert.Equal(99.015625, fractional.Value.Value, 6);
         }
     }
 }
