@@ -12,29 +12,36 @@ namespace BRIRETO.Domain.Common.Schedules
 		private readonly SafeList<ScheduledTask> _tasks = new SafeList<ScheduledTask>();
 		private bool _running;
 		private Timer _timer;
+		private readonly object _sync = new object();
 
 		public void Start()
 		{
-			_running = true;
+			lock (_sync)
+			{
+				_running = true;
 
-			if (_tasks.Count == 0) return;
+				if (_tasks.Count == 0) return;
 
-			var delay = Tasks.OrderBy(t => t.Next).First().Next - DateTimeOffset.Now;
-			if (delay.TotalMilliseconds < 0)
-				delay = TimeSpan.FromMilliseconds(5000);
-			else if (delay.TotalMilliseconds < 1)
-				delay = TimeSpan.FromMilliseconds(1);
+				var delay = Tasks.OrderBy(t => t.Next).First().Next - DateTimeOffset.Now;
+				if (delay.TotalMilliseconds < 0)
+					delay = TimeSpan.FromMilliseconds(5000);
+				else if (delay.TotalMilliseconds < 1)
+					delay = TimeSpan.FromMilliseconds(1);
 
-			_timer = new Timer(TimerCallback, this, Math.Min((long) delay.TotalMilliseconds, 4294967294), 0);
+				_timer = new Timer(TimerCallback, this, Math.Min((long) delay.TotalMilliseconds, 4294967294), 0);
+			}
 		}
 
 		public void Stop()
 		{
-			_running = false;
-			if (_timer == null) return;
+			lock (_sync)
+			{
+				_running = false;
+				if (_timer == null) return;
 
-			_timer.Dispose();
-			_timer = null;
+				_timer.Dispose();
+				_timer = null;
+			}
 		}
 
 		public void Add(ScheduledTask task)
@@ -65,14 +72,20 @@ namespace BRIRETO.Domain.Common.Schedules
 
 		public void ResetTimer()
 		{
-			Stop();
-			Start();
+			lock (_sync)
+			{
+				Stop();
+				Start();
+			}
 		}
 
 		private void TimerCallback(object state)
 		{
 			Run();
-			ResetTimer();
+			lock (_sync)
+			{
+				if (_running) ResetTimer();
+			}
 		}
 
 		private void Run()
