@@ -117,7 +117,7 @@ namespace BRIRETO.Domain.Common.Structures.Caches
         public Option<T> Extract(TKey key)
         {
             T value;
-            if (_list.TryGetValue(key, out value))
+            if (_list.TryRemove(key, out value))
             {
                return value;
             }
