@@ -138,6 +138,7 @@ namespace BRIRETO.Domain.Common.Structures.Keys {
                     Cache.Put(item.Name, item);
         }
         public static new void Clear<T>() where T : NamedEntity {
+            IDEntity.Clear<T>();
             Cache<string, T>.Clear();
         }
         #endregion
@@ -146,7 +147,7 @@ namespace BRIRETO.Domain.Common.Structures.Keys {
                 Clear<T>();
                 if (list != null)
                     foreach (var item in list)
-                        Cache.Put(item.Name, item);
+                        CacheItem(item);
             }
         }
     }
