@@ -25,7 +25,7 @@ namespace BRIRETO.Domain.Common.Structures
 
 		public bool Equals(Pair<T, U> other)
 		{
-			return this.CompareTo(other) == 0;
+			return other != null && System.Collections.Generic.EqualityComparer<T>.Default.Equals(Left, other.Left) && System.Collections.Generic.EqualityComparer<U>.Default.Equals(Right, other.Right);
 		}
 
 		public override int GetHashCode()
@@ -35,7 +35,7 @@ namespace BRIRETO.Domain.Common.Structures
 
 		public override bool Equals(object obj)
 		{
-			return this.Equals((Pair<T, U>) obj);
+			return obj is Pair<T, U> other && this.Equals(other);
 		}
 
 		public override string ToString()
