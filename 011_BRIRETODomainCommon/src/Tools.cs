@@ -395,7 +395,7 @@ namespace BRIRETO.Domain.Common
         public static void CreateDirectoryOfFile(string filePath)
         {
             var directoryName = Path.GetDirectoryName(filePath);
-            if (!Directory.Exists(directoryName)) Directory.CreateDirectory(directoryName);
+            if (!string.IsNullOrEmpty(directoryName) && !Directory.Exists(directoryName)) Directory.CreateDirectory(directoryName);
         }
 
         public static void ReloadAndCheck(this ApplicationSettingsBase settings, IEnumerable<string> values = null)
@@ -411,7 +411,7 @@ namespace BRIRETO.Domain.Common
                 for (int i = 0; i < savedValues.Count; i++)
                 {
                     var prop = settings.Properties[checkValues[i]];
-                    if (prop == null || prop.SerializeAs != SettingsSerializeAs.String && prop.PropertyType.GetMethod("Equals").DeclaringType == typeof(Object))
+                    if (prop == null || prop.SerializeAs != SettingsSerializeAs.String && prop.PropertyType.GetMethod("Equals", new[] { typeof(object) }).DeclaringType == typeof(Object))
                     {
                         Log.WriteLine(Severity.Inf, @"Unable to determine if  ""{0}.{1}"" changed, but it would require a server restart to take effect", settings.GetType().FullName, checkValues[i]);
                         continue;
