@@ -131,7 +131,7 @@ namespace BRIRETO.Net
               }
               catch (Exception ex)
               {
-                Log.WriteLine(Severity.Fatal, "{0} Error processing message {1} : {2}", Name, ex, msg);
+                Log.WriteLine(Severity.Fatal, "{0} Error processing message {1} : {2}", Name, msg, ex);
               }
             },
             () => Trace(10, "{0} Read\t{1}\tKeepAlive", Name, ++_rKeepAlive));
