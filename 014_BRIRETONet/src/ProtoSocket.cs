@@ -53,9 +53,10 @@ namespace BRIRETO.Net
     {
       if (_decryptor == null) return src;
       var reader = new CryptoStream(new MemoryStream(src), _decryptor, CryptoStreamMode.Read);
-      var decrypted = new byte[src.Length];
-      reader.Read(decrypted, 0, src.Length);
-      return decrypted;
+      var decrypted = new MemoryStream();
+      reader.CopyTo(decrypted);
+      len = (int)decrypted.Length;
+      return decrypted.ToArray();
     }
 
     private byte[] Encrypt(byte[] data)
