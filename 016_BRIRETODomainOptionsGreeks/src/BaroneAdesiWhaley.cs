@@ -105,7 +105,7 @@ namespace BRIRETO.Domain.Options.Greeks
             {
                 return _blackScholes.CalculatePrice(S, X, T, v, false, r, b);
             }
-            Sk = Kc(S, T, r, b, v);
+            Sk = Kc(X, T, r, b, v);
             var N = 2.0 * b / (v * v);
             var m = 2.0 * r / (v * v * (1.0 - System.Math.Exp(-r * T)));
             var q2 = (-(N - 1.0) + System.Math.Sqrt(((N - 1.0) * (N - 1.0)) + 4 * m)) / 2.0;
@@ -144,7 +144,7 @@ namespace BRIRETO.Domain.Options.Greeks
             var si = k - X;
             var LHS = _blackScholes.CalculatePrice(k, X, T, v, false, r, b) ?? double.NaN;
             var RHS = (1.0 - System.Math.Exp((b - r) * T) * Math.CumulativeNormalDistribution(d1)) * k / q2u;
-            var d12 = (System.Math.Exp((b - r) * T) * Math.CumulativeNormalDistribution(d1) * (1.0 - 1.0 / q2u) + (1.0 - (System.Math.Exp((b - r) * T) * Math.CumulativeNormalDistribution(d1)) / (v * sqrtT)) / q2u);
+            var d12 = (System.Math.Exp((b - r) * T) * Math.CumulativeNormalDistribution(d1) * (1.0 - 1.0 / q2u) + (1.0 - (System.Math.Exp((b - r) * T) * Math.NormalDensity(d1)) / (v * sqrtT)) / q2u);
 
             var i = 0;
             while (System.Math.Abs(si - (LHS + RHS)) > epsilon && i++ < 25)
@@ -156,7 +156,7 @@ namespace BRIRETO.Domain.Options.Greeks
                 RHS = (1.0 - System.Math.Exp((b - r) * T) * Math.CumulativeNormalDistribution(d1)) * k / q2u;
                 d12 = (System.Math.Exp((b - r) * T) * Math.CumulativeNormalDistribution(d1) * (1.0 - 1.0 / q2u) + (1.0 - (System.Math.Exp((b - r) * T) * Math.NormalDensity(d1)) / (v * sqrtT)) / q2u);
             }
-            if (i == 25)
+            if (System.Math.Abs(si - (LHS + RHS)) > epsilon)
             {
                 return X + (defK1 - X) * (1.0 - System.Math.Exp(defK2));
             }
