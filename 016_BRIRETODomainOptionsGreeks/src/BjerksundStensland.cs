@@ -17,7 +17,8 @@ namespace BRIRETO.Domain.Options.Greeks
             // by a large amount.
             if (b >= r)
             {
-                return Double.NaN;
+                var d1 = (System.Math.Log(S / X) + (b + 0.5 * v * v) * T) / (v * System.Math.Sqrt(T));
+                return S * System.Math.Exp((b - r) * T) * Math.CumulativeNormalDistribution(d1) - X * System.Math.Exp(-r * T) * Math.CumulativeNormalDistribution(d1 - v * System.Math.Sqrt(T));
             }
             // easier to refer to it as v^2
             var vSquare = v * v;
