@@ -22,9 +22,9 @@ namespace BRIRETO.Domain.Options.Greeks {
             // Theta has a floor of 1 day
             g.Theta = days > 1.0 / DaysPerYear
                    // this is the default calc off prior day
-                   ? CalculatePrice(option.UnderlyingPrice + 0.01, option.Strike, days - ( 1.0 / DaysPerYear ), option.Volatility, option.IsPut, interestRate, costOfCarry) - tv
+                   ? CalculatePrice(option.UnderlyingPrice, option.Strike, days - ( 1.0 / DaysPerYear ), option.Volatility, option.IsPut, interestRate, costOfCarry) - tv
                    // we can't look back less than a day, so we calc off a tiny time to expiration to estimate
-                   : CalculatePrice(option.UnderlyingPrice + 0.01, option.Strike, 0.00001, option.Volatility, option.IsPut, interestRate, costOfCarry) - tv;
+                   : CalculatePrice(option.UnderlyingPrice, option.Strike, 0.00001, option.Volatility, option.IsPut, interestRate, costOfCarry) - tv;
             var tvvolup = CalculatePrice(option.UnderlyingPrice, option.Strike, days, option.Volatility + 0.01, option.IsPut, interestRate, costOfCarry);
             var tvvoldown = CalculatePrice(option.UnderlyingPrice, option.Strike, days, option.Volatility - 0.01, option.IsPut, interestRate, costOfCarry);
             g.Vega = ( tvvolup - tvvoldown ) / 2;
