@@ -22,6 +22,6 @@ namespace BRIRETO.Api.Internal.Impl.Commands
                 () => { throw new GFException($"Could not find Contract ID: {contractID}");});
 
         private string GetCommand(int contractID, double price, DateTime timestamp, BRIRETO.Api.Impl.Contracts.Contract contract) =>
-            $"business quotes delete ticks {contractID} = {contract.PriceToString(price)} {timestamp:MM/dd/yyyy HH:mm:ss}";
+            FormattableString.Invariant($"business quotes delete ticks {contractID} = {contract.PriceToString(price)} {timestamp:MM/dd/yyyy HH:mm:ss}");
     }
 }
