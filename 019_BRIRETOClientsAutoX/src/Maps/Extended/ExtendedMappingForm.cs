@@ -163,18 +163,7 @@ namespace BRIRETO.Clients.AutoX.Maps.Extended {
 		}
 
 		private void Save() {
-			// A filter whose "any" radio is chosen is saved as an empty string, which matches how
-			// the constructor reads it.
-			_extendedMapLine.Workspace = rbWorkspace.Checked ? tbWorkspace.Text.Trim() : string.Empty;
-
-			_extendedMapLine.TSSymbol = rbTSSymbol.Checked ? tbTSSymbol.Text.Trim() : string.Empty;
-
-			_extendedMapLine.Interval = rbInterval.Checked ? tbInterval.Text.Trim() : string.Empty;
-
-			if(cmbAccount.SelectedValue != null) {
-				_extendedMapLine.Account = cmbAccount.SelectedValue.Spec;
-				_extendedMapLine.DisplayAccount = cmbAccount.SelectedValue.DisplayName;
-			} else {
+			if(cmbAccount.SelectedValue == null) {
 				cmbAccount.Select();
 				MessageDialog.AlertLocalized(this.FindForm(), "Please select Account");
 				// Setting None stops the OK button from closing the dialog, so it stays open with
@@ -209,6 +198,17 @@ namespace BRIRETO.Clients.AutoX.Maps.Extended {
 				_extendedMapLine.TSSymbol = _extendedMapLine.TORLAFENSymbol = string.Empty;
 			}
 
+			_extendedMapLine.Account = cmbAccount.SelectedValue.Spec;
+			_extendedMapLine.DisplayAccount = cmbAccount.SelectedValue.DisplayName;
+
+			// A filter whose "any" radio is chosen is saved as an empty string, which matches how
+			// the constructor reads it.
+			_extendedMapLine.Workspace = rbWorkspace.Checked ? tbWorkspace.Text.Trim() : string.Empty;
+
+			_extendedMapLine.TSSymbol = rbTSSymbol.Checked ? tbTSSymbol.Text.Trim() : string.Empty;
+
+			_extendedMapLine.Interval = rbInterval.Checked ? tbInterval.Text.Trim() : string.Empty;
+
 			_extendedMapLine.PriceMultiplier = (double)nudPriceMultiplier.Value;
 			_extendedMapLine.QtyMultiplier = (double)nudQtyMultiplier.Value;
 
@@ -217,7 +217,7 @@ namespace BRIRETO.Clients.AutoX.Maps.Extended {
 
 			// The list view's rows replace the line's signal map as a whole, so removed rows
 			// disappear and the saved order follows the list.
-			_extendedMapLine.DefaultSignalOrderMap = cmbDefaultOrderTypeMapping.SelectedItem.ToString();
+			_extendedMapLine.DefaultSignalOrderMap = cmbDefaultOrderTypeMapping.SelectedItem?.ToString() ?? _extendedMapLine.DefaultSignalOrderMap;
 			_extendedMapLine.SignalOrderMap.Clear();
 			_extendedMapLine.SignalOrderMap.AddRange(lvOrderTypeMapping.List);
 		}
@@ -292,10 +292,10 @@ namespace BRIRETO.Clients.AutoX.Maps.Extended {
 		private void actionList_Update(object sender, EventArgs e) {
 			actClear.Enabled = (this.lvOrderTypeMapping.List.Count > 0);
 			actRemove.Enabled = (this.lvOrderTypeMapping.SelectedObject != null);
-			string selectedMapping = cmbDefaultOrderTypeMapping.SelectedItem.ToString();
+			string selectedMapping = cmbDefaultOrderTypeMapping.SelectedItem?.ToString();
 			// Edit is offered only for named mappings, because Standard and Ignore are added to
 			// the combo separately from _config.OrderMap's list.
-			actEditDefaultOTM.Enabled = (selectedMapping != "Standard") && (selectedMapping != "Ignore");
+			actEditDefaultOTM.Enabled = (selectedMapping != null) && (selectedMapping != "Standard") && (selectedMapping != "Ignore");
 		}
 
 		private void actAdd_Click(object sender, EventArgs e) {
