@@ -259,19 +259,24 @@ namespace BRIRETO.Clients.AutoX.Maps.Symbol
 
         private void btnSaveDefault_Click(object sender, EventArgs e)
         {
-            // Defaults are keyed by the current TS text. A missing entry is created, appended and
-            // the list re-sorted before Save fills it in. This button sets no DialogResult, so the
-            // dialog stays open.
+            // Defaults are keyed by the current TS text. A missing entry is created, filled by Save
+            // and, once the checks pass, appended and the list re-sorted. This button sets no
+            // DialogResult, so the dialog stays open.
             SymbolMapping symbolMapping = FindDefaultSymbolMapping(tbTS.Text);
+            bool isNew = symbolMapping == null;
 
-            if (symbolMapping == null)
+            if (isNew)
             {
                 symbolMapping = new SymbolMapping();
-                _defaultMapping.Add(symbolMapping);
-                _defaultMapping.Sort();
             }
 
             Save(symbolMapping);
+
+            if (isNew && cmbTORLAFEN.SelectedObject != null && tbTS.Text.Trim() != string.Empty)
+            {
+                _defaultMapping.Add(symbolMapping);
+                _defaultMapping.Sort();
+            }
         }
 
         /// <summary>
@@ -375,6 +380,7 @@ namespace BRIRETO.Clients.AutoX.Maps.Symbol
             this.cmbTORLAFEN.Name = "cmbTORLAFEN";
             this.cmbTORLAFEN.PopulateOnLostFocus = true;
             this.cmbTORLAFEN.SelectedObject = null;
+            this.cmbTORLAFEN.SelectedObjectChanged += this.cmbTORLAFEN_SelectedValueChanged;
             // 
             // lblContinuos
             // 
