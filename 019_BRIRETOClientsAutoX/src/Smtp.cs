@@ -47,7 +47,8 @@ namespace BRIRETO.Clients.AutoX
         private static readonly InvokeControl     _InvokeControl = new InvokeControl();
 
         int _listenPort = 25;
-        string _incomingBuffer = string.Empty;
+        [ThreadStatic]
+        static string _incomingBuffer;
 
         MailSettings _redirectSettings = new MailSettings();
         public MailSettings RedirectSettings
@@ -119,7 +120,10 @@ namespace BRIRETO.Clients.AutoX
             {
                 try
                 {
-                    Socket handler = _listenSocket.Accept();
+                    Socket listenSocket = _listenSocket;
+                    if (listenSocket == null)
+                        break;
+                    Socket handler = listenSocket.Accept();
                     handler.NoDelay = true;
                     ThreadPool.QueueUserWorkItem((x) => AcceptCallback(handler));
                 }
@@ -152,6 +156,7 @@ namespace BRIRETO.Clients.AutoX
 
         void AcceptCallback(Socket handler)
         {
+            _incomingBuffer = string.Empty;
             try
             {
                 Send(handler, "220 " + ServerName);
@@ -206,16 +211,22 @@ namespace BRIRETO.Clients.AutoX
                         Send(handler, "250 ok");
                         from = CheckedReceive(handler, "MAIL FROM:");
                     }
-                    else if (!requestText.StartsWith("MAIL FROM:"))
+                    else if (requestText.StartsWith("MAIL FROM:"))
+                        from = requestText.Substring("MAIL FROM:".Length);
+                    else
                         Error(handler, "500 5.3.3 Unrecognized command");
                 }
             }
             catch (SocketException ex)
             {
-                OnInternalError(ex.Message);
+                OnInternalError("{0}", ex.Message);
             }
             catch (SmtpException)
             {
+            }
+            finally
+            {
+                handler.Close();
             }
         }
 
@@ -245,7 +256,7 @@ namespace BRIRETO.Clients.AutoX
                 }
                 catch (Exception ex)
                 {
-                    OnInternalError("Redirection of '" + subject + "' is failed: " + ex.Message + " (" + (ex.InnerException?.Message ?? string.Empty) + ")");
+                    OnInternalError("{0}", "Redirection of '" + subject + "' is failed: " + ex.Message + " (" + (ex.InnerException?.Message ?? string.Empty) + ")");
                 }
             }
         }
@@ -296,7 +307,8 @@ namespace BRIRETO.Clients.AutoX
                         string value = line.Substring(l + 1);
                         if (String.Compare(key, "from", true) == 0)
                             value = value.Replace("<", "").Replace(">", "");
-                        fields.Add(key, value);
+                        if (!fields.ContainsKey(key))
+                            fields.Add(key, value);
                     }
                 }
 
