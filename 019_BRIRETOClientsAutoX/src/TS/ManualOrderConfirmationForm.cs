@@ -115,7 +115,7 @@ namespace BRIRETO.Clients.AutoX.TS
         /// </summary>
         private void btnExecute_Click(object sender, EventArgs e)
         {
-            if (_extendedMapLine != null)
+            if (_extendedMapLine != null && cmbMapping.SelectedItem != null)
             {
                 var mapping = cmbMapping.SelectedItem.ToString();
                 var matchingSom = _extendedMapLine.SignalOrderMap.Find((som) => som.Signal == _message.Signal);
@@ -164,6 +164,7 @@ namespace BRIRETO.Clients.AutoX.TS
 
         private void btnEditMapping_Click(object sender, EventArgs e)
         {
+            if (cmbMapping.SelectedItem == null) return;
             OrderTypeMappingForm.Edit(CaptureManager.Instance.Config.OrderMap[cmbMapping.SelectedItem.ToString()], Config);
         }
 
