@@ -280,7 +280,7 @@ namespace BRIRETO.Clients.AutoX.TS {
 
             tbUser.Enabled = tbPwd.Enabled = chkUseAuthentication.Checked && chkUseOutgoingSMTP.Checked;
             tbHost.Enabled = nudRedirectPort.Enabled = gbAuth.Enabled = chkUseOutgoingSMTP.Checked;
-            actTestMessage.Enabled = !string.IsNullOrEmpty(tbNotifications.Text) && chkUseOutgoingSMTP.Enabled;
+            actTestMessage.Enabled = !string.IsNullOrEmpty(tbNotifications.Text) && chkUseOutgoingSMTP.Checked;
             chkAddComment.Enabled = chkRedirect.Checked && chkUseOutgoingSMTP.Checked;
             chkRedirect.Enabled = tbNotifications.Enabled = btnSendTestMessage.Enabled = chkUseOutgoingSMTP.Checked;
             // The ticks field is usable only while chkLimitIPE is both checked and enabled.
