@@ -160,8 +160,8 @@ namespace BRIRETO.Clients.AutoX.TS
                 OrderFields[2] = Symbol;
             }
 
-            if (OrderFields[3] != "@")
-                throw new TSEmailException("Incorrect @ separator: " + OrderFields[3]);
+            if (OrderFields.Length < 4 || OrderFields[3] != "@")
+                throw new TSEmailException("Incorrect @ separator: " + (OrderFields.Length < 4 ? String.Empty : OrderFields[3]));
         }
 
         #region Parse
