@@ -446,6 +446,8 @@ namespace BRIRETO.Clients.Charts.Controls.Chart
 
                 _ToolTip.Dispose();
                 _HoverTimer.Dispose();
+                Summary?.Dispose();
+                Summary = null;
             }
 
             base.Dispose(disposing); 
@@ -945,7 +947,7 @@ namespace BRIRETO.Clients.Charts.Controls.Chart
         private int GetMaxAxisYWidth(AxisType AxisType)
         {
             int Result = 0;
-            if (AxisType == AxisType.Left && CurrentProfile.ShowPrimaryAxis || AxisType == AxisType.Left && CurrentProfile.ShowSecondaryAxis)
+            if (AxisType == AxisType.Left && CurrentProfile.ShowPrimaryAxis || AxisType == AxisType.Right && CurrentProfile.ShowSecondaryAxis)
             {
                 foreach (Area Area in Areas)
                 {
@@ -1632,7 +1634,7 @@ namespace BRIRETO.Clients.Charts.Controls.Chart
                 AxisX.ViewPosition = newIndex;
             else if (newIndex >= AxisX.ViewPosition + AxisX.ViewSize)
             {
-                newIndex = Math.Min(newIndex, AxisX.Maximum);
+                newIndex = Math.Min(newIndex, AxisX.Maximum - 1);
                 AxisX.ViewPosition = newIndex - AxisX.ViewSize + 1;
             }
             CursorX.Position = newIndex;
@@ -2359,7 +2361,6 @@ namespace BRIRETO.Clients.Charts.Controls.Chart
             {
                 if (!string.IsNullOrEmpty(Text))
                 {
-                    location = Parent.PointToClient(PointToScreen(location));
                     _ToolTip.Show(Text, this, location.X, location.Y + (Cursor.Current == null ? 16 : Cursor.Current.Size.Height), 3000);
                 }
             }
@@ -2394,7 +2395,7 @@ namespace BRIRETO.Clients.Charts.Controls.Chart
 
         public void CancelPlacement()
         {
-            _CurrentMouseOperation = MouseOperation.BeginPlacement;
+            _CurrentMouseOperation = MouseOperation.Standard;
             DeactivatePrevious = false;
             SelectedDrawingTool = null;
         }
