@@ -61,7 +61,10 @@ namespace BRIRETO.Clients.Charts.Controls
                 if (this._buffer == null)
                 {
                     this._reserved = this.ClientRectangle.Size;
-                    this._buffer = BufferedGraphicsManager.Current.Allocate(this.CreateGraphics(), this.ClientRectangle);
+                    using (var target = this.CreateGraphics())
+                    {
+                        this._buffer = BufferedGraphicsManager.Current.Allocate(target, this.ClientRectangle);
+                    }
                 }
 
                 return this._buffer;

@@ -672,7 +672,8 @@ namespace BRIRETO.Clients.Charts.Controls.Chart
                     }
                     if (!ClientRectangle.Size.IsEmpty)
                     {
-                        Summary = _context.Allocate(CreateGraphics(), ClientRectangle);
+                        using (var target = CreateGraphics())
+                            Summary = _context.Allocate(target, ClientRectangle);
                         InvalidateAll();
                     }
                 }
