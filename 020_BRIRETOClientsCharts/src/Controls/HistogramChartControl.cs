@@ -186,7 +186,7 @@ namespace BRIRETO.Clients.Charts.Controls
                 var histogram = contractInfo.Histogram;
                 if (histogram == null || histogram.Count == 0)
                 {
-                    using (Brush txtbrush = new SolidBrush(sts.HistogramNumbersColor))
+                    using (Brush txtbrush = new SolidBrush(c))
                     {
                         String str = Resources.Localize("Loading...");
                         Graphics.DrawString(str, _chartControl.CurrentProfile.Grid.LabelFont, txtbrush, new PointF(2, 2));
