@@ -26,6 +26,7 @@ namespace BRIRETO.Clients.Charts.Controls
         private readonly IGetTimeSeriesContexts _getTimeSeriesContexts;
         private readonly SortedList<string, TreeNode> categories = new SortedList<string, TreeNode>();
         private bool _coreOnly = true;
+        private Font _regularFont;
 
         private IEnumerable<NameSolver> NameSolvers;
 
@@ -74,6 +75,7 @@ namespace BRIRETO.Clients.Charts.Controls
             if (disposing)
             {
                 Client.Connection.Aggregate.LoginCompleted -= TalriTia_OnLoginCompleted;
+                _regularFont?.Dispose();
             }
 
             base.Dispose(disposing);
@@ -116,7 +118,9 @@ namespace BRIRETO.Clients.Charts.Controls
             Nodes.Clear();
             categories.Clear();
 
-            var regularFont = Tools.CreateNewFont(Font, FontStyle.Regular);
+            _regularFont?.Dispose();
+            _regularFont = Tools.CreateNewFont(Font, FontStyle.Regular);
+            var regularFont = _regularFont;
 
             foreach (var context in
                 _getTimeSeriesContexts.Get().Where(context => context.IsIndicator &&
