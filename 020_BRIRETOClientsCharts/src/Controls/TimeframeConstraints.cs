@@ -27,7 +27,7 @@ namespace BRIRETO.Clients.Charts.Controls
             }
             else
             {
-                return decimal.MaxValue;
+                return def;
             }
 
             var sessionBarsBase = (decimal)(ticksPerDay / unitsPerDay);
