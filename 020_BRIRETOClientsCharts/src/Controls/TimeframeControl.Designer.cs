@@ -244,7 +244,7 @@ namespace BRIRETO.Clients.Charts.Controls
                 label = lblPips;
             else if (rbNLineBreak.Checked)
                 label = lLinesToBreak;
-            else
+            else if (rbMomentumBars.Checked)
                 label = lblMomentumPips;
 
             if (label != null)
