@@ -35,10 +35,10 @@ namespace BRIRETO.Clients.Charts.Converters
                 // With a three-character UTC label, "utc-5" is cut to "-5", which keeps the minus
                 // sign and parses to -5. The plus branch below skips the sign, so "utc+3" gives 3.
                 if (s.StartsWith(u + "-"))
-                    return Int32.Parse(s.Substring(3));
+                    return Int32.Parse(s.Substring(u.Length));
 
                 if (s.StartsWith(u + "+"))
-                    return Int32.Parse(s.Substring(4));
+                    return Int32.Parse(s.Substring(u.Length + 1));
             }
             // Other text, such as a bare "5", is parsed by Int32Converter.
             return base.ConvertFrom(context, culture, value);
