@@ -73,6 +73,9 @@ namespace BRIRETO.Clients.Charts.Custom.Assemblies
                 }
             }
 
+            if (current == 0)
+                _raiseIndicatorListChangedEvent.EndUpdate();
+
             return current;
         }
     }
