@@ -42,7 +42,7 @@ namespace BRIRETO.Clients.Charts.Custom.Assemblies
 
         private IEnumerable<string> GetPrecompiledPathDlls() =>
             GetFilesWithExtension(PrecompiledPath, ".dll")
-            .Where((@file) => !@file.ToLower().EndsWith($".lib{CompiledDllExt}"));
+            .Where((@file) => !@file.ToLower().EndsWith(".lib.dll"));
 
         private IReadOnlyList<string> GetBinPathInds() => GetFilesWithExtension(BinPath, CompiledDllExt);
 
