@@ -24,6 +24,8 @@ namespace BRIRETO.Clients.Charts.Custom.CIPackages
 			File.WriteAllBytes(packageLibPath, srvPackage.Content);
 
 			var package = DeserializePackage.Deserialize(packageLibPath).ValueUnsafe();
+			if (package == null)
+				throw new InvalidDataException("Package content could not be loaded: " + packageLibPath);
 			package.ContactEmail = srvPackage.ContactEmail;
 			package.URL = srvPackage.URL;
 			package.Public = false;
