@@ -62,8 +62,9 @@ namespace BRIRETO.Clients.Charts.Custom.CIPackages
 
 					return bf.Deserialize(new System.IO.MemoryStream(rawData)) as Package;
 				}
-				catch
+				catch (Exception ex)
 				{
+					System.Diagnostics.Trace.TraceError("Package deserialization failed for '" + filePath + "': " + ex);
 					return Option<Package>.None;
 				}
 			}
