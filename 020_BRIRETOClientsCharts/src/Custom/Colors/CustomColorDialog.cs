@@ -20,7 +20,7 @@ namespace BRIRETO.Clients.Charts.Custom.Colors
                 else
                     return base.ConvertTo(context, culture, value, destinationType);
             }
-            catch
+            catch when (destinationType != typeof(string))
             {
                 return new StoredColor();
             }
