@@ -240,7 +240,7 @@ namespace BRIRETO.Clients.Charts.Custom.Colors
             }
             else if (Transparency == 100)
             {
-                this.Transparency = 0;
+                this._color = Color.FromArgb(255, this._color);
             }
 
             _color = IsTransparent(color) ? 
@@ -291,7 +291,7 @@ namespace BRIRETO.Clients.Charts.Custom.Colors
         /// <returns></returns>
         public static bool operator ==(StoredColor one, StoredColor two)
         {
-            return one.Equals(two);
+            return ReferenceEquals(one, two) || ((object)one != null && one.Equals(two));
         }
 
 
@@ -304,7 +304,7 @@ namespace BRIRETO.Clients.Charts.Custom.Colors
         /// <returns></returns>
         public static bool operator !=(StoredColor one, StoredColor two)
         {
-            return !one.Equals(two);
+            return !(one == two);
         }
 
         /// <summary>
