@@ -105,7 +105,7 @@ namespace BRIRETO.Clients.Charts.Custom.Compilation
                         }
                     }
                     return
-                        elCompiler.Errors.ToOptionIfAny()
+                        elCompiler.Errors.Where(err => !err.Warning).ToOptionIfAny()
                         .Map(ToCICompileError);
             }
             throw new InvalidOperationException();
@@ -190,7 +190,8 @@ namespace BRIRETO.Clients.Charts.Custom.Compilation
 
                     }
                 }
-            } catch {
+            } catch (Exception exc) {
+                return new CICompileError(exc);
             }
             return None;
         }
@@ -279,7 +280,11 @@ namespace BRIRETO.Clients.Charts.Custom.Compilation
             }
         }
 
-        string ToText( byte[] p) => Encoding.ASCII.GetString(p);
+        string ToText( byte[] p) {
+            using (var reader = new StreamReader(new MemoryStream(p), Encoding.UTF8, true)) {
+                return reader.ReadToEnd();
+            }
+        }
 
         static LogMessage ToLogMessage(Package package) =>
             new LogMessage(
