@@ -198,7 +198,7 @@ namespace BRIRETO.Clients.Charts.Custom.Compilation
         Dictionary<string, string> GetImportedIndicatorsBase(IReadOnlyList<string> lines)
         {
             // ReSharper disable once ReplaceWithSingleCallToToDictionary
-            return lines.Select(line => ParseImportToken(line, new[] { '=' })).ToDictionary(pair => pair.Key, pair => pair.Value);
+            return lines.Select(line => ParseImportToken(line, new[] { '=' })).GroupBy(pair => pair.Key).ToDictionary(group => group.Key, group => group.First().Value);
         }
 
         KeyValuePair<string, string> ParseImportToken(string token, char[] separator)
@@ -285,7 +285,7 @@ namespace BRIRETO.Clients.Charts.Custom.Compilation
                     break;
 
                 // skip current aggregator
-                aggregators.RemoveAt(i);
+                aggregators.RemoveAt(i--);
             }
         }
 
