@@ -98,7 +98,7 @@ namespace BRIRETO.Clients.Charts.Custom
                 });
 
                 bunch.Indicator.MasterSeries = MasterSeries;
-                return bunch.Recalculate(_Arg.Start + 1, args[bunch.InputIndex] as Series, Stock);
+                return bunch.Recalculate(_Arg.Start + 1, bunch.InputIndex >= 0 ? args[bunch.InputIndex] as Series : null, Stock);
             }
             finally
             {
