@@ -518,7 +518,10 @@ namespace BRIRETO.Clients.Charts.Custom.Dialogs.Rapid
                 }
                 else if (res == DialogResult.Yes)
                 {
-                    Save();
+                    if (!Save())
+                    {
+                        e.Cancel = true;
+                    }
                 }
             }
             base.OnClosing(e);
@@ -861,6 +864,10 @@ namespace BRIRETO.Clients.Charts.Custom.Dialogs.Rapid
                             MessageDialog.AlertLocalized(FindForm(), "Cannot delete the file: {0}", gname);
                             return;
                         }
+                    }
+                    else if (File.Exists(gname))
+                    {
+                        return;
                     }
 
                     // The dialog closes before the file is generated and opened. Save has already
