@@ -56,7 +56,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.AST
 
         public override string ToString()
         {
-            return $"({Expr}[{Ago}]";
+            return $"({Expr})[{Ago}]";
         }
 
         public override TypeDef Type => Expr.Type;
