@@ -25,7 +25,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.AST
                 switch (context.CompilePass)
                 {
                     case CompilePass.SymbolLooking:
-                        if (Subs.Contains(null))
+                        if (expr == null)
                             context.Errors.Add(new EasyLanguageError(SourceSpan.Start, ErrorCode.MissedExpression, "indexer"));
                         break;
 
