@@ -126,9 +126,9 @@ namespace BRIRETO.Clients.Charts.Custom.EL.AST
 
             if (Color != null && !_isDefaultColor)
             {
-                prev_reference = new CodeFieldReferenceExpression(prev_reference, "Color");
+                CodeExpression color_reference = new CodeFieldReferenceExpression(prev_reference, "Color");
 
-                var res = new CodeAssignStatement(prev_reference,
+                var res = new CodeAssignStatement(color_reference,
                     Color is ColorConstExpression ? Color.Generate(g) : g.CastedTo(Color, typeof(System.Drawing.Color)));
                 yield return g.PostProcess(res, this);
             }
