@@ -71,7 +71,8 @@ namespace BRIRETO.Clients.Charts.Custom.EL.AST
             var rest_sub = g.PostProcess(new CodeAssignStatement(field, new CodePrimitiveExpression(false)), this);
 
             yield return g.PostProcess(new CodeIterationStatement(init_sub,
-                new CodeBinaryOperatorExpression(field, CodeBinaryOperatorType.BooleanOr, Condition.Generate(g)),
+                new CodeBinaryOperatorExpression(field, CodeBinaryOperatorType.BooleanOr,
+                    new CodeBinaryOperatorExpression(Condition.Generate(g), CodeBinaryOperatorType.ValueEquality, new CodePrimitiveExpression(false))),
                 rest_sub,
                 ToArray(GenerateSubs(g))), this);
         }
