@@ -145,7 +145,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Compiler
 
             GenerateImportClass(ns);
 
-            var dlls = _importedFunctions.Select((function) => { return function.Context.AssemblyLocation; }).ToList();
+            var dlls = (_importedFunctions ?? new List<ImportedFunction>()).Select((function) => { return function.Context.AssemblyLocation; }).ToList();
             if (dlls.Any())
             {
                 ns.Comments.Add(new CodeCommentStatement(TorlafenCompiler.LinkDirective + " " + String.Join(", ", dlls)));
