@@ -240,7 +240,8 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Compiler
 							if (var.Type.ComplexType == ComplexType.Series && var.LookbackDepth > 0)
 							{
 								unit.HistoryUsed = true;
-								break;
+								if (unit.IsMutable)
+									break;
 							}
 						}
 					}
