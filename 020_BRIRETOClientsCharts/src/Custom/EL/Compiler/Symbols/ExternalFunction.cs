@@ -50,7 +50,8 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Compiler.Symbols
 
 			CodeSnippetTypeMember import = new CodeSnippetTypeMember();
 			string snippet = string.Format("\t\t[{0}(\"{1}\")]\n", typeof(DllImportAttribute), dllToFind);
-			snippet += string.Format("\t\tprivate extern static {0} {1}(", TypeDef.ToNET(ResultType), NameNET);
+			var resultType = TypeDef.ToNET(ResultType);
+			snippet += string.Format("\t\tprivate extern static {0} {1}(", resultType == typeof(void) ? (object)"void" : resultType, NameNET);
 
 			for (int inx = 0; inx < Parameters.Count; inx++)
 			{
