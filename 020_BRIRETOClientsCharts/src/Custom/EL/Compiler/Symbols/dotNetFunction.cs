@@ -81,7 +81,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Compiler.Symbols
 						foreach (MethodInfo methodInfo in GetOverloads(MethodInfo))
 						{
 							if (methodInfo.ReturnType != typeof(double))
-								break;
+								continue;
 
 							List<Input> Inputs = new List<Input>(GetInputs(methodInfo.GetParameters()));
 							MethodInfo SuitableMethodInfo = methodInfo;
@@ -210,7 +210,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Compiler.Symbols
 				foreach (MethodInfo methodInfo in GetOverloads(MethodInfo))
 				{
 					if (methodInfo.ReturnType != typeof(Series) && methodInfo.ReturnType != typeof(numeric))
-						break;
+						continue;
 
 					List<Input> Inputs = new List<Input>(GetInputs(methodInfo.GetParameters()));
 					MethodInfo SuitableMethodInfo = methodInfo;
