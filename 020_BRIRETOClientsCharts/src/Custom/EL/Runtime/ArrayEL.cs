@@ -296,7 +296,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Runtime
 
             stddev = NumDevs * StdDev(Array, Size, 2);
             if (stddev > 0)
-                return (Array[0] - Avg(Array, Size)) / stddev;
+                return (GetItem(Array, 1) - Avg(Array, Size)) / stddev;
             else
                 return 0;
         }
