@@ -329,8 +329,8 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Runtime
                     ValidTextID = ((Series)text_exist_textid_ != 0);
                     if (ValidTextID)
                     {
-                        HighestDispValue = Indicator.AppInfo.Get<int>(Indicator.AppInfo.HighestDispValue);
-                        LowestDispValue = Indicator.AppInfo.Get<int>(Indicator.AppInfo.LowestDispValue);
+                        HighestDispValue = Indicator.AppInfo.Get<double>(Indicator.AppInfo.HighestDispValue);
+                        LowestDispValue = Indicator.AppInfo.Get<double>(Indicator.AppInfo.LowestDispValue);
                         TextDispValue = LowestDispValue + 0.01 * TextPricePercent * (HighestDispValue - LowestDispValue);
                         Indicator.DrawingObjects.Text.SetLocation(Convert.ToInt32((double)TextID), Indicator.Date[Convert.ToInt32((double)TextBarsBack)], Indicator.Time[Convert.ToInt32((double)TextBarsBack)], TextDispValue);
                         Indicator.DrawingObjects.Text.SetStyle(Convert.ToInt32((double)TextID), 2, 2);
