@@ -100,7 +100,7 @@ public partial class Builtin {
             Value7 = Value4 / Value1 * Factor1;
             Value8 = Value5 / Value2 * Factor2;
             Value9 = Value6 / Value3;
-            ret_value.Value = (Value7 + Value8 + Value9) / (Factor1 + Factor2 + 1);
+            ret_value.Value = (Value7 + Value8 + Value9) / (Factor1 + Factor2 + 1) * 100;
         }
 
         protected override void Initialize() {
