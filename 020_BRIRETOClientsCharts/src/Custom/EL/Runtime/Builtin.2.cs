@@ -417,7 +417,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Runtime
 			
 			protected override void PerformCalculations()
 			{
-				if ((Size > 0) && (Size < IndepArray.Length) && (Size < DepArray.Length))
+				if ((Size > 0) && (Size + 1 < IndepArray.Length) && (Size + 1 < DepArray.Length))
 				{
 					Matches = 0;
 					Value1 = 1;
@@ -532,7 +532,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Runtime
 			
 			protected override void PerformCalculations()
 			{
-				if ((Size > 0) && (Size <= IndepArray.Length) && (Size <= DepArray.Length))
+				if ((Size > 0) && (Size < IndepArray.Length) && (Size < DepArray.Length))
 				{
 					IndepMean = (double)(BRIRETO.Clients.Charts.TimeSeries.Series)averagearray_indeparray__size_;
 					DepMean = (double)(BRIRETO.Clients.Charts.TimeSeries.Series)averagearray_deparray__size_;
