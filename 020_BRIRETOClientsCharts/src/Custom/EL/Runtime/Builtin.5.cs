@@ -569,6 +569,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Runtime
             private numeric SDev;
             private Builtin.AverageArray averagearray_pricearray__size_;
             private Builtin.NormSCDensity normscdensity___pricearray_1__Minus_mean__Slash_sdev__;
+            private numeric Price1;
 
             public NormCumDensityArray(double[] PriceArray, BRIRETO.Clients.Charts.TimeSeries.Series Size )
             {
@@ -580,6 +581,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Runtime
             {
                 Mean.Value = averagearray_pricearray__size_;
                 SDev.Value = ArrayEL.StdDev(PriceArray, Size, 2);
+                Price1.Value = PriceArray[((int)(1.0))];
                 if ((SDev > 0.0)) { ret_value.Value = normscdensity___pricearray_1__Minus_mean__Slash_sdev__; return; }
                 ret_value.Value = -1.0;
             }
@@ -591,7 +593,9 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Runtime
                 SDev = Dependents.Add(new numeric());
                 SDev.Value = 0.0;
                 averagearray_pricearray__size_ = Dependents.Add(new Builtin.AverageArray(PriceArray, Size));
-                normscdensity___pricearray_1__Minus_mean__Slash_sdev__ = Dependents.Add(new Builtin.NormSCDensity(((PriceArray[((int)(1.0))] - Mean) / SDev)));
+                Price1 = Dependents.Add(new numeric());
+                Price1.Value = 0.0;
+                normscdensity___pricearray_1__Minus_mean__Slash_sdev__ = Dependents.Add(new Builtin.NormSCDensity(((Price1 - Mean) / SDev)));
             }
         }
         [ELMutable]
