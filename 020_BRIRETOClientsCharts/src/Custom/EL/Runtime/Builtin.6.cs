@@ -100,7 +100,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Runtime
                     for (this.Value1 = 1.0; this.Value1 <= this.Size; this.Value1 += 1.0)
                     {
                         this.PriceTimeArray[1, (int) this.Value1] = this.PriceArray[(int) this.Value1];
-                        this.PriceTimeArray[2, (int) this.Value1] = this.Value1 - 1.0;
+                        this.PriceTimeArray[2, (int) this.Value1] = this.Value1;
                     }
                     this.Value1 = (Series) this.sort2darray_pricetimearray__2__size__hilo_;
                     this.oExtremeVal.Value = this.PriceTimeArray[1, (int) this.N];
