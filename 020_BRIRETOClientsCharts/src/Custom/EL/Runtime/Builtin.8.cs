@@ -369,7 +369,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Runtime
                         ret_value.Value = (this.Strategy.Statistics.EntryPrice(0) - ShortPrice) * Indicator.BigPointValue;
                         return;
                     }
-                    ShortPrice = Int32.MinValue;
+                    ShortPrice = Int32.MaxValue;
                     return;
                 }
                 if (this.Strategy.Statistics.MarketPosition(0) == 1)
@@ -385,7 +385,7 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Runtime
             protected override void Initialize()
             {
                 LongPrice = 0.0;
-                ShortPrice = Int32.MinValue;
+                ShortPrice = Int32.MaxValue;
             }
         }
 
