@@ -17,6 +17,10 @@ public class CustomMethodSeries : Series {
                 ParameterInfo[] paramInfos = method.GetParameters();
                 for (int i = 0; i < paramInfos.Length; i++) {
                     ParameterInfo param = paramInfos[i];
+                    if (i >= parameters.Length) {
+                        Method = null;
+                        break;
+                    }
                     object parameter = parameters[i];
                     if (parameter == null) {
                         if (!param.ParameterType.IsClass) {
@@ -81,7 +85,7 @@ public class CustomMethodSeries : Series {
                 }
             }
 
-            return (double)Method.Invoke(null, param);
+            return Convert.ToDouble(Method.Invoke(null, param));
         }
 
         set { throw new Exception("The method or operation is not implemented."); }
