@@ -228,10 +228,10 @@ public class DateTimeEL {
     public static int StringToDate(string s) {
         DateTime d = DateTime.MinValue;
         if (s.Length == 8) {
-            DateTime.TryParseExact(s, "MM/dd/yy", CultureInfo.CurrentCulture, DateTimeStyles.None, out d);
+            DateTime.TryParseExact(s, "MM/dd/yy", CultureInfo.InvariantCulture, DateTimeStyles.None, out d);
         }
         else if (s.Length == 10) {
-            DateTime.TryParseExact(s, "MM/dd/yyyy", CultureInfo.CurrentCulture, DateTimeStyles.None, out d);
+            DateTime.TryParseExact(s, "MM/dd/yyyy", CultureInfo.InvariantCulture, DateTimeStyles.None, out d);
         }
 
         return (int)d.Date.ToOADate();
@@ -245,7 +245,7 @@ public class DateTimeEL {
 
     [ELSynonym]
     public static double StringToTime(string s) {
-        DateTime.TryParseExact(s, "h:mm:ss tt", CultureInfo.CurrentCulture, DateTimeStyles.None, out var d);
+        DateTime.TryParseExact(s, "h:mm:ss tt", CultureInfo.InvariantCulture, DateTimeStyles.None, out var d);
         return MathEL.Frac(d.ToOADate());
     }
 
