@@ -34,7 +34,9 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Runtime
         [ELSynonym]
         public static string MidStr(string S, int Pos, int Len)
         {
-            return S.Substring(Pos - 1, Len);
+            if (Pos < 1 || Pos > S.Length)
+                return string.Empty;
+            return S.Substring(Pos - 1, Math.Min(Len, S.Length - Pos + 1));
         }
 
         [ELSynonym]
