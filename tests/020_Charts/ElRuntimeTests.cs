@@ -27,5 +27,21 @@ namespace BRIRETO.Tests.Charts
                 Thread.CurrentThread.CurrentCulture = culture;
             }
         }
+
+        [Fact]
+        public void VariableWithShortHistoryGivesThePreviousBar()
+        {
+            var variable = new numeric(0, 5);
+            variable.Value = 1;
+            for (var bar = 2; bar <= 4; bar++)
+            {
+                variable.PreCalculate(true);
+                variable.Value = bar;
+            }
+
+            Assert.Equal(4.0, variable[0, SeriesOrder.Back]);
+            Assert.Equal(3.0, variable[1, SeriesOrder.Back]);
+            Assert.Equal(2.0, variable[2, SeriesOrder.Back]);
+        }
     }
 }

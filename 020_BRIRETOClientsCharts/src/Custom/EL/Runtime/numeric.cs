@@ -159,9 +159,9 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Runtime
             {
                 if (counter == 0 || indx < 0 || indx >= array.Length)
                     throw new IndexOutOfRangeException();
-                indx += head;
-                if (indx >= array.Length)
-                    indx -= array.Length;
+                indx = head - indx;
+                if (indx < 0)
+                    indx += array.Length;
                 return indx;
             }
 
