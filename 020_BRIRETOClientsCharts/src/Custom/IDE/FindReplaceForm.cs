@@ -82,8 +82,9 @@ namespace BRIRETO.Clients.Charts.Custom.IDE
 			this.Text = @"Find";
 			Show();
 			// Runs after Show and shrinks the window by the taller replace button, for example by
-			// 25 when the buttons are 23 and 25 high.
-			Height -= Math.Max(btnDoReplace.Height, btnReplace.Height);
+			// 25 when the buttons are 23 and 25 high, only while those buttons are still shown.
+			if (btnDoReplace.Visible)
+				Height -= Math.Max(btnDoReplace.Height, btnReplace.Height);
 			btnDoReplace.Visible = false;
 			btnReplace.Visible = false;
 
@@ -307,8 +308,10 @@ namespace BRIRETO.Clients.Charts.Custom.IDE
 
 		private void FindReplace_Closing(object sender, System.ComponentModel.CancelEventArgs e)
 		{
-			// Cancels the close and hides instead, so the instance and its combo items survive for
-			// the next Show call.
+			// Cancels a close by the user and hides instead, so the instance and its combo items
+			// survive for the next Show call.
+			if (e is FormClosingEventArgs args && args.CloseReason != CloseReason.UserClosing)
+				return;
 			e.Cancel = true;
 			Hide();
 		}
@@ -320,7 +323,7 @@ namespace BRIRETO.Clients.Charts.Custom.IDE
 
 			// Only the static history gets the new term here; FindNext already added it to this
 			// form's combo box.
-			if (!_Finds.Contains(cmbFind.Text))
+			if (cmbFind.Text != "" && !_Finds.Contains(cmbFind.Text))
 			{
 				_Finds.Insert(0, cmbFind.Text);
 			}
@@ -339,10 +342,12 @@ namespace BRIRETO.Clients.Charts.Custom.IDE
 				_Replaces.Insert(0, cmbReplace.Text);
 			}
 
-			// Replaces only when something is selected, normally the match left by the previous
-			// search, and then searches again. A first click with no selection therefore only
-			// finds.
-			if (_TextBox.richTextBox.SelectionLength > 0)
+			// Replaces only when the selection matches the search term, normally the match left by
+			// the previous search, and then searches again. A first click with no selection
+			// therefore only finds.
+			if (_TextBox.richTextBox.SelectionLength > 0
+				&& string.Equals(_TextBox.richTextBox.SelectedText, cmbFind.Text,
+					chkMatchCase.Checked ? StringComparison.Ordinal : StringComparison.OrdinalIgnoreCase))
 			{
 				_TextBox.richTextBox.SelectedText = cmbReplace.Text;
 			}
