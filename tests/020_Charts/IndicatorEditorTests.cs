@@ -85,5 +85,19 @@ namespace BRIRETO.Tests.Charts
             Assert.True(File.Exists(dll));
             Assert.StartsWith(folder.Path, dll);
         }
+
+        [Fact]
+        public void ReplaceAllReplacesEveryMatchOnce()
+        {
+            using (var editor = new SourceCodeEditorControl())
+            {
+                editor.richTextBox.Text = "Value1 = Close+Close[1];";
+                editor.richTextBox.SelectionStart = 0;
+
+                Assert.True(editor.ReplaceAll("Close", "C", System.Windows.Forms.RichTextBoxFinds.None));
+
+                Assert.Equal("Value1 = C+C[1];", editor.richTextBox.Text);
+            }
+        }
     }
 }

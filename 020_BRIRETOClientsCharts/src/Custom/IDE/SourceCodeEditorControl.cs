@@ -258,10 +258,11 @@ namespace BRIRETO.Clients.Charts.Custom.IDE
 
                     if (richTextBox.TextLength > 0)
                     {
-                        // When the character at the caret is not part of a word, the caret sits
-                        // just after the word, so the lookup steps back one character to land on
-                        // it.
-                        if (!Char.IsLetterOrDigit(richTextBox.Text[richTextBox.SelectionStart]))
+                        // When there is no character at the caret, or it is not part of a word,
+                        // the caret sits just after the word, so the lookup steps back one
+                        // character to land on it.
+                        if (richTextBox.SelectionStart >= richTextBox.TextLength ||
+                            !Char.IsLetterOrDigit(richTextBox.Text[richTextBox.SelectionStart]))
                         {
                             seekBack = true;
                         }
@@ -800,7 +801,7 @@ namespace BRIRETO.Clients.Charts.Custom.IDE
                         {
                             text += "out ";
                         }
-                        else if (pi.IsRetval)
+                        else if (pi.ParameterType.IsByRef)
                         {
                             text += "ref ";
                         }
@@ -1142,7 +1143,7 @@ namespace BRIRETO.Clients.Charts.Custom.IDE
         /// Finds the start of the word being completed by scanning backward from the caret and
         /// replaces the text from there to the caret with p. The scan stops just after a period, or
         /// just after the word once whitespace or punctuation precedes its letters; whitespace at
-        /// the caret is skipped. E.g. "foo.Ba" with the caret after "a" selects "Ba" and replaces
+        /// just before the caret is skipped. E.g. "foo.Ba" with the caret after "a" selects "Ba" and replaces
         /// it.
         /// </summary>
         private void AddIntellisenseText(string p)
@@ -1156,7 +1157,7 @@ namespace BRIRETO.Clients.Charts.Custom.IDE
             char ch;
 
             int i;
-            for (i = selectedCharIndex; i >= 0; i--)
+            for (i = selectedCharIndex - 1; i >= 0; i--)
             {
                 ch = richTextBox.Text[i];
                 if (ch == '.')
@@ -1167,7 +1168,7 @@ namespace BRIRETO.Clients.Charts.Custom.IDE
                     // digit.
                     if (char.IsDigit(lastChar))
                     {
-                        i = selectedCharIndex;
+                        i = selectedCharIndex - 1;
                         // Special case; DIGIT.PROPERTY minus activated by period
                         for (; i >= 0; i--)
                         {
@@ -1204,6 +1205,8 @@ namespace BRIRETO.Clients.Charts.Custom.IDE
                     }
                 }
             }
+
+            if (i < 0) i = 0;
 
             int size = end - i;
 
@@ -1609,7 +1612,7 @@ namespace BRIRETO.Clients.Charts.Custom.IDE
 
         /// <summary>
         /// Replaces each match from the caret onward; text before the caret is not searched. Each
-        /// replacement is its own edit in the box, and the search resumes searchText.Length past
+        /// replacement is its own edit in the box, and the search resumes replaceText.Length past
         /// the match start.
         /// </summary>
         public bool ReplaceAll(string searchText, string replaceText, RichTextBoxFinds findOptions)
@@ -1632,7 +1635,7 @@ namespace BRIRETO.Clients.Charts.Custom.IDE
 
                 result = true;
 
-                index += searchText.Length;
+                index += replaceText.Length;
             }
             richTextBox.Focus();
 
