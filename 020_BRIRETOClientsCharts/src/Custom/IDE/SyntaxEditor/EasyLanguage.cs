@@ -56,7 +56,7 @@ namespace BRIRETO.Clients.Charts.Custom.IDE.SyntaxEditor
 
 		public override IToken CreateInvalidToken(int startOffset, int length, ILexicalState lexicalState)
 		{
-			return new BRIRETO.Clients.Charts.Custom.EL.Parser.Token(startOffset, 0, lexicalState) { kind = -2 };
+			return new BRIRETO.Clients.Charts.Custom.EL.Parser.Token(startOffset, length, lexicalState) { kind = -2 };
 		}
 
 		public override HighlightingStyle GetHighlightingStyle(IToken token)
@@ -348,11 +348,16 @@ namespace BRIRETO.Clients.Charts.Custom.IDE.SyntaxEditor
 				if (token2.val == ")")
 				{
 					Token token3;
+					int depth = 1;
 					do
 					{
 						token3 = textStream.ReadTokenReverse() as Token;
+						if (token3 != null && token3.val == ")")
+							depth++;
+						else if (token3 != null && token3.val == "(")
+							depth--;
 					}
-					while (token3 != null && token3.val != "(");
+					while (token3 != null && depth > 0);
 				}
 				else if (token2.val == "(")
 				{
@@ -535,7 +540,7 @@ namespace BRIRETO.Clients.Charts.Custom.IDE.SyntaxEditor
 			if (offset == 0)
 				return false;
 			string quickInfo = GetQuickInfo(syntaxEditor, ref offset);
-			if (offset > 0)
+			if (quickInfo == null && offset > 0)
 			{
 				offset = syntaxEditor.Caret.Offset - 1;
 				quickInfo = GetQuickInfo(syntaxEditor, ref offset);
@@ -577,7 +582,7 @@ namespace BRIRETO.Clients.Charts.Custom.IDE.SyntaxEditor
 				return ancestor.GetQuickInfoText(node.node);
 			string functionName = GetFunctionName(node.node);
 			if (string.IsNullOrEmpty(functionName))
-				functionName = GetFunctionName(ancestor.node);
+				functionName = GetFunctionName(ancestor?.node);
 			if (!string.IsNullOrEmpty(functionName))
 			{
 				List<CodeDomData> list = ELUtilities.GetCodeDomDataFromFileNames(_getElLibraryPaths.Get()).ToList<CodeDomData>();
