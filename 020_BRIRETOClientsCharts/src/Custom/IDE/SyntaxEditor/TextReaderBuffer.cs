@@ -22,12 +22,15 @@ namespace BRIRETO.Clients.Charts.Custom.IDE.SyntaxEditor
             if (reader.IsAtEnd)
                 return Buffer.EOF;
             else
-                return (byte)reader.Read();
+                return reader.Read();
         }
 
         public override int Peek()
         {
-            return (byte)reader.Peek();
+            if (reader.IsAtEnd)
+                return Buffer.EOF;
+            else
+                return reader.Peek();
         }
 
         public override int Pos
