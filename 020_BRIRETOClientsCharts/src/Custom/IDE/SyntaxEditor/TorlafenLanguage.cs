@@ -34,6 +34,7 @@ namespace BRIRETO.Clients.Charts.Custom.IDE.SyntaxEditor
 			if (!AreSame(importedIndicators, _importedIndicators))
 			{
 				RemoveImportedIndicatorsAssembly(dotNetProject);
+				_importedIndicators = null;
 
 				var sourceCode = _compiler.CompileRelatedIndicators(lines, importedIndicators);
 
