@@ -404,7 +404,7 @@ namespace BRIRETO.Clients.Charts.Custom.IDE
         {
             if (Document.Lines.Count <= 0) return;
             line = Math.Min(Math.Max(line, 1), Document.Lines.Count);
-            column = Math.Min(Math.Max(column, 1), Document.Lines[line - 1].Length);
+            column = Math.Max(Math.Min(column, Document.Lines[line - 1].Length), 1);
             Caret.Offset = Document.PositionToOffset(new DocumentPosition(line - 1, column - 1));
         }
         public void OnHide()
