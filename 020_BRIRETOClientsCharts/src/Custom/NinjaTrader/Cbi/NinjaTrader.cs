@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.ComponentModel;
+using System.Reflection;
 using System.Xml;
 using BRIRETO.Clients.Charts.Custom.NinjaTrader.Data;
 
@@ -1004,7 +1005,11 @@ namespace BRIRETO.Clients.Charts.Custom.NinjaTrader.Cbi
 		/// <returns></returns>
 		public object Clone()
 		{
-			return this.MemberwiseClone();
+			NTCollection clone = (NTCollection) this.MemberwiseClone();
+			foreach (FieldInfo field in typeof(CollectionBase).GetFields(BindingFlags.Instance | BindingFlags.NonPublic))
+				if (field.FieldType == typeof(ArrayList))
+					field.SetValue(clone, new ArrayList(InnerList));
+			return clone;
 		}
 		#endregion
 
@@ -1075,7 +1080,11 @@ namespace BRIRETO.Clients.Charts.Custom.NinjaTrader.Cbi
 		/// <returns></returns>
 		public virtual object Clone()
 		{
-			return this.MemberwiseClone();
+			NTDictionary clone = (NTDictionary) this.MemberwiseClone();
+			foreach (FieldInfo field in typeof(DictionaryBase).GetFields(BindingFlags.Instance | BindingFlags.NonPublic))
+				if (field.FieldType == typeof(Hashtable))
+					field.SetValue(clone, (Hashtable) InnerHashtable.Clone());
+			return clone;
 		}
 
 		/// <summary>
