@@ -32,7 +32,7 @@ namespace BRIRETO.Clients.Charts.Custom.NinjaTrader.Cbi
 			{
 				if (order.OrderId == orderId)
 					return true;
-				if (scanHistory)
+				if (scanHistory && order.History != null)
 				{
 					for (int i = 0; i < order.History.Count; i++)
 					{
