@@ -56,7 +56,7 @@ namespace BRIRETO.Clients.Charts.Custom.NinjaTrader.Data
                 nYdayTime = nYdayTime + contract.StartTime;
             }
 
-            if (nYdayTime >= time) return time.AddDays(-1);
+            if (nYdayTime >= time) return time.Date.AddDays(-1);
             return time.Date;
         }
     }
