@@ -67,7 +67,7 @@ namespace BRIRETO.Clients.Charts.Custom.NinjaTrader.Gui.Chart
 
         public object Clone()
         {
-            return new Plot(this.Pen, this.PlotStyle, this.Name);
+            return new Plot((System.Drawing.Pen) this.Pen.Clone(), this.PlotStyle, this.Name) { Min = this.Min, Max = this.Max };
         }
 
         public void Dispose()
