@@ -746,7 +746,7 @@ namespace BRIRETO.Clients.Charts.Custom.NinjaTrader.Indicator
 			wrapped = series as WrappedSeries;
 			if(wrapped != null) series = wrapped.Unwind();
 
-			return Equals(input, series) || Comparer<int>.Default.Compare(input.GetHashCode(), series.GetHashCode()) == 0;
+			return Equals(input, series);
 		}
 
 		private string IDataSeriesText(IDataSeries input)
@@ -798,11 +798,15 @@ namespace BRIRETO.Clients.Charts.Custom.NinjaTrader.Indicator
 			if(!_onBarUpdateCalled)
 			{
 				_onBarUpdateCalled = true;
-
-				ResetInternalIndicators();
-				OnBarUpdate();
-
-				_onBarUpdateCalled = false;
+				try
+				{
+					ResetInternalIndicators();
+					OnBarUpdate();
+				}
+				finally
+				{
+					_onBarUpdateCalled = false;
+				}
 			}
 		}
 
