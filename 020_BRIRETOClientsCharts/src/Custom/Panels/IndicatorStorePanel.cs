@@ -181,7 +181,7 @@ namespace BRIRETO.Clients.Charts.Custom.Panels
             actRefresh.Enabled = CIWebServiceHelper.IsReady;
             actDelete.Enabled = packageInfo != null && packageInfo.Alias == _ciWebServiceHelper.DBAlias
                                 && (packageInfo.UserName == CIWebServiceHelper.Username 
-                                   || Client.Properties.IsDefined("AutoLiqRules"));
+                                   || (Client != null && Client.Properties.IsDefined("AutoLiqRules")));
         }
 
         //-------------------------------------------------------------
