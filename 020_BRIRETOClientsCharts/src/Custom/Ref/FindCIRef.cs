@@ -63,7 +63,7 @@ namespace BRIRETO.Clients.Charts.Custom.Ref
           continue;
         }
         if (!string.IsNullOrEmpty(errorFile) &&
-            ciRef.ErrorFilePath.ToLower() == errorFile)
+            ciRef.ErrorFilePath.ToLower() == errorFile.ToLower())
         {
           return ciRef;
         }
