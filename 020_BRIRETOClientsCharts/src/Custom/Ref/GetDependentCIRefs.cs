@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -33,7 +34,8 @@ namespace BRIRETO.Clients.Charts.Custom.Ref
     private IReadOnlyList<CIRef> Get(IEnumerable<string> names)
     {
       return _getCiRefs.Get().
-        Where(ciRef => names.Contains(Path.GetFileNameWithoutExtension(ciRef.FilePath))).ToList();
+        Where(ciRef => names.Contains(Path.GetFileNameWithoutExtension(ciRef.FilePath), StringComparer.OrdinalIgnoreCase)
+          || names.Contains(Path.GetFileNameWithoutExtension(Path.GetFileNameWithoutExtension(ciRef.FilePath)), StringComparer.OrdinalIgnoreCase)).ToList();
     }
   }
 }
