@@ -72,7 +72,8 @@ namespace BRIRETO.Clients.Charts.Custom.Strategy
         {
             Sent();
             SetCurrentState(OrderState.Rejected);
-            QuickBackTestRunner.DebugPrint("{0}/{3}. Rejected. {1}. {2}. {3:s}", ID, sComment, OrderName, Runner.CurrentTime, TicketNumber);
+            _completeTime = Runner.CurrentTime;
+            QuickBackTestRunner.DebugPrint("{0}/{4}. Rejected. {1}. {2}. {3:s}", ID, sComment, OrderName, Runner.CurrentTime, TicketNumber);
         }
 
         internal bool Cancel(string sComment)
@@ -81,7 +82,8 @@ namespace BRIRETO.Clients.Charts.Custom.Strategy
                 return false;
 
             SetCurrentState(OrderState.Cancelled);
-            QuickBackTestRunner.DebugPrint("{0}/{3}. Cancelled. {1}. {2}. {3:s}", ID, sComment, OrderName, Runner.CurrentTime, TicketNumber);
+            _completeTime = Runner.CurrentTime;
+            QuickBackTestRunner.DebugPrint("{0}/{4}. Cancelled. {1}. {2}. {3:s}", ID, sComment, OrderName, Runner.CurrentTime, TicketNumber);
             return true;
         }
 
