@@ -30,6 +30,7 @@ namespace BRIRETO.Clients.Charts.Custom.Strategy
         private ExecutionMode _requestedExecutionMode;
         private string _currentExecutionAccount = String.Empty;
         private readonly InvokeControl _invokeControl = new InvokeControl();
+        private bool _syncRestarting;
 
         // Nur für BackTest <==> RealTimeTradeEngine Vergleich, um BackTest Ausführungen mit einem NewBar zur passenden Zeit auszuführen
         // also mit CompleteWithNewBar => erst direkt ausführen, dann auf Update warten
@@ -131,7 +132,7 @@ namespace BRIRETO.Clients.Charts.Custom.Strategy
             MasterSeries.SeriesChanged -= MasterSeries_SeriesChanged;
             StopSyncMonitoring();
 
-            if (_tradeEngine != null)
+            if (_tradeEngine != null && !_syncRestarting)
             {
                 DestroyTradeEngine();
             }
@@ -388,7 +389,15 @@ namespace BRIRETO.Clients.Charts.Custom.Strategy
                 return;
             }
 
-            Stop();
+            _syncRestarting = true;
+            try
+            {
+                Stop();
+            }
+            finally
+            {
+                _syncRestarting = false;
+            }
             Run(this);
         }
 
