@@ -47,6 +47,14 @@ namespace BRIRETO.Clients.Charts.Custom.Strategy
 		public SignalAnnotationProvider(SignalAnnotationProvider original)
 		{
 			_orders = original._orders;
+			_font = original._font;
+			_buyColor = original._buyColor;
+			_sellColor = original._sellColor;
+			_profitColor = original._profitColor;
+			_lossColor = original._lossColor;
+			_textColor = original._textColor;
+			_colorMode = original._colorMode;
+			_Visible = original._Visible;
 
 			// Subscribe
 			_orders.ListChanged += this.Orders_ListChanged;
@@ -471,8 +479,10 @@ namespace BRIRETO.Clients.Charts.Custom.Strategy
 		{
 			using (var brush = new SolidBrush(Color))
 			{
-				var f = new StringFormat { LineAlignment = StringAlignment.Center, Alignment = StringAlignment.Center };
-				g.DrawString(Text, Font, brush, Bounds, f);
+				using (var f = new StringFormat { LineAlignment = StringAlignment.Center, Alignment = StringAlignment.Center })
+				{
+					g.DrawString(Text, Font, brush, Bounds, f);
+				}
 			}
 		}
 	}
