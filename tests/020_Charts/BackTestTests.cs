@@ -68,6 +68,20 @@ namespace BRIRETO.Tests.Charts
             }
         }
 
+        /// <summary>Buys 3 at bar 7's open, then sells 1 of them at each of the next three bars' opens (each exit named apart: a named exit leaves an entry once).</summary>
+        [Strategy("PartialExits")]
+        public class PartialExits : CustomStrategy
+        {
+            protected override void Process()
+            {
+                var bars = TradeEngine.Runner.History.Close.Length;
+                if (bars == 8)
+                    TradeEngine.EntryOrder(OrderSide.Buy, 3, OrderType.Market, 0, "PE", SignalFlags.None);
+                if (bars >= 9 && bars <= 11)
+                    TradeEngine.ExitOrder(OrderSide.Sell, 1, OrderType.Market, 0, "PX" + bars, SignalFlags.None, "PE", false);
+            }
+        }
+
         private static readonly double[] Closes = { 10, 10, 10, 10, 10, 10, 11, 12, 13, 14, 13, 12, 11, 10, 9, 9, 9, 10, 12, 14, 15, 14, 12, 10, 9 };
 
         internal static void Compose() { }
@@ -86,7 +100,7 @@ namespace BRIRETO.Tests.Charts
         internal static void Register()
         {
             var strategies = typeof(StrategyRegistry).GetField("_strategies", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(StaticAccess.GetStrategyContext);
-            foreach (var type in new[] { typeof(Crossover), typeof(StopEntry), typeof(Alternate) })
+            foreach (var type in new[] { typeof(Crossover), typeof(StopEntry), typeof(Alternate), typeof(PartialExits) })
             {
                 var context = StaticAccess.CreateTimeSeriesContext.Create(type).IfNone(() => throw new InvalidOperationException());
                 if (!StaticAccess.IsStrategyAvailable.Get(context.StrategyAttributeName))
@@ -154,6 +168,18 @@ namespace BRIRETO.Tests.Charts
 
             Assert.Equal(12, trade.EntryPrice);
             Assert.False(trade.Closed);
+        }
+
+        [Fact]
+        public void EntryExitedOneContractAtATimeSplitsIntoOneClosedTradePerExit()
+        {
+            var stats = RunBackTest(new PartialExits()).Statistics;
+
+            // the 3 contracts bought at bar 7's open (11) leave one a bar, at the next bars' opens: 12, 13 and 14
+            Assert.Equal(new[] { (1, 12.0), (1, 13.0), (1, 14.0) }, stats.Trades.Select(t => (t.Qty, t.ExitPrice)));
+            Assert.Equal(new[] { 11.0, 11.0, 11.0 }, stats.Trades.Select(t => t.EntryPrice));
+            Assert.All(stats.Trades, t => Assert.True(t.Closed));
+            Assert.Equal(0, stats.CurrentContracts);
         }
 
         [Fact]

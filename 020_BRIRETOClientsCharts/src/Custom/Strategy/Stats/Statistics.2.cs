@@ -81,7 +81,9 @@ namespace BRIRETO.Clients.Charts.Custom.Strategy.Stats
                 TryGetCached(predicate, field, out sum, out lenBefore);
                 if (lenBefore < Count - 1)
                 {
-                    var lenAfter = Count - 1;
+                    var lenAfter = lenBefore;
+                    while (lenAfter < Count - 1 && _list[lenAfter].Closed)
+                        lenAfter++;
                     for (var i = lenBefore; i < lenAfter; i++)
                     {
                         foreach (var trade in _list[i].Trades)
@@ -89,6 +91,10 @@ namespace BRIRETO.Clients.Charts.Custom.Strategy.Stats
                                 sum += field(trade);
                     }
                     SaveToCache(predicate, field, sum, lenAfter);
+                    for (var i = lenAfter; i < Count - 1; i++)
+                        foreach (var trade in _list[i].Trades)
+                            if (predicate(trade))
+                                sum += field(trade);
                 }
                 if (!closedOny || CurrentPosition.Closed)
                     foreach (var trade in CurrentPosition.Trades)
@@ -226,9 +232,9 @@ namespace BRIRETO.Clients.Charts.Custom.Strategy.Stats
                 trade.Exit(order, Config.Slippage);
                 if (trade.Qty > order.FilledQty)
                 {
-                    trade.Qty = order.FilledQty;
                     var trade2 = new Trade(Trades.Count + 1, trade.EntryOrder, trade.InitialNetLiq, Commission);
-                    trade2.Qty = trade.EntryOrder.FilledQty - order.FilledQty;
+                    trade2.Qty = trade.Qty - order.FilledQty;
+                    trade.Qty = order.FilledQty;
                     Trades.Add(trade2);
                     Positions.CurrentPosition.Trades.Add(trade2);
                 }
@@ -427,7 +433,7 @@ namespace BRIRETO.Clients.Charts.Custom.Strategy.Stats
                             sum += trade.EntryPrice * trade.Qty;
                             cnt += trade.Qty;
                         }
-                    return sum / cnt;
+                    return cnt != 0 ? sum / cnt : 0;
                 }
                 return 0;
             }
@@ -506,9 +512,9 @@ namespace BRIRETO.Clients.Charts.Custom.Strategy.Stats
         [ELSynonym]
         public int CurrentShares { get { return CurrentContracts; } }
         [ELSynonym]
-        public double MaxContractProfit { get { return Positions.CurrentPosition.MaxProfit / CurrentContracts; } }
+        public double MaxContractProfit { get { return CurrentContracts != 0 ? Positions.CurrentPosition.MaxProfit / CurrentContracts : 0; } }
         [ELSynonym]
-        public double ContractProfit { get { var x = Positions.GetList(0); return x != null ? x.Sum(TradeList.AllTrades, TradeList.GetPnL) / CurrentContracts : 0; } }
+        public double ContractProfit { get { var x = Positions.GetList(0); return x != null && CurrentContracts != 0 ? x.Sum(TradeList.AllTrades, TradeList.GetPnL) / CurrentContracts : 0; } }
         /// <param name="n">0 - current, 1 - previous 1, 2 - previous 2 etc.</param>
         [ELSynonym]
         public int MaxContracts(int n)
