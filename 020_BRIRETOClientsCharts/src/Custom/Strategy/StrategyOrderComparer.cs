@@ -19,7 +19,7 @@ namespace BRIRETO.Clients.Charts.Custom.Strategy
 
                 if (result == 0)
                 {
-                    if (!ReferenceAndNullCompare(x.Draft, y.Draft, ref result))
+                    if (ReferenceAndNullCompare(x.Draft, y.Draft, ref result))
                         return result;
 
                     Api.Values.Orders.OrderSide xside = default(Api.Values.Orders.OrderSide);
