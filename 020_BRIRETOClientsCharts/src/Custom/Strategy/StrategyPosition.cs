@@ -11,10 +11,9 @@ namespace BRIRETO.Clients.Charts.Custom.Strategy
 	{
 		private readonly TradeEngine _tradeEngine;
 
-		[ThreadStatic]
 		private static int counter = 0;
 
-		private readonly int ID = ++counter;
+		private readonly int ID = System.Threading.Interlocked.Increment(ref counter);
 		public readonly OrderList Completed = new OrderList();
 		public readonly string OrderName;
 		public readonly OrderList Working = new OrderList();
