@@ -51,6 +51,8 @@ namespace BRIRETO.Clients.Charts.Custom.Strategy
                     sum += position.NetPos * position.AvgPosPrice;
                     qty += position.NetPos;
                 }
+                if (qty == 0)
+                    return double.NaN;
                 return sum / qty;
             }
         }
