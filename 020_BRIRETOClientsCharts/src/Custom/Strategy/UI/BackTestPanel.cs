@@ -104,6 +104,7 @@ namespace BRIRETO.Clients.Charts.Custom.Strategy.UI
 			panel.Execute(config, strategyHost);
 
 			form?.ShowDialog();
+			form?.Dispose();
 		}
 
 		protected override void OnLoad(EventArgs e)
