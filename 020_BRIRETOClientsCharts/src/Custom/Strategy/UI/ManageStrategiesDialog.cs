@@ -518,6 +518,9 @@ namespace BRIRETO.Clients.Charts.Custom.Strategy.UI
                 if (child != chkIntrabarBackTest)
                     ((Control)child).Enabled = chkIntrabarBackTest.Checked;
 
+            if (_strategyHost.MasterSeries.CurrentTimeframe.Unit == BarUnit.Ticks)
+                rbResolutionMinutes.Enabled = false;
+
             rbResolutionMinutes_CheckedChanged(null, null);
             rbResolutionTicks_CheckedChanged(null, null);
         }
