@@ -93,8 +93,8 @@ namespace BRIRETO.Clients.Charts.Custom.Strategy.UI
         /// </summary>
         private void actionList_Update(object sender, EventArgs e)
         {
-            actShowDateTimes.Checked = DataProvider.DateProvided && ShowDateTimes;
-            actShowDateTimes.Enabled = DataProvider.DateProvided;
+            actShowDateTimes.Checked = DataProvider != null && DataProvider.DateProvided && ShowDateTimes;
+            actShowDateTimes.Enabled = DataProvider != null && DataProvider.DateProvided;
         }
 
         protected override void OnLoad(EventArgs e)
@@ -162,6 +162,8 @@ namespace BRIRETO.Clients.Charts.Custom.Strategy.UI
         public override void ReloadChart(IEnumerable<ITrade> trades)
         {
             _currentTrades = trades;
+            if (DataProvider == null)
+                return;
             presentationChart.LoadData(GetData(_currentTrades), 1.0, ShowDateTimes, CurrentTimeframe, DataProvider.Style);
         }
 
