@@ -29,7 +29,7 @@ namespace BRIRETO.Clients.Charts.Custom.TALib
 			_metadataToken = GetMetadataToken();
 			CreateMethod();
 
-			_TALibMethod.Map.Initialization?.Invoke(this);
+			_TALibMethod?.Map.Initialization?.Invoke(this);
 
 			_log = new LogWriter(StaticAccess.FileChartLogStorage, this);
 		}
