@@ -205,7 +205,10 @@ namespace BRIRETO.Clients.Charts.Custom.Utils
 			{
 				if (this.IsReadOnly)
 					return false;
-				_value = _pi.GetValue(component, null);
+				DefaultValueAttribute dv = Attributes[typeof(DefaultValueAttribute)] as DefaultValueAttribute;
+				if (dv == null)
+					return false;
+				_value = dv.Value;
 				return true;
 			}
 
@@ -291,7 +294,10 @@ namespace BRIRETO.Clients.Charts.Custom.Utils
 			{
 				if (this.IsReadOnly)
 					return false;
-				_value = _pi.GetValue(component);
+				DefaultValueAttribute dv = Attributes[typeof(DefaultValueAttribute)] as DefaultValueAttribute;
+				if (dv == null)
+					return false;
+				_value = dv.Value;
 				return true;
 			}
 
