@@ -47,7 +47,7 @@ namespace BRIRETO.Clients.Charts.Custom.Utils
 					string category = Type == "color" ? "Appearance" : "Data";
 					writer.WriteLine("\t\t[XmlSerializable, Category(\"{0}\")]", category);
 					if (!string.IsNullOrEmpty(DisplayName))
-						writer.WriteLine("\t\t[DisplayName({0})]", DisplayName);
+						writer.WriteLine("\t\t[DisplayName(\"{0}\")]", DisplayName.Replace("\\", "\\\\").Replace("\"", "\\\""));
 				}
 
 				string defVal = Default;
