@@ -34,7 +34,7 @@ namespace BRIRETO.Clients.Charts.Custom.Utils.NameSolvers
 					return word;
 			}
 
-			var propertyInfo = typeof(GeneralContractInfo).GetProperty(name, BindingFlags.IgnoreCase);
+			var propertyInfo = typeof(GeneralContractInfo).GetProperty(name, BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase);
 
 			return propertyInfo != null ? propertyInfo.Name : null;
 		}
