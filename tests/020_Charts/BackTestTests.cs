@@ -82,6 +82,25 @@ namespace BRIRETO.Tests.Charts
             }
         }
 
+        /// <summary>At bar 7 writes a text and draws a trendline at the bar, then moves them to the bars before it (the chart's bars are of 2020).</summary>
+        [Strategy("MovedMarks")]
+        public class MovedMarks : CustomStrategy
+        {
+            internal static (int Text, int LineBegin, int LineEnd) Moved;
+
+            protected override void Process()
+            {
+                if (TradeEngine.Runner.History.Close.Length != 8)
+                    return;
+                var at = TradeEngine.Runner.CurrentTime;
+                var text = DrawingObjects.Text.New(at, 11, "Entry");
+                var line = DrawingObjects.Trendline.New(1200106, 1006, 11, 1200106, 1007, 12);
+                // 2020-01-06 10:05 and 10:04, as EasyLanguage dates (years since 1900) and times
+                Moved = (DrawingObjects.Text.SetLocation(text, 1200106, 1005, 12),
+                    DrawingObjects.Trendline.SetBegin(line, 1200106, 1004, 10), DrawingObjects.Trendline.SetEnd(line, 1200106, 1005, 12));
+            }
+        }
+
         private static readonly double[] Closes = { 10, 10, 10, 10, 10, 10, 11, 12, 13, 14, 13, 12, 11, 10, 9, 9, 9, 10, 12, 14, 15, 14, 12, 10, 9 };
 
         internal static void Compose() { }
@@ -100,7 +119,7 @@ namespace BRIRETO.Tests.Charts
         internal static void Register()
         {
             var strategies = typeof(StrategyRegistry).GetField("_strategies", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(StaticAccess.GetStrategyContext);
-            foreach (var type in new[] { typeof(Crossover), typeof(StopEntry), typeof(Alternate), typeof(PartialExits) })
+            foreach (var type in new[] { typeof(Crossover), typeof(StopEntry), typeof(Alternate), typeof(PartialExits), typeof(MovedMarks) })
             {
                 var context = StaticAccess.CreateTimeSeriesContext.Create(type).IfNone(() => throw new InvalidOperationException());
                 if (!StaticAccess.IsStrategyAvailable.Get(context.StrategyAttributeName))
@@ -180,6 +199,16 @@ namespace BRIRETO.Tests.Charts
             Assert.Equal(new[] { 11.0, 11.0, 11.0 }, stats.Trades.Select(t => t.EntryPrice));
             Assert.All(stats.Trades, t => Assert.True(t.Closed));
             Assert.Equal(0, stats.CurrentContracts);
+        }
+
+        [Fact]
+        public void TextAndTrendlineOfAStrategyMoveToEarlierBarsOfTheBackTest()
+        {
+            MovedMarks.Moved = (-1, -1, -1);
+
+            RunBackTest(new MovedMarks());
+
+            Assert.Equal((0, 0, 0), MovedMarks.Moved);
         }
 
         [Fact]

@@ -151,7 +151,7 @@ namespace BRIRETO.Clients.Charts.Custom.Utils
                     return -4;
                 }
                 DateTime a = DateTimeEL.ToDateTime(Date, Time);
-                if (Math.Abs((a - DateTime.Now).TotalDays) > 365)
+                if ((a - DateTime.Now).TotalDays > 365)
                 {
                     return -4;
                 }
@@ -181,7 +181,7 @@ namespace BRIRETO.Clients.Charts.Custom.Utils
                     return -4;
                 }
                 DateTime a = DateTimeEL.ToDateTime(Date, Time);
-                if (Math.Abs((a - DateTime.Now).TotalDays) > 365)
+                if ((a - DateTime.Now).TotalDays > 365)
                 {
                     return -4;
                 }
