@@ -262,7 +262,10 @@ namespace BRIRETO.Clients.Charts.Details
 						}
 						else
 						{
-							g.DrawString(text, font, brush, new RectangleF(2 + addWidth, -size.Height / 2, size.Width + 4, size.Height), new StringFormat(StringFormatFlags.NoClip));
+							using (StringFormat format = new StringFormat(StringFormatFlags.NoClip))
+							{
+								g.DrawString(text, font, brush, new RectangleF(2 + addWidth, -size.Height / 2, size.Width + 4, size.Height), format);
+							}
 						}
 					}
 				}
