@@ -272,7 +272,7 @@ namespace BRIRETO.Clients.Charts.Details
 			get
 			{
 				if (_chart.CurrentProfile == null) return 0;
-				var cnt = _masterSeries.Count;
+				var cnt = _masterSeries?.Count ?? 0;
 				if (!RightMargin)
 					return cnt + _chart.CurrentProfile.MaxOffset;
 				int viewSize = ViewSize < cnt ? ViewSize : cnt;
@@ -345,7 +345,7 @@ namespace BRIRETO.Clients.Charts.Details
 				if (_viewPosition < 0)
 				{
 					_viewPosition = 0;
-					_viewSize = Math.Max(1, MasterSeries.Count);
+					_viewSize = Math.Max(1, MasterSeries?.Count ?? 0);
 				}
 			}
 
