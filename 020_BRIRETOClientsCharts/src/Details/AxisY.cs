@@ -324,7 +324,7 @@ namespace BRIRETO.Clients.Charts.Details
                     {
                         var axisType = AxisType;
                         if (ValuesVisible)
-                            axisType = AxisType == AxisType.Left ? AxisType.Left : AxisType.Right;
+                            axisType = AxisType == AxisType.Left ? AxisType.Right : AxisType.Left;
                         LabelY.DrawLabel(graphics, pnlText, this, txtBrush, value, axisType, point);
                     }
                 }
