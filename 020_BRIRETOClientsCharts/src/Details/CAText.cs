@@ -170,8 +170,8 @@ namespace BRIRETO.Clients.Charts.Details
 			}
 
 			using (SolidBrush brush = new SolidBrush(Color))
+			using (StringFormat align = new StringFormat() { LineAlignment = StringAlignment.Center, Alignment = StringAlignment.Center })
 			{
-				StringFormat align = new StringFormat() { LineAlignment = StringAlignment.Center, Alignment = StringAlignment.Center };
 
 				switch (HorizontalAlignment)
 				{
@@ -216,6 +216,7 @@ namespace BRIRETO.Clients.Charts.Details
 				tb.Visible = false;
 				tb.Parent = null;
 				Owner.Chart.CaptureFocus = true;
+				Owner.Chart.BeginInvoke((MethodInvoker)tb.Dispose);
 			};
 
 			tb.KeyDown += (sender, e) =>
