@@ -202,10 +202,11 @@ namespace BRIRETO.Clients.Charts.Details
 			PointF anchor = new PointF((One.X + Two.X) / 2, (One.Y + Two.Y) / 2);
 
 			Region clip = g.Clip;
+			Region newClip = null;
+			Region region = null;
 			try
 			{
-				Region newClip = g.Clip.Clone();
-				Region region = null;
+				newClip = clip.Clone();
 				RectangleF rect = new RectangleF(Math.Min(One.X, Two.X), Math.Min(One.Y, Two.Y), Math.Abs(ObjectWidth), Math.Abs(Height));
 
 				if (double.IsNaN(rect.Width) || double.IsNaN(rect.Height))
@@ -233,10 +234,12 @@ namespace BRIRETO.Clients.Charts.Details
 						case CalloutStyle.Cloud:
 							g.FillEllipse(brush, rect);
 							g.DrawEllipse(BorderStyle.Pen, rect);
-							GraphicsPath path = new GraphicsPath();
-							path.AddEllipse(rect);
-							region = new Region(path);
-							newClip.Exclude(path);
+							using (GraphicsPath path = new GraphicsPath())
+							{
+								path.AddEllipse(rect);
+								region = new Region(path);
+								newClip.Exclude(path);
+							}
 							break;
 						case CalloutStyle.RoundedRectangle:
 							PointF[] points = GetRoundedRectangle(rect);
@@ -278,6 +281,9 @@ namespace BRIRETO.Clients.Charts.Details
 			finally
 			{
 				g.Clip = clip;
+				clip.Dispose();
+				newClip?.Dispose();
+				region?.Dispose();
 			}
 
 			DrawCorners(g);
