@@ -180,7 +180,15 @@ namespace BRIRETO.Clients.Charts.Details
         AlignIndices(1, false);
       else if (mode == Charts.Utils.DataChangedMode.AddTrail)
       {
-        count = FillSeries(series as IMasterSeries, count);
+        var ims = series as IMasterSeries;
+        int filled = FillSeries(ims, count);
+        if (ims.Count > 0)
+        {
+          int first = BinarySearch(ims.GetTimestamp(Math.Max(0, ims.Count - count)));
+          if (first >= 0)
+            filled = Math.Max(filled, Count - first);
+        }
+        count = filled;
         AlignIndices(count, false);
       }
       SeriesChanged?.Invoke(null, mode, count);
