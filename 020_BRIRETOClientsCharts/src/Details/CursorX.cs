@@ -25,8 +25,8 @@ namespace BRIRETO.Clients.Charts.Details
         {
             get
             {
-                return ChartControl.AxisX.Inside(Position) ||
-                       ChartControl.CrosshairOnMouse == CrosshairOnMouse.Hidden;
+                return ChartControl.AxisX.Inside(Position) &&
+                       ChartControl.CrosshairOnMouse != CrosshairOnMouse.Hidden;
             }
         }
 
