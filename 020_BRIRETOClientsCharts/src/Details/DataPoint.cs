@@ -3,6 +3,7 @@ using BRIRETO.Clients.Charts.Custom.Colors;
 using System;
 
 using System.Drawing;
+using System.Globalization;
 using System.Xml;
 
 namespace BRIRETO.Clients.Charts.Details
@@ -101,7 +102,7 @@ namespace BRIRETO.Clients.Charts.Details
                     {
                         outS += ",";
                     }
-                    outS = outS + this[i].ToString();
+                    outS = outS + this[i].ToString(CultureInfo.InvariantCulture);
                 }
                 xtw.WriteAttributeString("Y", outS);
             }
