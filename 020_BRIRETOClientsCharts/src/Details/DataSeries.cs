@@ -385,7 +385,7 @@ namespace BRIRETO.Clients.Charts.Details
 
             var index = Math.Max(KeyYIndex, 0);
             var allPoints = GetPoints(fromIndex, toIndex, index);
-            var y0Copy = AssignedArea.AxisY.ValueToPixels(0);
+            var y0Copy = AxisY.ValueToPixels(0);
 
             if (allPoints.Length <= 1)
                 return;
@@ -733,6 +733,7 @@ namespace BRIRETO.Clients.Charts.Details
                             brush.Dispose();
                         brush = new SolidBrush(styles[ip].Color);
                         ownBrush = true;
+                        lastColor = styles[ip].Color;
                     }
                 }
                 else
@@ -955,7 +956,7 @@ namespace BRIRETO.Clients.Charts.Details
                 bi = Math.Min(Math.Max(0, ~bi - 1), Count - 1);
             }
 
-            return Points[bi];
+            return this[bi];
         }
 
         /// <summary>
@@ -1212,7 +1213,7 @@ namespace BRIRETO.Clients.Charts.Details
 
 		DataPointStyle TimeSeries.IPointStyles.this[int Bar, SeriesOrder SeriesOrder]
         {
-            get { return GetPoint(Bar, SeriesOrder).Style; }
+            get { return GetPoint(Bar, SeriesOrder)?.Style; }
         }
 
         DateTime TimeSeries.ITimeArr.this[int Bar]
@@ -1433,9 +1434,11 @@ namespace BRIRETO.Clients.Charts.Details
             DataSeries clone = (DataSeries)this.MemberwiseClone();
             clone.TimeSeries = timeSeries;
             clone._cachedTitle = new LazyValue<string>(clone.InitTitle);
+            clone._colorArr = null;
             if (_style != null)
             {
-                clone._style = _style.Clone();
+                clone._style = null;
+                clone.Style = _style.Clone();
             }
             return clone;
         }
