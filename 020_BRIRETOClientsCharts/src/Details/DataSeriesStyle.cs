@@ -36,6 +36,7 @@ namespace BRIRETO.Clients.Charts.Details
 			: this(style._ChartType, (Color)style.Color, style.Width, style.Style)
 		{
 			this._MarkerStyle = style._MarkerStyle;
+			this.Transparency = style.Transparency;
 		}
 
 		public ChartStyle(SeriesChartType SeriesChartType, Color Color)
