@@ -548,7 +548,8 @@ namespace BRIRETO.Clients.Charts.Details
 					return
 						(@from <= Corner1.IndexX && Corner1.IndexX <= to)
 						|| (@from <= Corner2.IndexX && Corner2.IndexX <= to)
-						|| (Corner1.IndexX <= @from && @from <= Corner2.IndexX);
+						|| (Corner1.IndexX <= @from && @from <= Corner2.IndexX)
+						|| (Corner2.IndexX <= @from && @from <= Corner1.IndexX);
 
 				default:
 					return false;
