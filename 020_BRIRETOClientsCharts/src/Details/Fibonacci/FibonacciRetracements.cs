@@ -532,8 +532,8 @@ namespace BRIRETO.Clients.Charts.Details.Fibonacci
         /// <returns>The rectangle corresponding to the trend line with a given index.</returns>
         public override RectangleF GetLine(int index)
         {
-            var dy = Corner2.Y - Corner1.Y;
-            return new RectangleF(Corner1.IndexX, (float) (Corner1.Y + dy*Levels[index]), 1, 0);
+            var dy = EndY - StartY;
+            return new RectangleF(Corner1.IndexX, (float) (StartY + dy*Levels[index]), 1, 0);
         }
     }
 }
