@@ -37,13 +37,13 @@ namespace BRIRETO.Clients.Charts.Details.Lines {
         [DisplayName("Start Cap"), Category("Appearance"), TypeConverter(typeof(LineCapConverter))]
         public LineCap StartCap {
             get { return this.LineStyle.StartCap; }
-            set { this.LineStyle.StartCap = value; }
+            set { this.LineStyle.StartCap = value; RaiseRefresh(); }
         }
 
         [DisplayName("End Cap"), Category("Appearance"), TypeConverter(typeof(LineCapConverter))]
         public LineCap EndCap {
             get { return this.LineStyle.EndCap; }
-            set { this.LineStyle.EndCap = value; }
+            set { this.LineStyle.EndCap = value; RaiseRefresh(); }
         }
         [XmlSerializable]
         public LineProperties LineStyle = new LineProperties(System.Drawing.Color.Gray);
