@@ -99,7 +99,7 @@ namespace BRIRETO.Clients.Charts.Details.Lines {
 
         public override void PlaceTo(Area area, int position, double value)
         {
-            if (IsGroupIncrementHotKeyPressed())
+            if (IsGroupIncrementHotKeyPressed() && GroupNumber < MAX_GROUP_NUMBER)
                 GroupNumber++;
 
             base.PlaceTo(area, position, value);
