@@ -99,7 +99,7 @@ namespace BRIRETO.Clients.Charts.Details.Lines {
             La.Analyze(Data);
 
             Corner1.Y = La.y(0);
-            Corner2.Y = La.y(iEnd - iStart + 1);
+            Corner2.Y = La.y(iEnd - iStart);
 
             double DeltaInBandValues = Sigmas * La.EstimateError();
             this._Delta = DeltaInBandValues;
