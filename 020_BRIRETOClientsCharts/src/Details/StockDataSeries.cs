@@ -424,11 +424,11 @@ protected void DrawNLineBreak(Graphics g, int fromIndex, int toIndex, bool lastM
                     }
                     catch (ArgumentException)
                     {
-                        Log.WriteLine(Severity.Warning, "ArgumentException: StockDataSeries.DrawOHLC; OHLC:{0} {1} {2} {3}", new object[] { hList[i], oList[i], cList[i], lList[i] });
+                        Log.WriteLine(Severity.Warning, "ArgumentException: StockDataSeries.DrawOHLC; OHLC:{0} {1} {2} {3}", new object[] { i < hList.Length ? (object)hList[i] : null, oList[i], cList[i], i < lList.Length ? (object)lList[i] : null });
                     }
                     catch (OverflowException)
                     {
-                        Log.WriteLine(Severity.Warning, "OverflowException: StockDataSeries.DrawOHLC; OHLC:{0} {1} {2} {3}", new object[] { hList[i], oList[i], cList[i], lList[i] });
+                        Log.WriteLine(Severity.Warning, "OverflowException: StockDataSeries.DrawOHLC; OHLC:{0} {1} {2} {3}", new object[] { i < hList.Length ? (object)hList[i] : null, oList[i], cList[i], i < lList.Length ? (object)lList[i] : null });
                     }
                 }
             }
@@ -658,6 +658,8 @@ protected void DrawNLineBreak(Graphics g, int fromIndex, int toIndex, bool lastM
 
         public static bool operator ==(StoredFont one, Font two)
         {
+            if ((object)one == null)
+                return (object)two == null;
             return two != null && one._family == two.FontFamily.Name && one._size == two.Size && one._style == two.Style;
         }
 
@@ -750,7 +752,7 @@ protected void DrawNLineBreak(Graphics g, int fromIndex, int toIndex, bool lastM
     {
         public override object EditValue(ITypeDescriptorContext context, IServiceProvider provider, object value)
         {
-            return new StoredFont((Font) base.EditValue(context, provider, (Font)(value as StoredFont)));
+            return (StoredFont)(Font) base.EditValue(context, provider, (Font)(value as StoredFont));
         }
 
         public override void PaintValue(PaintValueEventArgs e)
