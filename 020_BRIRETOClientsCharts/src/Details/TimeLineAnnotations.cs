@@ -71,7 +71,7 @@ namespace BRIRETO.Clients.Charts.Details
 
                 if (!_Last.ContainsKey(time_key) || _Last[time_key] != key) {
 
-                    if (key < DateTime.Now) {
+                    if (key > DateTime.Now) {
                         continue;
                     }
 
@@ -81,7 +81,7 @@ namespace BRIRETO.Clients.Charts.Details
 
                     _Last[time_key] = key;
 
-                    RaiseAdd(time);
+                    RaiseAdd(new TimeLine(key, time.Color, time.Width, time.Style));
                 }
             }
         }
