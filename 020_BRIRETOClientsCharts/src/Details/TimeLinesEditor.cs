@@ -34,6 +34,7 @@ namespace BRIRETO.Clients.Charts.Details {
                     Lines.Add(item.Tag as TimeLine);
                 }
                 Lines.OnChanged();
+                clx.Dispose();
             }
             return value;
         }
