@@ -57,18 +57,19 @@ namespace BRIRETO.Clients.Charts.Dialogs
         /// </summary>
         public static void Execute(Form Owner, ChartProfile ChartProfile)
         {
-            SeriesListForm form = new SeriesListForm();
-
-            form._chartProfile = ChartProfile;
-            form.FillSeries();
-
-            try
+            using (SeriesListForm form = new SeriesListForm())
             {
-                form.ShowDialog(Owner);
-            }
-            catch (System.ArgumentException)
-            {
-                form.ShowDialog();                
+                form._chartProfile = ChartProfile;
+                form.FillSeries();
+
+                try
+                {
+                    form.ShowDialog(Owner);
+                }
+                catch (System.ArgumentException)
+                {
+                    form.ShowDialog();                
+                }
             }
         }
         /// <summary>
