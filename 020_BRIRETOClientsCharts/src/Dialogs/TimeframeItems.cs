@@ -95,7 +95,8 @@ namespace BRIRETO.Clients.Charts.Dialogs
 							Min = Math.Min(Min, Indicator);
 							Max = Math.Max(Max, Indicator);
 
-							DMin = Math.Min(DMin, Math.Abs(DMin));
+							if (Indicator != 0.0)
+								DMin = Math.Min(DMin, Math.Abs(Indicator));
 						}
 					}
 
