@@ -110,7 +110,7 @@ namespace BRIRETO.Clients.Charts.Expressions
         {
             reader.Read();
             string text = string.Empty;
-            while (reader.NodeType != XmlNodeType.EndElement)
+            while (reader.NodeType != XmlNodeType.EndElement && !reader.EOF)
             {
                 switch (reader.Name)
                 {
@@ -128,6 +128,9 @@ namespace BRIRETO.Clients.Charts.Expressions
                         break;
                     case "Text":
                         text = reader.ReadElementString("Text");
+                        break;
+                    default:
+                        reader.Skip();
                         break;
                 }
             }
