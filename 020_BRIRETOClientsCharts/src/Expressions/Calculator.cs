@@ -289,6 +289,10 @@ namespace BRIRETO.Clients.Charts.Expressions
                     expression.Body(cr.CompiledAssembly.GetType(ExpressionNamespace + ".expression"), "evaluate");
                 }
             }
+            catch (CalculatorException)
+            {
+                throw;
+            }
             catch (Exception error)
             {
                 throw new CalculatorException(_currentExpression, error.Message);
