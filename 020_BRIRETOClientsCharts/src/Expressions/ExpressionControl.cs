@@ -239,6 +239,12 @@ namespace BRIRETO.Clients.Charts.Expressions
     /// </summary>
     bool _needRecolor = true;
 
+    /// <summary>
+    /// Made once and kept: the text box keeps using the font given to SelectionFont (Mono keeps the
+    /// object itself), so it is disposed only with the control.
+    /// </summary>
+    Font _boldFont;
+
     private void textBox_TextChanged(object sender, System.EventArgs e)
       {
       _needRecolor = true;
@@ -268,7 +274,7 @@ namespace BRIRETO.Clients.Charts.Expressions
           // longer.
           list.Sort(((one, two) => Math.Sign(two.Name.Length - one.Name.Length)));
           BitArray done = new BitArray(textBox.Text.Length, false);
-          var boldFont = Tools.CreateNewFont(textBox.Font, FontStyle.Bold);
+          var boldFont = _boldFont ?? (_boldFont = Tools.CreateNewFont(textBox.Font, FontStyle.Bold));
           int offset;
           foreach (ExpressionName name in list) {
             offset = 0;
@@ -484,6 +490,7 @@ namespace BRIRETO.Clients.Charts.Expressions
     /// </summary>
     private void timerHover_Tick(object sender, EventArgs e)
       {
+      if (Calculator == null) return;
       if (!RectangleToScreen(textBox.Bounds).Contains(Control.MousePosition)) return;
       Point pos = textBox.PointToClient(Control.MousePosition);
       int index = textBox.GetCharIndexFromPosition(pos);
@@ -529,6 +536,8 @@ namespace BRIRETO.Clients.Charts.Expressions
         components.Dispose();
       }
       base.Dispose(disposing);
+      if (disposing)
+        _boldFont?.Dispose();
       }
 
     /// <summary>
