@@ -313,7 +313,10 @@ namespace BRIRETO.Clients.Charts.Expressions
                     point1.Y -= (Single)_trend.Delta;
                     point2.Y -= (Single)_trend.Delta;
                 }
-                return LineReference.Approximate(point1, point2, _profile.MasterSeries.MainSeries.Count - backIndex - 1);
+                Int32 index = _profile.MasterSeries.MainSeries.Count - backIndex - 1;
+                if (backIndex < 0 || index < 0)
+                    return Double.NaN;
+                return LineReference.Approximate(point1, point2, (Int32)_profile.MasterSeries.MainSeries[index].IndexX);
             }
         }
 
