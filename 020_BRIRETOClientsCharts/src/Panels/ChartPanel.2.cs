@@ -652,8 +652,8 @@ namespace BRIRETO.Clients.Charts.Panels {
       // Go print
       System.Drawing.Drawing2D.GraphicsState backup = e.Graphics.Save();
       e.Graphics.ScaleTransform(minScale, minScale);
-      rctPage.Width = (int)(rctPage.Width * minScale);
-      rctPage.Height = (int)(rctPage.Height * minScale);
+      rctPage.X = (int)(rctPage.X / minScale);
+      rctPage.Y = (int)(rctPage.Y / minScale);
       ChartControl.PrintPaint(e.Graphics, rctPage);
       e.Graphics.Restore(backup);
     }
@@ -720,6 +720,7 @@ namespace BRIRETO.Clients.Charts.Panels {
       try {
         Clipboard.SetDataObject(image);
       } catch {
+        MessageDialog.AlertLocalized(this.FindForm(), "Cannot copy chart to clipboard.");
       }
     }
 
