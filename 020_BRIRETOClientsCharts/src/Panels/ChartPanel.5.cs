@@ -637,7 +637,7 @@ namespace BRIRETO.Clients.Charts.Panels
 					if (sessionLength.Ticks < 0)
 					{
 						sessionLength += TimeSpan.FromDays(1.0);
-						ratio = (double)sessionLength.Ticks / (double)untilSessionStart.Ticks;
+						ratio = (double)untilSessionStart.Ticks / (double)sessionLength.Ticks;
 					}
 					double wholeDays = Math.Truncate(ratio);
 					double fraction = ratio - wholeDays;
