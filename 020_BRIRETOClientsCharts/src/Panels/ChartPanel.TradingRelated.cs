@@ -264,7 +264,7 @@ namespace BRIRETO.Clients.Charts.Panels
         {
             if (AccountOrBlock?.AllocationBlock != null)
             {
-                if (allocationBlocks.Any(ab => ab.Name == AccountOrBlock.AllocationBlock.Name))
+                if (!allocationBlocks.Any(ab => ab.Name == AccountOrBlock.AllocationBlock.Name))
                 {
                     AccountOrBlock = new AccountOrBlock(Client.Accounts.Get().FirstOrDefault());
                 }
