@@ -42,17 +42,27 @@ namespace BRIRETO.Clients.Charts.Profiles
                         {
                             if (lstAutoAnnotations.ContainsKey(type))
                             {
-                                var provider =
-                                     Serializer.Get( lstAutoAnnotations[ type ] )
-                                               .Deserialize(reader) as IAutoAnnotationProvider;
+                                XmlReader subtree = reader.ReadSubtree();
+                                try
+                                {
+                                    var provider =
+                                         Serializer.Get( lstAutoAnnotations[ type ] )
+                                                   .Deserialize(subtree) as IAutoAnnotationProvider;
 
-                                Add(provider.GetType() + ": " + provider.Name, provider);
+                                    this[provider.GetType() + ": " + provider.Name] = provider;
+                                }
+                                finally
+                                {
+                                    subtree.Close();
+                                    reader.Read();
+                                }
                             }
 							else
 								reader.Read();
                         }
-                        catch
+                        catch (Exception ex)
                         {
+                            System.Diagnostics.Trace.TraceError("Auto annotation provider '" + type + "' could not be loaded: " + ex);
                         }
                     }
                     else
