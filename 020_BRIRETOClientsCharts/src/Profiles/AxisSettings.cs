@@ -92,7 +92,8 @@ namespace BRIRETO.Clients.Charts.Profiles
 
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			// Equals compares with a tolerance, so only a constant hash stays consistent with it
+			return 0;
 		}
 		#endregion
 
