@@ -285,7 +285,15 @@ namespace BRIRETO.Clients.Charts.Profiles
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            if (Type == SessionTimeType.TwentyFourHour)
+            {
+                return Type.GetHashCode();
+            }
+
+            unchecked
+            {
+                return (Type.GetHashCode() * 397 ^ ((TimeSpan)StartTime).GetHashCode()) * 397 ^ ((TimeSpan)StopTime).GetHashCode();
+            }
         }
     }
 }
