@@ -63,7 +63,7 @@ namespace BRIRETO.Clients.Charts.TimeSeries.Functionals
 			get
 			{
 				Bar = OffsetBar(Bar, SeriesOrder);
-				return Original.PointStyles[Bar, SeriesOrder.Direct];
+				return Original.PointStyles[Bar, SeriesOrder];
 			}
 		}
 	}
