@@ -53,12 +53,12 @@ namespace BRIRETO.Clients.Charts.TimeSeries
 
         public override SeriesReference GetReference(string SeriesName)
         {
-            if (SeriesName.ToUpper() == "VOLUME")
+            if (SeriesName?.ToUpper() == "VOLUME")
             {
                 return new SeriesReference(MainSeries, (int)StockPoint.Subseries.Volume);
             }
 
-            if (SeriesName.ToUpper() == "TICKS")
+            if (SeriesName?.ToUpper() == "TICKS")
             {
                 return new SeriesReference(MainSeries, (int)StockPoint.Subseries.Ticks);
             }
@@ -183,9 +183,9 @@ namespace BRIRETO.Clients.Charts.TimeSeries
             new()
             {
                 CurrentTimeframe = CurrentTimeframe,
-                ContractInfo = newContractInfo,
                 _chartAssigned = false,
                 Profile = Profile,
+                ContractInfo = newContractInfo,
                 Session = Session
             };
 
@@ -399,6 +399,7 @@ namespace BRIRETO.Clients.Charts.TimeSeries
 
         internal void ResetContractInfo()
         {
+            _contractInfo?.RemoveDataConsumer(this);
             _contractInfo = null;
         }
 
@@ -768,6 +769,10 @@ namespace BRIRETO.Clients.Charts.TimeSeries
                         {
                             startIndex = Bars.IndexOfGreater(StockSeries[StockSeries.Count - 1].Timestamp);
                         }
+                    }
+                    else if (StockSeries.Count > 0)
+                    {
+                        startIndex = Bars.IndexOfGreater(StockSeries[StockSeries.Count - 1].Timestamp);
                     }
 
                     bool isProcessed = false;
