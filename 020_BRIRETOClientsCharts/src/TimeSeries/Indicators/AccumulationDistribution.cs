@@ -633,7 +633,7 @@ namespace BRIRETO.Clients.Charts.TimeSeries.Indicators
                 double tp = TypicalPrice.Calculate(arg.Stock, i);
                 SMATP.Add(i, tp);
 
-                var count = Math.Min(i, Window);
+                var count = Math.Min(i + 1, Window);
                 if (count > 0)
                 {
                     double half = SMATP.Average;
@@ -704,7 +704,7 @@ namespace BRIRETO.Clients.Charts.TimeSeries.Indicators
                 double volume = arg.Stock.Volume[i, SeriesOrder.Direct];
 
                 double halfRange = (high - low)/2;
-                double distanceMoved = halfRange - ((previousHigh - previousLow)/2);
+                double distanceMoved = ((high + low)/2) - ((previousHigh + previousLow)/2);
 
                 var box_ratio = halfRange != 0 ? volume/halfRange : 0;
                 double val = box_ratio != 0 ? distanceMoved/box_ratio : 0;
