@@ -252,7 +252,7 @@ namespace BRIRETO.Clients.Charts.TimeSeries.Indicators
 			if (timeSeries == null)
 				throw new Exception("Unknown series: " + sourceSeriesName);
 
-			if (timeSeries == this)
+			if (timeSeries == this || IsSourceFor(timeSeries))
 				throw new Exception("Recursive data feed: " + sourceSeriesName);
 
 			if ((SourceScale != AreaScale.Stock && timeSeries.Scale != SourceScale) || 
