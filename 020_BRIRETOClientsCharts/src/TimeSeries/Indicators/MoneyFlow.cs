@@ -50,7 +50,7 @@ namespace BRIRETO.Clients.Charts.TimeSeries.Indicators
                 _negative.Add(i, NegCmf);
 
                 var ratio = _negative.Sum != 0 ? _positive.Sum/_negative.Sum : 0;
-                arg.RArray[i, 0] = 100 - 100/(1 + ratio);
+                arg.RArray[i, 0] = _negative.Sum == 0 && _positive.Sum != 0 ? 100 : 100 - 100/(1 + ratio);
             }
 
             base.Recalculate(arg);
