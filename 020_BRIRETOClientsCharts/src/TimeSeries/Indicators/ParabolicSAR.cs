@@ -218,6 +218,7 @@ namespace BRIRETO.Clients.Charts.TimeSeries.Indicators
             double High = 0;
             double Low = 0;
             IsLong = true;
+            Start = Step;
             LastReverse = 1;
             while (LastReverse < arg.End)
             {
