@@ -18,7 +18,7 @@ namespace BRIRETO.Clients.Charts.TimeSeries.Indicators
         {
             if (base.IsSameInterval(dt1, dt2))
                 return true;
-            if (dt1.Date.Month == dt2.Date.Month)
+            if (dt1.Date.Year == dt2.Date.Year && dt1.Date.Month == dt2.Date.Month)
                 return true;
             return false;
         }
