@@ -18,11 +18,13 @@ namespace BRIRETO.Clients.Charts.TimeSeries.Indicators.Summators
 		public double Average => Sum / Count;
 
 		private double _lastDelta;
+		private bool _lastFull;
 		public int Bookmark = int.MaxValue;
 
 		private void Add(double value)
 		{
 			var delta = value;
+			_lastFull = Count == Window;
 
 			if (Count == Window)
 			{
@@ -39,9 +41,9 @@ namespace BRIRETO.Clients.Charts.TimeSeries.Indicators.Summators
 
 		public void ReplaceLast(double value)
 		{
-			var delta = Count == Window ? value - Average : value;
-			Sum += delta - _lastDelta;
-			_lastDelta = delta;
+			Sum -= _lastDelta;
+			_lastDelta = _lastFull ? value - Sum / Count : value;
+			Sum += _lastDelta;
 		}
 
 		internal void Clear()
