@@ -98,7 +98,7 @@ namespace BRIRETO.Clients.Charts.TimeSeries.Indicators
 						if (currentVolume < previousVolume && isNegative ||
 							 currentVolume > previousVolume && !isNegative)
 						{
-							curr += (currentClose - previousClose) / previousClose;
+							curr += curr * (currentClose - previousClose) / previousClose;
 						}
 					}
 
