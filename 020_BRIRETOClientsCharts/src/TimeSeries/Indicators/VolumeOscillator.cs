@@ -97,11 +97,9 @@ namespace BRIRETO.Clients.Charts.TimeSeries.Indicators
 				_Fast.Add(i, vol);
 				_Slow.Add(i, vol);
 
-				double result = 0;
-				if (_Fast.Average != 0)
-					result = (_Fast.Average - _Slow.Average) / _Fast.Average;
+				double result = _Fast.Average - _Slow.Average;
 				if (Percentage)
-					result *= 100;
+					result = _Fast.Average != 0 ? result / _Fast.Average * 100 : 0;
 
 				arg.RArray[i, 0] = result;
 			}
