@@ -17,6 +17,8 @@ namespace BRIRETO.Clients.Charts.TimeSeries
     {
         private readonly IXmlDeserializeTimeSeriesBase _xmlDeserializeTimeSeriesBase = StaticAccess.XmlDeserializeTimeSeriesBase;
 
+        private static readonly Dictionary<System.Type, XmlSerializer> _indicatorSerializers = new Dictionary<System.Type, XmlSerializer>();
+
         AreaProfile _areaProfile;
 
         [XmlIgnore]
@@ -108,7 +110,15 @@ namespace BRIRETO.Clients.Charts.TimeSeries
                         {
                             overrides = new NTSerializerOverrides().GetOverrides();
                         }
-                        var serializer = new XmlSerializer(type, overrides);
+                        XmlSerializer serializer;
+                        lock (_indicatorSerializers)
+                        {
+                            if (!_indicatorSerializers.TryGetValue(type, out serializer))
+                            {
+                                serializer = new XmlSerializer(type, overrides);
+                                _indicatorSerializers[type] = serializer;
+                            }
+                        }
                         serializer.Serialize(writer, ts, NTSerializerOverrides.Namespaces);
                     }
                     else
