@@ -24,6 +24,8 @@ namespace BRIRETO.Clients.Charts.TimeSeries
 			return serializerOverrides.GetOverrides();
 		});
 
+		private static readonly Dictionary<Type, XmlSerializer> NinjaTraderSerializers = new Dictionary<Type, XmlSerializer>();
+
 		public XmlDeserializeTimeSeriesBase(IGetTimeSeriesContexts getTimeSeriesContexts)
 		{
 			_getTimeSeriesContexts = getTimeSeriesContexts;
@@ -47,7 +49,7 @@ namespace BRIRETO.Clients.Charts.TimeSeries
 						return Option<TimeSeriesBase>.None;
 					}
 
-					var option = GetMatchingContext(name, GetDundasName(name));
+					var option = GetMatchingContext(GetDundasName(name));
 					return option.Map(type => Deserialize(type, GetDundasReader(reader, name, GetDundasName(name))));
 				})
 				.OrElse(() =>
@@ -60,12 +62,27 @@ namespace BRIRETO.Clients.Charts.TimeSeries
 		private TimeSeriesBase Deserialize(TimeSeriesContext context, XmlReader currentReader)
 		{
 			var result = IsNinjaTraderIndicator(context)
-							 ? (TimeSeriesBase)new XmlSerializer(context.TimeSeriesType, _overrides.Value).Deserialize(currentReader)
+							 ? (TimeSeriesBase)GetNinjaTraderSerializer(context.TimeSeriesType).Deserialize(currentReader)
 							 : (TimeSeriesBase)Serializer.Get(context.TimeSeriesType).Deserialize(currentReader);
 
 			result.Context = context;
 
 			return result;
+		}
+
+		private XmlSerializer GetNinjaTraderSerializer(Type type)
+		{
+			lock (NinjaTraderSerializers)
+			{
+				XmlSerializer serializer;
+				if (!NinjaTraderSerializers.TryGetValue(type, out serializer))
+				{
+					serializer = new XmlSerializer(type, _overrides.Value);
+					NinjaTraderSerializers[type] = serializer;
+				}
+
+				return serializer;
+			}
 		}
 
 		private bool IsNinjaTraderIndicator(TimeSeriesContext context)
