@@ -1262,6 +1262,11 @@ public class OrderAnnotations : IAutoAnnotationProvider, IDisposable
 			{
 				if (from <= order.Timestamp && order.Timestamp <= to)
 				{
+					if (!_visibleOrders.ContainsKey(order))
+					{
+						_visibleOrders.Add(order, order);
+					}
+
 					if (AnchorToHighLow)
 					{
 						FindAggregatedOrder(order.Timestamp, orCreate: true, order.Side.IsBuySide()).AddCommand(order.Commands.CreationCommand);
