@@ -86,8 +86,7 @@ namespace BRIRETO.Clients.Charts.TradeMode
             || cmbType.SelectedValue == OrderType.Market
             || cmbType.SelectedValue == OrderType.MarketOnOpen
             || cmbType.SelectedValue == OrderType.MarketOnClose
-            || cmbType.SelectedValue == OrderType.MarketWithProtection
-            || cmbType.SelectedValue == OrderType.StopWithProtection;
+            || cmbType.SelectedValue == OrderType.MarketWithProtection;
 
         /// <summary>
         /// Returns the same object passed to Set. The side is copied only when cmbSide is enabled,
@@ -327,14 +326,14 @@ namespace BRIRETO.Clients.Charts.TradeMode
         }
 
         /// <summary>
-        /// OnChanged runs before the Enabled flags change, so a Changed handler that reads Valid
-        /// still sees the previous enabled state.
+        /// OnChanged runs after the Enabled flags change, so a Changed handler that reads Valid
+        /// sees the current enabled state.
         /// </summary>
         private void cbTraced_CheckedChanged(object sender, EventArgs e)
         {
-            OnChanged();
             ExpressionCtrl.Enabled = cbTraced.Checked;
             simplePricePanel.Enabled = !cbTraced.Checked;
+            OnChanged();
         }
 
         protected override void Dispose(bool disposing)
