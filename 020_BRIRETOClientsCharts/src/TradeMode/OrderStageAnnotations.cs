@@ -276,8 +276,8 @@ namespace BRIRETO.Clients.Charts.TradeMode
 			{
 				if (order.Contract.Symbol == Symbol)
 				{
-					if (from <= order.Commands.First().Timestamp && order.Commands.First().Timestamp <= to ||
-						from <= order.Commands.Last().Timestamp && order.Commands.Last().Timestamp <= to)
+					if (order.Commands.First().Timestamp <= to &&
+						from <= order.Commands.Last().Timestamp)
 					{
 						if (Filter(order))
 						{
