@@ -69,7 +69,7 @@ namespace BRIRETO.Clients.Charts.TradeMode
                     Bounds = new Rectangle(x, (int)Y1, textBoundsWidth, size.Height + 2);
                     if (!filledRegion.IsEmpty(g))
                     {
-                        var reg = filledRegion.Clone();
+                        using var reg = filledRegion.Clone();
                         var rect = new RectangleF(X1, Y1 - 1, X2 - X1, size.Height);
                         reg.Intersect(rect);
                         var rect2 = reg.GetBounds(g);
