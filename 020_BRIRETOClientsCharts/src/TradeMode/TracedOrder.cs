@@ -180,6 +180,7 @@ namespace BRIRETO.Clients.Charts.TradeMode
 		{
 			OrderDraft.Quantity = Order.Quantity;
 			OrderDraft.Price = Order.Price;
+			OrderDraft.Price2 = Order.Price2;
 			_service.RaiseChanged(this);
 		}
 
@@ -369,7 +370,7 @@ namespace BRIRETO.Clients.Charts.TradeMode
 						// corrected rectangle by filled rectangles
 						if (!filledRegion.IsEmpty(g))
 						{
-							var correctRegion = filledRegion.Clone();
+							using var correctRegion = filledRegion.Clone();
 							var rect = new RectangleF(X1, Y1-1, X2 - X1, qtyTextSize1.Height);
 							correctRegion.Intersect(rect);
 							var bounds = correctRegion.GetBounds(g);
