@@ -18,9 +18,9 @@ namespace BRIRETO.Clients.Charts.Utils
 
         void NudValueOnKeyPress(object sender, KeyPressEventArgs keyPressEventArgs)
         {
-            // Only the characters '0' to '9' reach the box. Every other typed character, including
-            // the minus sign, is swallowed.
-            if (keyPressEventArgs.KeyChar < '0' || keyPressEventArgs.KeyChar > '9')
+            // Only the characters '0' to '9' and Backspace reach the box. Every other typed character,
+            // including the minus sign, is swallowed.
+            if ((keyPressEventArgs.KeyChar < '0' || keyPressEventArgs.KeyChar > '9') && keyPressEventArgs.KeyChar != '\b')
                 keyPressEventArgs.Handled = true;
         }
 
