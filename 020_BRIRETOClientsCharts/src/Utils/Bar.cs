@@ -124,7 +124,7 @@ namespace BRIRETO.Clients.Charts.Utils
                 if (!_upDownFieldsChecked)
                 {
                     _upDownFieldsChecked = true;
-                    _upDownFieldsSupported = (typeof(Bar).GetField("UpTicks") != null);
+                    _upDownFieldsSupported = (typeof(BRIRETO.Api.Subscriptions.Bars.Bar).GetMember("UpTicks").Length > 0);
                 }
                 return _upDownFieldsSupported;
             }
