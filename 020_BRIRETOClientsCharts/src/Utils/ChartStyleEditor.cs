@@ -189,9 +189,9 @@ namespace BRIRETO.Clients.Charts.Utils
             if (EditedLine != null && cmbPointStyle.SelectedItem != null)
             {
                 (EditedLine as ChartStyle).MarkerStyle = cmbPointStyle.SelectedValue;
-                // The cell gets the plain ToString of the marker style, not the localized text
-                // that CreateItem uses.
-                EditedItem.SubItems[EditedItem.SubItems.Count - 1].Text = cmbPointStyle.SelectedValue.ToString();
+                // The cell gets the localized text of the marker style, the same text that
+                // CreateItem uses.
+                EditedItem.SubItems[EditedItem.SubItems.Count - 1].Text = Resources.Localize((EditedLine as ChartStyle).MarkerStyle);
             }
             cmbPointStyle.Visible = false;
             ActiveEditor = null;
