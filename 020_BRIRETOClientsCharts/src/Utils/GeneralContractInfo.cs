@@ -6,6 +6,7 @@ namespace BRIRETO.Clients.Charts.Utils
 
     using System;
     using System.Collections.Generic;
+    using System.Globalization;
     using System.Linq;
 
     public abstract class GeneralContractInfo
@@ -270,10 +271,10 @@ namespace BRIRETO.Clients.Charts.Utils
                 {
                     Ticks = 0,
                     Time = DateTime.Parse(datePart + array[dataFormat[1]]),
-                    Open = double.Parse(array[dataFormat[2]]),
-                    High = double.Parse(array[dataFormat[3]]),
-                    Low = double.Parse(array[dataFormat[4]]),
-                    Close = double.Parse(array[dataFormat[5]])
+                    Open = double.Parse(array[dataFormat[2]], CultureInfo.InvariantCulture),
+                    High = double.Parse(array[dataFormat[3]], CultureInfo.InvariantCulture),
+                    Low = double.Parse(array[dataFormat[4]], CultureInfo.InvariantCulture),
+                    Close = double.Parse(array[dataFormat[5]], CultureInfo.InvariantCulture)
                 };
                 if (dataIdx != -1 && dataIdx < array.Length)
                     bar.Volume = ulong.Parse(array[dataIdx]);
