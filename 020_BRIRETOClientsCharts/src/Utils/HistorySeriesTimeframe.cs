@@ -39,7 +39,7 @@ namespace BRIRETO.Clients.Charts.Utils
             return Timeframe == o.Timeframe;
         }
 
-        public override int GetHashCode() => Timeframe.GetHashCode();
+        public override int GetHashCode() => ChartWide ? 0 : Timeframe.GetHashCode();
 
         public HistorySeriesTimeframe DeepClone() => (HistorySeriesTimeframe) MemberwiseClone();
     }
