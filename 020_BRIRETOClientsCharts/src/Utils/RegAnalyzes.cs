@@ -202,7 +202,7 @@ namespace BRIRETO.Clients.Charts.Utils
             }
 
             _fA1 = sumYT/_nSumTT;
-            _fA2 = (sumYY/(1.0*_nSumTT - _nSumT4/_nSumTT*WindowSize)) -
+            _fA2 = (sumYY/(1.0*_nSumTT - (1.0*_nSumT4)/_nSumTT*WindowSize)) -
                    1/((_nSumTT*1.0/sumYT2)*(_nSumTT*1.0/WindowSize) - (1.0*_nSumT4)/sumYT2);
             _fA0 = (sumYY - _fA2*_nSumTT)/WindowSize;
         }
