@@ -29,6 +29,7 @@ namespace BRIRETO.Clients.Charts.Utils
 
             while (!reader.EOF && reader.NodeType != XmlNodeType.EndElement)
             {
+                var depth = reader.Depth;
                 try
                 {
                     Type type;
@@ -40,8 +41,18 @@ namespace BRIRETO.Clients.Charts.Utils
                     var item = Serializer.Get(type).Deserialize(reader);
                     Add(item as T);
                 }
-                catch
+                catch (Exception ex)
                 {
+                    System.Diagnostics.Trace.TraceError(ex.ToString());
+                    if (reader.Depth > depth)
+                    {
+                        while (!reader.EOF && reader.Depth > depth)
+                            reader.Read();
+                        if (!reader.EOF && reader.NodeType == XmlNodeType.EndElement && reader.Depth == depth)
+                            reader.Read();
+                    }
+                    else if (!reader.EOF && reader.Depth == depth && reader.NodeType == XmlNodeType.Element)
+                        reader.Skip();
                 }
             }
 
