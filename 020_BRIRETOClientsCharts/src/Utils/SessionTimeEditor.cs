@@ -37,6 +37,8 @@ namespace BRIRETO.Clients.Charts.Utils
                 {
                     ChartConfig.Instance.SessionTimes.Update(ch.ContractInfo.BaseSymbol, SessionControl.SessionTime);
                 }
+
+                SessionControl.Dispose();
             }
             return value;
         }
