@@ -241,7 +241,7 @@ namespace BRIRETO.Clients.Charts.Utils {
         }
 
         public override int GetHashCode() {
-            return ToString().GetHashCode();
+            return Minutes > 0 ? Minutes.GetHashCode() : Unit.GetHashCode() * 31 + Size;
         }
 
         public static string UnitAlias(BarUnit unit, int size = 0) {
