@@ -144,7 +144,11 @@ namespace BRIRETO.Clients.DdeApi.Classes
                 StringBuilder sb = new StringBuilder();
                 foreach (byte b in data)
                 {
-                    sb.Append(b);
+                    if (b == 0)
+                    {
+                        break;
+                    }
+                    sb.Append((char)b);
                 }
                 val.Data = sb.ToString();
                 Received(this, val);
@@ -403,6 +407,7 @@ namespace BRIRETO.Clients.DdeApi.Classes
                 _timer.Stop();
                 IntPtr hsz1 = DDE.DdeCreateStringHandle(idInst, ServiceName, DDE.CP_WINANSI);
                 DDE.DdeNameService(idInst, hsz1, IntPtr.Zero, DDE.DNS_UNREGISTER);
+                DDE.DdeFreeStringHandle(idInst, hsz1);
             }
         }
 
@@ -478,6 +483,11 @@ namespace BRIRETO.Clients.DdeApi.Classes
         {
             // Dispose calls this with true and the finalizer calls it with false; only the
             // explicit path suppresses finalization.
+            if (disposing)
+            {
+                StopListen();
+                Application.Idle -= Application_Idle;
+            }
             DDE.DdeUninitialize(idInst);
             if (disposing)
             {
