@@ -36,7 +36,7 @@ public abstract class DdeHandler
             var item = value.Params[0];
             // проверка метода
             var mi = GetType().GetMethod(item, BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase);
-            if (mi != null)
+            if (mi != null && mi.Name != nameof(Execute))
             {
                 mi.Invoke(this, null);
                 value.Data = "OK";
