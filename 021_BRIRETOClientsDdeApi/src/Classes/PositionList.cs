@@ -16,6 +16,7 @@ class PositionList
 
     public void Load() {
         _list.Clear();
+        _contracts.Clear();
         if (Account is null)
             return;
 
