@@ -57,6 +57,8 @@ namespace BRIRETO.Clients.DdeApi
             _bals = new DdeHandlersT<BalanceHandler>(this, FindBalance);
             _execs = new DdeHandlersT<ExecHandler>(this, FindExecution);
             _mktDepths = new DdeHandlersT<MktDepthHandler>(this, FindContractAndDOM);
+            // attached once: a conversation that outlives Enabled = false still cleans up when it ends
+            _excel.Disconnected += excel_Disconnected;
         }
 
         public bool Enabled
@@ -74,7 +76,6 @@ namespace BRIRETO.Clients.DdeApi
                 if (_enabled)
                 {
                     _excel.Connected += excel_Connected;
-                    _excel.Disconnected += excel_Disconnected;
                     _excel.Received += excel_Received;
                     _excel.Request += excel_Request;
                     _excel.Unadvised += excel_Unadvised;
@@ -95,6 +96,8 @@ namespace BRIRETO.Clients.DdeApi
                     _excel.Received -= excel_Received;
                     _excel.Request -= excel_Request;
                     _excel.Connected -= excel_Connected;
+                    _excel.Unadvised -= excel_Unadvised;
+                    _excel.UnknownCommand -= excel_UnknownCommand;
 
                     if (Client == null)
                     {
@@ -164,6 +167,7 @@ namespace BRIRETO.Clients.DdeApi
             _tiks.UnadviseAll();
             _ords.UnadviseAll();
             _accts.UnadviseAll();
+            _bals.UnadviseAll();
             _execs.UnadviseAll();
             _mktDepths.UnadviseAll();
         }
@@ -444,7 +448,7 @@ namespace BRIRETO.Clients.DdeApi
                     {
                         var ret = APITools.GetContractOrNearest(symbol.Substring(0, symbol.Length - 2));
 
-                        return ret;
+                        return ret.ValueUnsafe();
                     }
                 }
                 else if (parts[1] == "FUT")
