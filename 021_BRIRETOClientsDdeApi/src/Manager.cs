@@ -195,7 +195,7 @@ namespace BRIRETO.Clients.DdeApi
                     Execute(args);
                 }
             } catch (Exception e) {
-                RaiseError(args.Topic, args.Item, args.Data);
+                RaiseError(args.Topic, args.Item, e.Message);
 
                 args.Data = e.Message;
             }
@@ -305,7 +305,7 @@ namespace BRIRETO.Clients.DdeApi
                     }
                 }
             } catch (Exception e) {
-                RaiseError(args.Topic, args.Item, args.Data);
+                RaiseError(args.Topic, args.Item, e.Message);
 
                 args.Data = e.Message;
             }
@@ -489,6 +489,10 @@ namespace BRIRETO.Clients.DdeApi
                     pos++;
 
                     if (count > 1) {
+                        if (pos >= items.Length) {
+                            throw new DDEException("Prices are not found");
+                        }
+
                         if (!double.TryParse(items[pos], NumberStyles.Number, DDECulture, out res)) {
                             throw new DDEException("Invalid price: {0}", items[pos]);
                         }
@@ -510,6 +514,10 @@ namespace BRIRETO.Clients.DdeApi
                 }
 
                 if (pos < items.Length && items[pos] == "BY") {
+                    if (pos + 1 >= items.Length) {
+                        throw new DDEException("Invalid order: {0}", description);
+                    }
+
                     var aob = FindAccount(items[pos + 1]);
 
                     if (aob == null) {
@@ -632,6 +640,12 @@ namespace BRIRETO.Clients.DdeApi
                 }
             }
 
+            if (aob == null) {
+                value.Data = Resources.Localize("Account is not selected");
+
+                return;
+            }
+
             int localPos = 0;
 
             IPositionWrapper pos = aob.AvgPositions.GetPosition(contract);
@@ -672,10 +686,10 @@ namespace BRIRETO.Clients.DdeApi
 
         public static string CultureConvert(string number)
         {
-            return number.Replace(CultureInfo.CurrentCulture.NumberFormat.NumberGroupSeparator,
-                                                       DDECulture.NumberFormat.NumberGroupSeparator).
-                                                       Replace(CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator,
-                                                       DDECulture.NumberFormat.NumberDecimalSeparator);
+            return string.Join(DDECulture.NumberFormat.NumberDecimalSeparator,
+                               number.Split(new string[] { CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator }, StringSplitOptions.None)
+                                     .Select(part => part.Replace(CultureInfo.CurrentCulture.NumberFormat.NumberGroupSeparator,
+                                                                  DDECulture.NumberFormat.NumberGroupSeparator)));
         }
 
         public void Register<T, TExtList>(BaseExtListView<T, TExtList> listView, Field<T, string>.ReadCallback idField,
