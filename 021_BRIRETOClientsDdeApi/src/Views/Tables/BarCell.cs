@@ -24,7 +24,7 @@ namespace BRIRETO.Clients.DdeApi.Views.Tables
         {
             var data = "0";
 
-            if (_index < Parent.Bars.Count)
+            if (_index >= 0 && _index < Parent.Bars.Count)
             {
                 var b = Parent.Bars[Parent.Bars.Count - _index - 1];
 
