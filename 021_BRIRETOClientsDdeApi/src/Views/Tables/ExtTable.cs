@@ -78,7 +78,7 @@ namespace BRIRETO.Clients.DdeApi.Views.Tables
 			_invoked = false;
 			if (_changedAll)
 			{
-				for (int i = 0; i < Math.Min(List.Count, Rows.Count); i++) SendModifications(Rows[i], i < List.Count ? List[i] : default(T));
+				for (int i = 0; i < Rows.Count; i++) SendModifications(Rows[i], i < List.Count ? List[i] : default(T));
 			    _changedItems = new bool[List.Count];
 			}
 			else
@@ -134,7 +134,7 @@ namespace BRIRETO.Clients.DdeApi.Views.Tables
 		{
 		}
 
-		public FilteredExtTable(string name, string? filter, SmartFilterDelegate? smartFilter, SmartFilterPostProcessDelegate? smartPostProcess) : base(name, new ListT())
+		public FilteredExtTable(string name, string? filter, SmartFilterDelegate? smartFilter, SmartFilterPostProcessDelegate? smartPostProcess) : base(name)
 		{
 			if (!string.IsNullOrEmpty(filter))
 			{
@@ -161,7 +161,7 @@ namespace BRIRETO.Clients.DdeApi.Views.Tables
 			IColumn<T> column = View[value.ParamStr];
 			if (column == null) return;
 			int r = value.Index;
-			if (r >= Rows.Count) return;
+			if (r < 0 || r >= Rows.Count) return;
 			TableCell<T> _Cell = new TableCell<T>(value, column, false);
 			if (Rows[r].Cells.Remove(_Cell))
 			{
