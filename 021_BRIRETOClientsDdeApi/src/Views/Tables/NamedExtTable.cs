@@ -41,12 +41,13 @@ namespace BRIRETO.Clients.DdeApi.Views.Tables
 		protected virtual void OnLoginComplete()
 		{
 			List.Clear();
-			for (int i = Rows.Count - 1; i >= 0; i--) Find(Rows[i].Name).Match(item =>
+			for (int i = 0; i < Rows.Count; i++) Find(Rows[i].Name).Match(item =>
             {
                 List.Add(item);
             }, () =>
             {
                 Rows.RemoveAt(i);
+                i--;
             });
 		}
 		#endregion
@@ -99,7 +100,7 @@ namespace BRIRETO.Clients.DdeApi.Views.Tables
             Find(value.Name).IfSome(item =>
             {
 				int r = List.IndexOf(item);
-				if (r >= Rows.Count) return;
+				if (r < 0 || r >= Rows.Count) return;
 				TableCell<T> _Cell = new TableCell<T>(value, null, false);
 				if (!Rows[r].Cells.Remove(_Cell)) return;
 				base.Remove(value);
