@@ -30,7 +30,12 @@ namespace BRIRETO.Clients.DdeApi.Views.Tables.Orders
 
 		protected override Option<AbstractOrderListItem> Find( string id )
 		{
-			return Optional( OrdersApi.Get( OrderID.Create( int.Parse( id ) ) ) ).Map( item => (AbstractOrderListItem)new OrderListItem( item ) );
+			int parsedId;
+			if( !int.TryParse( id, out parsedId ) )
+			{
+				return None;
+			}
+			return Optional( OrdersApi.Get( OrderID.Create( parsedId ) ) ).Map( item => (AbstractOrderListItem)new OrderListItem( item ) );
 		}
 
 
