@@ -40,7 +40,7 @@ namespace BRIRETO.Clients.DdeApi.Views.Tables
 				}
                 else
 				{
-                    if (_Bar.Bars[0].OpenTimestamp <= bars[bars.Count - 1].OpenTimestamp)
+                    if (_Bar.Bars[0].OpenTimestamp > bars[bars.Count - 1].OpenTimestamp)
                     {
                         _Bar.Bars.InsertRange(0, bars);
                     }
