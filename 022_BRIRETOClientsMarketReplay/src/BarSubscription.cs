@@ -98,7 +98,7 @@ namespace BRIRETO.Clients.MarketReplay
                 if (Request.Type == SubscriptionType.HLC || Request.Type == SubscriptionType.MomentumBar)
                 {
                     LastBar = Add(retv, Request.Type == SubscriptionType.MomentumBar ?
-                        CreateMomentumBar(lastLoadedBar.CloseTimestamp, lastLoadedBar.Close, ticks.FirstOrDefault().ToDataTick().Price) :
+                        CreateMomentumBar(lastLoadedBar.CloseTimestamp, lastLoadedBar.Close, ticks.FirstOrDefault()?.ToDataTick().Price ?? lastLoadedBar.Close) :
                         CreateBar(lastLoadedBar.CloseTimestamp, lastLoadedBar.Close));
                     if (LastBar != null)
                     {
