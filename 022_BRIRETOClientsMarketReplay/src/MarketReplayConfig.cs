@@ -203,7 +203,7 @@ namespace BRIRETO.Clients.MarketReplay
                 switch (reader.Name)
                 {
                     case "SpeedMultiplier":
-                        double.TryParse(reader.Value, out _speedMultiplier);
+                        double.TryParse(reader.Value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out _speedMultiplier);
                         break;
                     case "RecordingEnabled":
                         bool.TryParse(reader.Value, out _recordingEnabled);
@@ -249,7 +249,7 @@ namespace BRIRETO.Clients.MarketReplay
             writer.WriteStartElement("MarketReplayConfig");
             writer.WriteAttributeString("SpeedMultiplier",SpeedMultiplier.ToString(CultureInfo.InvariantCulture));
             writer.WriteAttributeString("PlaySession",PlaySession);
-            writer.WriteAttributeString("RecordingEnabled",RecordingEnabled.ToString());
+            writer.WriteAttributeString("RecordingEnabled",_recordingEnabled.ToString());
             writer.WriteAttributeString("MinimumRecordingMinutes",MinimumRecordingMinutes.ToString());
             writer.WriteAttributeString("KeepDays",KeepDays.ToString());
             writer.WriteAttributeString("ShowDislaimer",ShowDisclaimer.ToString());
