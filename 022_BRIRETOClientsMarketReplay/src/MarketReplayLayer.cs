@@ -209,6 +209,15 @@ public class MarketReplayLayer : MessageLayer {
     }
 
     public override void Dispose() {
+        _tickTimer.Stop();
+        _tickTimer.Dispose();
+        _scheduler.Stop();
+        _scheduler.Dispose();
+        Config.SessionValidChanged -= Config_SessionValidChanged;
+        Config.EnabledChanged -= Config_EnabledChanged;
+        Config.SpeedChanged -= Config_SpeedChanged;
+        Config.RecordingEnabledChanged -= Config_RecordingEnabledChanged;
+        Config.ScheduleChanged -= Config_ScheduleChanged;
         PriceStorage.Close(true, true);
 
         base.Dispose();
@@ -572,6 +581,11 @@ public class MarketReplayLayer : MessageLayer {
         var other = createOsoOrderMsg.Oco == null
             ? ProcessCreateOrder(createOsoOrderMsg.Other, true)
             : ProcessCreateOCO(createOsoOrderMsg.Other, createOsoOrderMsg.Oco, true);
+
+        if (other == null) {
+            PostState(main, OrderState.Cancelled, @"Linked order is rejected");
+            return null;
+        }
 
         main.OSO = other;
         other.ParentOSO = main;
