@@ -565,11 +565,12 @@ namespace BRIRETO.Clients.MarketReplay.UI
         private void tsbConfig_Click(object sender, EventArgs e)
         {
             // Sessions are refilled only when the configuration dialog is accepted.
-            var cfgForm = new ConfigurationForm(this._config);
-
-            if (cfgForm.ShowDialog() == DialogResult.OK)
+            using (var cfgForm = new ConfigurationForm(this._config))
             {
-                this.FillSessions();
+                if (cfgForm.ShowDialog() == DialogResult.OK)
+                {
+                    this.FillSessions();
+                }
             }
         }
 
