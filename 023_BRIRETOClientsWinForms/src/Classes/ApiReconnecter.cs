@@ -25,7 +25,7 @@ namespace BRIRETO.Clients.WinForms.Classes
             client.Connection.Aggregate.LoginCompleted += (talriTia, args) => EndReconnect();
             client.Connection.Aggregate.LoginFailed += (talriTia, args) =>
             {
-                if (_shouldAutoReconnect && args.FailReason == FailReason.InvalidLogin &&
+                if (_shouldAutoReconnect && args.FailReason == FailReason.Welcome_Failure &&
                     _cts?.IsCancellationRequested == false)
                 {
                     Reconnect();
