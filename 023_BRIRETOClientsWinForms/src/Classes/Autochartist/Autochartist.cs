@@ -59,8 +59,10 @@ namespace BRIRETO.Clients.WinForms.Classes.Autochartist {
                         xmlReader.Read();
                         if (xmlReader.Name == XmlRoot) {
                             xmlReader.Read();
-                            if (string.IsNullOrEmpty(xmlReader.Name))
-                                return GetContentType(EscapeAmpersand(xmlData));
+                            if (string.IsNullOrEmpty(xmlReader.Name)) {
+                                var escapedData = EscapeAmpersand(xmlData);
+                                return escapedData == xmlData ? ResponseContentType.Unknown : GetContentType(escapedData);
+                            }
                             try {
                                 return (ResponseContentType)(Enum.Parse(typeof(ResponseContentType), xmlReader.Name));
                             } catch (ArgumentException) {
