@@ -45,7 +45,7 @@ namespace BRIRETO.Clients.WinForms.Classes.Autochartist
             if (other == null)
                 throw new ArgumentException("Invalid argument type");
 
-            for (int i = 0; i < Count; i++)
+            for (int i = 0; i < Math.Min(Count, other.Count); i++)
             {
                 int result = partialCompare
                     ? this[i].PartialCompareTo(other[i])
@@ -55,7 +55,7 @@ namespace BRIRETO.Clients.WinForms.Classes.Autochartist
                     return result;
             }
 
-            return 0;
+            return Count.CompareTo(other.Count);
         }
         #endregion
     }
