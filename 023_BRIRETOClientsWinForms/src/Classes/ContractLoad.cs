@@ -44,7 +44,7 @@ namespace BRIRETO.Clients.WinForms.Classes
             int skipCount = context == null ? 0 : context.SkipCount + context.Contracts.Count;
             ContractLoadRequest request = new ContractLoadRequest(1_000, skipCount, expression, group);
             if (context == null || context.Contracts?.Count >= request.ResultCount) {
-                CancellationTokenSource cancellationSource = new CancellationTokenSource(DefaultLoadTimeout);
+                using (CancellationTokenSource cancellationSource = new CancellationTokenSource(DefaultLoadTimeout))
                 using (cancellationToken.Register(() => cancellationSource.Cancel())) {
                     return await LoadPageAsync(client.Contracts, request, cancellationSource.Token);
                 }
