@@ -9,7 +9,7 @@ namespace BRIRETO.Clients.WinForms.Classes.Drafts
     {
         public static string ToLines(this IReadOnlyList<OrderDraftValidationError> errors)
         {
-            return errors.Select(e => e.ToString()).Aggregate(Environment.NewLine, (a, b) => a + Environment.NewLine + b);
+            return Environment.NewLine + string.Join(Environment.NewLine, errors.Select(e => e.ToString()));
         }
     }
 }
