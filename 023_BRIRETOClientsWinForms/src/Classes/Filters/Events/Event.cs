@@ -44,7 +44,7 @@ namespace BRIRETO.Clients.WinForms.Classes.Filters.Events {
         public abstract void Clear();
 
         public int CompareTo(object obj) {
-            return GetHashCode() - (obj as Event).GetHashCode();
+            return GetHashCode().CompareTo((obj as Event).GetHashCode());
         }
 
         public override bool Equals(object obj) {
