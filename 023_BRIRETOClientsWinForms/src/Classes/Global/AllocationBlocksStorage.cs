@@ -113,10 +113,11 @@ namespace BRIRETO.Clients.WinForms.Classes.Global
             try
             {
                 var existingNames = Client.Allocation.Get().Select(existingAB => existingAB.Name).ToList();
-                var imported = ImportFromFile(filename, existingNames).Concat(Client.Allocation.Get()).ToList();
+                var fromFile = ImportFromFile(filename, existingNames);
+                var imported = fromFile.Concat(Client.Allocation.Get()).ToList();
 
                 Client.Allocation.SubmitBlocks(imported);
-                MessageDialog.AlertLocalized(OwnerStyle.MainForm, "Operation successful. Definitions imported: {0}", imported.Count);
+                MessageDialog.AlertLocalized(OwnerStyle.MainForm, "Operation successful. Definitions imported: {0}", fromFile.Count);
             }
             catch(Exception importException)
             {
