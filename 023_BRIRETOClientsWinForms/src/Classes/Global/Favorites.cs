@@ -146,14 +146,23 @@ namespace BRIRETO.Clients.WinForms.Classes.Global
             writer.WriteStartElement("FavoriteSymbols");
 
             foreach(string symbol in _favoriteSymbols)
-                writer.WriteRaw($"<Item symbol=\"{symbol}\"/>");
+            {
+                writer.WriteStartElement("Item");
+                writer.WriteAttributeString("symbol", symbol);
+                writer.WriteEndElement();
+            }
 
             writer.WriteEndElement();
 
             writer.WriteStartElement("FavoriteQuantities");
 
             foreach(var kvp in _defaultQuantities)
-                writer.WriteRaw($"<Item symbol=\"{kvp.Key}\" qty=\"{kvp.Value}\"/>");
+            {
+                writer.WriteStartElement("Item");
+                writer.WriteAttributeString("symbol", kvp.Key);
+                writer.WriteAttributeString("qty", $"{kvp.Value}");
+                writer.WriteEndElement();
+            }
 
             writer.WriteEndElement();
         }
