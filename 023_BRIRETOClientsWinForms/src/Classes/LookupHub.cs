@@ -91,7 +91,7 @@ namespace BRIRETO.Clients.WinForms.Classes
                     if (e.Contracts.Any())
                         task.Handler(e.Contracts.FirstOrDefault());
                     else if (!task.OrNearest && !string.IsNullOrEmpty(task.BaseSymbol))
-                        InitiateBaseSymbolLookup(task);
+                        InitiateBaseSymbolLookup(task).IfSome(id => { task.LookupId = id; });
                     else
                         task.Handler(null);
                 });
