@@ -14,6 +14,7 @@ using BRIRETO.Clients.WinForms.Classes.Global;
 using BRIRETO.Clients.WinForms.Classes.Strategy;
 using BRIRETO.Domain.OrderStrategies;
 using BRIRETO.Domain.OrderStrategies.OrderActions;
+using BRIRETO.WinForms.Dialogs.Messages;
 using LanguageExt;
 using static LanguageExt.Prelude;
 using StrategyOrderType = BRIRETO.Domain.OrderStrategies.Values.OrderType;
@@ -105,6 +106,8 @@ namespace BRIRETO.Clients.WinForms.Classes.MultiBracketStrategies {
 			}
 			else {
 				var refOrder = context[_reference] as StrategyOrder;
+				if (refOrder?.Order == null)
+					return;
 
                 var e = CreateDraft(refOrder?.Order, context as StrategyContext).ToApiEither(Client);
 
@@ -114,6 +117,7 @@ namespace BRIRETO.Clients.WinForms.Classes.MultiBracketStrategies {
 				    AttachOrder(order.Order, context as StrategyContext);
 				    Fire(context);
 			    }, errors => {
+				    MessageDialog.AlertModelessLocalized(OwnerStyle.None, "Order '{0}' could not be sent: {1}", OrderName, errors.ToLines());
 			    });
 			}
 		}
