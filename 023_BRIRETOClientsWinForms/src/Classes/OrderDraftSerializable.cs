@@ -243,7 +243,7 @@ namespace BRIRETO.Clients.WinForms.Classes
 
             if (draft is UIModifyOrderDraft)
             {
-                var gcd = MathExt.GCD(CustomCompoundDefinition.Legs.Select(leg => Math.Max(1, Math.Abs(leg.Quantity))).ToArray());
+                var gcd = CustomCompoundDefinition == null ? Quantity : MathExt.GCD(CustomCompoundDefinition.Legs.Select(leg => Math.Max(1, Math.Abs(leg.Quantity))).ToArray());
                 draft.Quantity = gcd;
                 return;
             }
@@ -347,7 +347,7 @@ namespace BRIRETO.Clients.WinForms.Classes
 
         public override int GetHashCode()
         {
-            return (AccountOrBlockSpec ?? "").GetHashCode() ^ (Symbol ?? "").GetHashCode();
+            return (Symbol ?? "").GetHashCode();
         }
 
         public Option<ResolveContractTask> ResolveContracts(bool orNearest, Action<OrderDraftSerializable> callback)
@@ -376,7 +376,7 @@ namespace BRIRETO.Clients.WinForms.Classes
 
         public void SetRelatedTimeTo(UIOrderDraft draft)
         {
-            var today = DateTime.Now;
+            var today = DateTime.Today;
             if (RelatedStart > DateTimePicker.MinimumDateTime)
                 draft.Start = today.AddHours(RelatedStart.Hour).AddMinutes(RelatedStart.Minute).AddSeconds(RelatedStart.Second);
             if (RelatedEnd < DateTimePicker.MaximumDateTime)
