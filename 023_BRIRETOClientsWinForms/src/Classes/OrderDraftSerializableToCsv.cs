@@ -65,12 +65,17 @@ namespace BRIRETO.Clients.WinForms.Classes
                         case OrderType.Iceberg:
                             draft.IcebergVolume = int.Parse(items[i++]);
                             break;
+                        default:
+                            i++;
+                            break;
                     }
 
                 if (i < items.Length)
                     if (draft.Type == OrderType.TrailingStop ||
                         draft.Type == OrderType.TrailingStopOrLimit)
                         draft.TrailingReference = double.Parse(items[i++]);
+                    else
+                        i++;
 
                 if (i < items.Length) draft.ExecInst = GFEnum<ExecInst>.ParseNoCase(items[i++]);
             }
