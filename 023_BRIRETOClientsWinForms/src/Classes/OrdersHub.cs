@@ -236,9 +236,9 @@ namespace BRIRETO.Clients.WinForms.Classes
 
         public bool ExitPositions(List<IPositionWrapper> positions)
         {
-            return (positions.Count > 1 &&
-                    !MessageDialog.Confirm(OwnerStyle.None, ref Global.Global.GlobalConfig.Alerts.ConfirmationOrder, Localize("Exit {0} positions?     ", positions.Count), Localize("Confirmation"), true))
-                   || positions.All(position => ExitPosition(position, positions.Count == 1) != null);
+            return (positions.Count <= 1 ||
+                    MessageDialog.Confirm(OwnerStyle.None, ref Global.Global.GlobalConfig.Alerts.ConfirmationOrder, Localize("Exit {0} positions?     ", positions.Count), Localize("Confirmation"), true))
+                   && positions.All(position => ExitPosition(position, positions.Count == 1) != null);
         }
 
         public IOrder ExitPosition(IPositionWrapper position, bool confirm)
