@@ -47,7 +47,7 @@ namespace BRIRETO.Clients.WinForms.Classes
             List<IContract> positionedContracts = client.Accounts.Get()
                 .SelectMany(a =>
                     a.AvgPositions
-                        .Where(pair => pair.Value.Net.Volume == 0)
+                        .Where(pair => pair.Value.Net.Volume != 0)
                         .Select(pair => pair.Key))
                 .Distinct()
                 .ToList();
