@@ -36,10 +36,6 @@ namespace BRIRETO.Clients.WinForms.Classes.PositionWrappers
       {
         cmp = DisplayContractSymbol.CompareTo(wrapper.DisplayContractSymbol);
       }
-      if (cmp == 0)
-      {
-        cmp = 1;
-      }
 
       return cmp;
     }
