@@ -278,7 +278,7 @@ namespace BRIRETO.Clients.WinForms.Classes
                 {
                     var time = GetDestTimeThisMonth(monthDay);
 
-                    if (time > now)
+                    if (time > now && time >= realTime)
                         return time;
                 }
 
@@ -330,7 +330,7 @@ namespace BRIRETO.Clients.WinForms.Classes
         {
             var realInterval = TimeSpan.FromTicks(TimeSpan.FromDays(7).Ticks * _periodItems);
 
-            var result = scheduleStartTime;
+            var result = GetWeekBegin(scheduleStartTime);
 
             if (scheduleStartTime < now)
             {
@@ -350,7 +350,7 @@ namespace BRIRETO.Clients.WinForms.Classes
             {
                 var date = result + TimeSpan.FromDays(i);
 
-                if (this.ActiveWeekDays[(int)date.DayOfWeek] && date > now)
+                if (this.ActiveWeekDays[(int)date.DayOfWeek] && date > now && date >= scheduleStartTime)
                     return date;
             }
 
