@@ -1,3 +1,4 @@
+using System.Linq;
 using BRIRETO.Api.Contracts;
 using BRIRETO.Clients.WinForms.Classes.PositionWrappers;
 using BRIRETO.Domain.OrderStrategies;
@@ -15,7 +16,7 @@ namespace BRIRETO.Clients.WinForms.Classes.Strategy.Exit
 
         protected override StrategyAction ExitAction(IPositionWrapper position, params StrategyAction[] resultActions)
         {
-            return base.ExitAction(position, new RollPosition(position, _newContract));
+            return base.ExitAction(position, new StrategyAction[] { new RollPosition(position, _newContract) }.Concat(resultActions).ToArray());
         }
     }
 }
