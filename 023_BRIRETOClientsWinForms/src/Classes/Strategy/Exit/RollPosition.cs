@@ -11,6 +11,7 @@ using BRIRETO.Clients.WinForms.Classes.Global;
 using BRIRETO.Clients.WinForms.Classes.PositionWrappers;
 using BRIRETO.Clients.WinForms.Classes.Tools;
 using BRIRETO.Domain.OrderStrategies;
+using BRIRETO.WinForms.Dialogs.Messages;
 using LanguageExt;
 
 namespace BRIRETO.Clients.WinForms.Classes.Strategy.Exit
@@ -60,7 +61,7 @@ namespace BRIRETO.Clients.WinForms.Classes.Strategy.Exit
                              Comments = "Roll"
                          };
             Hub.Orders.SetAccount(action, _account);
-            return action.ToApiEither(Client).ConsumeLeft(_ => { });
+            return action.ToApiEither(Client).ConsumeLeft(errors => MessageDialog.AlertModelessLocalized(OwnerStyle.None, "Roll order could not be created: {0}", errors.ToLines()));
         }
 
         public override void SendInitialOrders(IStrategyContext context)
