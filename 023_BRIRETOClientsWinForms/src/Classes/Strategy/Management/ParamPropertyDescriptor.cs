@@ -16,6 +16,11 @@ namespace BRIRETO.Clients.WinForms.Classes.Strategy.Management
         {
         }
 
+        public ParamPropertyDescriptor(string name, IStrategyParamTemplate param) : this(name)
+        {
+            _param = param;
+        }
+
         #region implemented abstracts
         public override Type ComponentType
         {
@@ -101,7 +106,7 @@ namespace BRIRETO.Clients.WinForms.Classes.Strategy.Management
         {
             PropertyDescriptor[] props = ((ServerStrategyContainer)value).Params
                 .ToList()
-                .ConvertAll(param => new ParamPropertyDescriptor(param.Name))
+                .ConvertAll(param => new ParamPropertyDescriptor(param.Name, param))
                 .ToArray();
 
             return new PropertyDescriptorCollection(props);
