@@ -22,8 +22,10 @@ namespace BRIRETO.Clients.WinForms.Classes.Strategy {
         private bool GetDone() {
             var rootOrder = this["root"];
             if (rootOrder == null) return true;
-            if (rootOrder.IsFinalState == false || rootOrder.State == OrderState.Cancelled && !rootOrder.IsFilled)
+            if (rootOrder.IsFinalState == false)
                 return false;
+            if (rootOrder.State == OrderState.Cancelled && !rootOrder.IsFilled)
+                return true;
             return !Orders.Any(o => o.ID < 0 || o.HasPendingCommands);
         }
     }
