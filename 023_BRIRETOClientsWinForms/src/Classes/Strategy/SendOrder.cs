@@ -12,6 +12,7 @@ using BRIRETO.Domain.OrderStrategies.OrderActions;
 using BRIRETO.Api;
 using BRIRETO.Api.Utils;
 using BRIRETO.Clients.WinForms.Values;
+using BRIRETO.WinForms.Dialogs.Messages;
 using LanguageExt;
 
 namespace BRIRETO.Clients.WinForms.Classes.Strategy
@@ -94,6 +95,8 @@ namespace BRIRETO.Clients.WinForms.Classes.Strategy
                     },
                     errors =>
                     {
+                        MessageDialog.AlertModelessLocalized(OwnerStyle.None, "Order '{0}' could not be sent: {1}", OrderName, errors.ToLines());
+                        Aborted(context);
                     }
                 );
             }
