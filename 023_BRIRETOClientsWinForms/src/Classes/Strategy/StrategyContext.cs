@@ -322,6 +322,12 @@ namespace BRIRETO.Clients.WinForms.Classes.Strategy
             Client.Orders.OrderFilled -= TalriTia_OnOrderFilled;
             Client.Subscriptions.Ticks.TicksReceived -= TalriTia_OnTicksReceived;
             Client.Subscriptions.Price.PriceChanged -= TalriTia_OnPriceChanged;
+            _onOrderReloaded = null;
+            _onOrderStateChanged = null;
+            _onOrderCommandUpdated = null;
+            _onOrderFilled = null;
+            _onTicksReceived = null;
+            _onPriceReceived = null;
         }
 
         private static Option<BRIRETO.Api.Orders.Drafts.OrderDraft> ToApi(IOrderDraft draft)
@@ -372,7 +378,7 @@ namespace BRIRETO.Clients.WinForms.Classes.Strategy
                 {
                     continue;
                 }
-                var newOrderWrapper = new StrategyOrder(newOrder, null);
+                var newOrderWrapper = new StrategyOrder(newOrder, key);
                 orders.Add(newOrderWrapper);
                 reloadedOrders[key] = newOrderWrapper;
             }
