@@ -30,7 +30,7 @@ namespace BRIRETO.Clients.WinForms.Classes.TimeZone
 
         public static DynamicTimeZone GetDynamicDST(RegistryKey tzRegistryKey)
         {
-            RegistryKey dynamicDst = tzRegistryKey.OpenSubKey("Dynamic DST");
+            using (RegistryKey dynamicDst = tzRegistryKey.OpenSubKey("Dynamic DST"))
             if (dynamicDst != null)
             {
                 var firstEntry = (int) dynamicDst.GetValue("FirstEntry");
