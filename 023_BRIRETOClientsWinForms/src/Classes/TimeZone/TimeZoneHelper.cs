@@ -67,7 +67,7 @@ namespace BRIRETO.Clients.WinForms.Classes.TimeZone
                     {
                         totalBias += smallBias;
                     }
-                    else if (dateTime > bigDate)
+                    else if (dateTime > bigDate || dateTime < smallDate)
                     {
                         totalBias += bigBias;
                     }
