@@ -78,6 +78,7 @@ namespace BRIRETO.Clients.WinForms.Classes
             INotifyPropertyChanged notifier = settings as INotifyPropertyChanged;
             if (notifier != null) {
                 notifier.PropertyChanged += OnSettingsChanged;
+                _control.Disposed += (s, e) => notifier.PropertyChanged -= OnSettingsChanged;
             }
             return this;
         }
