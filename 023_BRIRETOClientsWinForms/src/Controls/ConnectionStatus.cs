@@ -82,7 +82,7 @@ namespace BRIRETO.Clients.WinForms.Controls
 
         private void UpdateStatus()
         {
-            if (ConnectionItem == null) return;
+            if (ConnectionItem == null || _client == null) return;
 
             if (_client.Connection.Aggregate.IsConnected)
                 SetConnected();
@@ -92,7 +92,11 @@ namespace BRIRETO.Clients.WinForms.Controls
 
         private Image GetIcon(Stream stream)
         {
-            return new Icon(stream).ToBitmap();
+            using (stream)
+            using (var icon = new Icon(stream))
+            {
+                return icon.ToBitmap();
+            }
         }
     }
 }
