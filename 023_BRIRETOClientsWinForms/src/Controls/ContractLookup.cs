@@ -319,7 +319,7 @@ namespace BRIRETO.Clients.WinForms.Controls
             // Every ContractLookup in the same parent, this one included, that has a chain open
             // for this same underlying is detached. Only the lookup that opened the newest chain
             // then receives its picks.
-            SiblingLookups.Where(contractLookup => contractLookup._optionChainPanel?.Underlying.Map(u => u.ID == underlying.ID).IfNone(false) ?? false)
+            SiblingLookups.Where(contractLookup => underlying != null && (contractLookup._optionChainPanel?.Underlying.Map(u => u.ID == underlying.ID).IfNone(false) ?? false))
                 .ForEach(lookup => lookup.UnsubscribeLastOpenedOptionChain());
 
             UnsubscribeLastOpenedOptionChain();
