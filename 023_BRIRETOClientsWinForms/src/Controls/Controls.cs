@@ -55,6 +55,7 @@ namespace BRIRETO.Clients.WinForms.Controls
             }
             set
             {
+                base.Font = value;
                 lblHeader.Font = Tools.CreateNewFont(value, FontStyle.Bold);
                 lblHeader.Height = value.Height + lblHeader.Padding.Top + lblHeader.Padding.Bottom + 2;
 
