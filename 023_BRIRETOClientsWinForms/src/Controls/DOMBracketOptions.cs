@@ -160,6 +160,8 @@ namespace BRIRETO.Clients.WinForms.Controls
                 _typeSelector.Selectors[0].MinValueToTickSize = false;
                 _typeSelector.Selectors[1].MinValueToTickSize = true;
 
+                UpdateLabels();
+
                 SetPriceTypeOption(_typeSelector.PriceType);
 
                 _typeSelector.Selectors[0].IsBuy = _typeSelector.Selectors[1].IsBuy = BuySide;
