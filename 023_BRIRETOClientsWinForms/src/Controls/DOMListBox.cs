@@ -175,7 +175,9 @@ namespace BRIRETO.Clients.WinForms.Controls
         {
             _cachedFont = null;
             _itemHeight = CachedFont.Height + 2;
+            var oldBoldFont = _boldFont;
             _boldFont = new Font(CachedFont.FontFamily, CachedFont.Size, CachedFont.Style | FontStyle.Bold);
+            oldBoldFont?.Dispose();
             _subColumnWidth = GetTextWidth(AskBidColumnLength, _boldFont) + 4;
 
             var width = GetTextWidth(PriceColumnLength, _boldFont) + 4;
@@ -230,7 +232,7 @@ namespace BRIRETO.Clients.WinForms.Controls
             }
 
             var top = GetFormattedPnL(BasePrice);
-            var bottom = GetFormattedPnL(BasePrice + ItemCount * Step);
+            var bottom = GetFormattedPnL(BottomPrice);
 
             if (top == string.Empty || bottom == string.Empty)
             {
@@ -439,7 +441,10 @@ namespace BRIRETO.Clients.WinForms.Controls
                 switch (ci.Column)
                 {
                     case DOMColumn.Histogram:
-                        g.FillRectangle(new SolidBrush(VolumeHistogramBackgroundColor), rect);
+                        using (var brush = new SolidBrush(VolumeHistogramBackgroundColor))
+                        {
+                            g.FillRectangle(brush, rect);
+                        }
                         g.DrawLine(Pens.Silver, rect.X, rect.Top, rect.X, rect.Bottom);
                         g.DrawLine(Pens.Silver, rect.X + rect.Width - 1, rect.Top, rect.X + rect.Width - 1, rect.Bottom);
                         rect.X++;
@@ -451,7 +456,10 @@ namespace BRIRETO.Clients.WinForms.Controls
                         var isHighlighted = RaiseHighlighted(DOMColumn.BuyOrder, price, ref color);
                         if (isHighlighted)
                         {
-                            g.FillRectangle(new SolidBrush(color), rect);
+                            using (var brush = new SolidBrush(color))
+                            {
+                                g.FillRectangle(brush, rect);
+                            }
                         }
                         else
                         {
@@ -468,7 +476,10 @@ namespace BRIRETO.Clients.WinForms.Controls
                     case DOMColumn.Bid:
                         if (RaiseHighlighted(DOMColumn.Bid, price, ref color))
                         {
-                            g.FillRectangle(new SolidBrush(color), rect);
+                            using (var brush = new SolidBrush(color))
+                            {
+                                g.FillRectangle(brush, rect);
+                            }
                         }
                         else
                         {
@@ -518,6 +529,7 @@ namespace BRIRETO.Clients.WinForms.Controls
                             rect.Width = _centerWidth - _subColumnWidth;
                         }
                         g.FillRectangle(back, rect);
+                        if (back != Brushes.LightGray) back.Dispose();
                         if (RaiseHighlighted(DOMColumn.Center, price, ref color))
                         {
                             ControlPaint.DrawBorder3D(g, rect, Border3DStyle.SunkenOuter);
@@ -584,7 +596,10 @@ namespace BRIRETO.Clients.WinForms.Controls
                     case DOMColumn.Ask:
                         if (RaiseHighlighted(DOMColumn.Ask, price, ref color))
                         {
-                            g.FillRectangle(new SolidBrush(color), rect);
+                            using (var brush = new SolidBrush(color))
+                            {
+                                g.FillRectangle(brush, rect);
+                            }
                         }
                         else
                         {
@@ -601,7 +616,10 @@ namespace BRIRETO.Clients.WinForms.Controls
                         isHighlighted = RaiseHighlighted(DOMColumn.SellOrder, price, ref color);
                         if (isHighlighted)
                         {
-                            g.FillRectangle(new SolidBrush(color), rect);
+                            using (var brush = new SolidBrush(color))
+                            {
+                                g.FillRectangle(brush, rect);
+                            }
                         }
                         else
                         {
