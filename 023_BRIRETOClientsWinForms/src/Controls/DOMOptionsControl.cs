@@ -286,7 +286,7 @@ namespace BRIRETO.Clients.WinForms.Controls
                 XxxPriceTypeChanged();
             }
 
-            options.XxxReleaseTimeEnabled = chbXxxReleaseTime.Checked;
+            chbXxxReleaseTime.Checked = options.XxxReleaseTimeEnabled;
             dtpXxxReleaseTime.Value = options.XxxReleaseRelatedTime;
             tpXxxCancelTime.RelatedValue = options.XxxCancelRelatedTime;
 
