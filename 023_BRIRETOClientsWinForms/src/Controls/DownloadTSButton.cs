@@ -111,6 +111,10 @@ namespace BRIRETO.Clients.WinForms.Controls
                 {
                     SetError();
                 }
+                else if (WebHeaderCollection.GetValues("Content-Disposition") == null)
+                {
+                    SetError();
+                }
                 else
                 {
                     string[] arrayOfWebHeaders = WebHeaderCollection.GetValues("Content-Disposition")[0].Split(';');
@@ -142,7 +146,12 @@ namespace BRIRETO.Clients.WinForms.Controls
 
         private void client_UploadValuesCompleted(object sender, UploadValuesCompletedEventArgs e)
         {
-            if (!HasResponse)
+            if (e.Cancelled)
+            {
+                return;
+            }
+
+            if (!HasResponse || e.Error != null)
             {
                 SetError();
                 ToolTipText = StandardError;
@@ -164,7 +173,7 @@ namespace BRIRETO.Clients.WinForms.Controls
                 tsItem.Click += it_ClickSaveAs;
                 DropDownItems.Add(tsItem);
             }
-            else if (HasResponse)
+            else if (HasResponse && e.Error == null)
             {
                 ErrorFromBuffer(e.Result);
             }
@@ -176,6 +185,7 @@ namespace BRIRETO.Clients.WinForms.Controls
 
         private void it_Click(object sender, EventArgs e)
         {
+            client.CancelAsync();
             client.Dispose();
             Cancelled?.Invoke(this, null);
         }
@@ -195,6 +205,7 @@ namespace BRIRETO.Clients.WinForms.Controls
             catch
             {
                 ToolTipText = StandardError;
+                wb.Dispose();
             }
         }
 
@@ -226,6 +237,7 @@ namespace BRIRETO.Clients.WinForms.Controls
 
 
             ToolTipText = message;
+            wb.Dispose();
         }
 
         private void it_ClickOpen(object sender, EventArgs e)
