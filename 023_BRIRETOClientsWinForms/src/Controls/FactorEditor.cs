@@ -36,6 +36,7 @@ namespace BRIRETO.Clients.WinForms.Controls
                 factorEditorControl.Value = (int)value;
                 service.DropDownControl(factorEditorControl);
                 value = converter?.Validator.Validate(context, null, factorEditorControl.Value) ?? factorEditorControl.Value;
+                factorEditorControl.Dispose();
             }
             return value;
         }
