@@ -220,6 +220,9 @@ namespace BRIRETO.Clients.WinForms.Controls
 
         protected override void Dispose(bool disposing)
         {
+            if (disposing)
+                ResetValueChanged();
+
             if (disposing && components != null)
             {
                 components.Dispose();
