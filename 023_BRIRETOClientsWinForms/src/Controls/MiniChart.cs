@@ -51,7 +51,9 @@ namespace BRIRETO.Clients.WinForms.Controls
       // instead.
       if (Client != null)
       {
-        Client.Subscriptions.Bars.BarsReceived += TalriTia_OnBarsReceived;
+        var client = Client;
+        client.Subscriptions.Bars.BarsReceived += TalriTia_OnBarsReceived;
+        Disposed += (s, e) => client.Subscriptions.Bars.BarsReceived -= TalriTia_OnBarsReceived;
       }
       else
       {
@@ -148,6 +150,7 @@ namespace BRIRETO.Clients.WinForms.Controls
         // Clearing first stops the previous contract's bars from showing while the new request is
         // pending.
         Clear();
+        _subscription = null;
 
         if (_contract != null)
         {
