@@ -59,13 +59,16 @@ namespace BRIRETO.Clients.WinForms.Controls
             g.DrawString(_formatterX(_minX), Font, BackBrush, chartBounds.X, chartBounds.Bottom + 2);
             g.DrawString(_formatterX(_maxX), Font, BackBrush, chartBounds.Right - xSize.Width, chartBounds.Bottom + 2);
 
-            var path = new GraphicsPath();
-            path.AddLine(chartBounds.Right, chartBounds.Bottom, chartBounds.Left, chartBounds.Bottom);
-            path.AddLines(GetTransformed(chartBounds));
-            path.CloseAllFigures();
-            
-            g.FillPath(new LinearGradientBrush(chartBounds, Color.FromArgb(50, 50, 0), Color.FromArgb(250, 250, 0), 90), path);
-            g.DrawPath(ForePen, path);
+            using (var path = new GraphicsPath())
+            using (var brush = new LinearGradientBrush(chartBounds, Color.FromArgb(50, 50, 0), Color.FromArgb(250, 250, 0), 90))
+            {
+                path.AddLine(chartBounds.Right, chartBounds.Bottom, chartBounds.Left, chartBounds.Bottom);
+                path.AddLines(GetTransformed(chartBounds));
+                path.CloseAllFigures();
+                
+                g.FillPath(brush, path);
+                g.DrawPath(ForePen, path);
+            }
         }
 
         private Point[] GetTransformed(Rectangle chartBounds)
@@ -84,21 +87,26 @@ namespace BRIRETO.Clients.WinForms.Controls
             var maxX = _maxX;
             var minX = _minX;
 
+            if (maxX == minX)
+            {
+                return chartBounds.X;
+            }
+
             return (int) System.Math.Round((x - minX)*chartBounds.Width/(maxX - minX)) + chartBounds.X;
         }
 
         private int TransformY(Rectangle chartBounds, float y)
         {
-            var maxY = _maxY*1.1f;
-            var minY = _minY*0.9f;
+            var maxY = _maxY + System.Math.Abs(_maxY)*0.1f;
+            var minY = _minY - System.Math.Abs(_minY)*0.1f;
 
             return chartBounds.Bottom - (int) System.Math.Round((y - minY)*chartBounds.Height/(maxY - minY));
         }
 
         private float TransformBackY(Rectangle chartBounds, float y)
         {
-            var maxY = _maxY*1.1f;
-            var minY = _minY*0.9f;
+            var maxY = _maxY + System.Math.Abs(_maxY)*0.1f;
+            var minY = _minY - System.Math.Abs(_minY)*0.1f;
 
             return minY + (chartBounds.Bottom - y)/(chartBounds.Height/(maxY - minY));
         }
