@@ -97,7 +97,7 @@ namespace BRIRETO.Clients.WinForms.Controls.OptionsChain
         
         public override int GetHashCode()
         {
-            return HashCode.Generate(true, _useBase, BaseSymbol, Time, ExpirationType);
+            return HashCode.Generate(true, BaseSymbol, Time, ExpirationType);
         }
     }
 }
