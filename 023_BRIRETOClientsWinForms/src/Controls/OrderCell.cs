@@ -97,17 +97,18 @@ namespace BRIRETO.Clients.WinForms.Controls
 		}
 		public void Draw(DOMListBox list, Graphics g, Rectangle rect, Font font, Brush brush, StringFormat format, int cursorX)
 		{
-			Brush textBrush;
+			Brush textBrush, ownBrush = null;
 			if (list.ObjectSelected(this) || this == list.CurrentObject)
 			{
 				g.FillRectangle(SystemBrushes.Highlight, rect);
 				textBrush = SystemBrushes.HighlightText;
 			}
-			else if (OCOPresent) textBrush = new SolidBrush(_domColors.OCO.Color);
-			else if (TSPresent) textBrush = new SolidBrush(_domColors.TrailingStop.Color);
-			else if (StopQuantity > 0) textBrush = new SolidBrush(_domColors.Stop.Color);
+			else if (OCOPresent) textBrush = ownBrush = new SolidBrush(_domColors.OCO.Color);
+			else if (TSPresent) textBrush = ownBrush = new SolidBrush(_domColors.TrailingStop.Color);
+			else if (StopQuantity > 0) textBrush = ownBrush = new SolidBrush(_domColors.Stop.Color);
 			else textBrush = brush;
 			g.DrawString(ToString(), font, textBrush, rect, format);
+			if (ownBrush != null) ownBrush.Dispose();
 		}
 	}
 }
