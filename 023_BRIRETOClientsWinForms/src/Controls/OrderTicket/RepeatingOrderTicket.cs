@@ -66,7 +66,7 @@ namespace BRIRETO.Clients.WinForms.Controls.OrderTicket
         public int Factor { get; private set; }
         void pedTarget_TextChanged(object sender, EventArgs e)
         {
-            Factor = (int)(Math.Abs(PedLimit.Price - pedTarget.Price) / TickSize);
+            Factor = (int)Math.Round(Math.Abs(PedLimit.Price - pedTarget.Price) / TickSize);
         }
     }
 }
