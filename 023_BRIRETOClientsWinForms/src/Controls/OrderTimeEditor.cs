@@ -91,7 +91,7 @@ namespace BRIRETO.Clients.WinForms.Controls
       tpEnd.UTCValue = draft.End ?? tpEnd.DefaultValue;
       tpEnd.MinimumTime = tpStart.Value;
       // This runs last, so if the box switches to enabled it overwrites the times just loaded with
-      // the minimum and maximum.
+      // "no time".
       UpdateEnableState(draft.Type);
     }
 
@@ -99,13 +99,14 @@ namespace BRIRETO.Clients.WinForms.Controls
     {
       var oldEnabled = groupBox.Enabled;
       groupBox.Enabled = Array.IndexOf(DisableTimesOrderTypes, orderType) == -1;
-      // Values are reset only when the box changes from disabled to enabled, to the minimum and
-      // maximum that mean "no time". A change to disabled keeps the current values.
+      // Values are reset only when the box changes from disabled to enabled, to the start's
+      // default and the end's maximum that mean "no time". A change to disabled keeps the current
+      // values.
       if (oldEnabled != groupBox.Enabled)
       {
         if (groupBox.Enabled)
         {
-          tpStart.UTCValue = tpStart.MinimumTime;
+          tpStart.UTCValue = tpStart.DefaultValue;
           tpEnd.UTCValue = tpEnd.MaximumTime;
         }
       }
@@ -119,9 +120,9 @@ namespace BRIRETO.Clients.WinForms.Controls
 
     public void Clear()
     {
-      // Sets Value rather than UTCValue, to the bounds that GetDraftStart and GetDraftEnd read as
-      // "no time".
-      tpStart.Value = tpStart.MinimumTime;
+      // Sets the start to its default and the end to its maximum, which GetDraftStart and
+      // GetDraftEnd read as "no time".
+      tpStart.Value = tpStart.DefaultValue;
       tpEnd.Value = tpEnd.MaximumTime;
     }
 
