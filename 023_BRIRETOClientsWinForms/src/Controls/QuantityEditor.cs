@@ -153,7 +153,12 @@ namespace BRIRETO.Clients.WinForms.Controls {
       base.OnTextChanged(e);
 
       // Reformatting here sets Text and re-enters this handler; the second pass finds the text
-      // already formatted and stops.
+      // already formatted and stops. Text with a '.' is left as typed until its K or M suffix arrives.
+      string upper = Text.ToUpper();
+      if (upper.Contains(".") && !upper.EndsWith("K") && !upper.EndsWith("M")) {
+        return;
+      }
+
       ApplyValue(Value);
     }
 
