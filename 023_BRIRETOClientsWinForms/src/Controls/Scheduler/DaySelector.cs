@@ -22,7 +22,9 @@ namespace BRIRETO.Clients.WinForms.Controls.Scheduler
       this.InitializeComponent();
       // Each box is sized to fit the two-digit string "99" in the control's font, with padding
       // added on both axes.
-      SizeF fontSize = Graphics.FromHwnd(this.Handle).MeasureString("99", this.Font);
+      SizeF fontSize;
+      using (Graphics graphics = Graphics.FromHwnd(this.Handle))
+        fontSize = graphics.MeasureString("99", this.Font);
 
       // Left edges step by x-4, so neighbouring boxes overlap by 4 pixels; if "99" measures 14
       // wide, x is 21 and boxes start at 0, 17, 34 and so on.
