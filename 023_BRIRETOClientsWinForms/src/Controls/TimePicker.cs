@@ -582,6 +582,8 @@ namespace BRIRETO.Clients.WinForms.Controls
         {
             // Keeps the time of day and swaps in the chosen date; going through Value reapplies
             // clamping and leaves interval mode.
+            if (_popupListBox.Value.SelectedItem == null)
+                return;
             Value = ((DateTime) _popupListBox.Value.SelectedItem).Date + Value.TimeOfDay;
             _popup.Value.Hide();
         }
@@ -589,7 +591,8 @@ namespace BRIRETO.Clients.WinForms.Controls
         private void FillDays(ListBox lb)
         {
             // Walks forward a day at a time from now, keeping trading days, until the list holds
-            // seven entries; a list already holding seven is left as is.
+            // seven entries; the list is emptied first so the days follow the current date.
+            lb.Items.Clear();
             for (int i = 0; lb.Items.Count < 7; i++)
             {
                 var dTime = DateTime.Now.AddDays(i);
