@@ -9,7 +9,8 @@ namespace BRIRETO.Clients.WinForms.Controls
 
         public WorkingDateTimePicker()
         {
-            this.value = base.Value;
+            this.value = AdjustValue(base.Value);
+            base.Value = this.value;
         }
 
         public new DateTime Value
