@@ -572,19 +572,20 @@ namespace BRIRETO.Clients.WinForms.Dialogs
 
 		private ClearingHouse GetAccountClearingScope()
 		{
-			return _selectedAb.ItemTemplates.FirstOrDefault()?.Account.ClearingHouse;
+			return _selectedAb.ItemTemplates.FirstOrDefault(i => i.Account != null)?.Account.ClearingHouse;
 		}
 
 		private AccountType GetAccountTypeScope()
 		{
 			foreach (var i in _selectedAb.ItemTemplates)
 			{
-				var type = i.Account.Type;
+				var type = i.Account?.Type ?? AccountType.Inherit;
 				if (type != AccountType.Inherit)
 					return type;
 			}
 
 			return _selectedAb.ItemTemplates
+				.Where(item => item.Account != null)
 				.HeadOrNone()
 				.Map(item => item.Account.Type)
 				.IfNone(AccountType.None);
