@@ -63,6 +63,8 @@ namespace BRIRETO.Clients.WinForms.Dialogs
 
 			Text = Text + ": " + comment;
 			_autoRollConfig = autoRollConfig;
+
+			listView.AssignEditor(3, cmbContract);
 		}
 
 		private ITalriTia Client
