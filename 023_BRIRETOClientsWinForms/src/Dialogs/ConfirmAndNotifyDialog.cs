@@ -277,7 +277,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs
             // 
             // ConfirmAndNotifyDialog
             // 
-            this.AcceptButton = this.btnCancel;
+            this.AcceptButton = this.btnOK;
             resources.ApplyResources(this, "$this");
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.CancelButton = this.btnCancel;
