@@ -155,6 +155,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs.ContinuousContractRules
             _scheduleMonthControl?.Dispose();
             _scheduleMonthControl = null;
 
+            _spotMonthControl?.Dispose();
             _spotMonthControl = new SpotMonthSplicingRuleControl(deltaDays)
             {
                 Parent = pSplicing,
@@ -168,6 +169,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs.ContinuousContractRules
             
             _spotMonthControl?.Dispose();
             _spotMonthControl = null;
+            _scheduleMonthControl?.Dispose();
             _scheduleMonthControl = new ScheduleSplicingRuleControl(Client, baseContract, ruleItems, baseContract.ContinuousContractRule.SpotMonthRule?.DeltaDays ?? 0)
             {
                 Parent = pSplicing,
