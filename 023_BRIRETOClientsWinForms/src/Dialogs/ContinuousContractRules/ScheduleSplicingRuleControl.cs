@@ -146,10 +146,10 @@ namespace BRIRETO.Clients.WinForms.Dialogs.ContinuousContractRules
 
         protected override void Dispose(bool disposing)
         {
-            if (disposing && components != null)
+            if (disposing)
             {
-                Global.Client.Contracts.Continuous.ProductCalendarUpdated -= TalriTia_OnProductCalendarUpdated;
-                components.Dispose();
+                _client.Contracts.Continuous.ProductCalendarUpdated -= TalriTia_OnProductCalendarUpdated;
+                components?.Dispose();
             }
             base.Dispose(disposing);
         }
