@@ -187,6 +187,14 @@ namespace BRIRETO.Clients.WinForms.Dialogs.DailyLossLimit
 
         protected override void Dispose(bool disposing)
         {
+            if (disposing && _testSuite != null)
+            {
+                _testSuite.Stepped -= TestSuite_Stepped;
+                _testSuite.Finished -= TestSuite_Finished;
+                _testSuite.Triggered -= TestSuite_Triggered;
+                if (_testSuite.Running)
+                    _testSuite.Stop();
+            }
             if (disposing && (components != null))
             {
                 components.Dispose();
