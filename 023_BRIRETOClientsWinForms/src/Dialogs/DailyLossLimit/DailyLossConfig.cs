@@ -54,7 +54,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs.DailyLossLimit
         [System.ComponentModel.DefaultValue(0)]
         public double CurrentDayNetLiq { get; set; }
         [System.ComponentModel.DefaultValue(true)]
-        public bool IsAlwaysActive { get; set; }
+        public bool IsAlwaysActive { get; set; } = true;
         [System.ComponentModel.DefaultValue(false)]
         public bool UseDateInterval { get; set; }
         [System.ComponentModel.DefaultValue(false)]
