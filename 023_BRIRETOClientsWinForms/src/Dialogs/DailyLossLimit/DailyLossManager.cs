@@ -57,9 +57,12 @@ namespace BRIRETO.Clients.WinForms.Dialogs.DailyLossLimit
 
         public void ShowDailyLossForm(IAccount account)
         {
-            if (new DisclaimerForm().ShowDialog() != DialogResult.OK)
+            using (var disclaimer = new DisclaimerForm())
             {
-                return;
+                if (disclaimer.ShowDialog() != DialogResult.OK)
+                {
+                    return;
+                }
             }
 
             DailyLossConfig config;
