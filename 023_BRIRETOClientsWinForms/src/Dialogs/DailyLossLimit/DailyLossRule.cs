@@ -197,14 +197,16 @@ namespace BRIRETO.Clients.WinForms.Dialogs.DailyLossLimit
 
 		async Task SendMail()
 		{
+			_lastMailTime = DateTime.Now;
 			if (!String.IsNullOrEmpty(Alert.Email))
 			{
 				_messageAccumulator.Append(String.Format("\n\n{0}\nThis email was generated automatically by {1}", DateTime.Now, Global.Labeling.AppTitle));
 				try
 				{
 					var mailer = Global.Client.Connection.Aggregate.IsConnected ? new Mailer(Global.LoggedUserName) : new Mailer(null);
-					await mailer.SendAsync(DailyLossManager.Instance.MailSettings, Global.Labeling.AppTitle + ". Risk Monitor Message", _messageAccumulator.ToString(), Alert.Email, new List<string>());
-					_messageAccumulator.Remove(0, _messageAccumulator.Length);
+					var body = _messageAccumulator.ToString();
+					await mailer.SendAsync(DailyLossManager.Instance.MailSettings, Global.Labeling.AppTitle + ". Risk Monitor Message", body, Alert.Email, new List<string>());
+					_messageAccumulator.Remove(0, Math.Min(body.Length, _messageAccumulator.Length));
 				}
 				catch
 				{
