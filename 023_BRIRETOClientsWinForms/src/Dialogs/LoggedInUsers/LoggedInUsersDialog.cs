@@ -72,6 +72,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs.LoggedInUsers
         {
             Client.Connection.Sessions.LoggedInUserSessionsChanged -= TalriTia_OnLoggedInUserSessionsChanged;
             Client.Connection.Aggregate.Disconnected -= TalriTia_OnDisconnected;
+            base.OnClosed(e);
         }
 
 
