@@ -94,8 +94,8 @@ namespace BRIRETO.Clients.WinForms.Dialogs
 
         private void allocBlockListView_ItemCheck(object sender, ItemCheckEventArgs e)
         {
-            //We are checking the State before the change is actually made
-            ValidateState();
+            //The State is checked after the change has been applied
+            BeginInvoke((MethodInvoker)(() => ValidateState()));
         }
 
         protected override void Dispose(bool disposing)
