@@ -31,6 +31,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs
                 _ListView.ColumnView.Greeks,
                 _ListView.ColumnView.ShowSymbolColumn);
 
+            cbType.InitialValue = columnType;
             cbType.SelectedValue = _ColumnType = columnType;
             cbColumnsSync.Checked = _ListView.SynchronizeColumnsOrder;
 
