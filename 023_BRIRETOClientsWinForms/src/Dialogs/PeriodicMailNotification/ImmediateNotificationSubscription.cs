@@ -92,6 +92,8 @@ namespace BRIRETO.Clients.WinForms.Dialogs.PeriodicMailNotification
         public void Unsubscribe()
         {
             ImmediateSubscriber.Unsubscribe(this);
+            _timer.Stop();
+            _timeoutActivated = false;
         }
 
         public void FireForType(NotificationType notifType)
