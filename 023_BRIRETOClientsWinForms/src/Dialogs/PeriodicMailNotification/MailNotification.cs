@@ -152,8 +152,10 @@ namespace BRIRETO.Clients.WinForms.Dialogs.PeriodicMailNotification
                 LastMailStatus = "Not sent".Localize();
                 return;
             }
-            _lastSentText = mailText;
-            LastMailStatus = (SendSmtp(mailText) ? "Sending... ({0})" : "Sending failed ({0})").Localize(DateTime.Now.ToLongTimeString());
+            if (SendSmtp(mailText))
+            {
+                _lastSentText = mailText;
+            }
         }
 
         [XmlIgnore]
@@ -181,7 +183,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs.PeriodicMailNotification
             try
             {
                 var result = await new Mailer().SendAsync(_mailSettings, $"{Global.Labeling.AppTitle} mail notification", mailText, MailNotificationGroup, new List<string>());
-                LastMailStatus = "Sent successful ({0})".Localize(DateTime.Now.ToLongTimeString());
+                LastMailStatus = (result ? "Sent successful ({0})" : "Sending failed ({0})").Localize(DateTime.Now.ToLongTimeString());
                 return result;
             }
             catch (Exception ex)
@@ -214,7 +216,8 @@ namespace BRIRETO.Clients.WinForms.Dialogs.PeriodicMailNotification
             {
                 notificationTypes.Append(nt.ToString()).Append(", ");
             }
-            notificationTypes.Remove(notificationTypes.Length - 2, 2);
+            if (notificationTypes.Length >= 2)
+                notificationTypes.Remove(notificationTypes.Length - 2, 2);
             var schedule = MailSchedule != null ? MailSchedule.ToString() : "Immediate (Timeout: {0} min.)".Localize(ImmediateTimeout);
             return "Subscription types : {0}; Schedule : {1}".Localize(notificationTypes, schedule);
         }
