@@ -40,7 +40,8 @@ namespace BRIRETO.Clients.WinForms.Dialogs.PeriodicMailNotification
                         foreach (var nType in item.MailNotificationTypes)
                             nTypes.Append(nType).Append("; ");
 
-                        nTypes.Remove(nTypes.Length - 2, 2);
+                        if (nTypes.Length >= 2)
+                            nTypes.Remove(nTypes.Length - 2, 2);
                         return nTypes.ToString();
                     }),
                 new Column<string>("Mail", mn => mn.MailNotificationGroup),
@@ -107,6 +108,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs.PeriodicMailNotification
                 _editorDialog.NotificationAdded -= editorDialog_NotificationAdded;
                 _editorDialog.NotificationModified -= editorDialog_NotificationModified;
                 _editorDialog.NotificationRemoved -= editorDialog_NotificationRemoved;
+                _editorDialog.Dispose();
                 _editorDialog = null;
             }
         }
