@@ -10,6 +10,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs.PeriodicMailNotification
         private readonly Schedule _schedule;
         private readonly Timer _timer = new Timer();
         private readonly EventHandler _draftSender;
+        private DateTime _fireTime;
 
         public ScheduleNotificationSubscription(MailNotification subscriber, Schedule schedule, EventHandler draftSender)
         {
@@ -21,19 +22,27 @@ namespace BRIRETO.Clients.WinForms.Dialogs.PeriodicMailNotification
 
         public void Subscribe()
         {
-            var span = _schedule.GetNextFireTime() - DateTime.Now;
-            if ((int)span.TotalMilliseconds <= 0)
+            _fireTime = _schedule.GetNextFireTime();
+            var span = _fireTime - DateTime.Now;
+            if (span.TotalMilliseconds < 1)
             {
                 // Do not raise. It means that schedule goes to the past
                 return;
             }
-            _timer.Interval = (int)span.TotalMilliseconds;
+            _timer.Interval = (int)Math.Min(span.TotalMilliseconds, int.MaxValue);
             _timer.Start();
         }
 
         private void TimerTick(object sender, System.EventArgs e)
         {
             _timer.Stop();
+            var remaining = _fireTime - DateTime.Now;
+            if (remaining.TotalMilliseconds >= 1)
+            {
+                _timer.Interval = (int)Math.Min(remaining.TotalMilliseconds, int.MaxValue);
+                _timer.Start();
+                return;
+            }
             _draftSender(_timer.Tag, null);
             Subscribe();
         }
