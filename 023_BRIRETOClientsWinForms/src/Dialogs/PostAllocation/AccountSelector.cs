@@ -38,9 +38,9 @@ namespace BRIRETO.Clients.WinForms.Dialogs.PostAllocation
         {
 			this.accountCombo.Enabled = this.rbTorlafenAccount.Checked;
 
-            this.rbFirm.Enabled = this.rbCh.Enabled = rbExtAccount.Enabled;
-			this.clearingHouseCombo.Enabled = this.rbCh.Checked && rbExtAccount.Enabled;
-            this.edFirmID.Enabled = this.rbFirm.Checked && rbExtAccount.Enabled;
+            this.rbFirm.Enabled = this.rbCh.Enabled = rbExtAccount.Checked;
+			this.clearingHouseCombo.Enabled = this.rbCh.Checked && rbExtAccount.Checked;
+            this.edFirmID.Enabled = this.rbFirm.Checked && rbExtAccount.Checked;
         }
 
         public static bool Execute(Instruction instr, PostAllocationPermission postAllocationPermission, Predicate<IAccount> accountFilter, bool torlafenOnly)
@@ -82,7 +82,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs.PostAllocation
                 }
 
                 if (this.rbExtAccount.Checked) 
-                    if (string.IsNullOrEmpty(edSpec.Text.Trim()) || (this.clearingHouseCombo.SelectedValue == null && string.IsNullOrEmpty(edFirmID.Text.Trim())))
+                    if (string.IsNullOrEmpty(edSpec.Text.Trim()) || (this.rbFirm.Checked ? string.IsNullOrEmpty(edFirmID.Text.Trim()) : this.clearingHouseCombo.SelectedValue == null))
                     {
                         MessageDialog.AlertLocalized(FindForm(), "Please fill out account");
 
