@@ -287,7 +287,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs.PostAllocation
       {
          foreach (var instruction in new List<Instruction>(lvAllocations.SelectedObjects))
          {
-            var alloc = Client.PostAllocation.GetAllocationBlock(_order.ID, CurrentFill!.Contract.ID);
+            var alloc = Client.PostAllocation.GetAllocationBlock(_order.ID, instruction.Contract.ID);
             if (alloc != null)
                if (instruction.ExternalAccount != null && alloc.Items.Any(i => instruction.ExternalAccount.EqualsTo(i.ExternalAccount)) ||
                    instruction.Account != null && alloc.Items.Any(i => Equals(i.Account, instruction.Account)))
@@ -296,7 +296,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs.PostAllocation
                   return;
                }
 
-            lvAllocations.List.Remove(lvAllocations.SelectedObject!);
+            lvAllocations.List.Remove(instruction);
          }
       }
 
@@ -320,7 +320,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs.PostAllocation
       IEnumerable<Instruction> GetPostAllocation(IOrder parent) =>
          GetContracts(parent.Contract).Choose(
                contract =>
-                  LanguageExt.Prelude.Optional(Client.PostAllocation.GetAllocationBlock(parent.ID, CurrentFill!.Contract.ID))
+                  LanguageExt.Prelude.Optional(Client.PostAllocation.GetAllocationBlock(parent.ID, contract.ID))
                      .Map(ab => ab.Items.Select(abItem => CreateInstruction(parent, abItem, contract))))
             .SelectMany(x => x);
 
@@ -375,7 +375,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs.PostAllocation
                instr.Account != null
                   ? Client.PostAllocation.CreateAccountItem(instr.Account.ID, instr.Qty, instr.Price)
                   : Client.PostAllocation.CreateExternalAccountItem(instr.ExternalAccount!.Spec,
-                     instr.ExternalAccount.ClearingHouse.ID, instr.ExternalAccount.FirmID, instr.Qty,
+                     instr.ExternalAccount.ClearingHouse?.ID, instr.ExternalAccount.FirmID, instr.Qty,
                      instr.Price));
 
       void btnReset_Click(object sender, EventArgs e) =>
@@ -448,7 +448,10 @@ namespace BRIRETO.Clients.WinForms.Dialogs.PostAllocation
       {
          var item = cbTemplate.SelectedItem;
          if (item != null)
+         {
+            Templates.Remove((AllocationTemplate)item);
             cbTemplate.Items.Remove(item);
+         }
       }
 
       private void btSaveTemplate_Click(object sender, EventArgs e)
