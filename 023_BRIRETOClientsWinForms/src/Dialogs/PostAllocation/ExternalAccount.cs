@@ -25,7 +25,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs.PostAllocation
         internal bool EqualsTo(Api.Accounts.ExternalAccount externalAccount)
         {
             return string.Compare(externalAccount.Spec, Spec, true) == 0 &&
-                externalAccount.ClearingHouseID == ClearingHouse.ID &&
+                externalAccount.ClearingHouseID == ClearingHouse?.ID &&
                 string.Compare(externalAccount.FirmID, FirmID, true) == 0;
         }
     }
