@@ -18,7 +18,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs.PostAllocation
 			var result = new List<Fill>();
 			var group = new SummaryFill();
 
-			foreach (var fill in EnumGroupFills(order, aps))
+			foreach (var fill in EnumGroupFills(order, aps).GroupBy(f => f.Contract.ID).SelectMany(g => g))
 			{
 				if (group.Contract == null) group.Contract = fill.Contract;
 
