@@ -88,9 +88,10 @@ namespace BRIRETO.Clients.WinForms.Dialogs.PostAllocation
 						instruction.Qty = value;
 						if (value > 0)
 						{
-							if (CurrentFill != null && instruction.Price == 0)
+							var fill = CurrentFill?.Invoke();
+							if (fill != null && instruction.Price == 0)
 							{
-								instruction.Price = CurrentFill().Price;
+								instruction.Price = fill.Price;
 							}
 						}
 						else instruction.Price = 0;
