@@ -377,7 +377,8 @@ namespace BRIRETO.Clients.WinForms.Dialogs
                     else if (Format(price.LastPrice) == text) color = LAST;
                 }
 
-               e.Graphics.DrawString(text, e.Font, new SolidBrush(color), e.Bounds, m_fmt);
+               using (var brush = new SolidBrush(color))
+                   e.Graphics.DrawString(text, e.Font, brush, e.Bounds, m_fmt);
             }
         }
 
