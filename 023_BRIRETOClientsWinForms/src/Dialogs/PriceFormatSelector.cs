@@ -209,8 +209,8 @@ namespace BRIRETO.Clients.WinForms.Dialogs
                 var pf = CustomPriceFormat[contract.Symbol];
                 var alreadyExists = pf != null;
                 if (pf == null) pf = new ContractPriceFormat(contract.Symbol);
-                pf.CustomFormat = getFormat();
-                pf.CustomMultiplier = getMultiplier();
+                if (this.lbPriceFormats.SelectedIndex >= 0) pf.CustomFormat = getFormat();
+                if (this.lbMultiplier.SelectedIndex >= 0) pf.CustomMultiplier = getMultiplier();
                 if (!alreadyExists)
                 {
                     if (!pf.Default)
