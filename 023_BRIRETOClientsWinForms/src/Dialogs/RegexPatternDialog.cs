@@ -51,6 +51,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs
             catch(ArgumentException)
             {
                 edResult.Text = Resources.Localize("Pattern is invalid");
+                edResult.ForeColor = Color.Red;
                 return;
             }
 
