@@ -152,9 +152,11 @@ namespace BRIRETO.Clients.WinForms.Dialogs
 
             var xslTransform = new System.Xml.Xsl.XslTransform();
 
-            XmlReader reader = XmlReader.Create(LoadXLS());
-
-            xslTransform.Load(reader);
+            using (Stream xsl = LoadXLS())
+            using (XmlReader reader = XmlReader.Create(xsl))
+            {
+                xslTransform.Load(reader);
+            }
 
             using (var sw = new StringWriter())
             {
