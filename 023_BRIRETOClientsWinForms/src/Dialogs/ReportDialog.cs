@@ -3,6 +3,7 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
+using System.Globalization;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Web;
@@ -130,13 +131,13 @@ namespace BRIRETO.Clients.WinForms.Dialogs
         {
             string passwd = Encode ? HttpUtility.UrlEncode(Global.LoggedUserPassword) : Global.LoggedUserPassword;
             string username = Encode ? HttpUtility.UrlEncode(Global.LoggedUserName) : Global.LoggedUserName;
-            var parameters = string.Format(
+            var parameters = string.Format(CultureInfo.InvariantCulture,
                 "UserName={0}&Password={1}&ReportName={2}&TimeZone={3}",
                 username, passwd, this.ReportName, Time.GetUtcOffset().TotalHours);
             if (this.ShowDate)
                 parameters += string.Format("&DateFrom={0}&DateTo={1}",
-                    dpBegin.Value.ToString("MM/dd/yyyy HH\":\"mm"),
-                    dpEnd.Value.ToString("MM/dd/yyyy HH\":\"mm"));
+                    dpBegin.Value.ToString("MM/dd/yyyy HH\":\"mm", CultureInfo.InvariantCulture),
+                    dpEnd.Value.ToString("MM/dd/yyyy HH\":\"mm", CultureInfo.InvariantCulture));
             if (SelectAccount && this.cbAccount.SelectedIndex > 0)
                 parameters += string.Format("&AccountID={0}", ((Api.Accounts.IAccount)this.cbAccount.SelectedItem).ID);
             if (SelectBaseSymbol && this.cbBaseSymbol.SelectedValue != null)
@@ -549,7 +550,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs
                 if (accounts.Length > 1)
                     cbAccount.Items.Add(Resources.Localize("All"));
                 cbAccount.Items.AddRange(accounts);
-                cbAccount.SelectedIndex = SelectedAccount != null ? cbAccount.Items.IndexOf(SelectedAccount) : 0;
+                cbAccount.SelectedIndex = SelectedAccount != null ? cbAccount.Items.IndexOf(SelectedAccount) : (cbAccount.Items.Count > 0 ? 0 : -1);
                 if (ShowDate && !ShowTime)
                 {
                     dpBegin.Width = dpEnd.Width = dpEnd.Width - 40;
