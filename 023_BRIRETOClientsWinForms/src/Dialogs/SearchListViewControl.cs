@@ -72,7 +72,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs
             if (char.IsControl(e.KeyChar)) return;
             e.Handled = true;
             bool bNonStandard = sender == _searchControl;
-            if (bNonStandard && e.KeyChar == ' ') return;
+            if ((bNonStandard || _sSearch != string.Empty) && e.KeyChar == ' ') return;
             _sSearch += e.KeyChar.ToString();
             IncrementalSearch(false, !bNonStandard);
         }
