@@ -185,7 +185,9 @@ namespace BRIRETO.Clients.WinForms.Dialogs {
 				// Reads the level that was set just above, so this must come after the
 				// SelectedValue assignment.
 				chbLoopSound.Enabled = IsSoundLoopingEnabled;
+				chbLoopSound.CheckedChanged -= chbLoopSound_CheckedChanged;
 				chbLoopSound.Checked = sel.LoopSound;
+				chbLoopSound.CheckedChanged += chbLoopSound_CheckedChanged;
 
 
 				cmbEmail.TextChanged -= cmbEmail_TextChanged;
@@ -193,7 +195,9 @@ namespace BRIRETO.Clients.WinForms.Dialogs {
 				cmbEmail.TextChanged += cmbEmail_TextChanged;
 
 				edFilter.Enabled = true;
+				edFilter.TextChanged -= edFilter_TextChanged;
 				edFilter.Text = sel.Filter;
+				edFilter.TextChanged += edFilter_TextChanged;
 
 				edChannel.Text = sel.Parent.Keyword;
 
