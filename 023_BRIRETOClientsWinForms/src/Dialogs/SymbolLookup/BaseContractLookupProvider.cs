@@ -34,6 +34,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs.SymbolLookup {
 		public void DoRequest() {
 
 			if (_lastRequest == null) {
+				Client.Contracts.Lookup.SymbolLookupReceived -= TalriTia_OnSymbolLookupReceived;
 				Client.Contracts.Lookup.SymbolLookupReceived += TalriTia_OnSymbolLookupReceived;
 			}
 			_favContracts = new List<IBaseContract>();
