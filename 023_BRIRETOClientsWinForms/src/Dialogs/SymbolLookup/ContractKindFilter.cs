@@ -102,7 +102,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs.SymbolLookup
             // all four are enabled.
             btAllFutures.Checked = btFuturesFilter.Checked && btOptionsFilter.Checked && btStrategiesFilter.Checked && btIndexesFilter.Checked;
             btAllFutures.Enabled = btFuturesFilter.Enabled && btOptionsFilter.Enabled && btStrategiesFilter.Enabled && btIndexesFilter.Enabled;
-            ContractKindSelectionChanged(this, EventArgs.Empty);
+            ContractKindSelectionChanged?.Invoke(this, EventArgs.Empty);
         }
 
         protected override void Dispose(bool disposing)
