@@ -57,7 +57,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs.SymbolLookup
     {
       foreach (var node in GetAllNodes(Nodes[0]))
       {
-        if (node.Nodes.Count == 0)
+        if (node.Nodes.Count == 0 && node.Checked)
         {
           yield return GFEnum<ContractKind>.Parse(node.Tag.ToString());
         }
@@ -101,7 +101,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs.SymbolLookup
         return;
 
       _checkingNodes = true;
-      CheckNode(e.Node, !e.Node.Checked);
+      CheckNode(e.Node, e.Node.Checked);
       _checkingNodes = false;
       ContractKindSelectionChanged?.Invoke(this, EventArgs.Empty);
     }
