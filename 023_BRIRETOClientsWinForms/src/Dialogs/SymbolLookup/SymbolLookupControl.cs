@@ -73,6 +73,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs.SymbolLookup
 
       if (_lastRequest == null)
       {
+        Client.Contracts.Lookup.SymbolLookupReceived -= TalriTia_OnSymbolLookupReceived;
         Client.Contracts.Lookup.SymbolLookupReceived += TalriTia_OnSymbolLookupReceived;
       }
 
