@@ -264,7 +264,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs.SymbolLookup
         public static IContract LookupSymbol(string symbol, List<IContract> excludeContracts,
             UISymbolLookupRequest serverRequest, CustomColorHandler<IContract> customColorHandler)
         {
-            return LookupSymbols(string.Empty, excludeContracts, serverRequest, false, customColorHandler).FirstOrDefault();
+            return LookupSymbols(symbol, excludeContracts, serverRequest, false, customColorHandler).FirstOrDefault();
         }
 
 
