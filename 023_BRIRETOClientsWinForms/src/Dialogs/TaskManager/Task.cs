@@ -7,6 +7,7 @@ using BRIRETO.Clients.WinForms.Classes;
 using static BRIRETO.Clients.WinForms.Classes.Hub;
 using BRIRETO.Clients.WinForms.Classes.Global;
 using BRIRETO.Clients.WinForms.Controls.Scheduler;
+using BRIRETO.Domain.Common.Logging;
 using BRIRETO.WinForms.Classes;
 using System;
 using System.Windows.Forms;
@@ -181,7 +182,8 @@ namespace BRIRETO.Clients.WinForms.Dialogs.TaskManager
             var now = DateTime.Now;
             if (now >= _nextFireTime || (_nextFireTime - now).TotalSeconds < 1)
             {
-                try { TakePosition(); } catch { }
+                try { TakePosition(); }
+                catch (Exception ex) { Log.WriteLine(Severity.Error, "{0}", ex); }
                 TaskFired?.Invoke(this);
             }
             StartTimer();
