@@ -106,10 +106,14 @@ namespace BRIRETO.Clients.WinForms.Dialogs.TaskManager
 
         /// <summary>
         /// Replaces the shared store with a fresh load and starts every loaded task's timer.
-        /// ReloadManager calls it again, which swaps in a new store object.
+        /// ReloadManager calls it again, which swaps in a new store object after stopping the
+        /// timers of the tasks in the store it replaces.
         /// </summary>
         public static void InitializeTasks()
         {
+            if (_storage != null)
+                foreach (var t in _storage.Items)
+                    t.StopTimer();
             _storage = TasksStorage.Load();
             foreach (var t in _storage.Items)
                 t.StartTimer();
@@ -150,6 +154,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs.TaskManager
             InitializeComponent();
             // Starts with an empty list; rows appear only when ReloadManager runs on Load.
             lvTasks.List.Clear();
+            Client.Connection.Aggregate.LoginCompleted += TalriTia_OnLoginCompleted;
         }
 
         /// <summary>
@@ -186,7 +191,11 @@ namespace BRIRETO.Clients.WinForms.Dialogs.TaskManager
             }
             InitializeTasks();
             foreach (var itTask in _storage.Items)
+            {
                 AddTask(itTask);
+                if (!lvTasks.List.Contains(itTask))
+                    itTask.StopTimer();
+            }
             // Selecting the first row raises the selection handler, which fills the form from that
             // task.
             if (lvTasks.List.Count > 0)
@@ -347,8 +356,9 @@ namespace BRIRETO.Clients.WinForms.Dialogs.TaskManager
         }
 
         /// <summary>
-        /// Returns silently when no row is selected or the schedule is invalid. GetUITask writes
-        /// the form into the selected task itself before CheckTask runs.
+        /// Returns silently when no row is selected or the schedule is invalid. CheckTask runs on
+        /// a new task filled from the form, and GetUITask writes the form into the selected task
+        /// only when that check passes.
         /// </summary>
         private void btModify_Click(object sender, EventArgs e)
         {
@@ -357,7 +367,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs.TaskManager
             if (!IsValidSchedule())
                 return;
 
-            var task = GetUITask(this.lvTasks.SelectedObject); 
+            var task = GetUITask(new Task()); 
             if (CheckTask(task))
                 ReplaceTask(this.lvTasks.SelectedObject, GetUITask(this.lvTasks.SelectedObject));
         }
@@ -644,8 +654,8 @@ namespace BRIRETO.Clients.WinForms.Dialogs.TaskManager
         /// <summary>
         /// Sets the starting states: take-position mode, buy, automatic sending and market orders.
         /// edTakePosQty's decimal bounds are 1000 and 1000 with the sign flag, giving -1000..1000.
-        /// TextChanged on the main price, auxiliary price and volume refreshes the buttons, but
-        /// delta edits do not.
+        /// TextChanged on the main price, auxiliary price, delta, volume and order quantity
+        /// refreshes the buttons.
         /// </summary>
         private void InitializeComponent()
         {
@@ -806,6 +816,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs.TaskManager
             this.edDelta.MinValue = 0D;
             this.edDelta.Name = "edDelta";
             this.edDelta.Price = 0D;
+            this.edDelta.TextChanged += new System.EventHandler(this.RaiseUpdateButtons);
             // 
             // lblDelta
             // 
