@@ -15,10 +15,12 @@ namespace BRIRETO.Clients.WinForms.Dialogs
     {
         public static bool ShowOptions(DomOptions options, SetOptionsMethod setOptions)
         {
-            TradeModeOptionsDialog dialog = new TradeModeOptionsDialog { SetOptions = setOptions, Options = (DomOptions)options.Clone() };
-            dialog.ShowDialog();
-            // True once OK or Apply has run, even if the user cancels afterwards.
-            return dialog.changed;
+            using (TradeModeOptionsDialog dialog = new TradeModeOptionsDialog { SetOptions = setOptions, Options = (DomOptions)options.Clone() })
+            {
+                dialog.ShowDialog();
+                // True once OK or Apply has run, even if the user cancels afterwards.
+                return dialog.changed;
+            }
         }
 
         public delegate void SetOptionsMethod(DomOptions newoptions);
