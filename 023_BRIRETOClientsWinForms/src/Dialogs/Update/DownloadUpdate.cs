@@ -42,7 +42,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs.Update
             var tempClient = new WebClient();
             var gate = new ManualResetEvent(false);
             var isSuccess = false;
-            cancellationToken.Register(() => tempClient.CancelAsync());
+            var registration = cancellationToken.Register(() => tempClient.CancelAsync());
             tempClient.DownloadProgressChanged +=
                 (_, e) => { ReportDownloadProgress(reportProgress, e); };
 
@@ -90,14 +90,20 @@ namespace BRIRETO.Clients.WinForms.Dialogs.Update
                 {
                     return Prelude.None;
                 }
+
+                return GetUpdateFilePath(tempClient);
             }
             catch (Exception ex)
             {
                 reportProgress("Failed to download ({0})", ex.Message);
                 return Prelude.None;
             }
-
-            return GetUpdateFilePath(tempClient);
+            finally
+            {
+                registration.Dispose();
+                tempClient.Dispose();
+                gate.Dispose();
+            }
         }
 
         private Option<string> GetUpdateFilePath(WebClient webClient)
@@ -107,6 +113,12 @@ namespace BRIRETO.Clients.WinForms.Dialogs.Update
 
         static void ReportDownloadProgress(LocalizingHandler reportProgress, DownloadProgressChangedEventArgs e)
         {
+            if (e.TotalBytesToReceive <= 0)
+            {
+                reportProgress("{0} downloaded", e.BytesReceived);
+                return;
+            }
+
             reportProgress("{0} downloaded", ((float)e.BytesReceived / e.TotalBytesToReceive).ToString("P"));
         }
     }
