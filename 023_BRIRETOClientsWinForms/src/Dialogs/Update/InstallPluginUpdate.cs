@@ -35,8 +35,11 @@ namespace BRIRETO.Clients.WinForms.Dialogs.Update
         private bool RunProcess(string filePath, LocalizingHandler reportProgress)
         {
             var startInfo = GetProcessStartInfo(filePath);
-            var result = _runProcessSynchronous.Run(startInfo);
-            var exitCode = result.ExitCode;
+            int exitCode;
+            using (var result = _runProcessSynchronous.Run(startInfo))
+            {
+                exitCode = result.ExitCode;
+            }
             var processWasFinished = exitCode == 0;
             if (processWasFinished)
             {
