@@ -22,13 +22,20 @@ namespace BRIRETO.Clients.WinForms.Dialogs.Update
                 events.Add(gate);
                 _launchThread.Launch(() =>
                 {
-                    action();
-                    gate.Set();
+                    try
+                    {
+                        action();
+                    }
+                    finally
+                    {
+                        gate.Set();
+                    }
                 });
             }
             foreach (var handle in events)
             {
                 handle.WaitOne();
+                handle.Dispose();
             }
         }
     }
