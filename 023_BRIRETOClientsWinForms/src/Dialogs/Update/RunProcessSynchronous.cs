@@ -17,6 +17,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs.Update
             process.EnableRaisingEvents = true;
 
             process.Exited += (procSender, _) => { gate.Set(); };
+            if (process.HasExited) gate.Set();
 
             gate.WaitOne();
 
