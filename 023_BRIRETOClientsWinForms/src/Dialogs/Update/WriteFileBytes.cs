@@ -15,8 +15,14 @@ namespace BRIRETO.Clients.WinForms.Dialogs.Update
 
             FileStream outStream;
             outStream = new FileStream(filePath, FileMode.Create);
-            outStream.Write(result, 0, result.Length);
-            outStream.Close();
+            try
+            {
+                outStream.Write(result, 0, result.Length);
+            }
+            finally
+            {
+                outStream.Close();
+            }
         }
     }
 }
