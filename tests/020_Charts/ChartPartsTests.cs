@@ -100,5 +100,39 @@ namespace BRIRETO.Tests.Charts
             Assert.True(error.IsNone, error.Map(e => e.ToString()).IfNone(""));
             Assert.Contains(StaticAccess.GetTimeSeriesContexts.Get(), c => c.Name == name);
         }
+
+        [Fact]
+        public void Daily_bars_coming_again_with_a_new_day_update_the_last_bar_and_add_only_the_new_one()
+        {
+            var contract = new Mock<IContract>();
+            contract.SetupGet(c => c.Symbol).Returns("ESZ9");
+            contract.SetupGet(c => c.TickSize).Returns(1.0);
+            var timeframe = new Timeframe(BarUnit.Days, 1);
+            var contractInfo = new ContractInfo(contract.Object);
+            BarList Days(params double[] closes)
+            {
+                var list = new BarList();
+                for (var i = 0; i < closes.Length; i++)
+                {
+                    var day = new DateTime(2020, 1, 6).AddDays(i);
+                    list.Add(new Bar(day, closes[i], 100, 10) { Close = closes[i], High = closes[i] + 1, Low = closes[i] - 1, CloseTimestamp = day.AddDays(1) });
+                }
+                return list;
+            }
+            var bars = Days(10, 11, 12);
+            contractInfo.Add(bars, timeframe);
+            var profile = new ChartProfile();
+            profile.EnsureMasterSeries();
+            var master = profile.MasterSeries;
+            master.CurrentTimeframe = timeframe;
+            master.ContractInfo = contractInfo;
+            var processed = false;
+            master.HistoryChanged(bars, DataChangedMode.Insert, ref processed);
+
+            // the day of the last bar comes again with a later close, and the next day is new
+            master.HistoryChanged(Days(10, 11, 15, 16), DataChangedMode.AddTrail, ref processed);
+
+            Assert.Equal(new[] { 10.0, 11, 15, 16 }, Enumerable.Range(0, master.MainSeries.Count).Select(i => ((BRIRETO.Clients.Charts.Details.StockPoint)master.MainSeries[i]).Close).ToArray());
+        }
     }
 }
