@@ -134,5 +134,17 @@ namespace BRIRETO.Tests.Charts
 
             Assert.Equal(new[] { 10.0, 11, 15, 16 }, Enumerable.Range(0, master.MainSeries.Count).Select(i => ((BRIRETO.Clients.Charts.Details.StockPoint)master.MainSeries[i]).Close).ToArray());
         }
+
+        [Fact]
+        public void Fibonacci_retracement_line_read_by_a_formula_is_the_level_drawn_from_the_second_corner()
+        {
+            var fibonacci = new BRIRETO.Clients.Charts.Details.Fibonacci.FibonacciRetracements();
+            fibonacci.Corner1.Y = 100;
+            fibonacci.Corner2.Y = 200;
+
+            // drawn: 0% at the second corner, 100% at the first
+            Assert.Equal(200f, fibonacci.GetLine(0).Y);
+            Assert.Equal(176.4f, fibonacci.GetLine(1).Y, 3);
+        }
     }
 }
