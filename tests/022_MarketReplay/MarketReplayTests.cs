@@ -1,7 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text;
 using System.Windows.Forms;
 using BRIRETO.Api.Internal.Layers;
 using BRIRETO.Api.Msgs;
@@ -10,6 +13,7 @@ using BRIRETO.Api.Values.Subscriptions;
 using BRIRETO.Clients.MarketReplay;
 using BRIRETO.Clients.MarketReplay.StoredItems;
 using BRIRETO.Clients.MarketReplay.UI;
+using BRIRETO.WinForms.Storage;
 using Xunit;
 
 namespace BRIRETO.Tests.Plugins
@@ -97,5 +101,31 @@ namespace BRIRETO.Tests.Plugins
             Assert.Contains(_session.ES.Symbol, session.Prices);
             config.Schedule = null;
         });
+
+        [Fact]
+        public void SettingsReadBackUnderACommaCultureWhileReplaying()
+        {
+            var config = new MarketReplayConfig { SpeedMultiplier = 0.5, RecordingEnabled = true, Enabled = true };
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                var storage = new XmlStorage();
+                storage.Register(config);
+                var file = new StringWriter();
+                storage.Save(file);
+                var loaded = new MarketReplayConfig();
+                var other = new XmlStorage();
+                other.Register(loaded);
+                other.Load(() => new MemoryStream(Encoding.UTF8.GetBytes(file.ToString())));
+
+                Assert.Equal(0.5, loaded.SpeedMultiplier);
+                Assert.True(loaded.RecordingEnabled); // the user's recording setting, kept while a replay ran
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
     }
 }
