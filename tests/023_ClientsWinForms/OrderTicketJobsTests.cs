@@ -109,6 +109,18 @@ namespace BRIRETO.Tests.ClientsWinForms
         }
 
         [Fact]
+        public void Oco_ticket_quantity_takes_a_typed_decimal_thousands_shorthand()
+        {
+            var panel = ViewManager.Manager.Activate<OCOOrderPanel>();
+            _trader.Pump(() => panel.IsHandleCreated);
+            var qty = Descendants(panel).OfType<OCOTicket>().Single().QtyEditor;
+            qty.Text = "";
+            foreach (var key in "1.5K")
+                qty.Text += key;
+            Assert.Equal(1500, qty.Value);
+        }
+
+        [Fact]
         public void Oso_ticket_opened_on_its_own_transmits_a_buy_bracket_whose_exits_work_after_the_fill()
         {
             var contract = _trader.Front("CL");
