@@ -172,5 +172,16 @@ namespace BRIRETO.Tests.ClientsWinForms
             Assert.Equal(price, order.Price);
             Assert.Equal(2, order.Quantity);
         }
+
+        [Fact]
+        public void Dom_options_loaded_from_saved_settings_keep_the_release_time_switched_on()
+        {
+            var options = new DomOptions { XxxEnable = true, XxxReleaseTimeEnabled = true };
+            using (var control = new DOMOptionsControl())
+            {
+                control.Initialize(null, options, _trader.Contract, true);
+                Assert.True(options.XxxReleaseTimeEnabled);
+            }
+        }
     }
 }
