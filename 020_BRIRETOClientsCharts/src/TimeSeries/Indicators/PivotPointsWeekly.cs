@@ -22,8 +22,8 @@ namespace BRIRETO.Clients.Charts.TimeSeries.Indicators
             if (base.IsSameInterval(dt1, dt2))
                 return true;
             if ((dt1.Date == dt2.Date) ||
-                ((dt1 < dt2) && (dt1.DayOfWeek < dt2.DayOfWeek)) ||
-                ((dt1 > dt2) && (dt1.DayOfWeek > dt2.DayOfWeek))
+                ((dt1 < dt2) && (dt1.DayOfWeek < dt2.DayOfWeek) && (dt2.Date - dt1.Date).Days < 7) ||
+                ((dt1 > dt2) && (dt1.DayOfWeek > dt2.DayOfWeek) && (dt1.Date - dt2.Date).Days < 7)
                )
                 return true;
             return false;
