@@ -12,6 +12,7 @@ using BRIRETO.Clients.Charts.Panels;
 using BRIRETO.Clients.Charts.Profiles;
 using BRIRETO.Clients.Charts.TimeSeries;
 using BRIRETO.Clients.Charts.TimeSeries.Indicators;
+using BRIRETO.Clients.Charts.TimeSeries.Indicators.Summators;
 using BRIRETO.Clients.Charts.TradeMode;
 using BRIRETO.Clients.Charts.Utils;
 using BRIRETO.Clients.WinForms.Classes.Global;
@@ -238,6 +239,56 @@ namespace BRIRETO.Tests.Charts
             // the first bars average what there is; RSI smooths gains and losses with k = 2 / (3 + 1)
             Assert.Equal(new[] { 10, 10.5, 11, 11.333333, 12 }, Values(sma));
             Assert.Equal(new[] { 50, 100, 100, 42.857143, 82.608696 }, Values(rsi));
+        }
+
+        [Fact]
+        public void Parabolic_SAR_accelerates_from_its_step_over_rising_closes()
+        {
+            var profile = new ChartProfile();
+            var master = MasterOver(profile, 10, 11, 12, 13, 14);
+            var chart = new ChartControl { State = new ChartLoadState(master.CurrentTimeframe) };
+            chart.CreateControl();
+            chart.CurrentProfile = profile;
+            var sar = (ParabolicSAR)StaticAccess.GetTimeSeriesContexts.Get().First(c => c.TimeSeriesType == typeof(ParabolicSAR)).CreateInstance();
+            sar.Profile = profile;
+            sar.Input = "Close:" + master.Title;
+            profile.Areas[0].Add(sar);
+            _trader.Pump(() => sar.MainSeries.Count == 5);
+
+            // the trail starts under the second bar; the acceleration factor goes 0.02, 0.04, 0.06
+            Assert.Equal(new[] { 10, 10, 10.08, 10.2552 }, Values(sar).Skip(1));
+        }
+
+        [Fact]
+        public void Indicator_cannot_take_as_input_an_indicator_fed_by_itself()
+        {
+            var profile = new ChartProfile();
+            var master = MasterOver(profile, 10, 11, 12);
+            var first = Create<MovingAverage>(profile, master, 2);
+            profile.Areas[0].Add(first);
+            var second = Create<MovingAverage>(profile, master, 3);
+            second.Input = first.Title;
+            profile.Areas[0].Add(second);
+
+            var error = Assert.Throws<Exception>(() => first.Input = second.Title);
+            Assert.StartsWith("Recursive data feed", error.Message);
+            Assert.Same(master, first.Source);
+        }
+
+        [Fact]
+        public void Smoothed_sum_follows_the_last_value_updated_tick_by_tick()
+        {
+            var ticked = new SmoothedSummator();
+            var closed = new SmoothedSummator();
+            ticked.Start(0, 2);
+            closed.Start(0, 2);
+            foreach (var (bar, first, last) in new[] { (0, 1.0, 1.0), (1, 5.0, 3.0), (2, 7.0, 9.0) })
+            {
+                ticked.Add(bar, first);
+                ticked.Add(bar, last);
+                closed.Add(bar, last);
+                Assert.Equal(closed.Sum, ticked.Sum, 6);
+            }
         }
 
         [Fact]
