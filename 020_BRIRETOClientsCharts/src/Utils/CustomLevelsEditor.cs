@@ -44,6 +44,7 @@ namespace BRIRETO.Clients.Charts.Utils
 					foreach (ListViewItem lvi in customLevelControl.listView.Items)
 						customLevels.Add(lvi.Tag as CustomLevel);
 					customLevels.OnChanged();
+					customLevelControl.Dispose();
 				}
 			}
 			return value;
