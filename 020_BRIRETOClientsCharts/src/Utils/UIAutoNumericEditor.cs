@@ -36,8 +36,9 @@ namespace BRIRETO.Clients.Charts.Utils
 
                 wfes.DropDownControl(edit);
 
-                if (edit.OK)
-                    return edit.Value;
+                using (edit)
+                    if (edit.OK)
+                        return edit.Value;
 
             }
             return value;
