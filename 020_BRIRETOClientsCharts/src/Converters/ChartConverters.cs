@@ -300,7 +300,8 @@ namespace BRIRETO.Clients.Charts.Converters
             list.SelectedItem = range.Range;
             list.Click += (s, e) => service.CloseDropDown();
             service.DropDownControl(list);
-            return list.SelectedItem is DataRange.RangeType selected ? new DataRange(selected, range.Value, true) : value;
+            using (list)
+                return list.SelectedItem is DataRange.RangeType selected ? new DataRange(selected, range.Value, true) : value;
         }
     }
 }
