@@ -33,6 +33,7 @@ namespace BRIRETO.Clients.Charts.Controls
                 service.DropDownControl(HTSTimeframe);    // Show our user control
 
                 value = HTSTimeframe.HistorySeriesTimeframe;       // Get what we stored for return.   
+                HTSTimeframe.Dispose();
             }
             return value;
         }
