@@ -35,6 +35,7 @@ namespace BRIRETO.Clients.Charts.Details.Lines
             editor.TextOf = (line, index) => index < styles.Count ? styles[index].Name : index.ToString();
             editor.LoadLines(styles.Select(def => def.Properties).ToList());
             service.DropDownControl(editor);
+            editor.Dispose();
             return value;
         }
     }
