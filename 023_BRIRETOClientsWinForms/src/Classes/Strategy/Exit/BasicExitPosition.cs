@@ -10,6 +10,7 @@ using BRIRETO.Clients.WinForms.Classes.Global;
 using BRIRETO.Clients.WinForms.Classes.PositionWrappers;
 using BRIRETO.Clients.WinForms.Classes.Tools;
 using BRIRETO.Domain.OrderStrategies;
+using BRIRETO.WinForms.Dialogs.Messages;
 using LanguageExt;
 using LanguageExt.UnsafeValueAccess;
 
@@ -55,7 +56,7 @@ namespace BRIRETO.Clients.WinForms.Classes.Strategy.Exit
               draft.Type = OrderType.Market;
               draft.Comments = Comment;
 
-              var draftOption = draft.ToApiEither(Global.Global.Client).ConsumeLeft(errors => { });
+              var draftOption = draft.ToApiEither(Global.Global.Client).ConsumeLeft(errors => MessageDialog.AlertModelessLocalized(OwnerStyle.None, "Exit order could not be created: {0}", errors.ToLines()));
               return draftOption.Map(_ => draft);
         }
 
