@@ -163,5 +163,27 @@ namespace BRIRETO.Tests.ClientsWinForms
                 manager.Close();
             }
         }
+
+        /// <summary>Schedules that start in a later month: the first run is on or after the start, and for one every two weeks in the start's week
+        /// or two weeks on, never in the week between.</summary>
+        [Fact]
+        public void A_monthly_or_fortnightly_schedule_starting_later_is_first_due_on_or_after_its_start_in_its_own_weeks()
+        {
+            var month = DateTime.Today.AddDays(1 - DateTime.Today.Day).AddMonths(2);
+            // the first Monday of every month, from the 20th
+            var start = month.AddDays(19).AddHours(10);
+            var firstMonday = month.AddMonths(1);
+            while (firstMonday.DayOfWeek != DayOfWeek.Monday) firstMonday = firstMonday.AddDays(1);
+            var monthly = new Schedule { IsOnceRunSchedule = false, ScheduleKind = ScheduleKind.Monthly, IsConcreteMonthDaySchedule = false, MonthConcreteWeekNumber = 1, MonthConcreteWeekDay = DayOfWeek.Monday, StartDate = start.Date, StartTime = start };
+            Assert.Equal(firstMonday.AddHours(10), monthly.GetNextFireTime());
+
+            // every two weeks on the week's first day, from the third day of a week
+            var weekBegin = month;
+            while (weekBegin.DayOfWeek != System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.FirstDayOfWeek) weekBegin = weekBegin.AddDays(1);
+            var days = new BitArray(7);
+            days[(int)weekBegin.DayOfWeek] = true;
+            var fortnightly = new Schedule { IsOnceRunSchedule = false, ScheduleKind = ScheduleKind.Weekly, PeriodItems = 2, ActiveWeekDays = days, StartDate = weekBegin.AddDays(2), StartTime = start };
+            Assert.Equal(weekBegin.AddDays(14).AddHours(10), fortnightly.GetNextFireTime());
+        }
     }
 }
