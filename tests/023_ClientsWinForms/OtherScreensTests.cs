@@ -14,6 +14,7 @@ using BRIRETO.Api.Contracts.Lookup.Request;
 using BRIRETO.Api.Messaging.Chat;
 using BRIRETO.Api.Values.Contracts.Lookup;
 using BRIRETO.Clients.Trader.Classes;
+using BRIRETO.Clients.WinForms.Classes;
 using BRIRETO.Clients.WinForms.Classes.Alerts;
 using BRIRETO.Clients.WinForms.Classes.Global;
 using BRIRETO.Clients.WinForms.Dialogs.PeriodicMailNotification;
@@ -91,6 +92,20 @@ namespace BRIRETO.Tests.ClientsWinForms
             Assert.Equal("Gold flat", title.Text);
             news.SelectedObject = news.List.First(i => i.Title != "Gold flat");
             _trader.Pump(() => title.Text == "ES rallies on rate hopes");
+        }
+
+        /// <summary>A Turbo Order line as it is copied and pasted: a limit order's execution instruction is read back from its own column.</summary>
+        [Fact]
+        public void A_parked_limit_order_line_reads_back_its_execution_instruction()
+        {
+            var line = OrderDraftSerializableToCsv.Serialize(new OrderDraftSerializable
+            {
+                AccountOrBlockSpec = "A1", Side = BRIRETO.Api.Values.Orders.OrderSide.Buy, Quantity = 2, Symbol = "GCZ6",
+                Type = BRIRETO.Api.Values.Orders.OrderType.Limit, PriceString = "1900.5", ExecInst = BRIRETO.Api.Values.Orders.ExecInst.MarketPrice
+            });
+            var read = OrderDraftSerializableToCsv.Deserialize(line);
+            Assert.Equal(BRIRETO.Api.Values.Orders.ExecInst.MarketPrice, read.ExecInst);
+            Assert.Equal("1900.5", read.PriceString);
         }
     }
 
