@@ -3,6 +3,7 @@ using System.Text;
 using BRIRETO.Clients.WinForms.Classes;
 using BRIRETO.Clients.WinForms.Classes.Alerts;
 using BRIRETO.Clients.WinForms.Classes.Global;
+using BRIRETO.Clients.WinForms.Dialogs.DailyLossLimit;
 using BRIRETO.WinForms.Storage;
 using Xunit;
 
@@ -48,6 +49,18 @@ namespace BRIRETO.Tests.ClientsWinForms
             Assert.Equal(PresentationLevel.PopupMessage, loaded.AlertPresentations[EventType.FillReceived].Level);
             // what the file lacked is filled in after loading: every event type has a presentation
             Assert.Equal(PresentationLevel.EventList, loaded.AlertPresentations[EventType.OrderRejected].Level);
+        }
+
+        [Fact]
+        public void A_daily_loss_limit_set_to_always_active_stays_so_after_saving_and_loading()
+        {
+            var config = new GlobalConfig();
+            config.DailyLossConfigs.Add(new DailyLossConfig("ACC1") { IsAlwaysActive = true, UseTimeInterval = true });
+
+            var loaded = Assert.Single(SaveAndLoad(config).DailyLossConfigs);
+
+            Assert.True(loaded.IsAlwaysActive);
+            Assert.True(loaded.UseTimeInterval);
         }
 
         [Fact]
