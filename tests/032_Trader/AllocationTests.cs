@@ -198,5 +198,24 @@ namespace BRIRETO.Tests.Trader
                 && Net(account) == before[2] ? "allocated" : null), "the accounts' lots");
             _trader.Ui(() => { Global.Client.Orders.CancelOrder(order.ID); ViewManager.Manager.ClearAll(); return 0; });
         }
+
+        /// <summary>A Buy limit parked below the market on the post-allocation account, not filled yet: its Allocation Instructions dialog opens.</summary>
+        [Fact]
+        public void Allocation_instructions_open_for_a_working_order_with_no_fills_yet()
+        {
+            var es = FrontES();
+            var account = _trader.Ui(() => Global.Client.Accounts.Get().Single(a => a.Type == AccountType.Combination));
+            var order = _trader.Ui(() => Global.Client.Orders.SendOrder(new OrderDraftBuilder().WithAccountID(account.ID).WithContractID(es.ID)
+                .WithSide(OrderSide.Buy).WithOrderType(OrderType.Limit).WithPrice(es.CurrentPrice.BidPrice - 20 * es.TickSize).WithQuantity(1).Build()));
+            TraderProcess.WaitFor(() => _trader.Ui(() => order.ID.IsWorkingID && order.CurrentState == OrderState.Working ? "working" : null), "the working order");
+
+            // as Working Orders' Allocation Instructions opens it; its Load reads the order's fills and allocations
+            _trader.Main.BeginInvoke(new System.Action(() => AllocationInstructionsDialog.Execute(order)));
+            var shown = (Form)TraderProcess.WaitFor(() => _trader.Ui(() => (Form)Application.OpenForms.OfType<ErrorAlertDialog>().FirstOrDefault()
+                ?? Application.OpenForms.OfType<AllocationInstructionsDialog>().FirstOrDefault(d => d.Visible)), "the dialog or an error");
+            _trader.CloseOthers(new Form[0]);
+            _trader.Ui(() => { Global.Client.Orders.CancelOrder(order.ID); return 0; });
+            Assert.IsType<AllocationInstructionsDialog>(shown);
+        }
     }
 }
