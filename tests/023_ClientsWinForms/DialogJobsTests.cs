@@ -1,12 +1,15 @@
 using BRIRETO.Api;
 using BRIRETO.Api.Accounts;
 using BRIRETO.Api.Balances;
+using BRIRETO.Api.Contracts;
 using BRIRETO.Api.Contracts.Criteria;
 using BRIRETO.Api.Contracts.Lookup.Request;
 using BRIRETO.Api.Values.Contracts.Lookup;
 using BRIRETO.Api.Internal;
+using BRIRETO.Clients.WinForms.Classes;
 using BRIRETO.Clients.WinForms.Classes.Global;
 using BRIRETO.Clients.WinForms.Controls.Scheduler;
+using BRIRETO.Clients.WinForms.Dialogs;
 using BRIRETO.Clients.WinForms.Dialogs.DailyLossLimit;
 using BRIRETO.Clients.WinForms.Dialogs.PeriodicMailNotification;
 using BRIRETO.Clients.WinForms.Dialogs.SymbolLookup;
@@ -131,6 +134,24 @@ namespace BRIRETO.Tests.ClientsWinForms
             balance.Setup(b => b.NetLiq).Returns(9000);
             rule.Enabled = false;
             Assert.False(rule.Check(config.TotalBalance));
+        }
+
+        [Fact]
+        public void PriceFormatApplyWithOnlyAMultiplierChosenKeepsEachContractsOwnFormat()
+        {
+            // the two contracts' formats differ, so no format row is preselected
+            var formats = new CustomPriceFormat();
+            formats.Add(new ContractPriceFormat("ESZ5") { CustomFormat = 2 });
+            formats.Add(new ContractPriceFormat("ZBZ5") { CustomFormat = -32 });
+            var contracts = new[] { "ESZ5", "ZBZ5" }.Select(s => Mock.Of<IContract>(c => c.Symbol == s)).ToList();
+            using (var selector = new PriceFormatSelector(formats, contracts))
+            {
+                selector.Show();
+                Field<ListBox>(selector, "lbMultiplier").SelectedIndex = 9;
+                Field<Button>(selector, "btnApply").PerformClick();
+            }
+            Assert.Equal(new[] { 2, -32 }, new[] { formats["ESZ5"].CustomFormat, formats["ZBZ5"].CustomFormat });
+            Assert.Equal(new[] { 2, 2 }, new[] { formats["ESZ5"].CustomMultiplier, formats["ZBZ5"].CustomMultiplier });
         }
     }
 }
