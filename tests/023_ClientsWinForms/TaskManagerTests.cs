@@ -14,6 +14,7 @@ using BRIRETO.Clients.WinForms.Classes;
 using BRIRETO.Clients.WinForms.Controls;
 using BRIRETO.Clients.WinForms.Controls.Scheduler;
 using BRIRETO.Clients.WinForms.Controls.Selectors;
+using BRIRETO.Clients.WinForms.Dialogs.SymbolLookup;
 using BRIRETO.Clients.WinForms.Dialogs.TaskManager;
 using BRIRETO.Clients.WinForms.Panels.Positions;
 using BRIRETO.WinForms.Docking;
@@ -184,6 +185,32 @@ namespace BRIRETO.Tests.ClientsWinForms
             days[(int)weekBegin.DayOfWeek] = true;
             var fortnightly = new Schedule { IsOnceRunSchedule = false, ScheduleKind = ScheduleKind.Weekly, PeriodItems = 2, ActiveWeekDays = days, StartDate = weekBegin.AddDays(2), StartTime = start };
             Assert.Equal(weekBegin.AddDays(14).AddHours(10), fortnightly.GetNextFireTime());
+        }
+
+        [Fact]
+        public void The_market_boxs_search_button_opens_Symbol_Lookup_with_the_typed_text()
+        {
+            TaskManager.ShowManager(_trader.Client.Accounts.Get().Single(), null, 0);
+            using (var manager = Open())
+            {
+                var market = Field<ContractLookup>(manager, "cbMarket");
+                market.Text = "GC";
+                string shown = null;
+                var timer = new Timer { Interval = 50 };
+                timer.Tick += (s, e) =>
+                {
+                    var form = Application.OpenForms.OfType<SymbolLookupForm>().FirstOrDefault();
+                    if (form == null) return;
+                    timer.Stop();
+                    shown = Field<SymbolLookupControl>(form, "edSearchText").Text;
+                    form.Close();
+                };
+                timer.Start();
+                Field<Button>(market, "btSearch").PerformClick();
+                timer.Dispose();
+                Assert.Equal("GC", shown);
+                manager.Close();
+            }
         }
     }
 }
