@@ -7,6 +7,7 @@ using BRIRETO.Api.Contracts.Lookup.Request;
 using BRIRETO.Api.Values.Contracts.Lookup;
 using BRIRETO.Api.Internal;
 using BRIRETO.Clients.WinForms.Classes;
+using BRIRETO.Clients.WinForms.Classes.Alerts;
 using BRIRETO.Clients.WinForms.Classes.Global;
 using BRIRETO.Clients.WinForms.Controls.Scheduler;
 using BRIRETO.Clients.WinForms.Dialogs;
@@ -152,6 +153,27 @@ namespace BRIRETO.Tests.ClientsWinForms
             }
             Assert.Equal(new[] { 2, -32 }, new[] { formats["ESZ5"].CustomFormat, formats["ZBZ5"].CustomFormat });
             Assert.Equal(new[] { 2, 2 }, new[] { formats["ESZ5"].CustomMultiplier, formats["ZBZ5"].CustomMultiplier });
+        }
+
+        [Fact]
+        public void SoundAlertsSelectingASecondRowKeepsEachRowsOwnFilter()
+        {
+            Use(new Mock<IGFAdminClient> { DefaultValue = DefaultValue.Mock });
+            var alerts = new AlertPresentations();
+            alerts["FillReceived"].EventType = EventType.FillReceived;
+            alerts["FillReceived"].FirstConfigItem.Filter = "ES";
+            alerts["OrderRejected"].EventType = EventType.OrderRejected;
+            alerts["OrderRejected"].FirstConfigItem.Filter = "GC";
+            using (var dialog = new SoundAlertsManager(alerts, new BasicAlertFilter(), new[] { PresentationLevel.NoPresentation, PresentationLevel.PopupMessage }))
+            {
+                dialog.Show();
+                // the rejected row clicked, then the fill row above it added to the selection
+                var list = Field<AlertPresentationListView>(dialog, "lvAlerts");
+                list.SelectedIndices.Add(list.List.IndexOf(list.List.Find(r => r.Filter == "GC")));
+                list.SelectedIndices.Add(list.List.IndexOf(list.List.Find(r => r.Filter == "ES")));
+                Field<Button>(dialog, "btnOK").PerformClick();
+            }
+            Assert.Equal(new[] { "ES", "GC" }, new[] { alerts["FillReceived"].FirstConfigItem.Filter, alerts["OrderRejected"].FirstConfigItem.Filter });
         }
     }
 }
