@@ -116,6 +116,7 @@ namespace BRIRETO.WinForms.Docking
 			if (!char.IsControl(e.KeyChar))
 			{
 				e.Handled = true;
+				if (e.KeyChar == ' ' && _sSearch != string.Empty) return;
 				_sSearch = _sSearch + e.KeyChar;
 				IncrementalSearch(false);
 			}
