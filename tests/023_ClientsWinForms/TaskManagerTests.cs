@@ -56,7 +56,7 @@ namespace BRIRETO.Tests.ClientsWinForms
                 var today = new BitArray(7);
                 today[(int)due.DayOfWeek] = true;
                 if (schedule == null)
-                    Field<Scheduler>(manager, "scheduler").SetSchedule(new Schedule { ScheduleKind = ScheduleKind.Weekly, PeriodItems = 1, ActiveWeekDays = today, StartDate = due.Date, StartTime = due });
+                    Field<Scheduler>(manager, "scheduler").SetSchedule(new Schedule { IsOnceRunSchedule = false, ScheduleKind = ScheduleKind.Weekly, PeriodItems = 1, ActiveWeekDays = today, StartDate = due.Date, StartTime = due });
                 else schedule(Field<Scheduler>(manager, "scheduler"), due);
                 Field<Button>(manager, "btAdd").PerformClick();
 
