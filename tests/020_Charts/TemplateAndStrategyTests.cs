@@ -94,8 +94,9 @@ namespace BRIRETO.Tests.Charts
             CaseClick(apply, apply.Cases.Cast<ChartProfile>().Single(p => p.Name == "Own bars"));
             ProfileStorage.Instance.Remove("Own bars");
             _trader.Pump(() => chart.Profile.MasterSeries.MainSeries.Count > bars);
-            // give or take the bars the price axis's width takes or leaves while the bars load
-            Assert.InRange(chart.ChartControl.AxisX.ViewSize, bars - 5, bars + 5);
+            // give or take the bars the price axis's width takes or leaves while the bars load: its labels make it 24 or
+            // 43 pixels wide (about 3 bars) by the prices in view, and it can change so at the swap and again at the restart
+            Assert.InRange(chart.ChartControl.AxisX.ViewSize, bars - 10, bars + 10);
 
             // File > Exit saves the workspace, the next start restores it
             ViewManager.Manager.Shutdown();
@@ -105,7 +106,7 @@ namespace BRIRETO.Tests.Charts
             ViewManager.Manager.ShowAllWindows();
             var restored = ViewManager.Manager.GetPanels<ChartPanel>().Single();
             _trader.Pump(() => restored.Profile.MasterSeries.MainSeries.Count > bars);
-            Assert.InRange(restored.ChartControl.AxisX.ViewSize, bars - 5, bars + 5);
+            Assert.InRange(restored.ChartControl.AxisX.ViewSize, bars - 10, bars + 10);
         }
 
         /// <summary>Chart menu > New Chart, a contract picked in the Symbol Lookup: the new chart, drawn once and laid out again wider
