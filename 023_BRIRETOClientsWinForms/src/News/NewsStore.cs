@@ -103,9 +103,10 @@ namespace BRIRETO.Clients.WinForms.News
             var joined = new List<NewsItem>();
             foreach (var el in _subscriptions.CopyValues)
             {
+                lock (el)
                 foreach (var item in el)
                 {
-                    if (string.IsNullOrEmpty(security) || (item.Securities != null && item.Securities.Contains(security)))
+                    if ((string.IsNullOrEmpty(security) || (item.Securities != null && item.Securities.Contains(security))) && !joined.Contains(item))
                     {
                         joined.Add(item);
                     }
@@ -225,8 +226,8 @@ namespace BRIRETO.Clients.WinForms.News
                     {
                         if (!newsItems.Contains(item) && Filter(item, informer))
                         {
-                            newsItems.Add(item);
-                            item.Securities = securities;
+                            lock (newsItems) newsItems.Add(item);
+                            item.Securities = item.Securities == null || securities == null ? securities ?? item.Securities : item.Securities.Union(securities).ToList();
                             collected.Add(item);
                         }
                     }
@@ -250,7 +251,7 @@ namespace BRIRETO.Clients.WinForms.News
                                                 continue;
                                         }
                                         item.Securities = securities;
-                                        newsItems.Add(item);
+                                        lock (newsItems) newsItems.Add(item);
                                         collected.Add(item);
                                     }
                                 }
@@ -290,8 +291,8 @@ namespace BRIRETO.Clients.WinForms.News
                 return true;
             // The security matches as a substring of the upper-cased title or description, so "ibm
             // shares rise" matches security "IBM".
-            return item.Title.ToUpper().Contains(sub.Security)
-                || item.Description.ToUpper().Contains(sub.Security)
+            return (item.Title?.ToUpper().Contains(sub.Security) ?? false)
+                || (item.Description?.ToUpper().Contains(sub.Security) ?? false)
                 || CheckSymbol(item.Title, sub.Symbol)
                 || CheckSymbol(item.Description, sub.Symbol);
         }
@@ -301,7 +302,7 @@ namespace BRIRETO.Clients.WinForms.News
             // The symbol needs at least one non-word character on each side. For example, "Buy
             // AAPL now" matches symbol AAPL, but "AAPL up" does not, because nothing comes before
             // it.
-            return Regex.IsMatch(p, @"\W+" + symbol + @"\W+");
+            return p != null && Regex.IsMatch(p, @"\W+" + Regex.Escape(symbol ?? string.Empty) + @"\W+");
         }
     }
 }
