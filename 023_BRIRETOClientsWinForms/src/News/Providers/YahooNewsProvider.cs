@@ -29,7 +29,7 @@ namespace BRIRETO.Clients.WinForms.News.Providers
                 if (pos != -1)
                 {
                     newsItem.Source = newsItem.Title.Substring(pos + 1, newsItem.Title.Length - pos - 2);
-                    newsItem.Title = newsItem.Title.Substring(0, pos - 1).Trim();
+                    newsItem.Title = newsItem.Title.Substring(0, pos).Trim();
                 }
             }
             return newsItem;
