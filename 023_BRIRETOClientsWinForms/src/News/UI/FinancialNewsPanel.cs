@@ -184,7 +184,7 @@ namespace BRIRETO.Clients.WinForms.News.UI
                             process = true;
                         }
                 }
-                if (process && VerifyCriteria(item) && !listViewNews.List.Contains(item))
+                if (process && VerifyCriteria(item))
                 {
                     filteredItems.Add(item);
                 }
@@ -194,12 +194,12 @@ namespace BRIRETO.Clients.WinForms.News.UI
             {
                 Invoke(new MethodInvoker(() =>
                 {
-                    listViewNews.List.AddRange(filteredItems);
+                    listViewNews.List.AddRange(filteredItems.Where(n => !listViewNews.List.Contains(n)).ToList());
                 }));
             }
             else
             {
-                listViewNews.List.AddRange(filteredItems);
+                listViewNews.List.AddRange(filteredItems.Where(n => !listViewNews.List.Contains(n)).ToList());
             }
         }
 
