@@ -237,6 +237,7 @@ namespace BRIRETO.Clients.WinForms.News.UI {
                 browser.StatusTextChanged += webBrowser_StatusTextChanged;
                 browser.DocumentTitleChanged += webBrowser_TitleChanged;
                 browser.CanGoBackChanged += webBrowser_StateChanged;
+                browser.CanGoForwardChanged += webBrowser_StateChanged;
                 browser.Tag = tag;
             })
             {
@@ -391,8 +392,7 @@ namespace BRIRETO.Clients.WinForms.News.UI {
 
         private void webBrowser_Navigated(object sender, WebBrowserNavigatedEventArgs e)
         {
-            BrowserTag tag = (BrowserTag)_activeWebBrowser.Tag;
-            if (tabControl.SelectedIndex != tag.TabIndex) return;
+            if (((WebBrowser)sender).Parent?.Parent != tabControl.SelectedTab) return;
             Completed();
         }
 
@@ -415,11 +415,10 @@ namespace BRIRETO.Clients.WinForms.News.UI {
             _activeWebBrowser.SafeAction(wb =>
             {
                 progressBar.Visible = true;
-                if (e.CurrentProgress > 0 && e.CurrentProgress > 0)
+                if (e.CurrentProgress > 0 && e.MaximumProgress > 0)
                 {
                     progressBar.Maximum = (int)e.MaximumProgress;
-                    progressBar.Step = (int)e.CurrentProgress;
-                    progressBar.PerformStep();
+                    progressBar.Value = (int)Math.Min(e.CurrentProgress, e.MaximumProgress);
                 }
                 else
                 {
@@ -441,11 +440,9 @@ namespace BRIRETO.Clients.WinForms.News.UI {
 
         private void webBrowser_TitleChanged(object sender, EventArgs e)
         {
-            var tag = (BrowserTag)_activeWebBrowser.Tag;
-            _activeWebBrowser.SafeAction(wb =>
-            {
-                tabControl.TabPages[tag.TabIndex].Text = wb.DocumentTitle;
-            });
+            var wb = (WebBrowser)sender;
+            if (wb.Parent?.Parent is TabPage page)
+                page.Text = wb.DocumentTitle;
             UpdateUrl();
         }
 
