@@ -53,7 +53,8 @@ namespace BRIRETO.Clients.WinForms.Panels
             get => _parentItem;
             set
             {
-                _parentItem?.ChildItems.Remove(ID);
+                if (!ReferenceEquals(_parentItem, value))
+                    _parentItem?.ChildItems.Remove(ID);
                 _parentItem = value;
             }
         }
