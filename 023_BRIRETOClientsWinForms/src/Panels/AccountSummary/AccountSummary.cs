@@ -335,7 +335,7 @@ namespace BRIRETO.Clients.WinForms.Panels.AccountSummary
         {
             // Setting ListFont parses the string back and calls SetupFont if it can, and SetupFont
             // then runs again here with newFont itself.
-            ListFont = Singleton<FontConverter>.Instance.ConvertToString(newFont);
+            ListFont = Singleton<InvariantFontConverter>.Instance.ConvertToString(newFont);
 
             SetupFont(newFont);
         }
