@@ -132,7 +132,7 @@ namespace BRIRETO.Clients.WinForms.Panels.AccountSummary
 
         void UpdateListView()
         {
-            if (SummaryListView.List.Count < GetBalancesCount())
+            if (SummaryListView.List.Count != GetBalancesCount())
             { SetAccount(); }
 
             if (SummaryListView.List.Count < GetBalancesCount()) { throw new Exception("account is not set"); }
