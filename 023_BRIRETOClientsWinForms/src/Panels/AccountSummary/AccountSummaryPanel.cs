@@ -151,8 +151,8 @@ namespace BRIRETO.Clients.WinForms.Panels.AccountSummary
                     accs = AccountSummary.Create(accountOrBlock);
                     var isExpanded = isDefaultOrder && DefaultOrder.Count > 0 &&
                                      DefaultOrder[0] == accountOrBlock.GetAssetClass();
-                    accs.Collapsed = !isExpanded;
                     PrepareControl(accs);
+                    accs.Collapsed = !isExpanded;
                 }
                 else
                     AccountSummaries.Remove(accs);
@@ -164,6 +164,7 @@ namespace BRIRETO.Clients.WinForms.Panels.AccountSummary
             DefaultOrder.Clear();
             newSummaries.ForEach(acc => { DefaultOrder.Add(acc.Account.GetAssetClass()); });
 
+            AccountSummaries.ForEach(accs => accs.Dispose());
             AccountSummaries.Clear();
             AccountSummaries.AddRange(newSummaries);
 
@@ -194,11 +195,20 @@ namespace BRIRETO.Clients.WinForms.Panels.AccountSummary
         private void PrepareControl(AccountSummary control)
         {
             control.Collapsed = false;
+            control.ListView.ColumnWidthChanged -= ListView_ColumnWidthChanged;
+            control.ListView.ColumnWidthChanging -= ListView_ColumnWidthChanging;
+            control.HeaderSizeChanged -= control_HeaderSizeChanged;
+            control.CollapsedChanged -= control_CollapsedChanged;
             control.ListView.ColumnWidthChanged += ListView_ColumnWidthChanged;
             control.ListView.ColumnWidthChanging += ListView_ColumnWidthChanging;
             control.HeaderSizeChanged += control_HeaderSizeChanged;
-            control.CollapsedChanged += () => OnResize(EventArgs.Empty);
+            control.CollapsedChanged += control_CollapsedChanged;
             control.ContextMenuStrip = contextMenuStrip;
+        }
+
+        private void control_CollapsedChanged()
+        {
+            OnResize(EventArgs.Empty);
         }
 
         private void control_HeaderSizeChanged(object sender, EventArgs<Control> e)
