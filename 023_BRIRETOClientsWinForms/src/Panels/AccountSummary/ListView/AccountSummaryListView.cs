@@ -14,6 +14,19 @@ namespace BRIRETO.Clients.WinForms.Panels.AccountSummary.ListView
         where TList : BaseExtList<T>, new()
         where TView : ExtView<T>, new()
     {
+        private Font _boldFont;
+        private Font _boldFontBase;
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && _boldFont != null)
+            {
+                _boldFont.Dispose();
+                _boldFont = null;
+            }
+            base.Dispose(disposing);
+        }
+
         protected override ListViewItem GetListViewItem(InverseColumnState state)
         {
             ListViewItem item;
@@ -23,7 +36,12 @@ namespace BRIRETO.Clients.WinForms.Panels.AccountSummary.ListView
                 item = base.GetListViewItem(state);
                 try
                 {
-                    item.Font = new Font(Font, FontStyle.Bold);
+                    if (_boldFont == null || _boldFontBase != Font)
+                    {
+                        _boldFontBase = Font;
+                        _boldFont = new Font(Font, FontStyle.Bold);
+                    }
+                    item.Font = _boldFont;
                     item.Text = column != null ? column.LocalizedTitle : item.Text.Localize();
                     if(column != null)
                     {
