@@ -51,7 +51,7 @@ namespace BRIRETO.Clients.WinForms.Panels
         internal delegate void ServiceRequestAction(AutochartistRequestType requestType, AutochartistService service);
 
         public AutochartistPanel()
-            : this(AutochartistRequestType.CompletedPatterns)
+            : this(AutochartistRequestType.CompletedPatterns, DefaultMaxHits)
         {
         }
 
@@ -361,8 +361,10 @@ namespace BRIRETO.Clients.WinForms.Panels
 
                     requestType = null;
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    requestType = null;
+                    System.Diagnostics.Trace.TraceError(ex.ToString());
                 }
                 finally
                 {
@@ -402,7 +404,7 @@ namespace BRIRETO.Clients.WinForms.Panels
         protected override void OnShow()
         {
             base.OnShow();
-            nudMaxHits.Value = Math.Max(DefaultMaxHits, MaxHits);
+            nudMaxHits.Value = MaxHits;
             actionList.Update += actionList_Update;
             Client.Connection.Aggregate.LoginCompleted += TalriTia_OnLoginCompleted;
             UpdateHeader();
