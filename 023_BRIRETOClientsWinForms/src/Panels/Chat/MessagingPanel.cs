@@ -369,7 +369,8 @@ namespace BRIRETO.Clients.WinForms.Panels.Chat
 		}
 		private void actTemplatesManager_Click(object sender, EventArgs e)
 		{
-			new MessageTemplatesManager().ShowDialog();
+			using (var manager = new MessageTemplatesManager())
+				manager.ShowDialog();
 		}
 
 		private void OnTemplateClicked(object sender, EventArgs e)
