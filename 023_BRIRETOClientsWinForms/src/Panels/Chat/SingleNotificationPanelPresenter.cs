@@ -54,7 +54,7 @@ namespace BRIRETO.Clients.WinForms.Panels.Chat
             {
                 var channel = Client.Messaging.Notifications.Channels.Get(unreadMessage.Channel.ID);
                 if (channel == null)
-                    return;
+                    continue;
 
                 if (!IsRelevantIncomingMessage(channel.Name))
                     continue;
