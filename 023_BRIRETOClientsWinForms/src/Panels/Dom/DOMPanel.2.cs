@@ -462,7 +462,7 @@ namespace BRIRETO.Clients.WinForms.Panels.Dom
             return timeStr;
         }
 
-        private Int32 CurPos => Contract != null && Account != null ? Account.AvgPositions.GetPosition(Contract.PositionContract)?.Net.Volume ?? 0 : 0;
+        private Int32 CurPos => Contract != null && Account != null ? Account.AvgPositions.GetPosition(Contract.PositionContract)?.Net?.Volume ?? 0 : 0;
 
         private void UpdateMinSize()
         {
