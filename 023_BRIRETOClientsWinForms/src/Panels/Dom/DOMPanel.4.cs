@@ -62,6 +62,7 @@ namespace BRIRETO.Clients.WinForms.Panels.Dom {
       if (hdrTop.Sections[e.Index].Tag == null) return;
 
       Brush back, text;
+      var ownBrushes = false;
       var font = hdrTop.Font;
       var column = (DOMColumn)hdrTop.Sections[e.Index].Tag;
       switch (column) {
@@ -76,11 +77,13 @@ namespace BRIRETO.Clients.WinForms.Panels.Dom {
           text = Brushes.White;
           break;
         case DOMColumn.Center:
+          ownBrushes = true;
           back = new SolidBrush(hdrTop.BackColor);
           text = new SolidBrush(hdrTop.ForeColor);
           font = new Font("Marlett", 12, FontStyle.Bold);
           break;
         default:
+          ownBrushes = true;
           back = new SolidBrush(hdrTop.BackColor);
           text = new SolidBrush(hdrTop.ForeColor);
           break;
@@ -101,6 +104,12 @@ namespace BRIRETO.Clients.WinForms.Panels.Dom {
       bounds.Inflate(new Size(-1, -1));
 
       e.Graphics.DrawString(text1, font, text, bounds, sf);
+      sf.Dispose();
+      if (font != hdrTop.Font) font.Dispose();
+      if (ownBrushes) {
+        back.Dispose();
+        text.Dispose();
+      }
     }
 
     /// <summary>
