@@ -123,6 +123,6 @@ public class DomBracketOrdersManager
 
     protected virtual string GetComment(BracketLegs bracketLegs)
     {
-        return (bracketLegs == BracketLegs.Limit ? "OCO " : "") + "Bracket";
+        return ((bracketLegs & BracketLegs.Limit) != 0 && (bracketLegs & BracketLegs.Stop) != 0 ? "OCO " : "") + "Bracket";
     }
 }
