@@ -62,10 +62,12 @@ namespace BRIRETO.Clients.WinForms.Panels.Dom
 
         public void Draw(DOMListBox list, Graphics g, Rectangle rect, Font font, Brush brush, StringFormat format, int cursorX)
         {
-            Font f = new Font(font.FontFamily, (float) (font.Size*0.8), font.Style);
-            StringFormat format1 = new StringFormat(format);
-            format1.LineAlignment = (format1.Alignment = _qty > 0 ? StringAlignment.Near : StringAlignment.Far);
-            g.DrawString($"+{Math.Abs(_qty)}", f, brush, rect, format1);
+            using (Font f = new Font(font.FontFamily, (float) (font.Size*0.8), font.Style))
+            using (StringFormat format1 = new StringFormat(format))
+            {
+                format1.LineAlignment = (format1.Alignment = _qty > 0 ? StringAlignment.Near : StringAlignment.Far);
+                g.DrawString($"+{Math.Abs(_qty)}", f, brush, rect, format1);
+            }
         }
     }
 }
