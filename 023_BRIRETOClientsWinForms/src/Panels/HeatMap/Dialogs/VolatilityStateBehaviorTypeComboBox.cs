@@ -68,5 +68,12 @@ namespace BRIRETO.Clients.WinForms.Panels.HeatMap.Dialogs
             var toolTipText = _getToolTip?.Invoke(SelectedValue);
             ToolTip.SetToolTip(this, String.IsNullOrEmpty(toolTipText) ? null : toolTipText);
         }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+                ToolTip.Dispose();
+            base.Dispose(disposing);
+        }
     }
 }
