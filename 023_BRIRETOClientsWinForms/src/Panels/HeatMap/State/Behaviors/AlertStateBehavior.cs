@@ -184,9 +184,37 @@ namespace BRIRETO.Clients.WinForms.Panels.HeatMap.State.Behaviors
         #region Login
         internal sealed class Login : TriggeredAlertStateBehavior<bool>
         {
+            private static readonly List<WeakReference<Login>> _instances = new List<WeakReference<Login>>();
+            private static object _subscribedTo;
+
             public Login() : base(AlertStateBehaviorType.Login)
             {
-                Global.Client.Connection.Aggregate.LoginCompleted += TalriTia_OnLoginCompleted;
+                var aggregate = Global.Client.Connection.Aggregate;
+                lock (_instances)
+                {
+                    _instances.RemoveAll(r => !r.TryGetTarget(out _));
+                    _instances.Add(new WeakReference<Login>(this));
+                    if (!ReferenceEquals(_subscribedTo, aggregate))
+                    {
+                        aggregate.LoginCompleted += OnAnyLoginCompleted;
+                        _subscribedTo = aggregate;
+                    }
+                }
+            }
+
+            private static void OnAnyLoginCompleted(ITalriTia client, Api.Connection.LoginCompleteEventArgs a)
+            {
+                var live = new List<Login>();
+                lock (_instances)
+                {
+                    _instances.RemoveAll(r => !r.TryGetTarget(out _));
+                    foreach (var r in _instances)
+                        if (r.TryGetTarget(out var login))
+                            live.Add(login);
+                }
+
+                foreach (var login in live)
+                    login.TalriTia_OnLoginCompleted(client, a);
             }
 
             protected override bool IsTriggered(VolatilityState state)
