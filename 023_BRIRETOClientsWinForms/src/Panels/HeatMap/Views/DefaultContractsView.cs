@@ -13,8 +13,8 @@ namespace BRIRETO.Clients.WinForms.Panels.HeatMap.Views
                 0,
                 new CheckBoxColumn<bool>(
                     string.Empty,
-                    s => _manager.IsExcluded(s),
-                    s => _manager.IsExcluded(s) ? CheckBoxCellState.Checked : CheckBoxCellState.Unchecked,
+                    s => !_manager.IsExcluded(s),
+                    s => _manager.IsExcluded(s) ? CheckBoxCellState.Unchecked : CheckBoxCellState.Checked,
                     s => _manager.InvertExcludedState(s)));
         }
 
