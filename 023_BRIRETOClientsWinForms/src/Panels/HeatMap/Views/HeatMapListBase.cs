@@ -85,7 +85,7 @@ namespace BRIRETO.Clients.WinForms.Panels.HeatMap.Views
                 return;
             }
 
-            var volatilityState = _manager.GetContractVolatilityState(e.ContractPriceFormat.Contract.Symbol);
+            var volatilityState = _manager?.GetContractVolatilityState(e.ContractPriceFormat.Contract.Symbol);
             if (volatilityState != null)
             {
                 Changed(volatilityState);
