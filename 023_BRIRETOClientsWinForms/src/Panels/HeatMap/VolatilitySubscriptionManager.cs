@@ -145,18 +145,23 @@ namespace BRIRETO.Clients.WinForms.Panels.HeatMap
 			{
 				ClearCustom();
 				ClearExcluded();
+				_configuration.CustomContracts = CustomContracts.ToList();
+				_configuration.ExcludedContracts = ExcludedContracts.ToList();
 				Subscribe();
 			}
 		}
 
 		public VolatilityState GetContractVolatilityState(string symbol)
 		{
-			if (!_contractVolatilityStates.TryGetValue(symbol, out var state))
+			lock (_syncRoot)
 			{
-				return null;
-			}
+				if (!_contractVolatilityStates.TryGetValue(symbol, out var state))
+				{
+					return null;
+				}
 
-			return state;
+				return state;
+			}
 		}
 
 		private void ClearCustom()
@@ -279,7 +284,14 @@ namespace BRIRETO.Clients.WinForms.Panels.HeatMap
 
 		private void RefreshVolatilityStates()
 		{
-			foreach (var state in _contractVolatilityStates.Values)
+			VolatilityState[] states;
+
+			lock (_syncRoot)
+			{
+				states = _contractVolatilityStates.Values.ToArray();
+			}
+
+			foreach (var state in states)
 			{
 				OnContractVolatilityChanged(state.ContractVolatility);
 			}
