@@ -150,7 +150,7 @@ namespace BRIRETO.Clients.WinForms.Panels.MarginCalculator
                 return 1;
 
             if (Contract == null)
-                return -1;
+                return other.Contract == null ? other._HypoBaseID.CompareTo(_HypoBaseID) : -1;
 
             if (other.Contract == null)
                 return 1;
