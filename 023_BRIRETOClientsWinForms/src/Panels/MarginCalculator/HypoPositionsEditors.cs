@@ -46,15 +46,16 @@ namespace BRIRETO.Clients.WinForms.Panels.MarginCalculator
 						ControlPaint.DrawStringDisabled(e.Graphics, text, font, SystemColors.GrayText, e.Bounds, fTextFormat);
 					}
 					else {
-						var stringFormat = new StringFormat
+						using (var stringFormat = new StringFormat
 						{
 							Alignment = e.ColumnIndex == 0 ? StringAlignment.Center : StringAlignment.Near,
 							LineAlignment = e.ColumnIndex == 0 ? StringAlignment.Center : StringAlignment.Far,
 							Trimming = StringTrimming.EllipsisCharacter
-						};
-
-						e.Graphics.DrawString(text, font, e.ColumnIndex == 0 ? SystemBrushes.HotTrack : SystemBrushes.ControlText,
-							e.Bounds, stringFormat);
+						})
+						{
+							e.Graphics.DrawString(text, font, e.ColumnIndex == 0 ? SystemBrushes.HotTrack : SystemBrushes.ControlText,
+								e.Bounds, stringFormat);
+						}
 					}
 				}
 				return false;
