@@ -7,6 +7,8 @@ namespace BRIRETO.Clients.WinForms.Panels.MarginCalculator
 {
 	public class HypoExtList : ExtList<HypoBase>
 	{
+		private PropertyChangedEventHandler _itemChangedHandler;
+
 		public HypoExtList() : base()
 		{
 			if (LicenseManager.UsageMode == LicenseUsageMode.Designtime)
@@ -33,7 +35,7 @@ namespace BRIRETO.Clients.WinForms.Panels.MarginCalculator
 		public override void Add(HypoBase item)
 		{
 			base.Add(item);
-			WeakPropertyChangedHandler<HypoBase>.Create(item, OnItemChanged);
+			WeakPropertyChangedHandler<HypoBase>.Create(item, _itemChangedHandler ?? (_itemChangedHandler = OnItemChanged));
 
 			for (int i = Count - 1; i >= 0; i--)
 			{
