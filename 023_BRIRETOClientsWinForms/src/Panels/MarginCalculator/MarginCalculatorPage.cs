@@ -613,7 +613,7 @@ namespace BRIRETO.Clients.WinForms.Panels.MarginCalculator
 			var tosave = new PortfolioDescription { Name = _current.Name };
             Store(tosave);
 
-            MarginCalculatorConfig.Instance.Portfolios.RemoveAll(x => x.Name == tosave.Name);
+            MarginCalculatorConfig.Instance.Portfolios.RemoveAll(x => string.Compare(x.Name, tosave.Name, true) == 0);
             MarginCalculatorConfig.Instance.Portfolios.Add(tosave);
         }
 
