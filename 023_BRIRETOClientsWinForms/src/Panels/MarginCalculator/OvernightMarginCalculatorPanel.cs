@@ -52,6 +52,8 @@ namespace BRIRETO.Clients.WinForms.Panels.MarginCalculator
         }
          private readonly Size _MinimumSize;
         private readonly Size _DoubleMinimumSize;
+        private bool _compareEnabled;
+        private bool _widthDoubled;
 
         #endregion
 
@@ -97,6 +99,7 @@ namespace BRIRETO.Clients.WinForms.Panels.MarginCalculator
         private void SwitchPortfolioCompare(Boolean compareEnabled)
         {
             mcpPortfolio.Visible = compareEnabled;
+            _compareEnabled = compareEnabled;
             tlpPanel.SuspendLayout();
             try
             {
@@ -130,7 +133,11 @@ namespace BRIRETO.Clients.WinForms.Panels.MarginCalculator
             {
                 var w = c.Width;
                 DockContainer.PropagateMinSize(this);
-                c.Width = mcpPortfolio.Visible ? w * 2 : w / 2;
+                if (_compareEnabled != _widthDoubled)
+                {
+                    c.Width = _compareEnabled ? w * 2 : w / 2;
+                    _widthDoubled = _compareEnabled;
+                }
             }
         }
 
