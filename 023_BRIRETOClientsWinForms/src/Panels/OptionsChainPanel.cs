@@ -59,6 +59,7 @@ namespace BRIRETO.Clients.WinForms.Panels
 		private double _nearestPriceDown;
 		private bool _multiBaseOption;
 		private CancellationTokenSource _contractLoadCancellationSource;
+		private bool _contractLoadInterrupted;
 
 		[XmlSerializable]
 		public OptionsChainSettings Settings { get; set; }= (OptionsChainSettings) Global.GlobalConfig.DefaultOptionsChainSettings.Clone();
@@ -309,12 +310,24 @@ namespace BRIRETO.Clients.WinForms.Panels
 
 				timer.Start();
 				FillChain();
+
+				if (_contractLoadInterrupted)
+				{
+					_contractLoadInterrupted = false;
+					LoadContracts();
+				}
 			}
 		}
 
 		protected override void OnHide()
 		{
-			_contractLoadCancellationSource?.Dispose();
+			if (_contractLoadCancellationSource != null)
+			{
+				_contractLoadCancellationSource.Cancel();
+				_contractLoadCancellationSource.Dispose();
+				_contractLoadCancellationSource = null;
+				_contractLoadInterrupted = true;
+			}
 			timer.Stop();
 
 			UnSubscribePrices();
@@ -522,7 +535,7 @@ namespace BRIRETO.Clients.WinForms.Panels
 								lvChain.List.Add(displayItem);
 
 								if (item != null && displayItem.Strike == item.Strike)
-									item = displayItem;
+									lvChain.SelectedObject = item = displayItem;
 
 								prevItem = displayItem;
 							}
