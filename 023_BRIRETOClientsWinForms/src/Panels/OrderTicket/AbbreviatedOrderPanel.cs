@@ -626,7 +626,11 @@ namespace BRIRETO.Clients.WinForms.Panels.OrderTicket
 
                 var orderDraft = new UIModifyOrderDraft(Client, _original);
 
-                OrderEntry.AccountOrBlock = new AccountOrBlock(order);
+                var orderEntry = OrderEntry;
+                if (orderEntry != null)
+                {
+                    orderEntry.AccountOrBlock = new AccountOrBlock(order);
+                }
                 SimpleTicket.Initialize(orderDraft, true);
             }
             else
