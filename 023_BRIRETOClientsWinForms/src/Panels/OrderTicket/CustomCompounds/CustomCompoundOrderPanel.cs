@@ -651,7 +651,7 @@ namespace BRIRETO.Clients.WinForms.Panels.OrderTicket.CustomCompounds
 			}
 			else if (orderTypeCombo.SelectedValue == OrderType.Limit)
 			{
-				newPrice = cbSide1.SelectedValue.IsBuySide() ? equityOptionsPricer.Bid : equityOptionsPricer.Ask;
+				newPrice = cbSide1.SelectedValue.IsBuySide() ? equityOptionsPricer.Ask : equityOptionsPricer.Bid;
 			}
 
 			if (contract == null)
