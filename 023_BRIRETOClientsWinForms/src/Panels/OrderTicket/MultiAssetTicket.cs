@@ -509,9 +509,13 @@ namespace BRIRETO.Clients.WinForms.Panels.OrderTicket
 		                        contract => subscribedContract.ID != contract.ID))
 		            .Select(c => c.ID)
 		            .ToList();
-		    _lastSubscribed.RemoveAll(
-		        contract => contract.Exists(
-		            c => missingContractIds.Contains(c.ID)));
+		    for (int i = 0; i < _lastSubscribed.Count; i++)
+		    {
+		        if (_lastSubscribed[i].Exists(c => missingContractIds.Contains(c.ID)))
+		        {
+		            _lastSubscribed[i] = None;
+		        }
+		    }
 		    Resubscribe();
 		}
 		
