@@ -452,9 +452,9 @@ namespace BRIRETO.Clients.WinForms.Panels.OrderTicket
         protected virtual void UpdatePriceControlsLayout(int idx)
         {
             var orderType = Ticket.OrderTypeCombo(idx).SelectedValue;
-            var pc = Global.Global.Client.Orders.Drafts.GetPriceCount(orderType);
             if (idx == 3 && !Ticket.OrderTypeCombo(idx).Visible)
                 orderType = OrderType.Market;
+            var pc = Global.Global.Client.Orders.Drafts.GetPriceCount(orderType);
             Ticket.PriceLabel(idx).Visible = Ticket.PedLimit(idx).Visible = pc > 0;
             Ticket.PedAux(idx).Visible = pc > 1;
             Ticket.QeDripQty(idx).Visible = orderType == OrderType.Iceberg;
@@ -871,6 +871,8 @@ namespace BRIRETO.Clients.WinForms.Panels.OrderTicket
         {
             if (disposing && components != null)
                 components.Dispose();
+            if (disposing && !DesignMode)
+                MultiAssetTicket.Client.Connection.Aggregate.LoginCompleted -= TalriTia_OnLoginCompleted;
             base.Dispose(disposing);
         }
 
