@@ -128,14 +128,14 @@ namespace BRIRETO.Clients.WinForms.Panels.OrderTicket
         {
             base.OnHide();
 
+            Client.Connection.Aggregate.LoginCompleted -= TalriTia_OnLoginCompleted;
+            Classes.Hub.Orders.SelectedOrder.PropertyChanged -= ShowOrder;
+
             if (_disposing)
             {
                 return;
             }
             Ticket?.CheckShowStatus();
-
-            Client.Connection.Aggregate.LoginCompleted -= TalriTia_OnLoginCompleted;
-            Classes.Hub.Orders.SelectedOrder.PropertyChanged -= ShowOrder;
         }
 
         private void RegisterTicket(MultiAssetTicket ticket)
@@ -566,6 +566,7 @@ namespace BRIRETO.Clients.WinForms.Panels.OrderTicket
         
         protected override void OnEnter(EventArgs e)
         {
+            base.OnEnter(e);
             _lastActiveOrderEntry = this;
         }
 
