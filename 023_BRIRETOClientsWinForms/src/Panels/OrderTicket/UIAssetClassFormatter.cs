@@ -8,7 +8,7 @@ namespace BRIRETO.Clients.WinForms.Panels.OrderTicket
     {
         public override string Format(AssetPolicyType item)
         {
-            return !AssetClassConditions.GetEntitledAssetClasses().HasFlag(AssetClassConditions.GetPolicy(item).AssetClass) ?
+            return AssetClassConditions.GetEntitledAssetClasses().HasFlag(AssetClassConditions.GetPolicy(item).AssetClass) ?
                 base.Format(item) : item.Localize() + " " + "N/A".Localize();
         }
     }
