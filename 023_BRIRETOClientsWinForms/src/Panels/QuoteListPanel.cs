@@ -1098,6 +1098,7 @@ namespace BRIRETO.Clients.WinForms.Panels
             {
                 DisplaySettings = dlg.config;
             }
+            dlg.Dispose();
         }
 
         private void ApplyDisplaySettings()
