@@ -53,12 +53,12 @@ namespace BRIRETO.Clients.WinForms.Views.Orders
             this.Load(GetOrders());
         }
 
-        private static readonly System.Collections.Generic.Dictionary<OrderID, AbstractOrderListItem> _orders
+        private readonly System.Collections.Generic.Dictionary<OrderID, AbstractOrderListItem> _orders
             = new System.Collections.Generic.Dictionary<OrderID, AbstractOrderListItem>();
 
         private static ITalriTia Client => Global.Client;
 
-        private static IEnumerable<AbstractOrderListItem> GetOrders() {
+        private IEnumerable<AbstractOrderListItem> GetOrders() {
             UpdateOrders(_orders);
             return _orders.Values;
         }
@@ -82,7 +82,7 @@ namespace BRIRETO.Clients.WinForms.Views.Orders
                 // Post-allocated orders are not child orders BUT become child orders AFTER the fact
                 var op = o.ABParent ?? o.ParentOrder;
                 if (op != null && o.ParentItem == null){
-                    var parentListItem = orderListItemDictionary[op.ID];
+                    orderListItemDictionary.TryGetValue(op.ID, out var parentListItem);
                     if (parentListItem != null) {
                         parentListItem.AddChild(o);
                         if (o.ParentItem != null && !orderListItemDictionary.ContainsKey(o.ParentItem.ID))
