@@ -31,8 +31,8 @@ namespace BRIRETO.Clients.WinForms.Views.Orders
         protected override void OnDrawItem(DrawListViewItemEventArgs e) {
             if (e.Item != null && e.Item.ImageIndex >= 0)
             {
-                var image = e.Item.ImageList.Images[e.Item.ImageIndex];
-                e.Graphics.DrawImage(image, e.Item.Position.X, e.Bounds.Y + (e.Bounds.Height - image.Height) / 2);
+                using (var image = e.Item.ImageList.Images[e.Item.ImageIndex])
+                    e.Graphics.DrawImage(image, e.Item.Position.X, e.Bounds.Y + (e.Bounds.Height - image.Height) / 2);
             }
 
             var group = e.Item?.Tag as OrderGroupListItem;
