@@ -76,7 +76,7 @@ namespace BRIRETO.Clients.WinForms.Views.PerformanceAnalyze
             {
                 _waitList[openPosition.ContractID] = false;
             }
-            _priceSubscriptions = ContractKeys.Select(key => Client.Subscriptions.Price.Subscribe(key));
+            _priceSubscriptions = ContractKeys.Select(key => Client.Subscriptions.Price.Subscribe(key)).ToList();
         }
 
         void Unsubscribe()
