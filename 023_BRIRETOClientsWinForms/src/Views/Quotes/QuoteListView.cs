@@ -97,6 +97,8 @@ namespace BRIRETO.Clients.WinForms.Views.Quotes
 
         public void ApplyDisplaySettings()
         {
+            _verGridPen.Dispose();
+            _horGridPen.Dispose();
             _verGridPen = new Pen(DisplaySettings.VerticalGridColor.Color);
             _horGridPen = new Pen(DisplaySettings.HorizontalGridColor.Color);
         }
@@ -168,7 +170,7 @@ namespace BRIRETO.Clients.WinForms.Views.Quotes
                     using (Pen pen = new Pen(color, 2))
                     {
                         Rectangle r = new Rectangle(rectangle.Location, rectangle.Size);
-                        r.Location.Offset(1, 1);
+                        r.Offset(1, 1);
                         r.Inflate(-2, -2);
 
                         graphics.DrawRectangle(pen, r);
@@ -262,6 +264,8 @@ namespace BRIRETO.Clients.WinForms.Views.Quotes
                     finally
                     {
                         e.Graphics.Transform = transform;
+                        transform.Dispose();
+                        sf.Dispose();
                     }
                 }
 
@@ -560,7 +564,7 @@ namespace BRIRETO.Clients.WinForms.Views.Quotes
                 {
                     DataObject obj = new DataObject();
 
-                    obj.SetData(typeof(List<ContractOrHeader>), Items);
+                    obj.SetData(typeof(List<ContractOrHeader>), SelectedIndices.Cast<int>().Select(i => List[i]).ToList());
 
                     DoDragDrop(obj, DragDropEffects.Move);
                 }
