@@ -19,7 +19,7 @@ namespace BRIRETO.Domain.Liquidation.Checkers
         }
         protected Level GetCheckLevel(Level level)
         {
-            level = Rule.Levels ^ level;
+            level = Rule.Levels & ~level;
             if (level == Level.None && Rule.Personal)
                 level = Rule.Levels;
             return level;
