@@ -36,7 +36,7 @@ namespace BRIRETO.Domain.OrderStrategies
 				return;
 			var stop = Changed != null && Order != null && Changed(Context, Order);
 			if (Order != null && Order.FilledQuantity > 0)
-				stop &= Filled != null && Filled(Context, Order);
+				stop |= Filled != null && Filled(Context, Order);
 			if (stop)
 				Stop();
 		}
