@@ -109,7 +109,7 @@ namespace BRIRETO.Domain.Strategies
             for (int i = _legsNo - 1; i < _nthLegPolicies.Length; i++)
                 if (!_nthLegPolicies[i].ShouldBeSkipped)
                 {
-                    invalidLegs.Add(i, LegValidationResult.Missed);
+                    invalidLegs.Add(i + 1, LegValidationResult.Missed);
                     return CheckResult.Fail("Missed leg #" + (i + 1));
                 }
         
