@@ -47,6 +47,8 @@ namespace BRIRETO.Domain.Strategies
 
         public static IEnumerable<IStrategyPolicy> GetPolicy(CompoundType compoundType)
 		{
+	        lock (Strategies)
+	        {
 	        if (!Strategies.TryGetValue(compoundType, out var result))
 	        {
 		        var strategyPolicyTypes = typeof(StrategyPolicyHolder).GetNestedTypes(BindingFlags.NonPublic | BindingFlags.Public);
@@ -69,7 +71,10 @@ namespace BRIRETO.Domain.Strategies
 							        UnsupportedStrategies[compoundType] = new List<IStrategyPolicy>();
 						        }
 
-						        UnsupportedStrategies[compoundType].Add(policy);
+						        if (!UnsupportedStrategies[compoundType].Contains(policy))
+						        {
+							        UnsupportedStrategies[compoundType].Add(policy);
+						        }
 					        }
 					        else
 					        {
@@ -99,6 +104,7 @@ namespace BRIRETO.Domain.Strategies
 			}
 
 			return result.NotNull();
+	        }
 		}
 
         #endregion
