@@ -32,7 +32,10 @@ namespace BRIRETO.Filtering.Conditions
 			{
 				if (!string.IsNullOrEmpty(value))
 				{
-					DateTime.TryParse(value, out this._value);
+					if (DateTime.TryParse(value, CultureInfo.InvariantCulture, DateTimeStyles.None, out var parsed))
+					{
+						this._value = parsed;
+					}
 				}
 			}
 		}
@@ -57,7 +60,7 @@ namespace BRIRETO.Filtering.Conditions
 			public override string Text => ">";
 			public override Filter<T> GetFilter(Field<T, DateTime> field, DateTime right)
 			{
-				return base.GetFilter(field, right).Negate();
+				return new FieldComparerFilter<T, DateTime>(field, new ConstantField<T, DateTime>(right), 1);
 			}
 		}
 
