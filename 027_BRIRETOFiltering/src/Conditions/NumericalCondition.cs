@@ -59,9 +59,9 @@ namespace BRIRETO.Filtering.Conditions
             {
                 return null;
             }
-            if (double.TryParse(this.RightExpression, out _))
+            if (double.TryParse(this.RightExpression, out double parsed))
             {
-                var value = (TNumeric)Convert.ChangeType(this.RightExpression, typeof(TNumeric), NumberFormatInfo.CurrentInfo);
+                var value = TryParse(this.RightExpression, out TNumeric exact) ? exact : (TNumeric)Convert.ChangeType(parsed, typeof(TNumeric), NumberFormatInfo.CurrentInfo);
 
                 return new FieldComparerFilter<T, TNumeric>(left, new ConstantField<T, TNumeric>(value), op.Sign, op.Negate);
 
