@@ -19,7 +19,7 @@ namespace BRIRETO.Filtering.Fields
             this._writeCallback = writecallback;
         }
 
-        public override string Name { get; }
+        public override string Name => base.Name;
 
         public override TValue Get(T item)
         {
