@@ -54,6 +54,10 @@ namespace BRIRETO.Filtering.Fields
             if (ps != null && typeof(TValue).IsAssignableFrom(ps.PropertyType))
             {
                 ilgen.Emit(ps.GetGetMethod().IsVirtual ? OpCodes.Callvirt : OpCodes.Call, ps.GetGetMethod());
+                if (ps.PropertyType.IsValueType && !typeof(TValue).IsValueType)
+                {
+                    ilgen.Emit(OpCodes.Box, ps.PropertyType);
+                }
                 exprFound = true;
             }
 
@@ -65,6 +69,10 @@ namespace BRIRETO.Filtering.Fields
                 if (fls != null && typeof(TValue).IsAssignableFrom(fls.FieldType))
                 {
                     ilgen.Emit(OpCodes.Ldfld, fls);
+                    if (fls.FieldType.IsValueType && !typeof(TValue).IsValueType)
+                    {
+                        ilgen.Emit(OpCodes.Box, fls.FieldType);
+                    }
                     exprFound = true;
                 }
             }
