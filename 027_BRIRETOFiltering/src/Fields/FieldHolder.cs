@@ -140,7 +140,7 @@ namespace BRIRETO.Filtering.Fields
         /// <summary>
         /// Возвращает данные поля в строковом формате
         /// </summary>
-        public virtual string GetString(T item) => Get(item).ToString();
+        public virtual string GetString(T item) => Get(item)?.ToString() ?? string.Empty;
     }
 
     /// <summary>
