@@ -55,7 +55,7 @@ namespace BRIRETO.Filtering.FilterDescriptions
             return true;
         }
 
-        public override int GetHashCode() => ProposedName.GetHashCode();
+        public override int GetHashCode() => Name.GetHashCode();
 
         public string Name
         {
