@@ -30,7 +30,7 @@ namespace BRIRETO.Filtering.Filters
                 // get value of current flag
                 var valueVal = Convert.ToUInt64(val);
                 // include only set flags
-                if ((valueVal & selVal) == valueVal)
+                if (valueVal != 0 && (valueVal & selVal) == valueVal)
                 {
                     sb.AppendFormat("{1}{0}", val, delimiter);
                     delimiter = ",";
