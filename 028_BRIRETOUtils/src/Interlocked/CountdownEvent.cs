@@ -13,6 +13,7 @@ namespace BRIRETO.Utils.Interlocked
         private readonly ManualResetEvent _event;
         private volatile int _counter;
         private volatile bool _isDisposed;
+        private readonly object _sync = new object();
 
         public CountdownEvent()
         {
@@ -48,8 +49,11 @@ namespace BRIRETO.Utils.Interlocked
                 throw new ArgumentOutOfRangeException();
 
             CheckDisposed();
-            System.Threading.Interlocked.Add(ref _counter, count);
-            _event.Reset();
+            lock (_sync)
+            {
+                System.Threading.Interlocked.Add(ref _counter, count);
+                _event.Reset();
+            }
         }
 
         public bool Signal()
@@ -58,13 +62,16 @@ namespace BRIRETO.Utils.Interlocked
 
             // After AddCount(2), the first Signal leaves 1 and returns false, and the second
             // reaches 0, returns true and sets the event.
-            if (System.Threading.Interlocked.Decrement(ref _counter) <= 0)
+            lock (_sync)
             {
-                Reset();
-                _event.Set();
-                return true;
+                if (System.Threading.Interlocked.Decrement(ref _counter) <= 0)
+                {
+                    Reset();
+                    _event.Set();
+                    return true;
+                }
+                return false;
             }
-            return false;
         }
 
         public void Reset()
