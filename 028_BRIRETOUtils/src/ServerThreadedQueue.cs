@@ -111,8 +111,14 @@ namespace BRIRETO.Utils
 
         void HandleHighPriorityItem(HighPriorityItem item)
         {
-            ProcessItem(item.Item);
-            item.Handle?.Set();
+            try
+            {
+                ProcessItem(item.Item);
+            }
+            finally
+            {
+                item.Handle?.Set();
+            }
         }
 
         /// <summary>
