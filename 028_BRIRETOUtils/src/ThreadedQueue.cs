@@ -55,6 +55,7 @@ namespace BRIRETO.Utils
         private List<T> _queue = new List<T>();
         private readonly InterlockedFlag _stopping = new InterlockedFlag(false);
         private Thread _thread;
+        private bool _isBackground = true;
 
         /// <summary>
         /// Milliseconds to wait for a signal before TimeoutAction runs; -1 waits forever, and 5000
@@ -76,7 +77,7 @@ namespace BRIRETO.Utils
         {
         }
 
-        public bool IsBackground { get { return _thread.IsBackground; } set { _thread.IsBackground = value; } }
+        public bool IsBackground { get { return _thread.IsBackground; } set { _thread.IsBackground = value; _isBackground = value; } }
 
         public int ThreadId { get { return _thread.ManagedThreadId; } }
 
@@ -104,7 +105,7 @@ namespace BRIRETO.Utils
 
                 }
 
-                _thread = new Thread(ProcessQueue) { IsBackground = _thread.IsBackground, Name = _thread.Name };
+                _thread = new Thread(ProcessQueue) { IsBackground = _isBackground, Name = _thread.Name };
             }
             // Clears the flag an earlier stop left set, which would otherwise end the new loop at
             // once.
