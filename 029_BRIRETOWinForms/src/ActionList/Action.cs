@@ -211,8 +211,8 @@ namespace BRIRETO.WinForms.ActionList
 			{
 				if (_localizedToolTip == null)
 				{
-					if (!_canLocalizeToolTip && _toolTipText == null)
-						_localizedToolTip = RemoveSingleAmpersand(_text);
+					if (!_canLocalizeToolTip && _toolTipText != null)
+						_localizedToolTip = _toolTipText;
 					else
 					{
 						if (_toolTipText != null)
@@ -590,7 +590,7 @@ namespace BRIRETO.WinForms.ActionList
 		{
 			get { return _caseEditor; }
 			set {
-				if (value != null && value.IsSubclassOf(typeof(UITypeEditor))) {
+				if (value == null || value.IsSubclassOf(typeof(UITypeEditor))) {
 					_caseEditor = value;
 				}
 			}
