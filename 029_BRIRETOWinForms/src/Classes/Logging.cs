@@ -158,6 +158,7 @@ namespace BRIRETO.WinForms.Classes
         {
             // Unhooking first stops the followed list from calling into this one after disposal.
             Unhook();
+            if (_file != null) { _file.Dispose(); _file = null; }
             base.Dispose();
         }
 
@@ -258,6 +259,7 @@ namespace BRIRETO.WinForms.Classes
             // Only text that ends with NewLine completes a message. For example, Write("abc")
             // followed by Write("def" + NewLine) gives one message "abcdef"; a line break in the
             // middle of a string stays inside the text.
+            if (value == null) { return; }
             bool doFlush = value.EndsWith(NewLine);
             if (doFlush)
             {
