@@ -64,7 +64,7 @@ namespace BRIRETO.WinForms.Classes.Mail
 				return false;
 			using (var mail = new MailMessage(settings.Sender, contracts[0], subject, message) { IsBodyHtml = false })
 			{
-				foreach (var contract in contracts)
+				foreach (var contract in contracts.Skip(1))
 				{
 					mail.CC.Add(new MailAddress(contract));
 				}
@@ -126,7 +126,7 @@ namespace BRIRETO.WinForms.Classes.Mail
 
 		private bool IsValidEmail(string strIn)
 		{
-			return Regex.IsMatch(strIn, @"^([\w-\.]+)@((\[[0-9]{1,3}" + @"\.[0-9]{1,3}\.[0-9]{1,3}\.)|(([\w-]+\.)+))([a-zA-Z]{2,4}" + @"|[0-9]{1,3})(\]?)$");
+			return Regex.IsMatch(strIn, @"^([\w-\.]+)@((\[[0-9]{1,3}" + @"\.[0-9]{1,3}\.[0-9]{1,3}\.)|(([\w-]+\.)+))([a-zA-Z]{2,}" + @"|[0-9]{1,3})(\]?)$");
 		}
 
 		private class MyCredentials : ICredentialsByHost
