@@ -136,6 +136,7 @@ namespace BRIRETO.WinForms.Classes
             // The caller's original value wins only when buttons were shown and Cancel was
             // clicked; otherwise whatever the editor returned is passed back.
             if (ShowOKCancel && f.IsCancelled) { val = value; }
+            f.Dispose();
 
             return val;
         }
@@ -223,9 +224,8 @@ namespace BRIRETO.WinForms.Classes
 
         public DialogResult ShowDialog(Form dialog)
         {
-            // The cast sends the call to the base ShowDialog(IWin32Window) overload instead of
-            // back into this one.
-            return ShowDialog((IWin32Window)dialog);
+            // Shows the editor's own dialog modally over the owner of this popup.
+            return dialog.ShowDialog(Owner);
         }
 
         void btnCancel_Click(object sender, EventArgs e)
