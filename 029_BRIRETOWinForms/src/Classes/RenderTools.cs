@@ -32,10 +32,13 @@ namespace BRIRETO.WinForms.Classes
         }
         return;
       }
-      using (LinearGradientBrush br1 = new LinearGradientBrush(control.Bounds, color, color2, LinearGradientMode.Vertical))
+      if (control.ClientRectangle.Width > 0 && control.ClientRectangle.Height > 0)
       {
-        br1.SetSigmaBellShape(0.05f, 0.5f);
-        g.FillRectangle(br1, control.ClientRectangle);
+        using (LinearGradientBrush br1 = new LinearGradientBrush(control.ClientRectangle, color, color2, LinearGradientMode.Vertical))
+        {
+          br1.SetSigmaBellShape(0.05f, 0.5f);
+          g.FillRectangle(br1, control.ClientRectangle);
+        }
       }
 
       // Draw caption text
