@@ -136,7 +136,7 @@ namespace BRIRETO.WinForms.Classes
         return string.Format(Localize(sourceType, engstr), p);
 
       var value = GetString(sourceType, StringExtensions.EscapeControlChars($"[{engstr}]"), engstr, true);
-      if(!string.IsNullOrEmpty(value) && value.StartsWith("["))
+      if(!string.IsNullOrEmpty(value) && value != engstr && value.StartsWith("["))
         value = value.Substring(1, value.Length - 2);
 
       return StringExtensions.UnescapeControlChars(value);
