@@ -130,7 +130,10 @@ namespace BRIRETO.WinForms.Classes
     }
     public object Clone()
     {
-      return MemberwiseClone();
+      var clone = (ScheduleItem)MemberwiseClone();
+      clone.WeekDays = (bool[])WeekDays?.Clone();
+      clone.MonthDays = (bool[])MonthDays?.Clone();
+      return clone;
     }
   }
 }
