@@ -97,7 +97,7 @@ namespace BRIRETO.WinForms.Classes
     }
     static void Play(string soundfilePath, int fdwSound)
     {
-      PlaySound(Encoding.ASCII.GetBytes(soundfilePath), 0, fdwSound);
+      PlaySound(Encoding.ASCII.GetBytes(soundfilePath + "\0"), 0, fdwSound);
     }
   }
 }
