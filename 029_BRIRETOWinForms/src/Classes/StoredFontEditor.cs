@@ -10,7 +10,8 @@ namespace BRIRETO.WinForms.Classes
     {
         public override object EditValue(ITypeDescriptorContext context, IServiceProvider provider, object value)
         {
-            return new UIStoredFont((Font)base.EditValue(context, provider, (Font)(value as UIStoredFont)));
+            var edited = (Font)base.EditValue(context, provider, (Font)(value as UIStoredFont));
+            return edited == null ? value : new UIStoredFont(edited);
         }
 
         public override void PaintValue(PaintValueEventArgs e)
