@@ -23,7 +23,7 @@ namespace BRIRETO.WinForms.Colors
             }
             catch
             {
-                return new UIStoredColor();
+                throw;
             }
         }
 
@@ -32,6 +32,10 @@ namespace BRIRETO.WinForms.Colors
             if (value is UIStoredColor)
             {
                 return value;
+            }
+            if (value is Color)
+            {
+                return new UIStoredColor((Color)value);
             }
             try
             {
