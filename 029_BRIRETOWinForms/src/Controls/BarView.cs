@@ -116,13 +116,13 @@ namespace BRIRETO.WinForms.Controls
                 foreach (Control child in Controls)
                 {
                     // Example: usable width 300 and items 100 wide with margins of 6 give 106,
-                    // 212, then 318 over 300, so Rows becomes 2 and the new row starts at 100,
-                    // leaving out the margin.
+                    // 212, then 318 over 300, so Rows becomes 2 and the new row starts at 106,
+                    // margin included.
                     width += child.Width + child.Margin.Horizontal;
                     if (width > w)
                     {
                         Rows++;
-                        width = child.Width;
+                        width = child.Width + child.Margin.Horizontal;
                     }
                 }
             }
