@@ -128,6 +128,7 @@ namespace BRIRETO.WinForms.Controls
 
         void UpdatePens()
         {
+            if (_singleBorderPen != Pens.Black) _singleBorderPen.Dispose();
             _singleBorderPen = new Pen(BorderColor, BorderWidth);
         }
 
@@ -141,6 +142,7 @@ namespace BRIRETO.WinForms.Controls
                 0,
                 BorderWidth,
                 BorderWidth);
+            if (_brushRight != null) _brushRight.Dispose();
             _brushRight = new LinearGradientBrush(
                 rect,
                 BackColor,
@@ -152,6 +154,7 @@ namespace BRIRETO.WinForms.Controls
                 Height - BorderWidth - .1f, //occures graphic artifact while resizing
                 BorderWidth,
                 BorderWidth);
+            if (_brushBottom != null) _brushBottom.Dispose();
             _brushBottom = new LinearGradientBrush(
                 rect,
                 BackColor,
@@ -171,12 +174,14 @@ namespace BRIRETO.WinForms.Controls
                 BorderWidth,
                 BorderWidth);
 
+            if (_brushTop != null) _brushTop.Dispose();
             _brushTop = new LinearGradientBrush(
                 rect,
                 _light,
                 BackColor,
                 LinearGradientMode.Vertical);
 
+            if (_brushLeft != null) _brushLeft.Dispose();
             _brushLeft = new LinearGradientBrush(
                 rect,
                 _light,
@@ -266,10 +271,10 @@ namespace BRIRETO.WinForms.Controls
             // BorderWidth 4 the top runs (-1,-1), (200,-1), (196,3), (3,3).
             var offset = BorderWidth;
 
-            g.FillPath(_brushTop, GetLinearPath(rect.X, rect.Y, rect.Right, rect.Top, rect.Right - offset, rect.Top + offset, rect.X + offset, rect.Y + offset));
-            g.FillPath(_brushRight, GetLinearPath(rect.Right, rect.Top, rect.Right, rect.Bottom, rect.Right - offset, rect.Bottom - offset, rect.Right - offset, rect.Top + offset));
-            g.FillPath(_brushBottom, GetLinearPath(rect.Right, rect.Bottom, rect.Left, rect.Bottom, rect.Left + offset, rect.Bottom - offset, rect.Right - offset, rect.Bottom - offset));
-            g.FillPath(_brushLeft, GetLinearPath(rect.Left, rect.Bottom, rect.Left, rect.Top, rect.Left + offset, rect.Top + offset, rect.Left + offset, rect.Bottom - offset));
+            using (var path = GetLinearPath(rect.X, rect.Y, rect.Right, rect.Top, rect.Right - offset, rect.Top + offset, rect.X + offset, rect.Y + offset)) g.FillPath(_brushTop, path);
+            using (var path = GetLinearPath(rect.Right, rect.Top, rect.Right, rect.Bottom, rect.Right - offset, rect.Bottom - offset, rect.Right - offset, rect.Top + offset)) g.FillPath(_brushRight, path);
+            using (var path = GetLinearPath(rect.Right, rect.Bottom, rect.Left, rect.Bottom, rect.Left + offset, rect.Bottom - offset, rect.Right - offset, rect.Bottom - offset)) g.FillPath(_brushBottom, path);
+            using (var path = GetLinearPath(rect.Left, rect.Bottom, rect.Left, rect.Top, rect.Left + offset, rect.Top + offset, rect.Left + offset, rect.Bottom - offset)) g.FillPath(_brushLeft, path);
         }
     }
 }
