@@ -88,6 +88,7 @@ namespace BRIRETO.WinForms.Controls.Filters
 						}
 					}
 					Controls.Remove(cb);
+					BeginInvoke(new Action(cb.Dispose));
 				};
 				cb.SelectedIndexChanged += (s, ee) => _llLeft.Select();
 			};
@@ -118,6 +119,7 @@ namespace BRIRETO.WinForms.Controls.Filters
 						_llSign.Text = Condition.Operation.Text;
 					}
 					Controls.Remove(cb);
+					BeginInvoke(new Action(cb.Dispose));
 				};
 				cb.SelectedIndexChanged += (s, ee) => _llSign.Select();
 			};
