@@ -82,7 +82,12 @@ namespace BRIRETO.WinForms.Controls.Filters
 			this.ColumnStyles.Add(new Windows.ColumnStyle(Windows.SizeType.Absolute, 16));
 			this.ColumnStyles.Add(new Windows.ColumnStyle(Windows.SizeType.Percent, 100));
 			this.ColumnStyles.Add(new Windows.ColumnStyle(Windows.SizeType.Absolute, Properties.Resources.DeleteHS.Width + 10));
+			var oldControls = this.Controls.Cast<Windows.Control>().ToList();
 			this.Controls.Clear();
+			foreach (var oldControl in oldControls)
+			{
+				oldControl.Dispose();
+			}
 			this._deleteIcons.Clear();
 			int nrow = 0;
             if (filterDescription == null)
