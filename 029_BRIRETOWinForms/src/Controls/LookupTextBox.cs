@@ -333,6 +333,10 @@ namespace BRIRETO.WinForms.Controls {
         protected override void Dispose(bool disposing) {
             if (disposing) {
                 Provider?.StopRequireLookup();
+                _mouseClickCatcher?.Dispose();
+                _mouseClickCatcher = null;
+                _dropDownForm?.Dispose();
+                _dropDownForm = null;
             }
             base.Dispose(disposing);
         }
