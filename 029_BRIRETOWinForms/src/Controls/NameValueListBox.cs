@@ -53,8 +53,8 @@ namespace BRIRETO.WinForms.Controls {
             int left= 2;
             while ( start < _keys.Count)
             {
-                DrawCol(e.Graphics, _keys, start, ref left, e.ClipRectangle.Right);
-                start = DrawCol(e.Graphics, _values, start, ref left, e.ClipRectangle.Right);
+                DrawCol(e.Graphics, _keys, start, ref left, ClientRectangle.Right);
+                start = DrawCol(e.Graphics, _values, start, ref left, ClientRectangle.Right);
                 left += Space;
                 if (ColumnAlignment && Width / ColumnsCount > left)
                 {
