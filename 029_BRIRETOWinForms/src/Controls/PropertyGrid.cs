@@ -11,6 +11,7 @@ namespace BRIRETO.WinForms.Controls
     public class PropertyGrid : System.Windows.Forms.PropertyGrid
     {
         private List<Type> _localizedTypes;
+        private readonly Dictionary<Type, TypeDescriptionProvider> _providers = new Dictionary<Type, TypeDescriptionProvider>();
         private System.ComponentModel.IContainer components;
         private System.Windows.Forms.ContextMenuStrip contextMenuStrip;
         private System.Windows.Forms.ToolStripMenuItem tsmiHelpPane;
@@ -55,7 +56,17 @@ namespace BRIRETO.WinForms.Controls
         public bool Localized
         {
             get { return _localizedTypes != null; }
-            set { _localizedTypes = value ? (_localizedTypes ?? new List<Type>()) : null; }
+            set
+            {
+                if (!value) { RemoveProviders(); }
+                _localizedTypes = value ? (_localizedTypes ?? new List<Type>()) : null;
+            }
+        }
+
+        private void RemoveProviders()
+        {
+            foreach (var pair in _providers) { TypeDescriptor.RemoveProvider(pair.Value, pair.Key); }
+            _providers.Clear();
         }
 
         public new object SelectedObject
@@ -68,7 +79,9 @@ namespace BRIRETO.WinForms.Controls
                     var type = value.GetType();
                     if (!_localizedTypes.Contains(type))
                     {
-                        TypeDescriptor.AddProvider(new LocalizedTypeDescriptionProvider(type), type);
+                        var provider = new LocalizedTypeDescriptionProvider(type);
+                        TypeDescriptor.AddProvider(provider, type);
+                        _providers[type] = provider;
                         _localizedTypes.Add(type);
                     }
                 }
@@ -181,7 +194,7 @@ namespace BRIRETO.WinForms.Controls
             var ni = System.Globalization.CultureInfo.CurrentCulture.NumberFormat;
             var c = character.ToString();
 
-            if (!(char.IsDigit(character) || (c == ni.NumberDecimalSeparator) || (c == ni.PositiveSign) || (c == ni.NegativeSign)))
+            if (!(char.IsControl(character) || char.IsDigit(character) || (c == ni.NumberDecimalSeparator) || (c == ni.PositiveSign) || (c == ni.NegativeSign)))
             {
                 handled = true;
             }
@@ -294,6 +307,7 @@ namespace BRIRETO.WinForms.Controls
                 if (disposing)
                 {
                     UnregisterPropertyChangedEvent();
+                    RemoveProviders();
 
                     if (components != null) { components.Dispose(); }
                 }
