@@ -31,6 +31,8 @@ namespace BRIRETO.WinForms.Controls
 
         protected void UpdateColor()
         {
+            if (_backBrush != _backSolidBrush)
+                _backBrush?.Dispose();
             if (BackgroundColor != BackgroundColor2 && DisplayRectangle.Width > 0 && DisplayRectangle.Height > 0)
             {
                 _backBrush = new LinearGradientBrush(DisplayRectangle, BackgroundColor, BackgroundColor2, LinearGradientMode.Vertical);
@@ -64,13 +66,14 @@ namespace BRIRETO.WinForms.Controls
             }
             else
             {
-                var shape = GetBackGroundShape();
+                using (var shape = GetBackGroundShape())
+                {
+                    if (_backBrush != null)
+                        graphics.FillPath(_backBrush, shape);
 
-                if (_backBrush != null)
-                    graphics.FillPath(_backBrush, shape);
-
-                if (BorderPen != null)
-                    graphics.DrawPath(BorderPen, shape);
+                    if (BorderPen != null)
+                        graphics.DrawPath(BorderPen, shape);
+                }
             }
         }
 
