@@ -226,6 +226,7 @@ namespace BRIRETO.WinForms.Dialogs {
 					// is attached only while the timer is armed.
 					timer.Interval = InitialDelay;
 					timer.Enabled = true;
+					timer.Tick -= new EventHandler(CreateWindow);
 					timer.Tick += new EventHandler(CreateWindow);
 				}
 			}
