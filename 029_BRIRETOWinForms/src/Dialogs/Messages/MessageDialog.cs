@@ -127,12 +127,16 @@ namespace BRIRETO.WinForms.Dialogs.Messages
                 diag.Show();
 
                 if (!string.IsNullOrEmpty(sound))
+                {
+                    diag._PlaysSound = true;
                     Classes.Sound.Play(sound, soundLoop);
+                }
 
                 return diag;
             }
 
             diag.ShowDialog();
+            diag.Dispose();
             return null;
         }
 
@@ -150,7 +154,7 @@ namespace BRIRETO.WinForms.Dialogs.Messages
                 ShowInTaskbar = showInTaskbar,
             };
 
-            return diag.ShowDialog() == DialogResult.OK;
+            using (diag) return diag.ShowDialog() == DialogResult.OK;
         }
 
         public static bool Confirm(OwnerStyle owner, string conftext, string formheader, bool buttonsYesno)
@@ -173,7 +177,7 @@ namespace BRIRETO.WinForms.Dialogs.Messages
                 _YesNo = buttonsYesno,
                 ShowInTaskbar = showInTaskbar,
             };
-            return diag.ShowDialog() == DialogResult.OK;
+            using (diag) return diag.ShowDialog() == DialogResult.OK;
         }
 
         public static bool Confirm(OwnerStyle owner, string conftext, string formheader, string okText, string cancelText)
@@ -190,7 +194,7 @@ namespace BRIRETO.WinForms.Dialogs.Messages
             diag.btnOK.Text = okText;
             diag.btnCancel.Text = cancelText;
 
-            return diag.ShowDialog() == DialogResult.OK;
+            using (diag) return diag.ShowDialog() == DialogResult.OK;
         }
 
         public static bool Confirm(Form owner, ref bool confirm, string conftext, string formheader, bool buttonsYesno)
@@ -242,6 +246,7 @@ namespace BRIRETO.WinForms.Dialogs.Messages
             if (res || allowSuppressOnCancel)
                 confirm = !diag.cbSupress.Checked;
 
+            diag.Dispose();
             return res;
         }
 
@@ -276,6 +281,12 @@ namespace BRIRETO.WinForms.Dialogs.Messages
             if (showSuppressText)
                 diag._SupressText = string.IsNullOrEmpty(suppressText) ? BRIRETO.WinForms.Classes.Resources.Localize("Do not ask this again") : suppressText;
 
+            if (buttons == MessageBoxButtons.YesNo)
+            {
+                diag.btnOK.DialogResult = DialogResult.Yes;
+                diag.btnCancel.DialogResult = DialogResult.No;
+            }
+
             if (buttons == MessageBoxButtons.YesNoCancel)
             {
                 diag.panel3.Controls.Clear();
@@ -301,6 +312,7 @@ namespace BRIRETO.WinForms.Dialogs.Messages
             if (res != DialogResult.Cancel)
                 confirm = !diag.cbSupress.Checked;
 
+            diag.Dispose();
             return res;
         }
 
@@ -330,7 +342,8 @@ namespace BRIRETO.WinForms.Dialogs.Messages
 
         protected override void OnClosed(EventArgs e)
         {
-            Classes.Sound.StopPlay();
+            if (_PlaysSound)
+                Classes.Sound.StopPlay();
 
             base.OnClosed(e);
         }
@@ -358,6 +371,7 @@ namespace BRIRETO.WinForms.Dialogs.Messages
         protected bool _Alert;
         protected bool _Supress;
         protected string _SupressText;
+        private bool _PlaysSound;
 
         #endregion
 
@@ -567,8 +581,8 @@ namespace BRIRETO.WinForms.Dialogs.Messages
             int newWidth = Math.Max(300, mdIcon.Width + lText.Right + pRight.Width + 10 + SystemInformation.VerticalResizeBorderThickness * 2);
             int newHeight = Math.Max(lText.Top + lText.Height, mdIcon.Height) + pnlButtons.Height + heightAdjust + (this.Height - this.ClientRectangle.Height);
 
-            int newLeft = this.Left - (this.Width - width) / 2;
-            int newTop = this.Top - (this.Height - height) / 2;
+            int newLeft = this.Left - (newWidth - width) / 2;
+            int newTop = this.Top - (newHeight - height) / 2;
 
             this.SetBounds(newLeft, newTop, newWidth, newHeight);
         }
@@ -609,7 +623,7 @@ namespace BRIRETO.WinForms.Dialogs.Messages
             }
         }
 
-        private static Form LastFocusedForm => GetOpenForms().Reverse().FirstOrDefault(IsValidFocusedForm) ?? GetOpenForms().Where(IsValidForm).Last();
+        private static Form LastFocusedForm => GetOpenForms().Reverse().FirstOrDefault(IsValidFocusedForm) ?? GetOpenForms().Where(IsValidForm).LastOrDefault();
 
         private static Form MainForm => GetOpenForms().FirstOrDefault(IsValidForm);
 
