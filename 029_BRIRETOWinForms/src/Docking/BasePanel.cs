@@ -289,7 +289,7 @@ namespace BRIRETO.WinForms.Docking
 	        ViewRegistry.Category ct = ViewManager.Manager.ViewRegistry.GetCategory(GetType());
 	        if (HideOnClose)
 	        {
-	        	if (ct != null) ct.Prototype = dc.GetConfig();
+	        	if (ct != null && dc != null) ct.Prototype = dc.GetConfig();
 	        	Parent = null;
 	        	return;
 	        }
