@@ -139,7 +139,9 @@ namespace BRIRETO.WinForms.Docking
             Size prefSize = UndockAll();
 
             int cnt = Math.Max(1, Category.Count);
-            Rectangle rect = Screen.GetWorkingArea(new Form());
+            Rectangle rect;
+            using (Form probe = new Form())
+                rect = Screen.GetWorkingArea(probe);
             double screenRatio = (double) rect.Width / rect.Height * 1.5;
             int cols = (int) Math.Round(Math.Sqrt(((double) prefSize.Height / prefSize.Width) * screenRatio * cnt)); 
             cols = Math.Max(1, cols);
