@@ -77,7 +77,7 @@ namespace BRIRETO.WinForms.Docking
                     }
                 }
                 
-                if (ocmi != null)
+                if (ocmi != null && ocmi.Origin != null)
                 {
                 	var temp = StripConfigureForm.CreateButtonFor(Action);
                 	if(Action.ShownImage != null)
