@@ -250,7 +250,7 @@ namespace BRIRETO.WinForms.Docking
                 this._dragFrame = panel.Bounds;
                 this._origFrame = panel.Bounds;
                 Point p = new Point(this._dragFrame.X, this._dragFrame.Y);
-                p = panel.PointToScreen(p);
+                p = panel.PointToScreen(Point.Empty);
                 this._dragFrame.X = p.X;
                 this._dragFrame.Y = p.Y;
                 this._origFrame.X = p.X;
