@@ -67,6 +67,7 @@ namespace BRIRETO.WinForms.Docking
                 CreateTabControl();
                 foreach (Control page in new List<Control>(oldCtrl.TabPages))
                     AddPage(page);
+                oldControl.Dispose();
                 TabControl.SelectedIndex = pageIndex;
                 UpdateHeaderVisibility();
             }
@@ -90,7 +91,7 @@ namespace BRIRETO.WinForms.Docking
                         {
                             DockContainer container = (DockContainer)TabControl.SelectedControl;
                             DockManager.Instance.Undock(TabControl.SelectedControl, true);
-                            if (saveInRecentViews) container.BasePanel.Close(saveInRecentViews);
+                            container.BasePanel.Close(saveInRecentViews);
 
                         }
                         return;
