@@ -339,6 +339,10 @@ namespace BRIRETO.WinForms.Docking {
         #region Component Designer generated code
 
         protected override void Dispose(bool disposing) {
+            if (disposing) {
+                _timerHot.Dispose();
+                _cmPage.Dispose();
+            }
             if (disposing && (components != null)) {
                 components.Dispose();
             }
