@@ -269,7 +269,7 @@ namespace BRIRETO.WinForms.Docking
 
 		private bool IncrementalSearch(int currentIndex)
 		{
-			var findedRow = SearchText(currentIndex + 1, _sSearch);
+			var findedRow = SearchText(currentIndex, _sSearch);
 			if (findedRow >= 0)
 			{
 				EnsureVisible(findedRow);
