@@ -91,7 +91,7 @@ namespace BRIRETO.WinForms.Docking
         internal BasePanel ExtractLatest()
         {
             if (_views.Count > 0)
-                return _views[0].Extract();
+                return _views[_views.Count - 1].Extract();
             return null;
         }
 
