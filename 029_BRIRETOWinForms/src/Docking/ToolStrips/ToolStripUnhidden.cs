@@ -42,7 +42,12 @@ namespace BRIRETO.WinForms.Docking.ToolStrips
 
 		public void DropDownControl(Control control)
 		{
+			Items.Clear();
 			Items.Add(new ToolStripControlHost(control));
+			while(Visible)
+			{
+				Application.DoEvents();
+			}
 		}
 
 		public DialogResult ShowDialog(Form dialog)
