@@ -175,8 +175,8 @@ namespace BRIRETO.WinForms.Docking
                             if (mtag.Merged == null)
                             {
                                 var nmi = panel.MenuStrip.Items[index] as ToolStripDropDownItem;
-                                while (!nmi.Enabled && index < panel.MenuStrip.Items.Count)
-                                    nmi = panel.MenuStrip.Items[++index] as ToolStripDropDownItem;
+                                while (!nmi.Enabled && ++index < panel.MenuStrip.Items.Count)
+                                    nmi = panel.MenuStrip.Items[index] as ToolStripDropDownItem;
                                 if (index == panel.MenuStrip.Items.Count)
                                     break;
                                 RefillMergedMenu(mi, nmi.DropDownItems, panel.actionList);
@@ -996,7 +996,7 @@ namespace BRIRETO.WinForms.Docking
                 var data = new FormStorage()
                 {
                     WindowState = MainForm.WindowState,
-                    Bounds = MainForm.WindowState == FormWindowState.Normal || MainForm.WindowState == FormWindowState.Maximized ? MainForm.Bounds : MainForm.RestoreBounds,
+                    Bounds = MainForm.WindowState == FormWindowState.Normal ? MainForm.Bounds : MainForm.RestoreBounds,
                 };
                 state.Serialize(data);
             }
@@ -1402,7 +1402,7 @@ namespace BRIRETO.WinForms.Docking
                 .Map(timestamp => timestamp < UIGlobal.Storage.AppVersionTimestamp)
                 .IfNone(true))
             {
-                var layoutsNode = DefaultConfiguration.DocumentElement.SelectSingleNode("descendant::" + nameof(LayoutCollection));
+                var layoutsNode = DefaultConfiguration.DocumentElement?.SelectSingleNode("descendant::" + nameof(LayoutCollection));
                 if (layoutsNode != null)
                 {
                     var defaultLayouts = new XmlNodeReader(layoutsNode).Deserialize<LayoutCollection>();
