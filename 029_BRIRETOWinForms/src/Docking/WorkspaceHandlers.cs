@@ -110,7 +110,7 @@ namespace BRIRETO.WinForms.Docking
             bool yesSave = MessageDialog.ConfirmLocalized(OwnerStyle.LastFocused, "Would you like to save changes in workspace?", "Unsaved changes", true);
             if (yesSave)
             {
-                SaveWorkspace(true);
+                return SaveWorkspace(true);
             }
             return true;
         }
@@ -226,7 +226,7 @@ namespace BRIRETO.WinForms.Docking
                         {
                             var layout = new LayoutFile(dialog.FileName);
                             layout.Layout.LoadCurrent();
-                            if (Path.GetExtension(dialog.FileName) == ("." + WorkspaceExtension))
+                            if (String.Equals(Path.GetExtension(dialog.FileName), "." + WorkspaceExtension, StringComparison.OrdinalIgnoreCase))
                             {
                                 CurrentFilename = dialog.FileName;
                             }
