@@ -35,7 +35,18 @@ namespace BRIRETO.WinForms.ExtCombo
         public void Add(T item, bool defaultChecked)
         {
             int index = Items.Add(item, defaultChecked);
-            Indices.Add(item, index);
+            try
+            {
+                Indices.Add(item, index);
+            }
+            catch (ArgumentException)
+            {
+                // equal value already indexed; the first index is kept
+            }
+            catch (InvalidOperationException)
+            {
+                // value cannot be compared; it stays in the list without an index
+            }
         }
 
         public IEnumerable<T> CheckedValues
