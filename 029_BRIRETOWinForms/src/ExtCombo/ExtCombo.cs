@@ -144,7 +144,7 @@ namespace BRIRETO.WinForms.ExtCombo
                 int maxWidth = Screen.FromControl(this).Bounds.Width;
 
                 // don't use drop down on small desktop
-                var point = PointToScreen(new Point(Left + width, Top));
+                var point = PointToScreen(new Point(width, 0));
                 if (maxWidth < point.X)
                 {
                     width -= (point.X - maxWidth);
@@ -161,7 +161,7 @@ namespace BRIRETO.WinForms.ExtCombo
         public void AdjustWidth(   )
         {
             int scrollBarWidth = SystemInformation.VerticalScrollBarWidth * 2;
-            int minWidth = TextRenderer.MeasureText(SelectedValue.ToString(), Font).Width + scrollBarWidth;
+            int minWidth = TextRenderer.MeasureText(SelectedValue == null ? string.Empty : SelectedValue.ToString(), Font).Width + scrollBarWidth;
 
             if (minWidth > Width)
             {
@@ -201,7 +201,10 @@ namespace BRIRETO.WinForms.ExtCombo
                 e.DrawBackground();
             }
 
-            e.Graphics.DrawString(text, e.Font, new SolidBrush( foreColor ), e.Bounds);
+            using (var foreBrush = new SolidBrush( foreColor ))
+            {
+                e.Graphics.DrawString(text, e.Font, foreBrush, e.Bounds);
+            }
             base.OnDrawItem(e);
         }
 
