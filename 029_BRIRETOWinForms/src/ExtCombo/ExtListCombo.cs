@@ -134,7 +134,7 @@ namespace BRIRETO.WinForms.ExtCombo
 			{
 				Text = m_Values[0].ToString();
 				m_SearchText = value;
-				Select(value.Length, Text.Length - value.Length);
+				Select(value.Length, Math.Max(0, Text.Length - value.Length));
 			}
 			else
 			{
