@@ -87,7 +87,7 @@ namespace BRIRETO.WinForms.ExtList {
             var checkedState = _resolver(item);
 
             if ((e.ItemState & ListViewItemStates.Selected) == ListViewItemStates.Selected) {
-                e.Graphics.FillRectangle(new SolidBrush(SystemColors.Highlight), e.Bounds);
+                e.Graphics.FillRectangle(SystemBrushes.Highlight, e.Bounds);
             }
             else if (e.Item.ListView.Enabled) {
                 e.DrawBackground();
