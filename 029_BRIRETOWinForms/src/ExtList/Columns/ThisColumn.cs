@@ -9,8 +9,8 @@ namespace BRIRETO.WinForms.ExtList.Columns
     {
         public override int Compare(T x, T y)
         {
-            var nullX = Equals(x, default(T));
-            var nullY = Equals(y, default(T));
+            var nullX = x == null;
+            var nullY = y == null;
             if (nullX || nullY)
             {
                 if (nullX == nullY) return 0;
@@ -37,7 +37,7 @@ namespace BRIRETO.WinForms.ExtList.Columns
 
         public readonly ColumnStyle<TCol> Style;
 
-        public Column(Column<T, TCol> copy) : this(copy.Title, copy.Style, copy.Field, copy.Parent, copy.WidthPercent) { }
+        public Column(Column<T, TCol> copy) : this(copy.Title, copy.TitleTooltip, copy.Style, copy.Field, copy.Parent, copy.VisibleByDefault, copy.WidthPercent) { }
 
         public Column(string title, BRIRETO.Filtering.Fields.Field<T, TCol>.ReadCallback readCallback) : 
             this(title, BRIRETO.Filtering.Fields.Field<T, TCol>.Create(readCallback)) { }
