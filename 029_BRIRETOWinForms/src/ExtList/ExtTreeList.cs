@@ -70,7 +70,7 @@ namespace BRIRETO.WinForms.ExtList
                 // Reloading first lets Test re-run under the new mode, so the set of loaded items
                 // is right before it is re-sorted.
                 Reload();
-                Sort(value ? _originalComparer : new CollapsedComparer(Comparer, _getParent, GetLevel));
+                Sort(value ? _originalComparer : new CollapsedComparer(Comparer, _getParent, GetDepth));
             }
         }
 
@@ -146,7 +146,7 @@ namespace BRIRETO.WinForms.ExtList
             if (ShowAsSimpleList)
                 Sort(_originalComparer);
             else
-                Sort(new CollapsedComparer(_originalComparer, _getParent, GetLevel));
+                Sort(new CollapsedComparer(_originalComparer, _getParent, GetDepth));
         }
 
         /// <summary>
@@ -160,6 +160,12 @@ namespace BRIRETO.WinForms.ExtList
                 return level;
             var levelAdd = base.Test(parent) ? 1 : 0;
             return GetLevel(parent, level + levelAdd);
+        }
+
+        private int GetDepth(T x, int level)
+        {
+            var parent = _getParent(x);
+            return parent == null ? level : GetDepth(parent, level + 1);
         }
 
         protected override void ChangedAtImpl(int index, T item)
@@ -260,7 +266,7 @@ namespace BRIRETO.WinForms.ExtList
 
         /// <summary>
         /// Orders tree items so each ancestor precedes its descendants and siblings are ordered by
-        /// the wrapped comparer; depth comes from the tree list's GetLevel.
+        /// the wrapped comparer; depth counts every ancestor, filtered or not.
         /// </summary>
         internal class CollapsedComparer : IComparer<T>
         {
