@@ -30,22 +30,26 @@ namespace BRIRETO.WinForms.ExtList
         public FilteredExtList(Filter<T> filter)
         {
             _filter = filter;
+            if (_filter != null && _filter != NoFilter) _filter.FilterChanged += FilterChanged;
         }
 
         public FilteredExtList(Filter<T> filter, IComparer<T> comparer) : base(comparer)
         {
             _filter = filter;
+            if (_filter != null && _filter != NoFilter) _filter.FilterChanged += FilterChanged;
         }
 
 
         public FilteredExtList(Filter<T> filter, ListEventActionDispatcher<T> listEventDispatcher) : base(listEventDispatcher)
         {
             _filter = filter;
+            if (_filter != null && _filter != NoFilter) _filter.FilterChanged += FilterChanged;
         }
 
         public FilteredExtList(Filter<T> filter, IComparer<T> comparer, ListEventActionDispatcher<T> listEventDispatcher) : base(comparer, listEventDispatcher)
         {
             _filter = filter;
+            if (_filter != null && _filter != NoFilter) _filter.FilterChanged += FilterChanged;
         }
 
         
@@ -56,8 +60,9 @@ namespace BRIRETO.WinForms.ExtList
             {
                 if (_filter == value)
                     return;
-                // The list owns its filter: a replaced filter is unsubscribed and disposed. Only a
-                // filter assigned through this setter is subscribed to FilterChanged.
+                // The list owns its filter: a replaced filter is unsubscribed and disposed. A filter
+                // assigned through this setter or a constructor is subscribed to FilterChanged, but
+                // for the constructors' shared NoFilter, which never changes and would hold every list.
                 if (_filter != null)
                 {
                     _filter.FilterChanged -= FilterChanged;
@@ -76,7 +81,7 @@ namespace BRIRETO.WinForms.ExtList
 
         public override void Dispose()
         {
-            _filter.Dispose();
+            if (_filter != null) _filter.Dispose();
             base.Dispose();
         }
 
