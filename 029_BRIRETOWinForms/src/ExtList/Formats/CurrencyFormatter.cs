@@ -4,7 +4,7 @@ namespace BRIRETO.WinForms.ExtList.Formats {
             _currency = currency;
         }
 
-        public override string Format(double item) => item.ToString("$#,0.00") + " " + _currency;
+        public override string Format(double item) => item.ToString("#,0.00") + " " + _currency;
 
         private readonly string _currency;
     }
