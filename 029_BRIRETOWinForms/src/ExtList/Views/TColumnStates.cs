@@ -75,8 +75,8 @@ namespace BRIRETO.WinForms.ExtList.Views
 
         public void CopyTo(TState[] array, int arrayIndex)
         {
-            for (var i = arrayIndex; i < Count; i++)
-                array[i - arrayIndex] = States[i];
+            for (var i = 0; i < Count; i++)
+                array[arrayIndex + i] = States[i];
         }
 
         public int Count => States.Count;
@@ -94,6 +94,7 @@ namespace BRIRETO.WinForms.ExtList.Views
             // without a matching column are dropped in both cases.
             if (_columnView.UnchangingOrder)
             {
+                oldStates.ForEach(_migrateState);
                 foreach (var column in columns)
                 {
                     var state = oldStates.Find(test => (string.Compare(test.Title, column.Title) == 0)) ?? GetNewState(column);
