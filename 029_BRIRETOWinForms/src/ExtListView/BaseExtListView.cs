@@ -687,15 +687,23 @@ namespace BRIRETO.WinForms.ExtListView
             {
                 foreach (ColumnHeader ch in Columns)
                 {
-                    ColumnStates[ch.Index].Width = ch.Width;
+                    var state = ColumnStates.FirstOrDefault(s => s.Title == ch.Name);
+                    if (state != null)
+                    {
+                        state.Width = ch.Width;
+                    }
                 }
             }
             else
             {
                 base.OnColumnWidthChanged(e);
-                if (e.ColumnIndex < ColumnStates.Count)
+                if (e.ColumnIndex < Columns.Count)
                 {
-                    ColumnStates[e.ColumnIndex].Width = Columns[e.ColumnIndex].Width;
+                    var state = ColumnStates.FirstOrDefault(s => s.Title == Columns[e.ColumnIndex].Name);
+                    if (state != null)
+                    {
+                        state.Width = Columns[e.ColumnIndex].Width;
+                    }
                 }
             }
         }
@@ -781,7 +789,7 @@ namespace BRIRETO.WinForms.ExtListView
 
         protected CustomColor _CustomColor = CustomColor.Fore;
 
-        [Category("Appearance"), DefaultValue(typeof(CustomColor), "None")]
+        [Category("Appearance"), DefaultValue(typeof(CustomColor), "Fore")]
         public CustomColor CustomColor
         {
             get => _CustomColor;
@@ -843,6 +851,7 @@ namespace BRIRETO.WinForms.ExtListView
         {
             if (!_inRefresh)
             {
+                base.OnItemSelectionChanged(e);
                 SelectedObjectChanged?.Invoke(SelectedObject);
             }
         }
