@@ -35,7 +35,7 @@ namespace BRIRETO.WinForms.ExtListView {
 			if(Math.Abs(updown.Increment) < 1M) {
 				updown.DecimalPlaces = Math.Max(0, updown.Increment.ToString().Length - 2);
 			}
-			updown.Value = value;
+			updown.Value = Math.Min(updown.Maximum, Math.Max(updown.Minimum, value));
 		}
 
 	}
