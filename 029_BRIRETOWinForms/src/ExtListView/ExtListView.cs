@@ -315,7 +315,8 @@ namespace BRIRETO.WinForms.ExtListView
                 OnItemCheck(new ItemCheckEventArgs(index, CheckState.Checked, CheckState.Unchecked));
                 _checkedObjects.Add(item);
             }
-            OnItemChecked(new ItemCheckedEventArgs(null));
+            RemoveCacheItem(index); // the cached item still shows the old check
+            OnItemChecked(new ItemCheckedEventArgs(Items[index]));
             RenderList.Changed(item);
         }
 
