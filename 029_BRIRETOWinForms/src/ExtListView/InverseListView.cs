@@ -75,6 +75,8 @@ namespace BRIRETO.WinForms.ExtListView
                 List.ListChanged -= List_ListChanged;
                 _list.Dispose();
                 _list = null;
+                _boldFont?.Dispose();
+                _boldFont = null;
             }
             base.Dispose(disposing);
         }
@@ -98,7 +100,10 @@ namespace BRIRETO.WinForms.ExtListView
             if (args.ActionType == ListActionType.Change)
             {
                 ClearCache();
-                RedrawItems(0, VirtualListSize - 1, false);
+                if (VirtualListSize > 0)
+                {
+                    RedrawItems(0, VirtualListSize - 1, false);
+                }
             }
             else
             {
@@ -207,7 +212,7 @@ namespace BRIRETO.WinForms.ExtListView
             var newItem = new ListViewItem(state.LocalizedTitle);
             if (state.Visibility == "Bold")
             {
-                newItem.Font = Tools.CreateNewFont(Font, FontStyle.Bold);
+                newItem.Font = GetBoldFont();
             }
             
             var col = ColumnView[state.Title];
@@ -228,7 +233,7 @@ namespace BRIRETO.WinForms.ExtListView
                 var newSub = newItem.SubItems.Add(col.GetString(entity));
                 if (state.Visibility == "Bold")
                 {
-                    newSub.Font = Tools.CreateNewFont(Font, FontStyle.Bold);
+                    newSub.Font = GetBoldFont();
                 }
                 
                 CheckColumnWidth(Columns[i], newSub.Text);
@@ -250,9 +255,22 @@ namespace BRIRETO.WinForms.ExtListView
             return col == Color.Empty ? def : col;
         }
 
+        private Font _boldFont;
+        private Font _boldFontBase;
+
+        private Font GetBoldFont()
+        {
+            if (_boldFont == null || _boldFontBase != Font)
+            {
+                _boldFontBase = Font;
+                _boldFont = Tools.CreateNewFont(Font, FontStyle.Bold);
+            }
+            return _boldFont;
+        }
+
         protected CustomColor _CustomColor = CustomColor.Fore;
         [Category("Appearance")]
-        [DefaultValue(typeof(CustomColor), "None")]
+        [DefaultValue(typeof(CustomColor), "Fore")]
         public CustomColor CustomColor
         {
             get { return _CustomColor; }
