@@ -48,6 +48,7 @@ namespace BRIRETO.WinForms.ExtListView
             if (!IsDisposed)
             {
                 _refreshListTimer?.Dispose();
+                _selItemBrush?.Dispose();
             }
             base.Dispose(disposing);
         }
@@ -257,9 +258,9 @@ namespace BRIRETO.WinForms.ExtListView
 
         private void RedrawItems()
         {
-            if (VirtualListSize > 1)
+            if (VirtualListSize > 0)
             {
-                RedrawItems(0, VirtualListSize - 2, true);
+                RedrawItems(0, VirtualListSize - 1, true);
             }
         }
 
@@ -371,7 +372,7 @@ namespace BRIRETO.WinForms.ExtListView
         {
             for (int i = SelectedIndices.Count - 1; i >=0; i--)
             {
-                if (SelectedIndices[i] >= List.Count)
+                if (i < SelectedIndices.Count && SelectedIndices[i] >= List.Count)
                 {
                     SelectedIndices.Remove(SelectedIndices[i]);
                 }
