@@ -62,6 +62,10 @@ namespace BRIRETO.WinForms.ExtListView
                 List.Reload();
                 visibleIndex = RenderList.IndexOf(item);
             }
+            if (visibleIndex < 0)
+            {
+                return;
+            }
             SelectedIndices.Clear();
             var visibleItem = Items[visibleIndex];
             visibleItem.Selected = true;
