@@ -167,7 +167,7 @@ namespace BRIRETO.WinForms
             try
             {
                 BeginUpdate();
-                while ((TextLength + text.Length) > MaxLength)
+                while (TextLength > 0 && (TextLength + text.Length) > MaxLength)
                 {
                     var src = Text;
                     var indx = src.IndexOf("\n");
@@ -241,6 +241,7 @@ namespace BRIRETO.WinForms
                 {
                     SendMessage(new HandleRef(this, Handle), WM_SETREDRAW, 1, IntPtr.Zero);
                     SendMessage(new HandleRef(this, Handle), EM_SETEVENTMASK, 0, _EventMask);
+                    RescanUrls(); // no TextChanged came while the event mask was off
                     SendMessage(new HandleRef(this, Handle), EM_REQUESTRESIZE, 0, IntPtr.Zero);
                     Refresh();
                 }
@@ -275,7 +276,7 @@ namespace BRIRETO.WinForms
             {
                 var len = text.Length + hyperlink.Length + 1;
                 Select(position, replaceLength);
-                SelectedRtf = @"{\rtf1\ansi " + text + @"\v #" + hyperlink + @"\v0}";
+                SelectedRtf = @"{\rtf1\ansi " + GetRtfString(text) + @"\v #" + GetRtfString(hyperlink) + @"\v0}";
                 Select(position, len);
                 SetSelectionLink(true);
                 Select(position + len, 0);
@@ -418,12 +419,12 @@ namespace BRIRETO.WinForms
                     SelectionColor = color;
                 if (font != null)
                     SelectionFont = font;
-                if (detect)
+                if (detect && text.Length > 0)
                 {
                     if (isUrl)
                         SetSelectionLink(true);
-                    var text2 = text.Replace(@"\", @"\\");
-                    SelectedRtf = string.Format(@"{{\rtf1\ansi {1}{{\v {0}}}{2}{{\v {0}}}}}", GetRtfString(marker), text2[0], text2.Substring(1));
+                    var text2 = GetRtfString(text.Substring(1));
+                    SelectedRtf = string.Format(@"{{\rtf1\ansi {1}{{\v {0}}}{2}{{\v {0}}}}}", GetRtfString(marker), GetRtfString(text.Substring(0, 1)), text2);
                 }
                 else
                     SelectedText = text;
@@ -530,6 +531,7 @@ namespace BRIRETO.WinForms
         [SuppressMessage("Microsoft.Usage", "CA2214:DoNotCallOverridableMethodsInConstructors")]
         protected override void OnLinkClicked(LinkClickedEventArgs e)
         {
+            _LinkClickRaised = true;
             var linkText = e.LinkText;
             var args = new LinkClickedEventArgs(CleanupLink(ref linkText));
             base.OnLinkClicked(args);
@@ -540,8 +542,9 @@ namespace BRIRETO.WinForms
         {
             base.OnClick(e);
             var text = Text;
-            if (HitTest(PointToClient(MousePosition), text, out TextPosition pos))
+            if (!_LinkClickRaised && HitTest(PointToClient(MousePosition), text, out TextPosition pos))
                 OnLinkClicked(new LinkClickedEventArgs(text.Substring(pos.StartIndex, pos.Length)));
+            _LinkClickRaised = false;
         }
 
         [SuppressMessage("Microsoft.Usage", "CA2214:DoNotCallOverridableMethodsInConstructors")]
@@ -579,7 +582,7 @@ namespace BRIRETO.WinForms
             {
                 foreach (var link in _Links)
                 {
-                    if (link.StartIndex >= 0 && link.Length > 0 && indx >= link.StartIndex && indx <= link.StartIndex + link.Length)
+                    if (link.StartIndex >= 0 && link.Length > 0 && indx >= link.StartIndex && indx < link.StartIndex + link.Length)
                     {
                         textPosition = link;
                         return true;
@@ -613,7 +616,12 @@ namespace BRIRETO.WinForms
         private static string CleanupLink(ref string link)
         {
             link = RemoveMarkers(link);
-            return link.Split('#').Last();
+            var target = link.Split('#').Last();
+            var match = _UrlRegex.Match(link);
+            var targetMatch = _UrlRegex.Match(target);
+            if (match.Success && match.Length == link.Length && !(targetMatch.Success && targetMatch.Length == target.Length))
+                return link;
+            return target;
         }
 
         private static string GetRtfString(string value)
@@ -747,7 +755,7 @@ namespace BRIRETO.WinForms
 
         private const int EM_SETCHARFORMAT = 1092;
 
-        private const int EM_SETEVENTMASK = 1073;
+        private const int EM_SETEVENTMASK = 1093;
 
         private const int EM_SETPARAFORMAT = 1095;
 
@@ -806,6 +814,8 @@ namespace BRIRETO.WinForms
         private List<TextPosition> _Links = new List<TextPosition>();
 
         private bool _Remarking;
+
+        private bool _LinkClickRaised;
 
         #endregion WinAPI
     }
