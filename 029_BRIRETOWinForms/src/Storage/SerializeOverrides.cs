@@ -32,7 +32,7 @@ namespace BRIRETO.WinForms.Storage
         public void AddIgnore(MemberInfo member)
         {
             var type = member.DeclaringType;
-            string typeMemberKey = CreateTypeMemberKey(type.Name, member.Name);
+            string typeMemberKey = CreateTypeMemberKey(type.FullName, member.Name);
 
             if (_processed.ContainsKey(typeMemberKey))
                 return;
@@ -49,7 +49,7 @@ namespace BRIRETO.WinForms.Storage
         [SuppressMessage("ReSharper", "PossibleNullReferenceException")]
         public bool IsIgnored(MemberInfo member)
         {
-            var typeMemberKey = CreateTypeMemberKey(member.DeclaringType.Name, member.Name);
+            var typeMemberKey = CreateTypeMemberKey(member.DeclaringType.FullName, member.Name);
             return _processed.ContainsKey(typeMemberKey);
         }
 
@@ -120,7 +120,7 @@ namespace BRIRETO.WinForms.Storage
             {
                 var overrider = new SerializeOverrides() { _parentOverrides = this, _root = type };
                 overrider.Scan(type);
-                InternalOverriders.Add(type.AssemblyQualifiedName, overrider);
+                InternalOverriders[type.AssemblyQualifiedName] = overrider;
                 AddIgnores(overrider);
                 var cat = ViewManager.Manager.ViewRegistry.GetCategory(type.FullName);
                 if (cat != null)
