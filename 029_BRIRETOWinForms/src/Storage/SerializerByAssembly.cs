@@ -127,6 +127,8 @@ namespace BRIRETO.WinForms.Storage
             if (pk.Length == 0)
                 return false;
             var mypk = Assembly.GetExecutingAssembly().GetName().GetPublicKey();
+            if (mypk == null || mypk.Length != pk.Length)
+                return false;
             for (int i = 0; i < pk.Length; ++i)
             {
                 if (pk[i] != mypk[i])
