@@ -193,8 +193,8 @@ namespace BRIRETO.WinForms.Storage
             var el = Find(typeof(T), name);
             var setName = !string.IsNullOrEmpty(name);
 
-            // Only a new element gets the name and expiration attributes; an existing element
-            // keeps its XML and expiration until save, when the cached object replaces it.
+            // Only a new element gets the name attribute; an existing element keeps its XML until
+            // save, when the cached object replaces it. The expiration is applied to either.
             if (el == null)
             {
                 el = SerializeToElement(obj);
@@ -203,9 +203,9 @@ namespace BRIRETO.WinForms.Storage
 
                 if (setName)
                     el.SetAttribute(NameAttribute, name);
-
-                SetExpirationAttribute(el, expirationTag);
             }
+
+            SetExpirationAttribute(el, expirationTag);
 
             GetUsedElements(el).SetOrAdd(obj);
         }
@@ -257,7 +257,7 @@ namespace BRIRETO.WinForms.Storage
             if (nodes.Cast<XmlNode>().Any())
             {
                 var remove = false;
-                foreach (XmlElement node in nodes)
+                foreach (XmlElement node in nodes.Cast<XmlNode>().ToList())
                 {
                     yield return GetElementValue<T>(node, type);
                     if (remove)
