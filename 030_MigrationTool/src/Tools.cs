@@ -68,7 +68,7 @@ namespace MigrationTool
                 }
             }
 
-            if (move)
+            if (move && !Directory.EnumerateFiles(sourcePath, "*", SearchOption.AllDirectories).Any())
             {
                 SafeInvoke(() => Directory.Delete(source, true));
             }
@@ -103,6 +103,7 @@ namespace MigrationTool
             catch (ArgumentException) { }
             catch (InvalidOperationException) { }
             catch (Win32Exception) { }
+            catch (System.Security.SecurityException) { }
         }
     }
 }
