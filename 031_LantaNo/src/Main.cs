@@ -337,13 +337,12 @@ namespace LantaNo
         }
         public void Subscribe(string ASymbol)
         {
-            if (_symbolList.IndexOf(ASymbol) >= 0)
+            if (_symbolList.IndexOf(ASymbol) >= 0 || _client == null || !_client.IsConnected)
             {
                 return;
             }
 
             _sequence++;
-            AddSymbol(ASymbol);
 
             string[] symbols = { ASymbol };
 
@@ -381,6 +380,7 @@ namespace LantaNo
             {
                 _client.Publish("SUB/L1/QUOTE", bytes);
                 _client.Publish("SUB/L1/TRADE", bytes);
+                AddSymbol(ASymbol);
             }
             catch (Exception ex)
             {
@@ -474,6 +474,7 @@ namespace LantaNo
             }
             catch (Exception ex)
             {
+                _oxSessionId = string.Empty;
                 MainForm.Log.Exception(MethodBase.GetCurrentMethod(), ex);
             }
 
@@ -502,6 +503,7 @@ namespace LantaNo
             }
             catch (Exception ex)
             {
+                _accessToken = string.Empty;
                 MainForm.Log.Exception(MethodBase.GetCurrentMethod(), ex);
             }
 
@@ -534,7 +536,18 @@ namespace LantaNo
                 CancellationTokenSource cancellationTokenSource = new CancellationTokenSource(6000);
                 Task.Run(() =>
                 {
-                    _client.Connect(_clientId, _clientId, _accessToken);
+                    try
+                    {
+                        if (_client.Connect(_clientId, _clientId, _accessToken) != MqttMsgConnack.CONN_ACCEPTED)
+                        {
+                            _state.Set(SSEnums.ConnectionState.Disconnected, "");
+                        }
+                    }
+                    catch (Exception ex)
+                    {
+                        MainForm.Log.Exception(MethodBase.GetCurrentMethod(), ex);
+                        _state.Set(SSEnums.ConnectionState.Disconnected, "");
+                    }
                 }, cancellationTokenSource.Token);
 
                 MainForm.Log.Info(MethodBase.GetCurrentMethod(), "Connecting");
@@ -603,11 +616,11 @@ namespace LantaNo
 
             DateTime n = DateTime.Now;
 
-            DateTime d = n.AddSeconds(_difference);
+            DateTime d = TimeZoneInfo.ConvertTime(n, _tziLocal, _tziEastern);
 
             DateTime lt = new DateTime(d.Year, d.Month, d.Day, hours, minutes, seconds);
 
-            DateTime r = lt.AddSeconds(-1 * _difference);
+            DateTime r = TimeZoneInfo.ConvertTime(lt, _tziEastern, _tziLocal);
 
             return r;
 
@@ -633,7 +646,7 @@ namespace LantaNo
 
             DateTime d = new DateTime(year, month, day, hours, minutes, seconds);
 
-            DateTime r = d.AddSeconds(-1 * _difference);
+            DateTime r = TimeZoneInfo.ConvertTime(d, _tziEastern, _tziLocal);
 
             return r;
 
@@ -878,8 +891,20 @@ namespace LantaNo
             Task t1 = GetSchwabSessionId();
             await t1;
 
+            if (string.IsNullOrEmpty(_oxSessionId))
+            {
+                MainForm.Log.Error(MethodBase.GetCurrentMethod(), "No session id");
+                return;
+            }
+
             Task t2 = GetAccessToken();
             await t2;
+
+            if (string.IsNullOrEmpty(_accessToken))
+            {
+                MainForm.Log.Error(MethodBase.GetCurrentMethod(), "No access token");
+                return;
+            }
 
             ConnectToSchwabEquities();
             ConnectToSchwabFutures();

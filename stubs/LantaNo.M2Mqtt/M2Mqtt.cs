@@ -55,4 +55,9 @@ namespace uPLibrary.Networking.M2Mqtt.Messages
     public class MqttMsgPublishedEventArgs : EventArgs { }
     public class MqttMsgSubscribedEventArgs : EventArgs { }
     public class MqttMsgUnsubscribedEventArgs : EventArgs { }
+
+    public class MqttMsgConnack
+    {
+        public const byte CONN_ACCEPTED = 0x00;
+    }
 }
