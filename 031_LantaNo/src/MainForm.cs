@@ -197,19 +197,25 @@ namespace LantaNo
                 
                 try
                 {
-                    _exiting = true;
+                    try
+                    {
+                        _exiting = true;
 
-                    SaveIni();
+                        SaveIni();
 
-                    ShutDownTimer();
+                        ShutDownTimer();
+                    }
+                    finally
+                    {
+                        DisconnectFeeds();
 
-                    DisconnectFeeds();
-
-                    DisconnectUdpSender();
-                    DisconnectUdpListener();
+                        DisconnectUdpSender();
+                        DisconnectUdpListener();
+                    }
                 }
-                catch
+                catch (Exception ex)
                 {
+                    Log?.Exception(MethodBase.GetCurrentMethod(), ex);
                 }
             }
         }
@@ -599,6 +605,12 @@ namespace LantaNo
                         ret = false;
                         break;
                     case "CID":
+                        ret = false;
+                        break;
+                    case "LOGIN":
+                        ret = false;
+                        break;
+                    case "AUTHENTICATE":
                         ret = false;
                         break;
                     default:
