@@ -92,7 +92,11 @@ namespace LantaNo
                     case SSEnums.PriceFields.DividendDate: break;
                 }
             }
-            catch { }
+            catch (Exception e)
+            {
+                MainForm.Log.Exception(MethodBase.GetCurrentMethod(), e, "");
+                Errors++;
+            }
         }
         public string ToString(string ASeparator)
         {
