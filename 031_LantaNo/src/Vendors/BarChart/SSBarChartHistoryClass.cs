@@ -145,6 +145,7 @@ namespace LantaNo.Vendors.BarChart
       MainForm.InitRegionSettings();
       WebClient client = new WebClient();
       string _urlString = _sb.ToString();
+      _jsonHistory = null;
       try
         {
         string _data = client.DownloadString(_urlString);
@@ -153,6 +154,10 @@ namespace LantaNo.Vendors.BarChart
       catch (Exception ex)
         {
         MainForm.Log.Exception(System.Reflection.MethodBase.GetCurrentMethod(), ex);
+        }
+      finally
+        {
+        client.Dispose();
         }
       }
 
@@ -164,7 +169,11 @@ namespace LantaNo.Vendors.BarChart
         _localTime = ABarTime;
         if ((_interval == "D") || (_interval == "W") || (_interval == "M") || (_interval == "Q") || (_interval == "Y"))
           {
-          DateTime.TryParseExact(ATradingDay, "yyyy-MM-dd", CultureInfo.InvariantCulture, DateTimeStyles.None, out _localTime);
+          DateTime _tradingDay;
+          if (DateTime.TryParseExact(ATradingDay, "yyyy-MM-dd", CultureInfo.InvariantCulture, DateTimeStyles.None, out _tradingDay))
+            {
+            _localTime = _tradingDay;
+            }
           }
         }
       catch (Exception ex)
@@ -202,25 +211,35 @@ namespace LantaNo.Vendors.BarChart
           return;
           }
         System.IO.StreamWriter _outfile = new System.IO.StreamWriter(_filename);
-        MainForm.InitRegionSettings();
-        for (int i = 0; i < _count; i++)
+        try
           {
-          Result _result = _jsonHistory.results[i];
-          DateTime _localTime = GetLocalBarTime(_result.timestamp, _result.tradingDay);
-          _sb.Append(Convert.ToDecimal(_result.open)).Append("|");
-          _sb.Append(Convert.ToDecimal(_result.high)).Append("|");
-          _sb.Append(Convert.ToDecimal(_result.low)).Append("|");
-          _sb.Append(Convert.ToDecimal(_result.close)).Append("|");
-          _sb.Append(Convert.ToDecimal(_result.volume)).Append("|");
-          _sb.Append(_localTime.ToString("yyyy-MM-dd HH:mm:ss")).Append("|");
-          _sb.Append(_result.timestamp.ToString("yyyy-MM-dd HH:mm:ss")).Append("|");
-          _sb.Append("\r\n");
+          MainForm.InitRegionSettings();
+          for (int i = 0; i < _count; i++)
+            {
+            Result _result = _jsonHistory.results[i];
+            DateTime _localTime = GetLocalBarTime(_result.timestamp, _result.tradingDay);
+            _sb.Append(Convert.ToDecimal(_result.open)).Append("|");
+            _sb.Append(Convert.ToDecimal(_result.high)).Append("|");
+            _sb.Append(Convert.ToDecimal(_result.low)).Append("|");
+            _sb.Append(Convert.ToDecimal(_result.close)).Append("|");
+            _sb.Append(Convert.ToDecimal(_result.volume)).Append("|");
+            _sb.Append(_localTime.ToString("yyyy-MM-dd HH:mm:ss")).Append("|");
+            _sb.Append(_result.timestamp.ToString("yyyy-MM-dd HH:mm:ss")).Append("|");
+            _sb.Append("\r\n");
+            }
+          _outfile.Write(_sb.ToString());
+          _outfile.Flush();
+          _outfile.Close();
+          _outfile.Dispose();
+          _outfile = null;
           }
-        _outfile.Write(_sb.ToString());
-        _outfile.Flush();
-        _outfile.Close();
-        _outfile.Dispose();
-        _outfile = null;
+        finally
+          {
+          if (_outfile != null)
+            {
+            _outfile.Dispose();
+            }
+          }
         _sb.Clear();
         _sb = null;
         SSHistoryClass _history = new SSHistoryClass();
@@ -252,7 +271,10 @@ namespace LantaNo.Vendors.BarChart
       try
         {
         DownloadData();
-        SaveDataToFile();
+        if (_jsonHistory != null)
+          {
+          SaveDataToFile();
+          }
         }
       catch (Exception ex)
         {
