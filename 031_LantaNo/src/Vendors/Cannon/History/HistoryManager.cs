@@ -81,7 +81,7 @@ namespace LantaNo.Vendors.Cannon.History
         {
             try
             {
-                Chart c = FindChart(AEnsignSymbol, AEnsignInterval);
+                Chart c = FindChart(AEnsignSymbol, AInterval);
 
                 if (c == null)
                 {
