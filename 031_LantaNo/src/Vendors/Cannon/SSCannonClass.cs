@@ -65,7 +65,7 @@ namespace LantaNo.Vendors.Cannon
             try
             {
                 Disconnect();
-                Client = null;
+                ResetClient();
             }
             catch (Exception E)
             {
@@ -136,6 +136,7 @@ namespace LantaNo.Vendors.Cannon
                 ServerTopic = "SERVER/" + uniqueId;
                 ClientTopic = "CLIENT/" + uniqueId;
                 State.Set(ConnectionState.Connecting);
+                Credentials = null;
                 if (Credentials == null)
                 {
                     Credentials = new CannonCredentials()
@@ -314,7 +315,7 @@ namespace LantaNo.Vendors.Cannon
                     {
                         DisableReconnectTime();
                         State.Set(ConnectionState.Connected);
-                        if (State.State == ConnectionState.Reconnecting)
+                        if (SubscribedEnsignSymbols.Count > 0)
                         {
                             Resubscribe();
                         }
@@ -901,6 +902,9 @@ namespace LantaNo.Vendors.Cannon
                         string ep = $"{symbolInfo.EXCHANGE}:{symbolInfo.SYMBOL}";
                         SubscribeQuotes(ep);
                         SubscribeTrades(ep);
+                        string ensignSymbol = Worker.GetEnsignSymbolFromEpic(ep);
+                        SubscribeHistory(ensignSymbol, ep, "1");
+                        SubscribeHistory(ensignSymbol, ep, "D");
                         break;
 
                     }
