@@ -111,6 +111,13 @@ namespace LantaNo.Vendors.Gain
             if (ADisposing)
             {
                _timer.Tick -= Timer_Tick;
+               _timer.Enabled = false;
+               _timer.Dispose();
+               if (_stringWriter != null)
+               {
+                  _stringWriter.Dispose();
+                  _stringWriter = null;
+               }
                _client.Subscriptions.Bars.BarsReceived -= Bars_BarsReceived;
                MainForm.Log.Info(MethodBase.GetCurrentMethod(), "Finished Refreshing " + _symbol + "." + _interval + " -- Disposing SSGainRefreshClass");
             }
@@ -228,13 +235,13 @@ namespace LantaNo.Vendors.Gain
             {
                switch (_interval)
                {
-                  case "D": barDescription = _client.Subscriptions.Bars.Description.CreateDays(365); break;
-                  case "W": barDescription = _client.Subscriptions.Bars.Description.CreateWeeks(365);  break;
-                  case "M": barDescription = _client.Subscriptions.Bars.Description.CreateMonths(365);  break;
+                  case "D": barDescription = _client.Subscriptions.Bars.Description.CreateDays(1); break;
+                  case "W": barDescription = _client.Subscriptions.Bars.Description.CreateWeeks(1);  break;
+                  case "M": barDescription = _client.Subscriptions.Bars.Description.CreateMonths(1);  break;
                }
 
                if (barDescription == null)
-                  barDescription = _client.Subscriptions.Bars.Description.CreateDays(365);
+                  barDescription = _client.Subscriptions.Bars.Description.CreateDays(1);
 
                DateTime startTime = DateTime.UtcNow.AddDays(daysBack * -1);
                duration = _client.Subscriptions.Bars.Duration.Create(startTime, _stopTime, continuity);
