@@ -71,7 +71,14 @@ namespace LantaNo.Vendors.IG
 
         public async void ReceiveAsync()
         {
-            _data = await _reader.ReadLineAsync();
+            try
+            {
+                _data = await _reader.ReadLineAsync();
+            }
+            catch (Exception e)
+            {
+                Trace.WriteLine("IGClientConnection::ReceiveAsync Exception: " + e.Message);
+            }
         }
 
         public override string ToString()
