@@ -156,6 +156,7 @@ namespace LantaNo.Vendors.IG
                 MainForm.Log.Info(System.Reflection.MethodBase.GetCurrentMethod(), "Start", "");
 
                 HttpResponseMessage response = await _client.SendAsync(_request);
+                response.EnsureSuccessStatusCode();
                 string content = await response.Content.ReadAsStringAsync();
                 Vendors.Cannon.LoginResponse loginResponse = JsonConvert.DeserializeObject<Vendors.Cannon.LoginResponse>(content);
                 _lightstreamerEndpoint = loginResponse.lightstreamerEndpoint;
