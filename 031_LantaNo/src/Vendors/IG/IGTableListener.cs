@@ -247,6 +247,7 @@ namespace LantaNo.Vendors.IG
             catch(Exception e)
             {
                 string msg = e.Message;
+                System.Diagnostics.Trace.TraceError("IGTableListener chart update failed for " + itemName + ": " + e);
             }
             
         }
