@@ -83,6 +83,7 @@ namespace LantaNo.Vendors.IG
                 {
                     if (disposing)
                     {
+                        _client.CloseConnection();
                     }
 
                     _disposed = true;
@@ -127,6 +128,7 @@ namespace LantaNo.Vendors.IG
             {
                 LogIt(System.Reflection.MethodBase.GetCurrentMethod(), "Disconnecting");
                 _client.CloseConnection();
+                _state.Set(SSEnums.ConnectionState.Ready, "");
                 LogIt(System.Reflection.MethodBase.GetCurrentMethod(), "Disconnected");
             }
             catch (Exception e)
@@ -176,7 +178,7 @@ namespace LantaNo.Vendors.IG
                 msg.Type = SSEnums.DataPacketType.Log.ToString();
                 msg.Message = AMessage;
                 _queueFeed.Enqueue(msg.ToString(SSEnums.ToStringType.Pipe));
-                LogIt(System.Reflection.MethodBase.GetCurrentMethod(), AMessage);
+                MainForm.Log.Info(System.Reflection.MethodBase.GetCurrentMethod(), AMessage, "");
             }
             catch (Exception e)
             {
@@ -199,7 +201,7 @@ namespace LantaNo.Vendors.IG
         public string Status()
         {
             // result Connection state plus number of packets received
-            string result = SSEnums.ConnectionState.Connected.ToString() + ": " + _tableListener.PacketCount.ToString();
+            string result = _state.State.ToString() + ": " + _tableListener.PacketCount.ToString();
 
             return result;
         }
@@ -388,6 +390,14 @@ namespace LantaNo.Vendors.IG
                     
                     await InitializeConnection();
 
+                    if (_cst.Length == 0 || _securityToken.Length == 0)
+                    {
+                        _state.Set(SSEnums.ConnectionState.NotReady, "");
+                        _state.Set(SSEnums.ConnectionState.Ready, "");
+                        LogIt(System.Reflection.MethodBase.GetCurrentMethod(), "Login failed");
+                        return;
+                    }
+
                     _connectionInfo.User = _userId;
                     _connectionInfo.Adapter = "DEFAULT";
                     _connectionInfo.Password = string.Format("CST-{0}|XST-{1}", _cst, _securityToken);
@@ -398,6 +408,10 @@ namespace LantaNo.Vendors.IG
                     if (_cst.Length > 0 && _securityToken.Length > 0)
                     {
                         _state.Set(SSEnums.ConnectionState.Connected, "");
+                        foreach (KeyValuePair<string, string> kvp in _symbols.ToList())
+                        {
+                            SubscribeTickChart(kvp.Key + "=" + kvp.Value);
+                        }
                     }
 
                     LogIt(System.Reflection.MethodBase.GetCurrentMethod(), "Finished");
@@ -535,8 +549,6 @@ namespace LantaNo.Vendors.IG
 
                 var fullfilename = folder + filename;
 
-                System.IO.StreamWriter w = new System.IO.StreamWriter(fullfilename);
-
                 IGHistoryClass.HistoryClass hc = JsonConvert.DeserializeObject<IGHistoryClass.HistoryClass>(AContent);
 
                 foreach (IGHistoryClass.Price price in hc.prices)
@@ -558,8 +570,11 @@ namespace LantaNo.Vendors.IG
 
                 }
 
-                w.Write(sb.ToString());
-                w.Close();
+                using (System.IO.StreamWriter w = new System.IO.StreamWriter(fullfilename))
+                {
+                    w.Write(sb.ToString());
+                    w.Close();
+                }
 
                 SSHistoryClass hist = new SSHistoryClass();
                 hist.Feed = SSEnums.Vendors.IG.ToString();
@@ -571,9 +586,9 @@ namespace LantaNo.Vendors.IG
 
 
             }
-            catch
+            catch (Exception e)
             {
-
+                MainForm.Log.Exception(System.Reflection.MethodBase.GetCurrentMethod(), e, "");
             }
 
         }
@@ -646,7 +661,7 @@ namespace LantaNo.Vendors.IG
         }
         public void RequestHistory(string[] AList)
         {
-            var task = DownloadData(AList);
+            var task = DownloadData(AList).ContinueWith(t => MainForm.Log.Exception(System.Reflection.MethodBase.GetCurrentMethod(), t.Exception, ""), TaskContinuationOptions.OnlyOnFaulted);
         }
 
         #endregion PublicMethods
