@@ -47,6 +47,7 @@ namespace LantaNo.Vendors.MatrixEx
 
     public void Dispose()
       {
+      Disconnect();
       }
 
 
@@ -56,6 +57,8 @@ namespace LantaNo.Vendors.MatrixEx
         {
         return;
         }
+      if (_session != null)
+        Disconnect();
       _state.Set(SSEnums.ConnectionState.Connecting);
 
       try
@@ -84,22 +87,27 @@ namespace LantaNo.Vendors.MatrixEx
       catch (Exception ex)
         {
         MainForm.Log.Exception(System.Reflection.MethodBase.GetCurrentMethod(), ex);
+        Disconnect();
         }
       }
 
     public void Disconnect()
       {
-      if ((_state.State != SSEnums.ConnectionState.Connecting) && (_state.State != SSEnums.ConnectionState.Connected))
+      if ((_state.State != SSEnums.ConnectionState.Connecting) && (_state.State != SSEnums.ConnectionState.Connected) && (_session == null))
         return;
 
       _state.Set(SSEnums.ConnectionState.Disconnecting);
-      _session.Disconnect();
+      if (_session != null)
+        _session.Disconnect();
 
-      _listener.Error -= new ClientErrorHandler(_listener_Error);
-      _listener.Update -= new ClientUpdateHandler(_listener_Update);
-      _listener.Connect -= new ClientEventHandler(_listener_Connect);
-      _listener.Disconnect -= new ClientDisconnectHandler(_listener_Disconnect);
-      _listener.Reconnect -= new ClientEventHandler(_listener_Reconnect);
+      if (_listener != null)
+        {
+        _listener.Error -= new ClientErrorHandler(_listener_Error);
+        _listener.Update -= new ClientUpdateHandler(_listener_Update);
+        _listener.Connect -= new ClientEventHandler(_listener_Connect);
+        _listener.Disconnect -= new ClientDisconnectHandler(_listener_Disconnect);
+        _listener.Reconnect -= new ClientEventHandler(_listener_Reconnect);
+        }
 
       _listener = null;
       _session = null;
