@@ -141,7 +141,8 @@ namespace LantaNo.Vendors.Polygon
       {
         string url = GetCredentialUrl();
 
-        HttpClient client = new HttpClient();
+        using (HttpClient client = new HttpClient())
+        {
         Uri uri = new Uri(url);
         string username = "<api-username>";
         string password = "<api-password>";
@@ -155,7 +156,8 @@ namespace LantaNo.Vendors.Polygon
         LoginCredentials = null;
 
         client.Timeout = TimeSpan.FromSeconds(15);
-        HttpResponseMessage response = await client.SendAsync(request);
+        using (HttpResponseMessage response = await client.SendAsync(request))
+        {
         HttpStatusCode statusCode = response.StatusCode;
         string Status = response.StatusCode.ToString();
 
@@ -168,6 +170,8 @@ namespace LantaNo.Vendors.Polygon
         else
         {
           MainForm.Log.Error(MethodBase.GetCurrentMethod(), "Status: " + Status);
+        }
+        }
         }
       }
       catch (Exception ex)
@@ -240,6 +244,7 @@ namespace LantaNo.Vendors.Polygon
         Client.Closed += Client_Closed;
         Client.MessageReceived += Client_MessageReceived;
 
+        ResetClient();
         Client.Open();
       }
       catch (Exception ex)
@@ -655,7 +660,13 @@ namespace LantaNo.Vendors.Polygon
           return;
         }
 
-        foreach (string symbol in Symbols)
+        string[] list;
+        lock (Symbols)
+        {
+          list = Symbols.ToArray();
+        }
+
+        foreach (string symbol in list)
         {
           Subscribe(symbol);
         }
@@ -670,9 +681,12 @@ namespace LantaNo.Vendors.Polygon
     {
       try
       {
-        if (Symbols.IndexOf(ASymbol) < 0)
+        lock (Symbols)
         {
-          Symbols.Add(ASymbol);
+          if (Symbols.IndexOf(ASymbol) < 0)
+          {
+            Symbols.Add(ASymbol);
+          }
         }
 
         if (State.State != SSEnums.ConnectionState.Connected)
@@ -697,9 +711,12 @@ namespace LantaNo.Vendors.Polygon
     {
       try
       {
-        if (Symbols.IndexOf(ASymbol) >= 0)
+        lock (Symbols)
         {
-          Symbols.Remove(ASymbol);
+          if (Symbols.IndexOf(ASymbol) >= 0)
+          {
+            Symbols.Remove(ASymbol);
+          }
         }
 
         RequestProperties action = new RequestProperties
