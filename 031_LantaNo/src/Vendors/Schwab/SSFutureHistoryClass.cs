@@ -24,8 +24,8 @@ namespace LantaNo.Vendors.Schwab
             try
             {
                 var uri = new Uri(RequestUrl);
-                HttpClient client = new HttpClient();
-                var response = client.GetAsync(uri).Result;
+                using (HttpClient client = new HttpClient())
+                using (var response = client.GetAsync(uri).Result)
                 if (response.IsSuccessStatusCode)
                 {
                     Content = await response.Content.ReadAsStringAsync();
@@ -47,7 +47,7 @@ namespace LantaNo.Vendors.Schwab
             string result = Symbol.Trim();
             try
             {
-                result = Symbol.Replace("*", "_");
+                result = result.Replace("*", "_");
             }
             catch (Exception ex)
             {
