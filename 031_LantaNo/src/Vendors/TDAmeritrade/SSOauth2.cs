@@ -371,6 +371,7 @@ namespace LantaNo.Vendors.TDAmeritrade {
             State = StateEnum.RequestingUserPrinciples;
 
             await RequestUserPrinciples();
+            SendToVendor();
         }
 
         /// <summary>
@@ -386,7 +387,7 @@ namespace LantaNo.Vendors.TDAmeritrade {
             client.Timeout = new TimeSpan(0, 0, 10);
             client.DefaultRequestHeaders.TryAddWithoutValidation("Authorization", "Bearer " + _authorizationCode.access_token);
             try {
-                HttpResponseMessage response = client.GetAsync(uri).Result;
+                HttpResponseMessage response = await client.GetAsync(uri);
                 string htmlContent = await response.Content.ReadAsStringAsync();
                 _userPrinciples = JsonConvert.DeserializeObject<SSUserPrinciplesClass.RootObject>(htmlContent);
                 // State advances only when both streamer URLs are non-empty; otherwise it stays at
@@ -492,7 +493,6 @@ namespace LantaNo.Vendors.TDAmeritrade {
                     // step turns the remaining calls into no-ops.
                     ProcessAccessTokenResponse();
                     GetUserPrinciples();
-                    SendToVendor();
                     break;
             }            
         }
