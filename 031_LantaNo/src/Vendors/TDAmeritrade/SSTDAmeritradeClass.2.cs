@@ -37,9 +37,9 @@ namespace LantaNo.Vendors.TDAmeritrade
                 APacket.UpdateTime = dt;
                 APacket.Epoch = Tick / 1000;
             }
-            catch
+            catch (Exception ex)
             {
-
+                System.Diagnostics.Trace.TraceError("ProcessEquity failed for " + APacket.Symbol + ": " + ex.Message);
             }
         }
     }
