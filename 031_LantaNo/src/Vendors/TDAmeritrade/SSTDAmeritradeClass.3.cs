@@ -35,9 +35,9 @@ namespace LantaNo.Vendors.TDAmeritrade
                 APacket.UpdateTime = ATD;
                 APacket.Epoch = ATime/1000;
             }
-            catch
+            catch (Exception ex)
             {
-
+                System.Diagnostics.Trace.TraceError("ProcessFuture failed for " + APacket.Symbol + ": " + ex.Message);
             }
         }
 
