@@ -54,9 +54,9 @@ namespace LantaNo.Vendors.TDAmeritrade
                 
 
             }
-            catch
+            catch (Exception ex)
             {
-
+                System.Diagnostics.Trace.TraceError("ProcessIndicator failed for " + APacket.Symbol + ": " + ex.Message);
             }
         }
 
