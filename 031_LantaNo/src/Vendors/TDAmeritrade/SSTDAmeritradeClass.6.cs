@@ -25,7 +25,7 @@ namespace LantaNo.Vendors.TDAmeritrade
             try
             {
                 APacket.Symbol = AJson.symbol;
-                APacket.Description = AJson.Description;
+                APacket.Description = AJson.description;
                 APacket.Close = AJson.closePrice;
                 APacket.Update(SSEnums.PriceFields.Change, AJson.netChange);
                 APacket.Volume = AJson.totalVolume;
