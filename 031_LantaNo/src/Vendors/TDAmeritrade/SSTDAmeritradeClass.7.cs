@@ -20,7 +20,8 @@ namespace LantaNo.Vendors.TDAmeritrade
                 dynamic lJson = AJson;
                 lPacket.Symbol = lJson.symbol;
                 lPacket.Description = lJson.Description;
-                lPacket.Ask = lJson.bidPriceInDouble;
+                lPacket.Bid = lJson.bidPriceInDouble;
+                lPacket.Ask = lJson.askPriceInDouble;
                 lPacket.Last = lJson.lastPriceInDouble;
                 lPacket.AskSize = lJson.askSizeInLong;
                 lPacket.Volume = lJson.totalVolume;
