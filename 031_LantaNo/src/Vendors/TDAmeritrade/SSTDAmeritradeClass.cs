@@ -77,6 +77,9 @@ namespace LantaNo.Vendors.TDAmeritrade
             {
                 if (disposing)
                 {
+                    _webSocket?.Close();
+                    _webSocket = null;
+                    _client?.Dispose();
                 }
 
                 _disposed = true;

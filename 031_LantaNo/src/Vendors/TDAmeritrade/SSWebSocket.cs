@@ -53,6 +53,11 @@ namespace LantaNo.Vendors.TDAmeritrade
             MainForm.Log.Info(System.Reflection.MethodBase.GetCurrentMethod(), e.ToString(), "");
         }
 
+        public void Close()
+        {
+            _client?.Close();
+        }
+
         public void Login(string ALoginParams)
         {
             SendMessage( ALoginParams );
