@@ -111,8 +111,9 @@ namespace LantaNo.Vendors.TDAmeritrade
                     }
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                System.Diagnostics.Trace.TraceError(ex.ToString());
             }
         }
 
