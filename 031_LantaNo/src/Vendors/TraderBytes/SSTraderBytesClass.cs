@@ -96,6 +96,7 @@ namespace LantaNo.Vendors.TraderBytes
             try
             {
                 Disconnect();
+                Connection.StatusChange -= new Connection.StatusChangeEventHandler(Connection_StatusChange);
             }
             catch (Exception ex)
             {
@@ -509,16 +510,18 @@ namespace LantaNo.Vendors.TraderBytes
 
         private string[] DownloadData(string[] AList)
         {
-            string[] result = new string[0];
+            string[] result = null;
             try
             {
                 MainForm.InitRegionSettings();
                 var url = GetUrl(AList);
-                var client = new WebClient();
-                string data = client.DownloadString(url);
-                if (data != null)
+                using (var client = new WebClient())
                 {
-                    result = data.Split('\n');
+                    string data = client.DownloadString(url);
+                    if (data != null)
+                    {
+                        result = data.Split('\n');
+                    }
                 }
             }
             catch (Exception ex)
@@ -539,7 +542,7 @@ namespace LantaNo.Vendors.TraderBytes
             index = AString.IndexOf('*');
             if (index >= 0)
             {
-                result = AString.Replace('*', '_');
+                result = result.Replace('*', '_');
             }
             return result;
         }
@@ -640,8 +643,6 @@ namespace LantaNo.Vendors.TraderBytes
                     return;
                 }
 
-                StreamWriter sw = new StreamWriter(path);
-
                 DateTime barTimeInstance = DateTime.MinValue;
 
                 MainForm.InitRegionSettings();
@@ -662,7 +663,7 @@ namespace LantaNo.Vendors.TraderBytes
                     {
                         barTimeInstance = GarvaNor.SSLibrary.DateTimeStringToDateTime(tokens[0]); // date comes in separate, so date+time
                     }
-                    if (IsContinuation(symbol) && IsIntraday(interval))
+                    if (IsContinuation(symbol) && IsIntraday(interval) && tokens.Length > 7)
                     {
                         offset = 3; // skip front symbol reference
                     }
@@ -676,9 +677,16 @@ namespace LantaNo.Vendors.TraderBytes
                     sb.Append(barTimeInstance.ToString("yyyy-MM-dd HH:mm:ss")).Append("|"); // VENDOR DT
                     sb.Append("\r\n");
                 }
-                sw.Write(sb.ToString());
-                sw.Flush();
-                sw.Close();
+                StreamWriter sw = new StreamWriter(path);
+                try
+                {
+                    sw.Write(sb.ToString());
+                    sw.Flush();
+                }
+                finally
+                {
+                    sw.Close();
+                }
                 sw.Dispose();
                 sw = null;
                 sb.Clear();
