@@ -79,23 +79,25 @@ namespace LantaNo.Vendors.Tradovate.AccessToken
         {
             try
             {
-                HttpClient client = new HttpClient();
-
-                AccessTokenRequestClass json = GetAccessTokenRequestJson(AList);
-                string jsonStr = JsonConvert.SerializeObject(json);
-
-                HttpContent content = new StringContent(jsonStr, Encoding.UTF8, "application/json");
-
-                HttpResponseMessage response = await client.PostAsync(AUri, content);
-
-                string ResponseContent = await response.Content.ReadAsStringAsync();
-
-                MainForm.Log.Info(MethodBase.GetCurrentMethod(), string.Format("response.StatusCode: {0}", response.StatusCode), "");
-                MainForm.Log.Info(MethodBase.GetCurrentMethod(), string.Format("response.IsSuccessStatusCode: {0}", response.IsSuccessStatusCode), "");
-
-                if (response.IsSuccessStatusCode)
+                using (HttpClient client = new HttpClient())
                 {
-                    AccessResponse = JsonConvert.DeserializeObject<AccessTokenResponseClass>(ResponseContent);
+                    AccessTokenRequestClass json = GetAccessTokenRequestJson(AList);
+                    string jsonStr = JsonConvert.SerializeObject(json);
+
+                    using (HttpContent content = new StringContent(jsonStr, Encoding.UTF8, "application/json"))
+                    using (HttpResponseMessage response = await client.PostAsync(AUri, content))
+                    {
+                        string ResponseContent = await response.Content.ReadAsStringAsync();
+
+                        MainForm.Log.Info(MethodBase.GetCurrentMethod(), string.Format("response.StatusCode: {0}", response.StatusCode), "");
+                        MainForm.Log.Info(MethodBase.GetCurrentMethod(), string.Format("response.IsSuccessStatusCode: {0}", response.IsSuccessStatusCode), "");
+
+                        if (response.IsSuccessStatusCode)
+                        {
+                            AccessResponse = JsonConvert.DeserializeObject<AccessTokenResponseClass>(ResponseContent);
+                            AccessToken = AccessResponse?.accessToken ?? string.Empty;
+                        }
+                    }
                 }
             }
             catch (Exception ex)
