@@ -11,6 +11,7 @@ namespace LantaNo.Vendors.Tradovate.FeedSocket
         {
             try
             {
+                Disconnect();
             }
             catch (Exception exception)
             {
