@@ -174,38 +174,41 @@ namespace LantaNo.Vendors.Tradovate.Quotes
                     symbol.Volume = AQuote.entries.TotalTradeVolume.size;
                     ssData.Volume = symbol.Volume;
                     symbol.LastSize = AQuote.entries.Trade.size;
-                    if(symbol.LastSize > 1)
+                    if(symbol.LastSize > 0)
                         ssData.LastSize = symbol.LastSize;
-
-                    if (symbol.Bid.CompareTo(symbol.PrevBid) != 0)
-                    {
-                        symbol.PrevBid = symbol.Bid;
-                        ssData.Bid = symbol.Bid;
-                    }
-                    if (symbol.BidSize != symbol.PrevBidSize)
-                    {
-                        symbol.PrevBidSize = symbol.BidSize;
-                        if (symbol.BidSize > 1)
-                            ssData.BidSize = symbol.BidSize;
-                    }
-                    if (symbol.Ask.CompareTo( symbol.PrevAsk) != 0)
-                    {
-                        symbol.PrevAsk = symbol.Ask;
-                        ssData.Ask = symbol.Ask;
-                    }
-                    if(symbol.AskSize != symbol.PrevAskSize)
-                    {
-                        symbol.PrevAskSize = symbol.AskSize;
-                        if (symbol.AskSize > 1)
-                            ssData.AskSize = symbol.AskSize;
-                    }
+                }
+                if (symbol.Bid.CompareTo(symbol.PrevBid) != 0)
+                {
+                    sendUpdate = true;
+                    symbol.PrevBid = symbol.Bid;
+                    ssData.Bid = symbol.Bid;
+                }
+                if (symbol.BidSize != symbol.PrevBidSize)
+                {
+                    sendUpdate = true;
+                    symbol.PrevBidSize = symbol.BidSize;
+                    if (symbol.BidSize > 0)
+                        ssData.BidSize = symbol.BidSize;
+                }
+                if (symbol.Ask.CompareTo( symbol.PrevAsk) != 0)
+                {
+                    sendUpdate = true;
+                    symbol.PrevAsk = symbol.Ask;
+                    ssData.Ask = symbol.Ask;
+                }
+                if(symbol.AskSize != symbol.PrevAskSize)
+                {
+                    sendUpdate = true;
+                    symbol.PrevAskSize = symbol.AskSize;
+                    if (symbol.AskSize > 0)
+                        ssData.AskSize = symbol.AskSize;
+                }
+                if (sendUpdate)
+                {
                     symbol.UpdateTime = AQuote.timestamp;
                     symbol.Epoch = UTCDateTimeToEpoch(symbol.UpdateTime);
                     ssData.Epoch = symbol.Epoch;
                     ssData.Message = symbol.UpdateTime.ToString();
-                }
-                if (sendUpdate)
-                {
                     MainForm.QueueFeed.Enqueue(ssData.ToString(SSEnums.ToStringType.Pipe));
                 }
             }
@@ -236,6 +239,9 @@ namespace LantaNo.Vendors.Tradovate.Quotes
                     {
                         string code = response.errorCode;
                         MainForm.Log.Error(MethodBase.GetCurrentMethod(), error + ": " + code);
+                        SymbolClass rejected = GetSymbolFromRequestId(requestId);
+                        if (rejected != null)
+                            Symbols.Remove(rejected);
                         return;
                     }
                     else
