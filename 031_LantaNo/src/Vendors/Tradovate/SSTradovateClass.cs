@@ -222,6 +222,10 @@ namespace LantaNo.Vendors.Tradovate
 
                     Socket = null;
                 }
+                else
+                {
+                    Reset();
+                }
             }
             catch (Exception ex)
             {
@@ -364,7 +368,8 @@ namespace LantaNo.Vendors.Tradovate
                 {
                     case "a":
                         {
-                            this.ProcessServerEvent(packet);
+                            foreach (var item in JArray.Parse("[" + packet + "]"))
+                                this.ProcessServerEvent(item.ToString(Formatting.None));
                         }
                         break;
                     case "h":
@@ -543,6 +548,8 @@ namespace LantaNo.Vendors.Tradovate
                     Socket.MessageReceived -= new EventHandler<MessageReceivedEventArgs>(Socket_MessageReceived);
 
                     Socket.Close();
+
+                    Socket.Dispose();
                 }
 
                 State.Set(SSEnums.ConnectionState.Disconnected, "");
