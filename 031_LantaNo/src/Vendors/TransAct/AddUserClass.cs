@@ -58,9 +58,10 @@ namespace LantaNo.Vendors.TransAct
 
         public void Execute()
         {
+            UdpClient udpClient = null;
             try
             {
-                UdpClient udpClient = new UdpClient();
+                udpClient = new UdpClient();
                 string json = JsonConvert.SerializeObject(Packet);
 
                 Byte[] sendBytes = Encoding.UTF8.GetBytes(json);
@@ -78,6 +79,10 @@ namespace LantaNo.Vendors.TransAct
             catch (Exception ex)
             {
                 MainForm.Log.Exception(System.Reflection.MethodBase.GetCurrentMethod(), ex);
+            }
+            finally
+            {
+                udpClient?.Close();
             }
         }
     }
