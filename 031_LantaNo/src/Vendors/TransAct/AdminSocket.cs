@@ -101,6 +101,7 @@ namespace LantaNo.Vendors.TransAct
         {
             try
             {
+                Connected = false;
                 string msg = e.ToString();
                 MainForm.Log.Info(System.Reflection.MethodBase.GetCurrentMethod(), msg);
             }
@@ -129,6 +130,12 @@ namespace LantaNo.Vendors.TransAct
             try
             {
                 string msg = JsonConvert.SerializeObject(AAdminUpdateType);
+
+                if (!Connected)
+                {
+                    Socket.Connect();
+                    Connected = Socket.ReadyState == WebSocketState.Open;
+                }
 
                 if (Connected)
                 {
