@@ -66,6 +66,7 @@ namespace LantaNo.Vendors.TransAct
             try
             {
                 String status = (e).ToString();
+                Connected = false;
                 Log("Transact.FeedSocket._webSocket_OnClose", status);
 
             }
@@ -161,6 +162,7 @@ namespace LantaNo.Vendors.TransAct
                     return;
                 }
                 _webSocket.Close();
+                Connected = false;
                 _webSocket.OnOpen -= _webSocket_OnOpen;
                 _webSocket.OnError -= _webSocket_OnError;
                 _webSocket.OnClose -= _webSocket_OnClose;
