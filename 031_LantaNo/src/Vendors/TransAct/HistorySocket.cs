@@ -154,6 +154,8 @@ namespace LantaNo.Vendors.TransAct
                     return;
                 }
 
+                try
+                {
                 foreach (String row in data)
                 {
                     count++;
@@ -175,6 +177,12 @@ namespace LantaNo.Vendors.TransAct
                     line.Append(epoch.ToString("yyyy-MM-dd HH:mm:ss")).Append("|");
                     line.Append(epoch.ToString("yyyy-MM-dd HH:mm:ss")).Append("|");
                     line.Append("\r\n");
+                }
+                }
+                catch
+                {
+                    w.Dispose();
+                    throw;
                 }
 
                 w.Write(line.ToString());
