@@ -80,7 +80,7 @@ namespace LantaNo.Vendors.TransAct
             try
             {
                 //1573046903
-                DateTime thisDate = DateTime.Now.AddDays(-6);
+                DateTime thisDate = DateTime.UtcNow.AddDays(-6);
                 DateTime dtDateTime = new DateTime(1970, 1, 1);
                 TimeSpan ts = thisDate - dtDateTime;
                 double epoch = ts.TotalSeconds;
@@ -99,7 +99,7 @@ namespace LantaNo.Vendors.TransAct
             try
             {
                 //1573046903
-                DateTime thisDate = DateTime.Now;
+                DateTime thisDate = DateTime.UtcNow;
                 DateTime dtDateTime = new DateTime(1970, 1, 1);
                 TimeSpan ts = thisDate - dtDateTime;
                 double epoch = ts.TotalSeconds;
