@@ -196,7 +196,7 @@ namespace LantaNo.Vendors.TransAct
         public Object[] ToArray()
         {
             int y = 4;
-            Object[] result = new object[25];
+            Object[] result = new object[5 + 2 * this.BidPrices.Length + 2 * this.AskPrices.Length];
             result[0] = this.Symbol;
             result[1] = this.Last;
             result[2] = this.LastSize;
@@ -207,7 +207,7 @@ namespace LantaNo.Vendors.TransAct
                 result[++y] = this.BidPrices[i];
                 result[++y] = this.BidSizes[i];
             }
-            for (int i = 0; i < this.BidPrices.Length; i++)
+            for (int i = 0; i < this.AskPrices.Length; i++)
             {
                 result[++y] = this.AskPrices[i];
                 result[++y] = this.AskSizes[i];
