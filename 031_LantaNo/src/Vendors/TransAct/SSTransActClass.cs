@@ -132,6 +132,8 @@ namespace LantaNo.Vendors.TransAct
                     if (disposing)
                     {
                         // Dispose managed resources.
+                        Disconnect();
+                        DisconnectFromAuthSocket();
                     }
 
                     // Note disposing has been done.
@@ -346,6 +348,7 @@ namespace LantaNo.Vendors.TransAct
                     _feedSocket.Disconnect();
                     _feedSocket.Dispose();
                     _feedSocket = null;
+                    _state.Set(SSEnums.ConnectionState.Ready, "");
                 }
             }
             catch (Exception e)
@@ -618,9 +621,8 @@ namespace LantaNo.Vendors.TransAct
             }
         }
         /// <summary>
-        /// Each contract is stored under its securitydesc and announced to the server. A second
-        /// contract with the same securitydesc makes Dictionary.Add throw, which ends the loop, so
-        /// the contracts after it are neither stored nor announced.
+        /// Each contract is stored under its securitydesc and announced to the server. A later
+        /// contract with the same securitydesc replaces the earlier entry in the map.
         /// </summary>
         private void ProcessContractsRequestResponse(string AJson)
         {
@@ -631,7 +633,7 @@ namespace LantaNo.Vendors.TransAct
                 {
                     string symbol = contract.securitydesc;
                     string contractId = contract.contract_id;
-                    _contracts.Add(symbol, contract);
+                    _contracts[symbol] = contract;
                     SendContract(symbol);
                 }
             }
@@ -670,25 +672,24 @@ namespace LantaNo.Vendors.TransAct
                     return;
                 }
 
-                // For mode S the L account list is reported in this block; because the chain below
-                // is a separate if, mode S also reaches the final else branch.
+                // For mode S the S account list is reported in this block, and the rest of the
+                // chain is skipped.
                 if (_mode == "S")
                 {
                     LogIt(Name + ".ProcessUserLogonResponse", "Sim Feed");
 
-                    if (logon.accounts_list.L == null)
+                    if (logon.accounts_list.S == null)
                     {
                         LogIt(Name + ".ProcessLogonResponse", "S: account_list is null");
                         return;
                     }
 
-                    foreach (List<string> account in logon.accounts_list.L)
+                    foreach (List<string> account in logon.accounts_list.S)
                     {
                         SendAccount(account);
                     }
                 }
-
-                if (_mode == "L")
+                else if (_mode == "L")
                 {
                     LogIt(Name + ".ProcessUserLogonResponse", "Live Feed");
 
@@ -1211,10 +1212,13 @@ namespace LantaNo.Vendors.TransAct
                     switch (cmd)
                     {
                         // Each reply issues the next step of the logon chain. The account logon is
-                        // sent even when the user logon reply failed to parse.
+                        // not sent when the user logon reply put the state into Error.
                         case "USER LOGON":
                             ProcessUserLogonResponse(response);
-                            RequestAccountLogon();
+                            if (_state.State != SSEnums.ConnectionState.Error)
+                            {
+                                RequestAccountLogon();
+                            }
                             break;
                         case "ACCOUNT LOGON":
                             ProcessAccountLogonResponse(packet);
