@@ -106,7 +106,7 @@ namespace LantaNo.Vendors.Trumpia
                     // {"message":"Success! This message is now waiting to be sent.","request_id":"B7941E2C-744E-42A4-9DC5-66AFDBB04878"}
                     // { "requestId":"B7941E2C-744E-42A4-9DC5-66AFDBB04878","total_success_count":2}
                     dynamic json = Newtonsoft.Json.Linq.JObject.Parse(content);
-                    RequestID = json.requestID;
+                    RequestID = json.request_id ?? json.requestId;
                     Message = json.message;
 
                     MainForm.Log.Info(System.Reflection.MethodBase.GetCurrentMethod(), content);
