@@ -2,6 +2,7 @@ using System;
 using System.Collections.Concurrent;
 
 using System.Text;
+using System.Globalization;
 using System.Web;
 using System.Net;
 using System.Net.Http;
@@ -122,8 +123,8 @@ namespace LantaNo.Vendors.UK
                 string t2 = SSLibrary.GetValue("stop_time", AList);
                 string interval = SSLibrary.GetValue("interval", AList);
 
-                string date1 = new DateTime(SSLibrary.StrToInt( t1, 0)).ToString("mm/dd/YY");
-                string date2 = new DateTime(SSLibrary.StrToInt(t2, 0)).ToString("mm/dd/YY");
+                string date1 = DateTimeOffset.FromUnixTimeSeconds(SSLibrary.StrToInt( t1, 0)).UtcDateTime.ToString("MM/dd/yy", CultureInfo.InvariantCulture);
+                string date2 = DateTimeOffset.FromUnixTimeSeconds(SSLibrary.StrToInt(t2, 0)).UtcDateTime.ToString("MM/dd/yy", CultureInfo.InvariantCulture);
 
                 string fname = symbol + "." + interval;
 
