@@ -142,7 +142,7 @@ namespace BRIRETO.Clients.Trader
 
       private void actOrderDefaults_Click(object sender, EventArgs e)
       {
-         var dialog = new DefaultOrderDialog(GlobalConfig.OrderDefaults);
+         using var dialog = new DefaultOrderDialog(GlobalConfig.OrderDefaults);
          dialog.ShowDialog();
       }
 
@@ -155,7 +155,7 @@ namespace BRIRETO.Clients.Trader
       {
          var filter = new BasicAlertFilter();
          var requiredLevels = new[] { PresentationLevel.NoPresentation, PresentationLevel.PopupMessage };
-         var dialog = new SoundAlertsManager(GlobalConfig.AlertPresentations, filter, requiredLevels, Config.Instance.MailSettings);
+         using var dialog = new SoundAlertsManager(GlobalConfig.AlertPresentations, filter, requiredLevels, Config.Instance.MailSettings);
          dialog.ShowDialog();
       }
 
@@ -166,7 +166,7 @@ namespace BRIRETO.Clients.Trader
 
       void actQuickStart_Click(object sender, EventArgs e)
       {
-         var dialog = new QuickStartDialog(GlobalConfig.OpenQuickStart_3_5_12);
+         using var dialog = new QuickStartDialog(GlobalConfig.OpenQuickStart_3_5_12);
          dialog.ShowDialog();
          GlobalConfig.OpenQuickStart_3_5_12 = dialog.OpenQuickStart;
       }
@@ -178,7 +178,7 @@ namespace BRIRETO.Clients.Trader
 
       void actAbout_Click(object sender, EventArgs e)
       {
-         var dialog = new AboutDialog();
+         using var dialog = new AboutDialog();
          dialog.ShowDialog();
       }
 
