@@ -350,6 +350,7 @@ namespace BRIRETO.Clients.Trader
 
             ConnectionApi.LoginCompleted -= TalriTia_OnLoginCompleted;
             Client.Logging.ErrorOccurred -= TalriTia_OnErrorOccurred;
+            Client.Traders.TraderError -= TalriTia_OnTraderError;
             ConnectionApi.Disconnected -= TalriTia_OnDisconnected;
 
             AutoXStub.State.PropertyChanged -= TS_ActivationChanged;
