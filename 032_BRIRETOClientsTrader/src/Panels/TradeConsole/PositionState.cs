@@ -73,7 +73,11 @@ namespace BRIRETO.Clients.Trader.Panels.TradeConsole {
 						res = (p / _position.Contract.TickSize).ToString("f1");
 						break;
 					case ExitLevelDisplayStyle.Price:
-						res = Singleton<CustomPriceFormat>.Instance.PriceToString(_position.Contract, p + _position.Contract.CurrentPrice.LastPrice);
+						var basePrice = _position.Contract.CurrentPrice?.LastPrice ?? 0;
+						if (basePrice == 0) {
+							basePrice = _position.Net.Price;
+						}
+						res = Singleton<CustomPriceFormat>.Instance.PriceToString(_position.Contract, p + basePrice);
 						break;
 					default:
 						res = Singleton<CustomPriceFormat>.Instance.PriceToString(_position.Contract, p);
