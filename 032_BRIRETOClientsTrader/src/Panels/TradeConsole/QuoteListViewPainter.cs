@@ -131,7 +131,7 @@ namespace BRIRETO.Clients.Trader.Panels.TradeConsole {
 				if (method == HighlightMethod.Outlining) {
 					using (Pen p = new Pen(c, 2.0f)) {
 						Rectangle r1 = new Rectangle(r.Location, r.Size);
-						r1.Location.Offset(1, 1);
+						r1.Offset(1, 1);
 						r1.Inflate(-2, -2);
 						g.DrawRectangle(p, r1);
 					}
