@@ -327,8 +327,8 @@ namespace BRIRETO.Clients.WinForms.Panels.Chat
 
 		private void actTemplatesManager_Click(object sender, EventArgs e)
 		{
-			MessageTemplatesManager mtf = new MessageTemplatesManager();
-			mtf.ShowDialog();
+			using (MessageTemplatesManager mtf = new MessageTemplatesManager())
+				mtf.ShowDialog();
 		}
 
 		private void OnTemplateClicked(object sender, EventArgs e)
