@@ -128,5 +128,22 @@ namespace BRIRETO.Tests.ClientsWinForms
             configs.Remove("6/8");
             form.Close();
         }
+
+        /// <summary>The DOM's bracket of a target and a stop (a fill of one cancels the other) is commented an OCO bracket; a lone target is a plain bracket.</summary>
+        [Fact]
+        public void Dom_bracket_comments_a_target_and_stop_as_OCO_and_a_lone_target_as_a_plain_bracket()
+        {
+            var contract = _trader.Contract;
+            var options = new DomOptions { BuyBracket = new BracketOption(BracketLegs.Both, 4, 4, BracketPriceType.FactorInPoints) };
+            var entry = Draft(contract, OrderSide.Buy, OrderType.Market, null);
+            var (limit, stop) = DomBracketOrdersManager.Instance.CreateLinkedDrafts(contract.CurrentPrice.LastPrice, entry, 0, options).ValueUnsafe();
+            Assert.Equal("OCO Bracket", limit.ValueUnsafe().Comments);
+            Assert.Equal("OCO Bracket", stop.ValueUnsafe().Comments);
+
+            options.BuyBracket.Legs = BracketLegs.Limit;
+            (limit, stop) = DomBracketOrdersManager.Instance.CreateLinkedDrafts(contract.CurrentPrice.LastPrice, entry, 0, options).ValueUnsafe();
+            Assert.Equal("Bracket", limit.ValueUnsafe().Comments);
+            Assert.True(stop.IsNone);
+        }
     }
 }
