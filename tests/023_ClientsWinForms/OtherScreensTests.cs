@@ -107,6 +107,34 @@ namespace BRIRETO.Tests.ClientsWinForms
             Assert.Equal(BRIRETO.Api.Values.Orders.ExecInst.MarketPrice, read.ExecInst);
             Assert.Equal("1900.5", read.PriceString);
         }
+
+        /// <summary>A notification window shows each unread notification of its channel, also after one whose channel the client does not know.</summary>
+        [Fact]
+        public void A_notification_window_shows_its_unread_notifications_after_one_of_an_unknown_channel()
+        {
+            var desk = new BRIRETO.Api.Messaging.Notifications.NotificationChannel(BRIRETO.Api.Messaging.Notifications.ChannelID.Create(1), "Desk");
+            var gone = new BRIRETO.Api.Messaging.Notifications.NotificationChannel(BRIRETO.Api.Messaging.Notifications.ChannelID.Create(2), "Gone");
+            BRIRETO.Api.Messaging.Notifications.NotificationMessage Message(int id, BRIRETO.Api.Messaging.Notifications.NotificationChannel channel) =>
+                new BRIRETO.Api.Messaging.Notifications.NotificationMessage(BRIRETO.Api.Messaging.Notifications.NotificationMessageID.Create(id), "note " + id, DateTime.Now, channel, false, null);
+            var client = new Moq.Mock<BRIRETO.Api.Internal.IGFAdminClient> { DefaultValue = Moq.DefaultValue.Mock };
+            client.As<ITalriTia>().Setup(c => c.Messaging.Notifications.Channels.Get(desk.ID)).Returns(desk);
+            var getClient = new Moq.Mock<IGetClient>();
+            getClient.Setup(g => g.Get()).Returns(client.Object);
+            var notifications = new Moq.Mock<BRIRETO.Clients.WinForms.Panels.Chat.IGetNotifications>();
+            notifications.Setup(n => n.GetAll()).Returns(new BRIRETO.Api.Messaging.Notifications.NotificationMessage[0]);
+            notifications.Setup(n => n.GetUnread()).Returns(new[] { Message(1, gone), Message(2, desk) });
+            var received = new Moq.Mock<BRIRETO.Clients.WinForms.Panels.Chat.INotificationReceivedEvent>();
+            var view = new Moq.Mock<BRIRETO.Clients.WinForms.Panels.Chat.ISingleNotificationPanelView>();
+            view.SetupGet(v => v.ReceiverName).Returns("Desk");
+            var shown = new List<string>();
+            view.Setup(v => v.AddMessage(Moq.It.IsAny<BRIRETO.Api.Messaging.Notifications.NotificationMessage>())).Callback<BRIRETO.Api.Messaging.Notifications.NotificationMessage>(m => shown.Add(m.Message));
+            var presenter = new BRIRETO.Clients.WinForms.Panels.Chat.SingleNotificationPanelPresenter(notifications.Object,
+                new Moq.Mock<BRIRETO.Clients.WinForms.Panels.Chat.IMarkNotificationRead>().Object, new Moq.Mock<ILoginCompleteEvent>().Object, received.Object, getClient.Object);
+
+            presenter.Attach(view.Object);
+            received.Raise(r => r.NotificationReceived += null);
+            Assert.Equal(new[] { "note 2" }, shown);
+        }
     }
 
     [Collection("WinForms")]
