@@ -186,5 +186,15 @@ namespace BRIRETO.Tests.ClientsWinForms
             colorer.IsHighlighted = false;
             Assert.Equal(plain, colorer.GetBackColor(state));
         }
+
+        /// <summary>The Autochartist window as the Trader's menu opens it (10 hits) asks for those 10 hits once it shows.</summary>
+        [Fact]
+        public void Autochartist_window_keeps_the_hit_count_it_was_opened_with()
+        {
+            var panel = new AutochartistPanel(BRIRETO.Clients.WinForms.Web_References.AutochartistService.AutochartistRequestType.CompletedPatterns, 10);
+            ViewManager.Manager.Activate(panel);
+            _trader.Pump(() => panel.IsHandleCreated);
+            Assert.Equal(10, panel.MaxHits);
+        }
     }
 }
