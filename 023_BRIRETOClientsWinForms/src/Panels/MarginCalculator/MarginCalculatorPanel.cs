@@ -460,7 +460,7 @@ namespace BRIRETO.Clients.WinForms.Panels.MarginCalculator
             Store(Current);
             var pd = new PortfolioDescription { Name = Current.Name };
             Store(pd);
-            MarginCalculatorConfig.Instance.Portfolios.RemoveAll(x => x.Name == pd.Name);
+            MarginCalculatorConfig.Instance.Portfolios.RemoveAll(x => string.Compare(x.Name, pd.Name, true) == 0);
             MarginCalculatorConfig.Instance.Portfolios.Add(pd);
             }
 
