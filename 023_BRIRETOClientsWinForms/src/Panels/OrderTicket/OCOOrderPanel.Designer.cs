@@ -11,6 +11,8 @@ namespace BRIRETO.Clients.WinForms.Panels.OrderTicket
 		{
 			if(disposing && (components != null))
 				components.Dispose();
+			if (disposing && !DesignMode)
+				Client.Connection.Aggregate.LoginCompleted -= TalriTia_OnLoginCompleted;
 			base.Dispose(disposing);
 		}
 
