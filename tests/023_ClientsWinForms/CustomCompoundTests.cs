@@ -89,5 +89,29 @@ namespace BRIRETO.Tests.ClientsWinForms
             foreach (var (leg, side) in new[] { (calls[0], OrderSide.Sell), (calls[1], OrderSide.Buy) })
                 _trader.Client.Orders.SendOrder(new OrderDraftBuilder().WithAccountID(account.ID).WithContractID(leg.ID).WithSide(side).WithOrderType(OrderType.Market).WithQuantity(1).Build());
         }
+
+        /// <summary>A Call Vertical bought at a limit: with Lock Price unticked the ticket suggests the legs' net ask, as a simple buy takes the ask.</summary>
+        [Fact]
+        public void Strategy_bought_at_a_limit_suggests_its_net_ask()
+        {
+            IReadOnlyList<IContract> found = null;
+            _trader.Client.Contracts.Lookup.SymbolLookupReceived += (c, e) => found = found ?? (e.Contracts.Any(f => f.IsOption) ? e.Contracts : null);
+            _trader.Client.Contracts.Lookup.ByCriteria(new SymbolLookupRequestBuilder().WithBaseSymbol("ES", TextSearchMode.Exact).WithResultCount(20).Build());
+            _trader.Pump(() => found != null);
+            var calls = found.Where(c => c.IsOption && !c.IsPut).OrderBy(c => c.Strike).ToList();
+
+            var ticket = new CustomCompoundOrderPanel();
+            ViewManager.Manager.Activate(ticket);
+            Field<ContractLookup>(ticket, "contractLookup1").SelectedValue = calls[0];
+            Field<ContractLookup>(ticket, "contractLookup2").SelectedValue = calls[1];
+            Field<OrderTypeCombo>(ticket, "orderTypeCombo").SelectedValue = OrderType.Limit;
+            var pricer = Field<EquityOptionsPricer>(ticket, "equityOptionsPricer");
+            _trader.Pump(() => pricer.Ask > pricer.Bid && pricer.Bid > 0);
+            // Lock Price unticked: the ticket puts its own price for the buy
+            var lockPrice = Field<CheckBox>(ticket, "cbLockPrice");
+            lockPrice.Checked = true;
+            lockPrice.Checked = false;
+            Assert.Equal(pricer.Ask, Field<PriceEditBox>(ticket, "pedLimit").Price, 6);
+        }
     }
 }
