@@ -135,6 +135,23 @@ namespace BRIRETO.Tests.ClientsWinForms
             received.Raise(r => r.NotificationReceived += null);
             Assert.Equal(new[] { "note 2" }, shown);
         }
+
+        /// <summary>Overnight Margin Calculator without its compare page: a new layout of the panel leaves its window's width.</summary>
+        [Fact]
+        public void Overnight_margin_calculator_leaves_its_windows_width_on_a_new_layout()
+        {
+            var panel = new OvernightMarginCalculatorPanel();
+            ViewManager.Manager.Activate(panel);
+            var window = panel.TopLevelControl;
+            var width = window.Width;
+            try
+            {
+                window.Width = 1200;
+                panel.UpdateMinSize();
+                Assert.Equal(1200, window.Width);
+            }
+            finally { window.Width = width; }
+        }
     }
 
     [Collection("WinForms")]
