@@ -747,7 +747,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs {
 
 		private bool IsValidEmail(string strIn) {
 			return System.Text.RegularExpressions.Regex.IsMatch(strIn, 
-						@"^([\w-\.]+)@((\[[0-9]{1,3}\.[0-9]{1,3}\.[0-9]{1,3}\.)|(([\w-]+\.)+))([a-zA-Z]{2,4}|[0-9]{1,3})(\]?)$");
+						@"^([\w-\.]+)@((\[[0-9]{1,3}\.[0-9]{1,3}\.[0-9]{1,3}\.)|(([\w-]+\.)+))([a-zA-Z]{2,}|[0-9]{1,3})(\]?)$");
 		}
 
 		private void btnEmailEdit_Click(object sender, System.EventArgs e) {
