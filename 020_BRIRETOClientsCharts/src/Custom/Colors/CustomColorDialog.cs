@@ -30,6 +30,8 @@ namespace BRIRETO.Clients.Charts.Custom.Colors
         {
             if (value is StoredColor)
                 return value;
+            if (value is Color)
+                return new StoredColor((Color)value);
             try
             {
                 var base_ = base.ConvertFrom(context, culture, value);
