@@ -120,5 +120,29 @@ namespace BRIRETO.Tests.WinForms
             }
             finally { form.Close(); }
         }
+
+        [Fact]
+        public void Closing_the_form_of_a_lookup_box_while_its_list_has_the_focus_closes_the_list()
+        {
+            var box = new SymbolLookupControl();
+            var form = new Form();
+            form.Controls.Add(box);
+            form.Show();
+            try
+            {
+                box.Focus();
+                box.SelectedText = "E";
+                _trader.Pump(() => box.IsDroppedDown);
+                var dropDown = (Form)box.GetType().BaseType.GetField("_dropDownForm", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box);
+                var list = (ListView)box.GetType().BaseType.GetField("_listView", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box);
+                list.Focus();
+                _trader.Pump(() => list.Focused);
+
+                form.Close();
+
+                Assert.True(dropDown.IsDisposed);
+            }
+            finally { form.Close(); }
+        }
     }
 }
