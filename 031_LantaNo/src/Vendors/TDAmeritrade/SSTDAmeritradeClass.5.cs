@@ -45,7 +45,10 @@ namespace LantaNo.Vendors.TDAmeritrade
                 APacket.UpdateTime = dt_Update;
                 APacket.Epoch = epoch / 1000;
             }
-            catch { }
+            catch (Exception ex)
+            {
+                System.Diagnostics.Trace.TraceError("ProcessEtf failed for " + APacket.Symbol + ": " + ex.Message);
+            }
         }
         #endregion
     }
