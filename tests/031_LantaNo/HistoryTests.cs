@@ -3,6 +3,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using BRIRETO.Tests.ApiLogin;
 using LantaNo.StandIns;
 using Xunit;
 
@@ -91,6 +92,28 @@ namespace BRIRETO.Tests.LantaNo
             finally
             {
                 Environment.SetEnvironmentVariable("TZ", zone);
+            }
+        }
+
+        [Fact]
+        public void GainDailyHistoryWritesOneBarADay()
+        {
+            using (var server = new TradingServerFixture())
+            using (var run = new LantaNoRun("Gain.ini", "Host=127.0.0.1\nPort=" + server.Server.Port + "\n"))
+            {
+                run.Connect("Gain", "username=lookup", "password=pw");
+                Assert.NotNull(run.Receive(p => p.StartsWith("Feed=Gain|Type=State|") && p.Contains("|Message=Connected|"), 30));
+                // the history asks for a contract the client knows: one subscribed
+                string symbol = server.Server.Catalog.Contracts[101].Symbol;
+                run.Send("type=subscribe", "feed=Gain", "symbol=" + symbol);
+                Assert.NotNull(run.Receive(p => p.StartsWith("Feed=Gain|Symbol=" + symbol + "|Type=Feed|"), 30));
+                run.Send("type=history", "feed=Gain", "symbol=" + symbol, "interval=D");
+
+                Assert.NotNull(run.Receive(p => p.StartsWith("Type=History|Feed=Gain|Symbol=" + symbol + "|"), 30));
+                // the stand-in's week of history in daily bars: one a day (the last column: the bar's close, UTC)
+                DateTime[] days = File.ReadAllLines(Path.Combine(run.Dir, "Gain", "History", symbol + ".D")).Select(l => DateTime.Parse(l.Split('|')[6]).Date).ToArray();
+                Assert.True(days.Length > 1);
+                Assert.All(days.Skip(1).Zip(days, (b, a) => b - a), d => Assert.Equal(TimeSpan.FromDays(1), d));
             }
         }
     }
