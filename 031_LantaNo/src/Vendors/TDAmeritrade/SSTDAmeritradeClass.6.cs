@@ -40,7 +40,10 @@ namespace LantaNo.Vendors.TDAmeritrade
                 APacket.UpdateTime = dt;
                 APacket.Epoch = TimeValue / 1000;
             }
-            catch { }
+            catch (Exception ex)
+            {
+                System.Diagnostics.Trace.TraceError("ProcessMutualFund failed for " + APacket.Symbol + ": " + ex.Message);
+            }
         }
 
         private void ProcessFutureOption(dynamic json, ref SSDataClass packet)
