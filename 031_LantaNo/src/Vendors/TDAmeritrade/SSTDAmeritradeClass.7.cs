@@ -41,7 +41,10 @@ namespace LantaNo.Vendors.TDAmeritrade
                 APacket.Epoch = lMS / 1000;
 
             }
-            catch { }
+            catch (Exception ex)
+            {
+                System.Diagnostics.Trace.TraceError("ProcessForex failed for " + APacket.Symbol + ": " + ex.Message);
+            }
 
         }
     }
