@@ -316,8 +316,9 @@ namespace LantaNo.Vendors.TDAmeritrade
                 APacket.UpdateTime = updateTime;
                 APacket.Epoch = tradeTime / 1000L;
             }
-            catch
+            catch (Exception ex)
             {
+                System.Diagnostics.Trace.TraceError("ProcessIndex failed for " + APacket.Symbol + ": " + ex.Message);
             }
         }
     }
