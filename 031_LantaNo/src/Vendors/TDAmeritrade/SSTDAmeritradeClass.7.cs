@@ -19,7 +19,7 @@ namespace LantaNo.Vendors.TDAmeritrade
                 SSDataClass lPacket = APacket;
                 dynamic lJson = AJson;
                 lPacket.Symbol = lJson.symbol;
-                lPacket.Description = lJson.Description;
+                lPacket.Description = lJson.description;
                 lPacket.Bid = lJson.bidPriceInDouble;
                 lPacket.Ask = lJson.askPriceInDouble;
                 lPacket.Last = lJson.lastPriceInDouble;
