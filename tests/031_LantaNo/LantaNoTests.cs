@@ -97,5 +97,24 @@ namespace BRIRETO.Tests.LantaNo
                 Assert.All(run.Received, p => Assert.StartsWith("Feed=Ameritrade|", p));
             }
         }
+
+        [Fact]
+        public void TradovateTradeOfOneContractSendsItsSize()
+        {
+            using (var api = new TradovateApi(LantaNoRun.FreeTcpPort()))
+            using (var run = new LantaNoRun("Tradovate.ini", "AuthUrl=" + api.AuthUrl + "\nWebSocketUrl=" + api.WebSocketUrl + "\n"))
+            {
+                run.Connect("Tradovate", "username=tester", "password=pw");
+                Assert.NotNull(run.Receive(p => p.StartsWith("Feed=Tradovate|Type=State|") && p.Contains("|Message=Connected|")));
+                run.Send("type=subscribe", "feed=Tradovate", "symbol=NQZ6");
+                for (int i = 0; i < 100 && !api.Subscribed().Contains("NQZ6"); i++) Thread.Sleep(100);
+                Thread.Sleep(500);   // the subscription reply reaches LantaNo before the trade
+
+                api.Trade("NQZ6", 4000.25, 1);
+                string quote = run.Receive(p => p.StartsWith("Feed=Tradovate|Symbol=NQZ6|Type=Feed|"));
+                Assert.Contains("|Last=4000.25|", quote);
+                Assert.Contains("|LastSize=1|", quote);
+            }
+        }
     }
 }
