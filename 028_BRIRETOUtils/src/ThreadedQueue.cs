@@ -171,8 +171,14 @@ namespace BRIRETO.Utils
 
         void HandleHighPriorityItem(HighPriorityItem item)
         {
-            _processItem(item.Item);
-            item.Handle?.Set();
+            try
+            {
+                _processItem(item.Item);
+            }
+            finally
+            {
+                item.Handle?.Set();
+            }
         }
 
         /// <summary>
