@@ -167,7 +167,8 @@ namespace BRIRETO.Clients.Trader.Panels.TradeConsole
             switch (Options.ExitLevel)
             {
                 case ExitLevelDisplayStyle.Price:
-                    price += position.Contract.CurrentPrice.LastPrice;
+                    var basePrice = position.Contract.CurrentPrice?.LastPrice ?? 0;
+                    price += basePrice != 0 ? basePrice : position.Net.Price;
                     break;
                 case ExitLevelDisplayStyle.Ticks:
                     price = price / step;
@@ -432,7 +433,9 @@ namespace BRIRETO.Clients.Trader.Panels.TradeConsole
                 return; // nothing has to be done in this case as user canceled modifiations
             }
             EditExitLevel ExitLevel = (EditExitLevel)Tag;
-            double contractPrice = ExitLevel.PositionState.Position.Contract.CurrentPrice.LastPrice;
+            double contractPrice = ExitLevel.PositionState.Position.Contract.CurrentPrice?.LastPrice ?? 0;
+            if (contractPrice == 0)
+                contractPrice = ExitLevel.PositionState.Position.Net.Price;
             var exitOrders = ExitLevel.TakeProfit ? ExitLevel.PositionState.TakeProfit.ExitOrders.ToList() : ExitLevel.PositionState.StopLoss.ExitOrders.ToList();
 
             double offset = Price.Value - OriginalPrice;
