@@ -85,5 +85,22 @@ namespace BRIRETO.Tests.Liquidation
             Assert.Empty(new BalanceRuleChecker(balance.Object, checkedAccounts, holder.Object).Check((l, r, b, c) => null));
             Assert.Equal(Level.Warning | Level.LiquidationOnly | Level.AutoLiquidation, checkedAccounts[summary]);
         }
+
+        [Fact]
+        public void RuleChecksOnlyItsOwnLevelsOnAnAccountWarnedByAnotherRule()
+        {
+            var rule = new Mock<IRule>();
+            rule.Setup(r => r.Levels).Returns(Level.AutoLiquidation);
+            rule.Setup(r => r.PreFilter(It.IsAny<IAccountSummary>())).Returns(true);
+            var balance = new Mock<IBalance>();
+            Func<string> why = null;
+            balance.Setup(b => b.Check(rule.Object, Level.Warning | Level.AutoLiquidation, out why)).Returns(Level.Warning);
+            var summary = new Mock<IAccountSummary>();
+            summary.Setup(s => s.Balance).Returns(balance.Object);
+            var checkedAccounts = new Dictionary<IAccountSummary, Level> { [summary.Object] = Level.Warning };
+
+            Assert.Empty(new AnyAccountRuleChecker(rule.Object, checkedAccounts, new Mock<IAccountSummaryHolder>().Object).Check((l, r, b, c) => new Mock<ISignal>().Object));
+            balance.Verify(b => b.Check(rule.Object, Level.AutoLiquidation, out why));
+        }
     }
 }
