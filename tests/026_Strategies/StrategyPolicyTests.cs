@@ -89,5 +89,14 @@ namespace BRIRETO.Tests.Strategies
 			var details = Policy(CompoundType.CallButterfly).DetailsFor(OrderSide.Buy).Split('\n').Select(l => l.Trim()).ToArray();
 			Assert.Equal(new[] { "Buy 1 Call, Strike 1", "Sell 2 Call, Strike 2 (Higher)", "Buy 1 Call, Strike 3 (Higher)", "Same Expiration" }, details);
 		}
+
+		[Fact]
+		public void AskingAgainForAnUnsupportedOnlyTypeAddsNoDuplicatePolicies()
+		{
+			StrategyPolicyHolder.GetPolicy(CompoundType.Synthetic);
+			StrategyPolicyHolder.GetPolicy(CompoundType.Synthetic);
+			var all = StrategyPolicyHolder.AllStrategies.ToList();
+			Assert.Equal(all.Distinct().Count(), all.Count);
+		}
 	}
 }
