@@ -1,5 +1,6 @@
 using System.IO;
 using System.Xml;
+using BRIRETO.Filtering.Conditions;
 using BRIRETO.Filtering.Fields;
 using BRIRETO.Filtering.FilterDescriptions;
 using Xunit;
@@ -72,6 +73,20 @@ namespace BRIRETO.Tests.Filtering
                                    "<condition field=\"Qty\" op=\"Equal\" expression=\"1\" /></filter>");
             Assert.Single(description.Conditions);
             Assert.True(description.CreateFilter().Test(new Trade { Qty = 1 }));
+        }
+
+        [Fact]
+        public void GreaterDateConditionLeavesOutTheChosenDateItself()
+        {
+            var chosen = new System.DateTime(2024, 3, 15, 10, 0, 0);
+            var condition = new DateTimeCondition<System.DateTime>(new FieldProvider<System.DateTime>(), new FieldWrapper<System.DateTime, System.DateTime>("Time", d => d))
+            {
+                Operation = Singleton<DateTimeCondition<System.DateTime>.Greater>.Instance,
+                RightExpression = chosen.ToString(System.Globalization.CultureInfo.InvariantCulture),
+            };
+            var filter = condition.GetFilter();
+            Assert.True(filter.Test(chosen.AddMinutes(1)));
+            Assert.False(filter.Test(chosen));
         }
     }
 }
