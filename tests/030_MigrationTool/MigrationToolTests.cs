@@ -71,5 +71,17 @@ namespace BRIRETO.Tests.MigrationTool
             Assert.Equal(1, Run("NewTitle 2", "OldCo\\OldTitle"));
             Assert.Equal(2, Run("NewTitle 2", "OldTitle", "NewCo\\NewTitle"));
         }
+
+        [Fact]
+        public void FileThatCannotBeMovedStaysInItsOldFolder()
+        {
+            var source = Path.Combine(Roaming, "OldCo", "OldTitle", "Prod 2", "user.config");
+            Write(source, "roaming");
+            Directory.CreateDirectory(Path.Combine(Roaming, "NewCo", "NewTitle", "Prod 2", "user.config"));   // the name is taken
+
+            Assert.Equal(0, Run("NewTitle 2", "OldCo\\OldTitle", "NewCo\\NewTitle"));
+
+            Assert.Equal("roaming", File.ReadAllText(source));
+        }
     }
 }
