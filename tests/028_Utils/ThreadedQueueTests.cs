@@ -30,5 +30,18 @@ namespace BRIRETO.Tests.Utils
             Assert.Equal(new[] { 1, 3, 2 }, seen);   // the urgent item runs before the next normal one
             Assert.Equal(new[] { queue.ThreadId }, threads);
         }
+
+        [Fact]
+        public void UrgentItemThatFailsStillReleasesItsCaller()
+        {
+            var queue = new ThreadedQueue<int>(i => throw new System.InvalidOperationException("bad item"), null, "test");
+            queue.Start();
+            using (var done = new ManualResetEvent(false))
+            {
+                queue.EnqueueHighPriority(1, done);
+                Assert.True(done.WaitOne(5000));
+            }
+            queue.Stop();
+        }
     }
 }
