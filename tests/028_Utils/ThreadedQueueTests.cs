@@ -43,5 +43,18 @@ namespace BRIRETO.Tests.Utils
             }
             queue.Stop();
         }
+
+        [Fact]
+        public void ServerQueueUrgentItemThatFailsStillReleasesItsCaller()
+        {
+            var queue = new ServerThreadedQueue<int>(i => throw new System.InvalidOperationException("bad item"), null, "test");
+            queue.Start();
+            using (var done = new ManualResetEvent(false))
+            {
+                queue.EnqueueHighPriority(1, done);
+                Assert.True(done.WaitOne(5000));
+            }
+            queue.Stop();
+        }
     }
 }
