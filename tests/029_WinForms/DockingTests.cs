@@ -118,6 +118,20 @@ namespace BRIRETO.Tests.WinForms
             var floating = Assert.Single(DockForm.OpenedForms);
             Assert.IsType<TicketPanel>(((DockContainer)floating.Contained).BasePanel);
         }
+
+        [Fact]
+        public void Reopening_a_single_view_brings_back_the_one_closed_last()
+        {
+            var first = (TicketPanel)ViewManager.Manager.CreateNewView(typeof(TicketPanel), false);
+            first.Symbol = "ESZ";
+            var second = (TicketPanel)ViewManager.Manager.CreateNewView(typeof(TicketPanel), false);
+            second.Symbol = "NQZ";
+            first.DockContainer.Close();
+            second.DockContainer.Close();
+
+            var reopened = (TicketPanel)ViewManager.Manager.CreateNewView(typeof(TicketPanel), false);
+            Assert.Equal("NQZ", reopened.Symbol);
+        }
     }
 }
 
