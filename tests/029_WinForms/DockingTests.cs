@@ -195,5 +195,23 @@ namespace BRIRETO.Tests.WinForms
 
             Assert.True(text.Height > 0 && text.Bottom <= buttons.Top, $"text {text}, buttons {buttons}");
         }
+
+        [Fact]
+        public void Yes_no_question_answered_yes_gives_yes()
+        {
+            void Answer(object sender, EventArgs e)
+            {
+                var dialog = Application.OpenForms.OfType<BRIRETO.WinForms.Dialogs.Messages.MessageDialog>().FirstOrDefault(d => d.Visible);
+                if (dialog == null) return;
+                Application.Idle -= Answer;
+                dialog.btnOK.PerformClick();
+            }
+            Application.Idle += Answer;
+            var confirm = true;
+
+            var answer = BRIRETO.WinForms.Dialogs.Messages.MessageDialog.Show((Form)null, ref confirm, "Save chart as a template?", "Chart", MessageBoxButtons.YesNo);
+
+            Assert.Equal(DialogResult.Yes, answer);
+        }
     }
 }
