@@ -144,5 +144,31 @@ namespace BRIRETO.Tests.WinForms
             }
             finally { form.Close(); }
         }
+
+        [Fact]
+        public void Typing_the_first_letters_of_the_top_quote_selects_it()
+        {
+            IReadOnlyList<IContract> found = null;
+            _trader.Client.Contracts.Lookup.SymbolLookupReceived += (c, e) => found = found ?? e.Contracts;
+            _trader.Client.Contracts.Lookup.ByCriteria(new SymbolLookupRequestBuilder().WithBaseSymbol("GC", TextSearchMode.Exact).WithResultCount(10).Build());
+            _trader.Pump(() => found != null);
+            var panel = new QuoteListPanel();
+            ViewManager.Manager.Activate(panel);
+            try
+            {
+                panel.InsertContract(_trader.Contract, false);
+                panel.InsertContract(found.First(), false);
+                var list = panel.ListView;
+                _trader.Pump(() => list.Items.Count == 2);
+                Assert.Equal(_trader.Contract.ID, ((ContractOrHeader)list.Items[0].Tag).Contract.ID);
+
+                var onKeyPress = typeof(Control).GetMethod("OnKeyPress", BindingFlags.Instance | BindingFlags.NonPublic);
+                foreach (var key in _trader.Contract.Symbol.Substring(0, 2))
+                    onKeyPress.Invoke(list, new object[] { new KeyPressEventArgs(key) });
+
+                Assert.Equal(new[] { 0 }, list.SelectedIndices.Cast<int>());
+            }
+            finally { ViewManager.Manager.ClearAll(); }
+        }
     }
 }
