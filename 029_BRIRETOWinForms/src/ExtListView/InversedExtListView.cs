@@ -205,7 +205,11 @@ namespace BRIRETO.WinForms.ExtListView
 
         public void EnsureVisible(T item)
         {
-            EnsureVisible(List.IndexOf(item));
+            var index = List.IndexOf(item);
+            if (index >= 0)
+            {
+                EnsureVisible(index);
+            }
         }
         public new void EnsureVisible(int index)
         {
