@@ -99,6 +99,20 @@ namespace BRIRETO.Tests.WinForms
             tree.ShowAsSimpleList = true;
             Assert.Equal("p2x,p1,p2,p1x,p1y", Names(tree));
         }
+
+        [Fact]
+        public void ExtTreeList_keeps_a_row_under_its_shown_ancestor_when_a_parent_between_is_filtered_out()
+        {
+            var g = new Row { Name = "g", Qty = 5 };
+            var pa = new Row { Name = "pa", Qty = 9, Parent = g };
+            var pb = new Row { Name = "pb", Qty = 1, Parent = pa };
+            var c = new Row { Name = "c", Qty = 7, Parent = pb };
+            var r = new Row { Name = "r", Qty = 6 };
+            var tree = new ExtTreeList<Row>(new PredicateFilter<Row>(x => !x.Name.StartsWith("p")), ByQty, x => x.Parent, false);
+            tree.Load(new[] { c, r, pb, pa, g });
+            tree.Sort(new ExtView<Row>.Column<int>("Qty", x => x.Qty), false, new ExtView<Row>.Column<string>("Name", x => x.Name));
+            Assert.Equal("g,pa,c,r", Names(tree)); // pb is hidden; c stays under g and pa
+        }
     }
 
     [XmlSerializable]
