@@ -113,6 +113,20 @@ namespace BRIRETO.Tests.WinForms
             tree.Sort(new ExtView<Row>.Column<int>("Qty", x => x.Qty), false, new ExtView<Row>.Column<string>("Name", x => x.Name));
             Assert.Equal("g,pa,c,r", Names(tree)); // pb is hidden; c stays under g and pa
         }
+
+        [Fact]
+        public void List_built_with_a_filter_follows_the_filter_when_its_selection_changes()
+        {
+            var a = new Row { Name = "a", Qty = 1 };
+            var b = new Row { Name = "b", Qty = 2 };
+            var selected = new TrackedProperty<Row>(a);
+            var list = new ExtList<Row>(new TrackedFilter<Row>(selected), ByQty);
+            list.Load(new[] { a, b });
+            Assert.Equal("a", Names(list));
+
+            selected.Value = b;
+            Assert.Equal("b", Names(list));
+        }
     }
 
     [XmlSerializable]
