@@ -157,5 +157,19 @@ namespace BRIRETO.Tests.WinForms
             Assert.Equal("Desk 2", loaded.Get<StoredSettings>("other").Title);
             Assert.Equal(string.Empty, loaded.Get<StoredSettings>("missing").Title);
         }
+
+        [Fact]
+        public void A_setting_set_again_with_a_later_expiration_is_kept_on_save()
+        {
+            var storage = new XmlStorage();
+            storage.Set("news", new StoredSettings { Title = "Desk 1" }, DateTime.Now.AddDays(-1));
+            storage.Set("news", new StoredSettings { Title = "Desk 2" }, DateTime.Now.AddDays(1));
+            var file = new StringWriter();
+            storage.Save(file);
+
+            var loaded = new XmlStorage();
+            loaded.Load(() => new MemoryStream(Encoding.UTF8.GetBytes(file.ToString())));
+            Assert.Equal("Desk 2", loaded.Get<StoredSettings>("news").Title);
+        }
     }
 }
