@@ -114,5 +114,28 @@ namespace BRIRETO.Tests.WinForms
                 Assert.Equal(7, row.Qty);
             }
         }
+
+        [Fact]
+        public void A_row_ticked_with_the_space_key_is_told_with_its_new_check()
+        {
+            var row = new Row { Name = "a" };
+            var list = new ExtListView<Row, ExtList<Row>>(new RowView()) { Dock = DockStyle.Fill, View = View.Details, CheckBoxes = true };
+            using (var form = new Form { Size = new Size(400, 300) })
+            {
+                form.Controls.Add(list);
+                list.List.Add(row);
+                form.Show();
+                Pump(() => list.Items.Count == 1);
+                list.Focus();
+                list.FocusedIndex = 0;
+                Pump(() => list.Focused && list.SelectedIndices.Count == 1);
+
+                var told = new List<string>();
+                list.ItemChecked += (s, e) => told.Add(((Row)e.Item.Tag).Name + " " + e.Item.Checked);
+                Keyboard.Type(" ");
+                Assert.Equal("a True", told.Last()); // (Mono's list view tells its own toggle of the key first)
+                Assert.Equal(new[] { row }, list.CheckedObjects);
+            }
+        }
     }
 }
