@@ -2,7 +2,7 @@
  * Stand-in for the indicator store's web service proxy (CustomIndicatorsWebService.asmx on the
  * store host), which cannot be had: the PackageInfo data contract the chart code reads and writes,
  * the completed-event argument types its Reference.cs delegates name, and a proxy whose calls
- * report the store as unreachable. Compiled into 020 (see its csproj).
+ * report the store as unreachable. Compiled into BRIRETO.Clients.Charts (see its csproj).
  */
 using System;
 using System.ComponentModel;
