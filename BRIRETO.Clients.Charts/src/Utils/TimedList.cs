@@ -41,26 +41,26 @@ namespace BRIRETO.Clients.Charts.Utils {
         public DateTime Last => this[Count - 1].Time;
 
         public int BinarySearch(DateTime value) {
-            int num = 0;
-            int num2 = base.Count;
-            int num3 = num;
-            int i = num + num2 - 1;
-            while (num3 <= i) {
-                int num5;
-                int index = num3 + ((i - num3) >> 1);
-                num5 = this[index].Time.CompareTo(value);
-                if (num5 == 0) {
+            int start = 0;
+            int count = base.Count;
+            int low = start;
+            int high = start + count - 1;
+            while (low <= high) {
+                int comparison;
+                int index = low + ((high - low) >> 1);
+                comparison = this[index].Time.CompareTo(value);
+                if (comparison == 0) {
                     return index;
                 }
 
-                if (num5 < 0) {
-                    num3 = index + 1;
+                if (comparison < 0) {
+                    low = index + 1;
                 } else {
-                    i = index - 1;
+                    high = index - 1;
                 }
             }
 
-            return ~num3;
+            return ~low;
         }
 
         public int IndexOfGreater(DateTime dt) {
