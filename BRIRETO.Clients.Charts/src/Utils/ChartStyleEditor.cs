@@ -169,11 +169,11 @@ namespace BRIRETO.Clients.Charts.Utils
                         // For Point series, draws a line as long as it is thick, centred in the
                         // cell, which forms a square dot. With a cell spanning 0–40 and a width of
                         // 4, it runs from x=18 to x=22 at the vertical middle.
-                        float num = ((float) (e.Bounds.Top + e.Bounds.Bottom)) / 2f;
-                        float num2 = ((float) (e.Bounds.Left + e.Bounds.Right - chartStyle.Width)) / 2f;
+                        float middleY = ((float) (e.Bounds.Top + e.Bounds.Bottom)) / 2f;
+                        float left = ((float) (e.Bounds.Left + e.Bounds.Right - chartStyle.Width)) / 2f;
                         using (Pen pen = new Pen(listView.ForeColor, (float) chartStyle.Width))
                         {
-                            e.Graphics.DrawLine(pen, num2, num, num2 + (float) chartStyle.Width, num);
+                            e.Graphics.DrawLine(pen, left, middleY, left + (float) chartStyle.Width, middleY);
                         }
                         break;
                     }
