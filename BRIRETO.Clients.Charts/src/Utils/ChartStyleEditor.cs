@@ -169,11 +169,11 @@ namespace BRIRETO.Clients.Charts.Utils
                         // For Point series, draws a line as long as it is thick, centred in the
                         // cell, which forms a square dot. With a cell spanning 0–40 and a width of
                         // 4, it runs from x=18 to x=22 at the vertical middle.
-                        float middleY = ((float) (e.Bounds.Top + e.Bounds.Bottom)) / 2f;
-                        float left = ((float) (e.Bounds.Left + e.Bounds.Right - chartStyle.Width)) / 2f;
-                        using (Pen pen = new Pen(listView.ForeColor, (float) chartStyle.Width))
+                        float middleY = (e.Bounds.Top + e.Bounds.Bottom) / 2f;
+                        float left = (e.Bounds.Left + e.Bounds.Right - chartStyle.Width) / 2f;
+                        using (Pen pen = new Pen(listView.ForeColor, chartStyle.Width))
                         {
-                            e.Graphics.DrawLine(pen, left, middleY, left + (float) chartStyle.Width, middleY);
+                            e.Graphics.DrawLine(pen, left, middleY, left + chartStyle.Width, middleY);
                         }
                         break;
                     }
