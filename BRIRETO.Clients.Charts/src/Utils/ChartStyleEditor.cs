@@ -77,8 +77,7 @@ namespace BRIRETO.Clients.Charts.Utils
             // has its text overwritten with the marker style, which is seen only where drawing
             // uses the default, which is for Point series.
             listViewItem.SubItems.Insert(1, new System.Windows.Forms.ListViewItem.ListViewSubItem(listViewItem, text));
-            string text2 = Resources.Localize(chartStyle.MarkerStyle);
-            listViewItem.SubItems[listViewItem.SubItems.Count - 1].Text = text2;
+            listViewItem.SubItems[listViewItem.SubItems.Count - 1].Text = Resources.Localize(chartStyle.MarkerStyle);
             return listViewItem;
         }
 
