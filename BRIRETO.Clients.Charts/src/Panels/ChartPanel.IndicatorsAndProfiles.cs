@@ -79,7 +79,7 @@ namespace BRIRETO.Clients.Charts.Panels
 			}
 			if (Profile.MasterSeries != null)
 			{
-				if (actBarStyle.SelectedCase == null || (SeriesChartType)(object)actBarStyle.SelectedCase != Profile.MasterSeries.MainSeries.Style.ChartType)
+				if (actBarStyle.SelectedCase == null || (SeriesChartType)actBarStyle.SelectedCase != Profile.MasterSeries.MainSeries.Style.ChartType)
 				{
 					actBarStyle.SelectedCase = Profile.MasterSeries.MainSeries.Style.ChartType;
 					actBarStyle_CaseClick(actBarStyle, Profile.MasterSeries.MainSeries.Style.ChartType);

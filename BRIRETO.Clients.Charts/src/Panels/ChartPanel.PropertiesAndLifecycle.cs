@@ -41,7 +41,7 @@ public partial class ChartPanel : BasePanel, IManualDropView
 
     private void actDefaultChartExecution_CaseDetails(Action sender, ActionCaseDetails details)
     {
-        details.Text = BRIRETO.WinForms.Classes.Tools.ExpandCamelCasing(((object)details.Case).ToString());
+        details.Text = BRIRETO.WinForms.Classes.Tools.ExpandCamelCasing(details.Case.ToString());
     }
 
     private void actDefaultChartExecution_Update(object sender, EventArgs e)
