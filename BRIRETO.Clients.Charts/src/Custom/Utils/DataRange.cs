@@ -59,8 +59,7 @@ namespace BRIRETO.Clients.Charts.Custom.Utils
             }
 
             var r = (DataRange)obj;
-            var res = this.Range == r.Range && this.Value == r.Value && this.IsInitialized == r.IsInitialized;
-            return res;
+            return this.Range == r.Range && this.Value == r.Value && this.IsInitialized == r.IsInitialized;
         }
 
         public override int GetHashCode()

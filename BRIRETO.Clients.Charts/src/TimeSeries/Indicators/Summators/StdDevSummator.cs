@@ -31,8 +31,7 @@ namespace BRIRETO.Clients.Charts.TimeSeries.Indicators.Summators
 				if (diff <= 0 || GFTools.EqualDouble(diff, 0, double.Epsilon))
 					return 0;
 
-				var result = Math.Sqrt(diff);
-				return result;
+				return Math.Sqrt(diff);
 			}
 		}
 	}
