@@ -1325,16 +1325,16 @@ public class OrderAnnotations : IAutoAnnotationProvider, IDisposable
 					continue;
 				}
 
-				AggregatedFillAnnotation value = item.Value.Long;
-				AggregatedFillAnnotation value2 = item.Value.Short;
-				if (value.Active)
+				AggregatedFillAnnotation longFills = item.Value.Long;
+				AggregatedFillAnnotation shortFills = item.Value.Short;
+				if (longFills.Active)
 				{
-					yield return value;
+					yield return longFills;
 				}
 
-				if (value2.Active)
+				if (shortFills.Active)
 				{
-					yield return value2;
+					yield return shortFills;
 				}
 			}
 		}
@@ -1344,23 +1344,23 @@ public class OrderAnnotations : IAutoAnnotationProvider, IDisposable
 			yield break;
 		}
 
-		foreach (KeyValuePair<DateTime, AggregatedOrderAnnotationPair> item2 in _aggregatedOrders)
+		foreach (KeyValuePair<DateTime, AggregatedOrderAnnotationPair> item in _aggregatedOrders)
 		{
-			if (!(from <= item2.Key.ToUniversalTime()) || !(item2.Key.ToUniversalTime() <= to))
+			if (!(from <= item.Key.ToUniversalTime()) || !(item.Key.ToUniversalTime() <= to))
 			{
 				continue;
 			}
 
-			AggregatedOrderAnnotation value3 = item2.Value.Long;
-			AggregatedOrderAnnotation value4 = item2.Value.Short;
-			if (value3.Active)
+			AggregatedOrderAnnotation longOrders = item.Value.Long;
+			AggregatedOrderAnnotation shortOrders = item.Value.Short;
+			if (longOrders.Active)
 			{
-				yield return value3;
+				yield return longOrders;
 			}
 
-			if (value4.Active)
+			if (shortOrders.Active)
 			{
-				yield return value4;
+				yield return shortOrders;
 			}
 		}
 	}
