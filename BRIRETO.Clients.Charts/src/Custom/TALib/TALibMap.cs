@@ -265,13 +265,13 @@ namespace BRIRETO.Clients.Charts.Custom.TALib
 							values[x - beg] = val;
 					}
 				}
-			var obj = args.ToArray();
-			var ret = Method.Invoke(null, obj);
+			var arguments = args.ToArray();
+			var ret = Method.Invoke(null, arguments);
 			if (ret.ToString() == "Success")
 			{
-				begIndx = (int)obj[outIndex] + beg;
-				len = (int)obj[outIndex + 1];
-				return obj;
+				begIndx = (int)arguments[outIndex] + beg;
+				len = (int)arguments[outIndex + 1];
+				return arguments;
 			}
 			return null;
 		}
