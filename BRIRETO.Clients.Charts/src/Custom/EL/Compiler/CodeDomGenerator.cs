@@ -274,14 +274,14 @@ namespace BRIRETO.Clients.Charts.Custom.EL.Compiler
                         Name += "Strategy";
                         break;
                 }
-                string temp = Name;
+                string uniqueName = Name;
                 int i = 1;
-                while (_units.Any((u) => u.NameNET == temp))
+                while (_units.Any((u) => u.NameNET == uniqueName))
                 {
-                    temp = Name + i.ToString();
+                    uniqueName = Name + i.ToString();
                     i++;
                 }
-                Name = temp;
+                Name = uniqueName;
             }
 
             string InitializationMethodName = "Reinitialize", MainMethodName;
