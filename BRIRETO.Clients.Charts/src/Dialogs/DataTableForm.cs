@@ -71,7 +71,7 @@ namespace BRIRETO.Clients.Charts.Dialogs
             // The wait cursor covers construction and Show, and finally restores the previous
             // cursor even if either throws. Show returns at once, so the table stays open
             // alongside the chart.
-            Cursor tmp = Cursor.Current;
+            Cursor previousCursor = Cursor.Current;
             Cursor.Current = Cursors.WaitCursor;
             try
             {
@@ -80,7 +80,7 @@ namespace BRIRETO.Clients.Charts.Dialogs
             }
             finally
             {
-                Cursor.Current = tmp;
+                Cursor.Current = previousCursor;
             }
         }
 
