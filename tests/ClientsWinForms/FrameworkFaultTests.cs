@@ -15,7 +15,7 @@ using Xunit;
 
 namespace BRIRETO.Tests.ClientsWinForms
 {
-    /// <summary>The framework (029) under the Trader's screens: context menus and the layouts of the tickets.</summary>
+    /// <summary>The framework (BRIRETO.WinForms) under the Trader's screens: context menus and the layouts of the tickets.</summary>
     [Collection("Trader")]
     public class FrameworkFaultTests
     {

@@ -36,7 +36,7 @@ using Xunit;
 
 namespace BRIRETO.Tests.ClientsWinForms
 {
-    /// <summary>One logged-in Trader client (Global.Client) for all the 023 screen tests.</summary>
+    /// <summary>One logged-in Trader client (Global.Client) for all the BRIRETO.Clients.WinForms screen tests.</summary>
     [CollectionDefinition("Trader")]
     public class TraderCollection : ICollectionFixture<TraderFixture> { }
 
