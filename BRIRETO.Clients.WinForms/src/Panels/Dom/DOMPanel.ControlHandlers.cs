@@ -61,38 +61,38 @@ namespace BRIRETO.Clients.WinForms.Panels.Dom {
       var hdrTop = (Header)sender;
       if (hdrTop.Sections[e.Index].Tag == null) return;
 
-      Brush back, text;
+      Brush backBrush, textBrush;
       var ownBrushes = false;
       var font = hdrTop.Font;
       var column = (DOMColumn)hdrTop.Sections[e.Index].Tag;
       switch (column) {
         case DOMColumn.BuyOrder:
         case DOMColumn.Bid:
-          back = Brushes.DarkGreen;
-          text = Brushes.White;
+          backBrush = Brushes.DarkGreen;
+          textBrush = Brushes.White;
           break;
         case DOMColumn.Ask:
         case DOMColumn.SellOrder:
-          back = Brushes.Maroon;
-          text = Brushes.White;
+          backBrush = Brushes.Maroon;
+          textBrush = Brushes.White;
           break;
         case DOMColumn.Center:
           ownBrushes = true;
-          back = new SolidBrush(hdrTop.BackColor);
-          text = new SolidBrush(hdrTop.ForeColor);
+          backBrush = new SolidBrush(hdrTop.BackColor);
+          textBrush = new SolidBrush(hdrTop.ForeColor);
           font = new Font("Marlett", 12, FontStyle.Bold);
           break;
         default:
           ownBrushes = true;
-          back = new SolidBrush(hdrTop.BackColor);
-          text = new SolidBrush(hdrTop.ForeColor);
+          backBrush = new SolidBrush(hdrTop.BackColor);
+          textBrush = new SolidBrush(hdrTop.ForeColor);
           break;
       }
 
       var bounds = e.Bounds;
-      var text1 = hdrTop.Sections[e.Index].Text;
+      var sectionText = hdrTop.Sections[e.Index].Text;
 
-      e.Graphics.FillRectangle(back, bounds);
+      e.Graphics.FillRectangle(backBrush, bounds);
 
       var sf = new StringFormat {
         Alignment = StringAlignment.Center,
@@ -103,12 +103,12 @@ namespace BRIRETO.Clients.WinForms.Panels.Dom {
 
       bounds.Inflate(new Size(-1, -1));
 
-      e.Graphics.DrawString(text1, font, text, bounds, sf);
+      e.Graphics.DrawString(sectionText, font, textBrush, bounds, sf);
       sf.Dispose();
       if (font != hdrTop.Font) font.Dispose();
       if (ownBrushes) {
-        back.Dispose();
-        text.Dispose();
+        backBrush.Dispose();
+        textBrush.Dispose();
       }
     }
 

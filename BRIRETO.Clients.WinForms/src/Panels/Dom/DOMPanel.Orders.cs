@@ -554,28 +554,28 @@ namespace BRIRETO.Clients.WinForms.Panels.Dom
             else
             {
                 _bracketOrdersManager.CreateLinkedDrafts(price, draft, curpos, Options).Match(
-                    myTuple =>
+                    linkedDrafts =>
                     {
-                        var item1 = myTuple.Limit.IfNoneUnsafe(() => null);
-                        var item2 = myTuple.Stop.IfNoneUnsafe(() => null);
+                        var limitDraft = linkedDrafts.Limit.IfNoneUnsafe(() => null);
+                        var stopDraft = linkedDrafts.Stop.IfNoneUnsafe(() => null);
 
                         var legs = (draft.Side.IsBuySide() ? Options.BuyBracket : Options.SellBracket).Legs;
 
-                        if (item1 == null && (legs & BracketLegs.Limit) != 0)
+                        if (limitDraft == null && (legs & BracketLegs.Limit) != 0)
                         {
                             MessageDialog.Alert(FindForm(), Resources.Localize("The target order was not sent."), Resources.Localize("Bracket order disclaimer"));
                         }
 
-                        if (item2 == null && (legs & BracketLegs.Stop) != 0)
+                        if (stopDraft == null && (legs & BracketLegs.Stop) != 0)
                         {
                             MessageDialog.Alert(FindForm(), Resources.Localize("The stop loss order was not sent."), Resources.Localize("Bracket order disclaimer"));
                         }
                         
-                        var orderLink = this.CreateLinkedOrdersWrapper(new[] { draft, item1, item2 });
+                        var orderLink = this.CreateLinkedOrdersWrapper(new[] { draft, limitDraft, stopDraft });
                         
                         if (orderLink.CheckNegativeReward(Options))
                         {
-                            if (Hub.Orders.ConfirmOrders("Bracket", new UIOrderDraft[] { item1, draft, item2 }.Where(d => d != null).ToArray()))
+                            if (Hub.Orders.ConfirmOrders("Bracket", new UIOrderDraft[] { limitDraft, draft, stopDraft }.Where(d => d != null).ToArray()))
                             {
                                 Hub.Orders.SendLinkedOrders(orderLink.Main, Options.OSOGroupingMethod, orderLink.Linked);
                             }
@@ -707,17 +707,17 @@ namespace BRIRETO.Clients.WinForms.Panels.Dom
             if (DOMList.Selection.Count != 1) return;
             var cell = DOMList.Selection[0];
             var qty = 0;
-            var num = 0;
+            var multiplier = 0;
             foreach (global::BRIRETO.Api.Orders.IOrder order in cell.Values)
             {
                 qty += order.Quantity;
-                if(order.AllocationBlock != null) num +=  Math.Max(0, order.AllocationBlock.TotalLots);
+                if(order.AllocationBlock != null) multiplier +=  Math.Max(0, order.AllocationBlock.TotalLots);
             }
 
             if (qty == 0) return;
-            num = Math.Max(1, num);
+            multiplier = Math.Max(1, multiplier);
 
-            var qtyEditor = new DOMQty(qty, cell, num, Hub.Instance.MaxOrderQty);
+            var qtyEditor = new DOMQty(qty, cell, multiplier, Hub.Instance.MaxOrderQty);
             qtyEditor.Finished += QuantityEditor_OnFinished;
             var screenPos = new Point(col == DOMColumn.BuyOrder ? Left - 52 : Right + 2, y - qtyEditor.Height / 2);
             screenPos = DOMList.PointToScreen(screenPos);
