@@ -297,10 +297,10 @@ namespace BRIRETO.Clients.WinForms.Panels.OrderTicket
 			btnDeleteTemplate.Enabled = actDeleteTemplate.Enabled = templateCombo.Items.Count > 0;
 			if(templateCombo.SelectedItem != null && !templateCombo.DroppedDown && !ContractResolver.InProgress)
 			{
-				var draft1 = templateCombo.SelectedItem as OCOOrderTemplate;
-				var draft2 = GetDraft(1);
-				var draft3 = GetDraft(2);
-				if(!IsEqualsOrders(draft1.OrderSpecs, draft2, draft3))
+				var template = templateCombo.SelectedItem as OCOOrderTemplate;
+				var firstDraft = GetDraft(1);
+				var secondDraft = GetDraft(2);
+				if(!IsEqualsOrders(template.OrderSpecs, firstDraft, secondDraft))
 					templateCombo.SelectedItem = null;
 			}
 		}
