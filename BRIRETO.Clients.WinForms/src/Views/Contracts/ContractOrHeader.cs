@@ -200,22 +200,22 @@ namespace BRIRETO.Clients.WinForms.Views.Contracts
                 if (_lastPrices.Count >= 2)
                 {
                     var pen = new Pen(Color.Black);
-                    var sb = new SolidBrush(config.UpTickColor.Color);
-                    var sb1 = new SolidBrush(config.DownTickColor.Color);
-                    Brush b = sb;
+                    var upBrush = new SolidBrush(config.UpTickColor.Color);
+                    var downBrush = new SolidBrush(config.DownTickColor.Color);
+                    Brush b = upBrush;
                     int cnt = _lastPrices.Count;
                     for (int i = 0; i < cnt - 1; i++)
                     {
                         int cmp = _lastPrices[cnt - 1 - i].LastPrice.CompareTo(_lastPrices[(cnt - 2) - i].LastPrice);
-                        if (cmp == -1) b = sb1;
-                        else if (cmp == 1) b = sb;
+                        if (cmp == -1) b = downBrush;
+                        else if (cmp == 1) b = upBrush;
                         var rect = new RectangleF(r.Left + 1 + w * i, r.Top + 1, w, r.Height - 2);
                         g.FillRectangle(b, rect);
                         g.DrawRectangle(pen, rect.X, rect.Y, rect.Width, rect.Height);
 
                     }
-                    sb.Dispose();
-                    sb1.Dispose();
+                    upBrush.Dispose();
+                    downBrush.Dispose();
                     pen.Dispose();
                 }
             }
