@@ -96,11 +96,10 @@ namespace BRIRETO.Clients.WinForms.Panels
                     x =>
                     {
                         var realx = (int)x;
-                        var val = x;
                         var value = realx >= 0 && realx < DataPeriodDescriptions.Length
                             ? DataPeriodDescriptions[realx]
-                            : val.ToString();
-                        return new KeyValuePair<DatePeriod, string>(val, value);
+                            : x.ToString();
+                        return new KeyValuePair<DatePeriod, string>(x, value);
                     }).ToArray();
 
             cbPeriod.DisplayMember = "Value";

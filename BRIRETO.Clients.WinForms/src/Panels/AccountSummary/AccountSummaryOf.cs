@@ -104,8 +104,7 @@ namespace BRIRETO.Clients.WinForms.Panels.AccountSummary
 
         protected override bool SetupHeader()
         {
-            bool result = ColumnSelectorExt.Execute(HeaderColumnStates, HeaderView, "Header Setup");
-            return result;
+            return ColumnSelectorExt.Execute(HeaderColumnStates, HeaderView, "Header Setup");
         }
 
         protected void SetDefaultColumnStates(TColumnStates<T, ColumnState> columnStates, Set<string> defaultValues)

@@ -58,8 +58,7 @@ namespace BRIRETO.Clients.WinForms.Views.Views
 					if (!c.IsCompound || c.IsSubscribable)
 						return c.CurrentPrice;
 
-					IPrice price = CompoundPrice.Create(c.Legs.Select(l => l.Contract.CurrentPrice).WhereNotNull().ToList()).ValueUnsafe();
-					return price;
+					return CompoundPrice.Create(c.Legs.Select(l => l.Contract.CurrentPrice).WhereNotNull().ToList()).ValueUnsafe();
 				}), Singleton<PriceView>.Instance);
 
 			AddView<IGreeks>(
