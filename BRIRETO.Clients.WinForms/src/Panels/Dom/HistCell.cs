@@ -31,7 +31,7 @@ namespace BRIRETO.Clients.WinForms.Panels.Dom
         public void Draw(BRIRETO.Clients.WinForms.Controls.DOMListBox list, Graphics g, System.Drawing.Rectangle rect, Font font, Brush brush, StringFormat format, int cursorX)
         {
             int localWidth = rect.Width - (rect.Width > _fontWidth * 2 ? _fontWidth : 0);
-            int actWidth = _max == 0 ? localWidth : (int)(localWidth * ((double)Value / (double)_max));
+            int actWidth = _max == 0 ? localWidth : (int)(localWidth * ((double)Value / _max));
             if (_backgroundBrush != null)
                 g.FillRectangle(_backgroundBrush, rect);
             Rectangle r = rect;
