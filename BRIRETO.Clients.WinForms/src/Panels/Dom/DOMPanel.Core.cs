@@ -66,7 +66,7 @@ namespace BRIRETO.Clients.WinForms.Panels.Dom
 
         private ScaleStrategyContext _lastContext;
         private int _nextScaleQty;
-        private int _num = int.MinValue;
+        private int _hotQty = int.MinValue;
         private double _oldPrice;
         private string _oldTooltip;
 

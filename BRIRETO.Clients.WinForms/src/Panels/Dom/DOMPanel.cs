@@ -155,7 +155,7 @@ namespace BRIRETO.Clients.WinForms.Panels.Dom
                 {
                     Keys trim = arg & Keys.KeyCode;
                     if (trim == Keys.ControlKey)
-                        _num = int.MinValue;
+                        _hotQty = int.MinValue;
                 }
             }
 
@@ -170,11 +170,11 @@ namespace BRIRETO.Clients.WinForms.Panels.Dom
                 {
                     Keys trim = arg & Keys.KeyCode;
                     if (trim == Keys.ControlKey)
-                        _num = 0;
+                        _hotQty = 0;
 
-                    else if (_num >= 0 && trim >= Keys.NumPad0 && trim <= Keys.NumPad9)
+                    else if (_hotQty >= 0 && trim >= Keys.NumPad0 && trim <= Keys.NumPad9)
                     {
-                        SetQty(_num = _num * 10 + trim - Keys.NumPad0);
+                        SetQty(_hotQty = _hotQty * 10 + trim - Keys.NumPad0);
                         return true;
                     }
                 }
