@@ -591,10 +591,10 @@ namespace BRIRETO.Clients.WinForms.Views.Quotes
 
             try
             {
-                if (_used)
+                if (_inDragOver)
                     return;
 
-                _used = true;
+                _inDragOver = true;
 
                 Position = PointToClient(new Point(e.X, e.Y));
 
@@ -615,7 +615,7 @@ namespace BRIRETO.Clients.WinForms.Views.Quotes
             }
             finally
             {
-                _used = false;
+                _inDragOver = false;
             }
         }
 
@@ -801,7 +801,7 @@ namespace BRIRETO.Clients.WinForms.Views.Quotes
 
         #endregion
 
-        private bool _used;
+        private bool _inDragOver;
         private bool _isDrag;
         public void DoManualDrop(DragEventArgs drgevent)
         {
