@@ -130,7 +130,7 @@ namespace BRIRETO.Clients.WinForms.Panels.MarginCalculator
             }
         }
 
-        private void TalriTia_OnLoginCompleted(ITalriTia e, LoginCompleteEventArgs e1)
+        private void TalriTia_OnLoginCompleted(ITalriTia client, LoginCompleteEventArgs e)
         {
             ResolveContracts();
         }
