@@ -31,8 +31,8 @@ namespace BRIRETO.Clients.WinForms.Panels.HeatMap.Dialogs
         {
             _panel = panel;
             InitializeComponent();
-            nudBlinkInterval.Minimum = 250;
-            nudBlinkInterval.Maximum = 2000;
+            nudBlinkInterval.Minimum = VolatileListView.MinimumBlinkInterval;
+            nudBlinkInterval.Maximum = VolatileListView.MaximumBlinkInterval;
             nudBlinkInterval.TextChanged += NudBlinkInterval_TextChanged;
             cbVolatilityStateBehaviorType.SetToolTipTextProvider(t => VolatileViewPanel.Behaviors[t]?.GetDescription());
         }
@@ -99,7 +99,7 @@ namespace BRIRETO.Clients.WinForms.Panels.HeatMap.Dialogs
         {
             cbMirrorView.Checked = false;
             cbViewOrientation.SelectedItem = Orientation.Horizontal;
-            nudBlinkInterval.Value = 500;
+            nudBlinkInterval.Value = VolatileListView.DefaultBlinkInterval;
             cbVolatilityStateBehaviorType.SelectedItem = Behaviors.AlertStateBehaviorType.State;
             LoadVolatilityColorerSettings(new AlertedVolatilityColorer());
         }
