@@ -223,7 +223,7 @@ namespace BRIRETO.Clients.WinForms.Panels.OrderTicket
 
 		private void OnRapidAction(object sender, EventArgs e)
 		{
-			for(int i = 1; i <= 2; i++)
+			for(int i = 1; i <= OCOTicketLegCount; i++)
 			{
 				var draft = GetDraft(i);
 				if(draft.Contract == null)
@@ -562,7 +562,7 @@ namespace BRIRETO.Clients.WinForms.Panels.OrderTicket
 			var contract = Ticket.ContractCombo(1).SelectedValue;
 			if(contract != null && contract.Exchange.Name == "CFE")
 			{
-				for(int i = 1; i <= 2; i++)
+				for(int i = 1; i <= OCOTicketLegCount; i++)
 				{
 					if(Ticket.OrderTypeCombo(i).SelectedValue == OrderType.TrailingStopMarket)
 						Ticket.OrderTypeCombo(i).SelectedIndex = 0;
@@ -572,7 +572,7 @@ namespace BRIRETO.Clients.WinForms.Panels.OrderTicket
 			}
 			else
 			{
-				for(int i = 1; i <= 2; i++)
+				for(int i = 1; i <= OCOTicketLegCount; i++)
 					Ticket.OrderTypeCombo(i).UpdateAssetClass(AssetPolicy, OrderType.Market);
 			}
 
@@ -715,7 +715,7 @@ namespace BRIRETO.Clients.WinForms.Panels.OrderTicket
 			base.SetUIAssetClass(assetClass);
 
 			Ticket.OrderFlagsCombo.UpdateAssetClass(AssetPolicy, TicketType);
-			for(int i = 1; i <= 2; i++)
+			for(int i = 1; i <= OCOTicketLegCount; i++)
 			{
 				Ticket.ContractCombo(i).ContractKindFilter = GetExcludeOCOContractKinds(AssetPolicy.ContractKinds);
 				var orderSide = Ticket.SideCombo(i).SelectedIndex > -1 ? (OrderSide?)Ticket.SideCombo(i).SelectedValue : null;
