@@ -42,7 +42,7 @@ namespace BRIRETO.Tests.WinForms
         }
     }
 
-    /// <summary>The in-place editor of 029's editable lists, as a user meets it on screen (under Mono and Xvfb).</summary>
+    /// <summary>The in-place editor of BRIRETO.WinForms' editable lists, as a user meets it on screen (under Mono and Xvfb).</summary>
     public class EditableListViewTests
     {
         public class RowView : ExtView<Row>

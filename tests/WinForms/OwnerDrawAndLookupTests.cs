@@ -15,7 +15,7 @@ using Xunit;
 
 namespace BRIRETO.Tests.WinForms
 {
-    /// <summary>The owner-drawn grids and the lookup box of 029 as the Trader's screens use them (under Mono).</summary>
+    /// <summary>The owner-drawn grids and the lookup box of BRIRETO.WinForms as the Trader's screens use them (under Mono).</summary>
     [Collection("Trader")]
     public class OwnerDrawAndLookupTests
     {

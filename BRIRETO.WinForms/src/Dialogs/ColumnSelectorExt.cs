@@ -1,6 +1,5 @@
 /*
  * The column setup dialog of the list views: which columns show, and in what order.
- * (Written with the list views' half of 029; the dialog folder is otherwise helper wf1's.)
  */
 using System.Collections.Generic;
 using System.Drawing;
