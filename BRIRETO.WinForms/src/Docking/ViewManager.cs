@@ -805,9 +805,8 @@ namespace BRIRETO.WinForms.Docking
                 if (category.ShowInViewMenu)
                     foreach (BasePanel bp in category)
                     {
-                        var bp1 = bp;
                         miOpenWindows.DropDownItems.Add(
-                            new ToolStripMenuItem(bp1.HeaderText, null, (sender, args) => Manager.Activate(bp1, bp1.Attribute.ActivateInForm)));
+                            new ToolStripMenuItem(bp.HeaderText, null, (sender, args) => Manager.Activate(bp, bp.Attribute.ActivateInForm)));
                     }
             }
 

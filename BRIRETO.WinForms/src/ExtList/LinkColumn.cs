@@ -37,8 +37,7 @@ namespace BRIRETO.WinForms.ExtList {
         }
 
         public override Color GetColor(T item) {
-            var result = _isLink(item) ? Color.Blue : base.GetColor(item);
-            return result;
+            return _isLink(item) ? Color.Blue : base.GetColor(item);
         }
 
         public override string GetString(T item) {

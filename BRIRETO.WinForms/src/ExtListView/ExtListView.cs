@@ -272,8 +272,7 @@ namespace BRIRETO.WinForms.ExtListView
             {
                 if (!CheckBoxes)
                 {
-                    IEnumerable<T> checkedObjects = new List<T>();
-                    return checkedObjects;
+                    return new List<T>();
                 }
                 return _checkedObjects.Where(item => RenderList.Contains(item));
             }

@@ -423,9 +423,7 @@ namespace BRIRETO.WinForms.ExtListView
             const UInt32 LVM_FIRST = 0x1000;
             const UInt32 LVM_GETCOUNTPERPAGE = LVM_FIRST + 40;
 
-            var pp = Tools.SendMessage(Handle, LVM_GETCOUNTPERPAGE, 0u, 0u);
-
-            return (int)pp;
+            return (int)Tools.SendMessage(Handle, LVM_GETCOUNTPERPAGE, 0u, 0u);
         }
         
         protected override int ItemsCount

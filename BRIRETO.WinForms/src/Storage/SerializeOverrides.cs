@@ -55,8 +55,7 @@ namespace BRIRETO.WinForms.Storage
 
         private bool IsScanned(Type type)
         {
-            var found = _scannedTypes.TryGetValue(type, out Type outType) || (this._parentOverrides != null && this._parentOverrides.IsScanned(type));
-            return found;
+            return _scannedTypes.TryGetValue(type, out Type outType) || (this._parentOverrides != null && this._parentOverrides.IsScanned(type));
         }
 
         [SuppressMessage("Microsoft.Portability", "CA1903:UseOnlyApiFromTargetedFramework", MessageId = "System.Drawing.RectangleF")]

@@ -52,8 +52,7 @@ namespace BRIRETO.WinForms.Storage
 
         private static string GetXsiPath()
         {
-            var folder = Path.Combine(FolderInfo.AppLocalDataFolder, BaseFolderName);
-            return folder;
+            return Path.Combine(FolderInfo.AppLocalDataFolder, BaseFolderName);
         }
 
         private static string GetXsiAssemblyPath(string part)
