@@ -174,7 +174,7 @@ namespace BRIRETO.WinForms.Docking
                 }
                 this._dragFrame.Width = this._origFrame.Width;
                 this._dragFrame.Height = this._origFrame.Height;
-                if ((Math.Abs((int) (x - this._origFrame.X)) > 15) || (Math.Abs((int) (y - this._origFrame.Y)) > 15))
+                if ((Math.Abs(x - this._origFrame.X) > 15) || (Math.Abs(y - this._origFrame.Y) > 15))
                 {
                     this._dragFrame.X = x;
                     this._dragFrame.Y = y;
@@ -265,7 +265,7 @@ namespace BRIRETO.WinForms.Docking
             try
             {
                 DockSite site;
-                if (((this.CurrentDragging != null) || (this.CurrentDraggingForm != null)) && ((((Math.Abs((int) (this._origFrame.X - this._dragFrame.X)) > 15) || (Math.Abs((int) (this._origFrame.Y - this._dragFrame.Y)) > 15)) | forceUndock) || ((this._origFrame.Width != this._dragFrame.Width) || (this._origFrame.Height != this._dragFrame.Height))))
+                if (((this.CurrentDragging != null) || (this.CurrentDraggingForm != null)) && ((((Math.Abs(this._origFrame.X - this._dragFrame.X) > 15) || (Math.Abs(this._origFrame.Y - this._dragFrame.Y) > 15)) | forceUndock) || ((this._origFrame.Width != this._dragFrame.Width) || (this._origFrame.Height != this._dragFrame.Height))))
                 {
                     if (this._currentDockForm != null)
                     {
@@ -532,7 +532,7 @@ namespace BRIRETO.WinForms.Docking
                                 this._lastPointHover = Control.MousePosition;
                                 this._lastHoverStarted = DateTime.Now;
                             }
-                            else if (((DateTime.Now - this._lastHoverStarted).TotalMilliseconds > 250.0) && ((Math.Abs((int) (this._origFrame.X - this._dragFrame.X)) > 15) || (Math.Abs((int) (this._origFrame.Y - this._dragFrame.Y)) > 15)))
+                            else if (((DateTime.Now - this._lastHoverStarted).TotalMilliseconds > 250.0) && ((Math.Abs(this._origFrame.X - this._dragFrame.X) > 15) || (Math.Abs(this._origFrame.Y - this._dragFrame.Y) > 15)))
                             {
                                 this.CheckDockSiteForm(Control.MousePosition);
                             }

@@ -101,20 +101,20 @@ namespace BRIRETO.WinForms.Docking
                 switch (this.Place)
                 {
                     case DockPlace.Left:
-                        sensitiveRectangle.Width = Math.Min(Math.Min((int) (10 * this.DockWidth), clientRectangle.Width), (int) (this.Bounds.Width / 2));
+                        sensitiveRectangle.Width = Math.Min(Math.Min(10 * this.DockWidth, clientRectangle.Width), this.Bounds.Width / 2);
                         return sensitiveRectangle;
 
                     case DockPlace.Top:
-                        sensitiveRectangle.Height = Math.Min(Math.Min((int) (10 * this.DockWidth), clientRectangle.Height), (int) (this.Bounds.Height / 2));
+                        sensitiveRectangle.Height = Math.Min(Math.Min(10 * this.DockWidth, clientRectangle.Height), this.Bounds.Height / 2);
                         return sensitiveRectangle;
 
                     case DockPlace.Right:
-                        sensitiveRectangle.Width = Math.Min(Math.Min((int) (10 * this.DockWidth), clientRectangle.Width), (int) (this.Bounds.Width / 2));
+                        sensitiveRectangle.Width = Math.Min(Math.Min(10 * this.DockWidth, clientRectangle.Width), this.Bounds.Width / 2);
                         sensitiveRectangle.X += this.DockWidth - sensitiveRectangle.Width;
                         return sensitiveRectangle;
 
                     case DockPlace.Bottom:
-                        sensitiveRectangle.Height = Math.Min(Math.Min((int) (10 * this.DockWidth), clientRectangle.Height), (int) (this.Bounds.Height / 2));
+                        sensitiveRectangle.Height = Math.Min(Math.Min(10 * this.DockWidth, clientRectangle.Height), this.Bounds.Height / 2);
                         sensitiveRectangle.Y += this.DockWidth - sensitiveRectangle.Height;
                         return sensitiveRectangle;
 

@@ -35,7 +35,7 @@ namespace BRIRETO.WinForms.Filtering
 
         public override string ToString()
         {
-            return string.Format("{0} {1}", (object) this.m_Column, (object) this.m_Filter);
+            return string.Format("{0} {1}", this.m_Column, this.m_Filter);
         }
 
         public override Filter<T> Negate()
