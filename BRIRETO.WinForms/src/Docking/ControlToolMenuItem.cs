@@ -79,16 +79,16 @@ namespace BRIRETO.WinForms.Docking
                 
                 if (ocmi != null && ocmi.Origin != null)
                 {
-                	var temp = StripConfigureForm.CreateButtonFor(Action);
+                	var button = StripConfigureForm.CreateButtonFor(Action);
                 	if(Action.ShownImage != null)
-                		temp.DisplayStyle = ToolStripItemDisplayStyle.Image;
+                		button.DisplayStyle = ToolStripItemDisplayStyle.Image;
                 	if(id > ocmi.Origin.Owner.Items.Count)
-                		ocmi.Origin.Owner.Items.Add(temp);
+                		ocmi.Origin.Owner.Items.Add(button);
                     else
-                        ocmi.Origin.Owner.Items.Insert(id, temp);
+                        ocmi.Origin.Owner.Items.Insert(id, button);
                 	
-                	(ocmi.Origin.Owner as ToolStrip).ActionList.SetAction(temp, Action.Name);
-                	Origin = temp;
+                	(ocmi.Origin.Owner as ToolStrip).ActionList.SetAction(button, Action.Name);
+                	Origin = button;
                 }
             }}
 

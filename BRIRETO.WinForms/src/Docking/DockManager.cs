@@ -283,18 +283,18 @@ namespace BRIRETO.WinForms.Docking
                     {
                         site = forceUndock ? null : this.WillDocking(pos);
                     }
-                    DockTabControl control = null;
-                    DockChainControl control2 = null;
+                    DockTabControl tabControl = null;
+                    DockChainControl chainControl = null;
                     if ((this.CurrentDragging != null) && (this.CurrentDragging.Parent is DockChainControl) && andHide)
                     {
-                        control2 = (DockChainControl) this.CurrentDragging.Parent;
+                        chainControl = (DockChainControl) this.CurrentDragging.Parent;
                         this.CurrentDragging.Parent = null;
                     }
                     if ((this.CurrentDragging != null) && (this.CurrentDragging.Parent is DockTabPage))
                     {
                         DockTabPage parent = (DockTabPage) this.CurrentDragging.Parent;
-                        control = (DockTabControl) parent.Parent;
-                        control.Controls.Remove(parent);
+                        tabControl = (DockTabControl) parent.Parent;
+                        tabControl.Controls.Remove(parent);
                         this.CurrentDragging.Parent = null;
                     }
                     else if (this.CurrentDragging != null)
@@ -335,31 +335,31 @@ namespace BRIRETO.WinForms.Docking
                         site.DoDock(this.CurrentDragging);
                         ViewManager.Manager.UpdateHiddenMenus(this.CurrentDragging, true);
                     }
-                    if (control != null)
+                    if (tabControl != null)
                     {
-                        if (control.PageCount == 0)
+                        if (tabControl.PageCount == 0)
                         {
-                            this.UndockRaw(control);
+                            this.UndockRaw(tabControl);
                         }
-                        else if (control.PageCount == 1)
+                        else if (tabControl.PageCount == 1)
                         {
-                            foreach (Control page2 in control.TabPages)
+                            foreach (Control page in tabControl.TabPages)
                             {
-                                Control parent = control.Parent.Parent;
-                                page2.Parent = parent;
-                                control.Parent.Parent = null;
+                                Control parent = tabControl.Parent.Parent;
+                                page.Parent = parent;
+                                tabControl.Parent.Parent = null;
                                 break;
                             }
                         }
                     }
-                    if ((control2 != null) && (control2.PageCount == 1))
+                    if ((chainControl != null) && (chainControl.PageCount == 1))
                     {
-                        foreach (Control page3 in control2.TabPages)
+                        foreach (Control page in chainControl.TabPages)
                         {
-                            Control control5 = control2.Parent.Parent;
-                            control2.Parent.Parent = null;
-                            page3.Parent = control5;
-                            control2.Parent.Dispose();
+                            Control grandParent = chainControl.Parent.Parent;
+                            chainControl.Parent.Parent = null;
+                            page.Parent = grandParent;
+                            chainControl.Parent.Dispose();
                             break;
                         }
                     }
@@ -370,10 +370,10 @@ namespace BRIRETO.WinForms.Docking
                 this.HideDockSiteForm();
                 if (this.CurrentDragging != null)
                 {
-                    Form form4 = this.CurrentDragging.FindForm();
-                    if (form4 != null)
+                    Form form = this.CurrentDragging.FindForm();
+                    if (form != null)
                     {
-                        form4.Select();
+                        form.Select();
                     }
                 }
                 this.CurrentDragging = null;

@@ -146,11 +146,11 @@ namespace BRIRETO.WinForms.Docking
 				return;
 			}
 
-			LayoutFile lf1 = ViewManager.Manager.CachedLayoutFiles.Find(name);
-			if (lf1 != null)
+			LayoutFile layoutFile = ViewManager.Manager.CachedLayoutFiles.Find(name);
+			if (layoutFile != null)
 				try
 				{
-					File.Delete(lf1.FileName);
+					File.Delete(layoutFile.FileName);
 				}
 				catch (UnauthorizedAccessException)
 				{

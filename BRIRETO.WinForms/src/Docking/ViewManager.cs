@@ -286,29 +286,29 @@ namespace BRIRETO.WinForms.Docking
         private void RefillMergedMenu(ToolStripDropDownItem mi, ToolStripItemCollection collection, ActionList.ActionList actionList)
         {
             mi.DropDownItems.Clear();
-            var ul = new ToolStripItem[collection.Count];
+            var copies = new ToolStripItem[collection.Count];
             for (var cnt = 0; cnt < collection.Count; cnt++)
             {
                 var item = collection[cnt];
                 if (item is ToolStripSeparator)
                 {
-                    ul[cnt] = new ToolStripSeparator();
+                    copies[cnt] = new ToolStripSeparator();
                     continue;
                 }
-                var miold = item as ToolStripMenuItem;
-                var mi1 = new ToolStripMenuItem
+                var original = item as ToolStripMenuItem;
+                var copy = new ToolStripMenuItem
                 {
-                    Text = miold.Text,
-                    Checked = miold.Checked,
-                    Enabled = miold.Enabled,
+                    Text = original.Text,
+                    Checked = original.Checked,
+                    Enabled = original.Enabled,
                 };
-                ul[cnt] = mi1;
-                var action = actionList.GetAction(miold);
-                actionList.SetAction(mi1, action);
-                if (miold.DropDownItems.Count > 0 && actionList.Find(action)?.HasCases != true) // an action's cases fill its item themselves
-                    RefillMergedMenu(mi1, miold.DropDownItems, actionList);
+                copies[cnt] = copy;
+                var action = actionList.GetAction(original);
+                actionList.SetAction(copy, action);
+                if (original.DropDownItems.Count > 0 && actionList.Find(action)?.HasCases != true) // an action's cases fill its item themselves
+                    RefillMergedMenu(copy, original.DropDownItems, actionList);
             }
-            mi.DropDownItems.AddRange(ul);
+            mi.DropDownItems.AddRange(copies);
             mi.Enabled = mi.DropDownItems.Count > 0;
         }
 
@@ -396,28 +396,28 @@ namespace BRIRETO.WinForms.Docking
         {
             foreach (Control ctrl in new ArrayList(root.Controls))
                 DisposeContainers(ctrl);
-            if (root is DockContainer ctrl1)
+            if (root is DockContainer container)
             {
-                ctrl1.Parent = null;
-                if (ctrl1.Contained is BasePanel basePanel)
+                container.Parent = null;
+                if (container.Contained is BasePanel basePanel)
                     basePanel.CheckShowStatus();
-                ctrl1.Contained = null;
-                ctrl1.Dispose();
+                container.Contained = null;
+                container.Dispose();
             }
         }
 
         internal Control CreateControl(XmlElement xml, Size preferredSize, Type type = null)
         {
             string name = xml.Name;
-            Control ctrl1;
+            Control control;
             if (name == nameof(VSplit))
-                ctrl1 = new VSplit();
+                control = new VSplit();
             else if (name == nameof(HSplit))
-                ctrl1 = new HSplit();
+                control = new HSplit();
             else if (name == nameof(DockTabContainer))
-                ctrl1 = new DockTabContainer();
+                control = new DockTabContainer();
             else if (name == nameof(DockContainer))
-                ctrl1 = new DockContainer();
+                control = new DockContainer();
             else
             {
                 var category = type != null 
@@ -435,18 +435,18 @@ namespace BRIRETO.WinForms.Docking
                         .Deserialize(new XmlNodeReader(xml)) as BasePanel;
                     category.Add(panel);
 
-                    ctrl1 = panel;
+                    control = panel;
                 }                    
             }
 
-            if (ctrl1 == null)
+            if (control == null)
                 throw new Exception("Unknown layout control: " + name);
-            ctrl1.Size = preferredSize;
-            ((IViewState)ctrl1).ReadState(xml);
-            ctrl1.Dock = DockStyle.Fill;
-            _tryAttachPresenter.TryAttach(ctrl1);
+            control.Size = preferredSize;
+            ((IViewState)control).ReadState(xml);
+            control.Dock = DockStyle.Fill;
+            _tryAttachPresenter.TryAttach(control);
 
-            return ctrl1;
+            return control;
         }
 
         BasePanel InvalidPanel(string msg)

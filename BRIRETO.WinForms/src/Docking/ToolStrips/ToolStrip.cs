@@ -351,11 +351,11 @@ namespace BRIRETO.WinForms.Docking.ToolStrips
 				if (Visible && _toolStrip.DockContainer.Visible && !_toolStrip.DockContainer.LockToolBars &&
 					_toolStrip.DockContainer.ShowToolBars)
 				{
-					Rectangle fpfp = _toolStrip.DockContainer.RectangleToClient(Bounds);
+					Rectangle floatingBounds = _toolStrip.DockContainer.RectangleToClient(Bounds);
 					Point MousePoint = _toolStrip.DockContainer.PointToClient(MousePosition);
 					// Only bother dragging to a panel if this floating form intersects with the form
 					// Might as well use 1/3 of the width*height as "Close".
-					if (fpfp.IntersectsWith(_toolStrip.DockContainer.toolStripContainer.Bounds))
+					if (floatingBounds.IntersectsWith(_toolStrip.DockContainer.toolStripContainer.Bounds))
 					{
 						int Closest = (Bounds.Width * Bounds.Height) / 3;
 						ToolStripPanel panel = null;
@@ -365,7 +365,7 @@ namespace BRIRETO.WinForms.Docking.ToolStrips
 							ToolStripPanel tsp = c as ToolStripPanel;
 							if (tsp != null)
 							{
-								Rectangle ok = tsp.Bounds;
+								Rectangle panelBounds = tsp.Bounds;
 								// to get the whole drag bounds, need to show all toolstrips. no existing method to do this.
 								// this reflected method is a hack, but all I can find that works.
 								System.Reflection.PropertyInfo dragBoundsProp = typeof (ToolStripPanel).GetProperty("DragBounds",
@@ -375,13 +375,13 @@ namespace BRIRETO.WinForms.Docking.ToolStrips
 																										BindingFlags.Instance);
 								if (dragBoundsProp != null)
 								{
-									ok = (Rectangle) dragBoundsProp.GetValue(tsp, null);
-									ok = tsp.RectangleToScreen(ok);
-									ok = _toolStrip.DockContainer.toolStripContainer.RectangleToClient(ok);
+									panelBounds = (Rectangle) dragBoundsProp.GetValue(tsp, null);
+									panelBounds = tsp.RectangleToScreen(panelBounds);
+									panelBounds = _toolStrip.DockContainer.toolStripContainer.RectangleToClient(panelBounds);
 								}
-								Rectangle strict = ok; // how close the mouse must be to make the target.
-								ok.Intersect(fpfp);
-								int size = ok.Width*ok.Height;
+								Rectangle strict = panelBounds; // how close the mouse must be to make the target.
+								panelBounds.Intersect(floatingBounds);
+								int size = panelBounds.Width*panelBounds.Height;
 								if (Closest < size)
 								{
 									Closest = size;
@@ -561,12 +561,12 @@ namespace BRIRETO.WinForms.Docking.ToolStrips
 			{
 				Text = state.Attributes["Name"].Value;
 			}
-			bool v = true;
+			bool visible = true;
 			if (state.Attributes["Visible"] != null)
 			{
-				bool.TryParse(state.Attributes["Visible"].Value, out v);
+				bool.TryParse(state.Attributes["Visible"].Value, out visible);
 			}
-			Visible = v;
+			Visible = visible;
 			if (state.Attributes["LastVisible"] != null)
 			{
 				bool.TryParse(state.Attributes["LastVisible"].Value, out _lastVisible);
