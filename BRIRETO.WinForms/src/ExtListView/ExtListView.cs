@@ -335,10 +335,10 @@ namespace BRIRETO.WinForms.ExtListView
             if (viewItem != null)
             {
                 int index = viewItem.Index;
-                Rectangle bound = viewItem.GetBounds(ItemBoundsPortion.Label);
-                Rectangle bound2 = viewItem.GetBounds(ItemBoundsPortion.Icon);
-                var rectangle3 = new Rectangle(0, bound.Top, Math.Min(bound.Left, bound2.Left), bound.Height);
-                if (rectangle3.Contains(e.Location))
+                Rectangle labelBounds = viewItem.GetBounds(ItemBoundsPortion.Label);
+                Rectangle iconBounds = viewItem.GetBounds(ItemBoundsPortion.Icon);
+                var checkBoxArea = new Rectangle(0, labelBounds.Top, Math.Min(labelBounds.Left, iconBounds.Left), labelBounds.Height);
+                if (checkBoxArea.Contains(e.Location))
                 {
                     CheckCheck(index);
                     return true;

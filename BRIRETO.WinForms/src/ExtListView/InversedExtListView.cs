@@ -390,15 +390,15 @@ namespace BRIRETO.WinForms.ExtListView
             T tag;
             if (_visibleColumns.Count > 0)
             {
-                IColumn<T> column1 = _visibleColumns[0];
+                IColumn<T> firstColumn = _visibleColumns[0];
                 if (index > -1)
                 {
                     tag = List[index];
-                    text = column1.GetString(tag);
+                    text = firstColumn.GetString(tag);
                 }
                 else
                 {
-                    text = column1.LocalizedTitle;
+                    text = firstColumn.LocalizedTitle;
                     tag = null;
                 }
             }
