@@ -10,7 +10,7 @@ namespace BRIRETO.WinForms.Docking
         internal Control _Owner;
         internal DockPlace Place;
         public double PreferredRatio = 0.5;
-        internal int DockWidth = 15;
+        internal int DockWidth = StandardDockWidth;
 
         public DockSite(Control Owner, DockPlace Place)
         {

@@ -24,7 +24,7 @@ namespace BRIRETO.WinForms.Docking
 
         private sealed class WorkspaceSite : DockSite
         {
-            public WorkspaceSite(WorkspaceContainer owner, DockPlace place) : base(owner, place, 0.25, 15)
+            public WorkspaceSite(WorkspaceContainer owner, DockPlace place) : base(owner, place, 0.25, StandardDockWidth)
             {
             }
 
