@@ -1,7 +1,8 @@
 // A plain stand-in for the trading server (order server and price server), which can't be had here. It listens on
-// 127.0.0.1 only, speaks the project's own protocol (014 framing, 005 serializer, the 001/002/004 messages) with the
-// handshake the client's connection code expects, and answers from its own small state: users from the command line,
-// one account each, contracts from contracts.txt, prices from a seeded random walk per contract, orders filled at the walk.
+// 127.0.0.1 only, speaks the project's own protocol (BRIRETO.Net framing, BRIRETO.ProtoSharp serializer, the
+// BRIRETO.Api.Msgs.Price, BRIRETO.Api.Msgs.Order and BRIRETO.Api.Msgs messages) with the handshake the client's
+// connection code expects, and answers from its own small state: users from the command line, one account each,
+// contracts from contracts.txt, prices from a seeded random walk per contract, orders filled at the walk.
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -134,7 +134,7 @@ namespace TradingServer
         }
     }
 
-    /// <summary>One client link over the project's framing (014): top-level messages in, top-level messages out.</summary>
+    /// <summary>One client link over the project's framing (BRIRETO.Net): top-level messages in, top-level messages out.</summary>
     internal abstract class Session<TOut, TIn>
     {
         protected readonly Server Server;
