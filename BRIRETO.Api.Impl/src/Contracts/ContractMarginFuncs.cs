@@ -32,7 +32,7 @@ namespace BRIRETO.Api.Impl.Contracts
         }
 
         private static bool IsPortfolioRisk(this IAccount account) =>
-            account.RiskProviderId == 8;
+            account.RiskProviderId == Account.PortfolioRiskProvider;
 
         private static BaseContract MarginingBaseContract(this Contract contract) =>
             Prelude.Optional(contract)

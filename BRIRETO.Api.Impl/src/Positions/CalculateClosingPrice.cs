@@ -16,7 +16,7 @@ namespace BRIRETO.Api.Impl.Positions
 			var intrinsicPrice = contract.IntrinsicPrice();
 			var insideSession = contract.IsNowInsideSession();
 			var closingPrice = GetAvailablePrice(plMode, contract.CurrentPrice.ValueUnsafe(), contract.Greeks.ValueUnsafe(), insideSession, isLongPosition) ??
-				intrinsicPrice.ToNullable() ?? (isLongPosition ? 0 : 1e9);
+				intrinsicPrice.ToNullable() ?? (isLongPosition ? 0 : Position.InfiniteOptionsCost);
 			var tickSize = contract.GetPreciseTickSize();
 			return Math.Round(closingPrice / tickSize) * tickSize;
 		}

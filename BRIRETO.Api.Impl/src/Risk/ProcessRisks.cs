@@ -126,7 +126,7 @@ namespace BRIRETO.Api.Impl.Risk
         internal static bool IsMarginRelated(IRiskLimitEntity key, IContracts contracts, IBaseContracts baseContracts, IAccounts accounts)
         {
             var isMarginRelated =
-                key.ProviderID == 8 &&
+                key.ProviderID == Account.PortfolioRiskProvider &&
                 key.Type == LimitType.MarginLevel &&
                 key.ContractKind == null &&
                 (key.ContractID == null || contracts.Get(ContractID.Create(key.ContractID.Value)).ValueUnsafe() == null);
