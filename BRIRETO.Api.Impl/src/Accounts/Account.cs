@@ -166,7 +166,7 @@ namespace BRIRETO.Api.Impl.Accounts
 
 		internal bool UpdateBalance(ICurrency cur, CashBalanceMsg cashBalanceMsg, DateTime date)
 		{
-			if (!_balances.ContainsKey(cur) && !cur.IsDefault && Math.Abs(cashBalanceMsg.Amount) < (double)float.Epsilon)
+			if (!_balances.ContainsKey(cur) && !cur.IsDefault && Math.Abs(cashBalanceMsg.Amount) < float.Epsilon)
 			{
 				return false;
 			}
@@ -180,7 +180,7 @@ namespace BRIRETO.Api.Impl.Accounts
 
 		internal bool UpdateStatementBalance(ICurrency cur, StatementBalanceMsg balanceMsg)
 		{
-			if (!_balances.ContainsKey(cur) && !cur.IsDefault && Math.Abs(balanceMsg.NetLiquidatingValue) < (double)float.Epsilon)
+			if (!_balances.ContainsKey(cur) && !cur.IsDefault && Math.Abs(balanceMsg.NetLiquidatingValue) < float.Epsilon)
 			{
 				return false;
 			}
