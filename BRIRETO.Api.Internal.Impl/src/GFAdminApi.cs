@@ -6,8 +6,7 @@ namespace BRIRETO.Api.Internal.Impl
         {
             var container = AdminApiCompositionRoot.Compose();
             container.Verify();
-            var client = container.GetInstance<IGFAdminClient>();
-            return client;
+            return container.GetInstance<IGFAdminClient>();
         }
     }
 }

@@ -45,8 +45,7 @@ namespace BRIRETO.Api.Impl.Positions
 			get
 			{
 				if (Contract.IsMarginal || Net.Volume == 0) return 0;
-				double result = Net.Volume * ClosingPrice * ContractSize;
-				return result;
+				return Net.Volume * ClosingPrice * ContractSize;
 			}
 		}
 

@@ -31,15 +31,12 @@ namespace BRIRETO.Api.Impl.Contracts.Base
 			var contractKind = baseContractMsg.ContractKind;
 			var compoundType = baseContractMsg.CompoundType;
 			var frontExpirationMonth = baseContractMsg.FrontExpirationMonth;
-			var contractGroup = group;
-			var currency2 = currency;
-			var exchange2 = exchange;
 			var properties = Optional(baseContractMsg.Properties).Map(parameters => parameters.OrderBy(x => x.ID))
 				.Map(parameters => parameters.ToDictionary(param => param.Name, param => param.Value)).IfNone(() => new Dictionary<string, string>());
 
 			return Create(id, symbol, name,
 				priceFormat, priceMultiplier, strikeDisplayFactor, startTime, stopTime, dayClose, contractKind, compoundType,
-				frontExpirationMonth, contractGroup, currency2, exchange2, properties);
+				frontExpirationMonth, group, currency, exchange, properties);
 		}
 
 		public static BaseContract FromCompound(string symbol, int priceFormat, CompoundType compoundType,

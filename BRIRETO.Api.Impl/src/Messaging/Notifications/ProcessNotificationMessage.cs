@@ -40,8 +40,7 @@ namespace BRIRETO.Api.Impl.Messaging.Notifications
                 return $"Channel not found, Message: {msg.ChannelID}, {msg.Message}";
             }
 
-            var chnnl = channel.ValueUnsafe();
-            return Process(chnnl, msg);
+            return Process(channel.ValueUnsafe(), msg);
         }
 
         private Option<string> Process(NotificationChannel channel, NotificationStatusMsg msg)
