@@ -10,13 +10,13 @@ namespace BRIRETO.Api.Impl.Connection
 		{
 			Exception error = null;
 			var gate = new ManualResetEventSlim();
-			var tcl = new GFTcpClient();
+			var tcpClient = new GFTcpClient();
 
-			tcl.BeginConnect(host, port, ar =>
+			tcpClient.BeginConnect(host, port, ar =>
 			{
 				try
 				{
-					tcl.EndConnect(ar);
+					tcpClient.EndConnect(ar);
 				}
 				catch (Exception ex)
 				{
@@ -31,11 +31,11 @@ namespace BRIRETO.Api.Impl.Connection
 
 			if (error != null)
 			{
-				tcl.Client.Close();
+				tcpClient.Client.Close();
 				throw error;
 			}
 
-			return tcl.Client;
+			return tcpClient.Client;
 		}
 	}
 }

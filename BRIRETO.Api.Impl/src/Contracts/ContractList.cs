@@ -36,10 +36,10 @@ namespace BRIRETO.Api.Impl.Contracts
 
         private IReadOnlyList<Contract> GetSorted()
         {
-            var rslt = new List<Contract>(Count);
-            rslt.AddRange(base.Values);
-            rslt.Sort(Compare);
-            return rslt;
+            var result = new List<Contract>(Count);
+            result.AddRange(base.Values);
+            result.Sort(Compare);
+            return result;
         }
 
         private static int Compare(Contract left, Contract right) => left.SortKey.CompareTo(right.SortKey);

@@ -45,13 +45,13 @@ namespace BRIRETO.Api.Impl.Orders
 			//Note: If this validation becomes unnecessary, the draft becomes redundant and we can use CreateOrder with a more concrete type on server.
 			_validateOrderDraft.ValidateExceptional(draft);
 
-			var ret = _createOrder.Create(draft);
+			var order = _createOrder.Create(draft);
 
-			_log.LogApp($"Sending {(isExternal ? "external " : "")}order: {ret}");
+			_log.LogApp($"Sending {(isExternal ? "external " : "")}order: {order}");
 
-			_sendMsg.Send(CreateOrderMsgFuncs.CreateSingle(ret, draft, isExternal));
+			_sendMsg.Send(CreateOrderMsgFuncs.CreateSingle(order, draft, isExternal));
 
-			return ret;
+			return order;
 		}
 
 		public IReadOnlyList<Order> SendOso(OrderDraft mainDraft, OrderDraft otherDraft, Option<OrderDraft> ocoDraft,

@@ -147,10 +147,10 @@ namespace BRIRETO.Api.Impl.Risk
         {
             foreach (var account in _accounts.Get())
             {
-                bool oldFr = account.FrozenRisks;
+                bool wereRisksFrozen = account.FrozenRisks;
                 account.FrozenRisks = frozenRisksAccountsMsg.AccountIDs != null && frozenRisksAccountsMsg.AccountIDs.Contains(account.ID.Value);
 
-                if (raiseEvent && oldFr != account.FrozenRisks)
+                if (raiseEvent && wereRisksFrozen != account.FrozenRisks)
                 {
                     _raiseFrozenRiskChangedEvent.Raise(account.ToClient());
                 }

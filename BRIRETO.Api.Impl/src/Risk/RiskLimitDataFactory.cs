@@ -15,9 +15,9 @@ namespace BRIRETO.Api.Impl.Risk
         {
             var activeLimit = limit
                 .Where(l => !l.IsDeleted);
-            var newLimt = newLimit
+            var activeNewLimit = newLimit
                 .Where(l => !l.IsDeleted);
-            var approveLimt = approveLimit
+            var activeApproveLimit = approveLimit
                 .Where(l => !l.IsDeleted);
 
             var updatedBy = activeLimit
@@ -30,8 +30,8 @@ namespace BRIRETO.Api.Impl.Risk
             return new RiskLimitData(
                 key,
                 activeLimit,
-                newLimt,
-                approveLimt,
+                activeNewLimit,
+                activeApproveLimit,
                 updatedBy.ValueUnsafe());
         }
     }

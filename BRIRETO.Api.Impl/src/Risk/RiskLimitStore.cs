@@ -20,13 +20,13 @@ namespace BRIRETO.Api.Impl.Risk
         {
             var newKey = RiskLimitDataFuncs.CreateRiskLimitEntity(msg);
 
-            var rlD = _riskLimits.Lookup(newKey).Match(
+            var riskLimitData = _riskLimits.Lookup(newKey).Match(
                  limitData => RiskLimitDataFuncs.ModifyRiskLimitData(msg, limitData),
                  () => RiskLimitDataFuncs.CreateRiskLimitData(msg)
             );
 
             //see if need to delete it or update it
-            if (rlD.Limit.OrElse(() => rlD.NewLimit).OrElse(() => rlD.ApproveLimit).IsNone)
+            if (riskLimitData.Limit.OrElse(() => riskLimitData.NewLimit).OrElse(() => riskLimitData.ApproveLimit).IsNone)
             {
                 //delete
                 _riskLimits.Remove(newKey);
@@ -34,10 +34,10 @@ namespace BRIRETO.Api.Impl.Risk
             else
             {
                 //update
-                _riskLimits.Update(newKey, rlD);
+                _riskLimits.Update(newKey, riskLimitData);
             }
 
-            return rlD;
+            return riskLimitData;
         }
 
         public void Set(IReadOnlyList<RiskLimitMsg> details)

@@ -36,7 +36,7 @@ namespace BRIRETO.Api.Impl.Risk
             var found = false;
             foreach (var type in types)
             {
-                var bFound = false;
+                var ownerLimitFound = false;
                 foreach (var datum in limitMsgs)
                 {
                     if (datum.IsEmpty) continue;
@@ -47,11 +47,11 @@ namespace BRIRETO.Api.Impl.Risk
 
                         var owner = new RiskLimitOwner(datum);
                         if ((isAccountCheck && owner.IsAccountLimit) || (!isAccountCheck && owner.IsContractLimit))
-                            bFound = true;
+                            ownerLimitFound = true;
                     }
                 }
 
-                if (!bFound) return false;
+                if (!ownerLimitFound) return false;
             }
             return found;
         }

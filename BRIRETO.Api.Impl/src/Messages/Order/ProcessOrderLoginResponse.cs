@@ -257,7 +257,7 @@ namespace BRIRETO.Api.Impl.Messages.Order
 		{
 			LogCore("Loading");
 
-			var t1 = DateTime.Now;
+			var loadStart = DateTime.Now;
 
 			try
 			{
@@ -316,14 +316,14 @@ namespace BRIRETO.Api.Impl.Messages.Order
 				_pendingSymbolLookupTasks.Clear();
 				_lookupRequestStore.Clear();
 
-				var t2 = DateTime.Now;
-				var apiMs = (t2 - t1).TotalMilliseconds;
+				var apiLoaded = DateTime.Now;
+				var apiMs = (apiLoaded - loadStart).TotalMilliseconds;
 
 				_connectionStateMachine.OnLoginProcessed(currentUser);
 
 				_clientVolatilityCalculator.Start();
 
-				var clientMs = (DateTime.Now - t2).TotalMilliseconds;
+				var clientMs = (DateTime.Now - apiLoaded).TotalMilliseconds;
 
 				LogCore($"Loaded, API: {apiMs}ms, Client: {clientMs}ms");
 			}

@@ -58,9 +58,9 @@ namespace BRIRETO.Api.Impl.Messaging.Chat
         }
 
 
-        private void Process(CurrentUser currentUser1, Option<User> fromUser, ChatMsg response)
+        private void Process(CurrentUser currentUser, Option<User> fromUser, ChatMsg response)
         {
-            var chatMessage = ToDomain(response, currentUser1, fromUser);
+            var chatMessage = ToDomain(response, currentUser, fromUser);
             _chatMessages.Add(chatMessage);
             _raiseChatMessageEvent.Raise(chatMessage);
         }
