@@ -153,7 +153,7 @@ namespace BRIRETO.Api.Impl.PostAllocation
                 return PostAllocationValidationResult.Success;
             }
 
-            if (!IsPriceMatched2(block, order, contract))
+            if (!IsEachFillPriceMatched(block, order, contract))
             {
                 return PostAllocationValidationResult.E03_PriceMismatch;
             }
@@ -242,7 +242,7 @@ namespace BRIRETO.Api.Impl.PostAllocation
             return GFTools.EqualDouble(matchPrice, orderPrice, GetEps(contract));
         }
 
-        private static bool IsPriceMatched2(IPostAllocationBlock block, Order order, Contract contract)
+        private static bool IsEachFillPriceMatched(IPostAllocationBlock block, Order order, Contract contract)
         {
             var fills = BRIRETO.Domain.Common.Tools.GroupBy<double, Fill>(AggregateLegFills(order, contract)
                     .First().Fills
