@@ -27,8 +27,8 @@ namespace BRIRETO.Api.Impl.Config
             _properties
                 .Lookup(Domain.Common.PropertyTags.Tag50OverridePermission)
                 .Match(
-                    value => value == "1" ? Tag50OverridePermission.Permitted 
-                           : value == "2" ? Tag50OverridePermission.Required 
+                    value => value == PropertyTags.Tag50OverridePermission_Permitted ? Tag50OverridePermission.Permitted 
+                           : value == PropertyTags.Tag50OverridePermission_Required ? Tag50OverridePermission.Required 
                            : Tag50OverridePermission.Prohibited,
                     () => Tag50OverridePermission.Prohibited
                 );
