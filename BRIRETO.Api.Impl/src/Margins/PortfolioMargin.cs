@@ -33,10 +33,10 @@ namespace BRIRETO.Api.Impl.Margins
       }
     }
 
-    internal void Add(PortfolioMargin smallOne)
+    internal void Add(PortfolioMargin other)
     {
-      Current.Add(smallOne.Current);
-      Hypo.Add(smallOne.Hypo);
+      Current.Add(other.Current);
+      Hypo.Add(other.Hypo);
     }
 
     public class PortfolioMarginValues : IPortfolioMarginValues
@@ -66,11 +66,11 @@ namespace BRIRETO.Api.Impl.Margins
         _getNetOptionsValue = getNetOptionsValue ?? throw new ArgumentNullException("getNetOptionsValue");
       }
 
-      internal void Add(PortfolioMarginValues smallOne)
+      internal void Add(PortfolioMarginValues other)
       {
-        InitialRisk += smallOne.InitialRisk;
-        MaintenanceRisk += smallOne.MaintenanceRisk;
-        RiskValue = Tools.NullifyZero(RiskValue) ?? smallOne.RiskValue;
+        InitialRisk += other.InitialRisk;
+        MaintenanceRisk += other.MaintenanceRisk;
+        RiskValue = Tools.NullifyZero(RiskValue) ?? other.RiskValue;
       }
     }
   }

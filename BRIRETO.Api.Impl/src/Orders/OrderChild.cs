@@ -7,9 +7,9 @@ namespace BRIRETO.Api.Impl.Orders
 		public T ID { get; set; }
 		public Order Order { get; }
 
-		internal OrderChild( T pID, Order order )
+		internal OrderChild( T id, Order order )
 		{
-			ID = pID;
+			ID = id;
 			Order = order;
 		}
 	}
