@@ -17,7 +17,7 @@ namespace BRIRETO.Tests.Net
     {
         static T ReadTop<T>(Type type, byte[] bytes) => DeserializeMsg.DeserializeTopMsg<T>(id => type, new MessageReader(true, bytes.Length, bytes));
 
-        // The client's link (as 010 opens it) against a bare server socket on loopback: frames both ways, a heartbeat,
+        // The client's link (as BRIRETO.Api.Impl opens it) against a bare server socket on loopback: frames both ways, a heartbeat,
         // AES on both sides, and the close seen by the client.
         [Fact]
         public void ClientAndServerExchangeEncryptedFramesAndHeartbeats()
