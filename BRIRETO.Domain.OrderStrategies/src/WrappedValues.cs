@@ -6,11 +6,11 @@ namespace BRIRETO.Domain.OrderStrategies
 	{
    		public abstract int GetQuantity(IStrategyOrder context);
    		private readonly bool Negative;
-        private readonly double K ;
+        private readonly double Multiplier ;
 
 		public WeightedQty(string orderName, double multiplier, bool negative): base(orderName)
 		{
-			K = multiplier;
+			Multiplier = multiplier;
 			Negative = negative;
 		}
 
@@ -25,7 +25,7 @@ namespace BRIRETO.Domain.OrderStrategies
 		public override int Get(IStrategyOrder order)
 		{
 			var qty = GetQuantity(order);
-			var result = RoundEPS(qty * K);
+			var result = RoundEPS(qty * Multiplier);
 			if (Negative)
 				result = qty - result;
 			return result;
@@ -35,7 +35,7 @@ namespace BRIRETO.Domain.OrderStrategies
 		{
 			var order = context[OrderName];
 			var qty = order.Quantity - order.FilledQuantity;
-			return RoundEPS(Negative ? qty - qty * K : qty * K);
+			return RoundEPS(Negative ? qty - qty * Multiplier : qty * Multiplier);
 		}
 	}
 
