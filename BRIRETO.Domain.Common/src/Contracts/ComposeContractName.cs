@@ -9,9 +9,9 @@ namespace BRIRETO.Domain.Common.Contracts
     {
         public static string Compose(string compoundTypeAbbreviation, string baseSymbol, DateTime expirationDate, List<CommonLegDeclaration> legDeclarations)
         {
-            bool consInMonth = true;
+            bool sameMonth = true;
             bool positive = true; 
-            bool unickRatio = true;
+            bool unitRatio = true;
             var month = string.Empty;
             var expDate = expirationDate;
             foreach (var legDeclaration in legDeclarations)
@@ -26,16 +26,16 @@ namespace BRIRETO.Domain.Common.Contracts
                     {
                         month = legDeclaration.MonthYear;
                     }
-                    consInMonth &= legDeclaration.MonthYear == month;
+                    sameMonth &= legDeclaration.MonthYear == month;
                 }
-                unickRatio &= Math.Abs(ratio) == 1;
+                unitRatio &= Math.Abs(ratio) == 1;
                 positive &= ratio > 0;
 
             }
 
             var buf = new StringBuilder(baseSymbol.IndexOf(' ') > 0 ? baseSymbol.Remove(baseSymbol.IndexOf(' ')) : baseSymbol);
 
-            if (consInMonth)
+            if (sameMonth)
             {
                 buf.Append(month);
             }
@@ -52,16 +52,16 @@ namespace BRIRETO.Domain.Common.Contracts
                     buf.Append(ratio > 0 ? "+" : "-");
                 }
 
-                if (!unickRatio)
+                if (!unitRatio)
                 {
                     buf.Append(Math.Abs(ratio));
                 }
 
                 if (!String.IsNullOrEmpty(legDeclaration.MonthYear))
                 {
-                    if (!unickRatio)
+                    if (!unitRatio)
                         buf.Append(" ");
-                    if (!consInMonth)
+                    if (!sameMonth)
                     {
                         buf.Append(legDeclaration.MonthYear);
                     }
