@@ -39,11 +39,11 @@ namespace BRIRETO.Domain.FuturesPairer
             var res = new List<T>();
             for (int indx = _this.Count - 1; indx >= 0; --indx)
             {
-                var i = _this[indx];
-                if (condition(i))
+                var item = _this[indx];
+                if (condition(item))
                 {
                     _this.RemoveAt(indx);
-                    res.Add(i);
+                    res.Add(item);
                 }
             }
             res.Reverse();
