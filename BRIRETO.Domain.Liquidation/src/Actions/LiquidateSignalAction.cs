@@ -70,12 +70,12 @@ namespace BRIRETO.Domain.Liquidation.Actions
 
             LockAccount(account, comment, compliance, finalLock);
 
-            var l = Liquidations.Extract(account);
+            var liquidatedPositions = Liquidations.Extract(account);
 
             if (!Lock || !finalLock)
                 return;
 
-            _feeCharger.ChargeLiquidationFees(account.Root, l.Keys);
+            _feeCharger.ChargeLiquidationFees(account.Root, liquidatedPositions.Keys);
         }
 
         private void LockAccount(IAccount account, string comment, bool compliance, bool finalLock)
