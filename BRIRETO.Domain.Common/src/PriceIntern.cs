@@ -361,10 +361,10 @@ namespace BRIRETO.Domain.Common
 
         private static bool IsPartOf1(double d)
         {
-            var i = 1 / d;
+            var reciprocal = 1 / d;
             // True when 1/d is within 0.001 of a whole number: 0.25 gives 4 and passes, while 0.3
             // gives 3.33 and fails.
-            return Math.Abs(Math.Round(i) - i) < 0.001;
+            return Math.Abs(Math.Round(reciprocal) - reciprocal) < 0.001;
         }
     }
 }
