@@ -87,13 +87,13 @@ namespace BRIRETO.Domain.FuturesPairer.StandardAlgorithm
 
         internal List<Pair> DiscardNextSessionPairs()
         {
-            var oRemovedPairs = Bought.DiscardNextSessionPairs().Concat(Sold.DiscardNextSessionPairs()).ToList();
+            var removedPairs = Bought.DiscardNextSessionPairs().Concat(Sold.DiscardNextSessionPairs()).ToList();
             if (NextSession != null)
             {
                 // Recurses through every later session linked by NextSession.
-                oRemovedPairs.AddRange(NextSession.DiscardNextSessionPairs());
+                removedPairs.AddRange(NextSession.DiscardNextSessionPairs());
             }
-            return oRemovedPairs;
+            return removedPairs;
         }
     }
 }

@@ -151,7 +151,7 @@ namespace BRIRETO.Domain.FuturesPairer.StandardAlgorithm
 
         internal List<Pair> DiscardNextSessionPairs()
         {
-            var oRemovedPairs = new List<Pair>();
+            var removedPairs = new List<Pair>();
             for (var i = _list.Count - 1; i >= 0; i--)
             {
                 var transaction = _list[i];
@@ -159,10 +159,10 @@ namespace BRIRETO.Domain.FuturesPairer.StandardAlgorithm
                 {
                     // Keeps pairs dated on or before this day and discards those whose later side
                     // falls after it.
-                    oRemovedPairs.AddRange(transaction.DiscardPairs(x => _businessDay < x.LatestBusinessDate));
+                    removedPairs.AddRange(transaction.DiscardPairs(x => _businessDay < x.LatestBusinessDate));
                 }
             }
-            return oRemovedPairs;
+            return removedPairs;
         }
 
         public IEnumerator<Transaction> GetEnumerator()
