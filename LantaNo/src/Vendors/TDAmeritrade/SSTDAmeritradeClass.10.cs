@@ -1,8 +1,0 @@
-using System;
-
-namespace LantaNo.Vendors.TDAmeritrade
-{
-    public partial class SSTDAmeritradeClass : IVendorInterface, IDisposable
-    {
-    }
-}
