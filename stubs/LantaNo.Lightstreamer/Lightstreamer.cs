@@ -1,5 +1,5 @@
 // Stand-in for the Lightstreamer .NET client (Lightstreamer.DotNet.Client), not served. Only the
-// members the IG vendor (031 src/Vendors/IG) calls. No push server can be had here: OpenConnection
+// members the IG vendor (LantaNo's src/Vendors/IG) calls. No push server can be had here: OpenConnection
 // and SubscribeItems throw PushConnException saying so; no update is ever delivered.
 using System;
 

@@ -1,5 +1,5 @@
 // Stand-in for the M2Mqtt client library (uPLibrary.Networking.M2Mqtt), not served for net48.
-// Only the members SSSchwabClass (031 src/Main.cs) calls. No MQTT broker can be had here: Connect
+// Only the members SSSchwabClass (LantaNo's src/Main.cs) calls. No MQTT broker can be had here: Connect
 // and Publish fail with a message saying so; nothing is ever received.
 using System;
 using System.Security.Cryptography.X509Certificates;

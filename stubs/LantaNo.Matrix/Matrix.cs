@@ -1,5 +1,5 @@
 // Stand-in for the Matrix market-data client library, not served. Only the members the MatrixEx
-// vendor (031 src/Vendors/MatrixEx) calls. No Matrix server can be had here: ClientSession.Connect
+// vendor (LantaNo's src/Vendors/MatrixEx) calls. No Matrix server can be had here: ClientSession.Connect
 // reports the connect as failed through the client's Disconnect event; no update is ever delivered.
 using System;
 using System.Threading;

@@ -1,5 +1,5 @@
 // Stand-in for the Windows Community Toolkit WebView control (Microsoft.Toolkit.Forms.UI.Controls),
-// a Windows-only browser not served here. Only the members SSOauth2 (031 src/Vendors/TDAmeritrade)
+// a Windows-only browser not served here. Only the members SSOauth2 (LantaNo's src/Vendors/TDAmeritrade)
 // calls; nothing in LantaNo creates that form. A plain control: it renders no page, so Navigate
 // raises no events and running script throws NotSupportedException.
 using System;

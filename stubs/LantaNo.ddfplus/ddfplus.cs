@@ -1,5 +1,5 @@
 // Stand-in for the ddfplus (Barchart) streaming client library, not served. Only the members the
-// TraderBytes vendor (031 src/Vendors/TraderBytes) calls. No ddfplus server can be had here: when
+// TraderBytes vendor (LantaNo's src/Vendors/TraderBytes) calls. No ddfplus server can be had here: when
 // symbols are requested the connection goes Connecting -> Error and no quote is ever delivered.
 using System;
 using System.Collections.Generic;
