@@ -706,7 +706,7 @@ namespace LantaNo.Vendors.Cannon
                     return;
                 }
 
-                LantaNo.Vendors.Cannon1.QuoteSubscribe.QuotesSubscribeRequest request = new LantaNo.Vendors.Cannon1.QuoteSubscribe.QuotesSubscribeRequest(AEpic);
+                LantaNo.Vendors.Cannon.QuoteSubscribe.QuotesSubscribeRequest request = new LantaNo.Vendors.Cannon.QuoteSubscribe.QuotesSubscribeRequest(AEpic);
                 PublishMessage(request);
 
 

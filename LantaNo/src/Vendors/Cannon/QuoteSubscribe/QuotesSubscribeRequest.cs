@@ -2,7 +2,7 @@ using LantaNo.Vendors.Cannon;
 using System;
 using System.Collections.Generic;
 
-namespace LantaNo.Vendors.Cannon1.QuoteSubscribe
+namespace LantaNo.Vendors.Cannon.QuoteSubscribe
 {
     public class QuotesSubscribeRequest :RequestBase
     {
