@@ -30,10 +30,10 @@ namespace LantaNo.Vendors.TDAmeritrade
                 APacket.PrevClose = AJson.futureSettlementPrice;
                 APacket.Update(SSEnums.PriceFields.Change, AJson.changeInDouble);
                 APacket.Delayed = AJson.delayed;
-                long ATime = AJson.tradeTimeInLong;
-                DateTime ATD = LocalTime(ATime);
-                APacket.UpdateTime = ATD;
-                APacket.Epoch = ATime/1000;
+                long tradeTime = AJson.tradeTimeInLong;
+                DateTime updateTime = LocalTime(tradeTime);
+                APacket.UpdateTime = updateTime;
+                APacket.Epoch = tradeTime/1000;
             }
             catch (Exception ex)
             {

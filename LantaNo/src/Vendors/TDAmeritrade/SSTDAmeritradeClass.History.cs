@@ -78,17 +78,17 @@ namespace LantaNo.Vendors.TDAmeritrade
                 sb.Clear();
                 sb = null;
 
-                SSHistoryClass temp = new SSHistoryClass();
+                SSHistoryClass history = new SSHistoryClass();
 
-                temp.Feed = SSEnums.Vendors.Ameritrade.ToString();
+                history.Feed = SSEnums.Vendors.Ameritrade.ToString();
 
-                temp.Symbol = ASymbol;
+                history.Symbol = ASymbol;
 
-                temp.Interval = AInterval;
+                history.Interval = AInterval;
 
-                temp.Filename = fullname;
+                history.Filename = fullname;
 
-                this._queueFeed.Enqueue(temp.ToString());
+                this._queueFeed.Enqueue(history.ToString());
             }
             catch (Exception e)
             {
@@ -111,11 +111,11 @@ namespace LantaNo.Vendors.TDAmeritrade
 
                     dynamic bar_object = JsonConvert.DeserializeObject(token.ToString());
 
-                    SSAmeritradeBar[] barsTest = JsonConvert.DeserializeObject<SSAmeritradeBar[]>(bar_object.ToString());
+                    SSAmeritradeBar[] bars = JsonConvert.DeserializeObject<SSAmeritradeBar[]>(bar_object.ToString());
 
-                    barCount = barsTest.Count();
+                    barCount = bars.Count();
 
-                    ProcessBars( ASymbol , AInterval , barsTest);
+                    ProcessBars( ASymbol , AInterval , bars);
 
                     break;
                 }

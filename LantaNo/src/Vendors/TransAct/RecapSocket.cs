@@ -276,18 +276,18 @@ namespace LantaNo.Vendors.TransAct
                 String today = GetTodaysBar(data);
                 String yesterday = GetYesterdaysBar(data);
 
-                TransActHistoryResponse th = JsonConvert.DeserializeObject<TransActHistoryResponse>(today);
-                TransActHistoryResponse y = JsonConvert.DeserializeObject<TransActHistoryResponse>(yesterday);
+                TransActHistoryResponse todayBar = JsonConvert.DeserializeObject<TransActHistoryResponse>(today);
+                TransActHistoryResponse yesterdayBar = JsonConvert.DeserializeObject<TransActHistoryResponse>(yesterday);
 
                 ssd.Recap = true;
                 ssd.Symbol = _symbol;
                 ssd.Feed = SSEnums.Vendors.TransAct.ToString();
                 ssd.Type = SSEnums.DataPacketType.Feed.ToString();
-                ssd.Open = SSLibrary.StrToDouble(th.open, 0) * MiniPriceIncrement;
-                ssd.High = SSLibrary.StrToDouble(th.high, 0) * MiniPriceIncrement;
-                ssd.Low = SSLibrary.StrToDouble(th.low, 0) * MiniPriceIncrement;
-                ssd.PrevClose = SSLibrary.StrToDouble(y.close, 0) * MiniPriceIncrement;
-                ssd.Volume = SSLibrary.StrToLong(th.vol, 0);
+                ssd.Open = SSLibrary.StrToDouble(todayBar.open, 0) * MiniPriceIncrement;
+                ssd.High = SSLibrary.StrToDouble(todayBar.high, 0) * MiniPriceIncrement;
+                ssd.Low = SSLibrary.StrToDouble(todayBar.low, 0) * MiniPriceIncrement;
+                ssd.PrevClose = SSLibrary.StrToDouble(yesterdayBar.close, 0) * MiniPriceIncrement;
+                ssd.Volume = SSLibrary.StrToLong(todayBar.vol, 0);
 
                 this._feedQueue.Enqueue(ssd.ToString(SSEnums.ToStringType.Pipe));
             }

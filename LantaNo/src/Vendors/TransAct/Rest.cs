@@ -195,7 +195,7 @@ namespace LantaNo.Vendors.TransAct
 
         public Object[] ToArray()
         {
-            int y = 4;
+            int index = 4;
             Object[] result = new object[5 + 2 * this.BidPrices.Length + 2 * this.AskPrices.Length];
             result[0] = this.Symbol;
             result[1] = this.Last;
@@ -204,13 +204,13 @@ namespace LantaNo.Vendors.TransAct
             result[4] = this.High;
             for (int i = 0; i < this.BidPrices.Length; i++)
             {
-                result[++y] = this.BidPrices[i];
-                result[++y] = this.BidSizes[i];
+                result[++index] = this.BidPrices[i];
+                result[++index] = this.BidSizes[i];
             }
             for (int i = 0; i < this.AskPrices.Length; i++)
             {
-                result[++y] = this.AskPrices[i];
-                result[++y] = this.AskSizes[i];
+                result[++index] = this.AskPrices[i];
+                result[++index] = this.AskSizes[i];
             }
             return result;
         }

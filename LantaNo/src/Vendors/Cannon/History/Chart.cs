@@ -194,15 +194,15 @@ namespace LantaNo.Vendors.Cannon.History
             string sRetVal = null;
             try
             {
-                string s1 = GarvaNor.SSLibrary.GetWorkingDirectory() + $"\\{AVendor}\\History\\";
-                string s2 = EnsignSymbol + "." + EnsignInterval;
+                string path = GarvaNor.SSLibrary.GetWorkingDirectory() + $"\\{AVendor}\\History\\";
+                string filename = EnsignSymbol + "." + EnsignInterval;
 
-                if(!Directory.Exists(s1))
+                if(!Directory.Exists(path))
                 {
-                    Directory.CreateDirectory(s1);
+                    Directory.CreateDirectory(path);
                 }
 
-                sRetVal = s1 + s2;
+                sRetVal = path + filename;
             }
             catch (Exception e) { MainForm.Log.Exception(MethodBase.GetCurrentMethod(), e); }
             return sRetVal;
