@@ -16,25 +16,24 @@ namespace LantaNo.Vendors.TDAmeritrade
         {
             try
             {
-                SSDataClass lPacket = APacket;
                 dynamic lJson = AJson;
-                lPacket.Symbol = lJson.symbol;
-                lPacket.Description = lJson.description;
-                lPacket.Bid = lJson.bidPriceInDouble;
-                lPacket.Ask = lJson.askPriceInDouble;
-                lPacket.Last = lJson.lastPriceInDouble;
-                lPacket.AskSize = lJson.askSizeInLong;
-                lPacket.Volume = lJson.totalVolume;
-                lPacket.LastSize = lJson.lastSizeInLong;
-                lPacket.High = lJson.highPriceInDouble;
-                lPacket.Low = lJson.lowPriceInDouble;
-                lPacket.Close = lJson.closePriceInDouble;
-                lPacket.Open = lJson.openPriceInDouble;
-                lPacket.Update(SSEnums.PriceFields.Change, lJson.changeInDouble);
+                APacket.Symbol = lJson.symbol;
+                APacket.Description = lJson.description;
+                APacket.Bid = lJson.bidPriceInDouble;
+                APacket.Ask = lJson.askPriceInDouble;
+                APacket.Last = lJson.lastPriceInDouble;
+                APacket.AskSize = lJson.askSizeInLong;
+                APacket.Volume = lJson.totalVolume;
+                APacket.LastSize = lJson.lastSizeInLong;
+                APacket.High = lJson.highPriceInDouble;
+                APacket.Low = lJson.lowPriceInDouble;
+                APacket.Close = lJson.closePriceInDouble;
+                APacket.Open = lJson.openPriceInDouble;
+                APacket.Update(SSEnums.PriceFields.Change, lJson.changeInDouble);
 
 
 
-                lPacket.Delayed = lJson.delayed;
+                APacket.Delayed = lJson.delayed;
                 long lMS = lJson.tradeTimeInLong;
                 DateTime lUpdateTime = LocalTime(lMS);
                 APacket.UpdateTime = lUpdateTime;
