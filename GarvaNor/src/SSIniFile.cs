@@ -134,9 +134,7 @@ namespace GarvaNor
 
 		public string ReadString(string AName, string ADefault)
 		{
-			string result = FindValue(AName, ADefault);
-
-			return result;
+			return FindValue(AName, ADefault);
 		}
 
 		public void WriteString(string AName, string AValue)
@@ -218,8 +216,7 @@ namespace GarvaNor
 
 		public List<string> GetLineList()
 		{
-			List<string> Result = new List<string>(ItemList);
-			return Result;
+			return new List<string>(ItemList);
 		}
 
 		public void SetLines(List<string> AList)

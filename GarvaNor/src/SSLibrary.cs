@@ -428,9 +428,7 @@ namespace GarvaNor
 
 		public static string QuotedString(string AString)
 		{
-			string result = '\"' + AString + '\"';
-
-			return result;
+			return '\"' + AString + '\"';
 		}
 
 		public static string SymbolToFilename(string ASymbol)
@@ -574,9 +572,7 @@ namespace GarvaNor
 
 		public static string CleanPath(string APath)
 		{
-			string result = APath.TrimEnd('\\') + '\\';
-
-			return result;
+			return APath.TrimEnd('\\') + '\\';
 		}
 
 		public static DateTime ConvertStringToDateTime(string ADateString)

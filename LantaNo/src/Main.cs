@@ -620,9 +620,7 @@ namespace LantaNo
 
             DateTime lt = new DateTime(d.Year, d.Month, d.Day, hours, minutes, seconds);
 
-            DateTime r = TimeZoneInfo.ConvertTime(lt, _tziEastern, _tziLocal);
-
-            return r;
+            return TimeZoneInfo.ConvertTime(lt, _tziEastern, _tziLocal);
 
         }
 
@@ -646,9 +644,7 @@ namespace LantaNo
 
             DateTime d = new DateTime(year, month, day, hours, minutes, seconds);
 
-            DateTime r = TimeZoneInfo.ConvertTime(d, _tziEastern, _tziLocal);
-
-            return r;
+            return TimeZoneInfo.ConvertTime(d, _tziEastern, _tziLocal);
 
         }
 

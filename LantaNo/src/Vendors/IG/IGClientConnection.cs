@@ -42,8 +42,7 @@ namespace LantaNo.Vendors.IG
 
         public bool Connected()
         {
-            bool result = _client.Connected;
-            return result;
+            return _client.Connected;
         }
 
 
@@ -83,8 +82,7 @@ namespace LantaNo.Vendors.IG
 
         public override string ToString()
         {
-            string result = _remoteEndPoint.ToString();
-            return result;
+            return _remoteEndPoint.ToString();
         }
 
         public void Disconnect()

@@ -68,15 +68,13 @@ namespace LantaNo.Vendors.IG
         private DateTime GetGMTDateTime(string ALondonTime)
         {
             DateTime london = DateTime.ParseExact(ALondonTime, "HH:mm:ss", null);
-            DateTime dtGMT = TimeZoneInfo.ConvertTimeToUtc(london, _tziGMT);
-            return dtGMT;
+            return TimeZoneInfo.ConvertTimeToUtc(london, _tziGMT);
         }
 
         private string ParseType(string AItem)
         {
             int offset = AItem.IndexOf(':');
-            string result = AItem.Substring(0, offset);
-            return result;
+            return AItem.Substring(0, offset);
         }
 
         private void ProcessMarketPacket(string itemName, IUpdateInfo update)
@@ -88,34 +86,29 @@ namespace LantaNo.Vendors.IG
         {
             long unixTimeStampInTicks = Convert.ToInt64(AMilliseconds);
             System.DateTime dtDateTime = new DateTime(1970, 1, 1);
-            DateTime ticks = dtDateTime.AddMilliseconds(unixTimeStampInTicks);
-            return ticks;
+            return dtDateTime.AddMilliseconds(unixTimeStampInTicks);
         }
 
         private long GetEpochFromTicks(string AMilliseconds)
         {
             long inputTicks = Convert.ToInt64(AMilliseconds);
-            long epoch = inputTicks / 1000L;
-            return epoch;
+            return inputTicks / 1000L;
         }
 
         private DateTime GetGMTTimeFromUTCTime(DateTime AUtcTime)
         {
-            DateTime gmtTime = TimeZoneInfo.ConvertTime(AUtcTime, _tziUTC, _tziGMT);
-            return gmtTime;
+            return TimeZoneInfo.ConvertTime(AUtcTime, _tziUTC, _tziGMT);
         }
 
 
         private double DoubleValue(string AValue)
         {
-            double result = SSLibrary.StrToDouble(AValue, 0);
-            return result;
+            return SSLibrary.StrToDouble(AValue, 0);
         }
 
         private int IntValue(string AValue)
         {
-            int result = SSLibrary.StrToInt(AValue, 0);
-            return result;
+            return SSLibrary.StrToInt(AValue, 0);
         }
 
         private double GetPreviousClose(double ALast, double AChange)
@@ -137,8 +130,7 @@ namespace LantaNo.Vendors.IG
         private DateTime LocalTime(long AUnixEpoch)
         {
             DateTime baseTime = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
-            DateTime result = baseTime.AddSeconds(AUnixEpoch).ToLocalTime();
-            return result;
+            return baseTime.AddSeconds(AUnixEpoch).ToLocalTime();
 
         }
 

@@ -201,9 +201,7 @@ namespace LantaNo.Vendors.IG
         public string Status()
         {
             // result Connection state plus number of packets received
-            string result = _state.State.ToString() + ": " + _tableListener.PacketCount.ToString();
-
-            return result;
+            return _state.State.ToString() + ": " + _tableListener.PacketCount.ToString();
         }
 
 

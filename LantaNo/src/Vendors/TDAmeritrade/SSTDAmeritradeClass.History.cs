@@ -134,9 +134,7 @@ namespace LantaNo.Vendors.TDAmeritrade
 
             TimeSpan epoch = ATime - Jan1st1970;
 
-            long seconds = (long)epoch.TotalSeconds;
-
-            return seconds;
+            return (long)epoch.TotalSeconds;
         }
 
         public async void RequestHistory(string[] AList)

@@ -292,8 +292,7 @@ namespace LantaNo.Vendors.TDAmeritrade
         private DateTime LocalTime(long AUnixEpoch)
         {
             DateTime epoch = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
-            DateTime local = epoch.AddMilliseconds(AUnixEpoch).ToLocalTime();
-            return local;
+            return epoch.AddMilliseconds(AUnixEpoch).ToLocalTime();
         }
 
         private void ProcessIndex(dynamic AJson, ref SSDataClass APacket)
