@@ -119,12 +119,12 @@ namespace LantaNo.Vendors.UK
                 _builder.Clear();
 
                 string symbol = SSLibrary.GetValue("symbol", AList);
-                string t1 = SSLibrary.GetValue("start_time", AList);
-                string t2 = SSLibrary.GetValue("stop_time", AList);
+                string startTime = SSLibrary.GetValue("start_time", AList);
+                string stopTime = SSLibrary.GetValue("stop_time", AList);
                 string interval = SSLibrary.GetValue("interval", AList);
 
-                string date1 = DateTimeOffset.FromUnixTimeSeconds(SSLibrary.StrToInt( t1, 0)).UtcDateTime.ToString("MM/dd/yy", CultureInfo.InvariantCulture);
-                string date2 = DateTimeOffset.FromUnixTimeSeconds(SSLibrary.StrToInt(t2, 0)).UtcDateTime.ToString("MM/dd/yy", CultureInfo.InvariantCulture);
+                string date1 = DateTimeOffset.FromUnixTimeSeconds(SSLibrary.StrToInt( startTime, 0)).UtcDateTime.ToString("MM/dd/yy", CultureInfo.InvariantCulture);
+                string date2 = DateTimeOffset.FromUnixTimeSeconds(SSLibrary.StrToInt(stopTime, 0)).UtcDateTime.ToString("MM/dd/yy", CultureInfo.InvariantCulture);
 
                 string fname = symbol + "." + interval;
 
