@@ -215,14 +215,12 @@ namespace GarvaNor
         {
           if (OverridePort > 0)
           {
-            var S = OverridePort.ToString();
-            txtPort.Text = S;
+            txtPort.Text = OverridePort.ToString();
             Port = OverridePort;
           }
           else
           {
-            var Temp = txtPort.Text.Trim();
-            Port = Convert.ToInt32(Temp);
+            Port = Convert.ToInt32(txtPort.Text.Trim());
           }
         }
         catch (Exception E)
