@@ -275,7 +275,7 @@ namespace LantaNo
                 LogSender.Initialize();
 
                 Log = new SSLogForm("LantaNo", LogSender);
-                Log.Owner = (Form)this;
+                Log.Owner = this;
 
 
                  Log.Info(MethodBase.GetCurrentMethod(), "Ready");
@@ -290,7 +290,7 @@ namespace LantaNo
             try
             {
                 _udpSender = new SSUdpClient();
-                _udpSender.Owner = (Form)this;
+                _udpSender.Owner = this;
                 _udpSender.Initialize();
             }
             catch
@@ -302,7 +302,7 @@ namespace LantaNo
             try
             {
                 _udpListener = new SSUdpListener(QueueSoftware, Log);
-                _udpListener.Owner = (Form)this;
+                _udpListener.Owner = this;
             }
             catch
             {
