@@ -86,9 +86,8 @@ namespace BRIRETO.Clients.WinForms.Controls.OrderTicket
 
       public void UpdateQuotesLinkVisibility()
       {
-         // The cast to object makes this a plain reference null check, so the link shows only
-         // while a contract is selected.
-         llAddToQuotes.Visible = (object)contractCombo1.SelectedValue != null;
+         // The link shows only while a contract is selected.
+         llAddToQuotes.Visible = contractCombo1.SelectedValue != null;
       }
 
       private void contractCombo1_SelectedValueChanged(object sender, EventArgs e)

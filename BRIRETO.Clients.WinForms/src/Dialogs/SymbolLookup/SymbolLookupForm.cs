@@ -438,7 +438,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs.SymbolLookup
             cbContractGroup.Enabled = true;
             cbExchangeFilter.Enabled = true;
 
-            serverRequest.Exchange = cbExchangeFilter.Enabled ? Client.Exchanges.Get((string)cbExchangeFilter.Text) : null;
+            serverRequest.Exchange = cbExchangeFilter.Enabled ? Client.Exchanges.Get(cbExchangeFilter.Text) : null;
             // SelectedIndex 0 is "All" and a disabled combo contributes nothing; both give null,
             // meaning no restriction.
             serverRequest.ContractType = cbSessionFilter.Enabled && cbSessionFilter.SelectedIndex > 0

@@ -236,7 +236,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs.TaskManager
             cbOrderFlags.SelectedValue = task.OrderFlag;
             edPrice.Price = task.Price;
             edPriceAux.Price = task.PriceAux;
-            edVolume.Value = (int)task.Volume;
+            edVolume.Value = task.Volume;
             edDelta.Price = task.Delta;
             rbAskConfirmation.Checked = task.IsConfirm;
             rbSendAutomatically.Checked = !rbAskConfirmation.Checked;
@@ -247,11 +247,11 @@ namespace BRIRETO.Clients.WinForms.Dialogs.TaskManager
             chbStopWhenFilled.Checked = task.StopTaskWhenFilled;
             if (task.IsAbsolutePos)
             {
-                edSendOrderQty.Value = (int)task.Qty;
+                edSendOrderQty.Value = task.Qty;
             }
             else
             {
-                edTakePosQty.Value = (int)task.Qty;
+                edTakePosQty.Value = task.Qty;
             }
 
             // Both buttons are set so the task's side replaces the designer default of Buy.

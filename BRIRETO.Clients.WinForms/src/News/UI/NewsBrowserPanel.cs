@@ -149,7 +149,7 @@ namespace BRIRETO.Clients.WinForms.News.UI {
             tabControl.TabPages.Cast<TabPage>().Find(page =>
             {
                 var newsItem = page.Tag as NewsItem;
-                return newsItem != null && (object)newsItem == news;
+                return newsItem != null && newsItem == news;
             }).Match(tabPage =>
             {
                 tabControl.SelectedTab = tabPage;
