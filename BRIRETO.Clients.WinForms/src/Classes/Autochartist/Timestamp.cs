@@ -56,8 +56,7 @@ namespace BRIRETO.Clients.WinForms.Classes.Autochartist
         public static DateTime FromUnixTime(long unixTime)
         {
             var time = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
-            var value = time.AddSeconds(unixTime);
-            return value;
+            return time.AddSeconds(unixTime);
         }
 
         /// <summary>
@@ -68,8 +67,7 @@ namespace BRIRETO.Clients.WinForms.Classes.Autochartist
         public static long ToUnixTime(DateTime datetime)
         {
             var time = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
-            var value = Convert.ToInt64((datetime.ToUniversalTime() - time).TotalSeconds);
-            return value;
+            return Convert.ToInt64((datetime.ToUniversalTime() - time).TotalSeconds);
         }
 
         #region IXmlSerializable Members

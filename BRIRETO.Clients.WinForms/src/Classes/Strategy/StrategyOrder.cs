@@ -56,8 +56,7 @@ namespace BRIRETO.Clients.WinForms.Classes.Strategy
 
         public IOrderVersion GetActiveVersion()
         {
-            var ver = new StrategyVersion(Order.Versions.Current);
-            return ver;
+            return new StrategyVersion(Order.Versions.Current);
         }
 
         public IOrderDraft CreateDraft(int strategyID = 0, string orderName = null, bool rootOrder = false, OrderSide? side = null, int? quantity = null, OrderType? type = null, double? price = null, double? price2 = null, OrderFlags? flags = null)

@@ -192,8 +192,7 @@ namespace BRIRETO.Clients.WinForms.Controls.Scheduler
         public Schedule GetSchedule()
         {
             // A clone is returned so callers cannot change the working copy behind the control.
-            Schedule ret = (Schedule)m_schedule.Clone();
-            return ret;
+            return (Schedule)m_schedule.Clone();
         }
 
         public Boolean IsValid
