@@ -123,13 +123,13 @@ namespace BRIRETO.Clients.WinForms.Dialogs.SymbolLookup
       List<IContract> contracts = e.Contracts.Distinct().ToList();
       contracts.Sort((x, y) =>
       {
-        int num = GetLookupPriority(x).CompareTo(GetLookupPriority(y));
-        if (num != 0)
-          return num;
+        int comparison = GetLookupPriority(x).CompareTo(GetLookupPriority(y));
+        if (comparison != 0)
+          return comparison;
 
-        num = x.BaseContract.ContractKind.CompareTo(y.BaseContract.ContractKind);
-        if (num != 0)
-          return num;
+        comparison = x.BaseContract.ContractKind.CompareTo(y.BaseContract.ContractKind);
+        if (comparison != 0)
+          return comparison;
 
         if ((x.IsFuture || x.IsOption || x.IsCompound) && (y.IsFuture || y.IsOption || y.IsCompound))
           return x.ExpirationMonth.CompareTo(y.ExpirationMonth);
@@ -155,27 +155,27 @@ namespace BRIRETO.Clients.WinForms.Dialogs.SymbolLookup
 
     private static int GetSymbolLookupPriority(IContract contract, Option<string> symbolSearchText, Option<string> descriptionSearchText)
     {
-      int num1 = !contract.IsContinuous ? 0 : 100;
-      string upper1 = contract.Symbol.ToUpper();
+      int continuousPenalty = !contract.IsContinuous ? 0 : 100;
+      string upperSymbol = contract.Symbol.ToUpper();
       // Символ совпадает с поисковым запросом
-      if (upper1 == symbolSearchText)
+      if (upperSymbol == symbolSearchText)
       {
         return 0;
       }
-      if (symbolSearchText.Map(new Func<string, bool>(upper1.StartsWith)).IfNone(false))
+      if (symbolSearchText.Map(new Func<string, bool>(upperSymbol.StartsWith)).IfNone(false))
       {
         return 1;
       }
-      string upper2 = contract.Description.ToUpper();
-      if (descriptionSearchText.Map(new Func<string, bool>(upper2.StartsWith)).IfNone(false))
+      string upperDescription = contract.Description.ToUpper();
+      if (descriptionSearchText.Map(new Func<string, bool>(upperDescription.StartsWith)).IfNone(false))
       {
-        return num1 + 2;
+        return continuousPenalty + 2;
       }
-      if (descriptionSearchText.Map(new Func<string, bool>(upper1.Contains)).IfNone(false))
+      if (descriptionSearchText.Map(new Func<string, bool>(upperSymbol.Contains)).IfNone(false))
       {
-        return num1 + 3;
+        return continuousPenalty + 3;
       }
-      return !descriptionSearchText.Map(new Func<string, bool>(upper2.Contains)).IfNone(false) ? num1 + 100 : num1 + 4;
+      return !descriptionSearchText.Map(new Func<string, bool>(upperDescription.Contains)).IfNone(false) ? continuousPenalty + 100 : continuousPenalty + 4;
     }
 
     private int GetLookupPriority(IContract x)
