@@ -687,13 +687,13 @@ namespace BRIRETO.Clients.WinForms.Controls
 
         private void UpdateMaxDigitsCount(int value)
         {
-            var value1 = (int)Math.Floor(Math.Log10(value) + 1);
-            if (value1 <= AskBidColumnLength)
+            var digitsCount = (int)Math.Floor(Math.Log10(value) + 1);
+            if (digitsCount <= AskBidColumnLength)
             {
                 return;
             }
 
-            _maxAskBidDigitsCount = value1;
+            _maxAskBidDigitsCount = digitsCount;
 
             InitFont();
         }
