@@ -297,30 +297,30 @@ namespace BRIRETO.Clients.WinForms.Controls
 
             AssetClassConditions.IAssetPolicy policy = AssetClassConditions.GetPolicy(Contract);
 
-            var filterExpr =Singleton<ContractUpdatableFilter>.Instance.Test(Contract);
+            var isUpdatable =Singleton<ContractUpdatableFilter>.Instance.Test(Contract);
 
-            actDOM.Enabled = connected && policy.DOM && filterExpr;
-            actChart.Enabled = connected && ChartStub.ChartsEnabled && filterExpr;
+            actDOM.Enabled = connected && policy.DOM && isUpdatable;
+            actChart.Enabled = connected && ChartStub.ChartsEnabled && isUpdatable;
             actOptionChain.Enabled = connected && (Contract.HasOptions);
             actHistQuotes.Enabled = connected;
-            actTickStream.Enabled = connected && filterExpr;
+            actTickStream.Enabled = connected && isUpdatable;
 
             var orderSideFormatter = AssetClassConditions.GetPolicy(Contract).OrderSideFormatter;
-            int i1 = 0;
+            int sideIndex = 0;
 
             foreach (var side in policy.OrderSides)
             {
-                sides[i1].Tag = side;
-                sides[i1].Text = orderSideFormatter.Format(side) + " " + Contract.Symbol;
-                sides[i1].Visible = true;
-                i1++;
+                sides[sideIndex].Tag = side;
+                sides[sideIndex].Text = orderSideFormatter.Format(side) + " " + Contract.Symbol;
+                sides[sideIndex].Visible = true;
+                sideIndex++;
             }
 
-            for (; i1 < sides.Length; i1++ )
+            for (; sideIndex < sides.Length; sideIndex++ )
             {
-                sides[i1].Tag = null;
-                sides[i1].Text = sideText[i1];
-                sides[i1].Visible = sides[i1].Enabled = false;
+                sides[sideIndex].Tag = null;
+                sides[sideIndex].Text = sideText[sideIndex];
+                sides[sideIndex].Visible = sides[sideIndex].Enabled = false;
             }
         }
 
