@@ -566,11 +566,11 @@ namespace BRIRETO.Clients.WinForms.Dialogs
             pnlDates.Visible = pi.ID == PeriodItemType.Custom;
             if (pi.ID != PeriodItemType.Custom)
             {
-                var time = dpBegin.Value;
-                var time2 = dpEnd.Value;
-                pi.GetPeriod(ref time, ref time2);
-                dpBegin.Value = time;
-                dpEnd.Value = time2;
+                var dateStart = dpBegin.Value;
+                var dateEnd = dpEnd.Value;
+                pi.GetPeriod(ref dateStart, ref dateEnd);
+                dpBegin.Value = dateStart;
+                dpEnd.Value = dateEnd;
                 return;
             }
             if (dpBegin.Value == new DateTime(2100, 1, 1))
