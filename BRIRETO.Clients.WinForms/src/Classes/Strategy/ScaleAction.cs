@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ul = BRIRETO.Api.Values.Orders;
+using OrderValues = BRIRETO.Api.Values.Orders;
 using BRIRETO.Api.Orders;
 using BRIRETO.Clients.WinForms.Classes.AllocationBlocks;
 using BRIRETO.Clients.WinForms.Classes.Drafts;
@@ -108,9 +108,9 @@ namespace BRIRETO.Clients.WinForms.Classes.Strategy
             public override int Compare(IOrder x, IOrder y)
             {
                 var c = x.Price.GetValueOrDefault().CompareTo(y.Price.GetValueOrDefault());
-                if (x.Type != ul.OrderType.Limit)
+                if (x.Type != OrderValues.OrderType.Limit)
                     c = -c;
-                if (x.Side != ul.OrderSide.Sell)
+                if (x.Side != OrderValues.OrderSide.Sell)
                     c = -c;
 
                 if (_scaleMode == ScaleStrategy.ScaleMode.Furthest)
