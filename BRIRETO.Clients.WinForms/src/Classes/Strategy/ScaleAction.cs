@@ -73,8 +73,8 @@ namespace BRIRETO.Clients.WinForms.Classes.Strategy
                         continue;
                     }
 
-                    var wq = o.Quantity - o.Fills.TotalQuantity;
-                    amt += wq;
+                    var workingQuantity = o.Quantity - o.Fills.TotalQuantity;
+                    amt += workingQuantity;
 
                     if (amt > needed)
                     {
