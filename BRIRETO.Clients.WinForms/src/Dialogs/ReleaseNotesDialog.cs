@@ -97,7 +97,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs
             }
         }
 
-        private Stream LoadXLS()
+        private Stream LoadXsl()
         {
             return ManifestResourceHelper.ReleaseNotes;
         }
@@ -147,12 +147,12 @@ namespace BRIRETO.Clients.WinForms.Dialogs
 
         private string GetHtml()
         {
-            string s = "";
+            string html = "";
             XmlDocument doc = GetXml();
 
             var xslTransform = new System.Xml.Xsl.XslTransform();
 
-            using (Stream xsl = LoadXLS())
+            using (Stream xsl = LoadXsl())
             using (XmlReader reader = XmlReader.Create(xsl))
             {
                 xslTransform.Load(reader);
@@ -163,10 +163,10 @@ namespace BRIRETO.Clients.WinForms.Dialogs
                 // The whole transform output is collected in memory and returned as the page text.
                 xslTransform.Transform(doc, null, sw);
 
-                s = sw.ToString();
+                html = sw.ToString();
             }
 
-            return s;
+            return html;
         }
 
         private XmlDocument GetXml()
