@@ -10,7 +10,7 @@ namespace BRIRETO.Clients.WinForms.Controls
 	{
 		readonly DOMColors _domColors;
 		readonly double _price;
-		string _string = "";
+		string _text = "";
 		public bool OCOPresent;
 		public bool TSPresent;
 		public int StopQuantity;
@@ -55,11 +55,11 @@ namespace BRIRETO.Clients.WinForms.Controls
 				UpdateStats(order, openQty);
 			}
 			// Build the string that will be displayed in the cell
-			_string = "";
-			if (openQtyForPendingChange > 0)  _string += openQtyForPendingChange.ToString();
-			if (openQtyForCanceling > 0) _string += string.Format("+{0}", openQtyForCanceling);
-			if (openQtyForModifying > 0)  _string += string.Format("-{0}", openQtyForModifying);
-			if (Count > 1) _string += string.Format(" ({0})", Count);
+			_text = "";
+			if (openQtyForPendingChange > 0)  _text += openQtyForPendingChange.ToString();
+			if (openQtyForCanceling > 0) _text += string.Format("+{0}", openQtyForCanceling);
+			if (openQtyForModifying > 0)  _text += string.Format("-{0}", openQtyForModifying);
+			if (Count > 1) _text += string.Format(" ({0})", Count);
 		}
 		void ResetStats()
 		{
@@ -93,7 +93,7 @@ namespace BRIRETO.Clients.WinForms.Controls
 		}
 		public override string ToString()
 		{
-			return _string;
+			return _text;
 		}
 		public void Draw(DOMListBox list, Graphics g, Rectangle rect, Font font, Brush brush, StringFormat format, int cursorX)
 		{
