@@ -16,7 +16,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs
         public TListView ListView { get; set; }
         public virtual int ItemsCount => ListView.VirtualListSize;
 
-        private string _sSearch = "";
+        private string _searchText = "";
         private bool _showSpaceHint = true;
 
         public SearchListViewControl()
@@ -54,11 +54,11 @@ namespace BRIRETO.Clients.WinForms.Dialogs
 
         private void ListView_KeyUp(object sender, KeyEventArgs e)
         {
-            if (_sSearch == string.Empty) return;
+            if (_searchText == string.Empty) return;
             e.Handled = true;
             if (e.KeyCode == Keys.Back)
             {
-                _sSearch = _sSearch.Substring(0, _sSearch.Length - 1);
+                _searchText = _searchText.Substring(0, _searchText.Length - 1);
                 IncrementalSearch(false, sender != _searchControl);
             }
             else if (e.KeyCode == Keys.Space)
@@ -72,8 +72,8 @@ namespace BRIRETO.Clients.WinForms.Dialogs
             if (char.IsControl(e.KeyChar)) return;
             e.Handled = true;
             bool bNonStandard = sender == _searchControl;
-            if ((bNonStandard || _sSearch != string.Empty) && e.KeyChar == ' ') return;
-            _sSearch += e.KeyChar.ToString();
+            if ((bNonStandard || _searchText != string.Empty) && e.KeyChar == ' ') return;
+            _searchText += e.KeyChar.ToString();
             IncrementalSearch(false, !bNonStandard);
         }
 
@@ -92,7 +92,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs
             if (ListView.SelectedIndices.Count == 0)
             {
                 Tools.MessageBeep(Tools.MessageBeepType.Hand);
-                _sSearch = _sSearch.Substring(0, _sSearch.Length - 1);
+                _searchText = _searchText.Substring(0, _searchText.Length - 1);
                 SearchBar.BackColor = Color.MistyRose;
             }
             else
@@ -103,7 +103,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs
 
         private bool IncrementalSearch(int currentIndex)
         {
-            var nItem = SearchText(currentIndex + 1, _sSearch);
+            var nItem = SearchText(currentIndex + 1, _searchText);
             if (nItem >= 0)
             {
                 EnsureVisible(nItem);
@@ -124,9 +124,9 @@ namespace BRIRETO.Clients.WinForms.Dialogs
 
         private void RefreshToolTip(bool showToolTip)
         {
-            if (_sSearch != string.Empty & showToolTip)
+            if (_searchText != string.Empty & showToolTip)
             {
-                var search = Resources.Localize("Search: {0}", _sSearch);
+                var search = Resources.Localize("Search: {0}", _searchText);
                 if (ListView.SelectedIndices.Count > 0)
                     search = search + ". " + Resources.Localize("Press Space to find next");
                 SearchBar.Text = search;
@@ -142,11 +142,11 @@ namespace BRIRETO.Clients.WinForms.Dialogs
 
             if (_searchControl != null)
             {
-                _searchControl.Text = _sSearch;
+                _searchControl.Text = _searchText;
                 if (_searchControl is TextBox textBox)
                 {
                     textBox.ForeColor = ListView.SelectedIndices.Count > 0 ? SystemColors.ControlText : Color.Red;
-                    textBox.Select(_sSearch.Length, 0);
+                    textBox.Select(_searchText.Length, 0);
 
                     if (_showSpaceHint)
                     {
@@ -163,7 +163,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs
         private void timerSearch_Tick(object sender, EventArgs e)
         {
             timerSearch.Enabled = false;
-            _sSearch = string.Empty;
+            _searchText = string.Empty;
             RefreshToolTip(false);
         }
 
