@@ -11,7 +11,7 @@ namespace BRIRETO.Clients.WinForms.Controls.OrderTicket
 
 		public QtyEditorsManager(QuantityEditor comboEditor, params ContractLookup[] contracts)
 		{
-			СomboEditor = comboEditor;
+			ComboEditor = comboEditor;
 			KiloEditor = new KiloNumberEditor
 			{
 				Visible = false,
@@ -27,22 +27,22 @@ namespace BRIRETO.Clients.WinForms.Controls.OrderTicket
 
 		public KiloNumberEditor KiloEditor { get; }
 
-		public QuantityEditor СomboEditor { get; }
+		public QuantityEditor ComboEditor { get; }
 
 		public void ResetEditors()
 		{
-			СomboEditor.Value = 1;
+			ComboEditor.Value = 1;
 			KiloEditor.Value = KiloEditor.Minimum;
 		}
 
 		public int Quantity
 		{
-			get => СomboEditor.Visible ? СomboEditor.Value : (int) KiloEditor.Value;
+			get => ComboEditor.Visible ? ComboEditor.Value : (int) KiloEditor.Value;
 
 			set
 			{
-				if (СomboEditor.Visible)
-					СomboEditor.Value = value;
+				if (ComboEditor.Visible)
+					ComboEditor.Value = value;
 				else
 					KiloEditor.Value = value;
 			}
@@ -50,7 +50,7 @@ namespace BRIRETO.Clients.WinForms.Controls.OrderTicket
 
 		void contract_EnabledChanged(object sender, EventArgs e)
 		{
-			СomboEditor.Visible = true;
+			ComboEditor.Visible = true;
 			KiloEditor.Visible = false;
 		}
 	}
