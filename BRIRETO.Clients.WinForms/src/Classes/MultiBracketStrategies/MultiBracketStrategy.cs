@@ -52,7 +52,7 @@ namespace BRIRETO.Clients.WinForms.Classes.MultiBracketStrategies {
 
     private bool ConfirmExecution(UIOrderDraft initialOrder) {
         bool trailingStopFound = false;
-        for (int i = 0; i < 3; i++) {                               
+        for (int i = 0; i < MultiBracketConfig.Count; i++) {                               
             var cfg = _config[i];
             if (cfg.Enabled && cfg.Stop.Type == StopType.TRSTP) {
                 trailingStopFound = true;
@@ -76,7 +76,7 @@ namespace BRIRETO.Clients.WinForms.Classes.MultiBracketStrategies {
     }
 
     protected override IStrategyParams FillParameters(UIOrderDraft initialOrder, IStrategyParams strategyParams) {
-      for (int i = 0; i < 3; i++) {
+      for (int i = 0; i < MultiBracketConfig.Count; i++) {
         var cfg = _config[i];
         if (cfg.Enabled) {
           strategyParams.GetQualified("StopOnClientDisconnection").Value = _config.StopOnClientDisconnection;
@@ -110,7 +110,7 @@ namespace BRIRETO.Clients.WinForms.Classes.MultiBracketStrategies {
 
       var orders = new List<StrategyAction>();
 
-      for (int i = 0; i < 3; i++) {
+      for (int i = 0; i < MultiBracketConfig.Count; i++) {
         var cfg = _config[i];
         if (cfg.Enabled) {
           var oco_ = cfg.IsOCO ? "OCO " : "";
@@ -192,7 +192,7 @@ namespace BRIRETO.Clients.WinForms.Classes.MultiBracketStrategies {
     public override IEnumerable<OrderItem> GetOrders(int qty, double price) {
       var priceFactor = Contract != null ? Contract.TickSize * (qty > 0  ? 1 : -1) : 1;
 
-      for (int i = 0; i < 3; i++) {
+      for (int i = 0; i < MultiBracketConfig.Count; i++) {
         var cfg = _config[i];
         if (cfg.Enabled) {
           var limitRatio = (double)cfg.Limit.Qty / _config.TotalBase;
