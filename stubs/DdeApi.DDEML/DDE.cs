@@ -1,7 +1,7 @@
 /*
- * Stand-in for Windows' DDEML (user32.dll), which 021's Classes/DDE.cs calls and no machine here has:
- * compiled into 021 off Windows, where DDE.cs keeps its constants and leaves out its user32 imports
- * (DDEML_STANDIN, see 021's csproj). The same functions, kept in this
+ * Stand-in for Windows' DDEML (user32.dll), which BRIRETO.Clients.DdeApi's Classes/DDE.cs calls and no machine here has:
+ * compiled into BRIRETO.Clients.DdeApi off Windows, where DDE.cs keeps its constants and leaves out its user32 imports
+ * (DDEML_STANDIN, see BRIRETO.Clients.DdeApi's csproj). The same functions, kept in this
  * process: string handles are a case-insensitive table, DdeNameService registers a server's service
  * name, DdeConnect opens a conversation with it (XTYP_CONNECT, XTYP_CONNECT_CONFIRM), a client's
  * DdeClientTransaction hands XTYP_REQUEST, XTYP_ADVSTART and XTYP_ADVSTOP to the server's callback,
