@@ -135,9 +135,9 @@ namespace BRIRETO.Clients.Trader
 
       void actNotifyCmdFailed_Click(object sender, EventArgs e)
       {
-         var newposurePresentation = GlobalConfig.AlertPresentations[EventType.ModifyFailed];
-         newposurePresentation.Level = newposurePresentation.Level == PresentationLevel.PopupMessage ? PresentationLevel.NoPresentation : PresentationLevel.PopupMessage;
-         GlobalConfig.AlertPresentations[EventType.CancelFailed].Level = newposurePresentation.Level;
+         var modifyFailedPresentation = GlobalConfig.AlertPresentations[EventType.ModifyFailed];
+         modifyFailedPresentation.Level = modifyFailedPresentation.Level == PresentationLevel.PopupMessage ? PresentationLevel.NoPresentation : PresentationLevel.PopupMessage;
+         GlobalConfig.AlertPresentations[EventType.CancelFailed].Level = modifyFailedPresentation.Level;
       }
 
       private void actOrderDefaults_Click(object sender, EventArgs e)
