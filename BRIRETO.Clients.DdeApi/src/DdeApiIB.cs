@@ -423,10 +423,10 @@ namespace BRIRETO.Clients.DdeApi
 
         internal IContract RawFindContract(string basesymbol, string expiry)
         {
-            int yy = int.Parse(expiry.Substring(4, 2));
-            int m = int.Parse(expiry.Substring(3, 1));
+            int month = int.Parse(expiry.Substring(4, 2));
+            int yearDigit = int.Parse(expiry.Substring(3, 1));
 
-            var ret = APITools.GetContractOrNearest($"{basesymbol}{Client.Strings.GetContractMonthChar(yy)}{m}");
+            var ret = APITools.GetContractOrNearest($"{basesymbol}{Client.Strings.GetContractMonthChar(month)}{yearDigit}");
 
             return ret.ValueUnsafe();
         }
