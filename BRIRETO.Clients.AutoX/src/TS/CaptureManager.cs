@@ -794,8 +794,8 @@ namespace BRIRETO.Clients.AutoX.TS {
 
 		private bool IsDuplicate(TSMessage message, TimeSpan StartTime) {
 			if (message.Minutes > 0) {
-				DateTime k = Domain.Common.Tools.AlignTime(message.Occured, message.Minutes, DateTime.Today.AddDays(-1) + StartTime);
-				var key = message.Signal + ";" + message.TSOrder + ";" + message.Workspace + ";" + k.ToString("s") + ";" + message.Interval + ";" + message.ReportType;
+				DateTime alignedTime = Domain.Common.Tools.AlignTime(message.Occured, message.Minutes, DateTime.Today.AddDays(-1) + StartTime);
+				var key = message.Signal + ";" + message.TSOrder + ";" + message.Workspace + ";" + alignedTime.ToString("s") + ";" + message.Interval + ";" + message.ReportType;
 				if (_duplicateMessages.ContainsKey(key)) {
 					return true;
 				} else {
@@ -996,18 +996,18 @@ namespace BRIRETO.Clients.AutoX.TS {
 		private double ParsePrice(string[] sOrderFields, int fieldNum, IContract contract, string tsSymbol, ref int offset) {
 			string priceOriginal = sOrderFields[fieldNum + offset];
 			double priceDouble = double.NaN;
-			int i2 = priceOriginal.IndexOf("'");
-			if (i2 > -1) {
+			int apostropheIndex = priceOriginal.IndexOf("'");
+			if (apostropheIndex > -1) {
 				if (contract.PriceFormat >= 0) {
 					throw new TSEmailException("TORLAFEN symbol '" + contract.Symbol + "' and TS symbol '" + tsSymbol + "' have different price formats");
 				}
-				if (int.TryParse(priceOriginal.Substring(0, i2), out int int_value) &&
-					double.TryParse(priceOriginal.Substring(i2 + 1), out double double_value)) {
-					return int_value + double_value / -contract.PriceFormat;
+				if (int.TryParse(priceOriginal.Substring(0, apostropheIndex), out int wholePart) &&
+					double.TryParse(priceOriginal.Substring(apostropheIndex + 1), out double fractionPart)) {
+					return wholePart + fractionPart / -contract.PriceFormat;
 				}
 			} else {
 				if (double.TryParse(priceOriginal, out priceDouble)) {
-					CheckFraction2(sOrderFields, ref offset, ref priceDouble);
+					AddFraction(sOrderFields, ref offset, ref priceDouble);
 				}
 			}
 			if (double.IsNaN(priceDouble)) {
@@ -1025,12 +1025,12 @@ namespace BRIRETO.Clients.AutoX.TS {
 			return -1;
 		}
 
-		private static void CheckFraction2(string[] sOrderFields, ref int offset, ref double price) {
-			string cmpr = sOrderFields[5+offset];
-			int i3 = cmpr.IndexOf("/");
-			if (i3 > -1 && double.TryParse(cmpr.Substring(0, i3), out double dnm) &&
-				int.TryParse(cmpr.Substring(i3 + 1), out int num)) {
-				price += dnm / num;
+		private static void AddFraction(string[] sOrderFields, ref int offset, ref double price) {
+			string fraction = sOrderFields[5+offset];
+			int slashIndex = fraction.IndexOf("/");
+			if (slashIndex > -1 && double.TryParse(fraction.Substring(0, slashIndex), out double numerator) &&
+				int.TryParse(fraction.Substring(slashIndex + 1), out int denominator)) {
+				price += numerator / denominator;
 				offset++;
 			}
 		}
@@ -1067,21 +1067,21 @@ namespace BRIRETO.Clients.AutoX.TS {
 					sFinalContract = sFinalContract.Substring(0, sFinalContract.Length - 2);
 				}
 				//Just to make sure MND->MHD
-				int nm;
-				string month;
-				if (sFinalContract.Length > 2 && int.TryParse(sFinalContract.Substring(sFinalContract.Length - 2), out nm)) {
+				int year;
+				string stem;
+				if (sFinalContract.Length > 2 && int.TryParse(sFinalContract.Substring(sFinalContract.Length - 2), out year)) {
 					sFinalContract = sFinalContract.Remove(sFinalContract.Length - 2, 1);
-					month = sFinalContract.Substring(0, sFinalContract.Length - 2);
+					stem = sFinalContract.Substring(0, sFinalContract.Length - 2);
 				} else {
-					nm = -1;
-					month = sFinalContract;
+					year = -1;
+					stem = sFinalContract;
 				}
-				symbolMapping = accountMapping.Find(month);
+				symbolMapping = accountMapping.Find(stem);
 				if (symbolMapping == null) {
 					// fuzzy symbols only...
 					return null;
 				}
-				if (nm > -1) {
+				if (year > -1) {
 					sFinalContract = symbolMapping.TORLAFEN + sFinalContract.Substring(sFinalContract.Length - 2);
 				}
 			}
