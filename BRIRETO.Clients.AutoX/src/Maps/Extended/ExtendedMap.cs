@@ -156,43 +156,43 @@ namespace BRIRETO.Clients.AutoX.Maps.Extended
 
     public string GetContract(string tsSymbol)
     {
-      string c = TORLAFENSymbol;
-      string mmm = string.Empty;
+      string symbol = TORLAFENSymbol;
+      string monthAndYear = string.Empty;
       if (tsSymbol.Length > 2)
-        mmm = tsSymbol.Substring(tsSymbol.Length - 3, 3);
+        monthAndYear = tsSymbol.Substring(tsSymbol.Length - 3, 3);
 
-      if (string.IsNullOrEmpty(c))
+      if (string.IsNullOrEmpty(symbol))
       {
         // For an empty line we use the default TORLAFEN symbol
-        c = tsSymbol;
-        if (c.StartsWith("@"))
+        symbol = tsSymbol;
+        if (symbol.StartsWith("@"))
         {
           SymbolMapping map = CaptureManager.Instance.Config.FindDefaultMapping(tsSymbol.Substring(1));
           if (map == null)
             return null;
 
-          c = map.Continuous;
-          return c;
+          symbol = map.Continuous;
+          return symbol;
         }
 
-        string tsStem = c;
-        int intNum;
-        if (c.Length > 2 && int.TryParse(c.Substring(c.Length - 2), out intNum))
-          tsStem = c.Substring(0, c.Length - 3);
+        string tsStem = symbol;
+        int year;
+        if (symbol.Length > 2 && int.TryParse(symbol.Substring(symbol.Length - 2), out year))
+          tsStem = symbol.Substring(0, symbol.Length - 3);
         else
-          intNum = -1;
+          year = -1;
 
         SymbolMapping symbolMap = CaptureManager.Instance.Config.FindDefaultMapping(tsStem);
         if (symbolMap == null)
-          return c;
-        c = symbolMap.TORLAFEN;
-        if (intNum > -1)
-          c = c + mmm;
-        return c;
+          return symbol;
+        symbol = symbolMap.TORLAFEN;
+        if (year > -1)
+          symbol = symbol + monthAndYear;
+        return symbol;
       }
 
       if (tsSymbol.StartsWith("@"))
-        return c;
+        return symbol;
 
       if (Global.Client.Contracts.Get(TORLAFENSymbol) != null)
         return TORLAFENSymbol;
@@ -201,7 +201,7 @@ namespace BRIRETO.Clients.AutoX.Maps.Extended
       if (baseC != null)
       {
         if (baseC.IsCompound || baseC.IsFuture || baseC.IsOption)
-          return TORLAFENSymbol + mmm;
+          return TORLAFENSymbol + monthAndYear;
       }
       return TORLAFENSymbol;
     }
