@@ -50,8 +50,8 @@ namespace BRIRETO.Clients.Trader
             {
                 entitlements[(int)DataFeedEntitlementType.Eurex] = new Eurex();
             }
-            var exchanges = new[] { "ICEEUC", "ICEEUF", "ICEEUS", "ICECA", "IPE", "ICEUSRP" };
-            foreach (var exchange in exchanges)
+            var iceExchanges = new[] { "ICEEUC", "ICEEUF", "ICEEUS", "ICECA", "IPE", "ICEUSRP" };
+            foreach (var exchange in iceExchanges)
             {
                 if (Client.Exchanges.Get(exchange) != null)
                 {
@@ -60,8 +60,8 @@ namespace BRIRETO.Clients.Trader
                 }
             }
 
-            var exchanges1 = new[] { "EUREID", "EURCMD" };
-            foreach (var exchange in exchanges1)
+            var euronextExchanges = new[] { "EUREID", "EURCMD" };
+            foreach (var exchange in euronextExchanges)
             {
                 if (Client.Exchanges.Get(exchange) != null)
                 {
