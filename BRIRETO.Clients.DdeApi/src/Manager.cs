@@ -785,9 +785,9 @@ namespace BRIRETO.Clients.DdeApi
                     dragObject.SetData(items.GetType(), items);
 
                     if (dataConverter != null) {
-                        List<TData> items2 = items.SelectMany<T, TData>(item => dataConverter(item)).ToList<TData>();
+                        List<TData> convertedItems = items.SelectMany<T, TData>(item => dataConverter(item)).ToList<TData>();
 
-                        dragObject.SetData(items2.GetType(), items2);
+                        dragObject.SetData(convertedItems.GetType(), convertedItems);
                     }
 
                     listView.DoDragDrop(dragObject, DragDropEffects.Copy | DragDropEffects.Move);
