@@ -67,8 +67,8 @@ namespace BRIRETO.Clients.DdeApi.Views.Tables
 
 		public void Add(T item, string columnName, AdvisedValue value, string name)
 		{
-			bool v = columnName.EndsWith("?v");
-			if (v)
+			bool rawValue = columnName.EndsWith("?v");
+			if (rawValue)
 			{
 				columnName = columnName.Substring(0, columnName.Length - 2);
 			}
@@ -90,7 +90,7 @@ namespace BRIRETO.Clients.DdeApi.Views.Tables
 			{
 				row = Rows[r];
 			}
-			TableCell<T> _Cell = new TableCell<T>(value, column, v);
+			TableCell<T> _Cell = new TableCell<T>(value, column, rawValue);
 			row.Cells.Add(_Cell);
 			_Cell.Refresh(item);
 		}
