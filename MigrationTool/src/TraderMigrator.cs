@@ -19,16 +19,16 @@ namespace MigrationTool
         public string LocalDataPath { get; }
         public string RoamingDataPath { get; }
 
-        public TraderMigrator(string arg, string fullNameAndBranch = null)
+        public TraderMigrator(string companyAndTitle, string fullNameAndBranch = null)
         {
 
-            var args = arg?.Split('\\');
-            if (args != null && 2 <= args.Length)
+            var parts = companyAndTitle?.Split('\\');
+            if (parts != null && 2 <= parts.Length)
             {
                 try
                 {
-                    Title = args[1];
-                    CompanyName = args[0];
+                    Title = parts[1];
+                    CompanyName = parts[0];
                     DataPath = Path.Combine(CompanyName, Title);
                     DocumentPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), Title);
                     LocalDataPath = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
