@@ -128,8 +128,7 @@ namespace BRIRETO.Clients.Trader.Panels.TradeConsole {
 			var aob = Hub.Accounts.SelectedMultiAssetAob.Value.GetAob(contract.GetAssetClass()).ValueUnsafe();
 			var pwrap = aob?.AvgPositions.GetPosition(contract) ??
 				        (IPositionWrapper) new DummyPositionWrapper(aob, contract);
-			var ps = new PositionState(pwrap, Options);
-			return ps;
+			return new PositionState(pwrap, Options);
 		}
 
 		private void UpdatePosition(IAccount account, IContract contract) {
