@@ -322,7 +322,7 @@ namespace BRIRETO.Clients.DdeApi.Classes
                     {
                         return IntPtr.Zero;
                     }
-                    string sf;
+                    string answer;
 
                     // A SingleRequest value, or an already advised item answered through an advise
                     // loop, returns the cached Data without raising Request; anything else clears
@@ -331,29 +331,29 @@ namespace BRIRETO.Clients.DdeApi.Classes
                     // reads the Data the handler already filled in.
                     if (val.SingleRequest)
                     {
-                        sf = val.Data;
+                        answer = val.Data;
                     }
                     else if (uType == XTYP_ADVREQ && i > -1)
                     {
-                        sf = val.Data;
+                        answer = val.Data;
                     }
                     else
                     {
                         val.Constant = false;
-                        sf = OnRequest(val);
+                        answer = OnRequest(val);
                     }
                     // An empty or null answer becomes "0", so the client always receives at least
                     // one character.
-                    if (string.IsNullOrEmpty(sf))
+                    if (string.IsNullOrEmpty(answer))
                     {
-                        sf = "0";
+                        answer = "0";
                     }
 
                     // Each character becomes one byte, holding the low 8 bits of its UTF-16 code.
-                    response = new byte[sf.Length];
-                    for (int x = 0; x < sf.Length; x++)
+                    response = new byte[answer.Length];
+                    for (int x = 0; x < answer.Length; x++)
                     {
-                        response[x] = (byte)sf[x];
+                        response[x] = (byte)answer[x];
                     }
 
                     // The answer handle is tied to the stored item handle and the requested
