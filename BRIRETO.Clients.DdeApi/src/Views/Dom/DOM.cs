@@ -33,9 +33,9 @@ public class DomCell : ContractSubobjectCell<Dom>
         _size = advisedValue.Params[0].ToUpper() == "SIZE";
 
         var p = advisedValue.Params[1].ToUpper();
-        var ip = p.Split('_');
-        _index = int.Parse(ip[0]);
-        _ask = ip.Length > 1 && ip[1] == "ASK";
+        var indexAndSide = p.Split('_');
+        _index = int.Parse(indexAndSide[0]);
+        _ask = indexAndSide.Length > 1 && indexAndSide[1] == "ASK";
     }
 
     public override void Refresh() {
