@@ -2,6 +2,8 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Text;
 using System.Threading;
 using BRIRETO.Tests.ApiLogin;
 using LantaNo.StandIns;
@@ -37,6 +39,30 @@ namespace BRIRETO.Tests.LantaNo
                 string recap = run.Receive(p => p.StartsWith("Feed=Polygon|Symbol=KO|Type=Feed|Recap=True|") && p.Contains("|Last=61.5|"));
                 Assert.Contains("|Low=61.25|", recap);
                 Assert.Contains("|Open=61.25|High=61.5|Volume=500|", recap);
+            }
+        }
+
+        [Fact]
+        public void PolygonCredentialRequestSignsInWithTheAccountOfTheSettings()
+        {
+            int port = LantaNoRun.FreeTcpPort();
+            var server = new HttpListener();
+            server.Prefixes.Add("http://127.0.0.1:" + port + "/");
+            server.Start();
+            try
+            {
+                using (var run = new LantaNoRun("Polygon.ini", "AuthUrl=http://127.0.0.1:" + port + "/authorize.php\nAuthUsername=relayuser\nAuthPassword=relaypw\n"))
+                {
+                    run.Connect("Polygon", "enabled=true", "username=tester", "software=Tests");
+                    var ask = server.GetContextAsync();
+                    Assert.True(ask.Wait(15000));
+                    Assert.Equal("Basic " + Convert.ToBase64String(Encoding.ASCII.GetBytes("relayuser:relaypw")), ask.Result.Request.Headers["Authorization"]);
+                    ask.Result.Response.Close();
+                }
+            }
+            finally
+            {
+                server.Close();
             }
         }
 

@@ -144,8 +144,10 @@ namespace LantaNo.Vendors.Polygon
         using (HttpClient client = new HttpClient())
         {
         Uri uri = new Uri(url);
-        string username = "<api-username>";
-        string password = "<api-password>";
+        // Setting (IniFiles\Polygon.ini): AuthUsername and AuthPassword, the credential server's Basic auth account.
+        var ini = new GarvaNor.SSIniFile(GarvaNor.SSLibrary.GetFilename("IniFiles", "Polygon.ini"));
+        string username = ini.ReadString("AuthUsername", "<api-username>");
+        string password = ini.ReadString("AuthPassword", "<api-password>");
         var byteArray = System.Text.Encoding.ASCII.GetBytes(username + ":" + password);
 
         HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Post, uri);
