@@ -259,11 +259,13 @@ namespace LantaNo.Vendors.Polygon
     {
       try
       {
-        Username = "jdoe";
-        Password = "<password>";
-        Email = "jdoe@mail.example";
+        // Setting (IniFiles\Polygon.ini): EnsignUsername, EnsignPassword and EnsignEmail, the account Ensign10 signs in with.
+        var ini = new GarvaNor.SSIniFile(GarvaNor.SSLibrary.GetFilename("IniFiles", "Polygon.ini"));
+        Username = ini.ReadString("EnsignUsername", "jdoe");
+        Password = ini.ReadString("EnsignPassword", "<password>");
+        Email = ini.ReadString("EnsignEmail", "jdoe@mail.example");
 
-        string url = "https://members.example/rmauth/?Username=" + Username + "&Password=" + Password;
+        string url = "https://members.example/rmauth/?Username=" + Uri.EscapeDataString(Username) + "&Password=" + Uri.EscapeDataString(Password);
 
         HttpClient client = new HttpClient();
         Uri uri = new Uri(url);
