@@ -21,6 +21,7 @@ namespace LantaNo.Vendors.TDAmeritrade
         public SSTDAmeritradeFeed()
         {
             InitializeComponent();
+            _queueFeed = MainForm.QueueFeed;
             _client.Timeout = TimeSpan.FromMilliseconds(-1);
         }
 
