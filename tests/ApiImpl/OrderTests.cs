@@ -6,11 +6,14 @@ using BRIRETO.Api.Contracts;
 using BRIRETO.Api.Impl.Accounts;
 using BRIRETO.Api.Msgs.Accounts;
 using BRIRETO.Api.Msgs.Order.Received.Orders;
+using BRIRETO.Api.Msgs.Order.Received.Strategies;
 using BRIRETO.Api.Msgs.Order.Sent.Orders;
+using BRIRETO.Api.Msgs.Strategies;
 using BRIRETO.Api.Orders.Drafts;
 using BRIRETO.Api.Values.Accounts;
 using BRIRETO.Api.Values.AllocBlock;
 using BRIRETO.Api.Values.Orders;
+using BRIRETO.Api.Values.Strategies;
 using Xunit;
 
 namespace BRIRETO.Tests.ApiImpl
@@ -71,6 +74,20 @@ namespace BRIRETO.Tests.ApiImpl
             Assert.Equal((2, 0), (block.TotalLots, block.DetailedPositions.Count));
             OrderGoesThroughConfirmationModifyAndFills();
             Assert.NotNull(block.DetailedPositions);
+        }
+
+        // Each link adds its order to the strategy as stored, so a second link keeps the first one's order.
+        [Fact]
+        public void StrategyLinksAddEachOrderToTheStrategy()
+        {
+            OrderCreatedMsg Created(int id) => new OrderCreatedMsg
+                { OrderID = id, RefOrderID = id, ContractID = 101, AccountID = 5, UserID = 1, Side = OrderSide.Buy, Timestamp = DateTime.UtcNow };
+            Receive(new StrategyResponseMsg { Action = ServerStrategyResponseAction.NowActive, LocalID = 3,
+                    Strategy = new StrategyMsg { ID = 3, Type = "Bracket", State = ServerStrategyState.Active },
+                    Params = new StrategyParamsMsg { List = new System.Collections.Generic.List<StrategyParamMsg>() } },
+                Created(1001), Created(1002),
+                new StrategyLinkMsg { ID = 1, StrategyID = 3, OrderID = 1001 }, new StrategyLinkMsg { ID = 2, StrategyID = 3, OrderID = 1002 });
+            Assert.Equal(new[] { 1001, 1002 }, Client.Strategies.Get().Single().Orders.Select(o => o.ID.Value).OrderBy(id => id));
         }
 
         private static OrderFillMsg Fill(int id, int quantity, bool active) => new OrderFillMsg

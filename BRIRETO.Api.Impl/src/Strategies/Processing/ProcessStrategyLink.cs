@@ -66,6 +66,7 @@ namespace BRIRETO.Api.Impl.Strategies.Processing
         private void Process(StrategyLinkMsg linkMsg, Order order, Strategy strategy)
         {
             var updatedStrategy = Update(linkMsg, order, strategy);
+            _strategies.Update(updatedStrategy);
             order.Strategy = updatedStrategy;
             RaiseOnServerStrategyChanged(updatedStrategy);
         }
