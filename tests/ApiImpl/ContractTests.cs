@@ -6,6 +6,7 @@ using BRIRETO.Api;
 using BRIRETO.Api.Contracts;
 using BRIRETO.Api.Contracts.Base;
 using BRIRETO.Api.Contracts.Criteria;
+using BRIRETO.Api.Contracts.CustomCompounds;
 using BRIRETO.Api.Contracts.Grouping;
 using BRIRETO.Api.Contracts.Load;
 using BRIRETO.Api.Contracts.Load.Expression;
@@ -23,6 +24,7 @@ using BRIRETO.Api.Msgs.Contracts.Load;
 using BRIRETO.Api.Msgs.Order.Sent.Contracts;
 using BRIRETO.Api.Msgs.Price.Received.Subscriptions;
 using BRIRETO.Api.Values.Contracts;
+using BRIRETO.Api.Values.Orders;
 using BRIRETO.Api.Values.Subscriptions;
 using Xunit;
 
@@ -117,6 +119,28 @@ namespace BRIRETO.Tests.ApiImpl
             quotes.Process(new QuoteMsg { ContractID = 101, Cleared = PriceFields.AskPrice });
             var price = _client.Contracts.Get(ContractID.Create(101)).CurrentPrice;
             Assert.Equal((4996.75, 0.0), (price.BidPrice, price.AskPrice));
+        }
+
+        // The legs' session is already in local time: a compound keeps its first leg's, also outside UTC.
+        [Fact]
+        public void CustomCompoundTakesTheSessionOfItsFirstLeg()
+        {
+            Load(Contract(101, 1, 0.25), Contract(102, 1, 0.25));
+            string zone = Environment.GetEnvironmentVariable("TZ");
+            Environment.SetEnvironmentVariable("TZ", "Asia/Tokyo");
+            TimeZoneInfo.ClearCachedData();
+            try
+            {
+                var leg = _client.Contracts.Get(ContractID.Create(101));
+                var compound = _client.Contracts.CreateCompound(new CustomCompoundTemplate(CompoundType.Customer, new[]
+                    { new CustomCompoundLegTemplate(leg.ID, OrderSide.Buy, 1), new CustomCompoundLegTemplate(ContractID.Create(102), OrderSide.Sell, 1) }));
+                Assert.Equal((leg.StartTime, leg.StopTime), (compound.StartTime, compound.StopTime));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("TZ", zone);
+                TimeZoneInfo.ClearCachedData();
+            }
         }
     }
 }

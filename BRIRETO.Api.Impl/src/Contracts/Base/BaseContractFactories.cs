@@ -42,8 +42,8 @@ namespace BRIRETO.Api.Impl.Contracts.Base
 		public static BaseContract FromCompound(string symbol, int priceFormat, CompoundType compoundType,
 			ContractGroup contractGroup, ICurrency currency, Exchange exchange, TimeSpan startTime, TimeSpan stopTime, string description)
 		{
-			return Create(BaseContractID.Create(0), symbol, description,
-				priceFormat, 0, 0, startTime, stopTime, System.TimeSpan.Zero, ContractKind.GenericCompound, compoundType, 0,
+			return new BaseContract(BaseContractID.Create(0), symbol, description,
+				priceFormat, 0, 1, startTime, stopTime, GetLocalTime(System.TimeSpan.Zero), ContractKind.GenericCompound, compoundType, 0,
 				contractGroup, currency, exchange, new Dictionary<string, string>());
 		}
 
