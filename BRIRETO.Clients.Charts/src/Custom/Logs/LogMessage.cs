@@ -45,6 +45,14 @@ namespace BRIRETO.Clients.Charts.Custom.Logs
 
 		public string Text { get; internal set; }
 
+		/// <summary>This entry as registered at another time: a list showing it in its time zone keeps the copy and leaves the entry to the storage and other lists.</summary>
+		internal LogMessage At(DateTime timestamp)
+		{
+			var copy = (LogMessage)MemberwiseClone();
+			copy.Timestamp = timestamp;
+			return copy;
+		}
+
 		public override string ToString()
 			=> string.Format("{0},{1},{2},{3}", Timestamp, Sender, SourceChart, Text);
 

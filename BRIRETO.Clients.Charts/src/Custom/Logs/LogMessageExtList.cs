@@ -110,7 +110,7 @@ namespace BRIRETO.Clients.Charts.Custom.Logs {
 			switch (args.ActionType) {
 				case ListActionType.Add: {
 						if (IndexOf(args.Item) == -1) {
-							Add(args.Item);
+							base.Add(args.Item);
 						}
 						break;
 					}
@@ -128,7 +128,7 @@ namespace BRIRETO.Clients.Charts.Custom.Logs {
 
 		public override void Add(LogMessage item) {
 			if (item is object && TimeZone != int.MaxValue)
-				item.Timestamp = item.Timestamp.AddHours(GetTimeZoneOffset(TimeZone) - Time.GetUtcOffset(item.Timestamp).Hours);
+				item = item.At(item.Timestamp.AddHours(GetTimeZoneOffset(TimeZone) - Time.GetUtcOffset(item.Timestamp).Hours));
 			base.Add(item);
 		}
 
