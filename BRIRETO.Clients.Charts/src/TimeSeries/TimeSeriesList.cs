@@ -5,6 +5,7 @@ using System.Xml;
 using System.Xml.Schema;
 using System.Xml.Serialization;
 using BRIRETO.Clients.Charts.Composition;
+using BRIRETO.Clients.Charts.Custom.Logs;
 using BRIRETO.Clients.Charts.Custom.NinjaTrader.Indicator;
 using BRIRETO.WinForms.Storage;
 
@@ -127,8 +128,9 @@ namespace BRIRETO.Clients.Charts.TimeSeries
                         serializer.Serialize(writer, ts, Serializer.Namespaces);
                     }
                 }
-                catch
+                catch (System.Exception e)
                 {
+                    new LogWriter(StaticAccess.FileChartLogStorage, ts).Error($"Cannot save '{ts}' with the chart profile. Error: {(e.InnerException ?? e).Message}");
                 }
             }
         }
