@@ -71,7 +71,10 @@ namespace BRIRETO.Tests.ClientsWinForms
     using BRIRETO.Api;
     using BRIRETO.Api.Orders;
     using BRIRETO.Api.Values.Orders;
+    using BRIRETO.Api.Users;
     using BRIRETO.Clients.WinForms.Classes.Alerts;
+    using BRIRETO.Clients.WinForms.Classes.Filters;
+    using BRIRETO.Clients.WinForms.Classes.Filters.Events;
     using BRIRETO.Clients.WinForms.Classes.Handlers;
 
     public class AlertRuleTests
@@ -107,6 +110,20 @@ namespace BRIRETO.Tests.ClientsWinForms
                 Reject();
                 Assert.Single(alerts);
             }
+        }
+
+        [Fact]
+        public void The_event_list_keeps_two_different_events_of_one_hash_code_apart()
+        {
+            var manager = new EventManager();
+            // user 0's event and the order event of the same type both hash to the type alone
+            var userEvent = new UserEvent(EventType.OrderRejected, UserID.Create(0), Event.EventText);
+            var ordersEvent = new OrdersEvent(EventType.OrderRejected);
+            Assert.Same(userEvent, manager.GetEvent(userEvent));
+
+            Assert.Same(ordersEvent, manager.GetTypedEvent(ordersEvent));
+            Assert.Same(ordersEvent, manager.GetTypedEvent(new OrdersEvent(EventType.OrderRejected)));
+            Assert.Equal(new Event[] { userEvent, ordersEvent }, manager.EventList);
         }
     }
 }

@@ -39,6 +39,9 @@ namespace BRIRETO.Clients.WinForms.Classes.Filters {
         public Event GetEvent(Event prototype) {
             int prototypeHashCode = prototype.GetHashCode();
             Event result = GetEvent(prototypeHashCode);
+            while (result != null && !result.Equals(prototype)) {
+                result = GetEvent(++prototypeHashCode);
+            }
             if (result == null) {
                 result = prototype;
                 _events.Add(prototypeHashCode, prototype);
