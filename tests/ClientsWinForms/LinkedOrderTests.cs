@@ -12,6 +12,7 @@ using BRIRETO.Api.Values.Orders;
 using BRIRETO.Clients.WinForms.Classes;
 using BRIRETO.Clients.WinForms.Classes.Drafts;
 using BRIRETO.Clients.WinForms.Classes.MultiBracketStrategies;
+using BRIRETO.Clients.WinForms.Classes.Strategy;
 using BRIRETO.Clients.WinForms.Panels.Dom;
 using BRIRETO.WinForms.Docking;
 using BRIRETO.WinForms.Classes;
@@ -19,6 +20,7 @@ using LanguageExt;
 using LanguageExt.UnsafeValueAccess;
 using Xunit;
 using Action = BRIRETO.WinForms.ActionList.Action;
+using StrategyValues = BRIRETO.Domain.OrderStrategies.Values;
 
 namespace BRIRETO.Tests.ClientsWinForms
 {
@@ -144,6 +146,29 @@ namespace BRIRETO.Tests.ClientsWinForms
             (limit, stop) = DomBracketOrdersManager.Instance.CreateLinkedDrafts(contract.CurrentPrice.LastPrice, entry, 0, options).ValueUnsafe();
             Assert.Equal("Bracket", limit.ValueUnsafe().Comments);
             Assert.True(stop.IsNone);
+        }
+
+        /// <summary>A strategy's child order: the draft a working order gives for it is sent as a new order beside it, the parent left as it was.</summary>
+        [Fact]
+        public void A_child_draft_of_a_working_order_is_sent_as_a_new_order_and_leaves_the_parent_as_it_was()
+        {
+            var contract = _trader.Front("CL");
+            var (below, above) = (contract.CurrentPrice.BidPrice - 50 * contract.TickSize, contract.CurrentPrice.AskPrice + 50 * contract.TickSize);
+            var parent = _trader.Client.Orders.SendOrder(Draft(contract, OrderSide.Buy, OrderType.Limit, below).ToApiUnsafe());
+            _trader.Pump(() => parent.CurrentState == OrderState.Working);
+            var context = new StrategyContext(parent);
+
+            var draft = context["root"].CreateChildDraft(parent.ID.Value, side: StrategyValues.OrderSide.Sell, quantity: 1, type: StrategyValues.OrderType.Limit, price: above);
+            var child = ((StrategyOrder)context.SendOrder(draft)).Order;
+            _trader.Pump(() => child.CurrentState == OrderState.Working);
+
+            Assert.NotEqual(parent.ID, child.ID);
+            Assert.Equal((OrderSide.Sell, OrderType.Limit, above), (child.Side, child.Type, child.Price.Value));
+            Assert.Equal((parent.Account, parent.Contract), (child.Account, child.Contract));
+            Assert.Equal((OrderSide.Buy, below), (parent.Side, parent.Price.Value));
+            _trader.Client.Orders.CancelOrder(parent.ID);
+            _trader.Client.Orders.CancelOrder(child.ID);
+            _trader.Pump(() => parent.IsFinalState && child.IsFinalState);
         }
     }
 }

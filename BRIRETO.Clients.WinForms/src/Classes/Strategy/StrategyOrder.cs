@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using BRIRETO.Api.Orders;
+using BRIRETO.Clients.WinForms.Classes.AllocationBlocks;
 using BRIRETO.Clients.WinForms.Classes.Drafts;
 using BRIRETO.Clients.WinForms.Classes.Global;
 using BRIRETO.Domain.OrderStrategies;
@@ -74,7 +75,18 @@ namespace BRIRETO.Clients.WinForms.Classes.Strategy
 
         public IOrderDraft CreateChildDraft(int parentId, int strategyID = 0, string orderName = null, bool rootOrder = false, OrderSide? side = null, int? quantity = null, OrderType? type = null, double? price = null, double? price2 = null, OrderFlags? flags = null)
         {
-            return CreateDraft(strategyID, orderName, rootOrder, side, quantity, type, price, price2, flags);
+            return new StrategyDraft(new UINewOrderDraft
+            {
+                Account = LanguageExt.Prelude.Optional(Order.Account),
+                UIAllocationBlock = Order.AllocationBlock?.ToUI(),
+                Contract = Order.Contract,
+                Side = side?.ToApi() ?? Order.Side,
+                Quantity = quantity ?? Order.Quantity,
+                Type = type?.ToApi() ?? Order.Type,
+                Price = price ?? Order.Price,
+                Price2 = price2 ?? Order.Price2,
+                Flags = flags?.ToApi() ?? Order.Flags,
+            });
         }
     }
 
