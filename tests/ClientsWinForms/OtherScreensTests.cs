@@ -136,6 +136,37 @@ namespace BRIRETO.Tests.ClientsWinForms
             Assert.Equal(new[] { "note 2" }, shown);
         }
 
+        /// <summary>A chat window with one user shows the user's own messages to that user only, not those to another user.</summary>
+        [Fact]
+        public void A_chat_window_shows_only_the_own_messages_to_its_receiver()
+        {
+            var me = new BRIRETO.Api.Users.CurrentUser(BRIRETO.Api.Users.UserID.Create(1), "Me", "", false, DateTime.MaxValue);
+            var desk = new BRIRETO.Api.Users.User(BRIRETO.Api.Users.UserID.Create(2), "Desk", true);
+            var floor = new BRIRETO.Api.Users.User(BRIRETO.Api.Users.UserID.Create(3), "Floor", true);
+            var client = new Moq.Mock<BRIRETO.Api.Internal.IGFAdminClient> { DefaultValue = Moq.DefaultValue.Mock };
+            client.As<ITalriTia>().Setup(c => c.Connection.Order.CurrentUser).Returns(me);
+            var getClient = new Moq.Mock<IGetClient>();
+            getClient.Setup(g => g.Get()).Returns(client.Object);
+            var messages = new Moq.Mock<BRIRETO.Clients.WinForms.Panels.Chat.IGetChatMessages>();
+            messages.Setup(m => m.GetAll()).Returns(new[]
+            {
+                new ChatMessage("to desk", me, desk, DateTime.UtcNow, false),
+                new ChatMessage("to floor", me, floor, DateTime.UtcNow, false),
+                new ChatMessage("from desk", desk, me, DateTime.UtcNow, false),
+            });
+            var view = new Moq.Mock<BRIRETO.Clients.WinForms.Panels.Chat.ISingleChatPanelView>();
+            view.SetupGet(v => v.ReceiverName).Returns("Desk");
+            var shown = new List<string>();
+            view.Setup(v => v.AddOutgoingMessage(Moq.It.IsAny<ChatMessage>())).Callback<ChatMessage>(m => shown.Add(m.Message));
+            view.Setup(v => v.AddIncomingMessage(Moq.It.IsAny<ChatMessage>())).Callback<ChatMessage>(m => shown.Add(m.Message));
+            var presenter = new BRIRETO.Clients.WinForms.Panels.Chat.SingleChatPanelPresenter(messages.Object,
+                new Moq.Mock<BRIRETO.Clients.WinForms.Panels.Chat.IMarkChatMessageRead>().Object, new Moq.Mock<ILoginCompleteEvent>().Object,
+                new Moq.Mock<BRIRETO.Clients.WinForms.Panels.Chat.IChatMessageReceivedEvent>().Object, getClient.Object);
+
+            presenter.Attach(view.Object);
+            Assert.Equal(new[] { "to desk", "from desk" }, shown);
+        }
+
         /// <summary>Overnight Margin Calculator without its compare page: a new layout of the panel leaves its window's width.</summary>
         [Fact]
         public void Overnight_margin_calculator_leaves_its_windows_width_on_a_new_layout()

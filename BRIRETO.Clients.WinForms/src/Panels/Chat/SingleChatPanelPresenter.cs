@@ -89,7 +89,7 @@ namespace BRIRETO.Clients.WinForms.Panels.Chat
             _view.ClearMessages();
             foreach (ChatMessage message in _getChatMessages.GetAll())
             {
-                if (message.FromUser.ID == Client.Connection.Order.CurrentUser?.ID)
+                if (message.FromUser.ID == Client.Connection.Order.CurrentUser?.ID && _view.ReceiverName == message.ToUser.Name)
                 {
                     _view.AddOutgoingMessage(message);
                     _markChatMessageRead.Mark(message);
