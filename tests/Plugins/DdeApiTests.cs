@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Text;
 using BRIRETO.Api.Orders;
 using BRIRETO.Api.Values.Orders;
@@ -60,6 +61,23 @@ namespace BRIRETO.Tests.Plugins
             Assert.Equal(2, order.Quantity);
             Assert.Equal(contract, order.Contract);
             _session.Pump(() => order.CurrentState == OrderState.Filled);
+            _session.Dde.Enabled = false;
+        });
+
+        [Fact]
+        public void AnOrderLinkPlacesItsOrderAndThenReportsIt() => TraderSession.Run(() =>
+        {
+            var contract = _session.ES;
+            _session.Dde.Enabled = true; // the IB-style topics are served under their own service name
+
+            var place = new Link("edemo", "_ord", $"o1?PLACE?Buy_3_{contract.BaseSymbol}_FUT_{contract.ExpirationMonth}_CME_MKT_0_DAY");
+            Assert.Equal("OK", place.Request());
+            var order = _session.Client.Orders.Get().Single(o => o.Comments == "DDE:o1");
+            Assert.Equal("3", new Link("edemo", "_ord", "o1?Size").Request());
+            Assert.Equal("Buy", new Link("edemo", "_ord", "o1?Side").Request());
+            Assert.Equal("OK", place.Request()); // the same request again changes nothing and sends no second order
+            _session.Pump(() => order.CurrentState == OrderState.Filled);
+            Assert.Single(_session.Client.Orders.Get(), o => o.Comments == "DDE:o1");
             _session.Dde.Enabled = false;
         });
     }

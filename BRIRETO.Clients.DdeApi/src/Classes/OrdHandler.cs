@@ -3,9 +3,9 @@
  * order's fields back as read-only properties. The request text arrives in value.Params: Params[0]
  * names the action and Params[1] holds underscore-separated fields that Mutate or Modify parse
  * into an order draft before it is sent through Orders. The handler is tied to an order through
- * Def.Core, which starts empty for a new request. Place, Modify, Cancel and Open fill Def.Core by
- * looking the order up by ID, and every reporting property reads through Order, so they need that
- * order to be set first.
+ * Def.Core, which starts empty for a new request. Place fills Def.Core with the order it sends;
+ * Modify, Cancel and Open fill it by looking the order up by ID. Every reporting property reads
+ * through Order, so they need that order to be set first.
  */
 using System;
 using System.Collections.Generic;
@@ -134,12 +134,11 @@ namespace BRIRETO.Clients.DdeApi.Classes
             if (Order == null)
             {
                 // placing
-                Def.Core = Def.Api.FindOrder(ID);
                 var draft = new UINewOrderDraft();
                 Mutate(draft);
                 // Tags the new order with the link's name.
                 draft.Comments = "DDE:" + value.Name;
-                Orders.SendOrder(draft.ToApiUnsafe());
+                Def.Core = Orders.SendOrder(draft.ToApiUnsafe());
 
             }
             else
