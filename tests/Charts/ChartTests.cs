@@ -5,6 +5,7 @@ using System.Reflection;
 using BRIRETO.Api.Contracts;
 using BRIRETO.Clients.Charts;
 using BRIRETO.Clients.Charts.Composition;
+using BRIRETO.Clients.Charts.Controls;
 using BRIRETO.Clients.Charts.Controls.Chart;
 using BRIRETO.Clients.Charts.Custom.Strategy;
 using BRIRETO.Clients.Charts.Custom.Strategy.UI;
@@ -129,6 +130,43 @@ namespace BRIRETO.Tests.Charts
             Mouse(chart, "chart_MouseMove", MouseButtons.Left, box.X, box.Y - 30);
             Mouse(chart, "chart_MouseUp", MouseButtons.Left, box.X, box.Y - 30);
             _trader.Pump(() => limit.Price > price);
+        }
+
+        [Fact]
+        public void Chart_buy_with_its_strategy_on_declined_at_the_strategys_confirmation_is_not_put_again_as_a_plain_order()
+        {
+            var chart = OpenChart(new Timeframe(BarUnit.Minutes, 1));
+            chart.TradingMode = true;
+            var strategy = (BRIRETO.WinForms.ActionList.Action)Field(chart, "actStrategy");
+            _trader.Pump(() => strategy.Enabled);
+            var gl = strategy.Cases.Cast<object>().Single(c => c?.ToString() == "GL");
+            typeof(BRIRETO.WinForms.ActionList.Action).GetMethod("OnCaseClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(strategy, new[] { null, gl });
+            strategy.Execute();
+            var quantity = (ToolQtyEditor)Field(chart, "tsQtyEditor");
+            quantity.Value = quantity.Increment; // the strategy's quantity typed in the chart's quantity box
+            // each confirmation the Trader asks is answered No
+            var asked = new System.Collections.Generic.List<string>();
+            void Decline(object sender, EventArgs e)
+            {
+                var dialog = Application.OpenForms.OfType<BRIRETO.WinForms.Dialogs.Messages.MessageDialog>().FirstOrDefault(d => d.Visible);
+                if (dialog == null) return;
+                asked.Add(dialog.Text);
+                dialog.btnCancel.PerformClick();
+            }
+            Global.GlobalConfig.Alerts.ConfirmationOrder = true;
+            Application.Idle += Decline;
+            try
+            {
+                typeof(ChartPanel).GetMethod("actBuyMKT_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(chart, new object[] { chart, EventArgs.Empty });
+            }
+            finally
+            {
+                Application.Idle -= Decline;
+                Global.GlobalConfig.Alerts.ConfirmationOrder = false;
+                strategy.Execute();
+            }
+
+            Assert.StartsWith("Strategy", Assert.Single(asked));
         }
 
         [Fact]

@@ -89,8 +89,8 @@ namespace BRIRETO.Clients.Charts.Panels
                             _tracingService.Add(orders);
                         ClearPreviewOrders();
                     }
-                    return;
                 }
+                return;
             }
             else
             {
