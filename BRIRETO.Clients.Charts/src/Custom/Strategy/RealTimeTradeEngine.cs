@@ -272,6 +272,7 @@ namespace BRIRETO.Clients.Charts.Custom.Strategy
                     rtOrder.TORLAFENOrder = null;
                     // and send market order instead of stop
                     rtOrder.Draft.Type = OrderType.Market;
+                    rtOrder.Draft.Price = null;
                     rtOrder.TORLAFENOrder = Orders.SendOrder(rtOrder.Draft.ToApiUnsafe());
                     _sentOrders.Add(rtOrder.TORLAFENOrder.ID, rtOrder);
                     RegisterOrder(rtOrder);
