@@ -206,5 +206,53 @@ namespace BRIRETO.Tests.Charts
             _trader.Pump(() => sent.CurrentState == BRIRETO.Api.Values.Orders.OrderState.Filled); // filled by the server
             auto.Execute(); // back to simulation: the other tests' account takes no more of its orders
         }
+
+        /// <summary>A strategy's stop order the server fails for its trigger price goes again as a market order, and only so: the strategy
+        /// order is not complete, so its position does not send its orders once more.</summary>
+        [Fact]
+        public void Strategy_stop_failed_for_its_trigger_price_goes_again_only_as_a_market_order()
+        {
+            var chart = OpenChart();
+            chart.StrategyHost.Config.AskConfirmations = false;
+            var account = _trader.Client.Accounts.Get().Single();
+            var engine = new RealTimeTradeEngine(new RealTimeRunner(chart.StrategyHost), account.Spec, _ => { });
+            var draft = new BRIRETO.Clients.WinForms.Classes.Drafts.UINewOrderDraft
+            {
+                Contract = _trader.Contract, Side = BRIRETO.Api.Values.Orders.OrderSide.Buy, Quantity = 1,
+                Type = BRIRETO.Api.Values.Orders.OrderType.Stop, Price = _trader.Contract.CurrentPrice.AskPrice, Account = LanguageExt.Prelude.Some(account)
+            };
+            var order = new TORLAFENStrategyOrder(engine, draft, "Entry", new BackTestTests.Alternate(), SignalFlags.None, null, false);
+            var position = new StrategyPosition(engine, order);
+            order.Position = position;
+            position.Working.Add(order);
+            engine.Positions.Add(position);
+            // the stop as the server reports it: failed, the market having passed its price
+            var failed = new Moq.Mock<BRIRETO.Api.Orders.IOrder> { DefaultValue = Moq.DefaultValue.Mock };
+            failed.SetupGet(o => o.ID).Returns(BRIRETO.Api.Orders.OrderID.Create(-54011));
+            failed.SetupGet(o => o.Type).Returns(BRIRETO.Api.Values.Orders.OrderType.Stop);
+            failed.SetupGet(o => o.CurrentState).Returns(BRIRETO.Api.Values.Orders.OrderState.Failed);
+            failed.SetupGet(o => o.IsFinalState).Returns(true);
+            failed.Setup(o => o.States.Current.Comments).Returns("Invalid trigger price");
+            failed.Setup(o => o.Commands.Pending).Returns((BRIRETO.Api.Orders.Commands.ICommand)null);
+            order.TORLAFENOrder = failed.Object;
+            var labeling = BRIRETO.WinForms.Classes.UIGlobal.Labeling;
+            BRIRETO.WinForms.Classes.UIGlobal.Labeling = labeling ?? new BRIRETO.WinForms.LabelingConfig(); // as the Trader's start sets it: the title of its alerts
+            Field<System.Collections.Generic.Dictionary<BRIRETO.Api.Orders.OrderID, TORLAFENStrategyOrder>>(engine, "_sentOrders").Add(failed.Object.ID, order);
+            var before = _trader.Client.Orders.Get().ToList();
+            try
+            {
+                typeof(RealTimeTradeEngine).GetMethod("OnOrderStateChanged", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(engine, new object[] { failed.Object });
+
+                var sent = Assert.Single(_trader.Client.Orders.Get().Except(before));
+                Assert.Equal(order.TORLAFENOrder.ID, sent.ID);
+                Assert.Equal(BRIRETO.Api.Values.Orders.OrderType.Market, sent.Type);
+            }
+            finally
+            {
+                engine.Dispose();
+                BRIRETO.WinForms.Classes.UIGlobal.Labeling = labeling;
+                System.Windows.Forms.Application.OpenForms.OfType<BRIRETO.WinForms.Dialogs.Messages.MessageDialog>().ToList().ForEach(f => f.Close());
+            }
+        }
     }
 }

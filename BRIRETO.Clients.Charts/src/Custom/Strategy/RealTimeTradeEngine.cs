@@ -258,9 +258,6 @@ namespace BRIRETO.Clients.Charts.Custom.Strategy
             if (rtOrder == null)
                 return;
 
-            // Send order completion event if confirmed
-            CompleteIfFinalized(rtOrder);
-
             if (order.CurrentState == OrderState.Failed)
             {
                 // Stop exit and price limit re-sending
@@ -290,6 +287,9 @@ namespace BRIRETO.Clients.Charts.Custom.Strategy
                         rtOrder.TicketNumber, rtOrder.TORLAFENOrder.ToString(), rtOrder.OrderName);
                 }
             }
+
+            // Send order completion event if confirmed
+            CompleteIfFinalized(rtOrder);
 
             RegisterOrder(rtOrder);
         }
