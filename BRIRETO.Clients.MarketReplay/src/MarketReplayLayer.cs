@@ -503,8 +503,8 @@ public class MarketReplayLayer : MessageLayer {
             Start = versionMsg.Start,
             End = versionMsg.End,
             ExecInst = versionMsg.ExecInst,
-            DeltaTicks = versionMsg.ID,
-            DeltaTicks2 = versionMsg.ID,
+            DeltaTicks = versionMsg.DeltaTicks,
+            DeltaTicks2 = versionMsg.DeltaTicks2,
         });
     }
 

@@ -8,7 +8,10 @@ using System.Text;
 using System.Windows.Forms;
 using BRIRETO.Api.Internal.Layers;
 using BRIRETO.Api.Msgs;
+using BRIRETO.Api.Msgs.Order.Received.Orders;
+using BRIRETO.Api.Msgs.Orders;
 using BRIRETO.Api.Msgs.Price.Received.Subscriptions;
+using BRIRETO.Api.Values.Orders;
 using BRIRETO.Api.Values.Subscriptions;
 using BRIRETO.Clients.MarketReplay;
 using BRIRETO.Clients.MarketReplay.StoredItems;
@@ -101,6 +104,27 @@ namespace BRIRETO.Tests.Plugins
             Assert.Contains(_session.ES.Symbol, session.Prices);
             config.Schedule = null;
         });
+
+        [Fact]
+        public void SendsAnOrderVersionWithItsOwnDeltaTicks() => TraderSession.Run(() =>
+        {
+            var layer = new MarketReplayLayer(new MarketReplayConfig(), () => _session.Context);
+            var sent = new List<IMsg>();
+            layer.DownstreamLayer = new MsgSpy(sent);
+            // the version the replay sends after a modify, a stop-limit's conversion or a trailing stop's move
+            typeof(MarketReplayLayer).GetMethod("SendDownstream", BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(OrderVersionMsg) }, null)
+                .Invoke(layer, new object[] { new OrderVersionMsg { ID = 7, OrderID = 5, Quantity = 1, Type = OrderType.StopLimit, Price = 10, Price2 = 11, DeltaTicks = 2, DeltaTicks2 = 3 } });
+
+            var version = sent.OfType<NewOrderVersionMsg>().Single();
+            Assert.Equal((7, (int?)2, (int?)3), (version.ID, version.DeltaTicks, version.DeltaTicks2));
+        });
+
+        private sealed class MsgSpy : MessageLayer
+        {
+            private readonly List<IMsg> _sent;
+            public MsgSpy(List<IMsg> sent) => _sent = sent;
+            public override void SendDownstream(IMsg msg) => _sent.Add(msg);
+        }
 
         [Fact]
         public void SettingsReadBackUnderACommaCultureWhileReplaying()
