@@ -168,10 +168,12 @@ namespace BRIRETO.Clients.MarketReplay {
         public override IEnumerable<StoredItem> Read(DateTime from, DateTime to) {
             var oldTop = Top;
             var priorTimestamp = _priorTimestamp;
+            var position = BaseReader.BaseStream.Position;
             _priorTimestamp = DateTime.MinValue;
             try {
                 return base.Read(from, to);
             } finally {
+                BaseReader.BaseStream.Position = position;
                 Top = oldTop;
                 _priorTimestamp = priorTimestamp;
             }

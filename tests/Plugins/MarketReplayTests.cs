@@ -106,6 +106,38 @@ namespace BRIRETO.Tests.Plugins
         });
 
         [Fact]
+        public void ReadingARangeBackLeavesTheReplayWhereItWas() => TraderSession.Run(() =>
+        {
+            var config = new MarketReplayConfig { PlaySession = "range-" + Guid.NewGuid().ToString("N") };
+            var key = new Key(SubscriptionType.Price, _session.ES.ID.Value);
+            var folder = PriceStorage.StoragePath + config.PlaySession;
+            var start = new DateTime(2020, 1, 2, 15, 0, 0, DateTimeKind.Utc);
+            Directory.CreateDirectory(folder);
+            try
+            {
+                // a recorded session of six quotes, a second apart, as the writer stores them
+                using (var file = new BinaryWriter(File.Create(folder + @"\" + key + ".data")))
+                    for (var i = 0; i < 6; i++)
+                    {
+                        var bytes = BRIRETO.Net.Serializer.Serialize(new StoredPrice(new QuoteMsg { ContractID = key.ContractID }) { Timestamp = start.AddSeconds(i) });
+                        file.Write(bytes.Length);
+                        file.Write(bytes);
+                    }
+                var reader = new MarketReplayLayer(config, () => _session.Context).PriceStorage.GetReader<StoredPrice>(key, true);
+                var played = reader.GetResponses(start.AddSeconds(2)); // the replay has played the first two
+                reader.Read(start, start.AddSeconds(4)); // a history request in between
+                played.AddRange(reader.GetResponses(DateTime.MaxValue));
+                reader.Close();
+
+                Assert.Equal(Enumerable.Range(0, 6).Select(i => start.AddSeconds(i)), played.Select(p => p.Timestamp));
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
+        });
+
+        [Fact]
         public void SendsAnOrderVersionWithItsOwnDeltaTicks() => TraderSession.Run(() =>
         {
             var layer = new MarketReplayLayer(new MarketReplayConfig(), () => _session.Context);
