@@ -10,16 +10,21 @@ using BRIRETO.Api.Orders.Drafts;
 using BRIRETO.Api.Values.Contracts.Lookup;
 using BRIRETO.Api.Values.Orders;
 using BRIRETO.Clients.Trader.Panels;
+using BRIRETO.Clients.WinForms.Classes;
+using BRIRETO.Clients.WinForms.Classes.Strategy;
+using BRIRETO.Clients.WinForms.Classes.Strategy.Exit;
 using BRIRETO.Clients.WinForms.Classes.PositionWrappers;
 using BRIRETO.Clients.WinForms.Dialogs.DailyLossLimit;
 using BRIRETO.Clients.WinForms.Panels;
 using BRIRETO.Clients.WinForms.Panels.Dom;
 using BRIRETO.Clients.WinForms.Views.Views;
 using BRIRETO.WinForms.Classes.Mail;
+using BRIRETO.WinForms.Dialogs.Messages;
 using BRIRETO.WinForms.Docking;
 using BRIRETO.WinForms.ExtList.Columns;
 using LanguageExt;
 using LanguageExt.UnsafeValueAccess;
+using Moq;
 using Xunit;
 using Action = BRIRETO.WinForms.ActionList.Action;
 
@@ -171,6 +176,41 @@ namespace BRIRETO.Tests.ClientsWinForms
             finally
             {
                 config.IsMonitoring = false;
+            }
+        }
+
+        [Fact]
+        public void Exit_whose_order_cannot_be_made_can_be_tried_again()
+        {
+            // a position in a contract the client does not know (one that has expired): its exit order fails validation
+            var contract = new Mock<IContract>();
+            contract.SetupGet(c => c.ID).Returns(ContractID.Create(999999));
+            var position = new Mock<IPositionWrapper>();
+            position.SetupGet(p => p.Account).Returns(new BRIRETO.Clients.WinForms.Classes.AccountOrBlocks.AccountOrBlock(_trader.Client.Accounts.Get().Single()));
+            position.SetupGet(p => p.Contract).Returns(contract.Object);
+            position.SetupGet(p => p.PositionContract).Returns(contract.Object);
+            position.SetupGet(p => p.Net).Returns(new BRIRETO.Api.Positions.VolPrice(2, 0, DateTime.MinValue));
+            List<MessageDialog> Alerts() => Application.OpenForms.OfType<MessageDialog>().Where(d => d.Visible).ToList();
+            var exits = Hub.ExitStrategies;
+            var labeling = BRIRETO.WinForms.Classes.UIGlobal.Labeling;
+            BRIRETO.WinForms.Classes.UIGlobal.Labeling = labeling ?? new BRIRETO.WinForms.LabelingConfig(); // as the Trader's start sets it: the title of its alerts
+            try
+            {
+                // the user presses Exit, is told the order could not be made, and presses Exit again: told again
+                for (var attempt = 0; attempt < 2; attempt++)
+                {
+                    new BasicExitStrategyEx(true).Execute(new StrategyContext(), position.Object);
+                    _trader.Pump(() => Alerts().Any());
+                    Assert.Single(Alerts());
+                    Alerts().ForEach(d => d.Close());
+                    Assert.False(exits.ExitStrategyRegistered(position.Object));
+                }
+            }
+            finally
+            {
+                exits.UnregisterExitStrategy(position.Object);
+                Alerts().ForEach(d => d.Close());
+                BRIRETO.WinForms.Classes.UIGlobal.Labeling = labeling;
             }
         }
 

@@ -88,7 +88,10 @@ namespace BRIRETO.Clients.WinForms.Classes.Strategy.Exit
                 var order = CreateDraft();
 
                 if (order.IsNone)
+                {
+                    Hub.ExitStrategies.UnregisterExitStrategy(Position);
                     return;
+                }
 
                 IOrder resOrder = SendOrder(order.ValueUnsafe());
 
