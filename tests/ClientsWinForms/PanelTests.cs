@@ -10,6 +10,8 @@ using BRIRETO.Api.Values.Contracts.Lookup;
 using BRIRETO.Api.Values.Orders;
 using BRIRETO.Clients.Charts.Custom.Strategy.UI;
 using BRIRETO.Clients.Trader.Composition;
+using BRIRETO.Clients.WinForms.Classes.Filters;
+using BRIRETO.Clients.WinForms.Classes.Filters.Events;
 using BRIRETO.Clients.WinForms.Classes.Global;
 using BRIRETO.Clients.WinForms.Classes.PositionWrappers;
 using BRIRETO.Clients.WinForms.Controls.OptionsChain;
@@ -131,6 +133,19 @@ namespace BRIRETO.Tests.ClientsWinForms
             _trader.Client.Orders.CancelOrder(limit.ID);
             _trader.Pump(() => limit.CurrentState == OrderState.Cancelled);
             _trader.Pump(() => panel.ListView.List.All(i => i.ID != limit.ID));
+        }
+
+        [Fact]
+        public void Filter_event_view_command_shows_the_panel_of_its_filter()
+        {
+            var panel = new WorkingOrderListPanel();
+            var list = new BRIRETO.WinForms.ExtList.ExtList<AbstractOrderListItem>();
+            using (var filterEvent = new EventOnFilter<AbstractOrderListItem>(panel, list, new BRIRETO.Filtering.FilterDescriptions.FilterDescription<AbstractOrderListItem>()))
+            {
+                // the user picks View on the event of a panel's filter
+                filterEvent.Commands.OfType<ActivateViewCommand>().Single().MenuHandler(null, EventArgs.Empty);
+                Assert.True(ViewManager.IsOnScreen(panel));
+            }
         }
 
         [Fact]

@@ -68,7 +68,7 @@ namespace BRIRETO.Clients.WinForms.Classes.Filters.Events {
         }
 
         public virtual BasePanel ActivateView(IEnumerable subjects) {
-            return null;
+            return ActivateView();
         }
 
         public static TPanel ActivateView<T, TPanel>(FilterDescription<T> filterDescription) where TPanel : BasePanel, IFilteredListPanel<T> {
