@@ -125,6 +125,19 @@ namespace BRIRETO.Tests.LantaNo
         }
 
         [Fact]
+        public void AnotherFeedsStatesReachTheClientBesideIG()
+        {
+            using (var run = new LantaNoRun())
+            {
+                run.Connect("IG", "environment=demo", "api_key=KEY", "user_id=tester", "password=pw");
+                run.Send("type=connect", "feed=Ameritrade", "name=Tests", "port=" + run.ClientPort, "apiKey=KEY");
+
+                Assert.NotNull(run.Receive(p => p.StartsWith("Feed=Ameritrade|Type=State|") && p.Contains("|Message=Connected|")));
+                Assert.Equal(new[] { "NotReady", "Ready", "Connecting", "Connected" }, States(run, "Ameritrade"));
+            }
+        }
+
+        [Fact]
         public void TradovateTradeOfOneContractSendsItsSize()
         {
             using (var api = new TradovateApi(LantaNoRun.FreeTcpPort()))

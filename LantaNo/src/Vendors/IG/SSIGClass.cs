@@ -16,6 +16,7 @@ namespace LantaNo.Vendors.IG
     {
         public SSEnums.Vendors Vendor { get; private set; } = SSEnums.Vendors.IG;
         SSQueue _queueFeed;
+        IGQueue _queueLog = new IGQueue("IG");
         private SSStateClass _state = null;
 
         private LSClient _client = new LSClient();
@@ -427,7 +428,7 @@ namespace LantaNo.Vendors.IG
 
         private void ProcessQueue()
         {
-            string[] lines = _queueFeed.GetAll();
+            string[] lines = _queueLog.GetAll();
             foreach (string msg in lines)
             {
                 LogIt(System.Reflection.MethodBase.GetCurrentMethod(), msg);
