@@ -2,6 +2,7 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Threading;
 using BRIRETO.Tests.ApiLogin;
 using LantaNo.StandIns;
@@ -37,6 +38,39 @@ namespace BRIRETO.Tests.LantaNo
                     .Select(l => l.Split('|').Take(5).Select(f => double.Parse(f, CultureInfo.InvariantCulture)).ToArray()).ToArray();
                 Assert.Equal(new[] { 61.25, 61.75, 61.25, 61.5, 600 }, new[] { bars.First()[0], bars.Max(b => b[1]), bars.Min(b => b[2]), bars.Last()[3], bars.Sum(b => b[4]) });
                 Assert.StartsWith("170.5|170.5|170.5|170.5|400|", File.ReadAllText(Path.Combine(run.Dir, "Downloads", "Polygon", "PEP.1")));
+            }
+        }
+
+        [Fact]
+        public void PolygonQuarterlyHistoryAsksFromAsFarBackAsTheMonthly()
+        {
+            int port = LantaNoRun.FreeTcpPort();
+            var server = new HttpListener();
+            server.Prefixes.Add("http://127.0.0.1:" + port + "/");
+            server.Start();
+            try
+            {
+                using (var relay = new PolygonRelay(LantaNoRun.FreeTcpPort()))
+                using (var run = new LantaNoRun("Polygon.ini", "AuthUrl=http://127.0.0.1:" + relay.Port + "/authorize.php\nHistoryUrl=http://127.0.0.1:" + port + "/v2/aggs/ticker\n"))
+                {
+                    run.Connect("Polygon", "enabled=true", "username=tester", "software=Tests");
+                    Assert.NotNull(run.Receive(p => p.StartsWith("Feed=Polygon|Type=State|") && p.Contains("|Message=Connected|")));
+                    // the day a request's range starts: .../KO/range/1/{timespan}/{from}/{to}
+                    Func<string, string> from = AInterval =>
+                    {
+                        run.Send("type=history", "feed=Polygon", "symbol=KO", "interval=" + AInterval);
+                        var ask = server.GetContextAsync();
+                        Assert.True(ask.Wait(15000));
+                        string[] path = ask.Result.Request.Url.AbsolutePath.Split('/');
+                        ask.Result.Response.Close();
+                        return path[Array.IndexOf(path, "range") + 3];
+                    };
+                    Assert.Equal(from("M"), from("Q"));
+                }
+            }
+            finally
+            {
+                server.Close();
             }
         }
 

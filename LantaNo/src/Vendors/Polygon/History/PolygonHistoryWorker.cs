@@ -47,6 +47,7 @@ namespace LantaNo.Vendors.Polygon.History
                case "D": result = DateTime.Now.AddYears(-12); break;
                case "W": result = DateTime.Now.AddYears(-50); break;
                case "M": result = DateTime.Now.AddYears(-50); break;
+               case "Q": result = DateTime.Now.AddYears(-50); break;
                case "Y": result = DateTime.Now.AddYears(-50); break;
                default:
                   int i = SSLibrary.StrToInt(Interval);
