@@ -75,6 +75,37 @@ namespace BRIRETO.Tests.LantaNo
         }
 
         [Fact]
+        public void PolygonHourlyHistoryAsksForBarsOfAnHour()
+        {
+            int port = LantaNoRun.FreeTcpPort();
+            var server = new HttpListener();
+            server.Prefixes.Add("http://127.0.0.1:" + port + "/");
+            server.Start();
+            try
+            {
+                using (var relay = new PolygonRelay(LantaNoRun.FreeTcpPort()))
+                using (var run = new LantaNoRun("Polygon.ini", "AuthUrl=http://127.0.0.1:" + relay.Port + "/authorize.php\nHistoryUrl=http://127.0.0.1:" + port + "/v2/aggs/ticker\n"))
+                {
+                    run.Connect("Polygon", "enabled=true", "username=tester", "software=Tests");
+                    Assert.NotNull(run.Receive(p => p.StartsWith("Feed=Polygon|Type=State|") && p.Contains("|Message=Connected|")));
+                    run.Send("type=history", "feed=Polygon", "symbol=KO", "interval=60");
+
+                    var ask = server.GetContextAsync();
+                    Assert.True(ask.Wait(15000));
+                    // .../KO/range/{multiplier}/{timespan}/{from}/{to}: the bar's length in minutes
+                    string[] path = ask.Result.Request.Url.AbsolutePath.Split('/');
+                    ask.Result.Response.Close();
+                    int r = Array.IndexOf(path, "range");
+                    Assert.Equal(60, int.Parse(path[r + 1]) * (path[r + 2] == "hour" ? 60 : path[r + 2] == "minute" ? 1 : 0));
+                }
+            }
+            finally
+            {
+                server.Close();
+            }
+        }
+
+        [Fact]
         public void TradovateHistoryAsksAndWritesTheCommandsSymbolAndInterval()
         {
             using (var api = new TradovateApi(LantaNoRun.FreeTcpPort()))
