@@ -181,5 +181,37 @@ namespace BRIRETO.Tests.LantaNo
                 Assert.All(days.Skip(1).Zip(days, (b, a) => b - a), d => Assert.Equal(TimeSpan.FromDays(1), d));
             }
         }
+
+        [Fact]
+        public void GainHistoriesOfOneSymbolAtTwoIntervalsWriteEachItsOwnBars()
+        {
+            using (var server = new TradingServerFixture())
+            using (var run = new LantaNoRun("Gain.ini", "Host=127.0.0.1\nPort=" + server.Server.Port + "\n"))
+            {
+                run.Connect("Gain", "username=lookup", "password=pw");
+                Assert.NotNull(run.Receive(p => p.StartsWith("Feed=Gain|Type=State|") && p.Contains("|Message=Connected|"), 30));
+                string symbol = server.Server.Catalog.Contracts[101].Symbol;
+                run.Send("type=subscribe", "feed=Gain", "symbol=" + symbol);
+                Assert.NotNull(run.Receive(p => p.StartsWith("Feed=Gain|Symbol=" + symbol + "|Type=Feed|"), 30));
+                // the two run at once
+                run.Send("type=history", "feed=Gain", "symbol=" + symbol, "interval=5");
+                run.Send("type=history", "feed=Gain", "symbol=" + symbol, "interval=D");
+                foreach (string interval in new[] { "5", "D" })
+                    Assert.True(run.Received.Any(p => p.StartsWith("Type=History|Feed=Gain|Symbol=" + symbol + "|") && p.EndsWith("." + interval + "|"))
+                        || run.Receive(p => p.StartsWith("Type=History|Feed=Gain|Symbol=" + symbol + "|") && p.EndsWith("." + interval + "|"), 30) != null);
+
+                // each file holds the bars of its own interval (the last column: the bar's close, UTC)
+                foreach (string interval in new[] { "5", "D" })
+                {
+                    DateTime[] times = File.ReadAllLines(Path.Combine(run.Dir, "Gain", "History", symbol + "." + interval)).Select(l => DateTime.Parse(l.Split('|')[6])).ToArray();
+                    if (interval == "D") times = times.Select(t => t.Date).ToArray();
+                    Assert.True(times.Length > 1);
+                    if (interval == "D")
+                        Assert.All(times.Skip(1).Zip(times, (b, a) => b - a), d => Assert.Equal(TimeSpan.FromDays(1), d));
+                    else   // the last bar closes now
+                        Assert.All(times.Skip(1).Zip(times, (b, a) => b - a), d => Assert.InRange(d, TimeSpan.FromTicks(1), TimeSpan.FromMinutes(5)));
+                }
+            }
+        }
     }
 }

@@ -36,6 +36,7 @@ namespace LantaNo.Vendors.Gain
       private DateTime _startTime { get; set; } = DateTime.MinValue;
       private DateTime _hardKill { get; set; } = DateTime.Now.AddSeconds(30);
       private bool _disposed { get; set; } = false;
+      private IBarSubscription _subscription { get; set; } = null;
 
       /// <summary>
       /// Refresh Command Line:
@@ -229,7 +230,7 @@ namespace LantaNo.Vendors.Gain
                MainForm.Log.Info(MethodBase.GetCurrentMethod(), $"Refresh Request from: {_startTime} to {_stopTime}");
 
                barDescription = _client.Subscriptions.Bars.Description.CreateMinutes(interval);
-               _client.Subscriptions.Bars.Subscribe(contract.ID, duration, barDescription);
+               _subscription = _client.Subscriptions.Bars.Subscribe(contract.ID, duration, barDescription);
             }
             else
             {
@@ -247,7 +248,7 @@ namespace LantaNo.Vendors.Gain
                duration = _client.Subscriptions.Bars.Duration.Create(startTime, _stopTime, continuity);
 
                MainForm.Log.Info(MethodBase.GetCurrentMethod(), $"Symbol: {_symbol}   Contract ID: {contract.ID}");
-               _client.Subscriptions.Bars.Subscribe(contract.ID, duration, barDescription);
+               _subscription = _client.Subscriptions.Bars.Subscribe(contract.ID, duration, barDescription);
             }
          }
          catch (Exception ex)
@@ -307,6 +308,8 @@ namespace LantaNo.Vendors.Gain
                MainForm.Log.Warn(MethodBase.GetCurrentMethod(), "e.Subscription.Contract.Symbol: " + e.Subscription.Contract.Symbol + " != _symbol: " + _symbol);
                return;
             }
+            if (e.Subscription.ID != _subscription?.ID)   // another refresh's bars
+               return;
 
             SortedList<DateTime, Bar> list = new SortedList<DateTime, Bar>();
             int cnt = e.Bars.Count;
