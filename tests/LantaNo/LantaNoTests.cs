@@ -3,10 +3,14 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Reflection;
 using System.Text;
 using System.Threading;
 using BRIRETO.Tests.ApiLogin;
+using GarvaNor;
 using LantaNo.StandIns;
+using LantaNo.Vendors.Tradovate.WebSocket;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace BRIRETO.Tests.LantaNo
@@ -153,6 +157,50 @@ namespace BRIRETO.Tests.LantaNo
                 string quote = run.Receive(p => p.StartsWith("Feed=Tradovate|Symbol=NQZ6|Type=Feed|"));
                 Assert.Contains("|Last=4000.25|", quote);
                 Assert.Contains("|LastSize=1|", quote);
+            }
+        }
+
+        [Fact]
+        public void TradovateWebSocketWorkerIsAuthorizedByTheAuthorizeReplyUntilClosed()
+        {
+            Func<Func<bool>, bool> waitFor = c => { for (int i = 0; i < 100 && !c(); i++) Thread.Sleep(100); return c(); };
+            PropertyInfo log = typeof(global::LantaNo.MainForm).GetProperty("Log");
+            object saved = log.GetValue(null);
+            log.SetValue(null, new SSLogForm("Tests"));
+            try
+            {
+                using (var api = new TradovateApi(LantaNoRun.FreeTcpPort()))
+                {
+                    var worker = new WebSocketWorker("Tests", api.WebSocketUrl);
+                    try
+                    {
+                        worker.Connect();
+                        Assert.True(waitFor(() => worker.Connected));
+                        // the open frame, then the answer to a request before authorize (401)
+                        worker.Send("md/subscribeQuote\n1\n\n{\"symbol\":\"NQZ6\"}");
+                        Thread.Sleep(1000);
+                        Assert.False(worker.Authorized);
+
+                        string token = (string)JObject.Parse(new WebClient().UploadString(api.AuthUrl, "{\"name\":\"tester\",\"password\":\"pw\"}"))["accessToken"];
+                        worker.Send("authorize\n2\n\n" + token);
+                        Assert.True(waitFor(() => worker.Authorized));
+
+                        worker.Disconnect();
+                        Assert.True(waitFor(() => !worker.Connected));
+                        Assert.False(worker.Authorized);
+                    }
+                    finally
+                    {
+                        worker.Disconnect();
+                        waitFor(() => !worker.Connected);
+                        Thread.Sleep(500);   // the close is logged
+                    }
+                }
+            }
+            finally
+            {
+                ((IDisposable)log.GetValue(null)).Dispose();
+                log.SetValue(null, saved);
             }
         }
     }

@@ -1,8 +1,10 @@
 using System;
+using System.Linq;
 using System.Net.NetworkInformation;
 using System.Reflection;
 using System.Security.Authentication;
 using System.Threading.Tasks;
+using Newtonsoft.Json.Linq;
 using WebSocket4Net;
 
 namespace LantaNo.Vendors.Tradovate.WebSocket
@@ -114,6 +116,8 @@ namespace LantaNo.Vendors.Tradovate.WebSocket
             {
                 Connected = false;
 
+                Authorized = false;
+
                 var m = e.ToString();
 
                 MainForm.Log.Info(MethodBase.GetCurrentMethod(), $"{Name}: {m}", "");
@@ -131,7 +135,8 @@ namespace LantaNo.Vendors.Tradovate.WebSocket
 
                 MainForm.Log.Info(MethodBase.GetCurrentMethod(), $"{Name}: {e.Message}", "");
 
-                this.Authorized = true;
+                if (e.Message.StartsWith("a[") && JArray.Parse(e.Message.Substring(1)).Any(m => (int?)m["s"] == 200))   // a request's reply: answered only once authorized
+                    this.Authorized = true;
 
 
             }
