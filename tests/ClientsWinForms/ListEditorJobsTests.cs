@@ -269,5 +269,38 @@ namespace BRIRETO.Tests.ClientsWinForms
             Assert.Equal(DateTime.Today.AddYears(1), other.DateInterval.End);
             Assert.Equal(DateTime.Today, other.TimeInterval.Start);
         }
+
+        /// <summary>Daily Loss Limit: a triggered rule, monitoring on, Apply, then Reset All and Cancel: the config keeps the rule triggered as it was applied.</summary>
+        [Fact]
+        public void Daily_loss_reset_after_apply_is_dropped_by_cancel()
+        {
+            var manager = DailyLossManager.Instance;
+            manager.Initialize(_trader.Client, new DailyLossConfigList(), new MailSettings());
+            var config = manager.GetOrCreateDailyLossConfig(_trader.Client.Accounts.Get().Single());
+            var rules = config.Rules;
+            var rule = new DailyLossRule();
+            rule.StepOccurrence(); // one occurrence of one: triggered
+            config.Rules = new List<DailyLossRule> { rule };
+            try
+            {
+                using (var dialog = new DailyLossLimitSetupDialog(config, c => { }))
+                {
+                    dialog.Shown += (s, e) =>
+                    {
+                        Fields.Get<CheckBox>(dialog, "chbMonitoringEnabled").Checked = true;
+                        Fields.Get<Button>(dialog, "btApply").PerformClick();
+                        Fields.Get<Button>(dialog, "btResetAll").PerformClick();
+                        dialog.DialogResult = DialogResult.Cancel;
+                    };
+                    dialog.ShowDialog();
+                }
+                Assert.True(config.Rules.Single().IsTriggered());
+            }
+            finally
+            {
+                config.Rules = rules;
+                config.IsMonitoring = false;
+            }
+        }
     }
 }

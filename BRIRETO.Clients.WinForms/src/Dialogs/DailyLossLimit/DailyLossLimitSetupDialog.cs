@@ -193,10 +193,10 @@ namespace BRIRETO.Clients.WinForms.Dialogs.DailyLossLimit {
       _dailyLossConfig.DateInterval.End = cbDateTo.Value.Date.AddDays(1).AddTicks(-1);
       _dailyLossConfig.TimeInterval.Start = cbTimeFrom.Value;
       _dailyLossConfig.TimeInterval.End = cbTimeTo.Value;
-      // The list's own rule objects go into the config, so after this the config and the list
-      // share instances.
+      // Clones of the list's rules go into the config, so a later Reset or Cancel leaves it as
+      // applied.
       _dailyLossConfig.Rules.Clear();
-      _dailyLossConfig.Rules.AddRange(lvdailyLossRules.List);
+      _dailyLossConfig.Rules.AddRange(lvdailyLossRules.List.Select(rule => rule.Clone() as DailyLossRule));
       _applyConfig(_dailyLossConfig);
     }
 
