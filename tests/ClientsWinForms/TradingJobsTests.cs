@@ -13,6 +13,7 @@ using BRIRETO.Clients.Trader.Panels;
 using BRIRETO.Clients.WinForms.Classes;
 using BRIRETO.Clients.WinForms.Classes.Strategy;
 using BRIRETO.Clients.WinForms.Classes.Strategy.Exit;
+using BRIRETO.Clients.WinForms.Classes.Global;
 using BRIRETO.Clients.WinForms.Classes.PositionWrappers;
 using BRIRETO.Clients.WinForms.Dialogs.DailyLossLimit;
 using BRIRETO.Clients.WinForms.Panels;
@@ -137,6 +138,30 @@ namespace BRIRETO.Tests.ClientsWinForms
             _trader.Pump(() => account.TotalBalance.InitialMargin > 0);
             Assert.DoesNotContain("NaN", new AccountSummaryView()["Percentage"].GetString(account.TotalBalance));
             Send(contract, OrderSide.Sell, OrderType.Market, null, 1);
+        }
+
+        /// <summary>Average positions: a price format chosen for a contract elsewhere (as the Positions panel's action does) redraws the average list.</summary>
+        [Fact]
+        public void Average_position_list_is_redrawn_when_a_price_format_is_chosen()
+        {
+            var positions = new AvgPositionListPanel();
+            ViewManager.Manager.Activate(positions);
+            _trader.Pump(() => positions.ListView.IsHandleCreated);
+            Application.DoEvents(); // the list's queued events delivered
+            var changed = 0;
+            positions.ListView.List.ListChanged += (l, e) => changed++;
+            var formats = Global.GlobalConfig.AvgCustomPriceFormat;
+            var format = new ContractPriceFormat("ESZ9") { CustomFormat = 2 };
+            try
+            {
+                formats.Add(format);
+                Application.DoEvents(); // window messages only: no position news from the client meanwhile
+                Assert.NotEqual(0, changed);
+            }
+            finally
+            {
+                formats.Items.Remove(format);
+            }
         }
 
         [Fact]

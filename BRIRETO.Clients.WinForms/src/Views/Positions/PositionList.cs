@@ -15,7 +15,7 @@ namespace BRIRETO.Clients.WinForms.Views.Positions
 {
     public class PositionList : ExtList<IPositionWrapper>
     {
-        public PositionList() : base(Comparer<IPositionWrapper>.Default) {}
+        public PositionList() : this(Comparer<IPositionWrapper>.Default) {}
 
 		public PositionList(IComparer<IPositionWrapper> comparer) : base(comparer)
 		{
