@@ -8,10 +8,13 @@ using System.Reflection;
 using System.Windows.Forms;
 using BRIRETO.Api;
 using BRIRETO.Api.Accounts;
+using BRIRETO.Api.Allocation;
 using BRIRETO.Api.Connection;
 using BRIRETO.Api.Contracts;
 using BRIRETO.Api.Contracts.Lookup.Request;
 using BRIRETO.Api.Internal.Impl;
+using BRIRETO.Api.Values.Accounts;
+using BRIRETO.Api.Values.AllocBlock;
 using BRIRETO.Api.Values.Contracts.Lookup;
 using BRIRETO.Api.Values.Orders;
 using BRIRETO.Clients.Trader.Panels.TradeConsole;
@@ -161,6 +164,52 @@ namespace BRIRETO.Tests.ClientsWinForms
             }
             finally
             {
+                field.SetValue(null, previous);
+                client.Connection.Aggregate.Disconnect();
+                server.Dispose();
+            }
+        }
+
+        /// <summary>Allocation Blocks, as the stand-in's manager: the rule of a block picked, then the blocks change on the server (another
+        /// block added) while the dialog is open; OK submits the picked rule.</summary>
+        [Fact]
+        public void Allocation_block_edit_is_kept_when_the_blocks_change_on_the_server()
+        {
+            var contracts = Path.Combine(Path.GetDirectoryName(new Uri(typeof(ListEditorJobsTests).Assembly.CodeBase).LocalPath), "contracts.txt");
+            var server = new TradingServer.Server(new Random().Next(20000, 60000), new[] { new KeyValuePair<string, string>("manager", "pw") }.ToList(), contracts, 1) { Log = _ => { } };
+            server.Start();
+            var client = GFAdminApi.CreateAdminClient();
+            void Pump(Func<bool> until) => _trader.Pump(() => { client.Threading.Advance(); return until(); });
+            var field = typeof(Global).GetField("_client", BindingFlags.NonPublic | BindingFlags.Static);
+            var previous = field.GetValue(null);
+            var warning = Global.GlobalConfig.ShowAllocBlockExternalTradesWarning;
+            try
+            {
+                client.Connection.Aggregate.Connect(new ConnectionContextBuilder()
+                    .WithHost("127.0.0.1").WithPort(server.Port).WithUserName("manager").WithPassword("pw").WithUUID("tests").Build());
+                Pump(() => client.Connection.Aggregate.IsConnected);
+                field.SetValue(null, client);
+                Global.GlobalConfig.ShowAllocBlockExternalTradesWarning = false;
+                var members = client.Accounts.Get().Where(a => a.Type == AccountType.Segregated).Select(a => new AllocationBlockItemTemplate(a.ID, 1)).ToList();
+                var pair = new AllocationBlockTemplate("PAIR", AllocationRule.AssignEqually, members);
+                client.Allocation.SubmitBlocks(new[] { pair });
+                Pump(() => client.Allocation.Get().Any(b => b.Name == "PAIR"));
+                using (var dialog = new AllocationBlocksDialog())
+                {
+                    dialog.Show();
+                    Fields.Get<ComboBox>(dialog, "cbRule").SelectedItem = AllocationRule.AssignProRata;
+                    client.Allocation.SubmitBlocks(new[] { pair, new AllocationBlockTemplate("OTHER", AllocationRule.AssignEqually, members) });
+                    Pump(() => client.Allocation.Get().Count == 2);
+                    var answers = 0;
+                    client.Allocation.AllocationBlocksChanged += (c, e) => answers++;
+                    Fields.Get<Button>(dialog, "btnOK").PerformClick();
+                    Pump(() => answers > 0); // the server's answer to OK
+                }
+                Assert.Equal(AllocationRule.AssignProRata, client.Allocation.Get().Single(b => b.Name == "PAIR").Rule);
+            }
+            finally
+            {
+                Global.GlobalConfig.ShowAllocBlockExternalTradesWarning = warning;
                 field.SetValue(null, previous);
                 client.Connection.Aggregate.Disconnect();
                 server.Dispose();

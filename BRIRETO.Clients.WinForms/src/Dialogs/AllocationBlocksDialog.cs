@@ -290,7 +290,7 @@ namespace BRIRETO.Clients.WinForms.Dialogs
 		private void RefreshBlocks()
 		{
 			cbBlocks.Items.Clear();
-			cbBlocks.Items.AddRange(Client.Allocation.Get().Select(abTemplate => abTemplate.ToUI(Client)).ToArray());
+			cbBlocks.Items.AddRange(Client.Allocation.Get().Select(abTemplate => abTemplate.Name == _selectedAb?.Name ? _selectedAb : abTemplate.ToUI(Client)).ToArray());
 
 			//Restore selection - it could be live block "selected in display but not added to client.allocation yet
 			if (_selectedAb != null
@@ -298,6 +298,11 @@ namespace BRIRETO.Clients.WinForms.Dialogs
 			{
 				cbBlocks.Items.Add(_selectedAb);
 				cbBlocks.SelectedIndex = cbBlocks.Items.Count - 1;
+			}
+			else if (_selectedAb != null)
+			{
+				// The selected block keeps its unsaved edits in place of its fresh copy.
+				cbBlocks.SelectedItem = _selectedAb;
 			}
 		}
 
