@@ -14,6 +14,7 @@ using BRIRETO.Clients.Charts.Profiles;
 using BRIRETO.Clients.Charts.TimeSeries;
 using BRIRETO.Clients.Charts.TimeSeries.Indicators;
 using BRIRETO.Clients.Charts.TimeSeries.Indicators.Summators;
+using BRIRETO.Clients.Charts.TimeSeries.Simple;
 using BRIRETO.Clients.Charts.TradeMode;
 using BRIRETO.Clients.Charts.Utils;
 using BRIRETO.Clients.WinForms.Classes.Global;
@@ -327,6 +328,26 @@ namespace BRIRETO.Tests.Charts
                 closed.Add(bar, last);
                 Assert.Equal(closed.Sum, ticked.Sum, 6);
             }
+        }
+
+        [Fact]
+        public void Detrended_price_oscillator_calculated_bar_by_bar_matches_it_calculated_at_once()
+        {
+            var closes = new[] { 10.0, 12, 11, 15, 14, 18, 17, 21, 20, 24 };
+            double[] Dpo(params (int start, int end)[] runs)
+            {
+                var dpo = new DetrendedPriceOscillator { Window = 4 };
+                var result = new double[closes.Length];
+                foreach (var (start, end) in runs)
+                    dpo.Recalculate(new RecalculateArg(new SimpleSeries(closes, 0), new SimpleSeries(result, 0), null, start, end, DataChangedMode.Insert));
+                return result;
+            }
+
+            // each close less the 4-bar average 3 bars before it: at the last bar 24 - (15 + 14 + 18 + 17) / 4
+            var atOnce = Dpo((0, closes.Length));
+            Assert.Equal(8, atOnce[9], 6);
+            // as a custom indicator's DPO and a chart's new bars take it: one bar a run
+            Assert.Equal(atOnce, Dpo(Enumerable.Range(0, closes.Length).Select(i => (i, i + 1)).ToArray()));
         }
 
         [Fact]

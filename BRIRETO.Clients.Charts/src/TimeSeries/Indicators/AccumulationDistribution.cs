@@ -671,13 +671,15 @@ namespace BRIRETO.Clients.Charts.TimeSeries.Indicators
         public override void Recalculate(RecalculateArg arg)
         {
             _MA.Window = Window;
-            var ma = new double[arg.End - arg.Start + 1];
-            _MA.Recalculate(new RecalculateArg(arg.Input, new TimeSeries.Simple.SimpleSeries(ma, arg.Start), arg.Stock, arg.Start, arg.End, arg.Mode));
             var b = Window/2 + 1;
+            // Each bar takes the average b bars before it, so the averages run b bars behind Start and End.
+            var from = Math.Max(0, arg.Start - b);
+            var ma = new double[arg.End - from + 1];
+            _MA.Recalculate(new RecalculateArg(arg.Input, new TimeSeries.Simple.SimpleSeries(ma, from), arg.Stock, from, Math.Max(1, arg.End - b), arg.Mode));
             for (int i = arg.Start; i < arg.End; i++)
             {
                 var val = arg.Input[i, SeriesOrder.Direct];
-                var mav = ma[Math.Max(0, i - arg.Start - b)];
+                var mav = ma[Math.Max(0, i - from - b)];
                 var res = val - mav;
                 arg.RArray[i, 0] = res;
             }
