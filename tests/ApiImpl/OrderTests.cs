@@ -4,6 +4,8 @@ using BRIRETO.Api.Accounts;
 using BRIRETO.Api.Allocation;
 using BRIRETO.Api.Contracts;
 using BRIRETO.Api.Impl.Accounts;
+using BRIRETO.Api.Impl.Strategies.Processing;
+using BRIRETO.Api.Impl.Strategies.Params;
 using BRIRETO.Api.Msgs.Accounts;
 using BRIRETO.Api.Msgs.Order.Received.Orders;
 using BRIRETO.Api.Msgs.Order.Received.Strategies;
@@ -88,6 +90,20 @@ namespace BRIRETO.Tests.ApiImpl
                 Created(1001), Created(1002),
                 new StrategyLinkMsg { ID = 1, StrategyID = 3, OrderID = 1001 }, new StrategyLinkMsg { ID = 2, StrategyID = 3, OrderID = 1002 });
             Assert.Equal(new[] { 1001, 1002 }, Client.Strategies.Get().Single().Orders.Select(o => o.ID.Value).OrderBy(id => id));
+        }
+
+        // A strategy started without a required parameter inside another names the missing one by its path.
+        [Fact]
+        public void StrategyStartedWithoutANestedParamNamesItsPath()
+        {
+            var stop = new StrategyParamTemplateMsg { Name = "Stop", DataType = ServerStrategyParamType.ComposedStructure,
+                Children = new System.Collections.Generic.List<StrategyParamTemplateMsg> { new StrategyParamTemplateMsg { Name = "Offset", DataType = ServerStrategyParamType.Double } } };
+            Container.GetInstance<IInitStrategies>().InitTemplates(new[] { new StrategyTemplateMsg { Type = "Bracket", Description = "Bracket",
+                Params = new System.Collections.Generic.List<StrategyParamTemplateMsg> { stop } } });
+
+            var error = Assert.Throws<ArgumentException>(() => Client.Strategies.Start("Bracket",
+                new[] { new StrategyParam(ServerStrategyParamType.ComposedStructure, "Stop", null) }, null));
+            Assert.Equal("Param 'Stop.Offset' is missing.", error.Message);
         }
 
         private static OrderFillMsg Fill(int id, int quantity, bool active) => new OrderFillMsg

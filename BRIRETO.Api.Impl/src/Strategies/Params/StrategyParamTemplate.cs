@@ -16,7 +16,7 @@ namespace BRIRETO.Api.Impl.Strategies.Params
         public IReadOnlyList<object> DomainValues { get; }
         public IStrategyParamTemplates Children { get; }
 
-        public StrategyParamTemplate Parent { get; }
+        public StrategyParamTemplate Parent { get; private set; }
 
         internal StrategyParamTemplate(string name, ServerStrategyParamType dataType, string description, string category, object defaultValue, bool isOptional, IReadOnlyList<object> domainValues, IStrategyParamTemplates children)
         {
@@ -28,6 +28,8 @@ namespace BRIRETO.Api.Impl.Strategies.Params
             IsOptional = isOptional;
             DomainValues = domainValues;
             Children = children;
+            foreach (StrategyParamTemplate child in children)
+                child.Parent = this;
         }
 
         public string FullName
