@@ -201,6 +201,33 @@ namespace BRIRETO.Tests.Charts
             Assert.True(line.Corner2.Y < line.Corner1.Y, "dragged down, the line ends at a lower price");
         }
 
+        /// <summary>An alert made on a trend that lies inside a channel indicator's last band names the trend by its id and waits
+        /// for the band to stop holding the trend's levels.</summary>
+        [Fact]
+        public void Alert_on_a_trend_inside_a_channels_band_refers_to_the_trend_and_is_not_met_at_once()
+        {
+            var chart = OpenChart(new Timeframe(BarUnit.Minutes, 1));
+            var profile = chart.Profile;
+            var envelopes = Create<Envelopes>(profile, profile.MasterSeries, 5);
+            envelopes.Percent = 5;
+            profile.Areas[0].Add(envelopes);
+            _trader.Pump(() => envelopes.MainSeries.Count == profile.MasterSeries.MainSeries.Count);
+            var top = envelopes.GetReference("Top");
+            var bottom = envelopes.GetReference("Bottom");
+            // a level trend halfway between the band's bottom and top
+            var area = chart.ChartControl.Areas[0];
+            var trend = new BRIRETO.Clients.Charts.Details.Lines.Trend { Owner = area };
+            trend.Corner1.Y = trend.Corner2.Y = ((double)top + (double)bottom) / 2;
+            area.DrawingObjects.Add(trend);
+
+            var alert = new BRIRETO.Clients.Charts.Alerts.Alert(profile.Alerts);
+            typeof(ChartPanel).GetMethod("FillTrendAlert", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(chart, new object[] { top, alert, trend, (double)top });
+            alert.Compile(profile);
+
+            Assert.Equal(BRIRETO.Clients.Charts.Expressions.ExpressionState.Initialized, alert.Expression.State);
+            Assert.False(alert.Expression.Evaluate(), alert.Expression.Text);
+        }
+
         [Fact]
         public void Back_test_from_the_charts_strategy_menu_shows_the_strategys_trades_in_the_results_panel()
         {

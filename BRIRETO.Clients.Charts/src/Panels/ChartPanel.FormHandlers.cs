@@ -175,7 +175,7 @@ namespace BRIRETO.Clients.Charts.Panels
                 }
                 else
                 {
-                    alert.Expression.Text = $"{Series.Title} < TrendUp({dataSeriesTitle}) || {Series.Title} > TrendDown({dataSeriesTitle})";
+                    alert.Expression.Text = $"{Series.Title} < TrendUp({id}) || {dataSeriesTitle} > TrendDown({id})";
                 }
             }
             else
