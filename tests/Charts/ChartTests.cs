@@ -201,10 +201,9 @@ namespace BRIRETO.Tests.Charts
             Assert.True(line.Corner2.Y < line.Corner1.Y, "dragged down, the line ends at a lower price");
         }
 
-        /// <summary>An alert made on a trend that lies inside a channel indicator's last band names the trend by its id and waits
-        /// for the band to stop holding the trend's levels.</summary>
-        [Fact]
-        public void Alert_on_a_trend_inside_a_channels_band_refers_to_the_trend_and_is_not_met_at_once()
+        /// <summary>The alert the chart fills in for a line or trend drawn halfway inside a channel indicator's last band, compiled
+        /// as the chart's alert list does.</summary>
+        private BRIRETO.Clients.Charts.Alerts.Alert AlertInsideBand(BRIRETO.Clients.Charts.Details.Lines.Line drawing, string fill)
         {
             var chart = OpenChart(new Timeframe(BarUnit.Minutes, 1));
             var profile = chart.Profile;
@@ -214,15 +213,33 @@ namespace BRIRETO.Tests.Charts
             _trader.Pump(() => envelopes.MainSeries.Count == profile.MasterSeries.MainSeries.Count);
             var top = envelopes.GetReference("Top");
             var bottom = envelopes.GetReference("Bottom");
-            // a level trend halfway between the band's bottom and top
             var area = chart.ChartControl.Areas[0];
-            var trend = new BRIRETO.Clients.Charts.Details.Lines.Trend { Owner = area };
-            trend.Corner1.Y = trend.Corner2.Y = ((double)top + (double)bottom) / 2;
-            area.DrawingObjects.Add(trend);
+            drawing.Owner = area;
+            drawing.Corner1.Y = drawing.Corner2.Y = ((double)top + (double)bottom) / 2;
+            area.DrawingObjects.Add(drawing);
 
             var alert = new BRIRETO.Clients.Charts.Alerts.Alert(profile.Alerts);
-            typeof(ChartPanel).GetMethod("FillTrendAlert", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(chart, new object[] { top, alert, trend, (double)top });
+            typeof(ChartPanel).GetMethod(fill, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(chart, new object[] { top, alert, drawing, (double)top });
             alert.Compile(profile);
+            return alert;
+        }
+
+        /// <summary>An alert made on a trend that lies inside a channel indicator's last band names the trend by its id and waits
+        /// for the band to stop holding the trend's levels.</summary>
+        [Fact]
+        public void Alert_on_a_trend_inside_a_channels_band_refers_to_the_trend_and_is_not_met_at_once()
+        {
+            var alert = AlertInsideBand(new BRIRETO.Clients.Charts.Details.Lines.Trend(), "FillTrendAlert");
+
+            Assert.Equal(BRIRETO.Clients.Charts.Expressions.ExpressionState.Initialized, alert.Expression.State);
+            Assert.False(alert.Expression.Evaluate(), alert.Expression.Text);
+        }
+
+        /// <summary>The same for a horizontal line inside the band.</summary>
+        [Fact]
+        public void Alert_on_a_line_inside_a_channels_band_refers_to_the_line_and_is_not_met_at_once()
+        {
+            var alert = AlertInsideBand(new BRIRETO.Clients.Charts.Details.Lines.Line(), "FillLineAlert");
 
             Assert.Equal(BRIRETO.Clients.Charts.Expressions.ExpressionState.Initialized, alert.Expression.State);
             Assert.False(alert.Expression.Evaluate(), alert.Expression.Text);

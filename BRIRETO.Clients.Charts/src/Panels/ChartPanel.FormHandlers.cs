@@ -227,7 +227,7 @@ namespace BRIRETO.Clients.Charts.Panels
                         alert.Expression.Sign = "<";
                     }
                     else
-                        alert.Expression.Text = $"{Series.Title} < Line({dataSeriesTitle}) || {Series.Title} > Line({dataSeriesTitle})";
+                        alert.Expression.Text = $"{Series.Title} < Line({id}) || {dataSeriesTitle} > Line({id})";
                 }
                 else
                 {
