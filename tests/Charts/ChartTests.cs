@@ -245,6 +245,33 @@ namespace BRIRETO.Tests.Charts
             Assert.False(alert.Expression.Evaluate(), alert.Expression.Text);
         }
 
+        /// <summary>A new sell order of 5 at the bid, as the chart's traced orders hold it.</summary>
+        private BRIRETO.Clients.Charts.TradeMode.TracedOrder NewOrder(OrderType type, Action<BRIRETO.Clients.WinForms.Classes.Drafts.UINewOrderDraft> extra = null)
+        {
+            var draft = new BRIRETO.Clients.WinForms.Classes.Drafts.UINewOrderDraft
+            {
+                Contract = _trader.Contract, Side = OrderSide.Sell, Quantity = 5, Type = type, Price = _trader.Contract.CurrentPrice.BidPrice
+            };
+            extra?.Invoke(draft);
+            return new BRIRETO.Clients.Charts.TradeMode.TracedOrder(null, draft, OrderLinkedType.Main);
+        }
+
+        /// <summary>The chart's order editor (the traced-order dialog's) takes a limit order and gives back its type, quantity and price.</summary>
+        [Fact]
+        public void Order_editor_takes_a_limit_order_and_gives_back_its_type_quantity_and_price()
+        {
+            using (var editor = new OrderControl())
+            {
+                editor.CreateControl(); // as in its dialog, shown before the order is set
+                var order = NewOrder(OrderType.Limit);
+                var price = order.OrderDraft.Price;
+                editor.Set(order);
+
+                var edited = editor.Get();
+                Assert.Equal((OrderType.Limit, 5, price), (edited.OrderDraft.Type, edited.OrderDraft.Quantity, edited.OrderDraft.Price));
+            }
+        }
+
         [Fact]
         public void Back_test_from_the_charts_strategy_menu_shows_the_strategys_trades_in_the_results_panel()
         {

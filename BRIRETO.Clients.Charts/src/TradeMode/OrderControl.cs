@@ -396,6 +396,8 @@ namespace BRIRETO.Clients.Charts.TradeMode
             this.tableLayoutPanel.Controls.Add(this.cbTraced, 6, 0);
             this.tableLayoutPanel.Controls.Add(this.cmbSide, 1, 0);
             this.tableLayoutPanel.Name = "tableLayoutPanel";
+            this.tableLayoutPanel.RowStyles.Add(new RowStyle(SizeType.Absolute, 30F));
+            this.tableLayoutPanel.RowStyles.Add(new RowStyle(SizeType.Absolute, 35F));
             // 
             // simplePricePanel
             // 
