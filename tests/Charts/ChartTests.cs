@@ -272,6 +272,22 @@ namespace BRIRETO.Tests.Charts
             }
         }
 
+        /// <summary>The chart's order editor, given a trailing stop and then an iceberg order, gives each back with its own trailing
+        /// distance and display size.</summary>
+        [Fact]
+        public void Order_editor_gives_back_a_trailing_stops_distance_and_an_icebergs_display_size()
+        {
+            using (var editor = new OrderControl())
+            {
+                editor.CreateControl();
+                editor.Set(NewOrder(OrderType.TrailingStop, d => d.TrailingStopData = new BRIRETO.Api.Orders.ExtendedData.TrailingStopData(d.Price.Value, 1.5)));
+                Assert.Equal(1.5, editor.Get().OrderDraft.TrailingStopData.Delta, 6);
+
+                editor.Set(NewOrder(OrderType.Iceberg, d => d.IcebergData = new BRIRETO.Api.Orders.ExtendedData.IcebergData(2)));
+                Assert.Equal(2, editor.Get().OrderDraft.IcebergData.ShowVolume);
+            }
+        }
+
         [Fact]
         public void Back_test_from_the_charts_strategy_menu_shows_the_strategys_trades_in_the_results_panel()
         {

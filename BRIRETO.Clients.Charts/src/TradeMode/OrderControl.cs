@@ -205,6 +205,7 @@ namespace BRIRETO.Clients.Charts.TradeMode
             cmbType.UpdateAssetClass(contract);
             cmbType.SelectedValue = order.OrderDraft.Type;
             cmbQty.Value = order.Qty;
+            qeVolume.Value = order.OrderDraft.IcebergData?.ShowVolume ?? 0;
             // The second price falls back to the first when Price2 is null; if both are null the
             // box gets 0.
             var price2 = order.OrderDraft.Price2 ?? order.OrderDraft.Price;
@@ -227,11 +228,13 @@ namespace BRIRETO.Clients.Charts.TradeMode
             cmbSide.Enabled = order.Order == null;
 
             // Without a contract, the delta editor uses a tick size of 1 and a zero format and
-            // multiplier.
+            // multiplier. It shows the trailing distance with the contract's tick added back,
+            // which Get takes off again, or 0 without trailing data.
             var tickSize = contract?.TickSize ?? 1.0;
             var priceFormat = contract?.PriceFormat ?? 0;
             var priceMultiplier = contract?.PriceMultiplier ?? 0;
-            pedDelta.SetParameters(priceFormat, priceMultiplier, tickSize, 0);
+            var trailing = order.OrderDraft.TrailingStopData;
+            pedDelta.SetParameters(priceFormat, priceMultiplier, tickSize, trailing != null ? trailing.Delta + (contract?.TickSize ?? 0) : 0);
         }
 
         private void OnChanged()
