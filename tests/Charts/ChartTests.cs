@@ -272,8 +272,8 @@ namespace BRIRETO.Tests.Charts
             }
         }
 
-        /// <summary>The chart's order editor, given a trailing stop and then an iceberg order, gives each back with its own trailing
-        /// distance and display size.</summary>
+        /// <summary>The chart's order editor, given a trailing stop, an iceberg order and a trailing stop limit, gives each back with
+        /// its own trailing distance and display size.</summary>
         [Fact]
         public void Order_editor_gives_back_a_trailing_stops_distance_and_an_icebergs_display_size()
         {
@@ -285,6 +285,14 @@ namespace BRIRETO.Tests.Charts
 
                 editor.Set(NewOrder(OrderType.Iceberg, d => d.IcebergData = new BRIRETO.Api.Orders.ExtendedData.IcebergData(2)));
                 Assert.Equal(2, editor.Get().OrderDraft.IcebergData.ShowVolume);
+
+                // a trailing stop limit, with its limit price 1 below the stop
+                editor.Set(NewOrder(OrderType.TrailingStopLimit, d =>
+                {
+                    d.Price2 = d.Price - 1;
+                    d.TrailingStopData = new BRIRETO.Api.Orders.ExtendedData.TrailingStopData(d.Price.Value, 1.5);
+                }));
+                Assert.Equal(1.5, editor.Get().OrderDraft.TrailingStopData?.Delta ?? 0, 6);
             }
         }
 

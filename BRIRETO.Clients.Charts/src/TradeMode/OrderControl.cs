@@ -144,7 +144,7 @@ namespace BRIRETO.Clients.Charts.TradeMode
                 switch (_order.Type)
                 {
                     case OrderType.TrailingStop:
-                    case OrderType.TrailingStopMit:
+                    case OrderType.TrailingStopLimit:
                         Orders.SetTrailingStopData(_order.OrderDraft, _order.OrderDraft.Contract, pedDelta.Price);
                         break;
                     case OrderType.Iceberg:
@@ -267,7 +267,7 @@ namespace BRIRETO.Clients.Charts.TradeMode
                 case OrderType.Stop:
                 case OrderType.StopLimit:
                 case OrderType.TrailingStop:
-                case OrderType.TrailingStopMit:
+                case OrderType.TrailingStopLimit:
                 {
                     lbPrice.Text = @"Stop:";
                     break;
@@ -283,8 +283,8 @@ namespace BRIRETO.Clients.Charts.TradeMode
             // The tracing box is shown only with the price row.
             simplePricePanel.Visible = cbTraced.Visible = !IsMarket;
             ExpressionCtrl.Visible = !IsMarket && cbTraced.Checked;
-            pnPrice2.Visible = type == OrderType.StopLimit || type == OrderType.TrailingStopMit;
-            pnDelta.Visible = type == OrderType.TrailingStop || type == OrderType.TrailingStopMit;
+            pnPrice2.Visible = type == OrderType.StopLimit || type == OrderType.TrailingStopLimit;
+            pnDelta.Visible = type == OrderType.TrailingStop || type == OrderType.TrailingStopLimit;
             pnVolume.Visible = type == OrderType.Iceberg;
 
             // The height adds the first row, then the price row and 100 px for the expression
