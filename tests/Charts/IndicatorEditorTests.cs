@@ -2,11 +2,16 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
 using BRIRETO.Clients.Charts.Custom.Assemblies;
 using BRIRETO.Clients.Charts.Custom.Compilation;
+using BRIRETO.Clients.Charts.Custom.Dialogs.Rapid;
 using BRIRETO.Clients.Charts.Custom.IDE;
 using BRIRETO.Clients.Charts.Custom.Paths;
 using BRIRETO.Clients.Charts.Custom.Ref;
+using BRIRETO.Clients.Charts.Custom.Utils;
+using BRIRETO.WinForms.Dialogs.Messages;
 using LanguageExt;
 using Xunit;
 
@@ -20,11 +25,12 @@ namespace BRIRETO.Tests.Charts
     {
         public void Dispose() => BRIRETO.WinForms.Docking.ViewManager.Manager.ClearAll();
 
-        private class Folder : IGetCompiledCiFolderPath, IGetElLibraryPaths, IGetDependentCiRefs
+        private class Folder : IGetCompiledCiFolderPath, IGetElLibraryPaths, IGetDependentCiRefs, IGetRapidPath
         {
             public readonly string Path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N"));
             public Folder() { Directory.CreateDirectory(Path); }
             string IGetCompiledCiFolderPath.Get() => Path;
+            string IGetRapidPath.Get() => Path + System.IO.Path.DirectorySeparatorChar;
             IReadOnlyList<string> IGetElLibraryPaths.Get() => new string[0];
             IReadOnlyList<CIRef> IGetDependentCiRefs.Get(string dependedOnAssemblyPath) => new CIRef[0];
         }
@@ -84,6 +90,47 @@ namespace BRIRETO.Tests.Charts
             var dll = Assert.Single(builder.Loaded);
             Assert.True(File.Exists(dll));
             Assert.StartsWith(folder.Path, dll);
+        }
+
+        /// <summary>The rapid indicator editor saves, as it is, the definition it makes of a chart's built-in indicator: the simple
+        /// moving average's, named "My Simple Moving Average" (RapidEditorForm.Execute(Indicator)).</summary>
+        [Fact]
+        public void RapidEditorSavesTheDefinitionItMakesOfABuiltInIndicator()
+        {
+            var folder = new Folder();
+            var createCiRef = new CreateCiRef(folder);
+            var prototype = new IndicatorPrototype { Category = "My Indicators", Formula = "MySMA", Name = "My Simple Moving Average", Kind = CodeKind.Expression };
+            // an alert the editor shows is noted and closed
+            var alerts = new List<string>();
+            void Alerted(object sender, EventArgs e)
+            {
+                var alert = Application.OpenForms.OfType<MessageDialog>().FirstOrDefault(d => d.Visible);
+                if (alert == null) return;
+                alerts.Add((string)typeof(MessageDialog).GetField("_Text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(alert));
+                alert.btnOK.PerformClick();
+            }
+            var saved = false;
+            var labeling = BRIRETO.WinForms.Classes.UIGlobal.Labeling;
+            BRIRETO.WinForms.Classes.UIGlobal.Labeling = labeling ?? new BRIRETO.WinForms.LabelingConfig(); // as the Trader's start sets it: the title of its alerts
+            Application.Idle += Alerted;
+            try
+            {
+                var editor = new RapidEditorForm(prototype, createCiRef.Create(), null, null, createCiRef, null, folder, null);
+                // the boxes as the editor fills them from the definition when it opens
+                foreach (var (box, text) in new[] { ("tbName", prototype.Name), ("tbCategory", prototype.Category), ("tbFormula", prototype.Formula) })
+                    ((TextBox)typeof(RapidEditorForm).GetField(box, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(editor)).Text = text;
+
+                saved = (bool)typeof(RapidEditorForm).GetMethod("Save", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(editor, null);
+            }
+            finally
+            {
+                Application.Idle -= Alerted;
+                BRIRETO.WinForms.Classes.UIGlobal.Labeling = labeling;
+            }
+
+            Assert.Empty(alerts);
+            Assert.True(saved);
+            Assert.Contains("My Simple Moving Average", File.ReadAllText(Path.Combine(folder.Path, "MySMA.ci.xml")));
         }
 
         [Fact]

@@ -682,7 +682,8 @@ namespace BRIRETO.Clients.Charts.Custom.Dialogs.Rapid
                     focusTo = tbFormula;
                     return false;
                 }
-                if (!isValidIdentifier(tbName.Text))
+                // The display name may also hold spaces, as the generated "My " + indicator name does.
+                if (!isValidIdentifier(tbName.Text.Replace(" ", "")))
                 {
                     MessageDialog.AlertLocalized(FindForm(), "Indicator Name can contain letters, digits or _");
                     focusTo = tbName;
