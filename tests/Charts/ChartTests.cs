@@ -393,6 +393,32 @@ namespace BRIRETO.Tests.Charts
             Assert.Equal(new[] { 10, 10, 10.08, 10.2552 }, Values(sar).Skip(1));
         }
 
+        /// <summary>Each built-in indicator that takes the chart's bars goes onto a chart as the indicator menu makes it from its
+        /// registered description, with its default lines: Williams %R's, Stochastic's and the others'.</summary>
+        [Fact]
+        public void Each_built_in_indicator_is_added_to_a_chart_with_its_default_lines()
+        {
+            var profile = new ChartProfile();
+            var master = MasterOver(profile, 10, 11, 12, 11, 13);
+            var chart = new ChartControl { State = new ChartLoadState(master.CurrentTimeframe) };
+            chart.CreateControl();
+            chart.CurrentProfile = profile;
+            var builtIn = StaticAccess.GetTimeSeriesContexts.Get().Where(c => c.IsIndicator && c.IsInternal && string.IsNullOrEmpty(c.SourceCategories)).ToList();
+
+            foreach (var context in builtIn)
+            {
+                var indicator = (Indicator)context.CreateInstance();
+                indicator.Profile = profile;
+                indicator.Input = "Close:" + master.Title;
+                (indicator.IsRecommendNewArea ? profile.Areas.CreateNew(indicator.Scale) : profile.Areas[0]).Add(indicator);
+            }
+
+            Assert.Equal(builtIn.Select(c => c.TimeSeriesType.Name).OrderBy(n => n), profile.Indicators.Select(i => i.GetType().Name).OrderBy(n => n));
+            Assert.All(profile.Indicators, i => Assert.NotNull(i.MainSeries));
+            // Williams %R's line is brown (drawn a little transparent)
+            Assert.Equal(System.Drawing.Color.Brown.ToArgb() & 0xFFFFFF, ((System.Drawing.Color)profile.Indicators.OfType<WilliamsR>().Single().MainSeries.Style.Color).ToArgb() & 0xFFFFFF);
+        }
+
         [Fact]
         public void Indicator_cannot_take_as_input_an_indicator_fed_by_itself()
         {

@@ -885,7 +885,7 @@ namespace BRIRETO.Clients.Charts.Custom
                 return new[]
                            {
                                new DataSeries(this, ShortName,
-                                              new ChartStyle(SeriesChartType.Line, Color.Red))
+                                              new ChartStyle(SeriesChartType.Line, System.Drawing.Color.Red))
                            };
             }
         }

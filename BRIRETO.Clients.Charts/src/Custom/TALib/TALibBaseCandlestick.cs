@@ -108,7 +108,7 @@ namespace BRIRETO.Clients.Charts.Custom.TALib
 		{
 			get
 			{
-				return new[] { new DataSeries(this, "Clr", new ChartStyle(SeriesChartType.Point, Color.Red)) };
+				return new[] { new DataSeries(this, "Clr", new ChartStyle(SeriesChartType.Point, System.Drawing.Color.Red)) };
 			}
 		}
 

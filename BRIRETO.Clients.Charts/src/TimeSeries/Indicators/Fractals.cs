@@ -14,8 +14,8 @@ namespace BRIRETO.Clients.Charts.TimeSeries.Indicators
         {
             get
             {
-                var StyleUp = new ChartStyle(SeriesChartType.Point, Color.Blue) {MarkerStyle = MarkerStyle.Diamond};
-                var StyleDown = new ChartStyle(SeriesChartType.Point, Color.Red) {MarkerStyle = MarkerStyle.Diamond};
+                var StyleUp = new ChartStyle(SeriesChartType.Point, System.Drawing.Color.Blue) {MarkerStyle = MarkerStyle.Diamond};
+                var StyleDown = new ChartStyle(SeriesChartType.Point, System.Drawing.Color.Red) {MarkerStyle = MarkerStyle.Diamond};
                 return new[]
                 {
                     new DataSeries(this, "FractUp", StyleUp),

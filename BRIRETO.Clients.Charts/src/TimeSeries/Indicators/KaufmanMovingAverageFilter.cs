@@ -38,7 +38,7 @@ namespace BRIRETO.Clients.Charts.TimeSeries.Indicators
             get
             {
                 return new DataSeries(this, "KAMAFilter",
-                    new ChartStyle(SeriesChartType.Line, Color.Brown)).AsArray();
+                    new ChartStyle(SeriesChartType.Line, System.Drawing.Color.Brown)).AsArray();
             }
         }
 

@@ -72,9 +72,9 @@ namespace BRIRETO.Clients.Charts.TimeSeries.Indicators
             {
                 return new[]
                 {
-                    new DataSeries(this, "Top", Color.DarkGray),
-                    new DataSeries(this, "Middle", Color.Gray),
-                    new DataSeries(this, "Bottom", Color.DarkGray)
+                    new DataSeries(this, "Top", System.Drawing.Color.DarkGray),
+                    new DataSeries(this, "Middle", System.Drawing.Color.Gray),
+                    new DataSeries(this, "Bottom", System.Drawing.Color.DarkGray)
                 };
             }
         }

@@ -24,7 +24,7 @@ namespace BRIRETO.Clients.Charts.TimeSeries.Indicators
         {
             get
             {
-                return new DataSeries(this, "MASS", Color.DarkSalmon).AsArray();
+                return new DataSeries(this, "MASS", System.Drawing.Color.DarkSalmon).AsArray();
             }
         }
 

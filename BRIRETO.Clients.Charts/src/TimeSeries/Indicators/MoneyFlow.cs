@@ -20,7 +20,7 @@ namespace BRIRETO.Clients.Charts.TimeSeries.Indicators
         {
             get
             {
-                return new DataSeries(this, "MFI", Color.Black).AsArray();
+                return new DataSeries(this, "MFI", System.Drawing.Color.Black).AsArray();
             }
         }
 

@@ -21,7 +21,7 @@ namespace BRIRETO.Clients.Charts.TimeSeries.Indicators
 
         protected internal override DataSeries[] DefaultSubseries
         {
-            get { return new[] {new DataSeries(this, "PO", Color.Red)}; }
+            get { return new[] {new DataSeries(this, "PO", System.Drawing.Color.Red)}; }
         }
 
         [DisplayName("Fast")]

@@ -12,7 +12,7 @@ namespace BRIRETO.Clients.Charts.TimeSeries.Indicators
         {
             get
             {
-                return new DataSeries(this, "PVT", Color.DeepPink).AsArray();
+                return new DataSeries(this, "PVT", System.Drawing.Color.DeepPink).AsArray();
             }
         }
 

@@ -13,7 +13,7 @@ namespace BRIRETO.Clients.Charts.TimeSeries.Indicators
     {
         protected internal override DataSeries[] DefaultSubseries => new[]
         {
-            new DataSeries(this, "WWI", new ChartStyle(SeriesChartType.Column, Color.Red))
+            new DataSeries(this, "WWI", new ChartStyle(SeriesChartType.Column, System.Drawing.Color.Red))
         };
 
         [Browsable(false)]

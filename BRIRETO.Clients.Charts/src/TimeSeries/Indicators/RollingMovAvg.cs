@@ -28,7 +28,7 @@ namespace BRIRETO.Clients.Charts.TimeSeries.Indicators
             }
         }
 
-        protected internal override DataSeries[] DefaultSubseries => new DataSeries(this, "RMA", Color.BlueViolet).AsArray();
+        protected internal override DataSeries[] DefaultSubseries => new DataSeries(this, "RMA", System.Drawing.Color.BlueViolet).AsArray();
 
         public override void Recalculate(RecalculateArg arg)
         {

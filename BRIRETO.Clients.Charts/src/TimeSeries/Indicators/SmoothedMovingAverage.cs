@@ -13,7 +13,7 @@ namespace BRIRETO.Clients.Charts.TimeSeries.Indicators
 
         public SmoothedMovingAverage() => Window = 14;
 
-        protected internal override DataSeries[] DefaultSubseries => new DataSeries(this, "SMMA", new ChartStyle(SeriesChartType.Line, Color.Red)).AsArray();
+        protected internal override DataSeries[] DefaultSubseries => new DataSeries(this, "SMMA", new ChartStyle(SeriesChartType.Line, System.Drawing.Color.Red)).AsArray();
 
         public override void Recalculate(RecalculateArg arg)
         {

@@ -22,7 +22,7 @@ namespace BRIRETO.Clients.Charts.TimeSeries.Indicators
 		{
 			get
 			{
-				return Tools.ToArray(new DataSeries(this, "StdDev", Color.DarkOrange));
+				return Tools.ToArray(new DataSeries(this, "StdDev", System.Drawing.Color.DarkOrange));
 			}
 		}
 		#endregion //Indicator Overrides

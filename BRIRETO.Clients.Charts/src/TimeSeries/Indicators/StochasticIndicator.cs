@@ -25,9 +25,9 @@ namespace BRIRETO.Clients.Charts.TimeSeries.Indicators
                 return new Details.DataSeries[]
                 {
                     new Details.DataSeries(this, "%K",
-                        new Details.ChartStyle(Details.SeriesChartType.Line, Color.Brown)),
+                        new Details.ChartStyle(Details.SeriesChartType.Line, System.Drawing.Color.Brown)),
                     new Details.DataSeries(this, "%D",
-                        new Details.ChartStyle(Details.SeriesChartType.Line, Color.BurlyWood))
+                        new Details.ChartStyle(Details.SeriesChartType.Line, System.Drawing.Color.BurlyWood))
                 };
             }
         }

@@ -134,9 +134,9 @@ namespace BRIRETO.Clients.Charts.TimeSeries.Indicators
 
         protected internal override int MinPointCount => SlowPeriod;
 
-        protected internal override DataSeries[] DefaultSubseries => new[] { new DataSeries(this, "Slow", new ChartStyle(SeriesChartType.Line, Color.Blue)),
-            new DataSeries(this, "Median", new ChartStyle(SeriesChartType.Line, Color.Red)),
-            new DataSeries(this, "Fast", new ChartStyle(SeriesChartType.Line, Color.Green)) };
+        protected internal override DataSeries[] DefaultSubseries => new[] { new DataSeries(this, "Slow", new ChartStyle(SeriesChartType.Line, System.Drawing.Color.Blue)),
+            new DataSeries(this, "Median", new ChartStyle(SeriesChartType.Line, System.Drawing.Color.Red)),
+            new DataSeries(this, "Fast", new ChartStyle(SeriesChartType.Line, System.Drawing.Color.Green)) };
 
         public override void Recalculate(RecalculateArg arg)
         {

@@ -16,7 +16,7 @@ namespace BRIRETO.Clients.Charts.TimeSeries.Indicators
 		{
 			get
 			{
-				return new DataSeries[] { new DataSeries(this, "UltOsc", Color.Red) };
+				return new DataSeries[] { new DataSeries(this, "UltOsc", System.Drawing.Color.Red) };
 			}
 		}
 		#endregion

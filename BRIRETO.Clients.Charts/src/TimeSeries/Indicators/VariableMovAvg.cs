@@ -19,7 +19,7 @@ namespace BRIRETO.Clients.Charts.TimeSeries.Indicators
 		{
 			get
 			{
-				return Tools.ToArray(new DataSeries(this, "VMA", Color.Chocolate));
+				return Tools.ToArray(new DataSeries(this, "VMA", System.Drawing.Color.Chocolate));
 			}
 		}
 		protected internal override AreaScale Scale

@@ -27,7 +27,7 @@ namespace BRIRETO.Clients.Charts.TimeSeries.Indicators
 		{
 			get
 			{
-				return Tools.ToArray(new DataSeries(this, "CHV", Color.BurlyWood));
+				return Tools.ToArray(new DataSeries(this, "CHV", System.Drawing.Color.BurlyWood));
 			}
 		}
 

@@ -16,7 +16,7 @@ namespace BRIRETO.Clients.Charts.TimeSeries.Indicators
 		{
 			get
 			{
-				return Tools.ToArray(new DataSeries(this, "NVI", Color.DarkOrange));
+				return Tools.ToArray(new DataSeries(this, "NVI", System.Drawing.Color.DarkOrange));
 			}
 		}
 
@@ -37,7 +37,7 @@ namespace BRIRETO.Clients.Charts.TimeSeries.Indicators
 		{
 			get
 			{
-				return Tools.ToArray(new DataSeries(this, "PVI", Color.DarkOrange));
+				return Tools.ToArray(new DataSeries(this, "PVI", System.Drawing.Color.DarkOrange));
 			}
 		}
 

@@ -22,7 +22,7 @@ namespace BRIRETO.Clients.Charts.TimeSeries.Indicators
 		{
 			get
 			{
-				return Tools.ToArray(new DataSeries(this, "VOSC", Color.ForestGreen));
+				return Tools.ToArray(new DataSeries(this, "VOSC", System.Drawing.Color.ForestGreen));
 			}
 		}
 

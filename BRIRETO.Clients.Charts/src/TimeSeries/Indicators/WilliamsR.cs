@@ -21,7 +21,7 @@ namespace BRIRETO.Clients.Charts.TimeSeries.Indicators
 		{
 			get
 			{
-				return Tools.ToArray(new DataSeries(this, "%R", Color.Brown));
+				return Tools.ToArray(new DataSeries(this, "%R", System.Drawing.Color.Brown));
 			}
 		}
 		#endregion //Indicator Overrides

@@ -189,12 +189,12 @@ namespace BRIRETO.Clients.Charts.Custom.Strategy.UI
                     return new[]
                                {
                                    new DataSeries(this, "Regression",
-                                                  new ChartStyle(SeriesChartType.Line, Color.Blue)),
+                                                  new ChartStyle(SeriesChartType.Line, System.Drawing.Color.Blue)),
                                    new DataSeries(this, "Up",
-                                                  new ChartStyle(SeriesChartType.Line, Color.Blue, 1,
+                                                  new ChartStyle(SeriesChartType.Line, System.Drawing.Color.Blue, 1,
                                                                  System.Drawing.Drawing2D.DashStyle.Dash)),
                                    new DataSeries(this, "Down",
-                                                  new ChartStyle(SeriesChartType.Line, Color.Blue, 1,
+                                                  new ChartStyle(SeriesChartType.Line, System.Drawing.Color.Blue, 1,
                                                                  System.Drawing.Drawing2D.DashStyle.Dash))
                                };
                 }
