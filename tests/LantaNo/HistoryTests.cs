@@ -42,7 +42,7 @@ namespace BRIRETO.Tests.LantaNo
         }
 
         [Fact]
-        public void PolygonQuarterlyHistoryAsksFromAsFarBackAsTheMonthly()
+        public void PolygonHistoryAsksForTheRangeOfItsInterval()
         {
             int port = LantaNoRun.FreeTcpPort();
             var server = new HttpListener();
@@ -55,48 +55,20 @@ namespace BRIRETO.Tests.LantaNo
                 {
                     run.Connect("Polygon", "enabled=true", "username=tester", "software=Tests");
                     Assert.NotNull(run.Receive(p => p.StartsWith("Feed=Polygon|Type=State|") && p.Contains("|Message=Connected|")));
-                    // the day a request's range starts: .../KO/range/1/{timespan}/{from}/{to}
-                    Func<string, string> from = AInterval =>
+                    // a request's range: .../KO/range/{multiplier}/{timespan}/{from}/{to}
+                    Func<string, string[]> range = AInterval =>
                     {
                         run.Send("type=history", "feed=Polygon", "symbol=KO", "interval=" + AInterval);
                         var ask = server.GetContextAsync();
                         Assert.True(ask.Wait(15000));
                         string[] path = ask.Result.Request.Url.AbsolutePath.Split('/');
                         ask.Result.Response.Close();
-                        return path[Array.IndexOf(path, "range") + 3];
+                        return path.Skip(Array.IndexOf(path, "range") + 1).ToArray();
                     };
-                    Assert.Equal(from("M"), from("Q"));
-                }
-            }
-            finally
-            {
-                server.Close();
-            }
-        }
-
-        [Fact]
-        public void PolygonHourlyHistoryAsksForBarsOfAnHour()
-        {
-            int port = LantaNoRun.FreeTcpPort();
-            var server = new HttpListener();
-            server.Prefixes.Add("http://127.0.0.1:" + port + "/");
-            server.Start();
-            try
-            {
-                using (var relay = new PolygonRelay(LantaNoRun.FreeTcpPort()))
-                using (var run = new LantaNoRun("Polygon.ini", "AuthUrl=http://127.0.0.1:" + relay.Port + "/authorize.php\nHistoryUrl=http://127.0.0.1:" + port + "/v2/aggs/ticker\n"))
-                {
-                    run.Connect("Polygon", "enabled=true", "username=tester", "software=Tests");
-                    Assert.NotNull(run.Receive(p => p.StartsWith("Feed=Polygon|Type=State|") && p.Contains("|Message=Connected|")));
-                    run.Send("type=history", "feed=Polygon", "symbol=KO", "interval=60");
-
-                    var ask = server.GetContextAsync();
-                    Assert.True(ask.Wait(15000));
-                    // .../KO/range/{multiplier}/{timespan}/{from}/{to}: the bar's length in minutes
-                    string[] path = ask.Result.Request.Url.AbsolutePath.Split('/');
-                    ask.Result.Response.Close();
-                    int r = Array.IndexOf(path, "range");
-                    Assert.Equal(60, int.Parse(path[r + 1]) * (path[r + 2] == "hour" ? 60 : path[r + 2] == "minute" ? 1 : 0));
+                    // quarterly bars start as far back as monthly ones
+                    Assert.Equal(range("M")[2], range("Q")[2]);
+                    // an hourly chart asks for bars of one hour
+                    Assert.Equal(new[] { "1", "hour" }, range("60").Take(2).ToArray());
                 }
             }
             finally
