@@ -69,6 +69,8 @@ namespace BRIRETO.Tests.LantaNo
                     Assert.Equal(range("M")[2], range("Q")[2]);
                     // an hourly chart asks for bars of one hour
                     Assert.Equal(new[] { "1", "hour" }, range("60").Take(2).ToArray());
+                    // a two-hour chart asks for bars of 120 minutes
+                    Assert.Equal(new[] { "120", "minute" }, range("120").Take(2).ToArray());
                 }
             }
             finally

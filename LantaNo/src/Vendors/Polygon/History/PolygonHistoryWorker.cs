@@ -68,7 +68,7 @@ namespace LantaNo.Vendors.Polygon.History
          int result = 1;
          try
          {
-            result = IntradayInterval > 0 && IntradayInterval < 60 ? IntradayInterval : 1;
+            result = IntradayInterval > 0 && IntradayInterval != 60 ? IntradayInterval : 1;
          }
          catch (Exception ex)
          { MainForm.Log.Exception(MethodBase.GetCurrentMethod(), ex, ""); }
@@ -80,7 +80,7 @@ namespace LantaNo.Vendors.Polygon.History
          string result = "D";
          try
          {
-            if (IntradayInterval > 0 && IntradayInterval < 60)
+            if (IntradayInterval > 0 && IntradayInterval != 60)
                result = "minute";
             else if (IntradayInterval == 60)
                result = "hour";
